@@ -1,0 +1,9 @@
+namespace AdapterLib_FORSCUS
+{
+    public class Class1
+    {
+        public Class1()
+        {
+        }
+    }
+}

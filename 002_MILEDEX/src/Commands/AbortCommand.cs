@@ -1,0 +1,8 @@
+namespace MILEDEX.Commands
+{
+	public class AbortCommand : ControlCommand
+   	{
+    }
+
+
+}

@@ -1,0 +1,36 @@
+using System;
+
+namespace MILEDEX.Commands
+{
+	public enum Motors
+	{
+		DirectionXMotor        = 0,
+		DirectionZMotor        = 1,
+		PipettingSyringeMotor  = 2,
+		WashSyringeMotor       = 3,
+		ReagentHolderMotor     = 4,
+		VialHolderMotor        = 5
+	}
+
+	public class MotorDecoder
+	{
+		/// <summary>
+		/// Names must match the Motors members exactly; any other text throws ApplicationException.
+		/// </summary>
+		static public Motors DecodeMotor( string motor )
+		{
+			switch( motor )
+			{
+				case "DirectionXMotor":       return Motors.DirectionXMotor;
+				case "DirectionZMotor":       return Motors.DirectionZMotor;
+				case "PipettingSyringeMotor": return Motors.PipettingSyringeMotor;
+				case "WashSyringeMotor":      return Motors.WashSyringeMotor;
+				case "ReagentHolderMotor":    return Motors.ReagentHolderMotor;
+				case "VialHolderMotor":       return Motors.VialHolderMotor;
+
+				default:
+					throw( new System.ApplicationException("Unknown motor") );
+			}
+		}
+	}
+}

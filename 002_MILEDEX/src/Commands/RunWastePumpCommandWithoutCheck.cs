@@ -1,0 +1,11 @@
+using System.Xml.Serialization;
+
+namespace MILEDEX.Commands
+{
+	/// <summary>
+	/// Summary description for RunWastePumpCommandWithoutCheck.
+	/// </summary>
+	public class RunWastePumpCommandWithoutCheck : RunMotorCommand
+	{
+	}
+}

@@ -1,0 +1,15 @@
+using System;
+using MILEDEX.CoreLibrary.Base;
+using MILEDEX.Common.Diagnostics;
+using MILEDEX.Common.Types;
+using MILEDEX.SeriesBase;
+using AnalyteWorker = MILEDEX.Data.AnalyteWorker;
+
+namespace MILEDEX.CoreLibrary
+{
+    /// <summary>
+    /// The result is given both as a concentration and as raw points, with the control outcome and
+    /// lot number alongside.
+    /// </summary>
+    internal delegate void SendAutoControlSampleDelegate(string analyte, string analyteUnit, string displayUnit, DateTime controlSampleTime, string operatorIdentity, double concentration, uint waterLevel, uint offset, uint attempt, SampleStatusCode measurementStatus, uint[] points, CalibratorType theCalibratorType, MILEDEX.ViewLibrary.Enumerations.AutoControlResultEnum autoControlResult, string LotNumber);
+}

@@ -1,0 +1,21 @@
+using System;
+using System.Reflection;
+
+namespace TalnoVex
+{
+    public class LibVersion
+    {
+        /// <summary>
+        /// Returns "Major.Minor.Build" of the assembly that contains LibVersion, e.g. "1.4.2" for
+        /// 1.4.2.0.
+        /// </summary>
+        public string GetLibVersion()
+        {
+            Version version = Assembly.GetExecutingAssembly().GetName().Version;
+            string version2 = version.Major.ToString() + "." +
+                        version.Minor.ToString() + "." +
+                        version.Build.ToString();
+            return version2;
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace Start
+{
+    /// <summary>
+    /// This has three states, so a missing item is kept apart from a visible one.
+    /// </summary>
+    enum IsHiddenAttribute
+    {
+        Hidden,
+        NotHidden,
+        DoesNotExist
+    }
+}
