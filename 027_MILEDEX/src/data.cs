@@ -99,8 +99,8 @@ namespace MILEDEX
             /// <returns></returns>
             public override int GetHashCode()
             {
-                // Gives the identity-based hash of the object, not a hash of PatientID.
-                return base.GetHashCode();
+                // Hashes the PatientID as Equals compares it, ignoring case.
+                return PatientID.ToUpper().GetHashCode();
             }
 
 			/// <summary>
@@ -194,6 +194,11 @@ namespace MILEDEX
                 if (obj is PatientAdmission)
                     return this.UniqueID.Equals((obj as PatientAdmission).UniqueID);
 				return false;
+			}
+
+			public override int GetHashCode()
+			{
+				return UniqueID.GetHashCode();
 			}
 		}
 

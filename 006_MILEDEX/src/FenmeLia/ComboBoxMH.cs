@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
-using MILEDEXSeriesLib;
 
 namespace FenmeLia
 {
@@ -10,7 +9,7 @@ namespace FenmeLia
 	/// Owner-drawn drop-down list that marks each entry with a patient-coloured square or circle,
 	/// optionally numbered with the 1-based item index, and paints its own arrow and border.
 	/// </summary>
-	public class ComboBoxMH : System.Windows.Forms.ComboBox
+	public class ComboBoxMH : MILEDEX.WinCEControls.ComboboxOwnerDrawn
 	{
 		private MILEDEX.WinCEControls.IndicatorEnum _indicator;
 		private IContainer components;
@@ -250,9 +249,11 @@ namespace FenmeLia
 			}
 			else
 				e.Graphics.DrawString(o.ToString(), Font, new SolidBrush(ForeColor), rBefore.Left+rBefore.Height+1, rBefore.Top-1);
-			// Every item draw invalidates the whole control, which triggers another OnPaint of the
-			// edit area.
-			Invalidate();
+			// A list item draw invalidates the whole control, which triggers another OnPaint of the
+			// edit area. The edit area's own draw (Mono draws it through OnDrawItem) does not, or
+			// the control would repaint for ever.
+			if ((e.State & DrawItemState.ComboBoxEdit) == 0)
+				Invalidate();
 		}
 
 		protected override void OnPaint(PaintEventArgs e)

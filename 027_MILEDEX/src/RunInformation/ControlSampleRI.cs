@@ -12,9 +12,9 @@ namespace MILEDEX.RunInformation
 		public double Concentration;
 		public uint AttemptNo;
 		/// <summary>
-		/// ssUnknown until the sender sets the result.
+		/// undefined until the sender sets the result.
 		/// </summary>
-		public SampleStatusCode MeasurementStatus = SampleStatusCode.ssUnknown;
+		public SampleStatusCode MeasurementStatus = SampleStatusCode.undefined;
 		protected AbstractControlSampleRI() : base()
 		{
 		}

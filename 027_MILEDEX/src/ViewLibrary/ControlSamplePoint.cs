@@ -15,7 +15,7 @@ namespace MILEDEX.ViewLibrary
 
         public bool IsAutoControl;
         public string CalibratorType;
-        public MILEDEX.ViewLibrary.Enumerations.AutoControlResultEnum AutoControlResult = MILEDEX.ViewLibrary.Enumerations.AutoControlResultEnum.acrNotSet;
+        public MILEDEX.ViewLibrary.Enumerations.AutoControlResultEnum AutoControlResult = MILEDEX.ViewLibrary.Enumerations.AutoControlResultEnum.NotSet;
         #region IComparable Members
 
         /// <summary>

@@ -116,7 +116,7 @@ namespace MILEDEX.ViewLibrary
 		/// signalen. Till exempel skall inkommunikation med droid undvikas som
 		/// ju kan leda till irutitioneli vakna för brukare att ta emot om Rennodex är på väg bort.
 		/// </remarks>
-		public void AddErrorReport(RennodexError anError, object issuer, int issuerCode)
+		public void AddErrorReport(RennodexError anError, object issuer, int issuerCode = 0)
 		{
             // The error is stamped with the issuer before any comparison, because Equals and
             // IssuedBy read these fields.

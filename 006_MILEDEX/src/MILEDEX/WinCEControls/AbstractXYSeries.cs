@@ -427,21 +427,21 @@ namespace MILEDEX.WinCEControls
 
                 switch (theStatus)
                 {
-                    case MILEDEX.SeriesBase.SampleStatusCode.InsufficientSample:
+                    case MILEDEX.SeriesBase.SampleStatusCode.NotDone:
                         break;
-                    case MILEDEX.SeriesBase.SampleStatusCode.SampleAdded:
-                    case MILEDEX.SeriesBase.SampleStatusCode.SampleBad:
-                    case MILEDEX.SeriesBase.SampleStatusCode.SampleBeingAdded:
-                    case MILEDEX.SeriesBase.SampleStatusCode.SampleException:
-                    case MILEDEX.SeriesBase.SampleStatusCode.SampleGood:
-                    case MILEDEX.SeriesBase.SampleStatusCode.SampleTaken:
-                    case MILEDEX.SeriesBase.SampleStatusCode.WaitingForCard:
+                    case MILEDEX.SeriesBase.SampleStatusCode.under_detection_limit:
+                    case MILEDEX.SeriesBase.SampleStatusCode.measurement_failed:
+                    case MILEDEX.SeriesBase.SampleStatusCode.above_linearity_limit:
+                    case MILEDEX.SeriesBase.SampleStatusCode.above_measuring_max:
+                    case MILEDEX.SeriesBase.SampleStatusCode.measurement_OK:
+                    case MILEDEX.SeriesBase.SampleStatusCode.below_reportable_range:
+                    case MILEDEX.SeriesBase.SampleStatusCode.above_reportable_range:
                         System.DateTime theTime = System.DateTime.Now;
                         timeSinceLastValue =
                             theTime.Subtract(((MILEDEX.SeriesBase.XYPoint)theSeries.theXYPoints[i]).Time);
                         working = false;
                         break;
-                    case MILEDEX.SeriesBase.SampleStatusCode.WaitingForSample:
+                    case MILEDEX.SeriesBase.SampleStatusCode.undefined:
                         break;
                     default:
                         break;
@@ -819,8 +819,8 @@ namespace MILEDEX.WinCEControls
                                 int yAmplitudePixel = yAxis.GetPixelFromValue(dValue);
                                 // Bad, None or infinite values are not drawn. The line then
                                 // bridges from the last drawn point to the next one that is drawn.
-                                bool paint = ((curSampleCode != MILEDEX.SeriesBase.SampleStatusCode.SampleBad) &&
-                                              (curSampleCode != MILEDEX.SeriesBase.SampleStatusCode.None) &&
+                                bool paint = ((curSampleCode != MILEDEX.SeriesBase.SampleStatusCode.measurement_failed) &&
+                                              (curSampleCode != MILEDEX.SeriesBase.SampleStatusCode.undefined) &&
                                               (!System.Double.IsInfinity(dValue)));
                                 if (i == firstPosPixel)
                                 {
@@ -856,8 +856,8 @@ namespace MILEDEX.WinCEControls
                                         xAxis.GetPixelFromValue(((MILEDEX.SeriesBase.XYPoint)theSeries.theXYPoints[i + 1]).Time);
                                     double nextDValue = ((MILEDEX.SeriesBase.XYPoint)theSeries.theXYPoints[i + 1]).Concentration;
                                     int nextYAmplitudePixel = yAxis.GetPixelFromValue(nextDValue);
-                                    bool nextPaint = ((nextSampleCode != MILEDEX.SeriesBase.SampleStatusCode.SampleBad) &&
-                                                      (nextSampleCode != MILEDEX.SeriesBase.SampleStatusCode.None) &&
+                                    bool nextPaint = ((nextSampleCode != MILEDEX.SeriesBase.SampleStatusCode.measurement_failed) &&
+                                                      (nextSampleCode != MILEDEX.SeriesBase.SampleStatusCode.undefined) &&
                                                       (!System.Double.IsInfinity(nextDValue)));
 
                                     if (nextPaint)

@@ -66,9 +66,9 @@ namespace MILEDEX.WinCEControls
 					break;
 				case VialStatusEnum.Vial:
 				case VialStatusEnum.Ready:
-					Status = VialStatusEnum.NoVial;
+					Status = VialStatusEnum.Empty;
 					break;
-				case VialStatusEnum.NoVial:
+				case VialStatusEnum.Empty:
 					Status = VialStatusEnum.Vial;
 					break;
 				case VialStatusEnum.NotAvailable:

@@ -572,7 +572,7 @@ namespace MILEDEX.WinCEControls
                     return false;
                 }
             }
-            if (c == (char)13 && this.Type == KeyType.OKKey)
+            if (c == (char)13 && this.Type == KeyType.OK)
             {
                 if (this.Visible)
                 {
@@ -581,7 +581,7 @@ namespace MILEDEX.WinCEControls
                 return true;
             }
             else if (c == (char)27 &&
-                (this.Type == KeyType.CancelKey ||
+                (this.Type == KeyType.Cancel ||
                 this.Type == KeyType.CloseKey))
             {
                 if (this.Visible)
@@ -724,7 +724,7 @@ namespace MILEDEX.WinCEControls
                     bbkarrows = new SolidBrush(ForeColor);
                     g.FillPolygon(bbkarrows, pointarr);
                     break;
-                case KeyType.None:
+                case KeyType.Normal:
                     break;
 
 
@@ -732,7 +732,7 @@ namespace MILEDEX.WinCEControls
 
             // If required then draw the border lines
             //COLORED BUTTON
-            if (DrawStyle == DrawStyleEnum.ColoredButton && pressed)
+            if (DrawStyle == DrawStyleEnum.Image && pressed)
             {
                 Rectangle rPress = ClientRectangle;
                 rPress.Width--;
@@ -818,7 +818,7 @@ namespace MILEDEX.WinCEControls
             // The 3D edges are drawn straight to the screen after the copy, and only when no
             // pressed image is given. A sunk or marked state draws a dark top-left and light
             // bottom-right; otherwise the light and dark sides swap.
-            if (DrawStyle == DrawStyleEnum.ColoredButton && _pressedImage == null)
+            if (DrawStyle == DrawStyleEnum.Image && _pressedImage == null)
             {
                 if (pressed || (_blink>0 && _buttonIsMarked))
                 {
@@ -843,7 +843,7 @@ namespace MILEDEX.WinCEControls
                 }
             }
             // The focus cue is a gray rectangle inset by 2 pixels.
-            if (DrawStyle == DrawStyleEnum.ColoredButton && Focused)
+            if (DrawStyle == DrawStyleEnum.Image && Focused)
             {
                 pe.Graphics.DrawRectangle(new Pen(Color.Gray), new Rectangle(2, 2, ClientSize.Width-6, ClientSize.Height-6));
             }

@@ -255,6 +255,14 @@ namespace MILEDEX.WinCEControls
 			base.OnKeyDown (e);
 		}
 
+		/// <summary>
+		/// Steps the value as the Up or Down arrow key does (used by SIPNumUpDown's buttons).
+		/// </summary>
+		internal void Step(Keys key)
+		{
+			OnKeyDown(new KeyEventArgs(key));
+		}
+
 		protected override void OnTextChanged(EventArgs e)
 		{
 			// Value writes Text, which raises TextChanged again; the flag stops that from

@@ -1635,7 +1635,7 @@ namespace MILEDEX.WinCEControls
 						if (NextControl is ColoredButton)
 						{
 							((ColoredButton)NextControl).LastControl = this;
-							if ((NextControl as ColoredButton).Type == KeyType.OKKey)
+							if ((NextControl as ColoredButton).Type == KeyType.OK)
 							{
 								 (NextControl as ColoredButton).DoClick();
 							}

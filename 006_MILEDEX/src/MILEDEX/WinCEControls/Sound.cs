@@ -47,8 +47,8 @@ namespace MILEDEX.WinCEControls
 		}
 
 		/// <summary>
-		/// alwaysSound plays the file even when Silent is set. A failed load or play shows a
-		/// message box and is not thrown.
+		/// alwaysSound plays the file even when Silent is set. A failed load or play is traced
+		/// and not thrown, so a missing sound never stops the program.
 		/// </summary>
 		public static void Play(string strFileName, bool alwaysSound)
 		{
@@ -70,7 +70,7 @@ namespace MILEDEX.WinCEControls
 			}
 			catch (Exception e)
 			{
-				System.Windows.Forms.MessageBox.Show(string.Format("Trouble with Wave file {0}, {1} ", strFileName, e.Message), "Sound Error");
+				System.Diagnostics.Trace.WriteLine(string.Format("Trouble with Wave file {0}, {1} ", strFileName, e.Message), "Sound Error");
 			}
 		}
 

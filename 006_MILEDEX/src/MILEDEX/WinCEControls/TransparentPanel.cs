@@ -272,11 +272,11 @@ namespace MILEDEX.WinCEControls
     private static bool IsPointAcceptable(object aPoint)
     {
       // Remove invalid points and set up limits for which points will be used
-      if(((MILEDEX.SeriesBase.XYPoint)(aPoint as SeriesBase.XYPointMD)).SampleStatus == MILEDEX.SeriesBase.SampleStatusCode.Error)
+      if(((MILEDEX.SeriesBase.XYPoint)(aPoint as SeriesBase.XYPointMD)).SampleStatus == MILEDEX.SeriesBase.SampleStatusCode.measurement_failed)
       {
         return false;
       }
-      else if(((MILEDEX.SeriesBase.XYPoint)(aPoint as SeriesBase.XYPointMD)).SampleStatus == MILEDEX.SeriesBase.SampleStatusCode.Waiting)
+      else if(((MILEDEX.SeriesBase.XYPoint)(aPoint as SeriesBase.XYPointMD)).SampleStatus == MILEDEX.SeriesBase.SampleStatusCode.NotDone)
       {
         return false;
       }

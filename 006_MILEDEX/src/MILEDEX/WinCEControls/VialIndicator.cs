@@ -265,13 +265,13 @@ namespace MILEDEX.WinCEControls
           case VialStatusEnum.Vial:
             switch(MicroVialType)
             {
-              case VialTypeEnum.vtMicrovial:
+              case VialTypeEnum.Microvial:
                 selected = 1;
                 break;
-              case VialTypeEnum.vtPreclinicalVials_Chromacol:
+              case VialTypeEnum.Chromacol:
                 selected = 4;
                 break;
-              case VialTypeEnum.vtPreclinicalVials_ETH:
+              case VialTypeEnum.ETH:
                 selected = 7;
                 break;
             }
@@ -279,13 +279,13 @@ namespace MILEDEX.WinCEControls
           case VialStatusEnum.Ready:
             switch(MicroVialType)
             {
-              case VialTypeEnum.vtMicrovial:
+              case VialTypeEnum.Microvial:
                 selected = 2;
                 break;
-              case VialTypeEnum.vtPreclinicalVials_Chromacol:
+              case VialTypeEnum.Chromacol:
                 selected = 5;
                 break;
-              case VialTypeEnum.vtPreclinicalVials_ETH:
+              case VialTypeEnum.ETH:
                 selected = 8;
                 break;
             }
@@ -293,13 +293,13 @@ namespace MILEDEX.WinCEControls
           case VialStatusEnum.NotAvailable:
             switch(MicroVialType)
             {
-              case VialTypeEnum.vtMicrovial:
+              case VialTypeEnum.Microvial:
                 selected = 3;
                 break;
-              case VialTypeEnum.vtPreclinicalVials_Chromacol:
+              case VialTypeEnum.Chromacol:
                 selected = 6;
                 break;
-              case VialTypeEnum.vtPreclinicalVials_ETH:
+              case VialTypeEnum.ETH:
                 selected = 9;
                 break;
             }

@@ -1,0 +1,126 @@
+using System;
+
+namespace MILEDEX.SeriesBase
+{
+    /// <summary>
+    /// A time-stamped point of a graph. Points sort by time (Series.Sort, EventSeries.Sort).
+    /// </summary>
+    public abstract class AbstractPoint : IComparable
+    {
+        public DateTime Time;
+
+        public int CompareTo(object obj)
+        {
+            return Time.CompareTo((obj as AbstractPoint).Time);
+        }
+    }
+
+    /// <summary>
+    /// A measured value of a series.
+    /// </summary>
+    public class XYPoint : AbstractPoint
+    {
+        public double Concentration;
+        public uint AttemptNo;
+        public SampleStatusCode SampleStatus;
+        /// <summary>Hidden points stay in the series but are drawn greyed; not part of Equals.</summary>
+        public bool Hidden;
+
+        /// <summary>Display options of the trend graphs: whether points with these statuses are marked.</summary>
+        public static bool ShowUnderDetectionLimit = true;
+        public static bool ShowOutsideReportableRange = true;
+        public static bool ShowAboveLinearityInterval = true;
+
+        public string FormattedValue()
+        {
+            return FormattedValue(2);
+        }
+
+        public string FormattedValue(int decimals)
+        {
+            return Concentration.ToString("F" + decimals);
+        }
+
+        /// <summary>
+        /// Points are equal when they carry the same measurement; used to find a copied point again.
+        /// </summary>
+        public override bool Equals(object obj)
+        {
+            XYPoint other = obj as XYPoint;
+            return other != null && other.GetType() == GetType() && other.Time == Time
+                && other.Concentration.Equals(Concentration) && other.AttemptNo == AttemptNo
+                && other.SampleStatus == SampleStatus;
+        }
+
+        public override int GetHashCode()
+        {
+            return Time.GetHashCode();
+        }
+    }
+
+    /// <summary>
+    /// A patient sample point, stored per recording (MDMeasurement rows).
+    /// </summary>
+    public class XYPointMD : XYPoint
+    {
+        public string Unit;
+        public int RecordingIdentityDB;
+        public string VialID;
+
+        public XYPointMD()
+        {
+        }
+
+        public XYPointMD(DateTime time, double concentration, string unit, uint attemptNo,
+            SampleStatusCode sampleStatus, int recordingIdentityDB, string vialID)
+        {
+            Time = time;
+            Concentration = concentration;
+            Unit = unit;
+            AttemptNo = attemptNo;
+            SampleStatus = sampleStatus;
+            RecordingIdentityDB = recordingIdentityDB;
+            VialID = vialID;
+        }
+
+        public override bool Equals(object obj)
+        {
+            return base.Equals(obj) && (obj as XYPointMD).RecordingIdentityDB == RecordingIdentityDB
+                && (obj as XYPointMD).VialID == VialID;
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+    }
+
+    /// <summary>
+    /// A patient event (a text at a time).
+    /// </summary>
+    public class EventPoint : AbstractPoint
+    {
+        public string EventText;
+
+        public EventPoint()
+        {
+        }
+
+        public EventPoint(DateTime time, string eventText)
+        {
+            Time = time;
+            EventText = eventText;
+        }
+
+        public override bool Equals(object obj)
+        {
+            EventPoint other = obj as EventPoint;
+            return other != null && other.Time == Time && other.EventText == EventText;
+        }
+
+        public override int GetHashCode()
+        {
+            return Time.GetHashCode();
+        }
+    }
+}
