@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Core_Rennodex.Calculations;
 
 namespace DebugFileScannerForAlleLia
 {
@@ -57,7 +58,7 @@ namespace DebugFileScannerForAlleLia
                 xArray[i] = (uint)(XYValues[i].XValue.Second * 1000 + XYValues[i].XValue.Millisecond);
                 yArray[i] = XYValues[i].YValue;
             }
-            firstArray = Calculations.FirstDerivative(xArray, yArray, 1000);
+            firstArray = MathFunctions.FirstDerivative(xArray, yArray, 1000);
             
              bool FirstMax = false;
              bool FirstMin = false;

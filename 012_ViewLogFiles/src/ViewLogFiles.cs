@@ -536,7 +536,7 @@ namespace ViewLogFiles
                 catch
                 {
                     FormYesNo.ShowDialog(string.Format("The file {0} not possible to read", fileName),
-                        "Unable to read", MessageBoxButtons.OK, LabelType.Alarm);
+                        "Unable to read", MessageBoxButtons.OK, LabelType.ExclamationMark);
                 }
                 finally
                 {
@@ -674,7 +674,7 @@ namespace ViewLogFiles
                 return;
 
             // Deletes the file after confirmation, and the view is cleared to match.
-            if (FormYesNo.ShowDialog(string.Format("Really want to clear log {0}", FileName), "Clear log file", MessageBoxButtons.YesNo, LabelType.Alarm).Equals(DialogResult.Yes))
+            if (FormYesNo.ShowDialog(string.Format("Really want to clear log {0}", FileName), "Clear log file", MessageBoxButtons.YesNo, LabelType.ExclamationMark).Equals(DialogResult.Yes))
             {
                 try
                 {

@@ -8,6 +8,8 @@ using System.Text;
 using System.Resources;
 using System.Reflection;
 using System.Linq;
+using System.IO;
+using System.Collections.Generic;
 
 namespace PowerMonitor
 {
@@ -49,7 +51,7 @@ namespace PowerMonitor
 
         // Flags set according to current power mode
         private PowerMode _PowerMode;
-        private PowerLineStatus powerStatus = SystemInformation.PowerStatus.PowerLineStatus;
+        private PowerLineStatus powerStatus = GetPowerLineStatus();
         private PowerLineStatus lastPowerStatus = PowerLineStatus.Unknown;
         private ResourceManager LocRM = null;        
         private double secondsLeft;
@@ -104,7 +106,7 @@ namespace PowerMonitor
         private void timer1_Tick(object sender, System.EventArgs e)
         {
             // Get current power status
-            powerStatus = SystemInformation.PowerStatus.PowerLineStatus;
+            powerStatus = GetPowerLineStatus();
 
             // Is power online now?
             if (powerStatus == PowerLineStatus.Online)
@@ -257,12 +259,53 @@ namespace PowerMonitor
             }
         }
 
+        /// <summary>
+        /// Mono's X11 driver throws NotImplementedException for SystemInformation.PowerStatus. There the
+        /// state is read from Linux's power-supply class: a "Mains" supply gives the line status from its
+        /// "online" file (none at all: a desktop on mains, Online, as Windows reports it).
+        /// </summary>
+        public static string PowerSupplyPath = "/sys/class/power_supply";
+
+        private static PowerLineStatus GetPowerLineStatus()
+        {
+            try { return SystemInformation.PowerStatus.PowerLineStatus; }
+            catch (NotImplementedException) { }
+            foreach (string dir in PowerSupplies("Mains"))
+                return File.ReadAllText(Path.Combine(dir, "online")).Trim() == "1" ? PowerLineStatus.Online : PowerLineStatus.Offline;
+            return PowerLineStatus.Online;
+        }
+
+        /// <summary>
+        /// As GetPowerLineStatus, from a "Battery" supply, with the Windows bands: above 66 % High, below
+        /// 33 % Low, below 5 % Critical, between them none.
+        /// </summary>
+        private static BatteryChargeStatus GetBatteryChargeStatus()
+        {
+            try { return SystemInformation.PowerStatus.BatteryChargeStatus; }
+            catch (NotImplementedException) { }
+            foreach (string dir in PowerSupplies("Battery"))
+            {
+                if (File.ReadAllText(Path.Combine(dir, "status")).Trim() == "Charging")
+                    return BatteryChargeStatus.Charging;
+                int capacity = int.Parse(File.ReadAllText(Path.Combine(dir, "capacity")).Trim());
+                return capacity > 66 ? BatteryChargeStatus.High : capacity < 5 ? BatteryChargeStatus.Critical : capacity < 33 ? BatteryChargeStatus.Low : 0;
+            }
+            return BatteryChargeStatus.NoSystemBattery;
+        }
+
+        private static IEnumerable<string> PowerSupplies(string type)
+        {
+            if (!Directory.Exists(PowerSupplyPath))
+                return new string[0];
+            return Directory.GetDirectories(PowerSupplyPath).Where(dir => File.Exists(Path.Combine(dir, "type")) && File.ReadAllText(Path.Combine(dir, "type")).Trim() == type);
+        }
+
         private void SetAttributes(bool powerOnline)
         {
             if (powerOnline)
             {
                 this.lblPowerStatus.Font = onlineFont;
-                this.lblPowerStatus.Text = this.LocRM.GetString("strRunningOnPower") + ", " + GetBatteryChargeStatusString((int)SystemInformation.PowerStatus.BatteryChargeStatus);
+                this.lblPowerStatus.Text = this.LocRM.GetString("strRunningOnPower") + ", " + GetBatteryChargeStatusString((int)GetBatteryChargeStatus());
                 this.BackColor = Color.Lime;
             }
             else
@@ -310,7 +353,8 @@ namespace PowerMonitor
             try
             {
                 Process[] p = Process.GetProcessesByName(moduleName);
-                foreach (Process proc in p.Where(proc => proc.Responding))
+                // Mono's Process.Responding is always false, so there a found process counts as running.
+                foreach (Process proc in p.Where(proc => proc.Responding || Type.GetType("Mono.Runtime") != null))
                 {
                     sb.AppendLine(proc.ProcessName);
                     this.runningProcess = true;
