@@ -207,9 +207,12 @@ namespace MILEDEX.Common
             showDialogTime = showTime;
             EventHandler aHandler = new EventHandler(InvokedShowDialog);
             // Control.Invoke runs the handler on the thread that owns aFormToInvokeOn and blocks
-            // the caller until the dialog closes. aFormToInvokeOn must be set to a form whose
-            // handle exists before any call.
-            aFormToInvokeOn.Invoke(aHandler);
+            // the caller until the dialog closes. Before the main form is set (start-up) the
+            // dialog is shown directly on the calling thread.
+            if (aFormToInvokeOn != null)
+                aFormToInvokeOn.Invoke(aHandler);
+            else
+                aHandler(null, EventArgs.Empty);
         }
 
         public static void InvokeShowDialog(string text)
@@ -624,7 +627,7 @@ namespace MILEDEX.Common
             this.coloredButtonYes.PressedImage = ((System.Drawing.Image)(resources.GetObject("coloredButtonYes.PressedImage")));
             this.coloredButtonYes.RepeatKey = false;
             this.coloredButtonYes.Transparent = true;
-            this.coloredButtonYes.Type = MILEDEX.WinCEControls.KeyType.Yes;
+            this.coloredButtonYes.Type = MILEDEX.WinCEControls.KeyType.OK;
             this.coloredButtonYes.Click += new System.EventHandler(this.coloredButtonYes_Click);
             // 
             // coloredButtonCancel
@@ -660,7 +663,7 @@ namespace MILEDEX.Common
             this.coloredButtonNo.PressedImage = ((System.Drawing.Image)(resources.GetObject("coloredButtonNo.PressedImage")));
             this.coloredButtonNo.RepeatKey = false;
             this.coloredButtonNo.Transparent = true;
-            this.coloredButtonNo.Type = MILEDEX.WinCEControls.KeyType.No;
+            this.coloredButtonNo.Type = MILEDEX.WinCEControls.KeyType.Cancel;
             this.coloredButtonNo.Click += new System.EventHandler(this.coloredButtonNo_Click);
             // 
             // labelType

@@ -232,10 +232,10 @@ namespace MILEDEX.Common
 					try
 					{
 						//Check and truncate if too big!
-						DirectoryInfo dir = new DirectoryInfo(System.IO.Path.GetDirectoryName(fName));
-						// GetFiles throws when the file does not exist yet; the empty catch below
-						// treats that as the first write.
-						if (dir.GetFiles(System.IO.Path.GetFileName(fName))[0].Length > LOG_FILE_MAX_SIZE_ROOF)
+						// Length throws when the file does not exist yet; the empty catch below
+						// treats that as the first write. (FileInfo also takes a C:\ name that is a
+						// plain file name under Mono, where a folder lookup of it finds nothing.)
+						if (new FileInfo(fName).Length > LOG_FILE_MAX_SIZE_ROOF)
 						{
 							byte[] buffer = new byte[LOG_FILE_MAX_SIZE_FLOOR];
 							int total = 0;
@@ -353,9 +353,8 @@ namespace MILEDEX.Common
 				}
 				else
 				{
-					// A missing file starts with a placeholder line so the header check below
-					// replaces it instead of shifting real data.
-					lines.Add("");
+					// A missing file starts with the header line, so no empty line follows it.
+					lines.Add(header);
 				}
 
 				// A header that differs from the first line is inserted above it, leaving the old
@@ -420,7 +419,7 @@ namespace MILEDEX.Common
 				}
 				else
 				{
-					lines.Add("");
+					lines.Add(header);
 				}
 
 				if (lines.Count == 0 || !lines[0].Equals(header))

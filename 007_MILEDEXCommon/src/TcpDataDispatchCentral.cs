@@ -128,10 +128,22 @@ namespace MILEDEX.Common
 
 			private string localHost = "127.0.0.1";
 			/// <summary>
-			/// Resolved while the object is built, so construction throws if "localhost2" cannot be
-			/// resolved.
+			/// Resolved while the object is built. Where the name does not resolve, the appSettings
+			/// value "localhost2" gives the address, else the device's hosts entry 127.0.0.2.
 			/// </summary>
-			private string localHost2 = Dns.GetHostEntry("localhost2").AddressList[0].ToString();
+			private string localHost2 = LocalHost2Address();
+
+			private static string LocalHost2Address()
+			{
+				try
+				{
+					return Dns.GetHostEntry("localhost2").AddressList[0].ToString();
+				}
+				catch (SocketException)
+				{
+					return System.Configuration.ConfigurationManager.AppSettings["localhost2"] ?? "127.0.0.2";
+				}
+			}
 			
 			public TcpDispatchCentral(string connectionMessage)
 				: base(connectionMessage)
@@ -181,14 +193,14 @@ namespace MILEDEX.Common
 				string theRemoteHostName = "";
 				try
 				{
-					IPHostEntry host = Dns.GetHostEntry(RemoteHost);
-					// Text that looks like a dotted IPv4 address is used directly; a name takes
-					// its first IPv4 address, and a name without one fails.
-					Regex matchIP = new Regex(@"\d{1,3}(\.\d{1,3}){3}");
 					if (RemoteHost.Equals("localhost"))
 						RemoteHost = localHost;
 					if (RemoteHost.Equals("localhost2"))
 						RemoteHost = localHost2;
+					IPHostEntry host = Dns.GetHostEntry(RemoteHost);
+					// Text that looks like a dotted IPv4 address is used directly; a name takes
+					// its first IPv4 address, and a name without one fails.
+					Regex matchIP = new Regex(@"\d{1,3}(\.\d{1,3}){3}");
 					if (matchIP.IsMatch(RemoteHost))
 					{
 						theRemoteIpAddress = IPAddress.Parse(RemoteHost);
