@@ -41,7 +41,7 @@ namespace TalnoVex
         public BoardConfig()
         {  
             configFilePath = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location); 
-            configFilePath += "\\RENNODEXConfiguration.ini";
+            configFilePath = Path.Combine(configFilePath, "RENNODEXConfiguration.ini");
             Logger.TraceQWriteLine(configFilePath);
             if(!File.Exists(configFilePath))
             {

@@ -25,6 +25,11 @@ namespace TalnoVex
         /// </summary>
         private const bool USE_RECENT = true;
         private const int SLACK_COUNT = 4;
+        /// <summary>
+        /// Detector samples per fetched packet, and the time in ms the board takes per sample.
+        /// </summary>
+        public const int PACKAGE_SIZE = Constants.DETECTOR_FETCH_LENGTH;
+        public const int PACKAGE_SLEEP_TIME = Constants.ADC_CONVERSION_TIME;
 
         private static bool pauseAfterError = false;
         private static double ave_det = 0;
@@ -89,7 +94,7 @@ namespace TalnoVex
             //Thread should not be busy here
             if ((adcThreadBusy == true) || ((DateTime.Now) < (lastMSPcall.AddMilliseconds(250))))
             {
-                if ((BoardConfig.LogLevel & (byte)LogLevel.Error) == (byte)LogLevel.Error)
+                if ((BoardConfig.LogLevel & (byte)LogLevel.ERROR) == (byte)LogLevel.ERROR)
                     Logger.LogTimeAndString("Warning: GetADCValue thread is busy, ignoring " + command.ToString());
                 adcThreadBusy = false;
                 return ReturnCode.API_ADC_THREAD_IS_BUSY;
@@ -151,7 +156,7 @@ namespace TalnoVex
             }
 
             //Return exitcode
-            if ((log != "") && ((BoardConfig.LogLevel & (byte)LogLevel.Error) == (byte)LogLevel.Error))
+            if ((log != "") && ((BoardConfig.LogLevel & (byte)LogLevel.ERROR) == (byte)LogLevel.ERROR))
                 Logger.LogTimeAndString(log);
             // The busy flag is cleared and DoneEvent is set on every path after the spacing check,
             // whether or not the call succeeded.

@@ -43,8 +43,8 @@ namespace TalnoVex
             List<byte> list = new List<byte>();
 
             // The request payload is the first sample index, then the sample count, 2 bytes each.
-            list.AddRange(ByteTools.ToBytes(_first, 2));
-            list.AddRange(ByteTools.ToBytes(_count, 2));
+            list.AddRange(ByteTools.ToBytes(_first, 2, false));
+            list.AddRange(ByteTools.ToBytes(_count, 2, false));
             return list.ToArray();
         }
 
@@ -221,7 +221,7 @@ namespace TalnoVex
             //stop any running measurement
             IC801ADC.Obj.SendCommand(CommandCode.ADC_ABORT, ref aWarning, Array.Empty<byte>());
 
-            result = _ic801Adc.SendCommand(CommandCode.ADC_GET_DETECT_SIG, ref aWarning, ByteTools.ToBytes(averageLength, 2));
+            result = _ic801Adc.SendCommand(CommandCode.ADC_GET_DETECT_SIG, ref aWarning, ByteTools.ToBytes(averageLength, 2, false));
             if ((BoardConfig.LogLevel & LOGGING.IC801ADC_MESSAGE) == LOGGING.IC801ADC_MESSAGE)
             {
                 Logger.LogTimeAndString("ADC: Sended GetDetecSig using " + averageLength);
@@ -238,7 +238,7 @@ namespace TalnoVex
                 Thread.Sleep(10000);
                 IC801ADC.Obj.SendCommand(CommandCode.ADC_ABORT, ref aWarning, Array.Empty<byte>());
                 Thread.Sleep(150);
-                result = _ic801Adc.SendCommand(CommandCode.ADC_GET_DETECT_SIG, ref aWarning, ByteTools.ToBytes(averageLength, 2));
+                result = _ic801Adc.SendCommand(CommandCode.ADC_GET_DETECT_SIG, ref aWarning, ByteTools.ToBytes(averageLength, 2, false));
 
                 if (result == ReturnCode.NO_ERROR)
                 {
@@ -453,7 +453,7 @@ namespace TalnoVex
                             Thread.Sleep(10000);
                             IC801ADC.Obj.SendCommand(CommandCode.ADC_ABORT, ref aWarning, Array.Empty<byte>());
                             Thread.Sleep(150);
-                            result = _ic801Adc.SendCommand(CommandCode.ADC_GET_DETECT_SIG, ref aWarning, ByteTools.ToBytes(averageLength, 2));
+                            result = _ic801Adc.SendCommand(CommandCode.ADC_GET_DETECT_SIG, ref aWarning, ByteTools.ToBytes(averageLength, 2, false));
 
                             if (result == ReturnCode.NO_ERROR)
                             {

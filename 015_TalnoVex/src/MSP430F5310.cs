@@ -50,6 +50,16 @@ namespace TalnoVex
             HomeSensorIgnoredWhenMoveRelative = 7,
         }
 
+        /// <summary>
+        /// Bits of the MSP status byte (GetStatusMSP), as the GetStatus return bits in Constants.
+        /// </summary>
+        public enum EStatus : byte
+        {
+            Busy = Constants.MOTOR_RUNNING,
+            HomeSensor = Constants.MOTOR_AT_HOME,
+            OtherSensor = Constants.MOTOR_AT_OTHER,
+        }
+
         public int _Configuration;
         public string Name { get; set; } = "N/A";
         public int Configuration => _Configuration;
@@ -429,7 +439,7 @@ namespace TalnoVex
             {
                 // The status result is overwritten on a mismatch, so a transport failure on the
                 // last attempt shows as a not-accepted code.
-                testReturn = requestStatusByte(SpiChannel,(byte)CommandCode.RECENT, ref aResponse);
+                testReturn = requestStatusByte(SpiChannel,(byte)CommandCode.RECENT_COMMAND, ref aResponse);
                 if (aCommand == aResponse)
                 {
                     break;
@@ -456,7 +466,7 @@ namespace TalnoVex
         public ReturnCode GetStatusMSP(ESpiChannel aCh, ref byte aResponse)
         {
             string aWarning = "";
-            ReturnCode testReturn = requestStatusByte(aCh, (byte)CommandCode.STATUS_MSP, ref aResponse);
+            ReturnCode testReturn = requestStatusByte(aCh, (byte)CommandCode.FETCH_STATUS, ref aResponse);
             if (testReturn != ReturnCode.NO_ERROR)
             {
                 return testReturn;
@@ -466,7 +476,7 @@ namespace TalnoVex
                 testReturn = SendCommand(CommandCode.RESET_SPI_VIA_MSP_PIN, ref aWarning);
                 Utility.Logger.TraceQWriteLine(";" + System.DateTime.Now.ToString("HH: mm:ss.fff") + ";SPI reset for MSP flag on channel " + SpiChannel.ToString());
                 System.Threading.Thread.Sleep(150); // wait a while 
-                testReturn = requestStatusByte(aCh, (byte)CommandCode.STATUS_MSP, ref aResponse);
+                testReturn = requestStatusByte(aCh, (byte)CommandCode.FETCH_STATUS, ref aResponse);
             } 
             if ((byte)(aResponse & 0x06) != 0x04)//uC bool: spiErrorFromMSP
             {
@@ -478,7 +488,7 @@ namespace TalnoVex
         public ReturnCode GetStatusSPI(ESpiChannel aCh, ref byte aResponse)
         {
             string aWarning = "";
-            ReturnCode testReturn = requestStatusByte(aCh, (byte)CommandCode.STATUS, ref aResponse);
+            ReturnCode testReturn = requestStatusByte(aCh, (byte)CommandCode.FETCH_SPI_STATE, ref aResponse);
             if(testReturn != ReturnCode.NO_ERROR)
             {
                 return testReturn; 
@@ -488,7 +498,7 @@ namespace TalnoVex
                 testReturn = SendCommand(CommandCode.RESET_SPI_VIA_MSP_PIN, ref aWarning);
                 Utility.Logger.TraceQWriteLine(";" + System.DateTime.Now.ToString("HH: mm:ss.fff") + ";SPI reset for SPI flag on channel " + SpiChannel.ToString());
                 System.Threading.Thread.Sleep(150); // wait a while 
-                testReturn = requestStatusByte(aCh, (byte)CommandCode.STATUS, ref aResponse);
+                testReturn = requestStatusByte(aCh, (byte)CommandCode.FETCH_SPI_STATE, ref aResponse);
             }
             if ((byte)(aResponse & 0x06) != 0x02)//uC bool: spiErrorFromMSP
             {
@@ -575,7 +585,7 @@ namespace TalnoVex
         {
             string cmd = "";
             string sTemp;
-            byte magnitude = (byte)CommandCode.BUFFER_RX;
+            byte magnitude = (byte)CommandCode.FETCH_DATA;
             byte ch = (byte)aCh;
             // The request appends the byte count as a third hex field. For example, a count of 3
             // gives "... 03".
@@ -635,7 +645,7 @@ namespace TalnoVex
         {
             string cmd = "";
             // The request sends a payload length of 1 followed by the interval byte.
-            cmd = "CMD " + ((byte)(CommandCode.SET_RESPONSE_INTERVAL)).ToString("X2") + " " + ((byte)aCh).ToString("X2") + " " + 0x01.ToString("X2") +" "+_Interval.ToString("X2")+"\r\n";
+            cmd = "CMD " + ((byte)(CommandCode.SET_WRITE_INTERVAL)).ToString("X2") + " " + ((byte)aCh).ToString("X2") + " " + 0x01.ToString("X2") +" "+_Interval.ToString("X2")+"\r\n";
             string tempStr = "";
             ReturnCode testReturn = SpiApi.SendAndWaitForArduinoAccept(cmd, ref tempStr);
             if (testReturn != ReturnCode.NO_ERROR)

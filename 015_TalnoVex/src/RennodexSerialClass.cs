@@ -1,5 +1,6 @@
 using System;
 using System.Management;
+using System.IO;
 using System.IO.Ports;
 using Utility;
 
@@ -56,10 +57,16 @@ namespace TalnoVex
             if (SerialPort.IsOpen == false)
             {
 
-                bool notFound = true;
+                // A port named in RENNODEXConfiguration.ini ([RS232] PortName) is taken as it is;
+                // otherwise the port is looked up by vendor through WMI.
+                string configuredPort = File.Exists(BoardConfig.configFilePath) ? new IniParser(BoardConfig.configFilePath).GetSetting("RS232", "PortName") : null;
+                bool notFound = string.IsNullOrEmpty(configuredPort);
+                if (!notFound)
+                    _serialPort.PortName = configuredPort;
                 Boolean foundArduino = false;
                 // Vendors are tried in the order Arduino, FTDI, Microsoft. Within one vendor the
                 // loop does not stop at a match, so the last matching port wins.
+                if (notFound)
                 foreach (string port in SerialPort.GetPortNames())
                 {
                     if (GetPortManufacturer(port).Contains("Arduino"))

@@ -183,6 +183,13 @@ namespace TalnoVex
         MOTOR_HOME = 184,
         ADC_FETCH_SEQUENCE = 176,
         MOTOR_MOVE,
+        // Used only by MSP430F5310.IsLastCommandAccepted; free codes. TRANSMIT | MOVE_REL is MOTOR_MOVE_RELATIVE.
+        BUSY = 130,
+        MOVE_REL = 132,
+        NOT_IMPLEMENTED = 143,
+        DEBUG = 147,
+        WATCH_VARIABLE = 148,
+        TRANSMIT = 0x20,
         MAX = 255
     }
 

@@ -132,6 +132,10 @@ namespace TalnoVex
             }
             Logger.TraceQWriteLine("RS232 first response: " + rawInput);
 
+            // Mono never raises DataReceived: this thread calls the same handler while bytes are waiting.
+            SerialPort port = RennodexSerialClass.SerialPort;
+            new Thread(() => { while (true) { try { if (port.IsOpen && port.BytesToRead > 0) RS232_DataReceived(port, null); else Thread.Sleep(5); } catch (Exception e) when (!port.IsOpen && !(e is ThreadAbortException)) { } } }) { IsBackground = true }.Start();
+
             //Startar RS232 tråden
             Thread _bgThread = new Thread(BackgroundServiceThread)
             {
@@ -365,7 +369,7 @@ namespace TalnoVex
                             // 127, which is 0x7F.
                             fan2 = (fan * 255) / 100;
 
-                            string writeStrCmd = "CMD " + ((byte)CommandCode.GPIO).ToString("X2") + " " + outbyte.ToString("X2") + " " + fan2.ToString("X2") + "\r\n";
+                            string writeStrCmd = "CMD " + ((byte)CommandCode.GPIO_WRITE).ToString("X2") + " " + outbyte.ToString("X2") + " " + fan2.ToString("X2") + "\r\n";
 
                             //If new GPIO command update
                             if (oldCMD != writeStrCmd) //If the new value is different than last sent, send new value.

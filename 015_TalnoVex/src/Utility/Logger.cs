@@ -27,7 +27,7 @@ namespace Utility
         /// this file.
         /// </summary>
         private static string _fileName = "Log." + StringTools.ToTimeTag(DateTime.Now) + ".txt";
-        private static string logFileName = oldLogFilePath + "\\" +_fileName;
+        private static string logFileName = System.IO.Path.Combine(oldLogFilePath, _fileName);
         private static bool logFileIsNew = false; 
         /// <summary>
         /// Holds the most recent trace lines, up to BoardConfig.DumpCount of them.
@@ -116,7 +116,7 @@ namespace Utility
                     var file = new System.IO.FileInfo(logFileName);
                     if (file.Length > MAX_FILE_SIZE)
                     {
-                        string oldLogFile = oldLogFilePath + "\\Log " + DateTime.Now.ToString("yyyy-MM-dd") + ".txt";
+                        string oldLogFile = System.IO.Path.Combine(oldLogFilePath, "Log " + DateTime.Now.ToString("yyyy-MM-dd") + ".txt");
 
                         if (!System.IO.File.Exists(oldLogFile))
                             System.IO.File.Move(logFileName, oldLogFile);

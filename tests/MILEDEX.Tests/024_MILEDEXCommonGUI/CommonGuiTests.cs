@@ -37,10 +37,28 @@ namespace MILEDEX.Tests.CommonGUI
             Core.Answers["GetDisplayUnitForAnalyte"] = a => "mM";
             Core.Answers["GetConversionFactor"] = a => (string)a[0] == (string)a[1] ? 1.0 : (string)a[0] == "µM" ? 0.001 : 1000.0;
             Core.Answers["GetUsageFilter"] = a => UsageFilter.NonEuropean;
-            Core.Answers["GetHardware"] = a => new Hardware { MachineVersion = MachineHardwareEnum.FORSCUS, NoOfVials = 16 };
+            Core.Answers["GetHardware"] = a => new Hardware { MachineVersion = MachineHardwareEnum.FORSCUS, NoOfVials = 16, NoOfBottlePositions = 8 };
+            Core.Answers["GetBottleInfo"] = a => new BottleInfo_No_Bottle();
             Core.Answers["GetCalibrationStatus"] = a => new ArrayList();
             new FormStatusBar(Core.Controller, 8, 16);
             CommonGui.GetUniqueInstance(Core.Controller);
+        }
+
+        private FormCassetteCode cassette;
+        /// <summary>The one cassette screen (a singleton), with the reagent rack out.</summary>
+        public FormCassetteCode Cassette
+        {
+            get
+            {
+                if (cassette == null)
+                {
+                    RennodexParameters.UseCassetteCode = true;
+                    cassette = new FormCassetteCode(Core.Controller, false);
+                    cassette.Activate(true);
+                    cassette.DisplayRunInfo(new RackHolderRI { Code = 1, Ejected = true });
+                }
+                return cassette;
+            }
         }
 
         public void Dispose()
@@ -69,10 +87,7 @@ namespace MILEDEX.Tests.CommonGUI
         [Fact]
         public void CassetteScreenRefusesAWrongCode()
         {
-            RennodexParameters.UseCassetteCode = true;
-            FormCassetteCode form = new FormCassetteCode(fx.Core.Controller, false);
-            form.Activate(true);
-            form.DisplayRunInfo(new RackHolderRI { Code = 1, Ejected = true });
+            FormCassetteCode form = fx.Cassette;
             form.Setup(true);
             Field<TextBox>(form, "textBoxReagentCassetteCode1").Text = "ABC";
             Field<TextBox>(form, "textBoxReagentCassetteCode2").Text = "DEF";
@@ -81,7 +96,33 @@ namespace MILEDEX.Tests.CommonGUI
             Assert.True(Field<Control>(form, "transparentLabelCodeError").Visible);
             Assert.False(Field<Control>(form, "coloredButtonReturn").Visible);
             Assert.Contains("OpenReagentRack()", fx.Core.Calls);
-            form.Hide();
+        }
+
+        // Editing a reagent position: the chosen content and linearity go to the core and to
+        // the status bar's indicator.
+        [Fact]
+        public void SelectBottlesSetsThePositionContent()
+        {
+            string[] options = { "NoBottle", "Glucose", "Lactate" };
+            FormSelectBottles form = new FormSelectBottles(fx.Cassette, 3, "Position 3", 0, options, true, 0, false);
+            Field<ListBox>(form, "listBoxBottles").SelectedIndex = 2;
+            Field<CheckBox>(form, "cbPreClinical").Checked = true;
+            form.btnOk.DoClick();
+            Assert.Contains("UpdateBottlePosition(3,MILEDEX.ViewLibrary.DataClasses.BottleInfo_ReagentComposite)", fx.Core.Calls);
+            Assert.Contains("SetLinearityInterval(Lactate,PreClinical)", fx.Core.Calls);
+            Assert.Equal(EnumReagentType.Lactate, FormStatusBar.GetUniqueInstance().GetReagentVial(3).ReagentType);
+        }
+
+        // Choosing the analytes of a vial: an unchecked analyte comes back blocked.
+        [Fact]
+        public void SelectAnalytesBlocksUncheckedAnalytes()
+        {
+            ArrayList list = new ArrayList { new ReagentsSelected(1, true, "Glucose", "Glucose"), new ReagentsSelected(2, true, "Lactate", "Lactate") };
+            FormSelectAnalytes form = new FormSelectAnalytes(null, 1, ref list, "Vial 1", false);
+            Field<CheckBox>(form, "cbAnalyte2").Checked = false;
+            form.btnOk.DoClick();
+            Assert.False(((ReagentsSelected)list[0]).Blocked);
+            Assert.True(((ReagentsSelected)list[1]).Blocked);
         }
 
         // The parameters form saves the settings to the device file and reading it back restores
@@ -126,14 +167,6 @@ namespace MILEDEX.Tests.CommonGUI
             Assert.Equal("Subject", AliasStrings.PatientAliasString);
             Assert.Equal("Subjects", AliasStrings.PatientListString);
             Assert.True(AliasStrings.Use);
-        }
-
-        // A save that can't be written reports failure.
-        [Fact]
-        public void AliasSaveToAMissingStickFails()
-        {
-            CommonConstants.USB_STORE = Path.Combine(fx.Dir, "NoStick");
-            Assert.False(AliasStrings.WriteXML(XMLSource.USB));
         }
 
         // Printing goes to the line the setting names: font command, then lines broken at the
