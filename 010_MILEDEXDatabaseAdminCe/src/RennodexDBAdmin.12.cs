@@ -40,15 +40,15 @@ namespace MILEDEX.DatabaseAdminCe
                 // FORSCUS hardware value, so the two read back the same.
                 switch (hwVersion)
                 {
-                    case RENNODEXHardwareVersion.AlleLiaRev1:
+                    case RENNODEXHardwareVersion.hwvOldRENNODEX:
                         // The enum value is cast to Int32 so that it is stored in the Int column
                         // as its number rather than as its name.
-                        this.UpdateMachine(defSerialNo, Machine_Hardware, SqlDbType.Int, (Int32)RENNODEXHardwareVersion.AlleLiaRev1);
+                        this.UpdateMachine(defSerialNo, Machine_Hardware, SqlDbType.Int, (Int32)RENNODEXHardwareVersion.hwvOldRENNODEX);
                         this.UpdateMachine(defSerialNo, Machine_HatchTriggerPosition, SqlDbType.Int, 1132500);
                         break;
-                    case RENNODEXHardwareVersion.FORSCUS:
-                    case RENNODEXHardwareVersion.AlleLia:
-                        this.UpdateMachine(defSerialNo, Machine_Hardware, SqlDbType.Int, (Int32)RENNODEXHardwareVersion.FORSCUS);
+                    case RENNODEXHardwareVersion.hwvFORSCUS:
+                    case RENNODEXHardwareVersion.hwvNewRENNODEX:
+                        this.UpdateMachine(defSerialNo, Machine_Hardware, SqlDbType.Int, (Int32)RENNODEXHardwareVersion.hwvFORSCUS);
                         this.UpdateMachine(defSerialNo, Machine_HatchTriggerPosition, SqlDbType.Int, 1146244);
                         break;
                     default:
@@ -81,7 +81,7 @@ namespace MILEDEX.DatabaseAdminCe
 
                 // This is an if/else, not a switch. Every version other than AlleLiaRev1 takes
                 // the else branch, including values that the switches above and below skip.
-                if (hwVersion == RENNODEXHardwareVersion.AlleLiaRev1)
+                if (hwVersion == RENNODEXHardwareVersion.hwvOldRENNODEX)
                 {
                     // These literals are unsigned (the "u" suffix) but are written to Int columns.
                     // This works only while they stay within the Int32 range.
@@ -302,7 +302,7 @@ namespace MILEDEX.DatabaseAdminCe
                 // created.
                 switch (hwVersion)
                 {
-                    case RENNODEXHardwareVersion.AlleLiaRev1:
+                    case RENNODEXHardwareVersion.hwvOldRENNODEX:
                         // AlleLiaRev1 defines a VialLock position but no ReagentAnalysis or
                         // VialAnalysis position. FORSCUS and AlleLia define the analysis
                         // positions but no VialLock. Code that looks up positions by name must
@@ -316,8 +316,8 @@ namespace MILEDEX.DatabaseAdminCe
                         // The shutdown lock enables only one axis, and that axis is set to 0.
                         this.AddXYZPosition_Special(XYZPositionName_ShutdownLock, 1147392, false, 0, false, 0, false, 0, true, 0, false, 0, false, 0);
                         break;
-                    case RENNODEXHardwareVersion.FORSCUS:
-                    case RENNODEXHardwareVersion.AlleLia:
+                    case RENNODEXHardwareVersion.hwvFORSCUS:
+                    case RENNODEXHardwareVersion.hwvNewRENNODEX:
                         this.AddXYZPosition_Special(XYZPositionName_Normal, WashBinPos_FORSCUS, false, 0, true, VIAL_ANALYSIS_POSITION_FORSCUS, true, HATCH_CLOSE_POSITION_FORSCUS, true, 205000, false, 0, false, 0); // Normal Useage
                         this.AddXYZPosition_Special(XYZPositionName_ReagentLoad, WashBinPos_FORSCUS, false, 0, true, REAGENT_LOAD_POSITION_FORSCUS, true, HATCH_OPEN_POSITION_FORSCUS, true, 205000, false, 0, false, 0); // Normal Useage
                         this.AddXYZPosition_Special(XYZPositionName_VialLoad, WashBinPos_FORSCUS, false, 0, true, VIAL_LOAD_POSITION_FORSCUS, true, HATCH_OPEN_POSITION_FORSCUS, true, 205000, false, 0, false, 0); // Normal Useage
@@ -343,7 +343,7 @@ namespace MILEDEX.DatabaseAdminCe
 
                 switch (hwVersion)
                 {
-                    case RENNODEXHardwareVersion.AlleLiaRev1:
+                    case RENNODEXHardwareVersion.hwvOldRENNODEX:
 	                    // Normal wash position
 		                this.AddRackHolder (0, MACHINE_NR, 0, false, 0, GetXYZPositionFromName (XYZPositionName_ReagentLoad), GetXYZPositionFromName (XYZPositionName_ReagentMix), GetXYZPositionFromName (XYZPositionName_Normal));			// Dummy Rack
 		                this.AddXYZPosition_Special(XYZPositionName_Wash, 1147392, false, 0, false, 0 , false, 0, true, 14080, false, 0, false, 0);																// RackHolder 0 position 0
@@ -356,8 +356,8 @@ namespace MILEDEX.DatabaseAdminCe
                         this.UpdateMachine(MACHINE_NR, Machine_WashbinPosition_nullable, SqlDbType.Int, XYZPositionToSave);
                         break;
                     
-                    case RENNODEXHardwareVersion.FORSCUS:
-                    case RENNODEXHardwareVersion.AlleLia:
+                    case RENNODEXHardwareVersion.hwvFORSCUS:
+                    case RENNODEXHardwareVersion.hwvNewRENNODEX:
 	                    // Normal wash position
                         this.AddRackHolder(0, MACHINE_NR, 0, false, 0, GetXYZPositionFromName(XYZPositionName_ReagentLoad), GetXYZPositionFromName(XYZPositionName_ReagentMix), GetXYZPositionFromName(XYZPositionName_ReagentAnalysis));			// Dummy Rack
                         this.AddXYZPosition_Special(XYZPositionName_Wash, WashBinPos_FORSCUS, false, 0, false, 0 , false, 0, true, 24000, false, 0, false, 0);																// RackHolder 0 position 0
@@ -374,13 +374,13 @@ namespace MILEDEX.DatabaseAdminCe
                 //-       NORMAL REAGENT LOAD
                 switch (hwVersion)
                 {
-                    case RENNODEXHardwareVersion.AlleLiaRev1:
+                    case RENNODEXHardwareVersion.hwvOldRENNODEX:
 		                // Normal reagent load
 		                this.AddRackHolder(1, MACHINE_NR, 1, true, 1000, GetXYZPositionFromName(XYZPositionName_ReagentLoad), GetXYZPositionFromName(XYZPositionName_ReagentMix), GetXYZPositionFromName(XYZPositionName_Normal));			// Normal
                         break;
 
-                    case RENNODEXHardwareVersion.FORSCUS:
-                    case RENNODEXHardwareVersion.AlleLia:
+                    case RENNODEXHardwareVersion.hwvFORSCUS:
+                    case RENNODEXHardwareVersion.hwvNewRENNODEX:
 		                // This rack holder is created with flag true, unlike holders 0, 2 and 3.
 		                this.AddRackHolder(1, MACHINE_NR, 1, true, 1000, GetXYZPositionFromName(XYZPositionName_ReagentLoad), GetXYZPositionFromName(XYZPositionName_ReagentMix), GetXYZPositionFromName(XYZPositionName_ReagentAnalysis));			// Normal
                         break;
@@ -392,7 +392,7 @@ namespace MILEDEX.DatabaseAdminCe
                 //------------------------------        N O R M A L - V I A L   X,Y,Z   P O S I T I O N ' S
                 switch (hwVersion)
                 {
-                    case RENNODEXHardwareVersion.AlleLiaRev1:
+                    case RENNODEXHardwareVersion.hwvOldRENNODEX:
 		                // Normal control vial load
 		                this.AddRackHolder(2, MACHINE_NR, 2, false, 1000, GetXYZPositionFromName(XYZPositionName_VialLoad), GetXYZPositionFromName(XYZPositionName_VialLock), GetXYZPositionFromName(XYZPositionName_Normal));
                         // The rack type must be added before vial locations name RACK_TYPE_VIAL
@@ -412,8 +412,8 @@ namespace MILEDEX.DatabaseAdminCe
                         // and locations exist.
                         this.UpdateRackHolder(2, RACK_TYPE_VIAL, 0);        // Change rack Type to "Vial" rack;      Select RackID = 2 and assign RackTypeID = 0 
                         break;
-                    case RENNODEXHardwareVersion.FORSCUS:
-                    case RENNODEXHardwareVersion.AlleLia:
+                    case RENNODEXHardwareVersion.hwvFORSCUS:
+                    case RENNODEXHardwareVersion.hwvNewRENNODEX:
 		                // Normal control vial load. Vial Analysis position comes from rack holder 1!
 		                this.AddRackHolder(2, MACHINE_NR, 1, false, 1000, GetXYZPositionFromName(XYZPositionName_VialLoad), GetXYZPositionFromName(XYZPositionName_ReagentMix),GetXYZPositionFromName(XYZPositionName_VialAnalysis));
                         this.AddRackType("Vial rack FORSCUS", false, true, RACK_TYPE_VIAL);
@@ -460,7 +460,7 @@ namespace MILEDEX.DatabaseAdminCe
 
 // Reagent Pierce and Load
 
-                if (hwVersion == RENNODEXHardwareVersion.AlleLiaRev1)
+                if (hwVersion == RENNODEXHardwareVersion.hwvOldRENNODEX)
                 { 
                     // Rack holder 3 uses the same third position choice as the other holders:
                     // Normal on AlleLiaRev1 and ReagentAnalysis otherwise.
@@ -476,7 +476,7 @@ namespace MILEDEX.DatabaseAdminCe
 
                 switch (hwVersion)
                 {
-                    case RENNODEXHardwareVersion.AlleLiaRev1:
+                    case RENNODEXHardwareVersion.hwvOldRENNODEX:
 		                // Normal 
 	                    this.AddXYZPositionCannula_Reagent_RENNODEXClassic(XYZPositionName_Reagent1, Reagent1Pos, DEFAULT_STEPPER_MOTOR_POSITION_ReagentAnalysisPosition, MoveZReagent, 1);
 	                    this.AddXYZPositionCannula_Reagent_RENNODEXClassic(XYZPositionName_Reagent2, Reagent2Pos, DEFAULT_STEPPER_MOTOR_POSITION_ReagentAnalysisPosition, MoveZReagent, 2);
@@ -492,8 +492,8 @@ namespace MILEDEX.DatabaseAdminCe
 	                    this.AddXYZPositionCannula_Reagent_RENNODEXClassic(XYZPositionName_Reagent5Pierce, Reagent5PosPierce, DEFAULT_STEPPER_MOTOR_POSITION_ReagentAnalysisPosition, 37320, 5);
 	                    this.AddXYZPositionCannula_Reagent_RENNODEXClassic(XYZPositionName_Calibrator1Pierce, CalibratorPosPierce, DEFAULT_STEPPER_MOTOR_POSITION_ReagentAnalysisPosition, 37320, 6);
                         break;
-                    case RENNODEXHardwareVersion.FORSCUS:
-                    case RENNODEXHardwareVersion.AlleLia:
+                    case RENNODEXHardwareVersion.hwvFORSCUS:
+                    case RENNODEXHardwareVersion.hwvNewRENNODEX:
 	                    // FORSCUS and AlleLia add two extra bottle slots, 7 and 8. AlleLiaRev1
 	                    // does not define them.
 	                    this.AddXYZPositionCannula_Reagent_Bottle(XYZPositionName_Reagent1, 1475840, REAGENT_ANALYSIS_POSITION_FORSCUS, 205000, 1);
@@ -529,7 +529,7 @@ namespace MILEDEX.DatabaseAdminCe
                 // The extra bottles are linked only where their positions were created. Only the
                 // first six slots are added with true for the flag that the extra slots get as
                 // false.
-                if (hwVersion != RENNODEXHardwareVersion.AlleLiaRev1)
+                if (hwVersion != RENNODEXHardwareVersion.hwvOldRENNODEX)
                 {
                     this.AddBottlePosition(7, RACK_TYPE_CUSTOM_RACK, 0, false, GetXYZPositionFromName(XYZPositionName_ExtraBottlePosition1), GetXYZPositionFromName(XYZPositionName_ExtraBottlePosition1Pierce), 9);
                     this.AddBottlePosition(8, RACK_TYPE_CUSTOM_RACK, 0, false, GetXYZPositionFromName(XYZPositionName_ExtraBottlePosition2), GetXYZPositionFromName(XYZPositionName_ExtraBottlePosition2Pierce), 8);
@@ -541,12 +541,12 @@ namespace MILEDEX.DatabaseAdminCe
                                 
                 switch (hwVersion)
                 {
-                    case RENNODEXHardwareVersion.AlleLiaRev1:
+                    case RENNODEXHardwareVersion.hwvOldRENNODEX:
 		                // Vial offset adjustment
 	                    this.AddXYZPositionCannula_Vial_RENNODEXClassic("XZOffsetAdjustmentPosition", VialPos1Pos, DEFAULT_STEPPER_MOTOR_POSITION_VialAnalysisPosition, 14080, 1);
                         break;
-                    case RENNODEXHardwareVersion.FORSCUS:
-                    case RENNODEXHardwareVersion.AlleLia:
+                    case RENNODEXHardwareVersion.hwvFORSCUS:
+                    case RENNODEXHardwareVersion.hwvNewRENNODEX:
 		                // Vial offset adjustment
 	                    this.AddXYZPositionCannula_Reagent_Vial("XZOffsetAdjustmentPosition", 1475840, VIAL_ANALYSIS_POSITION_FORSCUS, 24000, 1);
                         break;

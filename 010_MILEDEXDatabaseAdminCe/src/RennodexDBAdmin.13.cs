@@ -25,15 +25,16 @@ namespace MILEDEX.DatabaseAdminCe
             {
                 // && short-circuits, so a backup is copied only when the local database file is
                 // missing. When the file is missing and no backup can be copied, a blank database
-                // with the Isces hardware defaults is created instead.
-                if (!File.Exists(DATABASE_FULL_FILE_NAME) && !this.CopyBackupIfOneCanBeFound())	// Only copy if we don't already have a local database. 
+                // with the FORSCUS hardware defaults is created instead.
+                if (!File.Exists(DATABASE_FULL_FILE_NAME) && !CopyBackupIfOneCanBeFound())	// Only copy if we don't already have a local database. 
                 {
                     //	Database file is missing and no backup could be copied, try to create a new database file. 
                     CreateBlankDatabase(); // Create a new Database file. 
 
-                    // Add Isces HW Defaults to the new Database.
-                    RENNODEXHardwareVersion hwVersion = RENNODEXHardwareVersion.Isces;
-                    // A newly created database always gets the Isces defaults, whatever hardware
+                    // Add FORSCUS HW Defaults to the new Database (AddDefaults seeds positions,
+                    // rack holders and vials only for the versions it names).
+                    RENNODEXHardwareVersion hwVersion = RENNODEXHardwareVersion.hwvFORSCUS;
+                    // A newly created database always gets these defaults, whatever hardware
                     // it runs on.
                     this.AddDefaults(hwVersion);
                 }

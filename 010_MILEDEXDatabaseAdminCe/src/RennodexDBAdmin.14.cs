@@ -7,17 +7,7 @@ using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
 using MILEDEX.Database;
-using MILEDEX.Database.Datatypes;
-using MILEDEX.Database.Methodes;
-using Common;
-using Common.Parameters;
-using DBLib;
-using OSAccess;
-using Settings = Common.Settings;
 using System.Data;
-using Common_FORSCUS;
-using Common_FORSCUS.Defines;
-using Common_FORSCUS.Settings;
 using Microsoft.Win32;
 
 namespace MILEDEX.DatabaseAdminCe

@@ -3,8 +3,6 @@ using System.Text;
 using System.Data;
 using System.Data.SqlServerCe;
 using System.Windows.Forms;
-using DBLib_FORSCUS;
-using OSAccess;
 using MILEDEX.Database;
 
 namespace MILEDEX.DatabaseAdminCe

@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Data.SqlServerCe;
-using MILEDEX.DataLayer;
 using MILEDEX.Database;
 
 namespace MILEDEX.DatabaseAdminCe
@@ -87,13 +86,13 @@ namespace MILEDEX.DatabaseAdminCe
                                             "\t{6} bit NOT NULL," + // HasBeenMixed
                                             "\t{7} bit NOT NULL)", // HasBeenPierced
                                      TABLENAME_Rack,
-                                     RackCassette.COLUMN_NAME_RackType,
-                                     RackCassette.COLUMN_NAME_IndividualCode,
-                                     RackCassette.COLUMN_NAME_ExpireDate,
-                                     RackCassette.COLUMN_NAME_Machine,
-                                     RackCassette.COLUMN_NAME_StartUsage,
+                                     Rack_RackType,
+                                     Rack_IndividualCode,
+                                     Rack_ExpireDate,
+                                     Rack_Machine,
+                                     Rack_StartUsage,
                                      Rack_HasBeenMixed,
-                                     RackCassette.COLUMN_NAME_HasBeenPierced
+                                     Rack_HasBeenPierced
                                      );
         }
 
@@ -110,13 +109,13 @@ namespace MILEDEX.DatabaseAdminCe
                 {
                     command.CommandText = ConstructInsertInto(
                         TABLENAME_Rack,
-                        RackCassette.COLUMN_NAME_RackType,
-                        RackCassette.COLUMN_NAME_IndividualCode,
-                        RackCassette.COLUMN_NAME_ExpireDate,
-                        RackCassette.COLUMN_NAME_Machine,
-                        RackCassette.COLUMN_NAME_StartUsage,
+                        Rack_RackType,
+                        Rack_IndividualCode,
+                        Rack_ExpireDate,
+                        Rack_Machine,
+                        Rack_StartUsage,
                         Rack_HasBeenMixed,
-                        RackCassette.COLUMN_NAME_HasBeenPierced);
+                        Rack_HasBeenPierced);
 
                     command.Parameters.Add("pRackType", SqlDbType.Int).Value = rackType;
                     command.Parameters.Add("pIndividualCode", SqlDbType.Int).Value = rackIndividualCode;
@@ -147,9 +146,9 @@ namespace MILEDEX.DatabaseAdminCe
             command.CommandText = string.Format(
                 "SELECT * FROM {0} WHERE {1} = ? AND {2} = ? AND {3} = ?",
                 TABLENAME_Rack,
-                RackCassette.COLUMN_NAME_RackType,
-                RackCassette.COLUMN_NAME_IndividualCode,
-                RackCassette.COLUMN_NAME_ExpireDate);
+                Rack_RackType,
+                Rack_IndividualCode,
+                Rack_ExpireDate);
 
             command.Parameters.Add("pRackType", SqlDbType.Int).Value = rackType;
             command.Parameters.Add("pIndividualCode", SqlDbType.Int).Value = rackIndividualCode;
@@ -202,13 +201,13 @@ namespace MILEDEX.DatabaseAdminCe
                     command.CommandText = string.Format(
                         "UPDATE {0} SET {1} = ?, {2} = ?, {3} = ?, {4} = ?  WHERE {5} = ? AND {6} = ? AND {7} = ?",
                         TABLENAME_Rack,
-                        RackCassette.COLUMN_NAME_Machine,
-                        RackCassette.COLUMN_NAME_StartUsage,
+                        Rack_Machine,
+                        Rack_StartUsage,
                         Rack_HasBeenMixed,
-                        RackCassette.COLUMN_NAME_HasBeenPierced,
-                        RackCassette.COLUMN_NAME_RackType,
-                        RackCassette.COLUMN_NAME_IndividualCode,
-                        RackCassette.COLUMN_NAME_ExpireDate);
+                        Rack_HasBeenPierced,
+                        Rack_RackType,
+                        Rack_IndividualCode,
+                        Rack_ExpireDate);
                     // Positional binding: the four SET values come first, then the three WHERE
                     // keys, matching the placeholder order.
                     command.Parameters.Add("pMachine", SqlDbType.NVarChar, NVARCHAR_DEFAULT_SIZE).Value = machine;
@@ -293,9 +292,9 @@ namespace MILEDEX.DatabaseAdminCe
                                      RackHolder_Code,
                                      RackHolder_Machine,
                                      RackHolder_MotorCode,
-                                     RackHolder_RackTypeCode,
-                                     RackHolder_RackIndividualCode,
-                                     RackHolder_RackExpireDate,
+                                     RackHolder_RackTypeCode_nullable,
+                                     RackHolder_RackIndividualCode_nullable,
+                                     RackHolder_RackExpireDate_nullable,
                                      RackHolder_RackCanBeRemoved,
                                      RackHolder_Speed,
                                      RackHolder_LoadPos,
@@ -351,7 +350,7 @@ namespace MILEDEX.DatabaseAdminCe
                 {
                     command.CommandText = string.Format(
                         "UPDATE {0} SET {1} = ?, {2} = ? WHERE {3} = ?",
-                        TABLENAME_RackHolder, RackHolder_RackTypeCode, RackHolder_RackIndividualCode, RackHolder_Code);
+                        TABLENAME_RackHolder, RackHolder_RackTypeCode_nullable, RackHolder_RackIndividualCode_nullable, RackHolder_Code);
 
                     command.Parameters.Add("pRackTypeCode", SqlDbType.Int).Value = rackTypeCode;
                     command.Parameters.Add("pRackIndividualCode", SqlDbType.Int).Value = rackIndividualCode;
@@ -380,7 +379,7 @@ namespace MILEDEX.DatabaseAdminCe
                 {
                     command.CommandText = string.Format(
                         "UPDATE {0} SET {1} = ?, {2} = ?, {3} = ? WHERE {4} = ?",
-                        TABLENAME_RackHolder, RackHolder_RackTypeCode, RackHolder_RackIndividualCode, RackHolder_RackExpireDate, RackHolder_Code);
+                        TABLENAME_RackHolder, RackHolder_RackTypeCode_nullable, RackHolder_RackIndividualCode_nullable, RackHolder_RackExpireDate_nullable, RackHolder_Code);
 
                     command.Parameters.Add("pRackTypeCode", SqlDbType.Int).Value = rackTypeCode;
                     command.Parameters.Add("pRackIndividualCode", SqlDbType.Int).Value = rackIndividualCode;
@@ -410,7 +409,7 @@ namespace MILEDEX.DatabaseAdminCe
                 {
                     command.CommandText = string.Format(
                         "UPDATE {0} SET {1} = ?, {2} = ?, {3} = ? WHERE {4} = ?",
-                        TABLENAME_RackHolder, RackHolder_RackTypeCode, RackHolder_RackIndividualCode, RackHolder_RackExpireDate, RackHolder_Code);
+                        TABLENAME_RackHolder, RackHolder_RackTypeCode_nullable, RackHolder_RackIndividualCode_nullable, RackHolder_RackExpireDate_nullable, RackHolder_Code);
 
                     // DBNull.Value is used rather than null so that each parameter is sent as an
                     // SQL NULL of its declared type.
@@ -442,7 +441,7 @@ namespace MILEDEX.DatabaseAdminCe
                                             "\t{4} bit NOT NULL " +  // ProductionRack
                                             ")",
                                      TABLENAME_RackType,
-                                     RackType_Code,
+                                     RackType_TypeCode,
                                      RackType_MILEDEXReference_nullable,
                                      RackType_Reusable,
                                      RackType_ProductionRack
@@ -462,7 +461,7 @@ namespace MILEDEX.DatabaseAdminCe
                 using (SqlCeCommand command = mainConnection.CreateCommand())
                 {
                     command.CommandText = ConstructInsertInto(
-                        TABLENAME_RackType, RackType_Code, RackType_MILEDEXReference_nullable, RackType_Reusable, RackType_ProductionRack);
+                        TABLENAME_RackType, RackType_TypeCode, RackType_MILEDEXReference_nullable, RackType_Reusable, RackType_ProductionRack);
 
                     command.Parameters.Add("pTypeCode", SqlDbType.Int).Value = typeCode;
                     command.Parameters.Add("pMILEDEXReference", SqlDbType.NVarChar, NVARCHAR_DEFAULT_SIZE).Value = miledexRef;         

@@ -3,9 +3,7 @@ using System.Text;
 using MILEDEX.Database;
 using MILEDEX.DatabaseAdminCe;
 using System.Data.SqlServerCe;
-using MILEDEX.Common.Logging;
 using System.Windows.Forms;
-using MILEDEX.Common.DomainObjects;
 using System.Configuration.Provider;
 
 namespace MILEDEX.DatabaseAdminCe
@@ -19,31 +17,31 @@ namespace MILEDEX.DatabaseAdminCe
         {
             // Glutamate and urea have only a Normal interval row, so there are no PreClinical
             // updates for them.
-            UpdateMediumControlConstraint("GlucoseReagent", IDatabase.XYZPositionName_Normal, RESPONSE_LIMIT_MAX_AutoControl_Medium_Glucose_Normal, RESPONSE_LIMIT_MIN_AutoControl_Medium_Glucose_Normal);
+            UpdateMediumControlConstraint("GlucoseReagent", XYZPositionName_Normal, RESPONSE_LIMIT_MAX_AutoControl_Medium_Glucose_Normal, RESPONSE_LIMIT_MIN_AutoControl_Medium_Glucose_Normal);
             UpdateMediumControlConstraint("GlucoseReagent", "PreClinical", RESPONSE_LIMIT_MAX_AutoControl_Medium_Glucose_PreClinical, RESPONSE_LIMIT_MIN_AutoControl_Medium_Glucose_PreClinical);
-            UpdateMediumControlConstraint("LactateReagent", IDatabase.XYZPositionName_Normal, RESPONSE_LIMIT_MAX_AutoControl_Medium_Lactate_Normal, RESPONSE_LIMIT_MIN_AutoControl_Medium_Lactate_Normal);
+            UpdateMediumControlConstraint("LactateReagent", XYZPositionName_Normal, RESPONSE_LIMIT_MAX_AutoControl_Medium_Lactate_Normal, RESPONSE_LIMIT_MIN_AutoControl_Medium_Lactate_Normal);
             UpdateMediumControlConstraint("LactateReagent", "PreClinical", RESPONSE_LIMIT_MAX_AutoControl_Medium_Lactate_PreClinical, RESPONSE_LIMIT_MIN_AutoControl_Medium_Lactate_PreClinical);
-            UpdateMediumControlConstraint("PyruvateReagent", IDatabase.XYZPositionName_Normal, RESPONSE_LIMIT_MAX_AutoControl_Medium_Pyruvate_Normal, RESPONSE_LIMIT_MIN_AutoControl_Medium_Pyruvate_Normal);
+            UpdateMediumControlConstraint("PyruvateReagent", XYZPositionName_Normal, RESPONSE_LIMIT_MAX_AutoControl_Medium_Pyruvate_Normal, RESPONSE_LIMIT_MIN_AutoControl_Medium_Pyruvate_Normal);
             UpdateMediumControlConstraint("PyruvateReagent", "PreClinical", RESPONSE_LIMIT_MAX_AutoControl_Medium_Pyruvate_PreClinical, RESPONSE_LIMIT_MIN_AutoControl_Medium_Pyruvate_PreClinical);
-            UpdateMediumControlConstraint("GlycerolReagent", IDatabase.XYZPositionName_Normal, RESPONSE_LIMIT_MAX_AutoControl_Medium_Glycerol_Normal, RESPONSE_LIMIT_MIN_AutoControl_Medium_Glycerol_Normal);
+            UpdateMediumControlConstraint("GlycerolReagent", XYZPositionName_Normal, RESPONSE_LIMIT_MAX_AutoControl_Medium_Glycerol_Normal, RESPONSE_LIMIT_MIN_AutoControl_Medium_Glycerol_Normal);
             UpdateMediumControlConstraint("GlycerolReagent", "PreClinical", RESPONSE_LIMIT_MAX_AutoControl_Medium_Glycerol_PreClinical, RESPONSE_LIMIT_MIN_AutoControl_Medium_Glycerol_PreClinical);
-            UpdateMediumControlConstraint("GlutamateReagent", IDatabase.XYZPositionName_Normal, RESPONSE_LIMIT_MAX_AutoControl_Medium_Glutamate_Normal, RESPONSE_LIMIT_MIN_AutoControl_Medium_Glutamate_Normal);
-            UpdateMediumControlConstraint("UreaReagent", IDatabase.XYZPositionName_Normal, RESPONSE_LIMIT_MAX_AutoControl_Medium_Urea_Normal, RESPONSE_LIMIT_MIN_AutoControl_Medium_Urea_Normal);
+            UpdateMediumControlConstraint("GlutamateReagent", XYZPositionName_Normal, RESPONSE_LIMIT_MAX_AutoControl_Medium_Glutamate_Normal, RESPONSE_LIMIT_MIN_AutoControl_Medium_Glutamate_Normal);
+            UpdateMediumControlConstraint("UreaReagent", XYZPositionName_Normal, RESPONSE_LIMIT_MAX_AutoControl_Medium_Urea_Normal, RESPONSE_LIMIT_MIN_AutoControl_Medium_Urea_Normal);
         }
         public void UpdateElevatedControlsConstraints()
         {
             // These are the same reagent and interval pairs as the medium control update, using
             // the high limit values.
-            UpdateElevatedControlConstraint("GlucoseReagent", IDatabase.XYZPositionName_Normal, RESPONSE_LIMIT_MAX_AutoControl_High_Glucose_Normal, RESPONSE_LIMIT_MIN_AutoControl_High_Glucose_Normal);
+            UpdateElevatedControlConstraint("GlucoseReagent", XYZPositionName_Normal, RESPONSE_LIMIT_MAX_AutoControl_High_Glucose_Normal, RESPONSE_LIMIT_MIN_AutoControl_High_Glucose_Normal);
             UpdateElevatedControlConstraint("GlucoseReagent", "PreClinical", RESPONSE_LIMIT_MAX_AutoControl_High_Glucose_PreClinical, RESPONSE_LIMIT_MIN_AutoControl_High_Glucose_PreClinical);
-            UpdateElevatedControlConstraint("LactateReagent", IDatabase.XYZPositionName_Normal, RESPONSE_LIMIT_MAX_AutoControl_High_Lactate_Normal, RESPONSE_LIMIT_MIN_AutoControl_High_Lactate_Normal);
+            UpdateElevatedControlConstraint("LactateReagent", XYZPositionName_Normal, RESPONSE_LIMIT_MAX_AutoControl_High_Lactate_Normal, RESPONSE_LIMIT_MIN_AutoControl_High_Lactate_Normal);
             UpdateElevatedControlConstraint("LactateReagent", "PreClinical", RESPONSE_LIMIT_MAX_AutoControl_High_Lactate_PreClinical, RESPONSE_LIMIT_MIN_AutoControl_High_Lactate_PreClinical);
-            UpdateElevatedControlConstraint("PyruvateReagent", IDatabase.XYZPositionName_Normal, RESPONSE_LIMIT_MAX_AutoControl_High_Pyruvate_Normal, RESPONSE_LIMIT_MIN_AutoControl_High_Pyruvate_Normal);
+            UpdateElevatedControlConstraint("PyruvateReagent", XYZPositionName_Normal, RESPONSE_LIMIT_MAX_AutoControl_High_Pyruvate_Normal, RESPONSE_LIMIT_MIN_AutoControl_High_Pyruvate_Normal);
             UpdateElevatedControlConstraint("PyruvateReagent", "PreClinical", RESPONSE_LIMIT_MAX_AutoControl_High_Pyruvate_PreClinical, RESPONSE_LIMIT_MIN_AutoControl_High_Pyruvate_PreClinical);
-            UpdateElevatedControlConstraint("GlycerolReagent", IDatabase.XYZPositionName_Normal, RESPONSE_LIMIT_MAX_AutoControl_High_Glycerol_Normal, RESPONSE_LIMIT_MIN_AutoControl_High_Glycerol_Normal);
+            UpdateElevatedControlConstraint("GlycerolReagent", XYZPositionName_Normal, RESPONSE_LIMIT_MAX_AutoControl_High_Glycerol_Normal, RESPONSE_LIMIT_MIN_AutoControl_High_Glycerol_Normal);
             UpdateElevatedControlConstraint("GlycerolReagent", "PreClinical", RESPONSE_LIMIT_MAX_AutoControl_High_Glycerol_PreClinical, RESPONSE_LIMIT_MIN_AutoControl_High_Glycerol_PreClinical);
-            UpdateElevatedControlConstraint("GlutamateReagent", IDatabase.XYZPositionName_Normal, RESPONSE_LIMIT_MAX_AutoControl_High_Glutamate_Normal, RESPONSE_LIMIT_MIN_AutoControl_High_Glutamate_Normal);
-            UpdateElevatedControlConstraint("UreaReagent", IDatabase.XYZPositionName_Normal, RESPONSE_LIMIT_MAX_AutoControl_High_Urea_Normal, RESPONSE_LIMIT_MIN_AutoControl_High_Urea_Normal);
+            UpdateElevatedControlConstraint("GlutamateReagent", XYZPositionName_Normal, RESPONSE_LIMIT_MAX_AutoControl_High_Glutamate_Normal, RESPONSE_LIMIT_MIN_AutoControl_High_Glutamate_Normal);
+            UpdateElevatedControlConstraint("UreaReagent", XYZPositionName_Normal, RESPONSE_LIMIT_MAX_AutoControl_High_Urea_Normal, RESPONSE_LIMIT_MIN_AutoControl_High_Urea_Normal);
         }
 
         /// <summary>
@@ -116,6 +114,7 @@ namespace MILEDEX.DatabaseAdminCe
 
         public double GetDetectionLimit(string reagentTypeName, string li)
         {
+            this.OpenConnection();
             try
             {
                 using (SqlCeCommand cmd = mainConnection.CreateCommand())
@@ -205,11 +204,11 @@ namespace MILEDEX.DatabaseAdminCe
                 case "NRM":
                     {
                         strBuilder.Append("Normal linearity interval:\n");
-                        AskForDetectionLimit(IDatabase.PRODUCTION_TEST_MAJOR_Glucose, IDatabase.XYZPositionName_Normal, cmd, strBuilder, "mmol/L");
-                        AskForDetectionLimit("Lactate", IDatabase.XYZPositionName_Normal, cmd, strBuilder, "mmol/L");
-                        AskForDetectionLimit("Pyruvate", IDatabase.XYZPositionName_Normal, cmd, strBuilder, "µmol/L");
-                        AskForDetectionLimit("Glycerol", IDatabase.XYZPositionName_Normal, cmd, strBuilder, "µmol/L");
-                        AskForDetectionLimit("Glutamate", IDatabase.XYZPositionName_Normal, cmd, strBuilder, "µmol/L");
+                        AskForDetectionLimit(PRODUCTION_TEST_MAJOR_Glucose, XYZPositionName_Normal, cmd, strBuilder, "mmol/L");
+                        AskForDetectionLimit("Lactate", XYZPositionName_Normal, cmd, strBuilder, "mmol/L");
+                        AskForDetectionLimit("Pyruvate", XYZPositionName_Normal, cmd, strBuilder, "µmol/L");
+                        AskForDetectionLimit("Glycerol", XYZPositionName_Normal, cmd, strBuilder, "µmol/L");
+                        AskForDetectionLimit("Glutamate", XYZPositionName_Normal, cmd, strBuilder, "µmol/L");
                         strBuilder.Append("\n");
                     }
                     break;
@@ -218,7 +217,7 @@ namespace MILEDEX.DatabaseAdminCe
                 case "PRE":
                     {
                         strBuilder.Append("Low linearity interval:\n");
-                        AskForDetectionLimit(IDatabase.PRODUCTION_TEST_MAJOR_Glucose, "PreClinical", cmd, strBuilder, "mmol/L");
+                        AskForDetectionLimit(PRODUCTION_TEST_MAJOR_Glucose, "PreClinical", cmd, strBuilder, "mmol/L");
                         AskForDetectionLimit("Lactate", "PreClinical", cmd, strBuilder, "mmol/L");
                         AskForDetectionLimit("Pyruvate", "PreClinical", cmd, strBuilder, "µmol/L");
                         AskForDetectionLimit("Glycerol", "PreClinical", cmd, strBuilder, "µmol/L");
@@ -228,17 +227,17 @@ namespace MILEDEX.DatabaseAdminCe
                 case "GLU":
                     {
                         strBuilder.Append("Normal linearity interval:\n");
-                        AskForDetectionLimit(IDatabase.PRODUCTION_TEST_MAJOR_Glucose, IDatabase.XYZPositionName_Normal, cmd, strBuilder, "mmol/L");
+                        AskForDetectionLimit(PRODUCTION_TEST_MAJOR_Glucose, XYZPositionName_Normal, cmd, strBuilder, "mmol/L");
                         strBuilder.Append("\n");
                         strBuilder.Append("Low linearity interval:\n");
-                        AskForDetectionLimit(IDatabase.PRODUCTION_TEST_MAJOR_Glucose, "PreClinical", cmd, strBuilder, "mmol/L");
+                        AskForDetectionLimit(PRODUCTION_TEST_MAJOR_Glucose, "PreClinical", cmd, strBuilder, "mmol/L");
                         strBuilder.Append("\n");
                     }
                     break;
                 case "LAC":
                     {
                         strBuilder.Append("Normal linearity interval:\n");
-                        AskForDetectionLimit("Lactate", IDatabase.XYZPositionName_Normal, cmd, strBuilder, "mmol/L");
+                        AskForDetectionLimit("Lactate", XYZPositionName_Normal, cmd, strBuilder, "mmol/L");
                         strBuilder.Append("\n");
                         strBuilder.Append("Low linearity interval:\n");
                         AskForDetectionLimit("Lactate", "PreClinical", cmd, strBuilder, "mmol/L");
@@ -248,7 +247,7 @@ namespace MILEDEX.DatabaseAdminCe
                 case "PYR":
                     {
                         strBuilder.Append("Normal linearity interval:\n");
-                        AskForDetectionLimit("Pyruvate", IDatabase.XYZPositionName_Normal, cmd, strBuilder, "µmol/L");
+                        AskForDetectionLimit("Pyruvate", XYZPositionName_Normal, cmd, strBuilder, "µmol/L");
                         strBuilder.Append("\n");
                         strBuilder.Append("Low linearity interval:\n");
                         AskForDetectionLimit("Pyruvate", "PreClinical", cmd, strBuilder, "µmol/L");
@@ -258,7 +257,7 @@ namespace MILEDEX.DatabaseAdminCe
                 case "GLY":
                     {
                         strBuilder.Append("Normal linearity interval:\n");
-                        AskForDetectionLimit("Glycerol", IDatabase.XYZPositionName_Normal, cmd, strBuilder, "µmol/L");
+                        AskForDetectionLimit("Glycerol", XYZPositionName_Normal, cmd, strBuilder, "µmol/L");
                         strBuilder.Append("\n");
                         strBuilder.Append("Low linearity interval:\n");
                         AskForDetectionLimit("Glycerol", "PreClinical", cmd, strBuilder, "µmol/L");
@@ -270,7 +269,7 @@ namespace MILEDEX.DatabaseAdminCe
                 case "GLT":
                     {
                         strBuilder.Append("Normal linearity interval:\n");
-                        AskForDetectionLimit("Glutamate", IDatabase.XYZPositionName_Normal, cmd, strBuilder, "µmol/L");
+                        AskForDetectionLimit("Glutamate", XYZPositionName_Normal, cmd, strBuilder, "µmol/L");
                         strBuilder.Append("\n");
                     }
                     break;
@@ -290,14 +289,14 @@ namespace MILEDEX.DatabaseAdminCe
             SqlCeCommand cmd = mainConnection.CreateCommand();
 
             strBuilder.Append("Normal linearity interval:\n");
-            AskForDetectionLimit(IDatabase.PRODUCTION_TEST_MAJOR_Glucose, IDatabase.XYZPositionName_Normal, cmd, strBuilder, "mmol/L");
-            AskForDetectionLimit("Lactate", IDatabase.XYZPositionName_Normal, cmd, strBuilder, "mmol/L");
-            AskForDetectionLimit("Pyruvate", IDatabase.XYZPositionName_Normal, cmd, strBuilder, "µmol/L");
-            AskForDetectionLimit("Glycerol", IDatabase.XYZPositionName_Normal, cmd, strBuilder, "µmol/L");
-            AskForDetectionLimit("Glutamate", IDatabase.XYZPositionName_Normal, cmd, strBuilder, "µmol/L");
+            AskForDetectionLimit(PRODUCTION_TEST_MAJOR_Glucose, XYZPositionName_Normal, cmd, strBuilder, "mmol/L");
+            AskForDetectionLimit("Lactate", XYZPositionName_Normal, cmd, strBuilder, "mmol/L");
+            AskForDetectionLimit("Pyruvate", XYZPositionName_Normal, cmd, strBuilder, "µmol/L");
+            AskForDetectionLimit("Glycerol", XYZPositionName_Normal, cmd, strBuilder, "µmol/L");
+            AskForDetectionLimit("Glutamate", XYZPositionName_Normal, cmd, strBuilder, "µmol/L");
             strBuilder.Append("\n");
             strBuilder.Append("Low linearity interval:\n");
-            AskForDetectionLimit(IDatabase.PRODUCTION_TEST_MAJOR_Glucose, "PreClinical", cmd, strBuilder, "mmol/L");
+            AskForDetectionLimit(PRODUCTION_TEST_MAJOR_Glucose, "PreClinical", cmd, strBuilder, "mmol/L");
             AskForDetectionLimit("Lactate", "PreClinical", cmd, strBuilder, "mmol/L");
             AskForDetectionLimit("Pyruvate", "PreClinical", cmd, strBuilder, "µmol/L");
             AskForDetectionLimit("Glycerol", "PreClinical", cmd, strBuilder, "µmol/L");
@@ -386,7 +385,7 @@ namespace MILEDEX.DatabaseAdminCe
                     // Each call opens and closes the connection on its own, so these six updates
                     // are not applied as one unit. A failure partway leaves the earlier rows
                     // already changed.
-                    UpdateCalibratorConcentration(IDatabase.PRODUCTION_TEST_MAJOR_Glucose, 5.55);
+                    UpdateCalibratorConcentration(PRODUCTION_TEST_MAJOR_Glucose, 5.55);
                     UpdateCalibratorConcentration("Lactate", 2.5);
                     UpdateCalibratorConcentration("Pyruvate", CALIBRATOR_PYRUVATE_CONCENTRATION);
                     UpdateCalibratorConcentration("Glycerol", 475);
@@ -396,7 +395,7 @@ namespace MILEDEX.DatabaseAdminCe
                 case 2:
                     // Calibrator 2 shares every concentration with calibrator 1 except pyruvate
                     // and glutamate. That pyruvate difference is what GetCalibratorType relies on.
-                    UpdateCalibratorConcentration(IDatabase.PRODUCTION_TEST_MAJOR_Glucose, 5.55);
+                    UpdateCalibratorConcentration(PRODUCTION_TEST_MAJOR_Glucose, 5.55);
                     UpdateCalibratorConcentration("Lactate", 2.5);
                     UpdateCalibratorConcentration("Pyruvate", CALIBRATOR2_PYRUVATE_CONCENTRATION);
                     UpdateCalibratorConcentration("Glycerol", 475);
@@ -420,36 +419,36 @@ namespace MILEDEX.DatabaseAdminCe
                     // The maximum here is four times the minimum (1.62162 = 4 × 0.405405). The
                     // PreClinical minimum equals this Normal maximum, so the two intervals meet at
                     // 1.62162.
-                    UpdateCalibratorConstraints("GlucoseReagent", IDatabase.XYZPositionName_Normal, 1.62162, 0.405405);
+                    UpdateCalibratorConstraints("GlucoseReagent", XYZPositionName_Normal, 1.62162, 0.405405);
                     UpdateCalibratorConstraints("GlucoseReagent", "PreClinical", 6.48649, 1.62162);
                     // The Lactate Normal maximum is eight times the minimum (1.28 = 8 × 0.16). The
                     // PreClinical interval runs from 0.64 to 2.56, a factor of four.
-                    UpdateCalibratorConstraints("LactateReagent", IDatabase.XYZPositionName_Normal, 1.28, 0.16);
+                    UpdateCalibratorConstraints("LactateReagent", XYZPositionName_Normal, 1.28, 0.16);
                     UpdateCalibratorConstraints("LactateReagent", "PreClinical", 2.56, 0.64);
                     // The Pyruvate Normal maximum, 0.0096, is reused as the PreClinical minimum,
                     // so the two intervals meet there.
-                    UpdateCalibratorConstraints("PyruvateReagent", IDatabase.XYZPositionName_Normal, 0.0096, RESPONSE_LIMIT_MIN_Pyruvate_Normal);
+                    UpdateCalibratorConstraints("PyruvateReagent", XYZPositionName_Normal, 0.0096, RESPONSE_LIMIT_MIN_Pyruvate_Normal);
                     UpdateCalibratorConstraints("PyruvateReagent", "PreClinical", RESPONSE_LIMIT_MAX_Pyruvate_PreClinical, 0.0096);
                     // The Glycerol Normal maximum of 0.012632 is again the PreClinical minimum,
                     // and 0.0505263 is four times that value.
-                    UpdateCalibratorConstraints("GlycerolReagent", IDatabase.XYZPositionName_Normal, 0.012632, 0.0031579);
+                    UpdateCalibratorConstraints("GlycerolReagent", XYZPositionName_Normal, 0.012632, 0.0031579);
                     UpdateCalibratorConstraints("GlycerolReagent", "PreClinical", 0.0505263, 0.012632);
-                    UpdateCalibratorConstraints("GlutamateReagent", IDatabase.XYZPositionName_Normal, RESPONSE_LIMIT_MAX_Glutamate_Normal, RESPONSE_LIMIT_MIN_Glutamate_Normal);
-                    UpdateCalibratorConstraints("UreaReagent", IDatabase.XYZPositionName_Normal, 0.22556, 0.037594);
+                    UpdateCalibratorConstraints("GlutamateReagent", XYZPositionName_Normal, RESPONSE_LIMIT_MAX_Glutamate_Normal, RESPONSE_LIMIT_MIN_Glutamate_Normal);
+                    UpdateCalibratorConstraints("UreaReagent", XYZPositionName_Normal, 0.22556, 0.037594);
                     break;
                 case 2:
-                    UpdateCalibratorConstraints("GlucoseReagent", IDatabase.XYZPositionName_Normal, 1.62162, 0.405405);
+                    UpdateCalibratorConstraints("GlucoseReagent", XYZPositionName_Normal, 1.62162, 0.405405);
                     UpdateCalibratorConstraints("GlucoseReagent", "PreClinical", 6.48649, 1.62162);
-                    UpdateCalibratorConstraints("LactateReagent", IDatabase.XYZPositionName_Normal, 1.28, 0.16);
+                    UpdateCalibratorConstraints("LactateReagent", XYZPositionName_Normal, 1.28, 0.16);
                     UpdateCalibratorConstraints("LactateReagent", "PreClinical", 2.56, 0.64);
                     // Calibrator 2 differs from calibrator 1 only in the pyruvate and glutamate
                     // limits. All other rows are identical in both cases.
-                    UpdateCalibratorConstraints("PyruvateReagent", IDatabase.XYZPositionName_Normal, 0.0038399999999999997, RESPONSE2_LIMIT_MIN_Pyruvate_Normal);
+                    UpdateCalibratorConstraints("PyruvateReagent", XYZPositionName_Normal, 0.0038399999999999997, RESPONSE2_LIMIT_MIN_Pyruvate_Normal);
                     UpdateCalibratorConstraints("PyruvateReagent", "PreClinical", RESPONSE2_LIMIT_MAX_Pyruvate_PreClinical, 0.0038399999999999997);
-                    UpdateCalibratorConstraints("GlycerolReagent", IDatabase.XYZPositionName_Normal, 0.012632, 0.0031579);
+                    UpdateCalibratorConstraints("GlycerolReagent", XYZPositionName_Normal, 0.012632, 0.0031579);
                     UpdateCalibratorConstraints("GlycerolReagent", "PreClinical", 0.0505263, 0.012632);
-                    UpdateCalibratorConstraints("GlutamateReagent", IDatabase.XYZPositionName_Normal, RESPONSE2_LIMIT_MAX_Glutamate_Normal, RESPONSE2_LIMIT_MIN_Glutamate_Normal);
-                    UpdateCalibratorConstraints("UreaReagent", IDatabase.XYZPositionName_Normal, 0.22556, 0.037594);
+                    UpdateCalibratorConstraints("GlutamateReagent", XYZPositionName_Normal, RESPONSE2_LIMIT_MAX_Glutamate_Normal, RESPONSE2_LIMIT_MIN_Glutamate_Normal);
+                    UpdateCalibratorConstraints("UreaReagent", XYZPositionName_Normal, 0.22556, 0.037594);
                     break;
                 default:
                     break;

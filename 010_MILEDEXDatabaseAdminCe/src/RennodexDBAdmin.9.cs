@@ -1,20 +1,12 @@
 using System;
 using MILEDEX.Database;
 using System.Data.SqlServerCe;
-using MILEDEX.Measurement;
 using System.IO;
 using System.Data;
-using MILEDEX.Pump;
-using MILEDEX.Analysis;
 using MILEDEX.Common;
-using MILEDEX.Analysis;
-using MILEDEX.Pointlist;
-using MILEDEX.Curve;
 using System.Threading;
 using System.Reflection;
-using MILEDEX.Status;
 using MILEDEX.Common;
-using MILEDEX.Helper;
 
 
 namespace MILEDEX.DatabaseAdminCe

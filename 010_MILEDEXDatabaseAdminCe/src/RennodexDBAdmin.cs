@@ -3,14 +3,13 @@ using System.Data.SqlServerCe;
 using MILEDEX.Database;
 using MILEDEX.Common;
 using System.Windows.Forms;
-using MILEDEX.OS.Threading;
 
 namespace MILEDEX.DatabaseAdminCe
 {
     public partial class RennodexDBAdmin : IDatabaseAdminCe
     {
         // Database file
-        private const string DATABASE_FULL_FILE_NAME = @"C:\MDIA\MCU\RennodexDB.sdf";
+        private const string DATABASE_FULL_FILE_NAME = @"C:\PELNOVIK\MCU\RennodexDB.sdf";
 
         // Database backup
         private const string DB_BACKUP_HANDLING_PATH = @"C:\MDIA\MCU\DBBackupHandling.txt";
@@ -18,12 +17,12 @@ namespace MILEDEX.DatabaseAdminCe
         /// The quarantine, local backup and SD-card backup names share the base name RennodexDB and
         /// differ only by extension or folder.
         /// </summary>
-        private const string DB_BACKUP_FULL_FILENAME_quarantine = @"C:\MDIA\MCU\RennodexDB.000";
-        private const string DB_BACKUP_FULL_FILENAME = @"C:\MDIA\MCU\RennodexDB.bak";
+        private const string DB_BACKUP_FULL_FILENAME_quarantine = @"C:\PELNOVIK\MCU\RennodexDB.000";
+        private const string DB_BACKUP_FULL_FILENAME = @"C:\PELNOVIK\MCU\RennodexDB.bak";
         /// <summary>
-        /// Kept on the SD memory path, a separate location from the C:\MDIA\MCU backup.
+        /// Kept on the SD memory path, a separate location from the C:\PELNOVIK\MCU backup.
         /// </summary>
-        private const string DB_BACKUP_FULL_FILENAME_SDMEM = @"C:\MDIA\SDMEMORY\BACKUP\RennodexDB.bak";
+        private const string DB_BACKUP_FULL_FILENAME_SDMEM = @"C:\PELNOVIK\SDMEMORY\Backup\RennodexDB.bak";
 
         // Database connection string
         private const string DATABASE_CONNECTION_STRING = "Data Source = " + DATABASE_FULL_FILE_NAME;
@@ -111,6 +110,7 @@ namespace MILEDEX.DatabaseAdminCe
         private const string XYZPositionName_Calibrator1Pierce = "Calibrator 1Pierce";
 
         private const string XYZPositionName_Normal = "Normal";
+        private const string XYZPositionName_PreClinical = "PreClinical";
         private const string XYZPositionName_ReagentAnalysis = "ReagentAnalysis";
         private const string XYZPositionName_VialAnalysis = "VialAnalysis";
         private const string XYZPositionName_ReagentLoad = "ReagentLoad";

@@ -28,6 +28,8 @@ namespace MILEDEX.Common.GUI
 		public static string LastNameDefaultAliasString = "";
 		public static string CatheterDefaultAliasString = "";
 		public static string NotesDefaultAliasString = "";
+		public static string PatientListDefaultAliasString = "";
+		public static string PatientListString;
 
 		// Singleton pattern
 		public AliasStrings() { }
@@ -50,13 +52,13 @@ namespace MILEDEX.Common.GUI
 			switch (xmlTarget)
 			{
 				case XMLSource.SDCard:
-					dir = Path.Combine(@"C:\MDIA\SDMEMORY\", AliasesXmlFile);
+					dir = Path.Combine(@"C:\PELNOVIK\SDMEMORY\", AliasesXmlFile);
 					break;
 				case XMLSource.USB:
 					dir = Path.Combine(CommonConstants.USB_STORE, AliasesXmlFile);
 					break;
 				default:
-					dir = Path.Combine(@"C:\MDIA", AliasesXmlFile);
+					dir = Path.Combine(@"C:\PELNOVIK", AliasesXmlFile);
 					break;
 			}
 
@@ -87,14 +89,13 @@ namespace MILEDEX.Common.GUI
 					textWriter.WriteElementString("LastName", LastNameAliasString);
 					textWriter.WriteElementString("Notes", NotesAliasString);
 					textWriter.WriteElementString("Catheter", CatheterAliasString);
+					textWriter.WriteElementString("PatientList", PatientListString);
 				}
 				finally
 				{
 					textWriter.Close();
-					// Set inside finally, so true is returned even when writing the elements
-					// throws, as long as Close succeeds.
-					retVal = true;
 				}
+				retVal = true;
 			}
 			catch
 			{
@@ -106,25 +107,26 @@ namespace MILEDEX.Common.GUI
 		public static bool ReadXML(XMLSource xmlSource)
 		{
 			bool retVal = false;
-			string dir = Path.Combine(@"C:\MDIA", AliasesXmlFile);
+			string dir = Path.Combine(@"C:\PELNOVIK", AliasesXmlFile);
 
 			switch (xmlSource)
 			{
 				case XMLSource.SDCard:
-					dir = Path.Combine(@"C:\MDIA\SDMEMORY\", AliasesXmlFile);
+					dir = Path.Combine(@"C:\PELNOVIK\SDMEMORY\", AliasesXmlFile);
 					break;
 				case XMLSource.USB:
 					dir = Path.Combine(CommonConstants.USB_STORE, AliasesXmlFile);
 					break;
 				case XMLSource.SMC:
-					dir = Path.Combine(@"C:\MDIA", AliasesXmlFile);
+					dir = Path.Combine(@"C:\PELNOVIK", AliasesXmlFile);
 					break;
 			}
 
 			XmlDocument doc = new XmlDocument();
 			try
 			{
-				XmlTextReader reader = new XmlTextReader(dir);
+				// Opened as a file: a string is taken as a URL, which turns the device path into another name under Mono.
+				XmlTextReader reader = new XmlTextReader(File.OpenRead(dir));
 				// External entity resolution is turned off for files read from removable media.
 				reader.XmlResolver = null;
 				doc.Load(reader);
@@ -133,12 +135,13 @@ namespace MILEDEX.Common.GUI
 					XmlNodeList list = doc.DocumentElement.ChildNodes;
 					foreach (XmlNode el in list)
 					{
+						// An empty element has no FirstChild, so reading it throws; the catch
+						// skips that element and the others are still read.
+						try
+						{
 						switch (el.Name)
 						{
 							case "Patient":
-								// An empty element has no FirstChild, so this throws and stops
-								// reading the remaining elements. Values read before that point
-								// are kept.
 								PatientAliasString = el.FirstChild.Value;
 								break;
 							case "PatientID":
@@ -156,11 +159,18 @@ namespace MILEDEX.Common.GUI
 							case "Catheter":
 								CatheterAliasString = el.FirstChild.Value;
 								break;
+							case "PatientList":
+								PatientListString = el.FirstChild.Value;
+								break;
 							case "Use":
 								Use = false;
 								if (el.FirstChild.Value == "True")
 									Use = true;
 								break;
+						}
+						}
+						catch
+						{
 						}
 					}
 				}
@@ -192,6 +202,7 @@ namespace MILEDEX.Common.GUI
 			LastNameAliasString = LastNameDefaultAliasString;
 			NotesAliasString = NotesDefaultAliasString; ;
 			CatheterAliasString = CatheterDefaultAliasString; ;
+			PatientListString = PatientListDefaultAliasString;
 		}
 	}
 }

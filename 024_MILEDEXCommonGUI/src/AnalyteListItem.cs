@@ -9,20 +9,21 @@ namespace MILEDEX.Common.GUI
 		public string StorageName;
 		public string ToStringName;
 		public string Unit;
+		public string TranslatedUnit;
 
 		/// <summary>
-		/// An empty unit drops the parentheses, e.g. "LPRatio"; otherwise "Glucose (mM)". A null
-		/// unit is not treated as empty.
+		/// An empty unit drops the parentheses, e.g. "LPRatio"; otherwise "Glucose (mM)" with the
+		/// translated unit. A null unit is not treated as empty.
 		/// </summary>
 		public override string ToString()
 		{
-			if (Unit == "")
+			if (TranslatedUnit == "")
 			{
 				return ToStringName;
 			}
 			else
 			{
-				return ToStringName + " ("  + Unit + ")";
+				return ToStringName + " ("  + TranslatedUnit + ")";
 			}
 		}
 
@@ -31,6 +32,7 @@ namespace MILEDEX.Common.GUI
 			StorageName = storageName;
 			ToStringName = toStringName;
 			Unit = "";
+			TranslatedUnit = "";
 		}
 
         public AnalyteListItem(string storageName, string toStringName, string aUnit)
@@ -38,6 +40,15 @@ namespace MILEDEX.Common.GUI
 			StorageName = storageName;
 			ToStringName = toStringName;
 			Unit = aUnit;
+			TranslatedUnit = aUnit;
+		}
+
+		public AnalyteListItem(string storageName, string toStringName, string aUnit, string translatedUnit)
+		{
+			StorageName = storageName;
+			ToStringName = toStringName;
+			Unit = aUnit;
+			TranslatedUnit = translatedUnit;
 		}
 	}
 }

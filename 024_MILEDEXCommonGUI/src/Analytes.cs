@@ -6,7 +6,7 @@ namespace MILEDEX.Common.GUI
 	/// <summary>
 	/// Zusammenfassung für Analytes.
 	/// </summary>
-	internal class Analytes
+	public class Analytes
 	{
 	    #region Variable Declaration - Start
 
@@ -23,7 +23,7 @@ namespace MILEDEX.Common.GUI
         /// Every construction reallocates and refills the static arrays, so any array references
         /// taken earlier stop seeing later changes.
         /// </summary>
-        internal Analytes()
+        public Analytes()
         {
             Name = new string[NR_OF_PARAMETERS];
             NrOfDecimals = new int[NR_OF_PARAMETERS];
@@ -69,7 +69,7 @@ namespace MILEDEX.Common.GUI
             NrOfDecimals[5] = 1;
             DefaultMaxValue[5] = 25;
             DefaultNormalIntervalLevel[5] = 5;
-            DefaultUnit[5] = "µM";
+            DefaultUnit[5] = "mM";
 
             // Initialise LPRatio and LGRatio.
             Name[6] = "LPRatio";

@@ -4,7 +4,6 @@ using System.Reflection;
 using System.Windows.Forms;
 using MILEDEX;
 using MILEDEX.ViewLibrary.Interfaces;
-using MILEDEX.Common.DataManagement;
 
 namespace MILEDEX.Common.GUI
 {
@@ -111,7 +110,7 @@ namespace MILEDEX.Common.GUI
         {
             if (LocRM == null)
             {
-                LocRM = new ResourceManager("StatusBar_Forscus.RennodexStrings", System.Reflection.Assembly.GetExecutingAssembly());
+                LocRM = new ResourceManager("StatusBar_FORSCUS.RennodexStrings", System.Reflection.Assembly.GetExecutingAssembly());
             }
             if (LocRM != null)
             {

@@ -5,7 +5,6 @@ using System.Collections;
 using System.ComponentModel;
 using System.Windows.Forms;
 using MILEDEX.ViewLibrary;
-using MILEDEX.ViewLibrary.Commands;
 using MILEDEX.ViewLibrary.Interfaces;
 using MILEDEX.ViewLibrary.Enumerations;
 using MILEDEX.ViewLibrary.DataClasses;
@@ -320,7 +319,7 @@ namespace MILEDEX.Common.GUI
             this.coloredButtonNoCode.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(153)))), ((int)(((byte)(204)))), ((int)(((byte)(153)))));
             this.coloredButtonNoCode.BackColorControl = null;
             this.coloredButtonNoCode.Blink = 0;
-            this.coloredButtonNoCode.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Relief;
+            this.coloredButtonNoCode.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.coloredButtonNoCode.Font = new System.Drawing.Font("Arial", 15.75F, System.Drawing.FontStyle.Bold);
             this.coloredButtonNoCode.LastControl = null;
             this.coloredButtonNoCode.Location = new System.Drawing.Point(624, 168);
@@ -334,7 +333,7 @@ namespace MILEDEX.Common.GUI
             this.coloredButtonNoCode.TabIndex = 5;
             this.coloredButtonNoCode.Text = "No Code";
             this.coloredButtonNoCode.Transparent = false;
-            this.coloredButtonNoCode.Type = MILEDEX.WinCEControls.KeyType.StandardKey;
+            this.coloredButtonNoCode.Type = MILEDEX.WinCEControls.KeyType.Normal;
             this.coloredButtonNoCode.Click += new System.EventHandler(this.coloredButtonNoCode_Click);
             // 
             // coloredButtonChangeReagentCassette
@@ -342,7 +341,7 @@ namespace MILEDEX.Common.GUI
             this.coloredButtonChangeReagentCassette.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(153)))), ((int)(((byte)(204)))), ((int)(((byte)(153)))));
             this.coloredButtonChangeReagentCassette.BackColorControl = null;
             this.coloredButtonChangeReagentCassette.Blink = 0;
-            this.coloredButtonChangeReagentCassette.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Relief;
+            this.coloredButtonChangeReagentCassette.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.coloredButtonChangeReagentCassette.Font = new System.Drawing.Font("Arial", 15.75F, System.Drawing.FontStyle.Bold);
             this.coloredButtonChangeReagentCassette.LastControl = null;
             this.coloredButtonChangeReagentCassette.Location = new System.Drawing.Point(624, 168);
@@ -356,7 +355,7 @@ namespace MILEDEX.Common.GUI
             this.coloredButtonChangeReagentCassette.TabIndex = 6;
             this.coloredButtonChangeReagentCassette.Text = "Change";
             this.coloredButtonChangeReagentCassette.Transparent = false;
-            this.coloredButtonChangeReagentCassette.Type = MILEDEX.WinCEControls.KeyType.Clear;
+            this.coloredButtonChangeReagentCassette.Type = MILEDEX.WinCEControls.KeyType.Normal;
             this.coloredButtonChangeReagentCassette.Click += new System.EventHandler(this.coloredButtonChangeReagentCassette_Click);
             // 
             // coloredButtonReturn
@@ -364,7 +363,7 @@ namespace MILEDEX.Common.GUI
             this.coloredButtonReturn.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(153)))), ((int)(((byte)(204)))), ((int)(((byte)(153)))));
             this.coloredButtonReturn.BackColorControl = null;
             this.coloredButtonReturn.Blink = 0;
-            this.coloredButtonReturn.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Relief;
+            this.coloredButtonReturn.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.coloredButtonReturn.Font = new System.Drawing.Font("Arial", 15.75F, System.Drawing.FontStyle.Bold);
             this.coloredButtonReturn.LastControl = null;
             this.coloredButtonReturn.Location = new System.Drawing.Point(624, 530);
@@ -549,7 +548,7 @@ namespace MILEDEX.Common.GUI
             this.transparentPanelStatus.Controls.Add(this.labelBottle4);
             this.transparentPanelStatus.Controls.Add(this.labelBottle5);
             this.transparentPanelStatus.Controls.Add(this.labelBottle6);
-            this.transparentPanelStatus.Frame = MILEDEX.WinCEControls.FrameType.ThickRelief;
+            this.transparentPanelStatus.Frame = MILEDEX.WinCEControls.FrameType.Box;
             this.transparentPanelStatus.Framed = true;
             this.transparentPanelStatus.Location = new System.Drawing.Point(216, 176);
             this.transparentPanelStatus.Name = "transparentPanelStatus";
@@ -569,7 +568,7 @@ namespace MILEDEX.Common.GUI
             this.transparentPanelReagentIndicators.Controls.Add(this.reagentVialStatus3);
             this.transparentPanelReagentIndicators.Controls.Add(this.reagentVialStatus2);
             this.transparentPanelReagentIndicators.Controls.Add(this.reagentVialStatus1);
-            this.transparentPanelReagentIndicators.Frame = MILEDEX.WinCEControls.FrameType.FlatRelief;
+            this.transparentPanelReagentIndicators.Frame = MILEDEX.WinCEControls.FrameType.Box;
             this.transparentPanelReagentIndicators.Framed = false;
             this.transparentPanelReagentIndicators.Location = new System.Drawing.Point(8, 150);
             this.transparentPanelReagentIndicators.Name = "transparentPanelReagentIndicators";
@@ -586,8 +585,8 @@ namespace MILEDEX.Common.GUI
             this.reagentVialStatus8.Location = new System.Drawing.Point(1, 200);
             this.reagentVialStatus8.Name = "reagentVialStatus8";
             this.reagentVialStatus8.Position = 8;
-            this.reagentVialStatus8.ReagentType = MILEDEX.WinCEControls.EnumReagentType.noBottle;
-            this.reagentVialStatus8.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.Completed;
+            this.reagentVialStatus8.ReagentType = MILEDEX.WinCEControls.EnumReagentType.Unknown;
+            this.reagentVialStatus8.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.Full;
             this.reagentVialStatus8.Silent = true;
             this.reagentVialStatus8.Size = new System.Drawing.Size(22, 22);
             this.reagentVialStatus8.Status = MILEDEX.WinCEControls.ReagentStatus.Inactive;
@@ -602,7 +601,7 @@ namespace MILEDEX.Common.GUI
             this.reagentVialStatus7.Location = new System.Drawing.Point(1, 172);
             this.reagentVialStatus7.Name = "reagentVialStatus7";
             this.reagentVialStatus7.Position = 7;
-            this.reagentVialStatus7.ReagentType = MILEDEX.WinCEControls.EnumReagentType.noBottle;
+            this.reagentVialStatus7.ReagentType = MILEDEX.WinCEControls.EnumReagentType.Unknown;
             this.reagentVialStatus7.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.Full;
             this.reagentVialStatus7.Silent = true;
             this.reagentVialStatus7.Size = new System.Drawing.Size(22, 22);
@@ -618,8 +617,8 @@ namespace MILEDEX.Common.GUI
             this.reagentVialStatus6.Location = new System.Drawing.Point(1, 144);
             this.reagentVialStatus6.Name = "reagentVialStatus6";
             this.reagentVialStatus6.Position = 6;
-            this.reagentVialStatus6.ReagentType = MILEDEX.WinCEControls.EnumReagentType.noBottle;
-            this.reagentVialStatus6.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.Completed;
+            this.reagentVialStatus6.ReagentType = MILEDEX.WinCEControls.EnumReagentType.Unknown;
+            this.reagentVialStatus6.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.Full;
             this.reagentVialStatus6.Silent = true;
             this.reagentVialStatus6.Size = new System.Drawing.Size(22, 22);
             this.reagentVialStatus6.Status = MILEDEX.WinCEControls.ReagentStatus.Inactive;
@@ -634,8 +633,8 @@ namespace MILEDEX.Common.GUI
             this.reagentVialStatus5.Location = new System.Drawing.Point(1, 116);
             this.reagentVialStatus5.Name = "reagentVialStatus5";
             this.reagentVialStatus5.Position = 5;
-            this.reagentVialStatus5.ReagentType = MILEDEX.WinCEControls.EnumReagentType.noBottle;
-            this.reagentVialStatus5.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.Completed;
+            this.reagentVialStatus5.ReagentType = MILEDEX.WinCEControls.EnumReagentType.Unknown;
+            this.reagentVialStatus5.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.Full;
             this.reagentVialStatus5.Silent = true;
             this.reagentVialStatus5.Size = new System.Drawing.Size(22, 22);
             this.reagentVialStatus5.Status = MILEDEX.WinCEControls.ReagentStatus.Inactive;
@@ -650,8 +649,8 @@ namespace MILEDEX.Common.GUI
             this.reagentVialStatus4.Location = new System.Drawing.Point(1, 88);
             this.reagentVialStatus4.Name = "reagentVialStatus4";
             this.reagentVialStatus4.Position = 4;
-            this.reagentVialStatus4.ReagentType = MILEDEX.WinCEControls.EnumReagentType.noBottle;
-            this.reagentVialStatus4.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.Completed;
+            this.reagentVialStatus4.ReagentType = MILEDEX.WinCEControls.EnumReagentType.Unknown;
+            this.reagentVialStatus4.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.Full;
             this.reagentVialStatus4.Silent = true;
             this.reagentVialStatus4.Size = new System.Drawing.Size(22, 22);
             this.reagentVialStatus4.Status = MILEDEX.WinCEControls.ReagentStatus.Inactive;
@@ -666,8 +665,8 @@ namespace MILEDEX.Common.GUI
             this.reagentVialStatus3.Location = new System.Drawing.Point(1, 60);
             this.reagentVialStatus3.Name = "reagentVialStatus3";
             this.reagentVialStatus3.Position = 3;
-            this.reagentVialStatus3.ReagentType = MILEDEX.WinCEControls.EnumReagentType.noBottle;
-            this.reagentVialStatus3.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.Completed;
+            this.reagentVialStatus3.ReagentType = MILEDEX.WinCEControls.EnumReagentType.Unknown;
+            this.reagentVialStatus3.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.Full;
             this.reagentVialStatus3.Silent = true;
             this.reagentVialStatus3.Size = new System.Drawing.Size(22, 22);
             this.reagentVialStatus3.Status = MILEDEX.WinCEControls.ReagentStatus.Inactive;
@@ -682,8 +681,8 @@ namespace MILEDEX.Common.GUI
             this.reagentVialStatus2.Location = new System.Drawing.Point(1, 32);
             this.reagentVialStatus2.Name = "reagentVialStatus2";
             this.reagentVialStatus2.Position = 2;
-            this.reagentVialStatus2.ReagentType = MILEDEX.WinCEControls.EnumReagentType.noBottle;
-            this.reagentVialStatus2.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.Completed;
+            this.reagentVialStatus2.ReagentType = MILEDEX.WinCEControls.EnumReagentType.Unknown;
+            this.reagentVialStatus2.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.Full;
             this.reagentVialStatus2.Silent = true;
             this.reagentVialStatus2.Size = new System.Drawing.Size(22, 22);
             this.reagentVialStatus2.Status = MILEDEX.WinCEControls.ReagentStatus.Inactive;
@@ -698,8 +697,8 @@ namespace MILEDEX.Common.GUI
             this.reagentVialStatus1.Location = new System.Drawing.Point(1, 4);
             this.reagentVialStatus1.Name = "reagentVialStatus1";
             this.reagentVialStatus1.Position = 1;
-            this.reagentVialStatus1.ReagentType = MILEDEX.WinCEControls.EnumReagentType.noBottle;
-            this.reagentVialStatus1.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.Completed;
+            this.reagentVialStatus1.ReagentType = MILEDEX.WinCEControls.EnumReagentType.Unknown;
+            this.reagentVialStatus1.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.Full;
             this.reagentVialStatus1.Silent = true;
             this.reagentVialStatus1.Size = new System.Drawing.Size(22, 22);
             this.reagentVialStatus1.Status = MILEDEX.WinCEControls.ReagentStatus.Inactive;
@@ -802,7 +801,7 @@ namespace MILEDEX.Common.GUI
             // 
             // transparentPanel3
             // 
-            this.transparentPanel3.Frame = MILEDEX.WinCEControls.FrameType.ThickRelief;
+            this.transparentPanel3.Frame = MILEDEX.WinCEControls.FrameType.Box;
             this.transparentPanel3.Framed = true;
             this.transparentPanel3.Location = new System.Drawing.Point(0, 120);
             this.transparentPanel3.Name = "transparentPanel3";
@@ -847,7 +846,7 @@ namespace MILEDEX.Common.GUI
             // 
             // transparentPanelChange
             // 
-            this.transparentPanelChange.Frame = MILEDEX.WinCEControls.FrameType.ThickRelief;
+            this.transparentPanelChange.Frame = MILEDEX.WinCEControls.FrameType.Box;
             this.transparentPanelChange.Framed = true;
             this.transparentPanelChange.Location = new System.Drawing.Point(704, 136);
             this.transparentPanelChange.Name = "transparentPanelChange";
@@ -880,7 +879,7 @@ namespace MILEDEX.Common.GUI
             this.transparentPanelCassetteCode.Controls.Add(this.textBoxReagentCassetteCode2);
             this.transparentPanelCassetteCode.Controls.Add(this.textBoxReagentCassetteCode1);
             this.transparentPanelCassetteCode.Enabled = false;
-            this.transparentPanelCassetteCode.Frame = MILEDEX.WinCEControls.FrameType.ThickRelief;
+            this.transparentPanelCassetteCode.Frame = MILEDEX.WinCEControls.FrameType.Box;
             this.transparentPanelCassetteCode.Framed = true;
             this.transparentPanelCassetteCode.Location = new System.Drawing.Point(408, 8);
             this.transparentPanelCassetteCode.Name = "transparentPanelCassetteCode";
@@ -892,7 +891,7 @@ namespace MILEDEX.Common.GUI
             // transparentPanel4
             // 
             this.transparentPanel4.BackColor = System.Drawing.Color.Black;
-            this.transparentPanel4.Frame = MILEDEX.WinCEControls.FrameType.FlatRelief;
+            this.transparentPanel4.Frame = MILEDEX.WinCEControls.FrameType.Box;
             this.transparentPanel4.Framed = false;
             this.transparentPanel4.Location = new System.Drawing.Point(229, 25);
             this.transparentPanel4.Name = "transparentPanel4";
@@ -904,7 +903,7 @@ namespace MILEDEX.Common.GUI
             // transparentPanel2
             // 
             this.transparentPanel2.BackColor = System.Drawing.Color.Black;
-            this.transparentPanel2.Frame = MILEDEX.WinCEControls.FrameType.FlatRelief;
+            this.transparentPanel2.Frame = MILEDEX.WinCEControls.FrameType.Box;
             this.transparentPanel2.Framed = false;
             this.transparentPanel2.Location = new System.Drawing.Point(110, 25);
             this.transparentPanel2.Name = "transparentPanel2";
@@ -933,7 +932,7 @@ namespace MILEDEX.Common.GUI
             this.coloredButtonCancel.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(153)))), ((int)(((byte)(204)))), ((int)(((byte)(153)))));
             this.coloredButtonCancel.BackColorControl = null;
             this.coloredButtonCancel.Blink = 0;
-            this.coloredButtonCancel.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Relief;
+            this.coloredButtonCancel.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.coloredButtonCancel.Font = new System.Drawing.Font("Arial", 15.75F, System.Drawing.FontStyle.Bold);
             this.coloredButtonCancel.LastControl = null;
             this.coloredButtonCancel.Location = new System.Drawing.Point(624, 530);
@@ -947,7 +946,7 @@ namespace MILEDEX.Common.GUI
             this.coloredButtonCancel.TabIndex = 12;
             this.coloredButtonCancel.Text = "Cancel";
             this.coloredButtonCancel.Transparent = false;
-            this.coloredButtonCancel.Type = MILEDEX.WinCEControls.KeyType.StandardKey;
+            this.coloredButtonCancel.Type = MILEDEX.WinCEControls.KeyType.Normal;
             this.coloredButtonCancel.Click += new System.EventHandler(this.coloredButtonCancel_Click);
             // 
             // rbCustom
@@ -999,7 +998,7 @@ namespace MILEDEX.Common.GUI
             this.pnlEditPosition.Controls.Add(this.btnEditPosition2);
             this.pnlEditPosition.Controls.Add(this.lblPositionButtons);
             this.pnlEditPosition.Controls.Add(this.btnEditPosition1);
-            this.pnlEditPosition.Frame = MILEDEX.WinCEControls.FrameType.ThickRelief;
+            this.pnlEditPosition.Frame = MILEDEX.WinCEControls.FrameType.Box;
             this.pnlEditPosition.Framed = true;
             this.pnlEditPosition.Location = new System.Drawing.Point(32, 280);
             this.pnlEditPosition.Name = "pnlEditPosition";
@@ -1013,7 +1012,7 @@ namespace MILEDEX.Common.GUI
             this.btnEditPosition8.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(153)))), ((int)(((byte)(204)))), ((int)(((byte)(153)))));
             this.btnEditPosition8.BackColorControl = null;
             this.btnEditPosition8.Blink = 0;
-            this.btnEditPosition8.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Relief;
+            this.btnEditPosition8.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.btnEditPosition8.Font = new System.Drawing.Font("Arial", 12F, System.Drawing.FontStyle.Bold);
             this.btnEditPosition8.LastControl = null;
             this.btnEditPosition8.Location = new System.Drawing.Point(80, 246);
@@ -1027,7 +1026,7 @@ namespace MILEDEX.Common.GUI
             this.btnEditPosition8.TabIndex = 0;
             this.btnEditPosition8.Text = "8";
             this.btnEditPosition8.Transparent = false;
-            this.btnEditPosition8.Type = MILEDEX.WinCEControls.KeyType.StandardKey;
+            this.btnEditPosition8.Type = MILEDEX.WinCEControls.KeyType.Normal;
             this.btnEditPosition8.Click += new System.EventHandler(this.btnEditPosition8_Click);
             // 
             // btnEditPosition7
@@ -1035,7 +1034,7 @@ namespace MILEDEX.Common.GUI
             this.btnEditPosition7.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(153)))), ((int)(((byte)(204)))), ((int)(((byte)(153)))));
             this.btnEditPosition7.BackColorControl = null;
             this.btnEditPosition7.Blink = 0;
-            this.btnEditPosition7.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Relief;
+            this.btnEditPosition7.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.btnEditPosition7.Font = new System.Drawing.Font("Arial", 12F, System.Drawing.FontStyle.Bold);
             this.btnEditPosition7.LastControl = null;
             this.btnEditPosition7.Location = new System.Drawing.Point(80, 218);
@@ -1049,7 +1048,7 @@ namespace MILEDEX.Common.GUI
             this.btnEditPosition7.TabIndex = 1;
             this.btnEditPosition7.Text = "7";
             this.btnEditPosition7.Transparent = false;
-            this.btnEditPosition7.Type = MILEDEX.WinCEControls.KeyType.StandardKey;
+            this.btnEditPosition7.Type = MILEDEX.WinCEControls.KeyType.Normal;
             this.btnEditPosition7.Click += new System.EventHandler(this.btnEditPosition7_Click);
             // 
             // btnEditPosition6
@@ -1057,7 +1056,7 @@ namespace MILEDEX.Common.GUI
             this.btnEditPosition6.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(153)))), ((int)(((byte)(204)))), ((int)(((byte)(153)))));
             this.btnEditPosition6.BackColorControl = null;
             this.btnEditPosition6.Blink = 0;
-            this.btnEditPosition6.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Relief;
+            this.btnEditPosition6.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.btnEditPosition6.Font = new System.Drawing.Font("Arial", 12F, System.Drawing.FontStyle.Bold);
             this.btnEditPosition6.LastControl = null;
             this.btnEditPosition6.Location = new System.Drawing.Point(80, 190);
@@ -1071,7 +1070,7 @@ namespace MILEDEX.Common.GUI
             this.btnEditPosition6.TabIndex = 2;
             this.btnEditPosition6.Text = "6";
             this.btnEditPosition6.Transparent = false;
-            this.btnEditPosition6.Type = MILEDEX.WinCEControls.KeyType.StandardKey;
+            this.btnEditPosition6.Type = MILEDEX.WinCEControls.KeyType.Normal;
             this.btnEditPosition6.Click += new System.EventHandler(this.btnEditPosition6_Click);
             // 
             // btnEditPosition5
@@ -1079,7 +1078,7 @@ namespace MILEDEX.Common.GUI
             this.btnEditPosition5.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(153)))), ((int)(((byte)(204)))), ((int)(((byte)(153)))));
             this.btnEditPosition5.BackColorControl = null;
             this.btnEditPosition5.Blink = 0;
-            this.btnEditPosition5.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Relief;
+            this.btnEditPosition5.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.btnEditPosition5.Font = new System.Drawing.Font("Arial", 12F, System.Drawing.FontStyle.Bold);
             this.btnEditPosition5.LastControl = null;
             this.btnEditPosition5.Location = new System.Drawing.Point(80, 162);
@@ -1093,7 +1092,7 @@ namespace MILEDEX.Common.GUI
             this.btnEditPosition5.TabIndex = 3;
             this.btnEditPosition5.Text = "5";
             this.btnEditPosition5.Transparent = false;
-            this.btnEditPosition5.Type = MILEDEX.WinCEControls.KeyType.StandardKey;
+            this.btnEditPosition5.Type = MILEDEX.WinCEControls.KeyType.Normal;
             this.btnEditPosition5.Click += new System.EventHandler(this.btnEditPosition5_Click);
             // 
             // btnEditPosition4
@@ -1101,7 +1100,7 @@ namespace MILEDEX.Common.GUI
             this.btnEditPosition4.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(153)))), ((int)(((byte)(204)))), ((int)(((byte)(153)))));
             this.btnEditPosition4.BackColorControl = null;
             this.btnEditPosition4.Blink = 0;
-            this.btnEditPosition4.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Relief;
+            this.btnEditPosition4.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.btnEditPosition4.Font = new System.Drawing.Font("Arial", 12F, System.Drawing.FontStyle.Bold);
             this.btnEditPosition4.LastControl = null;
             this.btnEditPosition4.Location = new System.Drawing.Point(80, 134);
@@ -1115,7 +1114,7 @@ namespace MILEDEX.Common.GUI
             this.btnEditPosition4.TabIndex = 4;
             this.btnEditPosition4.Text = "4";
             this.btnEditPosition4.Transparent = false;
-            this.btnEditPosition4.Type = MILEDEX.WinCEControls.KeyType.StandardKey;
+            this.btnEditPosition4.Type = MILEDEX.WinCEControls.KeyType.Normal;
             this.btnEditPosition4.Click += new System.EventHandler(this.btnEditPosition4_Click);
             // 
             // btnEditPosition3
@@ -1123,7 +1122,7 @@ namespace MILEDEX.Common.GUI
             this.btnEditPosition3.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(153)))), ((int)(((byte)(204)))), ((int)(((byte)(153)))));
             this.btnEditPosition3.BackColorControl = null;
             this.btnEditPosition3.Blink = 0;
-            this.btnEditPosition3.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Relief;
+            this.btnEditPosition3.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.btnEditPosition3.Font = new System.Drawing.Font("Arial", 12F, System.Drawing.FontStyle.Bold);
             this.btnEditPosition3.LastControl = null;
             this.btnEditPosition3.Location = new System.Drawing.Point(80, 106);
@@ -1137,7 +1136,7 @@ namespace MILEDEX.Common.GUI
             this.btnEditPosition3.TabIndex = 5;
             this.btnEditPosition3.Text = "3";
             this.btnEditPosition3.Transparent = false;
-            this.btnEditPosition3.Type = MILEDEX.WinCEControls.KeyType.StandardKey;
+            this.btnEditPosition3.Type = MILEDEX.WinCEControls.KeyType.Normal;
             this.btnEditPosition3.Click += new System.EventHandler(this.btnEditPosition3_Click);
             // 
             // btnEditPosition2
@@ -1145,7 +1144,7 @@ namespace MILEDEX.Common.GUI
             this.btnEditPosition2.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(153)))), ((int)(((byte)(204)))), ((int)(((byte)(153)))));
             this.btnEditPosition2.BackColorControl = null;
             this.btnEditPosition2.Blink = 0;
-            this.btnEditPosition2.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Relief;
+            this.btnEditPosition2.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.btnEditPosition2.Font = new System.Drawing.Font("Arial", 12F, System.Drawing.FontStyle.Bold);
             this.btnEditPosition2.LastControl = null;
             this.btnEditPosition2.Location = new System.Drawing.Point(80, 78);
@@ -1159,7 +1158,7 @@ namespace MILEDEX.Common.GUI
             this.btnEditPosition2.TabIndex = 6;
             this.btnEditPosition2.Text = "2";
             this.btnEditPosition2.Transparent = false;
-            this.btnEditPosition2.Type = MILEDEX.WinCEControls.KeyType.StandardKey;
+            this.btnEditPosition2.Type = MILEDEX.WinCEControls.KeyType.Normal;
             this.btnEditPosition2.Click += new System.EventHandler(this.btnEditPosition2_Click);
             // 
             // lblPositionButtons
@@ -1182,7 +1181,7 @@ namespace MILEDEX.Common.GUI
             this.btnEditPosition1.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(153)))), ((int)(((byte)(204)))), ((int)(((byte)(153)))));
             this.btnEditPosition1.BackColorControl = null;
             this.btnEditPosition1.Blink = 0;
-            this.btnEditPosition1.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Relief;
+            this.btnEditPosition1.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.btnEditPosition1.Font = new System.Drawing.Font("Arial", 12F, System.Drawing.FontStyle.Bold);
             this.btnEditPosition1.LastControl = null;
             this.btnEditPosition1.Location = new System.Drawing.Point(80, 50);
@@ -1196,7 +1195,7 @@ namespace MILEDEX.Common.GUI
             this.btnEditPosition1.TabIndex = 8;
             this.btnEditPosition1.Text = "1";
             this.btnEditPosition1.Transparent = false;
-            this.btnEditPosition1.Type = MILEDEX.WinCEControls.KeyType.StandardKey;
+            this.btnEditPosition1.Type = MILEDEX.WinCEControls.KeyType.Normal;
             this.btnEditPosition1.Click += new System.EventHandler(this.btnEditPosition1_Click);
             // 
             // transparentPanel1
@@ -1204,7 +1203,7 @@ namespace MILEDEX.Common.GUI
             this.transparentPanel1.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(152)))), ((int)(((byte)(192)))), ((int)(((byte)(224)))));
             this.transparentPanel1.Controls.Add(this.rbCustom);
             this.transparentPanel1.Controls.Add(this.rbUseCode);
-            this.transparentPanel1.Frame = MILEDEX.WinCEControls.FrameType.FlatRelief;
+            this.transparentPanel1.Frame = MILEDEX.WinCEControls.FrameType.Box;
             this.transparentPanel1.Framed = false;
             this.transparentPanel1.Location = new System.Drawing.Point(0, 48);
             this.transparentPanel1.Name = "transparentPanel1";
@@ -1218,7 +1217,7 @@ namespace MILEDEX.Common.GUI
             this.btnSetProductionCode.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(153)))), ((int)(((byte)(204)))), ((int)(((byte)(153)))));
             this.btnSetProductionCode.BackColorControl = null;
             this.btnSetProductionCode.Blink = 0;
-            this.btnSetProductionCode.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Relief;
+            this.btnSetProductionCode.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.btnSetProductionCode.Font = new System.Drawing.Font("Arial", 10F);
             this.btnSetProductionCode.LastControl = null;
             this.btnSetProductionCode.Location = new System.Drawing.Point(544, 32);
@@ -1232,7 +1231,7 @@ namespace MILEDEX.Common.GUI
             this.btnSetProductionCode.TabIndex = 1;
             this.btnSetProductionCode.Text = "Production";
             this.btnSetProductionCode.Transparent = false;
-            this.btnSetProductionCode.Type = MILEDEX.WinCEControls.KeyType.StandardKey;
+            this.btnSetProductionCode.Type = MILEDEX.WinCEControls.KeyType.Normal;
             this.btnSetProductionCode.Click += new System.EventHandler(this.btnSetProductionCode_Click);
             // 
             // btnSetCleaningCode
@@ -1240,7 +1239,7 @@ namespace MILEDEX.Common.GUI
             this.btnSetCleaningCode.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(153)))), ((int)(((byte)(204)))), ((int)(((byte)(153)))));
             this.btnSetCleaningCode.BackColorControl = null;
             this.btnSetCleaningCode.Blink = 0;
-            this.btnSetCleaningCode.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Relief;
+            this.btnSetCleaningCode.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.btnSetCleaningCode.Font = new System.Drawing.Font("Arial", 10F);
             this.btnSetCleaningCode.LastControl = null;
             this.btnSetCleaningCode.Location = new System.Drawing.Point(680, 32);
@@ -1254,7 +1253,7 @@ namespace MILEDEX.Common.GUI
             this.btnSetCleaningCode.TabIndex = 0;
             this.btnSetCleaningCode.Text = "Cleaning";
             this.btnSetCleaningCode.Transparent = false;
-            this.btnSetCleaningCode.Type = MILEDEX.WinCEControls.KeyType.StandardKey;
+            this.btnSetCleaningCode.Type = MILEDEX.WinCEControls.KeyType.Normal;
             this.btnSetCleaningCode.Click += new System.EventHandler(this.btnSetCleaningCode_Click);
             // 
             // FormCassetteCode
@@ -1482,7 +1481,7 @@ namespace MILEDEX.Common.GUI
             labelBottle6CalibrationDateTime.Visible = doShow;
 
             // C45 hardware has no positions 7 and 8, so their labels are never shown there.
-            if (theIViewController.GetHardware().MachineVersion != MachineHardwareEnum.C45)
+            if (theIViewController.GetHardware().MachineVersion != MachineHardwareEnum.RENNODEX)
             {
                 labelBottle7.Visible = doShow;
                 labelBottle8.Visible = doShow;
@@ -1519,17 +1518,17 @@ namespace MILEDEX.Common.GUI
         {
             switch (ert)
             {
-                case EnumReagentType.noBottle: return "NoBottle";
-                case EnumReagentType.glucose: return "Glucose";
-                case EnumReagentType.lactate: return "Lactate";
-                case EnumReagentType.pyruvate: return "Pyruvate";
-                case EnumReagentType.glycerol: return "Glycerol";
-                case EnumReagentType.glutamate: return "Glutamate";
-                case EnumReagentType.urea: return "Urea";
-                case EnumReagentType.calibrator: return "Calibrator";
-                case EnumReagentType.controlLow: return "ControlLow";
-                case EnumReagentType.controlNormal: return "ControlNormal";
-                case EnumReagentType.controlHigh: return "ControlHigh";
+                case EnumReagentType.Unknown: return "NoBottle";
+                case EnumReagentType.Glucose: return "Glucose";
+                case EnumReagentType.Lactate: return "Lactate";
+                case EnumReagentType.Pyruvate: return "Pyruvate";
+                case EnumReagentType.Glycerol: return "Glycerol";
+                case EnumReagentType.Glutamate: return "Glutamate";
+                case EnumReagentType.Urea: return "Urea";
+                case EnumReagentType.Calibrator: return "Calibrator";
+                case EnumReagentType.ControlLow: return "ControlLow";
+                case EnumReagentType.ControlNormal: return "ControlNormal";
+                case EnumReagentType.ControlElevated: return "ControlHigh";
             }
             return "";
         }
@@ -1538,12 +1537,12 @@ namespace MILEDEX.Common.GUI
         {
             switch (ert)
             {
-                case EnumReagentType.glucose: return "Glucose";
-                case EnumReagentType.lactate: return "Lactate";
-                case EnumReagentType.pyruvate: return "Pyruvate";
-                case EnumReagentType.glycerol: return "Glycerol";
-                case EnumReagentType.glutamate: return "Glutamate";
-                case EnumReagentType.urea: return "Urea";
+                case EnumReagentType.Glucose: return "Glucose";
+                case EnumReagentType.Lactate: return "Lactate";
+                case EnumReagentType.Pyruvate: return "Pyruvate";
+                case EnumReagentType.Glycerol: return "Glycerol";
+                case EnumReagentType.Glutamate: return "Glutamate";
+                case EnumReagentType.Urea: return "Urea";
             }
             return "";
         }
@@ -1629,50 +1628,50 @@ namespace MILEDEX.Common.GUI
             AbstractBottleInfo bi;
             switch (ert)
             {
-                case EnumReagentType.noBottle: bi = new BottleInfo_No_Bottle(); break;
-                case EnumReagentType.glucose: 
+                case EnumReagentType.Unknown: bi = new BottleInfo_No_Bottle(); break;
+                case EnumReagentType.Glucose: 
                     bi = new BottleInfo_ReagentComposite(); 
                     bi.SolutionIDCode = "GlucoseReagentComposite";
                     ((BottleInfo_ReagentComposite)bi).analyteCode = "Glucose";
                     break;
-                case EnumReagentType.lactate: 
+                case EnumReagentType.Lactate: 
                     bi = new BottleInfo_ReagentComposite(); 
                     bi.SolutionIDCode = "LactateReagentComposite";
                     ((BottleInfo_ReagentComposite)bi).analyteCode = "Lactate";
                     break;
-                case EnumReagentType.pyruvate: 
+                case EnumReagentType.Pyruvate: 
                     bi = new BottleInfo_ReagentComposite(); 
                     bi.SolutionIDCode = "PyruvateReagentComposite";
                     ((BottleInfo_ReagentComposite)bi).analyteCode = "Pyruvate";
                     break;
-                case EnumReagentType.glycerol: 
+                case EnumReagentType.Glycerol: 
                     bi = new BottleInfo_ReagentComposite(); 
                     bi.SolutionIDCode = "GlycerolReagentComposite";
                     ((BottleInfo_ReagentComposite)bi).analyteCode = "Glycerol";
                     break;
-                case EnumReagentType.glutamate: 
+                case EnumReagentType.Glutamate: 
                     bi = new BottleInfo_ReagentComposite(); 
                     bi.SolutionIDCode = "GlutamateReagentComposite";
                     ((BottleInfo_ReagentComposite)bi).analyteCode = "Glutamate";
                     break;
-                case EnumReagentType.urea: 
+                case EnumReagentType.Urea: 
                     bi = new BottleInfo_ReagentComposite(); 
                     bi.SolutionIDCode = "UreaReagentComposite";
                     ((BottleInfo_ReagentComposite)bi).analyteCode = "Urea";
                     break;
-                case EnumReagentType.calibrator: 
+                case EnumReagentType.Calibrator: 
                     bi = new BottleInfo_Calibrator();
                     bi.SolutionIDCode = "Calibrator1";
                     break;
-                case EnumReagentType.controlLow: 
+                case EnumReagentType.ControlLow: 
                     bi = new BottleInfo_AutoControl();
                     bi.SolutionIDCode = "AutoControlLow";
                     break;
-                case EnumReagentType.controlNormal: 
+                case EnumReagentType.ControlNormal: 
                     bi = new BottleInfo_AutoControl();
                     bi.SolutionIDCode = "AutoControlMedium";
                     break;
-                case EnumReagentType.controlHigh: 
+                case EnumReagentType.ControlElevated: 
                     bi = new BottleInfo_AutoControl();
                     bi.SolutionIDCode = "AutoControlHigh";
                     break;
@@ -1735,39 +1734,39 @@ namespace MILEDEX.Common.GUI
 
         public void SetReagentsInfo(int position, AbstractBottleInfo abi, bool isEmpty)
         {
-            EnumReagentType ert = EnumReagentType.noBottle;
+            EnumReagentType ert = EnumReagentType.Unknown;
             string reagentCode = "";
             if (abi is BottleInfo_AutoControl)
             {
                 // fill in position name, Low, Normal or High 
                 switch (abi.SolutionIDCode)
                 {
-                    case "AutoControlHigh": ert = EnumReagentType.controlHigh; break;
-                    case "AutoControlMedium": ert = EnumReagentType.controlNormal; break;
-                    case "AutoControlLow": ert = EnumReagentType.controlLow; break;
+                    case "AutoControlHigh": ert = EnumReagentType.ControlElevated; break;
+                    case "AutoControlMedium": ert = EnumReagentType.ControlNormal; break;
+                    case "AutoControlLow": ert = EnumReagentType.ControlLow; break;
                 }
             }
             else if (abi is BottleInfo_Calibrator)
             {
                 // fill in position the name of calibrator
-                ert = EnumReagentType.calibrator; 
+                ert = EnumReagentType.Calibrator; 
             }
             else if (abi is BottleInfo_No_Bottle)
             {
                 // leave blank
-                ert = EnumReagentType.noBottle;
+                ert = EnumReagentType.Unknown;
             }
             else if (abi is BottleInfo_ReagentComposite) 
             {
                 // the returned string contains a name for the specific analyte. 
                 switch (abi.SolutionIDCode)
                 {
-                    case "GlucoseReagentComposite": ert = EnumReagentType.glucose; reagentCode = "GlucoseReagent"; break;
-                    case "LactateReagentComposite": ert = EnumReagentType.lactate; reagentCode = "LactateReagent"; break;
-                    case "PyruvateReagentComposite": ert = EnumReagentType.pyruvate; reagentCode = "PyruvateReagent"; break;
-                    case "GlycerolReagentComposite": ert = EnumReagentType.glycerol; reagentCode = "GlycerolReagent"; break;
-                    case "GlutamateReagentComposite": ert = EnumReagentType.glutamate; reagentCode = "GlutamateReagent"; break;
-                    case "UreaReagentComposite": ert = EnumReagentType.urea; reagentCode = "UreaReagent"; break;
+                    case "GlucoseReagentComposite": ert = EnumReagentType.Glucose; reagentCode = "GlucoseReagent"; break;
+                    case "LactateReagentComposite": ert = EnumReagentType.Lactate; reagentCode = "LactateReagent"; break;
+                    case "PyruvateReagentComposite": ert = EnumReagentType.Pyruvate; reagentCode = "PyruvateReagent"; break;
+                    case "GlycerolReagentComposite": ert = EnumReagentType.Glycerol; reagentCode = "GlycerolReagent"; break;
+                    case "GlutamateReagentComposite": ert = EnumReagentType.Glutamate; reagentCode = "GlutamateReagent"; break;
+                    case "UreaReagentComposite": ert = EnumReagentType.Urea; reagentCode = "UreaReagent"; break;
                 }
 
                 // for indicators
@@ -1789,14 +1788,14 @@ namespace MILEDEX.Common.GUI
                 // has no name for these, so their label text ends up empty.
                 switch (abi.SolutionIDCode)
                 {
-                    case "Amidoblack": ert = EnumReagentType.amidoblack; break;
-                    case "NO2": ert = EnumReagentType.nO2; break;
-                    case "H2O": ert = EnumReagentType.h2O; break;
-                    case "GlucoseReag": ert = EnumReagentType.glucoseReag; break;
-                    case "H2O_limited": ert = EnumReagentType.h2O_limited; break;
-                    case "Calibrator": ert = EnumReagentType.calibratorYellowflush; break;
-                    case "Hypoclorite": ert = EnumReagentType.hypoclorite; break;
-                    case "NitricAcid": ert = EnumReagentType.nitricAcid; break;
+                    case "Amidoblack": ert = EnumReagentType.Production_Amidoblack; break;
+                    case "NO2": ert = EnumReagentType.Production_NO2; break;
+                    case "H2O": ert = EnumReagentType.Production_H20; break;
+                    case "GlucoseReag": ert = EnumReagentType.Production_Glucose; break;
+                    case "H2O_limited": ert = EnumReagentType.Production_H2OLimitedVolume; break;
+                    case "Calibrator": ert = EnumReagentType.Production_Calib; break;
+                    case "Hypoclorite": ert = EnumReagentType.CleaningFluid_Hypoclorite; break;
+                    case "NitricAcid": ert = EnumReagentType.CleaningFluid_NitricAcid; break;
                 }
             }
 
@@ -1804,7 +1803,7 @@ namespace MILEDEX.Common.GUI
             // above is then dropped for display.
             if (isEmpty)
             {
-                ert = EnumReagentType.noBottle;
+                ert = EnumReagentType.Unknown;
             }
             SetReagentsInfo(position, ert, reagentCode);
         }
@@ -1816,15 +1815,15 @@ namespace MILEDEX.Common.GUI
             Label dtlabel = GetReagentDateTimeLabel(position);
             ReagentVialStatus rvs = GetReagentVialStatusComponent(position);
 
-            if (ert == EnumReagentType.noBottle)
+            if (ert == EnumReagentType.Unknown)
             {
                 // rvs is dereferenced without a check. position must therefore be 1 to 8, or this
                 // throws NullReferenceException.
-                rvs.ReagentType = EnumReagentType.noBottle;
+                rvs.ReagentType = EnumReagentType.Unknown;
                 rvs.ReagentCode = "";
                 // On C45 hardware the bottle name label is left as it was when the position is
                 // cleared.
-                if (label != null && theIViewController.GetHardware().MachineVersion != MachineHardwareEnum.C45) label.Text = "";
+                if (label != null && theIViewController.GetHardware().MachineVersion != MachineHardwareEnum.RENNODEX) label.Text = "";
                 if (dtlabel != null) dtlabel.Text = "";
             }
             else
@@ -1844,11 +1843,11 @@ namespace MILEDEX.Common.GUI
                 ReagentVialStatus rvs = GetReagentVialStatusComponent(index + 1);
                 // Positions that are neither Completed nor NoBottle are cleared. Completed ones
                 // keep their content but are reset to Full.
-                if (rvs.Status != ReagentStatus.Completed && rvs.Status != ReagentStatus.NoBottle)
+                if (rvs.Status != ReagentStatus.FullyCalibrated && rvs.Status != ReagentStatus.Inactive)
                 {
-                    SetReagentsInfo(index + 1, EnumReagentType.noBottle, "");
+                    SetReagentsInfo(index + 1, EnumReagentType.Unknown, "");
                 }
-                else if (rvs.Status == ReagentStatus.Completed)
+                else if (rvs.Status == ReagentStatus.FullyCalibrated)
                 {
                     rvs.Remaining = RemainingReagentEnum.Full;
                 }
@@ -1864,17 +1863,17 @@ namespace MILEDEX.Common.GUI
         {
             switch (mhe)
             {
-                case MachineHardwareEnum.C50:
+                case MachineHardwareEnum.FORSCUS_w_extended_x:
                     allowCustomReagents = true;
                     reagentVialStatus7.Visible = true;
                     reagentVialStatus8.Visible = true;
                     break;
-                case MachineHardwareEnum.C45:
+                case MachineHardwareEnum.RENNODEX:
                     UseCassetteCode = true;
                     reagentVialStatus7.Visible = false;
                     reagentVialStatus8.Visible = false;
                     break;
-                case MachineHardwareEnum.C50CassetteCode:
+                case MachineHardwareEnum.FORSCUS:
                     UseCassetteCode = true;
                     reagentVialStatus7.Visible = false;
                     reagentVialStatus8.Visible = false;
@@ -1970,19 +1969,19 @@ namespace MILEDEX.Common.GUI
 
             switch (calibState)
             {
-                case CalibrationStatus.CalibrationState.Excluded:
+                case CalibrationStatus.CalibrationState.notValid:
                     label.Visible = true;
                     rc.Visible = true;
                     break;
-                case CalibrationStatus.CalibrationState.Calibrated:
+                case CalibrationStatus.CalibrationState.valid:
                     label.Visible = true;
                     rc.Visible = true;
                     break;
-                case CalibrationStatus.CalibrationState.FailedCalibration:
+                case CalibrationStatus.CalibrationState.failed:
                     label.Visible = true;
                     rc.Visible = true;
                     break;
-                case CalibrationStatus.CalibrationState.BlockedCalibration:
+                case CalibrationStatus.CalibrationState.failedThusBlocked:
                     label.Visible = true;
                     rc.Visible = true;
                     break;
@@ -2022,7 +2021,7 @@ namespace MILEDEX.Common.GUI
             {
                 // A blocked calibration always shows the blocked text, even when a calibration
                 // time exists.
-                if (calibState == CalibrationStatus.CalibrationState.BlockedCalibration)
+                if (calibState == CalibrationStatus.CalibrationState.failedThusBlocked)
                 {
                     label.Text = theCommonGui.GetString("strCalibrationFailedThusBlocked");
                     return;
@@ -2138,9 +2137,9 @@ namespace MILEDEX.Common.GUI
 
                    // clear position 6, which holds no reagent by design
                    ReagentVialStatus rvs = GetReagentVialStatusComponent(6);
-                   rvs.Remaining = RemainingReagentEnum.Completed;
+                   rvs.Remaining = RemainingReagentEnum.Full;
                    rvs = FormStatusBar.GetUniqueInstance().GetReagentVial(6);
-                   rvs.Remaining = RemainingReagentEnum.Completed;
+                   rvs.Remaining = RemainingReagentEnum.Full;
                 }
             }
 
@@ -2148,27 +2147,27 @@ namespace MILEDEX.Common.GUI
             {
                 switch (aCalibrationStatus.Status)
                 {
-                    case CalibrationStatus.CalibrationState.BlockedCalibration:
+                    case CalibrationStatus.CalibrationState.failedThusBlocked:
                         string rString = theCommonGui.GetString("strCalibrationFailedThusBlocked");
-                        SetCheckboxCalibState(aCalibrationStatus.AnalyteCode, CalibrationStatus.CalibrationState.BlockedCalibration, aCalibrationStatus.RemainingPart);
+                        SetCheckboxCalibState(aCalibrationStatus.AnalyteCode, CalibrationStatus.CalibrationState.failedThusBlocked, aCalibrationStatus.RemainingPart);
                         SetCalibDateLabel(FindLabel(aCalibrationStatus.AnalyteCode), true, aCalibrationStatus.CalibrationTime, aCalibrationStatus.Status);
                         FormStatusBar.GetUniqueInstance().SetReagentIndicator(FormStatusBar.GetUniqueInstance().FindReagentIndicator(aCalibrationStatus.ReagentCode), ReagentStatus.Blocked, aCalibrationStatus.RemainingPart);
                         break;
-                    case CalibrationStatus.CalibrationState.FailedCalibration:
+                    case CalibrationStatus.CalibrationState.failed:
                         string failedCalibString = theCommonGui.GetString("strCalibrationFailed");
-                        SetCheckboxCalibState(aCalibrationStatus.AnalyteCode, CalibrationStatus.CalibrationState.FailedCalibration, aCalibrationStatus.RemainingPart);
+                        SetCheckboxCalibState(aCalibrationStatus.AnalyteCode, CalibrationStatus.CalibrationState.failed, aCalibrationStatus.RemainingPart);
                         SetCalibDateLabel(FindLabel(aCalibrationStatus.AnalyteCode), true, aCalibrationStatus.CalibrationTime, aCalibrationStatus.Status);
-                        FormStatusBar.GetUniqueInstance().SetReagentIndicator(FormStatusBar.GetUniqueInstance().FindReagentIndicator(aCalibrationStatus.ReagentCode), ReagentStatus.Error, aCalibrationStatus.RemainingPart);
+                        FormStatusBar.GetUniqueInstance().SetReagentIndicator(FormStatusBar.GetUniqueInstance().FindReagentIndicator(aCalibrationStatus.ReagentCode), ReagentStatus.Blocked, aCalibrationStatus.RemainingPart);
                         break;
-                    case CalibrationStatus.CalibrationState.Excluded:
-                        SetCheckboxCalibState(aCalibrationStatus.AnalyteCode, CalibrationStatus.CalibrationState.Excluded, aCalibrationStatus.RemainingPart);
+                    case CalibrationStatus.CalibrationState.notValid:
+                        SetCheckboxCalibState(aCalibrationStatus.AnalyteCode, CalibrationStatus.CalibrationState.notValid, aCalibrationStatus.RemainingPart);
                         SetCalibDateLabel(FindLabel(aCalibrationStatus.AnalyteCode), false, aCalibrationStatus.CalibrationTime, aCalibrationStatus.Status);
-                        FormStatusBar.GetUniqueInstance().SetReagentIndicator(FormStatusBar.GetUniqueInstance().FindReagentIndicator(aCalibrationStatus.ReagentCode), ReagentStatus.Excluded, aCalibrationStatus.RemainingPart);
+                        FormStatusBar.GetUniqueInstance().SetReagentIndicator(FormStatusBar.GetUniqueInstance().FindReagentIndicator(aCalibrationStatus.ReagentCode), ReagentStatus.NotUsed, aCalibrationStatus.RemainingPart);
                         break;
-                    case CalibrationStatus.CalibrationState.Calibrated:
-                        SetCheckboxCalibState(aCalibrationStatus.AnalyteCode, CalibrationStatus.CalibrationState.Calibrated, aCalibrationStatus.RemainingPart);
+                    case CalibrationStatus.CalibrationState.valid:
+                        SetCheckboxCalibState(aCalibrationStatus.AnalyteCode, CalibrationStatus.CalibrationState.valid, aCalibrationStatus.RemainingPart);
                         SetCalibDateLabel(FindLabel(aCalibrationStatus.AnalyteCode), true, aCalibrationStatus.CalibrationTime, aCalibrationStatus.Status);
-                        FormStatusBar.GetUniqueInstance().SetReagentIndicator(FormStatusBar.GetUniqueInstance().FindReagentIndicator(aCalibrationStatus.ReagentCode), ReagentStatus.Ok, aCalibrationStatus.RemainingPart);        
+                        FormStatusBar.GetUniqueInstance().SetReagentIndicator(FormStatusBar.GetUniqueInstance().FindReagentIndicator(aCalibrationStatus.ReagentCode), ReagentStatus.FullyCalibrated, aCalibrationStatus.RemainingPart);        
                         break;
                 }
 
@@ -2627,16 +2626,16 @@ namespace MILEDEX.Common.GUI
 
             switch (calibStat)
             {
-                case CalibrationStatus.CalibrationState.Excluded:			
-                    ri.Status = ReagentStatus.Excluded;
+                case CalibrationStatus.CalibrationState.notValid:			
+                    ri.Status = ReagentStatus.NotUsed;
                     break;
-                case CalibrationStatus.CalibrationState.Calibrated:			
-                    ri.Status = ReagentStatus.Ok;
+                case CalibrationStatus.CalibrationState.valid:			
+                    ri.Status = ReagentStatus.FullyCalibrated;
                     break;
-                case CalibrationStatus.CalibrationState.FailedCalibration:			
-                    ri.Status = ReagentStatus.Error;
+                case CalibrationStatus.CalibrationState.failed:			
+                    ri.Status = ReagentStatus.Blocked;
                     break;
-                case CalibrationStatus.CalibrationState.BlockedCalibration:			
+                case CalibrationStatus.CalibrationState.failedThusBlocked:			
                     ri.Status = ReagentStatus.Blocked;
                     break;
             }
@@ -2678,7 +2677,7 @@ namespace MILEDEX.Common.GUI
             this.reagentVialStatus4.Visible = visible;
             this.reagentVialStatus5.Visible = visible;
             this.reagentVialStatus6.Visible = visible;
-            if (theIViewController.GetHardware().MachineVersion != MachineHardwareEnum.C45)
+            if (theIViewController.GetHardware().MachineVersion != MachineHardwareEnum.RENNODEX)
             {
                 this.reagentVialStatus7.Visible = visible;
                 this.reagentVialStatus8.Visible = visible;
@@ -2688,9 +2687,9 @@ namespace MILEDEX.Common.GUI
 
         void UnblockReagentIndicator(ReagentVialStatus rvs)
         {
-            if (rvs.Status != ReagentStatus.Inactive && rvs.Status != ReagentStatus.NoBottle && rvs.Status !=ReagentStatus.Completed)
+            if (rvs.Status != ReagentStatus.Inactive && rvs.Status != ReagentStatus.Inactive && rvs.Status !=ReagentStatus.FullyCalibrated)
             {
-                    rvs.Status = ReagentStatus.Error;
+                    rvs.Status = ReagentStatus.Blocked;
             }
         }
 
@@ -2714,16 +2713,16 @@ namespace MILEDEX.Common.GUI
             {
                 switch (analyte)
                 {
-                    case "Glucose": if (rvs.ReagentType == EnumReagentType.glucose) return rvs; break;
-                    case "Lactate": if (rvs.ReagentType == EnumReagentType.lactate) return rvs; break;
-                    case "Pyruvate": if (rvs.ReagentType == EnumReagentType.pyruvate) return rvs; break;
-                    case "Glycerol": if (rvs.ReagentType == EnumReagentType.glycerol) return rvs; break;
-                    case "Glutamate": if (rvs.ReagentType == EnumReagentType.glutamate) return rvs; break;
-                    case "Urea": if (rvs.ReagentType == EnumReagentType.urea) return rvs; break;
-                    case "AutoControlLow": if (rvs.ReagentType == EnumReagentType.controlLow) return rvs; break;
-                    case "AutoControlMedium": if (rvs.ReagentType == EnumReagentType.controlNormal) return rvs; break;
-                    case "AutoControlHigh": if (rvs.ReagentType == EnumReagentType.controlHigh) return rvs; break;
-                    case "Calibrator1": if (rvs.ReagentType == EnumReagentType.calibrator) return rvs; break;
+                    case "Glucose": if (rvs.ReagentType == EnumReagentType.Glucose) return rvs; break;
+                    case "Lactate": if (rvs.ReagentType == EnumReagentType.Lactate) return rvs; break;
+                    case "Pyruvate": if (rvs.ReagentType == EnumReagentType.Pyruvate) return rvs; break;
+                    case "Glycerol": if (rvs.ReagentType == EnumReagentType.Glycerol) return rvs; break;
+                    case "Glutamate": if (rvs.ReagentType == EnumReagentType.Glutamate) return rvs; break;
+                    case "Urea": if (rvs.ReagentType == EnumReagentType.Urea) return rvs; break;
+                    case "AutoControlLow": if (rvs.ReagentType == EnumReagentType.ControlLow) return rvs; break;
+                    case "AutoControlMedium": if (rvs.ReagentType == EnumReagentType.ControlNormal) return rvs; break;
+                    case "AutoControlHigh": if (rvs.ReagentType == EnumReagentType.ControlElevated) return rvs; break;
+                    case "Calibrator1": if (rvs.ReagentType == EnumReagentType.Calibrator) return rvs; break;
 
                 }
             }
@@ -2747,7 +2746,7 @@ namespace MILEDEX.Common.GUI
 
                 // C45 hardware offers no filter: no status menu mapping and no filter for the
                 // dialog.
-                if (theIViewController.GetHardware().MachineVersion != MachineHardwareEnum.C45)
+                if (theIViewController.GetHardware().MachineVersion != MachineHardwareEnum.RENNODEX)
                 {
                     bool allowCustomReagentCassettes = CheckReagentCassetteCode(false, CassetteCode);
                     // In custom mode custom cassettes are never allowed, even with a valid code.
@@ -2757,24 +2756,24 @@ namespace MILEDEX.Common.GUI
                     }
 
                     string[] options = new string[11];
-                    options[0] = GetEnumReagentTypeString(EnumReagentType.noBottle);
-                    options[1] = GetEnumReagentTypeString(EnumReagentType.glucose);
-                    options[2] = GetEnumReagentTypeString(EnumReagentType.lactate);
-                    options[3] = GetEnumReagentTypeString(EnumReagentType.pyruvate);
-                    options[4] = GetEnumReagentTypeString(EnumReagentType.glycerol);
-                    options[5] = GetEnumReagentTypeString(EnumReagentType.glutamate);
-                    options[6] = GetEnumReagentTypeString(EnumReagentType.urea);
-                    options[7] = GetEnumReagentTypeString(EnumReagentType.calibrator);
-                    options[8] = GetEnumReagentTypeString(EnumReagentType.controlLow);
-                    options[9] = GetEnumReagentTypeString(EnumReagentType.controlNormal);
-                    options[10] = GetEnumReagentTypeString(EnumReagentType.controlHigh);
+                    options[0] = GetEnumReagentTypeString(EnumReagentType.Unknown);
+                    options[1] = GetEnumReagentTypeString(EnumReagentType.Glucose);
+                    options[2] = GetEnumReagentTypeString(EnumReagentType.Lactate);
+                    options[3] = GetEnumReagentTypeString(EnumReagentType.Pyruvate);
+                    options[4] = GetEnumReagentTypeString(EnumReagentType.Glycerol);
+                    options[5] = GetEnumReagentTypeString(EnumReagentType.Glutamate);
+                    options[6] = GetEnumReagentTypeString(EnumReagentType.Urea);
+                    options[7] = GetEnumReagentTypeString(EnumReagentType.Calibrator);
+                    options[8] = GetEnumReagentTypeString(EnumReagentType.ControlLow);
+                    options[9] = GetEnumReagentTypeString(EnumReagentType.ControlNormal);
+                    options[10] = GetEnumReagentTypeString(EnumReagentType.ControlElevated);
 
                     int currentBottleType = 0;
                     // In the status menu the preselected type follows the fixed layout: positions
                     // 1 to 5 use their own number as the enum value, 6 is calibrator, 7 normal
                     // control and 8 high control. That relies on glucose to glutamate being enum
                     // values 1 to 5.
-                    if (theIViewController.GetUsageFilter() == UsageFilter.StatusMenu)
+                    if (theIViewController.GetUsageFilter() == UsageFilter.NonEuropeanChinese)
                     {
                         switch (ri.Position)
                         {
@@ -2786,13 +2785,13 @@ namespace MILEDEX.Common.GUI
                                 currentBottleType = ri.Position;
                                 break;
                             case 6:
-                                currentBottleType = (int)EnumReagentType.calibrator;
+                                currentBottleType = (int)EnumReagentType.Calibrator;
                                 break;
                             case 7:
-                                currentBottleType = (int)EnumReagentType.controlNormal;
+                                currentBottleType = (int)EnumReagentType.ControlNormal;
                                 break;
                             case 8:
-                                currentBottleType = (int)EnumReagentType.controlHigh;
+                                currentBottleType = (int)EnumReagentType.ControlElevated;
                                 break;
                             default:
                                 currentBottleType = 0; // no bottle
@@ -2807,12 +2806,12 @@ namespace MILEDEX.Common.GUI
 
                     int preClinical = 0;
                     EnumReagentType ert = ri.ReagentType;
-                    if ((ert == EnumReagentType.glucose) ||
-                        (ert == EnumReagentType.lactate) ||
-                        (ert == EnumReagentType.pyruvate) ||
-                        (ert == EnumReagentType.glycerol) ||
-                        (ert == EnumReagentType.glutamate) ||
-                        (ert == EnumReagentType.urea))
+                    if ((ert == EnumReagentType.Glucose) ||
+                        (ert == EnumReagentType.Lactate) ||
+                        (ert == EnumReagentType.Pyruvate) ||
+                        (ert == EnumReagentType.Glycerol) ||
+                        (ert == EnumReagentType.Glutamate) ||
+                        (ert == EnumReagentType.Urea))
                     {
                         // When filtered, the linearity interval lookup is skipped and preClinical
                         // stays 0.
@@ -2848,28 +2847,28 @@ namespace MILEDEX.Common.GUI
                     }
 
                     string[] options = new string[11];
-                    options[0] = GetEnumReagentTypeString(EnumReagentType.noBottle);
-                    options[1] = GetEnumReagentTypeString(EnumReagentType.glucose);
-                    options[2] = GetEnumReagentTypeString(EnumReagentType.lactate);
-                    options[3] = GetEnumReagentTypeString(EnumReagentType.pyruvate);
-                    options[4] = GetEnumReagentTypeString(EnumReagentType.glycerol);
-                    options[5] = GetEnumReagentTypeString(EnumReagentType.glutamate);
-                    options[6] = GetEnumReagentTypeString(EnumReagentType.urea);
-                    options[7] = GetEnumReagentTypeString(EnumReagentType.calibrator);
-                    options[8] = GetEnumReagentTypeString(EnumReagentType.controlLow);
-                    options[9] = GetEnumReagentTypeString(EnumReagentType.controlNormal);
-                    options[10] = GetEnumReagentTypeString(EnumReagentType.controlHigh);
+                    options[0] = GetEnumReagentTypeString(EnumReagentType.Unknown);
+                    options[1] = GetEnumReagentTypeString(EnumReagentType.Glucose);
+                    options[2] = GetEnumReagentTypeString(EnumReagentType.Lactate);
+                    options[3] = GetEnumReagentTypeString(EnumReagentType.Pyruvate);
+                    options[4] = GetEnumReagentTypeString(EnumReagentType.Glycerol);
+                    options[5] = GetEnumReagentTypeString(EnumReagentType.Glutamate);
+                    options[6] = GetEnumReagentTypeString(EnumReagentType.Urea);
+                    options[7] = GetEnumReagentTypeString(EnumReagentType.Calibrator);
+                    options[8] = GetEnumReagentTypeString(EnumReagentType.ControlLow);
+                    options[9] = GetEnumReagentTypeString(EnumReagentType.ControlNormal);
+                    options[10] = GetEnumReagentTypeString(EnumReagentType.ControlElevated);
 
                     int currentBottleType = (int)GetBottlePositionReagentType(ri.Position);
 
                     EnumReagentType ert = ri.ReagentType;
                     int preClinical = 0;
-                    if ((ert == EnumReagentType.glucose) ||
-                        (ert == EnumReagentType.lactate) ||
-                        (ert == EnumReagentType.pyruvate) ||
-                        (ert == EnumReagentType.glycerol) ||
-                        (ert == EnumReagentType.glutamate) ||
-                        (ert == EnumReagentType.urea))
+                    if ((ert == EnumReagentType.Glucose) ||
+                        (ert == EnumReagentType.Lactate) ||
+                        (ert == EnumReagentType.Pyruvate) ||
+                        (ert == EnumReagentType.Glycerol) ||
+                        (ert == EnumReagentType.Glutamate) ||
+                        (ert == EnumReagentType.Urea))
                     {
                         switch (theIViewController.GetLinearityInterval(ri.AnalyteCode))
                         {
@@ -2896,12 +2895,12 @@ namespace MILEDEX.Common.GUI
             else
             {
                 EnumReagentType ert = ri.ReagentType;
-                if ((ert == EnumReagentType.glucose) ||
-                    (ert == EnumReagentType.lactate) ||
-                    (ert == EnumReagentType.pyruvate) ||
-                    (ert == EnumReagentType.glycerol) ||
-                    (ert == EnumReagentType.glutamate) ||
-                    (ert == EnumReagentType.urea))
+                if ((ert == EnumReagentType.Glucose) ||
+                    (ert == EnumReagentType.Lactate) ||
+                    (ert == EnumReagentType.Pyruvate) ||
+                    (ert == EnumReagentType.Glycerol) ||
+                    (ert == EnumReagentType.Glutamate) ||
+                    (ert == EnumReagentType.Urea))
                 {
                     // A Full indicator here leads to the vial-is-empty message; only other fill
                     // states allow recalibration.

@@ -4,8 +4,6 @@ using System.Collections;
 using System.ComponentModel;
 using System.Windows.Forms;
 using MILEDEX.WinCEControls;
-using MILEDEX.Common.BusinessLogic;
-using MILEDEX.Common.Enums;
 using MILEDEX.Common;
 using MILEDEX.ViewLibrary.Interfaces;
 
@@ -226,7 +224,7 @@ namespace MILEDEX.Common.GUI
 							indicator.MicroVialType = VialTypeEnum.Microvial;
 							break;
 						case "Chromacol":
-							indicator.MicroVialType = VialTypeEnum.PreClinical;
+							indicator.MicroVialType = VialTypeEnum.Chromacol;
 							break;
 						case "ETH":
 							indicator.MicroVialType = VialTypeEnum.ETH;
@@ -235,7 +233,7 @@ namespace MILEDEX.Common.GUI
 					
 					if (vStat.Position == position)
 					{
-						if (vStat.Status == VialStatusEnum.empty)
+						if (vStat.Status == VialStatusEnum.Empty)
 						{
 							// An empty vial for this position takes the eject request time as its
 							// sample time. The time is copied into the shared status so both stay
@@ -280,7 +278,7 @@ namespace MILEDEX.Common.GUI
 		{
 			for (int i = 1; i <= FormStatusBar.GetUniqueInstance().MaxVials; i++)
 			{
-				if (FormStatusBar.GetUniqueInstance().GetVialStatus(i) != VialStatusEnum.empty) return false;
+				if (FormStatusBar.GetUniqueInstance().GetVialStatus(i) != VialStatusEnum.Empty) return false;
 			}
 			return true;
 		}
@@ -324,14 +322,14 @@ namespace MILEDEX.Common.GUI
 				
 			if (isEmpty)
 			{
-				thisVial.Status = VialStatusEnum.empty;
+				thisVial.Status = VialStatusEnum.Empty;
 				thisVial.VialDateTime = this.sampleTime;
 				
 				FixLabel(thisVial, false); // if it should be hidden, do so
 				
 				if (setStatus)
 				{
-					FormStatusBar.GetUniqueInstance().SetVialStatus(vial, VialStatusEnum.empty);
+					FormStatusBar.GetUniqueInstance().SetVialStatus(vial, VialStatusEnum.Empty);
 					FormStatusBar.GetUniqueInstance().FindVialStatus(vial).VialDateTime = this.sampleTime;
 					thisVial.Editable = false;
 				}
@@ -344,16 +342,16 @@ namespace MILEDEX.Common.GUI
 				{
 					if (theIViewController.AnalyzedVials(true)[vial-1] && !setStatus)
 					{
-						thisVial.Status = VialStatusEnum.analysing;
+						thisVial.Status = VialStatusEnum.Analysing;
 						if (setStatus)
-							FormStatusBar.GetUniqueInstance().SetVialStatus(vial, VialStatusEnum.analysing);
+							FormStatusBar.GetUniqueInstance().SetVialStatus(vial, VialStatusEnum.Analysing);
 					}
 					else
 					{
-						thisVial.Status = VialStatusEnum.preSelected;
+						thisVial.Status = VialStatusEnum.Vial;
 						if (setStatus)
 						{
-							FormStatusBar.GetUniqueInstance().SetVialStatus(vial, VialStatusEnum.preSelected);
+							FormStatusBar.GetUniqueInstance().SetVialStatus(vial, VialStatusEnum.Vial);
 							thisVial.Editable = true;
 							SetSampleTimeCombo(thisVial.VialDateTime);
 							// generate new vial id
@@ -370,9 +368,9 @@ namespace MILEDEX.Common.GUI
 				}
 				else
 				{
-					thisVial.Status = VialStatusEnum.notAvailable;
+					thisVial.Status = VialStatusEnum.NotAvailable;
 					if (setStatus)
-						FormStatusBar.GetUniqueInstance().SetVialStatus(vial, VialStatusEnum.notAvailable);
+						FormStatusBar.GetUniqueInstance().SetVialStatus(vial, VialStatusEnum.NotAvailable);
 					Sound.PlayQuestion();
 				}
 			}
@@ -464,7 +462,7 @@ namespace MILEDEX.Common.GUI
 			this.coloredButtonClose.BackColor = System.Drawing.Color.FromArgb(((byte)(153)), ((byte)(204)), ((byte)(153)));
 			this.coloredButtonClose.BackColorControl = null;
 			this.coloredButtonClose.Blink = 0;
-			this.coloredButtonClose.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Plane;
+			this.coloredButtonClose.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			this.coloredButtonClose.Font = new System.Drawing.Font("Arial", 15.75F, System.Drawing.FontStyle.Bold);
 			this.coloredButtonClose.LastControl = null;
 			this.coloredButtonClose.Location = new System.Drawing.Point(302, 404);
@@ -478,7 +476,7 @@ namespace MILEDEX.Common.GUI
 			this.coloredButtonClose.TabIndex = 2;
 			this.coloredButtonClose.Text = "Close";
 			this.coloredButtonClose.Transparent = false;
-			this.coloredButtonClose.Type = MILEDEX.WinCEControls.KeyType.Standard;
+			this.coloredButtonClose.Type = MILEDEX.WinCEControls.KeyType.Normal;
 			this.coloredButtonClose.Click += new System.EventHandler(this.coloredButtonClose_Click);
 			// 
 			// labelCatheterName
@@ -526,7 +524,7 @@ namespace MILEDEX.Common.GUI
 			this.vialIndicator1.PatientPosition = 0;
 			this.vialIndicator1.Silent = true;
 			this.vialIndicator1.Size = new System.Drawing.Size(32, 128);
-			this.vialIndicator1.Status = MILEDEX.WinCEControls.VialStatusEnum.empty;
+			this.vialIndicator1.Status = MILEDEX.WinCEControls.VialStatusEnum.Empty;
 			this.vialIndicator1.TabIndex = 33;
 			this.vialIndicator1.VialDateTime = new System.DateTime(2007, 1, 1, 0, 0, 0, 0);
 			this.vialIndicator1.VialID = "";
@@ -550,7 +548,7 @@ namespace MILEDEX.Common.GUI
 			this.vialIndicator2.PatientPosition = 0;
 			this.vialIndicator2.Silent = true;
 			this.vialIndicator2.Size = new System.Drawing.Size(32, 128);
-			this.vialIndicator2.Status = MILEDEX.WinCEControls.VialStatusEnum.empty;
+			this.vialIndicator2.Status = MILEDEX.WinCEControls.VialStatusEnum.Empty;
 			this.vialIndicator2.TabIndex = 32;
 			this.vialIndicator2.VialDateTime = new System.DateTime(2007, 1, 1, 0, 0, 0, 0);
 			this.vialIndicator2.VialID = "";
@@ -574,7 +572,7 @@ namespace MILEDEX.Common.GUI
 			this.vialIndicator3.PatientPosition = 0;
 			this.vialIndicator3.Silent = true;
 			this.vialIndicator3.Size = new System.Drawing.Size(32, 128);
-			this.vialIndicator3.Status = MILEDEX.WinCEControls.VialStatusEnum.empty;
+			this.vialIndicator3.Status = MILEDEX.WinCEControls.VialStatusEnum.Empty;
 			this.vialIndicator3.TabIndex = 31;
 			this.vialIndicator3.VialDateTime = new System.DateTime(2007, 1, 1, 0, 0, 0, 0);
 			this.vialIndicator3.VialID = "";
@@ -598,7 +596,7 @@ namespace MILEDEX.Common.GUI
 			this.vialIndicator4.PatientPosition = 0;
 			this.vialIndicator4.Silent = true;
 			this.vialIndicator4.Size = new System.Drawing.Size(32, 128);
-			this.vialIndicator4.Status = MILEDEX.WinCEControls.VialStatusEnum.empty;
+			this.vialIndicator4.Status = MILEDEX.WinCEControls.VialStatusEnum.Empty;
 			this.vialIndicator4.TabIndex = 30;
 			this.vialIndicator4.VialDateTime = new System.DateTime(2007, 1, 1, 0, 0, 0, 0);
 			this.vialIndicator4.VialID = "";
@@ -890,7 +888,7 @@ namespace MILEDEX.Common.GUI
 			// 
 			this.panelCatheterName.BackColor = System.Drawing.Color.FromArgb(((byte)(152)), ((byte)(192)), ((byte)(224)));
 			this.panelCatheterName.Controls.Add(this.labelCatheterName);
-			this.panelCatheterName.Frame = MILEDEX.WinCEControls.FrameType.RegularFrame;
+			this.panelCatheterName.Frame = MILEDEX.WinCEControls.FrameType.Box;
 			this.panelCatheterName.Framed = true;
 			this.panelCatheterName.Location = new System.Drawing.Point(32, 8);
 			this.panelCatheterName.Name = "panelCatheterName";
@@ -908,7 +906,7 @@ namespace MILEDEX.Common.GUI
 			this.panelTime.Controls.Add(coloredButtonLater);
 			this.panelTime.Controls.Add(comboBoxSoundNewSampleTime);
 			this.panelTime.Controls.Add(coloredButtonPrevious);
-			this.panelTime.Frame = MILEDEX.WinCEControls.FrameType.RegularFrame;
+			this.panelTime.Frame = MILEDEX.WinCEControls.FrameType.Box;
 			this.panelTime.Framed = true;
 			this.panelTime.Location = new System.Drawing.Point(24, 208);
 			this.panelTime.Name = "panelTime";
@@ -922,7 +920,7 @@ namespace MILEDEX.Common.GUI
 			this.btnSelectAnalytes.BackColor = System.Drawing.Color.FromArgb(((byte)(153)), ((byte)(204)), ((byte)(153)));
 			this.btnSelectAnalytes.BackColorControl = null;
 			this.btnSelectAnalytes.Blink = 0;
-			this.btnSelectAnalytes.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Plane;
+			this.btnSelectAnalytes.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			this.btnSelectAnalytes.Font = new System.Drawing.Font("Arial", 15.75F, System.Drawing.FontStyle.Bold);
 			this.btnSelectAnalytes.LastControl = null;
 			this.btnSelectAnalytes.Location = new System.Drawing.Point(200, 72);
@@ -935,7 +933,7 @@ namespace MILEDEX.Common.GUI
 			this.btnSelectAnalytes.Size = new System.Drawing.Size(64, 40);
 			this.btnSelectAnalytes.TabIndex = 0;
 			this.btnSelectAnalytes.Transparent = false;
-			this.btnSelectAnalytes.Type = MILEDEX.WinCEControls.KeyType.Standard;
+			this.btnSelectAnalytes.Type = MILEDEX.WinCEControls.KeyType.Normal;
 			this.btnSelectAnalytes.Click += new System.EventHandler(this.cbSelectAnalytes_Click);
 			// 
 			// labelVialID
@@ -978,7 +976,7 @@ namespace MILEDEX.Common.GUI
 			// 
 			this.coloredButtonLater.BackColorControl = null;
 			this.coloredButtonLater.Blink = 0;
-			this.coloredButtonLater.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Plane;
+			this.coloredButtonLater.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			this.coloredButtonLater.Font = new System.Drawing.Font("Arial", 15.75F, System.Drawing.FontStyle.Bold);
 			this.coloredButtonLater.LastControl = null;
 			this.coloredButtonLater.Location = new System.Drawing.Point(224, 8);
@@ -991,7 +989,7 @@ namespace MILEDEX.Common.GUI
 			this.coloredButtonLater.Size = new System.Drawing.Size(33, 33);
 			this.coloredButtonLater.TabIndex = 3;
 			this.coloredButtonLater.Transparent = false;
-			this.coloredButtonLater.Type = MILEDEX.WinCEControls.KeyType.NextCol;
+			this.coloredButtonLater.Type = MILEDEX.WinCEControls.KeyType.Normal;
 			this.coloredButtonLater.Click += new System.EventHandler(this.coloredButtonLater_Click);
 			// 
 			// comboBoxSoundNewSampleTime
@@ -1008,7 +1006,7 @@ namespace MILEDEX.Common.GUI
 			// 
 			this.coloredButtonPrevious.BackColorControl = null;
 			this.coloredButtonPrevious.Blink = 0;
-			this.coloredButtonPrevious.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Plane;
+			this.coloredButtonPrevious.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			this.coloredButtonPrevious.Font = new System.Drawing.Font("Arial", 15.75F, System.Drawing.FontStyle.Bold);
 			this.coloredButtonPrevious.LastControl = null;
 			this.coloredButtonPrevious.Location = new System.Drawing.Point(15, 8);
@@ -1021,7 +1019,7 @@ namespace MILEDEX.Common.GUI
 			this.coloredButtonPrevious.Size = new System.Drawing.Size(33, 33);
 			this.coloredButtonPrevious.TabIndex = 5;
 			this.coloredButtonPrevious.Transparent = false;
-			this.coloredButtonPrevious.Type = MILEDEX.WinCEControls.KeyType.PreviousCol;
+			this.coloredButtonPrevious.Type = MILEDEX.WinCEControls.KeyType.Normal;
 			this.coloredButtonPrevious.Click += new System.EventHandler(this.coloredButtonPrevious_Click);
 			// 
 			// vialIndicator16
@@ -1041,7 +1039,7 @@ namespace MILEDEX.Common.GUI
 			this.vialIndicator16.PatientPosition = 0;
 			this.vialIndicator16.Silent = true;
 			this.vialIndicator16.Size = new System.Drawing.Size(32, 128);
-			this.vialIndicator16.Status = MILEDEX.WinCEControls.VialStatusEnum.empty;
+			this.vialIndicator16.Status = MILEDEX.WinCEControls.VialStatusEnum.Empty;
 			this.vialIndicator16.TabIndex = 18;
 			this.vialIndicator16.VialDateTime = new System.DateTime(2007, 1, 1, 0, 0, 0, 0);
 			this.vialIndicator16.VialID = "";
@@ -1065,7 +1063,7 @@ namespace MILEDEX.Common.GUI
 			this.vialIndicator15.PatientPosition = 0;
 			this.vialIndicator15.Silent = true;
 			this.vialIndicator15.Size = new System.Drawing.Size(32, 128);
-			this.vialIndicator15.Status = MILEDEX.WinCEControls.VialStatusEnum.empty;
+			this.vialIndicator15.Status = MILEDEX.WinCEControls.VialStatusEnum.Empty;
 			this.vialIndicator15.TabIndex = 19;
 			this.vialIndicator15.VialDateTime = new System.DateTime(2007, 1, 1, 0, 0, 0, 0);
 			this.vialIndicator15.VialID = "";
@@ -1089,7 +1087,7 @@ namespace MILEDEX.Common.GUI
 			this.vialIndicator14.PatientPosition = 0;
 			this.vialIndicator14.Silent = true;
 			this.vialIndicator14.Size = new System.Drawing.Size(32, 128);
-			this.vialIndicator14.Status = MILEDEX.WinCEControls.VialStatusEnum.empty;
+			this.vialIndicator14.Status = MILEDEX.WinCEControls.VialStatusEnum.Empty;
 			this.vialIndicator14.TabIndex = 20;
 			this.vialIndicator14.VialDateTime = new System.DateTime(2007, 1, 1, 0, 0, 0, 0);
 			this.vialIndicator14.VialID = "";
@@ -1113,7 +1111,7 @@ namespace MILEDEX.Common.GUI
 			this.vialIndicator13.PatientPosition = 0;
 			this.vialIndicator13.Silent = true;
 			this.vialIndicator13.Size = new System.Drawing.Size(32, 128);
-			this.vialIndicator13.Status = MILEDEX.WinCEControls.VialStatusEnum.empty;
+			this.vialIndicator13.Status = MILEDEX.WinCEControls.VialStatusEnum.Empty;
 			this.vialIndicator13.TabIndex = 21;
 			this.vialIndicator13.VialDateTime = new System.DateTime(2007, 1, 1, 0, 0, 0, 0);
 			this.vialIndicator13.VialID = "";
@@ -1137,7 +1135,7 @@ namespace MILEDEX.Common.GUI
 			this.vialIndicator12.PatientPosition = 0;
 			this.vialIndicator12.Silent = true;
 			this.vialIndicator12.Size = new System.Drawing.Size(32, 128);
-			this.vialIndicator12.Status = MILEDEX.WinCEControls.VialStatusEnum.empty;
+			this.vialIndicator12.Status = MILEDEX.WinCEControls.VialStatusEnum.Empty;
 			this.vialIndicator12.TabIndex = 22;
 			this.vialIndicator12.VialDateTime = new System.DateTime(2007, 1, 1, 0, 0, 0, 0);
 			this.vialIndicator12.VialID = "";
@@ -1161,7 +1159,7 @@ namespace MILEDEX.Common.GUI
 			this.vialIndicator11.PatientPosition = 0;
 			this.vialIndicator11.Silent = true;
 			this.vialIndicator11.Size = new System.Drawing.Size(32, 128);
-			this.vialIndicator11.Status = MILEDEX.WinCEControls.VialStatusEnum.empty;
+			this.vialIndicator11.Status = MILEDEX.WinCEControls.VialStatusEnum.Empty;
 			this.vialIndicator11.TabIndex = 23;
 			this.vialIndicator11.VialDateTime = new System.DateTime(2007, 1, 1, 0, 0, 0, 0);
 			this.vialIndicator11.VialID = "";
@@ -1185,7 +1183,7 @@ namespace MILEDEX.Common.GUI
 			this.vialIndicator10.PatientPosition = 0;
 			this.vialIndicator10.Silent = true;
 			this.vialIndicator10.Size = new System.Drawing.Size(32, 128);
-			this.vialIndicator10.Status = MILEDEX.WinCEControls.VialStatusEnum.empty;
+			this.vialIndicator10.Status = MILEDEX.WinCEControls.VialStatusEnum.Empty;
 			this.vialIndicator10.TabIndex = 24;
 			this.vialIndicator10.VialDateTime = new System.DateTime(2007, 1, 1, 0, 0, 0, 0);
 			this.vialIndicator10.VialID = "";
@@ -1209,7 +1207,7 @@ namespace MILEDEX.Common.GUI
 			this.vialIndicator9.PatientPosition = 0;
 			this.vialIndicator9.Silent = true;
 			this.vialIndicator9.Size = new System.Drawing.Size(32, 128);
-			this.vialIndicator9.Status = MILEDEX.WinCEControls.VialStatusEnum.empty;
+			this.vialIndicator9.Status = MILEDEX.WinCEControls.VialStatusEnum.Empty;
 			this.vialIndicator9.TabIndex = 25;
 			this.vialIndicator9.VialDateTime = new System.DateTime(2007, 1, 1, 0, 0, 0, 0);
 			this.vialIndicator9.VialID = "";
@@ -1233,7 +1231,7 @@ namespace MILEDEX.Common.GUI
 			this.vialIndicator8.PatientPosition = 0;
 			this.vialIndicator8.Silent = true;
 			this.vialIndicator8.Size = new System.Drawing.Size(32, 128);
-			this.vialIndicator8.Status = MILEDEX.WinCEControls.VialStatusEnum.empty;
+			this.vialIndicator8.Status = MILEDEX.WinCEControls.VialStatusEnum.Empty;
 			this.vialIndicator8.TabIndex = 26;
 			this.vialIndicator8.VialDateTime = new System.DateTime(2007, 1, 1, 0, 0, 0, 0);
 			this.vialIndicator8.VialID = "";
@@ -1257,7 +1255,7 @@ namespace MILEDEX.Common.GUI
 			this.vialIndicator7.PatientPosition = 0;
 			this.vialIndicator7.Silent = true;
 			this.vialIndicator7.Size = new System.Drawing.Size(32, 128);
-			this.vialIndicator7.Status = MILEDEX.WinCEControls.VialStatusEnum.empty;
+			this.vialIndicator7.Status = MILEDEX.WinCEControls.VialStatusEnum.Empty;
 			this.vialIndicator7.TabIndex = 27;
 			this.vialIndicator7.VialDateTime = new System.DateTime(2007, 1, 1, 0, 0, 0, 0);
 			this.vialIndicator7.VialID = "";
@@ -1281,7 +1279,7 @@ namespace MILEDEX.Common.GUI
 			this.vialIndicator6.PatientPosition = 0;
 			this.vialIndicator6.Silent = true;
 			this.vialIndicator6.Size = new System.Drawing.Size(32, 128);
-			this.vialIndicator6.Status = MILEDEX.WinCEControls.VialStatusEnum.empty;
+			this.vialIndicator6.Status = MILEDEX.WinCEControls.VialStatusEnum.Empty;
 			this.vialIndicator6.TabIndex = 28;
 			this.vialIndicator6.VialDateTime = new System.DateTime(2007, 1, 1, 0, 0, 0, 0);
 			this.vialIndicator6.VialID = "";
@@ -1305,7 +1303,7 @@ namespace MILEDEX.Common.GUI
 			this.vialIndicator5.PatientPosition = 0;
 			this.vialIndicator5.Silent = true;
 			this.vialIndicator5.Size = new System.Drawing.Size(32, 128);
-			this.vialIndicator5.Status = MILEDEX.WinCEControls.VialStatusEnum.empty;
+			this.vialIndicator5.Status = MILEDEX.WinCEControls.VialStatusEnum.Empty;
 			this.vialIndicator5.TabIndex = 29;
 			this.vialIndicator5.VialDateTime = new System.DateTime(2007, 1, 1, 0, 0, 0, 0);
 			this.vialIndicator5.VialID = "";
@@ -1317,7 +1315,7 @@ namespace MILEDEX.Common.GUI
 			this.coloredButtonCancel.BackColor = System.Drawing.Color.FromArgb(((byte)(153)), ((byte)(204)), ((byte)(153)));
 			this.coloredButtonCancel.BackColorControl = null;
 			this.coloredButtonCancel.Blink = 0;
-			this.coloredButtonCancel.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Plane;
+			this.coloredButtonCancel.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			this.coloredButtonCancel.Font = new System.Drawing.Font("Arial", 15.75F, System.Drawing.FontStyle.Bold);
 			this.coloredButtonCancel.LastControl = null;
 			this.coloredButtonCancel.Location = new System.Drawing.Point(302, 404);
@@ -1331,7 +1329,7 @@ namespace MILEDEX.Common.GUI
 			this.coloredButtonCancel.TabIndex = 0;
 			this.coloredButtonCancel.Text = "Cancel";
 			this.coloredButtonCancel.Transparent = false;
-			this.coloredButtonCancel.Type = MILEDEX.WinCEControls.KeyType.Standard;
+			this.coloredButtonCancel.Type = MILEDEX.WinCEControls.KeyType.Normal;
 			this.coloredButtonCancel.Click += new System.EventHandler(this.coloredButtonClose_Click);
 			// 
 			// FormForscusVials
@@ -1413,13 +1411,13 @@ namespace MILEDEX.Common.GUI
 					// unavailable and shown as empty.
 					if (patientPosition == position || position == 999)
 					{
-						if (status == VialStatusEnum.preAssigned)
+						if (status == VialStatusEnum.Vial)
 						{
-							status = VialStatusEnum.preSelected;
+							status = VialStatusEnum.Vial;
 						}
-						else if (status == VialStatusEnum.notAvailable)
+						else if (status == VialStatusEnum.NotAvailable)
 						{
-							status = VialStatusEnum.empty;
+							status = VialStatusEnum.Empty;
 						}
 						
 						indicator.Status = status;
@@ -1430,7 +1428,7 @@ namespace MILEDEX.Common.GUI
 					else
 					{
 						indicator.IsAvailable = false;
-						indicator.Status = VialStatusEnum.empty;
+						indicator.Status = VialStatusEnum.Empty;
 						indicator.Visible = true;
 						indicator.Dimmed = true;
 					}
@@ -1469,21 +1467,21 @@ namespace MILEDEX.Common.GUI
 						{
 							if (analyzedVials[i])
 							{
-								indicator.Status = VialStatusEnum.analysing;
+								indicator.Status = VialStatusEnum.Analysing;
 							}
 							else
 							{
-								indicator.Status = VialStatusEnum.preSelected;
+								indicator.Status = VialStatusEnum.Vial;
 							}
 						}
 						else
 						{
-							indicator.Status = VialStatusEnum.notAvailable;
+							indicator.Status = VialStatusEnum.NotAvailable;
 						}
 					}
 					else
 					{
-						indicator.Status = VialStatusEnum.empty;
+						indicator.Status = VialStatusEnum.Empty;
 					}
 				}
 			}
@@ -1708,18 +1706,18 @@ namespace MILEDEX.Common.GUI
 		
 		private bool IndicateVialPresence(VialIndicator vialIndicator)
 		{
-			if (vialIndicator.Status == VialStatusEnum.empty)
+			if (vialIndicator.Status == VialStatusEnum.Empty)
 			{
 				theIViewController.SetVialPresence(vialIndicator.VialNr, true);
 				return false;
 			}
-			else if (vialIndicator.Status == VialStatusEnum.notAvailable)
+			else if (vialIndicator.Status == VialStatusEnum.NotAvailable)
 			{
 				theIViewController.SetVialPresence(vialIndicator.VialNr, false);
 			}
-			else if (vialIndicator.Status == VialStatusEnum.preSelected
-			         || vialIndicator.Status == VialStatusEnum.analysing 
-			         || vialIndicator.Status == VialStatusEnum.preAssigned)
+			else if (vialIndicator.Status == VialStatusEnum.Vial
+			         || vialIndicator.Status == VialStatusEnum.Analysing 
+			         || vialIndicator.Status == VialStatusEnum.Vial)
 			{
 				theIViewController.SetVialPresence(vialIndicator.VialNr, false);
 				return false;
@@ -1770,16 +1768,16 @@ namespace MILEDEX.Common.GUI
 			FixLabel(vialIndicator, true);
 			CheckBlockedAnalytes(vial);
 			
-			if (vialIndicator.Status == VialStatusEnum.empty)
+			if (vialIndicator.Status == VialStatusEnum.Empty)
 			{
 				theIViewController.SetVialPresence(vialIndicator.VialNr, true);
 				vialIndicator.VialID = SetNewVialID(vialIndicator.VialNr);
 			}
-			else if (vialIndicator.Status == VialStatusEnum.notAvailable)
+			else if (vialIndicator.Status == VialStatusEnum.NotAvailable)
 			{
 				theIViewController.SetVialPresence(vialIndicator.VialNr, false);
 			}
-			else if (vialIndicator.Status == VialStatusEnum.preSelected || vialIndicator.Status == VialStatusEnum.analysing || vialIndicator.Status == VialStatusEnum.preAssigned)
+			else if (vialIndicator.Status == VialStatusEnum.Vial || vialIndicator.Status == VialStatusEnum.Analysing || vialIndicator.Status == VialStatusEnum.Vial)
 			{
 				if (bSetSampleTime)
 				{
@@ -2025,7 +2023,7 @@ namespace MILEDEX.Common.GUI
 			{
 				status = FormStatusBar.GetUniqueInstance().GetReagentVial(i);
 				if (status == null) continue;
-				if (status.Status == ReagentStatus.Assigned || status.Status == ReagentStatus.messagebox || status.Status == ReagentStatus.Selected || status.Status == ReagentStatus.ReadyForAssignment)
+				if (status.Status == ReagentStatus.FullyCalibrated || status.Status == ReagentStatus.Blocked || status.Status == ReagentStatus.PartlyCalibrated || status.Status == ReagentStatus.NotCalibrated)
 				{
 					analyteText = theCommonGui.GetString("str" + status.AnalyteCode);
 					ReagentsSelected rs = new ReagentsSelected(status.Position, true, status.AnalyteCode, analyteText);

@@ -3,12 +3,11 @@ using System.Collections;
 using System.Drawing;
 using System.Windows.Forms;
 using System.IO;
-using MILEDEX.Common.Logger;
 using MILEDEX.ViewLibrary.Interfaces;
-using MILEDEX.ViewLibrary.Constants;
 using MILEDEX.ViewLibrary.Enumerations;
 using MILEDEX.WinCEControls;
 using Hashtable = System.Collections.Hashtable;
+using VialTypeEnum = MILEDEX.ViewLibrary.Enumerations.VialTypeEnum;
 using MILEDEX.Common.GUI.Enums;
 
 namespace MILEDEX.Common.GUI
@@ -60,7 +59,7 @@ namespace MILEDEX.Common.GUI
 					}
 					else if (this.rbMiledexExt.Checked)
 					{
-						theIViewController.SetRemoteClient(sipTextBoxRemoteDataHost.Text, (int)sipTextBoxRemoteDataPort.Value, ExportProtocolEnum.MILEDEXExt);
+						theIViewController.SetRemoteClient(sipTextBoxRemoteDataHost.Text, (int)sipTextBoxRemoteDataPort.Value, ExportProtocolEnum.MILEDEX_EXT);
 					}
 				}
 				else
@@ -441,11 +440,11 @@ namespace MILEDEX.Common.GUI
 
 		private void ShowHidePanelApplications(bool USB)
 		{
-			if (RennodexParameters.ApplicationDirExists(USB))
+			if (RennodexParameters.ApplicationDirExists(USB ? XMLSource.USB : XMLSource.SDCard))
 			{
 				this.panelApplications.Visible = true;
 				this.comboBoxApplications.Items.Clear();
-				foreach (string file in RennodexParameters.GetApplications(CommonGui.GetDataSource(this.PATIENT_DATA_DEVICE) == XMLSource.USB))
+				foreach (string file in RennodexParameters.GetApplications(CommonGui.GetDataSource(this.PATIENT_DATA_DEVICE) == XMLSource.USB ? XMLSource.USB : XMLSource.SDCard))
 				{
 					this.comboBoxApplications.Items.Add(Path.GetFileName(file));
 				}
@@ -688,15 +687,15 @@ namespace MILEDEX.Common.GUI
 
 		private string MicrovialType()
 		{
-			if (viMicrovial.Status == VialStatusEnum.Running)
+			if (viMicrovial.Status == VialStatusEnum.Analysing)
 			{
 				return "MicroVial";
 			}
-			else if (viChromacol.Status == VialStatusEnum.Running)
+			else if (viChromacol.Status == VialStatusEnum.Analysing)
 			{
 				return "Chromacol";
 			}
-			else if (viETH.Status == VialStatusEnum.Running)
+			else if (viETH.Status == VialStatusEnum.Analysing)
 			{
 				return "ETH";
 			}
@@ -710,32 +709,32 @@ namespace MILEDEX.Common.GUI
 			{
 				default:
 					break;
-				case VialTypeEnum.ChromacolVial:
+				case VialTypeEnum.Chromacol:
 					lblMicrovial.ForeColor = SystemColors.ControlText;
-					viMicrovial.Status = VialStatusEnum.Running;
+					viMicrovial.Status = VialStatusEnum.Analysing;
 					lblChromacol.ForeColor = SystemColors.GrayText;
 					viChromacol.Status = VialStatusEnum.Ready;
 					lblETH.ForeColor = SystemColors.GrayText;
 					viETH.Status = VialStatusEnum.Ready;
-					theIViewController.SetVialType(VialTypeEnum.ChromacolVial);
+					theIViewController.SetVialType(VialTypeEnum.Chromacol);
 					break;
-				case VialTypeEnum.MicrovialType:
+				case VialTypeEnum.Microvial:
 					lblMicrovial.ForeColor = SystemColors.GrayText;
 					viMicrovial.Status = VialStatusEnum.Ready;
 					lblChromacol.ForeColor = SystemColors.ControlText;
-					viChromacol.Status = VialStatusEnum.Running;
+					viChromacol.Status = VialStatusEnum.Analysing;
 					lblETH.ForeColor = SystemColors.GrayText;
 					viETH.Status = VialStatusEnum.Ready;
-					theIViewController.SetVialType(VialTypeEnum.MicrovialType);
+					theIViewController.SetVialType(VialTypeEnum.Microvial);
 					break;
-				case VialTypeEnum.ETHVial:
+				case VialTypeEnum.ETH:
 					lblMicrovial.ForeColor = SystemColors.GrayText;
 					viMicrovial.Status = VialStatusEnum.Ready;
 					lblChromacol.ForeColor = SystemColors.GrayText;
 					viChromacol.Status = VialStatusEnum.Ready;
 					lblETH.ForeColor = SystemColors.ControlText;
-					viETH.Status = VialStatusEnum.Running;
-					theIViewController.SetVialType(VialTypeEnum.ETHVial);
+					viETH.Status = VialStatusEnum.Analysing;
+					theIViewController.SetVialType(VialTypeEnum.ETH);
 					break;
 			}
 		}

@@ -3,19 +3,14 @@ using System.Collections;
 using System.Windows.Forms;
 using System.Net.Sockets;
 
-using OSAccess = MILEDEX.DataAccess.OSAccess;
-using NetAccess = MILEDEX.DataAccess.NetAccess;
 using MILEDEX.ViewLibrary.DataClasses;
 using MILEDEX.ViewLibrary.Enumerations;
-using ViewLibrary.Classes.DataClasses;
+using VialTypeEnum = MILEDEX.ViewLibrary.Enumerations.VialTypeEnum;
 
 using ViewLibrary = MILEDEX.ViewLibrary;
-using MILEDEX.ViewLibrary.DataStorage;
 
 using MILEDEX.WinCEControls;
 
-using MILEDEX.FcccExtensions;
-using DCU.Storage.StorageManagement;
 using System.IO.Ports;
 
 namespace MILEDEX.Common.GUI
@@ -72,13 +67,13 @@ namespace MILEDEX.Common.GUI
                 panelRemoteDataHost.Enabled = true;
                 switch (Protocol)
                 {
-                    case ExportProtocolEnum.Astm:
+                    case ExportProtocolEnum.ASTM:
                         rbASTM.Checked = true;
                         break;
-                    case ExportProtocolEnum.Xml:
+                    case ExportProtocolEnum.XML:
                         rbXML.Checked = true;
                         break;
-                    case ExportProtocolEnum.MiledexExt:
+                    case ExportProtocolEnum.MILEDEX_EXT:
                         rbMiledexExt.Checked = true;
                         break;
 
@@ -94,13 +89,13 @@ namespace MILEDEX.Common.GUI
                 this.sipTextBoxRemoteDataPort.Text = RennodexParameters.RemoteDataPort;
                 switch (RennodexParameters.Protocol)
                 {
-                    case ExportProtocolEnum.Astm:
+                    case ExportProtocolEnum.ASTM:
                         rbASTM.Checked = true;
                         break;
-                    case ExportProtocolEnum.Xml:
+                    case ExportProtocolEnum.XML:
                         rbXML.Checked = true;
                         break;
-                    case ExportProtocolEnum.MiledexExt:
+                    case ExportProtocolEnum.MILEDEX_EXT:
                         rbMiledexExt.Checked = true;
                         break;
 
@@ -118,15 +113,15 @@ namespace MILEDEX.Common.GUI
             {
                 case "MicroVial":
                     // MicroVial collecting tube
-                    this.SetMicrovialType(VialTypeEnum.Heparin);
+                    this.SetMicrovialType(VialTypeEnum.Microvial);
                     break;
                 case "Chromacol":
                     // Chromacol collecting tube
-                    this.SetMicrovialType(VialTypeEnum.PlasmaSeparating);
+                    this.SetMicrovialType(VialTypeEnum.Chromacol);
                     break;
                 case "ETH":
                     // ETH collecting tube
-                    this.SetMicrovialType(VialTypeEnum.Serum);
+                    this.SetMicrovialType(VialTypeEnum.ETH);
                     break;
             }
 
@@ -145,13 +140,13 @@ namespace MILEDEX.Common.GUI
             // fallback above.
             switch (RennodexParameters.Protocol)
             {
-                case ExportProtocolEnum.Xml:
+                case ExportProtocolEnum.XML:
                     rbXML.Checked = true;
                     break;
-                case ExportProtocolEnum.Astm:
+                case ExportProtocolEnum.ASTM:
                     rbASTM.Checked = true;
                     break;
-                case ExportProtocolEnum.MiledexExt:
+                case ExportProtocolEnum.MILEDEX_EXT:
                     rbMiledexExt.Checked = true;
                     break;
                 default:
@@ -182,19 +177,19 @@ namespace MILEDEX.Common.GUI
             // hour.
             switch (RennodexParameters.TimeScale)
             {
-                case XIntervalEnum.XIM15:
+                case XIntervalEnum.minutes2:
                     cbTimeScale.SelectedIndex = 0;
                     break;
-                case XIntervalEnum.XIH1:
+                case XIntervalEnum.hours1:
                     cbTimeScale.SelectedIndex = 1;
                     break;
-                case XIntervalEnum.XIH3:
+                case XIntervalEnum.hours2:
                     cbTimeScale.SelectedIndex = 2;
                     break;
-                case XIntervalEnum.XIH6:
+                case XIntervalEnum.hours6:
                     cbTimeScale.SelectedIndex = 3;
                     break;
-                case XIntervalEnum.XID1:
+                case XIntervalEnum.hours24:
                     cbTimeScale.SelectedIndex = 4;
                     break;
                 default:
@@ -225,7 +220,7 @@ namespace MILEDEX.Common.GUI
             this.cbLogInfo.Checked = RennodexParameters.LogRunInfo;            
 
             #region IP
-            labelIP.Text = "RENNODEX IP = " + MILEDEX.FcccExtensions.MILEDEXListener.LocalIPAddress();
+            labelIP.Text = "RENNODEX IP = " + MILEDEXListener.LocalIPAddress();
             #endregion
         }
 
@@ -359,22 +354,22 @@ namespace MILEDEX.Common.GUI
             switch (index)
             {
                 case 0:
-                    RennodexParameters.TimeScale = XIntervalEnum.XIM15;
+                    RennodexParameters.TimeScale = XIntervalEnum.minutes2;
                     break;
                 case 1:
-                    RennodexParameters.TimeScale = XIntervalEnum.XIH1;
+                    RennodexParameters.TimeScale = XIntervalEnum.hours1;
                     break;
                 case 2:
-                    RennodexParameters.TimeScale = XIntervalEnum.XIH3;
+                    RennodexParameters.TimeScale = XIntervalEnum.hours2;
                     break;
                 case 3:
-                    RennodexParameters.TimeScale = XIntervalEnum.XIH6;
+                    RennodexParameters.TimeScale = XIntervalEnum.hours6;
                     break;
                 case 4:
-                    RennodexParameters.TimeScale = XIntervalEnum.XID1;
+                    RennodexParameters.TimeScale = XIntervalEnum.hours24;
                     break;
                 default:
-                    RennodexParameters.TimeScale = XIntervalEnum.XIH1;
+                    RennodexParameters.TimeScale = XIntervalEnum.hours1;
                     break;
             }
 
@@ -620,13 +615,13 @@ namespace MILEDEX.Common.GUI
                 {
                     for (int i = 0; i < analyteCodes.Length; i++)
                     {
-                        if (Analytes.Name[j] == MILEDEX.SeriesLibrary.Analytes.LPRatio)
+                        if (Analytes.Name[j] == Analytes.Name[6])
                         {
                             comboBoxAnalytes.Items.Add(new AnalyteListItem(Analytes.Name[j], theCommonGui.GetString("str" + Analytes.Name[j])));
                             listBoxAnalytes.Items.Add(new AnalyteListItem(Analytes.Name[j], theCommonGui.GetString("str" + Analytes.Name[j]), parameterAnalyte[j].Unit));
                             break;
                         }
-                        else if (Analytes.Name[j] == MILEDEX.SeriesLibrary.Analytes.LGRatio)
+                        else if (Analytes.Name[j] == Analytes.Name[7])
                         {
                             comboBoxAnalytes.Items.Add(new AnalyteListItem(Analytes.Name[j], theCommonGui.GetString("str" + Analytes.Name[j])));
                             listBoxAnalytes.Items.Add(new AnalyteListItem(Analytes.Name[j], theCommonGui.GetString("str" + Analytes.Name[j]), parameterAnalyte[j].Unit));
@@ -678,8 +673,8 @@ namespace MILEDEX.Common.GUI
                     // The ratio analytes keep their display unit in the controller, while the
                     // others take the chosen unit. This controller call passes true, unlike the
                     // false used when saving.
-                    if (((AnalyteListItem)comboBoxAnalytes.SelectedItem).StorageName != Analytes.LPRatio
-                        && ((AnalyteListItem)comboBoxAnalytes.SelectedItem).StorageName != Analytes.LGRatio)
+                    if (((AnalyteListItem)comboBoxAnalytes.SelectedItem).StorageName != Analytes.Name[6]
+                        && ((AnalyteListItem)comboBoxAnalytes.SelectedItem).StorageName != Analytes.Name[7])
                     {
                         if (comboBoxSoundUnit.SelectedIndex >= 0)
                         {
@@ -788,7 +783,7 @@ namespace MILEDEX.Common.GUI
         {
             int analyteIndex = comboBoxAnalytes.SelectedIndex;
             UsageFilter filter = theIViewController.GetUsageFilter();
-            if (filter != UsageFilter.Unused && filter == UsageFilter.Glucose)
+            if (filter != UsageFilter.NonEuropean && filter == UsageFilter.NonEuropeanChinese)
             {
                 if (analyteIndex > 4)
                 {

@@ -5,6 +5,7 @@ using System.IO;
 using System.Windows.Forms;
 using MILEDEX.WinCEControls;
 using MILEDEX.ViewLibrary.Enumerations;
+using VialTypeEnum = MILEDEX.ViewLibrary.Enumerations.VialTypeEnum;
 using MILEDEX.SeriesBase;
 
 namespace MILEDEX.Common.GUI
@@ -620,13 +621,13 @@ namespace MILEDEX.Common.GUI
 		private void viMicrovial_MyClick(object sender, EventArgs e)
 		{
 			isReturnDirty = true;
-			SetMicrovialType(VialTypeEnum.CML);
+			SetMicrovialType(VialTypeEnum.Microvial);
 		}
 
 		private void viPreclinical_MyClick(object sender, EventArgs e)
 		{
 			isReturnDirty = true;
-			SetMicrovialType(VialTypeEnum.Preclinical);
+			SetMicrovialType(VialTypeEnum.Chromacol);
 		}
 
 		private void cbRunRegularly_CheckStateChanged(object sender, EventArgs e)
@@ -686,23 +687,23 @@ namespace MILEDEX.Common.GUI
 			// This handler only ever sets the flag and never clears it.
 			switch (RennodexParameters.TimeScale)
 			{
-				case XIntervalEnum.MODE1:
+				case XIntervalEnum.minutes2:
 					if (cbTimeScale.SelectedIndex != 0)
 						isReturnDirty = true;
 					break;
-				case XIntervalEnum.MODE2:
+				case XIntervalEnum.hours1:
 					if (cbTimeScale.SelectedIndex != 1)
 						isReturnDirty = true;
 					break;
-				case XIntervalEnum.MODE3:
+				case XIntervalEnum.hours2:
 					if (cbTimeScale.SelectedIndex != 2)
 						isReturnDirty = true;
 					break;
-				case XIntervalEnum.MODE4:
+				case XIntervalEnum.hours6:
 					if (cbTimeScale.SelectedIndex != 3)
 						isReturnDirty = true;
 					break;
-				case XIntervalEnum.MODE5:
+				case XIntervalEnum.hours24:
 					if (cbTimeScale.SelectedIndex != 4)
 						isReturnDirty = true;
 					break;

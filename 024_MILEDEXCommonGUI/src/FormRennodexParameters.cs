@@ -3,10 +3,6 @@ namespace MILEDEX.Common.GUI {
 
     using System.Windows.Forms;
 
-    using MILEDEX.Common.LIB;
-    using MILEDEX.Common.BusinessEntity;
-    using MILEDEX.ViewLibrary.Constants;
-    using MILEDEX.Common.BusinessTask;
     using MILEDEX.OSAccess;
     using MILEDEX.WinCEControls;
     using MILEDEX.ViewLibrary.Interfaces;
@@ -268,6 +264,10 @@ namespace MILEDEX.Common.GUI {
             this.theIViewController = anIViewController;
 
             this.theCommonGui = CommonGui.GetUniqueInstance(this.theIViewController);
+
+            // The settings refill this form after they are read and when a read adds a catheter.
+            RennodexParameters.OnParametersRead += delegate { PrepareFields(true); };
+            RennodexParameters.OnCatheterAdded += delegate { FixComboBoxCatheters(true); };
 
             // This runs after InitializeComponent because the button exists only from that point
             // on. It gives the return button the initial focus rather than one of the editable

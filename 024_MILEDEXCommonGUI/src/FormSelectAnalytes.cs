@@ -231,7 +231,7 @@ namespace MILEDEX.Common.GUI
 			btnOk.BackColor = System.Drawing.Color.FromArgb(((System.Byte)(153)), ((System.Byte)(204)), ((System.Byte)(153)));
 			btnOk.BackColorControl = null;
 			btnOk.Blink = 0;
-			btnOk.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Style1;
+			btnOk.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			btnOk.Font = new System.Drawing.Font("Arial", 15.75F, System.Drawing.FontStyle.Bold);
 			btnOk.LastControl = null;
 			btnOk.Location = new System.Drawing.Point(160, 320);
@@ -245,7 +245,7 @@ namespace MILEDEX.Common.GUI
 			btnOk.TabIndex = 2;
 			btnOk.Text = "OK";
 			btnOk.Transparent = false;
-			btnOk.Type = MILEDEX.WinCEControls.KeyType.Return;
+			btnOk.Type = MILEDEX.WinCEControls.KeyType.OK;
 			btnOk.Click += new System.EventHandler(btnOk_Click);
 			// 
 			// btnCancel
@@ -253,7 +253,7 @@ namespace MILEDEX.Common.GUI
 			btnCancel.BackColor = System.Drawing.Color.FromArgb(((System.Byte)(153)), ((System.Byte)(204)), ((System.Byte)(153)));
 			btnCancel.BackColorControl = null;
 			btnCancel.Blink = 0;
-			btnCancel.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Style1;
+			btnCancel.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			btnCancel.Font = new System.Drawing.Font("Arial", 15.75F, System.Drawing.FontStyle.Bold);
 			btnCancel.LastControl = null;
 			btnCancel.Location = new System.Drawing.Point(352, 320);
@@ -267,7 +267,7 @@ namespace MILEDEX.Common.GUI
 			btnCancel.TabIndex = 0;
 			btnCancel.Text = "Cancel";
 			btnCancel.Transparent = false;
-			btnCancel.Type = MILEDEX.WinCEControls.KeyType.Single;
+			btnCancel.Type = MILEDEX.WinCEControls.KeyType.Normal;
 			btnCancel.Click += new System.EventHandler(btnCancel_Click);
 			// 
 			// pnlAnalytes
@@ -279,7 +279,7 @@ namespace MILEDEX.Common.GUI
 			pnlAnalytes.Controls.Add(cbAnalyte2);
 			pnlAnalytes.Controls.Add(cbAnalyte3);
 			pnlAnalytes.Controls.Add(cbAnalyte5);
-			pnlAnalytes.Frame = MILEDEX.WinCEControls.FrameType.Normal;
+			pnlAnalytes.Frame = MILEDEX.WinCEControls.FrameType.Box;
 			pnlAnalytes.Framed = false;
 			pnlAnalytes.Location = new System.Drawing.Point(56, 80);
 			pnlAnalytes.Name = "pnlAnalytes";

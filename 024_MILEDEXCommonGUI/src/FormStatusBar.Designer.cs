@@ -293,7 +293,7 @@ namespace MILEDEX.Common.GUI
             this.transparentPanelVials.Controls.Add(this.vialStatus2);
             this.transparentPanelVials.Controls.Add(this.vialStatus3);
             this.transparentPanelVials.Enabled = false;
-            this.transparentPanelVials.Frame = MILEDEX.WinCEControls.FrameType.Rectangle;
+            this.transparentPanelVials.Frame = MILEDEX.WinCEControls.FrameType.Box;
             this.transparentPanelVials.Framed = true;
             this.transparentPanelVials.Location = new System.Drawing.Point(160, 19);
             this.transparentPanelVials.Name = "transparentPanelVials";
@@ -633,7 +633,7 @@ namespace MILEDEX.Common.GUI
             this.transparentPanelReagentIndicators.Controls.Add(this.reagentVialStatus6);
             this.transparentPanelReagentIndicators.Controls.Add(this.reagentVialStatus7);
             this.transparentPanelReagentIndicators.Controls.Add(this.reagentVialStatus8);
-            this.transparentPanelReagentIndicators.Frame = MILEDEX.WinCEControls.FrameType.Rectangle;
+            this.transparentPanelReagentIndicators.Frame = MILEDEX.WinCEControls.FrameType.Box;
             this.transparentPanelReagentIndicators.Framed = true;
             this.transparentPanelReagentIndicators.Location = new System.Drawing.Point(160, 0);
             this.transparentPanelReagentIndicators.Name = "transparentPanelReagentIndicators";
@@ -650,11 +650,11 @@ namespace MILEDEX.Common.GUI
             this.reagentVialStatus1.Location = new System.Drawing.Point(1, 1);
             this.reagentVialStatus1.Name = "reagentVialStatus1";
             this.reagentVialStatus1.Position = 1;
-            this.reagentVialStatus1.ReagentType = MILEDEX.WinCEControls.EnumReagentType.UnknownType;
+            this.reagentVialStatus1.ReagentType = MILEDEX.WinCEControls.EnumReagentType.Unknown;
             this.reagentVialStatus1.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.Full;
             this.reagentVialStatus1.Silent = true;
             this.reagentVialStatus1.Size = new System.Drawing.Size(18, 18);
-            this.reagentVialStatus1.Status = MILEDEX.WinCEControls.ReagentStatus.Unknown;
+            this.reagentVialStatus1.Status = MILEDEX.WinCEControls.ReagentStatus.Inactive;
             this.reagentVialStatus1.TabIndex = 0;
             // 
             // reagentVialStatus2
@@ -665,11 +665,11 @@ namespace MILEDEX.Common.GUI
             this.reagentVialStatus2.Location = new System.Drawing.Point(21, 1);
             this.reagentVialStatus2.Name = "reagentVialStatus2";
             this.reagentVialStatus2.Position = 2;
-            this.reagentVialStatus2.ReagentType = MILEDEX.WinCEControls.EnumReagentType.UnknownType;
+            this.reagentVialStatus2.ReagentType = MILEDEX.WinCEControls.EnumReagentType.Unknown;
             this.reagentVialStatus2.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.Full;
             this.reagentVialStatus2.Silent = true;
             this.reagentVialStatus2.Size = new System.Drawing.Size(18, 18);
-            this.reagentVialStatus2.Status = MILEDEX.WinCEControls.ReagentStatus.Unknown;
+            this.reagentVialStatus2.Status = MILEDEX.WinCEControls.ReagentStatus.Inactive;
             this.reagentVialStatus2.TabIndex = 1;
             // 
             // reagentVialStatus3
@@ -680,11 +680,11 @@ namespace MILEDEX.Common.GUI
             this.reagentVialStatus3.Location = new System.Drawing.Point(41, 1);
             this.reagentVialStatus3.Name = "reagentVialStatus3";
             this.reagentVialStatus3.Position = 3;
-            this.reagentVialStatus3.ReagentType = MILEDEX.WinCEControls.EnumReagentType.UnknownType;
+            this.reagentVialStatus3.ReagentType = MILEDEX.WinCEControls.EnumReagentType.Unknown;
             this.reagentVialStatus3.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.Full;
             this.reagentVialStatus3.Silent = true;
             this.reagentVialStatus3.Size = new System.Drawing.Size(18, 18);
-            this.reagentVialStatus3.Status = MILEDEX.WinCEControls.ReagentStatus.Unknown;
+            this.reagentVialStatus3.Status = MILEDEX.WinCEControls.ReagentStatus.Inactive;
             this.reagentVialStatus3.TabIndex = 2;
             // 
             // reagentVialStatus4
@@ -695,11 +695,11 @@ namespace MILEDEX.Common.GUI
             this.reagentVialStatus4.Location = new System.Drawing.Point(61, 1);
             this.reagentVialStatus4.Name = "reagentVialStatus4";
             this.reagentVialStatus4.Position = 4;
-            this.reagentVialStatus4.ReagentType = MILEDEX.WinCEControls.EnumReagentType.UnknownType;
+            this.reagentVialStatus4.ReagentType = MILEDEX.WinCEControls.EnumReagentType.Unknown;
             this.reagentVialStatus4.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.Full;
             this.reagentVialStatus4.Silent = true;
             this.reagentVialStatus4.Size = new System.Drawing.Size(18, 18);
-            this.reagentVialStatus4.Status = MILEDEX.WinCEControls.ReagentStatus.Unknown;
+            this.reagentVialStatus4.Status = MILEDEX.WinCEControls.ReagentStatus.Inactive;
             this.reagentVialStatus4.TabIndex = 3;
             // 
             // reagentVialStatus5
@@ -710,11 +710,11 @@ namespace MILEDEX.Common.GUI
             this.reagentVialStatus5.Location = new System.Drawing.Point(81, 1);
             this.reagentVialStatus5.Name = "reagentVialStatus5";
             this.reagentVialStatus5.Position = 5;
-            this.reagentVialStatus5.ReagentType = MILEDEX.WinCEControls.EnumReagentType.UnknownType;
+            this.reagentVialStatus5.ReagentType = MILEDEX.WinCEControls.EnumReagentType.Unknown;
             this.reagentVialStatus5.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.Full;
             this.reagentVialStatus5.Silent = true;
             this.reagentVialStatus5.Size = new System.Drawing.Size(18, 18);
-            this.reagentVialStatus5.Status = MILEDEX.WinCEControls.ReagentStatus.Unknown;
+            this.reagentVialStatus5.Status = MILEDEX.WinCEControls.ReagentStatus.Inactive;
             this.reagentVialStatus5.TabIndex = 4;
             // 
             // reagentVialStatus6
@@ -725,11 +725,11 @@ namespace MILEDEX.Common.GUI
             this.reagentVialStatus6.Location = new System.Drawing.Point(101, 1);
             this.reagentVialStatus6.Name = "reagentVialStatus6";
             this.reagentVialStatus6.Position = 6;
-            this.reagentVialStatus6.ReagentType = MILEDEX.WinCEControls.EnumReagentType.UnknownType;
+            this.reagentVialStatus6.ReagentType = MILEDEX.WinCEControls.EnumReagentType.Unknown;
             this.reagentVialStatus6.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.Full;
             this.reagentVialStatus6.Silent = true;
             this.reagentVialStatus6.Size = new System.Drawing.Size(18, 18);
-            this.reagentVialStatus6.Status = MILEDEX.WinCEControls.ReagentStatus.Unknown;
+            this.reagentVialStatus6.Status = MILEDEX.WinCEControls.ReagentStatus.Inactive;
             this.reagentVialStatus6.TabIndex = 5;
             // 
             // reagentVialStatus7
@@ -740,11 +740,11 @@ namespace MILEDEX.Common.GUI
             this.reagentVialStatus7.Location = new System.Drawing.Point(129, 1);
             this.reagentVialStatus7.Name = "reagentVialStatus7";
             this.reagentVialStatus7.Position = 7;
-            this.reagentVialStatus7.ReagentType = MILEDEX.WinCEControls.EnumReagentType.UnknownType;
+            this.reagentVialStatus7.ReagentType = MILEDEX.WinCEControls.EnumReagentType.Unknown;
             this.reagentVialStatus7.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.Full;
             this.reagentVialStatus7.Silent = true;
             this.reagentVialStatus7.Size = new System.Drawing.Size(18, 18);
-            this.reagentVialStatus7.Status = MILEDEX.WinCEControls.ReagentStatus.Unknown;
+            this.reagentVialStatus7.Status = MILEDEX.WinCEControls.ReagentStatus.Inactive;
             this.reagentVialStatus7.TabIndex = 6;
             // 
             // reagentVialStatus8
@@ -755,11 +755,11 @@ namespace MILEDEX.Common.GUI
             this.reagentVialStatus8.Location = new System.Drawing.Point(149, 1);
             this.reagentVialStatus8.Name = "reagentVialStatus8";
             this.reagentVialStatus8.Position = 8;
-            this.reagentVialStatus8.ReagentType = MILEDEX.WinCEControls.EnumReagentType.UnknownType;
+            this.reagentVialStatus8.ReagentType = MILEDEX.WinCEControls.EnumReagentType.Unknown;
             this.reagentVialStatus8.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.Full;
             this.reagentVialStatus8.Silent = true;
             this.reagentVialStatus8.Size = new System.Drawing.Size(18, 18);
-            this.reagentVialStatus8.Status = MILEDEX.WinCEControls.ReagentStatus.Unknown;
+            this.reagentVialStatus8.Status = MILEDEX.WinCEControls.ReagentStatus.Inactive;
             this.reagentVialStatus8.TabIndex = 7;
             // 
             // transparentLabelDateTime

@@ -3,12 +3,11 @@ using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 using MILEDEX.Common.GUI.Enums;
-using MILEDEX.Common.GUI.FormDialog;
 using MILEDEX.RennodexErrors;
 using MILEDEX.RunInformation;
-using MILEDEX.RunInformation.SimpleStatusRI;
+using static MILEDEX.RunInformation.SimpleStatusRI;
 using MILEDEX.SeriesBase;
-using MILEDEX.ViewLibrary.CalibrationStatus;
+using static MILEDEX.ViewLibrary.CalibrationStatus;
 using MILEDEX.ViewLibrary.DataClasses;
 using MILEDEX.ViewLibrary.Enumerations;
 using MILEDEX.ViewLibrary.Interfaces;
@@ -262,26 +261,26 @@ namespace MILEDEX.Common.GUI
                 // vs.Position above.
                 if (patientPosition == 999)
                 {
-                    if (theIViewController.GetVialPositionType(vs.VialNr) != VialPositionTypeEnum.PurgeAndCannula)
+                    if (theIViewController.GetVialPositionType(vs.VialNr) != VialPositionTypeEnum.VialPositionPatientSample)
                     {
-                        theIViewController.SetVialPositionType(vs.VialNr, VialPositionTypeEnum.PurgeAndCannula);
+                        theIViewController.SetVialPositionType(vs.VialNr, VialPositionTypeEnum.VialPositionPatientSample);
                     }
                     return;
                 }
 				else
 				{
-					if (theIViewController.GetVialPositionType(vs.VialNr) != VialPositionTypeEnum.Normal)
+					if (theIViewController.GetVialPositionType(vs.VialNr) != VialPositionTypeEnum.VialPositionPatientSample)
 					{
-						theIViewController.SetVialPositionType(vs.VialNr, VialPositionTypeEnum.Normal);
+						theIViewController.SetVialPositionType(vs.VialNr, VialPositionTypeEnum.VialPositionPatientSample);
 					}
 					return;
 				}
             }
 			else
 			{
-				if (theIViewController.GetVialPositionType(vs.VialNr) != VialPositionTypeEnum.Normal)
+				if (theIViewController.GetVialPositionType(vs.VialNr) != VialPositionTypeEnum.VialPositionPatientSample)
 				{
-					theIViewController.SetVialPositionType(vs.VialNr, VialPositionTypeEnum.Normal);
+					theIViewController.SetVialPositionType(vs.VialNr, VialPositionTypeEnum.VialPositionPatientSample);
 				}
 				return;
 			}
@@ -363,7 +362,7 @@ namespace MILEDEX.Common.GUI
             {
                 if (isAvailable)
                 {
-                    vs.Status = VialStatusEnum.Available;
+                    vs.Status = VialStatusEnum.Vial;
                 }
                 else
                 {
@@ -419,8 +418,8 @@ namespace MILEDEX.Common.GUI
             for (int i = 1; i < 4; i++)
             {
                 vse = this.GetVialStatus(i);
-                if ((vse == VialStatusEnum.Available)
-                    || (vse == VialStatusEnum.MeasureInProgress))
+                if ((vse == VialStatusEnum.Vial)
+                    || (vse == VialStatusEnum.Analysing))
                 {
                     return false;
                 }
@@ -435,8 +434,8 @@ namespace MILEDEX.Common.GUI
         public bool VialIsAvailable(int vialNr)
         {
             VialStatusEnum vse = this.GetVialStatus(vialNr);
-            if ((vse == VialStatusEnum.Available)
-                    || (vse == VialStatusEnum.MeasureInProgress))
+            if ((vse == VialStatusEnum.Vial)
+                    || (vse == VialStatusEnum.Analysing))
             {
                 return false;
             }
@@ -467,7 +466,7 @@ namespace MILEDEX.Common.GUI
             }
             else if (isAnalyzing)
             {
-                vial.Status = VialStatusEnum.MeasureInProgress;
+                vial.Status = VialStatusEnum.Analysing;
             }
             else
             {
@@ -480,11 +479,11 @@ namespace MILEDEX.Common.GUI
                 {
                     if (vialAnalyzed[vialPosition - 1])
                     {
-                        vial.Status = VialStatusEnum.Analyzed;
+                        vial.Status = VialStatusEnum.Analysed;
                     }
                     else
                     {
-                        vial.Status = VialStatusEnum.Available;
+                        vial.Status = VialStatusEnum.Vial;
                     }
                 }
                 catch
@@ -520,11 +519,11 @@ namespace MILEDEX.Common.GUI
                 // operation ends.
                 switch (status)
                 {
-                    case StatusString.ADConverting:
+                    case StatusString.adMeasuring:
                         IsADConverting = true;
                         break;
 
-                    case StatusString.Idle:
+                    case StatusString.adReady:
                         IsADConverting = false;
                         break;
                 }
@@ -545,16 +544,16 @@ namespace MILEDEX.Common.GUI
         {
             if (System.DateTime.Now.Subtract(LastCurrentOperationTime) > System.TimeSpan.FromSeconds(10))
             {
-                if (LastCurrentOperation != StatusString.None
-                    && LastCurrentOperation != StatusString.ADConverting)
+                if (LastCurrentOperation != StatusString.empty
+                    && LastCurrentOperation != StatusString.adMeasuring)
                 {
                     if (IsADConverting)
                     {
-                        SetCurrentOperation(StatusString.ADConverting);
+                        SetCurrentOperation(StatusString.adMeasuring);
                     }
                     else
                     {
-                        SetCurrentOperation(StatusString.None);
+                        SetCurrentOperation(StatusString.empty);
                     }
                 }
             }
@@ -629,7 +628,7 @@ namespace MILEDEX.Common.GUI
             {
                 if (theRennodexError is HWCommunicationError)
                 {
-                    this.SetCurrentOperation(StatusString.Failure);
+                    this.SetCurrentOperation(StatusString.empty);
                 }
             }
         }
@@ -640,7 +639,7 @@ namespace MILEDEX.Common.GUI
         /// </summary>
         private void FormStatus_Load(object sender, EventArgs e)
         {
-            SetCurrentOperation(StatusString.None);
+            SetCurrentOperation(StatusString.empty);
             MyCultureInfo.SetShortTimeFormat();
             SetUsage();
             PATIENT_DATA_DEVICE_USB = CommonConstants.USB_STORE + "\\";
@@ -648,13 +647,13 @@ namespace MILEDEX.Common.GUI
 
             switch (theIViewController.GetHardware().MachineVersion)
             {
-                case MachineHardwareEnum.Flex:
+                case MachineHardwareEnum.FORSCUS_w_extended_x:
                     labelRevision.Text = "Flex Rev M";
                     break;
-                case MachineHardwareEnum.Multi:
+                case MachineHardwareEnum.FORSCUS:
                     labelRevision.Text = "Multi Rev L";
                     break;
-                case MachineHardwareEnum.Standard:
+                case MachineHardwareEnum.RENNODEX:
                     labelRevision.Text = "Std Rev L";
                     break;
             }
@@ -667,11 +666,11 @@ namespace MILEDEX.Common.GUI
         public void SetUsage()
         {
             UsageFilter usageFilter = theIViewController.GetUsageFilter();
-            if (usageFilter == UsageFilter.World)
+            if (usageFilter == UsageFilter.NonEuropean)
             {
                 pictureBoxUsageFilter.Image = imageListUsageFilter.Images[USAGE_FILTER_WORLD];
             }
-            else if (usageFilter == UsageFilter.US)
+            else if (usageFilter == UsageFilter.NonEuropeanChinese)
             {
                 pictureBoxUsageFilter.Image = imageListUsageFilter.Images[USAGE_FILTER_USA];
             }
@@ -707,11 +706,11 @@ namespace MILEDEX.Common.GUI
                     return RemainingReagentEnum.Empty;
                 case RemainingPartEnum.Full:
                     return RemainingReagentEnum.Full;
-                case RemainingPartEnum.Half:
+                case RemainingPartEnum.HalfFull:
                     return RemainingReagentEnum.Half;
-                case RemainingPartEnum.Quarter:
+                case RemainingPartEnum.NearlyEmpty:
                     return RemainingReagentEnum.One_Quarter;
-                case RemainingPartEnum.ThreeQuarters:
+                case RemainingPartEnum.NearlyFull:
                     return RemainingReagentEnum.Three_Quarter;
                 default:
                     return RemainingReagentEnum.Full;
@@ -846,17 +845,14 @@ namespace MILEDEX.Common.GUI
 
             switch (calibState)
             {
-                case CalibrationState.Calibrating:
-                    ri.Status = ReagentStatus.Calibrating;
-                    break;
-                case CalibrationState.NotCalibrated:
+                case CalibrationState.notValid:
                     ri.Status = ReagentStatus.NotCalibrated;
                     break;
-                case CalibrationState.Ok:
-                    ri.Status = ReagentStatus.Ok;
+                case CalibrationState.valid:
+                    ri.Status = ReagentStatus.FullyCalibrated;
                     break;
-                case CalibrationState.Failed:
-                    ri.Status = ReagentStatus.Failed;
+                case CalibrationState.failed:
+                    ri.Status = ReagentStatus.Blocked;
                     break;
             }
             ri.Remaining = RemainingReagentFromRemainingPartEnum(rp);
@@ -889,7 +885,7 @@ namespace MILEDEX.Common.GUI
             this.reagentVialStatus4.Visible = visible;
             this.reagentVialStatus5.Visible = visible;
             this.reagentVialStatus6.Visible = visible;
-            if (theIViewController.GetHardware().MachineVersion == MachineHardwareEnum.Standard)
+            if (theIViewController.GetHardware().MachineVersion == MachineHardwareEnum.RENNODEX)
             {
                 this.reagentVialStatus7.Visible = false;
                 this.reagentVialStatus8.Visible = false;
@@ -919,7 +915,7 @@ namespace MILEDEX.Common.GUI
 
         private void UnblockAllReagentIndicators()
         {
-            UnblockAllReagentIndicators(ReagentStatus.Ok);
+            UnblockAllReagentIndicators(ReagentStatus.FullyCalibrated);
         }
 
         /// <summary>
@@ -995,7 +991,7 @@ namespace MILEDEX.Common.GUI
             {
                 return;
             }
-            if (rvs.Status == ReagentStatus.Blocked || rvs.Status == ReagentStatus.Missing)
+            if (rvs.Status == ReagentStatus.Blocked || rvs.Status == ReagentStatus.Inactive)
             {
                 return;
             }
@@ -1004,7 +1000,7 @@ namespace MILEDEX.Common.GUI
 
         private void ResetReagentVialStatus(ReagentVialStatus rvs)
         {
-            SetReagentVialStatus(rvs, ReagentStatus.Unknown);
+            SetReagentVialStatus(rvs, ReagentStatus.Inactive);
         }
 
         public void CheckReagents(bool doCheck)
@@ -1020,31 +1016,31 @@ namespace MILEDEX.Common.GUI
             bool tooHigh = false;
             switch (tempRI.State)
             {
-                case TemperatureRI.TemperatureState.Normal:
+                case TemperatureRI.TemperatureState.TEMPERATURE_STATE_TOO_LOW:
                     pictureBoxThermometerMediumHigh.Visible = false;
                     pictureBoxThermometerHigh.Visible = false;
                     pictureBoxThermometerTooHigh.Visible = false;
                     pictureBoxThermometerMediumLow.Visible = false;
                     break;
-                case TemperatureRI.TemperatureState.MediumLow:
+                case TemperatureRI.TemperatureState.TEMPERATURE_STATE_LOW:
                     pictureBoxThermometerMediumHigh.Visible = false;
                     pictureBoxThermometerHigh.Visible = false;
                     pictureBoxThermometerTooHigh.Visible = false;
                     pictureBoxThermometerMediumLow.Visible = true;
                     break;
-                case TemperatureRI.TemperatureState.MediumHigh:
+                case TemperatureRI.TemperatureState.TEMPERATURE_STATE_MEDIUM:
                     pictureBoxThermometerMediumHigh.Visible = true;
                     pictureBoxThermometerHigh.Visible = false;
                     pictureBoxThermometerTooHigh.Visible = false;
                     pictureBoxThermometerMediumLow.Visible = false;
                     break;
-                case TemperatureRI.TemperatureState.High:
+                case TemperatureRI.TemperatureState.TEMPERATURE_STATE_HIGH:
                     pictureBoxThermometerMediumHigh.Visible = false;
                     pictureBoxThermometerHigh.Visible = true;
                     pictureBoxThermometerTooHigh.Visible = false;
                     pictureBoxThermometerMediumLow.Visible = false;
                     break;
-                case TemperatureRI.TemperatureState.TooHigh:
+                case TemperatureRI.TemperatureState.TEMPERATURE_STATE_TOO_HIGH:
                     pictureBoxThermometerMediumHigh.Visible = false;
                     pictureBoxThermometerHigh.Visible = false;
                     pictureBoxThermometerTooHigh.Visible = true;
@@ -1267,20 +1263,20 @@ namespace MILEDEX.Common.GUI
         /// </summary>
         public void SetReagentsInfo(int position, MILEDEX.ViewLibrary.DataClasses.AbstractBottleInfo abi, bool isEmpty)
         {
-            EnumReagentType ert = EnumReagentType.UnknownType;
+            EnumReagentType ert = EnumReagentType.Unknown;
 
             if (abi is BottleInfo_AutoControl)
             {
                 switch (abi.SolutionIDCode)
                 {
                     case "AutoControlHigh":
-                        ert = EnumReagentType.AutoControlHigh;
+                        ert = EnumReagentType.ControlElevated;
                         break;
                     case "AutoControlMedium":
-                        ert = EnumReagentType.AutoControlMedium;
+                        ert = EnumReagentType.ControlNormal;
                         break;
                     case "AutoControlLow":
-                        ert = EnumReagentType.AutoControlLow;
+                        ert = EnumReagentType.ControlLow;
                         break;
                 }
 
@@ -1291,7 +1287,7 @@ namespace MILEDEX.Common.GUI
             }
             else if (abi is BottleInfo_No_Bottle)
             {
-                ert = EnumReagentType.UnknownType;
+                ert = EnumReagentType.Unknown;
             }
             else if (abi is BottleInfo_ReagentComposite)
             {
@@ -1322,34 +1318,34 @@ namespace MILEDEX.Common.GUI
                 switch (abi.SolutionIDCode)
                 {
                     case "Amidoblack":
-                        ert = EnumReagentType.Amidoblack;
+                        ert = EnumReagentType.Production_Amidoblack;
                         break;
                     case "NO2":
-                        ert = EnumReagentType.NO2;
+                        ert = EnumReagentType.Production_NO2;
                         break;
                     case "H2O":
-                        ert = EnumReagentType.H2O;
+                        ert = EnumReagentType.Production_H20;
                         break;
                     case "GlucoseReag":
-                        ert = EnumReagentType.GlucoseReag;
+                        ert = EnumReagentType.Production_Glucose;
                         break;
                     case "H2O_limited":
-                        ert = EnumReagentType.H2O_limited;
+                        ert = EnumReagentType.Production_H2OLimitedVolume;
                         break;
                     case "Calibrator":
-                        ert = EnumReagentType.ProductionCalibrator;
+                        ert = EnumReagentType.Production_Calib;
                         break;
                     case "Hypoclorite":
-                        ert = EnumReagentType.Hypoclorite;
+                        ert = EnumReagentType.CleaningFluid_Hypoclorite;
                         break;
                     case "NitricAcid":
-                        ert = EnumReagentType.NitricAcid;
+                        ert = EnumReagentType.CleaningFluid_NitricAcid;
                         break;
                 }
             }
             if (isEmpty)
             {
-                ert = EnumReagentType.UnknownType;
+                ert = EnumReagentType.Unknown;
                 
             }
             SetReagentsInfo(position, ert);
@@ -1362,9 +1358,9 @@ namespace MILEDEX.Common.GUI
         {
             ReagentVialStatus rvs = GetReagentVial(position);
 
-            if (ert == EnumReagentType.UnknownType)
+            if (ert == EnumReagentType.Unknown)
             {
-                rvs.ReagentType = EnumReagentType.UnknownType;
+                rvs.ReagentType = EnumReagentType.Unknown;
             }
             else
             {

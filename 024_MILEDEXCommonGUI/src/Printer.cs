@@ -2,7 +2,6 @@ using System;
 using System.Resources;
 using System.Windows.Forms;
 using MILEDEX.SeriesBase;
-using MILEDEX.Common.DataManagement;
 using MILEDEX.Printer.XE_50;
 
 namespace MILEDEX.Common.GUI

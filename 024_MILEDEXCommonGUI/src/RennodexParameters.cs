@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Xml;
 using System.Text;
 using System.Windows.Forms;
@@ -6,10 +7,11 @@ using MILEDEX.Common;
 using MILEDEX.SeriesBase;
 using MILEDEX.WinCEControls;
 using MILEDEX.ViewLibrary.Enumerations;
+using MILEDEX.ViewLibrary.Interfaces;
 using System.IO;
 using System.Globalization;
 
-namespace MILEDEX.UserGUI
+namespace MILEDEX.Common.GUI
 {
     /// <summary>
     /// Process-wide settings store. Nearly all state is static. The single instance serves as the
@@ -48,10 +50,19 @@ namespace MILEDEX.UserGUI
         /// </summary>
         public static string MicrovialType = MicroVialString;
         /// <summary>
-        /// Must be set before ReadXML, WriteXML and the graph-display setters. NewCatheters and
-        /// UpdateCatheters fall back to a conversion factor of 1 without it.
+        /// The controller of the GUI that holds the settings, set by GetUniqueInstance. Must be set
+        /// before ReadXML and WriteXML. NewCatheters and UpdateCatheters fall back to a conversion
+        /// factor of 1 without it.
         /// </summary>
-        public static FormInitial formInitial = null;
+        public static IViewController theIViewController = null;
+        /// <summary>
+        /// Raised for the GUI that shows the settings: a graph display setting changed (redraw),
+        /// the settings were read (refill the parameter form), a catheter location named in the
+        /// file was added (refill the catheter lists), a display unit was read.
+        /// </summary>
+        public static event SimpleEventDelegate OnGraphDisplayChanged, OnParametersRead, OnCatheterAdded;
+        public delegate void UnitReadDelegate(string analyteCode, string unit);
+        public static event UnitReadDelegate OnUnitRead;
 
         public static string ClickFile = "menusel.wav";
         /// <summary>
@@ -92,7 +103,7 @@ namespace MILEDEX.UserGUI
         /// </summary>
         public static ParameterCatheter[,] parameterCatheter;
 
-        public static ExportProtocolEnum Protocol = ExportProtocolEnum.epXml;
+        public static ExportProtocolEnum Protocol = ExportProtocolEnum.XML;
 
         public static bool AutoControlRunAtReagentChange = true;
         public static bool AutoControlRunAfterCalibration = true;
@@ -138,9 +149,7 @@ namespace MILEDEX.UserGUI
 
         static bool _ShowOutsideReportableRanges = true;
         /// <summary>
-        /// Keeps XYPoint's copy in step and invalidates the graph form so the change shows at once.
-        /// formInitial and its formGraphs must be set; assigning this before the forms exist throws
-        /// NullReferenceException.
+        /// Keeps XYPoint's copy in step and raises OnGraphDisplayChanged so the change shows at once.
         /// </summary>
         public static bool ShowOutsideReportableRanges
         {
@@ -149,7 +158,7 @@ namespace MILEDEX.UserGUI
             {
                 _ShowOutsideReportableRanges = value;
                 XYPoint.ShowOutsideReportableRange = _ShowOutsideReportableRanges;
-                formInitial.formGraphs.Invalidate();
+                OnGraphDisplayChanged?.Invoke();
             }
         }
 
@@ -165,7 +174,7 @@ namespace MILEDEX.UserGUI
             {
                 _ShowUnderDetectionLimit = value;
                 XYPoint.ShowUnderDetectionLimit = _ShowUnderDetectionLimit;
-                formInitial.formGraphs.Invalidate();
+                OnGraphDisplayChanged?.Invoke();
             }
         }
 
@@ -181,7 +190,7 @@ namespace MILEDEX.UserGUI
             {
                 _ShowAboveLinearityInterval = value;
                 XYPoint.ShowAboveLinearityInterval = _ShowAboveLinearityInterval;
-                formInitial.formGraphs.Invalidate();
+                OnGraphDisplayChanged?.Invoke();
             }
         }
 
@@ -208,7 +217,7 @@ namespace MILEDEX.UserGUI
         public static bool AirGapIssueProcess = false;
         public static int ScreenSaver = 0;
         public static bool QCDataLog = false;
-        public static LinearityIntervalEnum DefaultLinearityIntervalPyruvate = LinearityIntervalEnum.M300;
+        public static LinearityIntervalEnum DefaultLinearityIntervalPyruvate = LinearityIntervalEnum.PreClinical;
         public static uint ArchiveLimitMonths = 6;
         public static bool ASTMQC = false;
         public static bool HideReturnPumpRI = true;
@@ -278,7 +287,7 @@ namespace MILEDEX.UserGUI
         /// That discards scales, decimals and ranges already set or read, so it belongs before
         /// ReadXML, not after.
         /// </summary>
-        public static RennodexParameters GetUniqueInstance(string[] catheterLocations, FormInitial f)
+        public static RennodexParameters GetUniqueInstance(string[] catheterLocations, IViewController f)
         {
             if (uniqueInstance == null)
             {
@@ -302,10 +311,11 @@ namespace MILEDEX.UserGUI
         /// <summary>
         /// Builds one ParameterAnalyte per entry of Analytes.Name, first with the unit mM and then
         /// with the unit the view controller displays. The catheter table is not created here;
-        /// GetUniqueInstance creates it through NewCatheters. formInitial is not set here either.
+        /// GetUniqueInstance creates it through NewCatheters. f becomes theIViewController.
         /// </summary>
-        public RennodexParameters(string[] catheterLocations, FormInitial f)
+        public RennodexParameters(string[] catheterLocations, IViewController f)
         {
+            theIViewController = f;
             TimeScale = XIntervalEnum.hours24;
             parameterAnalyte = new ParameterAnalyte[Analytes.Name.Length];
             for (int i = 0; i < parameterAnalyte.Length; i++)
@@ -317,8 +327,16 @@ namespace MILEDEX.UserGUI
             // NewCatheters converts defaults into.
             for (int i = 0; i < parameterAnalyte.Length; i++)
             {
-                parameterAnalyte[i].Unit = f.theIViewController.GetDisplayUnitForAnalyte(parameterAnalyte[i].Name);
+                parameterAnalyte[i].Unit = f.GetDisplayUnitForAnalyte(parameterAnalyte[i].Name);
             }
+        }
+
+        /// <summary>The controller's catheter locations in culture-sensitive order.</summary>
+        private static string[] GetCatheterLocationsSorted()
+        {
+            ArrayList locations = new ArrayList(theIViewController.GetCatheterLocations());
+            locations.Sort();
+            return (string[])locations.ToArray(typeof(string));
         }
 
         /// <summary>
@@ -492,9 +510,9 @@ namespace MILEDEX.UserGUI
                         {
                             // Brings the catheter columns in line with the current sorted
                             // locations before saving, so the file holds exactly one
-                            // CatheterLocation per configured location. formInitial must be set,
+                            // CatheterLocation per configured location. theIViewController must be set,
                             // or this throws after the old file is already gone.
-                            UpdateCatheters(formInitial.GetCatheterLocationsSorted());
+                            UpdateCatheters(GetCatheterLocationsSorted());
                             // Lets the UI handle pending messages during the save. A handler that
                             // runs here runs on this thread inside the lock; Monitor locks are
                             // reentrant, so a nested read or write on this thread is not blocked.
@@ -706,7 +724,7 @@ namespace MILEDEX.UserGUI
         /// <summary>
         /// Reads from the SD card, or from subSDDir when it is given. It then refreshes the
         /// parameter form and sets ReadFirstTime, both even when the file is absent or unreadable.
-        /// formInitial and its formRennodexParameters must be set.
+        /// theIViewController must be set.
         /// </summary>
         public static bool ReadXML(string subSDDir)
         {
@@ -715,7 +733,7 @@ namespace MILEDEX.UserGUI
             // added.
             if (DoReadXML(subSDDir))
             {
-                UpdateCatheters(formInitial.GetCatheterLocationsSorted());
+                UpdateCatheters(GetCatheterLocationsSorted());
                 // Second pass. The first pass added every catheter location the file names but
                 // this device lacked, and skipped their values because they had no column yet.
                 // UpdateCatheters has now grown the table to include them, so reading again fills
@@ -724,7 +742,7 @@ namespace MILEDEX.UserGUI
                 addedLocation = true;
             }
 
-            formInitial.formRennodexParameters.PrepareFields(true);
+            OnParametersRead?.Invoke();
             ReadFirstTime = true;
 
             return addedLocation;
@@ -740,14 +758,14 @@ namespace MILEDEX.UserGUI
             // below then fills that location's values.
             if (DoReadXML(xmlSource))
             {
-                UpdateCatheters(formInitial.GetCatheterLocationsSorted());
+                UpdateCatheters(GetCatheterLocationsSorted());
                 // Same two-pass read as the folder overload: the first pass adds locations, and
                 // this pass fills their scales, decimals and ranges.
                 DoReadXML(xmlSource);
                 addedLocation = true;
             }
 
-            formInitial.formRennodexParameters.PrepareFields(true);
+            OnParametersRead?.Invoke();
             ReadFirstTime = true;
 
             return addedLocation;
@@ -823,7 +841,8 @@ namespace MILEDEX.UserGUI
                 XmlDocument xmlDocument = new XmlDocument();
                 try
                 {
-                    xmlTextReader = new XmlTextReader(fullFileName);
+                    // Opened as a file: a string is taken as a URL, which turns the device path into another name under Mono.
+                    xmlTextReader = new XmlTextReader(File.OpenRead(fullFileName));
                     // A file containing a DOCTYPE fails to load, which ends the read with nothing
                     // changed.
                     xmlTextReader.DtdProcessing = DtdProcessing.Prohibit;
@@ -889,20 +908,20 @@ namespace MILEDEX.UserGUI
                                         break;
                                 }
                                 break;
-                            // Matches the enum names WriteXML writes; epXml and any unknown name
-                            // give epXml.
+                            // Matches the enum names WriteXML writes; XML and any unknown name
+                            // give XML.
                             case "Protocol":
                                 text = xmlNode.FirstChild.Value;
                                 switch (text)
                                 {
-                                    case "epMiledexExt":
-                                        Protocol = ExportProtocolEnum.epMiledexExt;
+                                    case "MILEDEX_EXT":
+                                        Protocol = ExportProtocolEnum.MILEDEX_EXT;
                                         break;
-                                    case "epASTM":
-                                        Protocol = ExportProtocolEnum.epASTM;
+                                    case "ASTM":
+                                        Protocol = ExportProtocolEnum.ASTM;
                                         break;
                                     default:
-                                        Protocol = ExportProtocolEnum.epXml;
+                                        Protocol = ExportProtocolEnum.XML;
                                         break;
                                 }
                                 break;
@@ -1341,9 +1360,7 @@ namespace MILEDEX.UserGUI
                                 break;
 
                             // These assignments go through the property setters, which also update
-                            // XYPoint and redraw the graphs. If formInitial.formGraphs does not
-                            // exist, the setter in the catch throws as well and the whole read
-                            // stops here.
+                            // XYPoint and raise OnGraphDisplayChanged to redraw the graphs.
                             case "ShowOutsideReportableRanges":
                                 try
                                 {
@@ -1636,17 +1653,17 @@ namespace MILEDEX.UserGUI
                                 }
                                 catch { QCDataLog = false; }
                                 break;
-                            // Only M30 is recognised; everything else gives M300.
+                            // Only Normal is recognised; everything else gives PreClinical.
                             case "DefaultLinearityIntervalPyruvate":
                                 try
                                 {
-                                    DefaultLinearityIntervalPyruvate = LinearityIntervalEnum.M300;
-                                    if (xmlNode.FirstChild.Value.Equals(LinearityIntervalEnum.M30.ToString()))
+                                    DefaultLinearityIntervalPyruvate = LinearityIntervalEnum.PreClinical;
+                                    if (xmlNode.FirstChild.Value.Equals(LinearityIntervalEnum.Normal.ToString()))
                                     {
-                                        DefaultLinearityIntervalPyruvate = LinearityIntervalEnum.M30;
+                                        DefaultLinearityIntervalPyruvate = LinearityIntervalEnum.Normal;
                                     }
                                 }
-                                catch { DefaultLinearityIntervalPyruvate = LinearityIntervalEnum.M300; }
+                                catch { DefaultLinearityIntervalPyruvate = LinearityIntervalEnum.PreClinical; }
                                 break;
                             // Negative or non-numeric text fails uint.Parse and takes the
                             // fallback.
@@ -1967,10 +1984,9 @@ namespace MILEDEX.UserGUI
                                             // WriteXML always saves as None.
                                             case "Unit":
                                                 unit = xmlNodeChild2.FirstChild.Value;
-                                                formInitial.theIViewController.SetDisplayUnitForAnalyte(analyteName,
+                                                theIViewController.SetDisplayUnitForAnalyte(analyteName,
                                                                                                        unit, true);
-                                                FormRennodexParameters.UpdateGlucoseUnitForCLIA(analyteName,
-                                                                                          unit);
+                                                OnUnitRead?.Invoke(analyteName, unit);
                                                 break;
                                             case "CatheterLocation":
                                                 catheterIndex = -1;
@@ -1989,11 +2005,11 @@ namespace MILEDEX.UserGUI
                                                         // is neither added nor filled.
                                                         case "Catheter":
                                                             catheterIndex = FindCatheter(xmlNodeChild3.FirstChild.Value);
-                                                            if (catheterIndex == -1 && formInitial != null)
+                                                            if (catheterIndex == -1 && theIViewController != null)
                                                             {
-                                                                formInitial.theIViewController.AddCatheterLocation(
+                                                                theIViewController.AddCatheterLocation(
                                                                     xmlNodeChild3.FirstChild.Value);
-                                                                formInitial.formRennodexParameters.FixComboBoxCatheters(true);
+                                                                OnCatheterAdded?.Invoke();
                                                                 addedLocation = true;
                                                             }
                                                             break;
@@ -2344,7 +2360,7 @@ namespace MILEDEX.UserGUI
                         tempParameterCatheter[analyte, i].Name = catheters[i];
                         try
                         {
-                            conversionFactor = formInitial.theIViewController.GetConversionFactor(Analytes.DefaultUnit[analyte], parameterAnalyte[analyte].Unit, Analytes.Name[analyte]);
+                            conversionFactor = theIViewController.GetConversionFactor(Analytes.DefaultUnit[analyte], parameterAnalyte[analyte].Unit, Analytes.Name[analyte]);
                         }
                         catch { conversionFactor = 1; }
                         tempParameterCatheter[analyte, i].YScaleMax = Analytes.DefaultMaxValue[analyte] * conversionFactor;
@@ -2368,7 +2384,7 @@ namespace MILEDEX.UserGUI
         /// Replaces the whole catheter table with defaults: 8 analyte rows, one column per
         /// location, in the order given. Defaults are in each analyte's default unit and are
         /// multiplied by the factor to the current display unit. Example: a default max of 20 with
-        /// factor 2.5 gives YScaleMax 50. When formInitial is not yet set, or the conversion
+        /// factor 2.5 gives YScaleMax 50. When theIViewController is not yet set, or the conversion
         /// throws, the factor is 1.
         /// </summary>
         public static void NewCatheters(string[] catheters)
@@ -2385,7 +2401,7 @@ namespace MILEDEX.UserGUI
                     parameterCatheter[analyte, i].Name = catheters[i];
                     try
                     {
-                        conversionFactor = formInitial.theIViewController.GetConversionFactor(Analytes.DefaultUnit[analyte], parameterAnalyte[analyte].Unit, Analytes.Name[analyte]);
+                        conversionFactor = theIViewController.GetConversionFactor(Analytes.DefaultUnit[analyte], parameterAnalyte[analyte].Unit, Analytes.Name[analyte]);
                     }
                     catch { conversionFactor = 1; }
                     
