@@ -6,11 +6,7 @@ using System.IO;
 using Microsoft.WindowsCE.Forms;
 using MILEDEX.WinCEControls;
 using MILEDEX.WinCEControls.SIP;
-using MILEDEX.WinCEControls.SIP.KeyLayout;
 using MILEDEX.OSAccess;
-using Common;
-using Common.Sample;
-using Common.DataBlock;
 
 namespace CLIAModule
 {
@@ -152,7 +148,7 @@ namespace CLIAModule
            this.sip.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(255)))), ((int)(((byte)(128)))));
            this.sip.BlockInvalidInputChars = true;
            this.sip.Font = new System.Drawing.Font("Arial", 16F, System.Drawing.FontStyle.Regular);
-           this.sip.Layout = MILEDEX.WinCEControls.SIP.KeyLayout.ButtonLayout.Standard;
+           this.sip.Layout = MILEDEX.WinCEControls.SIP.KeyLayout.ButtonLayout.layoutCLIA;
            this.sip.Location = new System.Drawing.Point(110, 259);
            this.sip.Name = "sip";
            this.sip.Size = new System.Drawing.Size(680, 245);
@@ -181,7 +177,7 @@ namespace CLIAModule
            // 
            this.btnCancel.BackColorControl = null;
            this.btnCancel.Blink = 0;
-           this.btnCancel.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Flat;
+           this.btnCancel.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
            this.btnCancel.Font = new System.Drawing.Font("Arial", 15.75F, System.Drawing.FontStyle.Regular);
            this.btnCancel.LastControl = this.btnOK;
            this.btnCancel.Location = new System.Drawing.Point(683, 532);
@@ -204,7 +200,7 @@ namespace CLIAModule
            // 
            this.btnOK.BackColorControl = null;
            this.btnOK.Blink = 0;
-           this.btnOK.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Flat;
+           this.btnOK.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
            this.btnOK.Font = new System.Drawing.Font("Arial", 15.75F, System.Drawing.FontStyle.Regular);
            this.btnOK.LastControl = this.tbPassword;
            this.btnOK.Location = new System.Drawing.Point(525, 532);
@@ -361,7 +357,7 @@ namespace CLIAModule
         /// </summary>
         private void SaveLastUsers()
         {
-            using (StreamWriter sw = new StreamWriter("C:\\MDIA\\MCU\\CLIA\\LastUsers.ini"))
+            using (StreamWriter sw = new StreamWriter("C:\\PELNOVIK\\MCU\\CLIA\\LastUsers.ini"))
             {
                 sw.WriteLine("[LastUsers]");
                 sw.WriteLine("LastBatchUser=" + LastBatchUserName);
@@ -382,7 +378,7 @@ namespace CLIAModule
            // changes nothing on screen but still saves and clears the password.
            switch (formCLIA.Authorize(AuthorizeCathegory, tbUserName.Text, tbPassword.Text))
             {
-                case AuthorizeResult.Authorized:
+                case AuthorizeResult.OK:
                    // When authorizing for controls only, the green success state and hidden
                    // message are skipped, and the same flag is sent inverted to
                    // SendAlleLiaAuthorizedAction.
@@ -437,21 +433,21 @@ namespace CLIAModule
                 Hide();
                 CLIA.SendAlleLiaAuthorizedAction(AuthorizeCathegory, !AuthorizeForRunningControlsOnly);
                 break;
-            case AuthorizeResult.AccountExpired:
+            case AuthorizeResult.ExpiredPassword:
                lblMessage.Text = "User account has expired";
                lblMessage.Visible = true;
                SetLabelsBackground(Redish);
                tbUserName.Focus();
                tbUserName.SelectAll();
                break;
-            case AuthorizeResult.AccountIsLocked:
+            case AuthorizeResult.Locked:
                lblMessage.Text = "User account is locked";
                lblMessage.Visible = true;
                SetLabelsBackground(Redish);
                tbUserName.Focus();
                tbUserName.SelectAll();
                break;
-            case AuthorizeResult.NotAuthorized:
+            case AuthorizeResult.Fault:
                lblMessage.Text = "User is not authorized";
                lblMessage.Visible = true;
                SetLabelsBackground(Redish);
@@ -461,7 +457,7 @@ namespace CLIAModule
             // A mismatch is shown in orange rather than red and puts focus on the password,
             // keeping the user name for another try. Expired, locked and not-authorized results
             // select the user name instead.
-            case AuthorizeResult.NameOrPasswordMismatch:
+            case AuthorizeResult.PasswordFault:
                lblMessage.Text = "User name/password mismatch";
                lblMessage.Visible = true;
                SetLabelsBackground(Orangeish);

@@ -78,7 +78,7 @@ namespace CLIAModule
 		private ColoredButton btnAdministratorSettingsOK;
 		private TransparentPanel pnlEnableCLIA;
 		private ProgressBar progBarDone;
-		private const string USERS_FILENAME = @"C:\MDIA\MCU\CLIA\Users.Dat";
+		private const string USERS_FILENAME = @"C:\PELNOVIK\MCU\CLIA\Users.Dat";
 		private CheckBoxSound cbHandleEvents;
 		ArrayList theUsers = new ArrayList();
 		private bool lastEditWasAnAddedUser;
@@ -91,7 +91,7 @@ namespace CLIAModule
 
 		public LotsAndExpireDates theLotsAndExpireDates;
 
-        private AuthorizeCathegory authorizeCathegory = AuthorizeCathegory.NormalSample;
+        private AuthorizeCathegory authorizeCathegory = AuthorizeCathegory.RunNormalSamples;
 
         private ColoredButton btnReportableRange;
 		private CheckBoxSound cbAuthorizeAlways;
@@ -162,7 +162,7 @@ namespace CLIAModule
 				theAuthorizeForm.Focus();
 				switch (ac)
 				{
-					case AuthorizeCathegory.NormalSample:
+					case AuthorizeCathegory.RunNormalSamples:
 						if (CLIA.controlLevels.OkToRunNormalSamples(AnalytesCombination))
 						{
 							theAuthorizeForm.SetControlsOK(true);
@@ -174,7 +174,7 @@ namespace CLIAModule
 							theAuthorizeForm.AuthorizeForRunningControlsOnly = true;
 						}
 						break;
-					case AuthorizeCathegory.BatchSample:
+					case AuthorizeCathegory.RunBatchSamples:
 						if (CLIA.controlLevels.OKToRunBatchSamples(AnalytesCombination))
 						{
 							theAuthorizeForm.SetControlsOK();
@@ -186,7 +186,7 @@ namespace CLIAModule
 							theAuthorizeForm.AuthorizeForRunningControlsOnly = true;
 						}
 						break;
-					case AuthorizeCathegory.Control:
+					case AuthorizeCathegory.RunControls:
 						break;
 					default:
 						theAuthorizeForm.SetControlsOK();
@@ -373,7 +373,7 @@ namespace CLIAModule
             this.pnlUser.Controls.Add(this.editName);
             this.pnlUser.Controls.Add(this.label3);
             this.pnlUser.Enabled = false;
-            this.pnlUser.Frame = MILEDEX.WinCEControls.FrameType.ThreeDimension;
+            this.pnlUser.Frame = MILEDEX.WinCEControls.FrameType.Box;
             this.pnlUser.Framed = true;
             this.pnlUser.Location = new System.Drawing.Point(248, 88);
             this.pnlUser.Name = "pnlUser";
@@ -392,7 +392,7 @@ namespace CLIAModule
             this.pnlPrivileges.Controls.Add(this.cbRunBatchSamples);
             this.pnlPrivileges.Controls.Add(this.cbRunNormalSamples);
             this.pnlPrivileges.Controls.Add(this.cbRunControlSamples);
-            this.pnlPrivileges.Frame = MILEDEX.WinCEControls.FrameType.ThreeDimension;
+            this.pnlPrivileges.Frame = MILEDEX.WinCEControls.FrameType.Box;
             this.pnlPrivileges.Framed = true;
             this.pnlPrivileges.Location = new System.Drawing.Point(16, 185);
             this.pnlPrivileges.Name = "pnlPrivileges";
@@ -583,7 +583,7 @@ namespace CLIAModule
             this.btnOK.TabIndex = 5;
             this.btnOK.Text = "OK";
             this.btnOK.Transparent = true;
-            this.btnOK.Type = MILEDEX.WinCEControls.KeyType.Enter;
+            this.btnOK.Type = MILEDEX.WinCEControls.KeyType.OK;
             this.btnOK.Visible = false;
             this.btnOK.Click += new System.EventHandler(this.btnOK_Click);
             this.btnOK.MouseDown += new System.Windows.Forms.MouseEventHandler(this.MouseDown_RecordActivity);
@@ -813,7 +813,7 @@ namespace CLIAModule
             this.pnlAdministratorSettings.Controls.Add(this.lblAdministratorSettings);
             this.pnlAdministratorSettings.Controls.Add(this.pnlEnableCLIA);
             this.pnlAdministratorSettings.Enabled = false;
-            this.pnlAdministratorSettings.Frame = MILEDEX.WinCEControls.FrameType.ThreeDimension;
+            this.pnlAdministratorSettings.Frame = MILEDEX.WinCEControls.FrameType.Box;
             this.pnlAdministratorSettings.Framed = true;
             this.pnlAdministratorSettings.Location = new System.Drawing.Point(248, 88);
             this.pnlAdministratorSettings.Name = "pnlAdministratorSettings";
@@ -864,7 +864,7 @@ namespace CLIAModule
             this.btnAdministratorSettingsOK.TabIndex = 1;
             this.btnAdministratorSettingsOK.Text = "OK";
             this.btnAdministratorSettingsOK.Transparent = true;
-            this.btnAdministratorSettingsOK.Type = MILEDEX.WinCEControls.KeyType.Enter;
+            this.btnAdministratorSettingsOK.Type = MILEDEX.WinCEControls.KeyType.OK;
             this.btnAdministratorSettingsOK.Visible = false;
             this.btnAdministratorSettingsOK.Click += new System.EventHandler(this.btnAdministratorSettingsOK_Click);
             this.btnAdministratorSettingsOK.MouseDown += new System.Windows.Forms.MouseEventHandler(this.MouseDown_RecordActivity);
@@ -879,7 +879,7 @@ namespace CLIAModule
             this.transparentPanel2.Controls.Add(this.lblMinimumLength);
             this.transparentPanel2.Controls.Add(this.lblPasswordRestrictions);
             this.transparentPanel2.Controls.Add(this.udMinimumLength);
-            this.transparentPanel2.Frame = MILEDEX.WinCEControls.FrameType.ThreeDimension;
+            this.transparentPanel2.Frame = MILEDEX.WinCEControls.FrameType.Box;
             this.transparentPanel2.Framed = true;
             this.transparentPanel2.Location = new System.Drawing.Point(19, 112);
             this.transparentPanel2.Name = "transparentPanel2";
@@ -1017,7 +1017,7 @@ namespace CLIAModule
             // pnlEnableCLIA
             // 
             this.pnlEnableCLIA.Controls.Add(this.cbEnableCLIAFunctionality);
-            this.pnlEnableCLIA.Frame = MILEDEX.WinCEControls.FrameType.ThreeDimension;
+            this.pnlEnableCLIA.Frame = MILEDEX.WinCEControls.FrameType.Box;
             this.pnlEnableCLIA.Framed = true;
             this.pnlEnableCLIA.Location = new System.Drawing.Point(16, 8);
             this.pnlEnableCLIA.Name = "pnlEnableCLIA";
@@ -1117,6 +1117,7 @@ namespace CLIAModule
             this.LocationChanged += new System.EventHandler(this.FormCLIA_LocationChanged);
             this.Click += new System.EventHandler(this.Click_RecordActivity);
             this.GotFocus += new System.EventHandler(this.FormCLIA_GotFocus);
+            this.Shown += new System.EventHandler(this.FormCLIA_GotFocus); // Mono raises no GotFocus for a form without a window manager
             this.pnlUser.ResumeLayout(false);
             this.pnlUser.PerformLayout();
             this.pnlPrivileges.ResumeLayout(false);
@@ -1726,41 +1727,41 @@ namespace CLIAModule
 									return AuthorizeResult.OK;
 								}
 								break;
-							case AuthorizeCathegory.Control:
+							case AuthorizeCathegory.RunControls:
 								if (t.ControlSamplesPrivileges)
 								{
 									return AuthorizeResult.OK;
 								}
 								break;
-							case AuthorizeCathegory.NormalSample:
+							case AuthorizeCathegory.RunNormalSamples:
 								if (t.NormalSamplesPrivileges)
 								{
 									return AuthorizeResult.OK;
 								}
 								break;
-							case AuthorizeCathegory.BatchSample:
+							case AuthorizeCathegory.RunBatchSamples:
 								if (t.BatchSamplesPrivileges)
 								{
 									return AuthorizeResult.OK;
 								}
 								break;
-							case AuthorizeCathegory.SwitchReagentAndCalibratorPrivileges:
-							case AuthorizeCathegory.CalibratorPrive:
+							case AuthorizeCathegory.SwitchReagent:
+							case AuthorizeCathegory.SwitchCalibrator:
 								if (t.SwitchReagentAndCalibratorPrivileges)
 								{
 									return AuthorizeResult.OK;
 								}
 								break;
-							case AuthorizeCathegory.EventMsg:
-							case AuthorizeCathegory.EventRepetition:
-							case AuthorizeCathegory.EventLowActive:
+							case AuthorizeCathegory.EventLog:
+							case AuthorizeCathegory.EventTransfer:
+							case AuthorizeCathegory.EventBackup:
 								if (t.EventPrivileges)
 								{
 									return AuthorizeResult.OK;
 								}
 								break;
-							case AuthorizeCathegory.LogOpen:
-							case AuthorizeCathegory.DbOpen:
+							case AuthorizeCathegory.ViewLog:
+							case AuthorizeCathegory.ManageDatabase:
 							case AuthorizeCathegory.EndOfRun:
 							case AuthorizeCathegory.NurseCode:
 							case AuthorizeCathegory.SwitchToNormalOpeMode:
@@ -1769,7 +1770,7 @@ namespace CLIAModule
 									return AuthorizeResult.OK;
 								}
 								break;
-							case AuthorizeCathegory.OperatorLogIn:
+							case AuthorizeCathegory.Administrator:
 							case AuthorizeCathegory.UserAndPassword:
 								if (t.AdministratorPrivileges)
 								{
@@ -1910,11 +1911,11 @@ namespace CLIAModule
 					{
 						case AuthorizeCathegory.UserAndPassword:
 						case AuthorizeCathegory.QA:
-						case AuthorizeCathegory.LogOpen:
-						case AuthorizeCathegory.DbOpen:
+						case AuthorizeCathegory.ViewLog:
+						case AuthorizeCathegory.ManageDatabase:
 						case AuthorizeCathegory.EndOfRun:
 						case AuthorizeCathegory.NurseCode:
-						case AuthorizeCathegory.OperatorLogIn:
+						case AuthorizeCathegory.Administrator:
 						case AuthorizeCathegory.SwitchToNormalOpeMode:
 							theAuthorizeForm.DoCancel(false);
 							break;

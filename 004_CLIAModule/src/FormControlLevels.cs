@@ -298,7 +298,7 @@ namespace CLIAModule
             pnlBarcodeScanner.Controls.Add(lblPleaseScan);
             pnlBarcodeScanner.Controls.Add(lblBarcodeScanner);
             pnlBarcodeScanner.Controls.Add(tbBarcodeScanner);
-            pnlBarcodeScanner.Frame = FrameType.Rectangular;
+            pnlBarcodeScanner.Frame = FrameType.Box;
             pnlBarcodeScanner.Framed = false;
             pnlBarcodeScanner.Location = new Point(560, 434);
             pnlBarcodeScanner.Name = "pnlBarcodeScanner";
@@ -362,7 +362,7 @@ namespace CLIAModule
             transparentPanel1.BackColor = Color.DarkGray;
             transparentPanel1.Controls.Add(lblApplyInterval);
             transparentPanel1.Controls.Add(cbApplyInterval);
-            transparentPanel1.Frame = FrameType.RoundedRectangular;
+            transparentPanel1.Frame = FrameType.Box;
             transparentPanel1.Framed = true;
             transparentPanel1.Location = new Point(243, 435);
             transparentPanel1.Name = "transparentPanel1";
@@ -409,7 +409,7 @@ namespace CLIAModule
             pnlControlType.Controls.Add(rbElevated);
             pnlControlType.Controls.Add(rbLow);
             pnlControlType.Controls.Add(lblControlType);
-            pnlControlType.Frame = FrameType.RoundedRectangular;
+            pnlControlType.Frame = FrameType.Box;
             pnlControlType.Framed = true;
             pnlControlType.Location = new Point(56, 434);
             pnlControlType.Name = "pnlControlType";
@@ -565,7 +565,7 @@ namespace CLIAModule
             btnCalculateNominalCL.TabStop = false;
             btnCalculateNominalCL.Text = "Calculate Nominal CL";
             btnCalculateNominalCL.Transparent = true;
-            btnCalculateNominalCL.Type = KeyType.F1;
+            btnCalculateNominalCL.Type = KeyType.Normal;
             btnCalculateNominalCL.Visible = false;
             btnCalculateNominalCL.Click += new EventHandler(this.Click_btnCalculateNominalCL);
             // 
@@ -1272,7 +1272,7 @@ namespace CLIAModule
             btnOK.TabIndex = 24;
             btnOK.Text = "OK";
             btnOK.Transparent = true;
-            btnOK.Type = KeyType.Enter;
+            btnOK.Type = KeyType.OK;
             btnOK.Click += new EventHandler(this.btnOK_Click);
             btnOK.KeyDown += new KeyEventHandler(this.KeyDown_RecordActivity);
             // 
@@ -1282,7 +1282,7 @@ namespace CLIAModule
             pnlActivate.Controls.Add(cbActivateElevatedControlsCheck);
             pnlActivate.Controls.Add(cbActivateNormalControlsCheck);
             pnlActivate.Controls.Add(cbActivateLowControlsCheck);
-            pnlActivate.Frame = FrameType.RoundedRectangular;
+            pnlActivate.Frame = FrameType.Box;
             pnlActivate.Framed = true;
             pnlActivate.Location = new Point(56, 132);
             pnlActivate.Name = "pnlActivate";
@@ -1341,7 +1341,7 @@ namespace CLIAModule
             pnlPrevent.Controls.Add(rbPreventBatchAnalyses);
             pnlPrevent.Controls.Add(rbPreventNormalAnalyses);
             pnlPrevent.Controls.Add(rbAnalyseAlways);
-            pnlPrevent.Frame = FrameType.RoundedRectangular;
+            pnlPrevent.Frame = FrameType.Box;
             pnlPrevent.Framed = true;
             pnlPrevent.Location = new Point(56, 35);
             pnlPrevent.Name = "pnlPrevent";
@@ -1436,12 +1436,12 @@ namespace CLIAModule
             btnCancel.TabIndex = 47;
             btnCancel.Text = "Cancel";
             btnCancel.Transparent = true;
-            btnCancel.Type = KeyType.Escape;
+            btnCancel.Type = KeyType.Cancel;
             btnCancel.Click += new EventHandler(this.btnCancel_Click);
             // 
             // pnlGlucose
             // 
-            pnlGlucose.Frame = FrameType.Rectangular;
+            pnlGlucose.Frame = FrameType.Box;
             pnlGlucose.Framed = false;
             pnlGlucose.Location = new Point(530, 259);
             pnlGlucose.Name = "pnlGlucose";
@@ -1483,7 +1483,7 @@ namespace CLIAModule
             // 
             // pnlGlutamate
             // 
-            pnlGlutamate.Frame = FrameType.Rectangular;
+            pnlGlutamate.Frame = FrameType.Box;
             pnlGlutamate.Framed = false;
             pnlGlutamate.Location = new Point(530, 387);
             pnlGlutamate.Name = "pnlGlutamate";
@@ -1494,7 +1494,7 @@ namespace CLIAModule
             // 
             // pnlGlycerol
             // 
-            pnlGlycerol.Frame = FrameType.Rectangular;
+            pnlGlycerol.Frame = FrameType.Box;
             pnlGlycerol.Framed = false;
             pnlGlycerol.Location = new Point(530, 355);
             pnlGlycerol.Name = "pnlGlycerol";
@@ -1505,7 +1505,7 @@ namespace CLIAModule
             // 
             // pnlPyruvate
             // 
-            pnlPyruvate.Frame = FrameType.Rectangular;
+            pnlPyruvate.Frame = FrameType.Box;
             pnlPyruvate.Framed = false;
             pnlPyruvate.Location = new Point(530, 323);
             pnlPyruvate.Name = "pnlPyruvate";
@@ -1516,7 +1516,7 @@ namespace CLIAModule
             // 
             // pnlLactate
             // 
-            pnlLactate.Frame = FrameType.Rectangular;
+            pnlLactate.Frame = FrameType.Box;
             pnlLactate.Framed = false;
             pnlLactate.Location = new Point(530, 291);
             pnlLactate.Name = "pnlLactate";

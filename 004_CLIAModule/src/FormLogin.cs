@@ -93,7 +93,7 @@ namespace CLIAModule
             // 
             this.sip.BlockInvalidInputChars = true;
             this.sip.Font = new System.Drawing.Font("Arial", 16F);
-            this.sip.Layout = MILEDEX.WinCEControls.SIP.KeyLayout.ButtonLayout.QWERTY;
+            this.sip.Layout = MILEDEX.WinCEControls.SIP.KeyLayout.ButtonLayout.layoutCLIA;
             this.sip.Location = new System.Drawing.Point(109, 283);
             this.sip.Name = "sip";
             this.sip.Size = new System.Drawing.Size(680, 245);
@@ -106,7 +106,7 @@ namespace CLIAModule
             // 
             this.btnCancel.BackColorControl = null;
             this.btnCancel.Blink = 0;
-            this.btnCancel.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Rects3D;
+            this.btnCancel.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.btnCancel.Font = new System.Drawing.Font("Arial", 15.75F);
             this.btnCancel.LastControl = this.btnOK;
             this.btnCancel.Location = new System.Drawing.Point(690, 557);
@@ -129,7 +129,7 @@ namespace CLIAModule
             // 
             this.btnOK.BackColorControl = null;
             this.btnOK.Blink = 0;
-            this.btnOK.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Rects3D;
+            this.btnOK.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.btnOK.Font = new System.Drawing.Font("Arial", 15.75F);
             this.btnOK.LastControl = this.tbPassword;
             this.btnOK.Location = new System.Drawing.Point(567, 557);
@@ -270,32 +270,32 @@ namespace CLIAModule
             // otherwise.
             switch (formCLIA.Authorize(AuthorizeCathegory.Administrator, tbUserName.Text, tbPassword.Text))
             {
-                case AuthorizeResult.Success:
+                case AuthorizeResult.OK:
                     lblMessage.Text = "";
                     formCLIA.Show();
                     formCLIA.BringToFront();
                     this.Hide();
                     break;
 
-                case AuthorizeResult.UserExpired:
+                case AuthorizeResult.ExpiredPassword:
                     lblMessage.Text = "User account has expired";
                     tbUserName.Focus();
                     tbUserName.SelectAll();
                     break;
 
-                case AuthorizeResult.UserLocked:
+                case AuthorizeResult.Locked:
                     lblMessage.Text = "User account is locked";
                     tbUserName.Focus();
                     tbUserName.SelectAll();
                     break;
 
-                case AuthorizeResult.UserNotAuthorized:
+                case AuthorizeResult.Fault:
                     lblMessage.Text = "User is not authorized";
                     tbUserName.Focus();
                     tbUserName.SelectAll();
                     break;
 
-                case AuthorizeResult.WrongPassword:
+                case AuthorizeResult.PasswordFault:
                     lblMessage.Text = "User name/password mismatch";
                     tbPassword.Focus();
                     tbPassword.SelectAll();

@@ -39,15 +39,15 @@ namespace CLIAModule
                                 SIPTextBox atbMin,
                                 SIPTextBox atbMax)
         {
-            // Blank or unparsable text falls back to double.MinValue or double.MaxValue, which
-            // mean no limit. SetTextBox relies on these same two values to show the box empty
-            // again.
+            // Blank text falls back to double.MinValue or double.MaxValue, which mean no limit
+            // (InvariantParse reads other unparsable text as 0). SetTextBox relies on these same
+            // two values to show the box empty again.
             double i1 = double.MinValue;
             double i2 = double.MaxValue;
 
             try
             {
-                i1 = InvariantParse.DoParse(atbMin.Text);
+                if (atbMin.Text != "") i1 = InvariantParse.DoParse(atbMin.Text);
             }
             catch
             {
@@ -56,7 +56,7 @@ namespace CLIAModule
 
             try
             {
-                i2 = InvariantParse.DoParse(atbMax.Text);
+                if (atbMax.Text != "") i2 = InvariantParse.DoParse(atbMax.Text);
             }
             catch
             {

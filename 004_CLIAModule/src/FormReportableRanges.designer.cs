@@ -435,7 +435,7 @@ namespace CLIAModule
             // 
             this.btnOK.BackColorControl = null;
             this.btnOK.Blink = 0;
-            this.btnOK.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.NormalImageCenter;
+            this.btnOK.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.btnOK.Font = new System.Drawing.Font("Arial", 15.75F);
             this.btnOK.LastControl = null;
             this.btnOK.Location = new System.Drawing.Point(578, 552);
@@ -449,7 +449,7 @@ namespace CLIAModule
             this.btnOK.TabIndex = 58;
             this.btnOK.Text = "OK";
             this.btnOK.Transparent = true;
-            this.btnOK.Type = MILEDEX.WinCEControls.KeyType.Character;
+            this.btnOK.Type = MILEDEX.WinCEControls.KeyType.Normal;
             this.btnOK.Click += new System.EventHandler(this.btnOK_Click);
             // 
             // btnCancel
@@ -457,7 +457,7 @@ namespace CLIAModule
             this.btnCancel.BackColor = System.Drawing.Color.Silver;
             this.btnCancel.BackColorControl = null;
             this.btnCancel.Blink = 0;
-            this.btnCancel.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.NormalImageCenter;
+            this.btnCancel.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.btnCancel.Font = new System.Drawing.Font("Arial", 15.75F);
             this.btnCancel.LastControl = null;
             this.btnCancel.Location = new System.Drawing.Point(689, 551);
@@ -471,7 +471,7 @@ namespace CLIAModule
             this.btnCancel.TabIndex = 59;
             this.btnCancel.Text = "Cancel";
             this.btnCancel.Transparent = true;
-            this.btnCancel.Type = MILEDEX.WinCEControls.KeyType.Escape;
+            this.btnCancel.Type = MILEDEX.WinCEControls.KeyType.Cancel;
             this.btnCancel.Click += new System.EventHandler(this.btnCancel_Click);
             // 
             // cbUseReportableRanges

@@ -82,7 +82,7 @@ namespace CLIAModule
             // 
             this.btnCancel.BackColorControl = null;
             this.btnCancel.Blink = 0;
-            this.btnCancel.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Button;
+            this.btnCancel.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.btnCancel.Font = new System.Drawing.Font("Arial", 15.75F);
             this.btnCancel.LastControl = null;
             this.btnCancel.Location = new System.Drawing.Point(696, 564);
@@ -96,14 +96,14 @@ namespace CLIAModule
             this.btnCancel.TabIndex = 5;
             this.btnCancel.Text = "Close";
             this.btnCancel.Transparent = true;
-            this.btnCancel.Type = MILEDEX.WinCEControls.KeyType.Accept;
+            this.btnCancel.Type = MILEDEX.WinCEControls.KeyType.OK;
             this.btnCancel.Click += new System.EventHandler(this.btnCancel_Click);
             // 
             // btnDetails
             // 
             this.btnDetails.BackColorControl = null;
             this.btnDetails.Blink = 0;
-            this.btnDetails.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Button;
+            this.btnDetails.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.btnDetails.Font = new System.Drawing.Font("Arial", 15.75F);
             this.btnDetails.LastControl = null;
             this.btnDetails.Location = new System.Drawing.Point(306, 564);
@@ -117,7 +117,7 @@ namespace CLIAModule
             this.btnDetails.TabIndex = 4;
             this.btnDetails.Text = "Details";
             this.btnDetails.Transparent = true;
-            this.btnDetails.Type = MILEDEX.WinCEControls.KeyType.Text;
+            this.btnDetails.Type = MILEDEX.WinCEControls.KeyType.Normal;
             this.btnDetails.Click += new System.EventHandler(this.btnDetails_Click);
             // 
             // lbCLIALog
@@ -127,7 +127,7 @@ namespace CLIAModule
             this.lbCLIALog.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
             this.lbCLIALog.Font = new System.Drawing.Font("Arial", 12F);
             this.lbCLIALog.ForeColor = System.Drawing.Color.Black;
-            this.lbCLIALog.Indicator = MILEDEX.WinCEControls.IndicatorEnum.Top;
+            this.lbCLIALog.Indicator = MILEDEX.WinCEControls.IndicatorEnum.None;
             this.lbCLIALog.InhibitIndexChangeDelegate = false;
             this.lbCLIALog.Location = new System.Drawing.Point(1, 40);
             this.lbCLIALog.LoosingFocus = false;
@@ -157,7 +157,7 @@ namespace CLIAModule
             // 
             this.btnCopy.BackColorControl = null;
             this.btnCopy.Blink = 0;
-            this.btnCopy.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Button;
+            this.btnCopy.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.btnCopy.Font = new System.Drawing.Font("Arial", 15.75F);
             this.btnCopy.LastControl = null;
             this.btnCopy.Location = new System.Drawing.Point(436, 564);
@@ -171,14 +171,14 @@ namespace CLIAModule
             this.btnCopy.TabIndex = 1;
             this.btnCopy.Text = "Copy";
             this.btnCopy.Transparent = true;
-            this.btnCopy.Type = MILEDEX.WinCEControls.KeyType.Text;
+            this.btnCopy.Type = MILEDEX.WinCEControls.KeyType.Normal;
             this.btnCopy.Click += new System.EventHandler(this.btnCopy_Click);
             // 
             // btnClear
             // 
             this.btnClear.BackColorControl = null;
             this.btnClear.Blink = 0;
-            this.btnClear.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Button;
+            this.btnClear.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.btnClear.Font = new System.Drawing.Font("Arial", 15.75F);
             this.btnClear.LastControl = null;
             this.btnClear.Location = new System.Drawing.Point(566, 564);
@@ -192,7 +192,7 @@ namespace CLIAModule
             this.btnClear.TabIndex = 0;
             this.btnClear.Text = "Clear";
             this.btnClear.Transparent = true;
-            this.btnClear.Type = MILEDEX.WinCEControls.KeyType.Text;
+            this.btnClear.Type = MILEDEX.WinCEControls.KeyType.Normal;
             this.btnClear.Click += new System.EventHandler(this.btnClear_Click);
             // 
             // FormShowCLIALog

@@ -3,6 +3,8 @@ using System.IO;
 using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
+using MILEDEX.Common;
+using Start; // IsHiddenAttribute: one copy, built in 023 Start
 
 namespace PostUpdate {
   public class Controller {
@@ -17,10 +19,10 @@ namespace PostUpdate {
     #endregion
 
     #region Update Backup Constants
-    public const string BACKUP_DATABASE_DIRECTORY = @"C:\PELNOVIK\";
-    public const string BACKUP_DATABASE_PATH = @"C:\PELNOVIK\\RennodexDB.sdf";
-    public const string BACKUP_DATABASEBACKUP_PATH = @"C:\PELNOVIK\\RennodexDB.bak";
-    public const string BACKUP_DATABASELOG_PATH = @"C:\PELNOVIK\\RennodexDB.log";
+    public const string BACKUP_DATABASE_DIRECTORY = @"C:\PELNOVIK";
+    public const string BACKUP_DATABASE_PATH = @"C:\PELNOVIK\RennodexDB.sdf";
+    public const string BACKUP_DATABASEBACKUP_PATH = @"C:\PELNOVIK\RennodexDB.bak";
+    public const string BACKUP_DATABASELOG_PATH = @"C:\PELNOVIK\RennodexDB.log";
     public const string ORIGINAL_DATABASE_PATH = @"C:\PELNOVIK\MCU\RennodexDB.sdf";
     public const string ORIGINAL_DATABASEBACKUP_PATH = @"C:\PELNOVIK\MCU\RennodexDB.bak";
     public const string ORIGINAL_DATABASELOG_PATH = @"C:\PELNOVIK\MCU\RennodexDB.log";
@@ -38,21 +40,21 @@ namespace PostUpdate {
     #endregion
 
     #region Log Backup Constants
-    public const string BACKUP_LOGFILE_PATH = @"C:\PELNOVIK\\Logfile.txt";
+    public const string BACKUP_LOGFILE_PATH = @"C:\PELNOVIK\Logfile.txt";
     public const string ORIGINAL_LOGFILE_PATH = LOGFILE_NAME;
-    public const string BACKUP_ACTIVITYLOG_PATH = @"C:\PELNOVIK\\ActivityLog.txt";
+    public const string BACKUP_ACTIVITYLOG_PATH = @"C:\PELNOVIK\ActivityLog.txt";
     public const string ORIGINAL_ACTIVITYLOG_PATH = @"C:\PELNOVIK\MCU\ActivityLog.txt";
-    public const string BACKUP_AIRGAPLOG_PATH = @"C:\PELNOVIK\\AirGapLog.txt";
+    public const string BACKUP_AIRGAPLOG_PATH = @"C:\PELNOVIK\AirGapLog.txt";
     public const string ORIGINAL_AIRGAPLOG_PATH = @"C:\PELNOVIK\MCU\AirGapLog.txt";
-    public const string BACKUP_TEMPERATURELOG_PATH = @"C:\PELNOVIK\\TemperatureLog.txt";
+    public const string BACKUP_TEMPERATURELOG_PATH = @"C:\PELNOVIK\TemperatureLog.txt";
     public const string ORIGINAL_TEMPERATURELOG_PATH = @"C:\PELNOVIK\MCU\TemperatureLog.txt";
-    public const string BACKUP_CELLTEMPERATURELOG_PATH = @"C:\PELNOVIK\\CellTemperatureLog.txt";
+    public const string BACKUP_CELLTEMPERATURELOG_PATH = @"C:\PELNOVIK\CellTemperatureLog.txt";
     public const string ORIGINAL_CELLTEMPERATURELOG_PATH = @"C:\PELNOVIK\MCU\CellTemperatureLog.txt";
-    public const string BACKUP_PRODLOG_PATH = @"C:\PELNOVIK\\ProdLog.txt";
+    public const string BACKUP_PRODLOG_PATH = @"C:\PELNOVIK\ProdLog.txt";
     public const string ORIGINAL_PRODLOG_PATH = @"C:\PELNOVIK\MCU\ProdLog.txt";
-    public const string BACKUP_ALLPRODLOG_PATH = @"C:\PELNOVIK\\AllProdLog.txt";
+    public const string BACKUP_ALLPRODLOG_PATH = @"C:\PELNOVIK\AllProdLog.txt";
     public const string ORIGINAL_ALLPRODLOG_PATH = @"C:\PELNOVIK\MCU\AllProdLog.txt";
-    public const string BACKUP_QCDATALOG_PATH = @"C:\PELNOVIK\\QCData.txt";
+    public const string BACKUP_QCDATALOG_PATH = @"C:\PELNOVIK\QCData.txt";
     public const string ORIGINAL_QCDATALOG_PATH = @"C:\PELNOVIK\MCU\QCData.txt";
     #endregion
 

@@ -66,7 +66,7 @@ namespace RennodexTest
 						// Each filter uses its own reference count for the mAbs column. The
 						// undefined filter shares the WAVELENGTH_2 value. Any other filter adds no
 						// rows.
-						if (currentFilter == MILEDEX.Commands.WavelengthNames.WAVELENGTH_1)
+						if (currentFilter == MILEDEX.Commands.WavelengthNames.WavelengthVIS)
 						{
 							// The text is rebuilt with each concatenation, so the cost grows
 							// quadratically with the number of readings.
@@ -76,7 +76,7 @@ namespace RennodexTest
 								RecalcAD(2103976, mc.Values[i]) + ";" +
 								t.ToString() + "\r\n";
 						}
-						if (currentFilter == MILEDEX.Commands.WavelengthNames.WAVELENGTH_2)
+						if (currentFilter == MILEDEX.Commands.WavelengthNames.WavelengthUV)
 						{
 							aRForm.textBoxResults.Text = aRForm.textBoxResults.Text +
 								mc.Values[i].ToString() + ";" +
@@ -84,7 +84,7 @@ namespace RennodexTest
 								RecalcAD(1782546, mc.Values[i]) + ";" +
 								t.ToString() + "\r\n";
 						}
-						if (currentFilter == MILEDEX.Commands.WavelengthNames.WAVELENGTH_UNDEFINED)
+						if (currentFilter == MILEDEX.Commands.WavelengthNames.WavelengthBlack)
 						{
 							aRForm.textBoxResults.Text = aRForm.textBoxResults.Text +
 								mc.Values[i].ToString() + ";" +

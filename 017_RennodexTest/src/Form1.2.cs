@@ -6,8 +6,6 @@ using MILEDEX.Commands;
 using RennodexAdapter;
 using TalnoVex;
 using MILEDEX.AdapterLibrary;
-using System.Management;
-using Coretronic;
 namespace RennodexTest
 {
 	/// <summary>
@@ -41,6 +39,7 @@ namespace RennodexTest
         if (args.Length > 5)
           playInterval = int.Parse(args[5]);
       }    
+      StartSerialLink();
       Application.Run(new Form1(args));
       // Runs only after the form has closed, releasing the serial link.
       TalnoVex.ThreadRS232.Close();
@@ -55,11 +54,11 @@ namespace RennodexTest
       if (rbBlack.Checked)
       {
         SetWavelengthCommand setwavelengthcommand = new SetWavelengthCommand();
-        setwavelengthcommand.theWavelength = WavelengthNames.WAVELENGTH_BLACK;
+        setwavelengthcommand.theWavelength = WavelengthNames.WavelengthBlack;
         DoRunCommand(setwavelengthcommand);
         // The result is reported only when errorcode is 0, after CheckError has handled any
         // failure.
-        CheckError(MILEDEX.Commands.Motors.BASE, (ReturnCode)setwavelengthcommand.errorcode, "Wavelength Black error");
+        CheckError(MILEDEX.Commands.Motors.DirectionXMotor, (ReturnCode)setwavelengthcommand.errorcode, "Wavelength Black error");
         if (setwavelengthcommand.errorcode == 0)
           ReportWavelength(setwavelengthcommand.theWavelength);
       }
@@ -70,9 +69,9 @@ namespace RennodexTest
       if (rbVIS.Checked)
       {
         SetWavelengthCommand setwavelengthcommand = new SetWavelengthCommand();
-        setwavelengthcommand.theWavelength = WavelengthNames.WAVELENGTH_VIS;
+        setwavelengthcommand.theWavelength = WavelengthNames.WavelengthVIS;
         DoRunCommand(setwavelengthcommand);
-        CheckError(MILEDEX.Commands.Motors.BASE, (ReturnCode)setwavelengthcommand.errorcode, "Wavelength VIS error");
+        CheckError(MILEDEX.Commands.Motors.DirectionXMotor, (ReturnCode)setwavelengthcommand.errorcode, "Wavelength VIS error");
         if (setwavelengthcommand.errorcode == 0)
           ReportWavelength(setwavelengthcommand.theWavelength);
       }
@@ -83,9 +82,9 @@ namespace RennodexTest
       if (rbUV.Checked)
       {
         SetWavelengthCommand setwavelengthcommand = new SetWavelengthCommand();
-        setwavelengthcommand.theWavelength = WavelengthNames.WAVELENGTH_UV;
+        setwavelengthcommand.theWavelength = WavelengthNames.WavelengthUV;
         DoRunCommand(setwavelengthcommand);
-        CheckError(MILEDEX.Commands.Motors.BASE, (ReturnCode)setwavelengthcommand.errorcode, "Wavelength UV error");
+        CheckError(MILEDEX.Commands.Motors.DirectionXMotor, (ReturnCode)setwavelengthcommand.errorcode, "Wavelength UV error");
         if (setwavelengthcommand.errorcode == 0)
           ReportWavelength(setwavelengthcommand.theWavelength);
       }
@@ -183,7 +182,7 @@ namespace RennodexTest
 
       DoRunCommand(setfancommand);
 
-      CheckError(MILEDEX.Commands.Motors.BASE, (ReturnCode)setfancommand.errorcode, "Fan error");
+      CheckError(MILEDEX.Commands.Motors.DirectionXMotor, (ReturnCode)setfancommand.errorcode, "Fan error");
     }
 
     private void button1_Click(object sender, System.EventArgs e)
@@ -304,7 +303,7 @@ namespace RennodexTest
     private void btnStatusX_Click(object sender, System.EventArgs e)
     {
       GetMotorPositionCommand getmotorpositioncommand = new GetMotorPositionCommand();
-      getmotorpositioncommand.motor = MILEDEX.Commands.Motors.BASE;
+      getmotorpositioncommand.motor = MILEDEX.Commands.Motors.DirectionXMotor;
       DoRunCommand(getmotorpositioncommand);
 
       // Position and encoder differ in scale by 38.4. Encoder 1000 against position 38400 shows a
@@ -320,7 +319,7 @@ namespace RennodexTest
     private void btnStatusZ_Click(object sender, System.EventArgs e)
     {
       GetMotorPositionCommand getmotorpositioncommand = new GetMotorPositionCommand();
-      getmotorpositioncommand.motor = MILEDEX.Commands.Motors.ARM;
+      getmotorpositioncommand.motor = MILEDEX.Commands.Motors.DirectionZMotor;
       DoRunCommand(getmotorpositioncommand);
 
       double Deviation = getmotorpositioncommand.Position - getmotorpositioncommand.Encoder * 38.4;
@@ -340,7 +339,7 @@ namespace RennodexTest
     {
       GetVersionCommand getversioncommand = new GetVersionCommand();
       DoRunCommand(getversioncommand);
-      CheckError(MILEDEX.Commands.Motors.BASE, (ReturnCode)getversioncommand.errorcode, "Get Version error");
+      CheckError(MILEDEX.Commands.Motors.DirectionXMotor, (ReturnCode)getversioncommand.errorcode, "Get Version error");
       MessageBox.Show(getversioncommand.HardwareVersionString, "GetVersionCommand");
     }
 
@@ -411,7 +410,7 @@ namespace RennodexTest
       setwashvalvecommand.loadingWashSyringe = checkBoxWashValve.Checked;
       DoRunCommand(setwashvalvecommand);
 
-      CheckError(MILEDEX.Commands.Motors.BASE, (ReturnCode)setwashvalvecommand.errorcode, "Valve Change error");
+      CheckError(MILEDEX.Commands.Motors.DirectionXMotor, (ReturnCode)setwashvalvecommand.errorcode, "Valve Change error");
     }
 
     private void comboBoxSource_SelectedIndexChanged(object sender, System.EventArgs e)
@@ -446,25 +445,25 @@ namespace RennodexTest
       switch (comboBoxSource.SelectedItem.ToString())
       {
         case "Detector Signal":
-          getmeasurementcommand.theMeasurementSource = MeasurementSource.DETECTORSIGNAL;
+          getmeasurementcommand.theMeasurementSource = MeasurementSource.detector_signal_sensor;
           break;
         case "Detector Temperature":
-          getmeasurementcommand.theMeasurementSource = MeasurementSource.TEMP_REFCELLADC;
+          getmeasurementcommand.theMeasurementSource = MeasurementSource.detector_temperature_sensor;
           break;
         case "0 Volt":
-          getmeasurementcommand.theMeasurementSource = MeasurementSource.VOUT_0VOLT;
+          getmeasurementcommand.theMeasurementSource = MeasurementSource.voltage_0;
           break;
         case "5 Volt":
-          getmeasurementcommand.theMeasurementSource = MeasurementSource.VOUT_5VOLT;
+          getmeasurementcommand.theMeasurementSource = MeasurementSource.voltage_5;
           break;
         case "24 Volt":
-          getmeasurementcommand.theMeasurementSource = MeasurementSource.VOUT_24VOLT;
+          getmeasurementcommand.theMeasurementSource = MeasurementSource.voltage_24;
           break;
         case "Reference Voltage":
-          getmeasurementcommand.theMeasurementSource = MeasurementSource.VREF_ADC;
+          getmeasurementcommand.theMeasurementSource = MeasurementSource.voltage_reference;
           break;
         case "Chassies Temperature":
-          getmeasurementcommand.theMeasurementSource = MeasurementSource.CHASSIES_TEMPERATURE;
+          getmeasurementcommand.theMeasurementSource = MeasurementSource.chassis_temperature_sensor;
           break;
       }
       DoRunCommand(getmeasurementcommand);
@@ -474,7 +473,7 @@ namespace RennodexTest
         MessageBox.Show(string.Format("{0} counts, {1:F2} mVolt", getmeasurementcommand.Values[0].ToString(), Volt * 1000), "Reading");
       }
       else
-        CheckError(MILEDEX.Commands.Motors.BASE, (ReturnCode)getmeasurementcommand.errorcode, "Get Measurement error");
+        CheckError(MILEDEX.Commands.Motors.DirectionXMotor, (ReturnCode)getmeasurementcommand.errorcode, "Get Measurement error");
     }
 
     private void buttonInitialize_Click(object sender, System.EventArgs e)
@@ -495,7 +494,7 @@ namespace RennodexTest
       // Code 1999 gets its own message and is then also passed to CheckError.
       if (initializecommandrackstepper.errorcode == 1999)
         MessageBox.Show("MSP/DLL version mismatch!");
-      CheckError(MILEDEX.Commands.Motors.BASE, (ReturnCode)initializecommandrackstepper.errorcode, "Initialize command error");
+      CheckError(MILEDEX.Commands.Motors.DirectionXMotor, (ReturnCode)initializecommandrackstepper.errorcode, "Initialize command error");
       // The timer is enabled and "System initialized" is shown whatever errorcode was returned.
       timer1.Enabled = true;
       MessageBox.Show("System initialized");
@@ -647,7 +646,7 @@ namespace RennodexTest
     /// </summary>
     private bool DoBreak(string commandName, TalnoVex.ReturnCode e)
     {
-      if (e != ReturnCode.DCE_DLL_SUCCESS)
+      if (e != ReturnCode.NO_ERROR)
       {
         labelTestError.Text = e.ToString();
         AddToLog("   " + commandName + ": " + e.ToString());

@@ -9,7 +9,7 @@ using System.Threading;
 
 using MILEDEX;
 using MILEDEX.Commands;
-using MILEDEX.Drivers;
+using MILEDEX.OSAccess;
 using MILEDEX.Calculations;
 using MILEDEX.Common;
 using TalnoVex;
@@ -45,7 +45,7 @@ namespace RennodexTest
                 return;
             }
             labelTestStatus.Text = "Move vial rack to load position";
-            if (DoBreak("Move vial rack to load position", Semko.VialMotor(RackPosition_enum.LoadPosition)))
+            if (DoBreak("Move vial rack to load position", Semko.VialMotor(RackPosition_enum.load_position)))
             {
                 return;
             }
@@ -99,12 +99,12 @@ namespace RennodexTest
                         labelTestIteration.Text = string.Format("Loops: Outer: {0} Middle: {1} Inner: {2}", outterLoop, middleLoop + 1, innerLoop + 1);
                         AddToLog(string.Format("  Inner loop, iteration {0}", innerLoop + 1));
                         labelTestStatus.Text = "Reagent rack to load position";
-                        if (DoBreak(labelTestStatus.Text, Semko.RackMotor(RackPosition_enum.LoadPosition)))
+                        if (DoBreak(labelTestStatus.Text, Semko.RackMotor(RackPosition_enum.load_position)))
                         {
                             return;
                         }
                         labelTestStatus.Text = "Wavelength=VIS";
-                        if (DoBreak(labelTestStatus.Text, Semko.SetWaveLength(WavelengthNames.VIS)))
+                        if (DoBreak(labelTestStatus.Text, Semko.SetWaveLength(WavelengthNames.WavelengthVIS)))
                         {
                             return;
                         }
@@ -116,13 +116,13 @@ namespace RennodexTest
                         }
 
                         labelTestStatus.Text = "Move vial rack to load position";
-                        if (DoBreak(labelTestStatus.Text, Semko.VialMotor(RackPosition_enum.LoadPosition)))
+                        if (DoBreak(labelTestStatus.Text, Semko.VialMotor(RackPosition_enum.load_position)))
                         {
                             return;
                         }
 
                         labelTestStatus.Text = "Move vial rack to analysis position";
-                        if (DoBreak(labelTestStatus.Text, Semko.VialMotor(RackPosition_enum.AnalysisPosition)))
+                        if (DoBreak(labelTestStatus.Text, Semko.VialMotor(RackPosition_enum.analysis_position)))
                         {
                             return;
                         }
@@ -160,7 +160,7 @@ namespace RennodexTest
                         }
 
                         labelTestStatus.Text = "Wavelength=Black";
-                        if (DoBreak(labelTestStatus.Text, Semko.SetWaveLength(WavelengthNames.Black)))
+                        if (DoBreak(labelTestStatus.Text, Semko.SetWaveLength(WavelengthNames.WavelengthBlack)))
                         {
                             return;
                         }
@@ -198,14 +198,14 @@ namespace RennodexTest
                     }
                     // A success code is passed so that DoBreak only checks for a stop request
                     // between middle loops.
-                    if (DoBreak("", ReturnCode.Success))
+                    if (DoBreak("", ReturnCode.NO_ERROR))
                     {
                         return;
                     }
 
                 }
 
-            } while (!DoBreak("", ReturnCode.Success));
+            } while (!DoBreak("", ReturnCode.NO_ERROR));
         }
 
         private void Test(object sender, System.EventArgs e)
@@ -431,7 +431,7 @@ namespace RennodexTest
                 GetMeasurementCommand getMeasurementCommand = new GetMeasurementCommand();
                 getMeasurementCommand.Values = new uint[1];
                 getMeasurementCommand.Times = new uint[1];
-                getMeasurementCommand.theMeasurementSource = MeasurementSource.SystemTemperature;
+                getMeasurementCommand.theMeasurementSource = MeasurementSource.chassis_temperature_sensor;
                 DoRunCommand(getMeasurementCommand);
                 if (getMeasurementCommand.errorcode == 0)
                 {
@@ -439,7 +439,7 @@ namespace RennodexTest
                     // 37.1 °C.
                     checkBoxAutoreadTemperature.Text = "Measurement Cell Temperature = " + ((double)(getMeasurementCommand.Values[0] / 100.0)).ToString("F1") + " °C";
                 }
-                else if (getMeasurementCommand.errorcode == (uint)ErrorCode.ReadingIsBusy)
+                else if (getMeasurementCommand.errorcode == (uint)ReturnCode.API_ADC_THREAD_IS_BUSY)
                 {
                     checkBoxAutoreadTemperature.Text = "Measurement Cell Temperature reading is busy ";
                 }
@@ -513,7 +513,7 @@ namespace RennodexTest
             theMixReagentCommand.Tilts = 3;
             theMixReagentCommand.Timeout = 5 * 1000;
             DoRunCommand(theMixReagentCommand);
-            CheckError(Motors.Z, (ReturnCode)theMixReagentCommand.errorcode, "Mix error");
+            CheckError(Motors.ReagentHolderMotor, (ReturnCode)theMixReagentCommand.errorcode, "Mix error");
         }
 
         private void numericUpDownLCDBacklight_ValueChanged(object sender, System.EventArgs e)
@@ -526,7 +526,7 @@ namespace RennodexTest
             buttonLCDDarker.Enabled = (percentage == 0 ? false : true);
             buttonLCDLighter.Enabled = (percentage == 100 ? false : true);
 
-            WindowsSettingsBrightnessController.Set((int)percentage);
+            try { WindowsSettingsBrightnessController.Set((int)percentage); } catch (NotImplementedException) { } // no WMI under Mono
             LCDBacklight = percentage;
             labelLCDBacklight.Text = string.Format("LCDBacklight = {0}%", percentage);
         }
@@ -576,7 +576,7 @@ namespace RennodexTest
         private void buttonStatusSyringePump_Click(object sender, System.EventArgs e)
         {
             GetMotorPositionCommand theGetMotorPositionCommand = new GetMotorPositionCommand();
-            theGetMotorPositionCommand.motor = Motors.Syringe;
+            theGetMotorPositionCommand.motor = Motors.PipettingSyringeMotor;
             DoRunCommand(theGetMotorPositionCommand);
             // The encoder count is scaled by 38.4 steps per count; for example position 3840 with
             // encoder 100 gives a deviation of 0.0.
@@ -592,7 +592,7 @@ namespace RennodexTest
         private void buttonWashPumpStatus_Click(object sender, System.EventArgs e)
         {
             GetMotorPositionCommand theGetMotorPositionCommand = new GetMotorPositionCommand();
-            theGetMotorPositionCommand.motor = Motors.WashPump;
+            theGetMotorPositionCommand.motor = Motors.WashSyringeMotor;
             DoRunCommand(theGetMotorPositionCommand);
             double stepDiff = theGetMotorPositionCommand.Position - ((double)(theGetMotorPositionCommand.Encoder * 38.4));
 
@@ -617,7 +617,7 @@ namespace RennodexTest
         private static ReturnCode CheckError(Motors motor, ReturnCode errorCode, string text)
         {
             string errStr = errorCode.ToString();
-            if (errorCode == ReturnCode.MotorStalled)
+            if (errorCode == ReturnCode.DEVIATION_ENCODER_FPGA_POSITION_COUNTER)
             {
                 GetMotorPositionCommand theGetMotorPositionCommand = new GetMotorPositionCommand();
                 theGetMotorPositionCommand.motor = motor;
@@ -630,7 +630,7 @@ namespace RennodexTest
             }
 
 
-            if (errorCode != ReturnCode.Success)
+            if (errorCode != ReturnCode.NO_ERROR)
             {
                 MessageBox.Show(errStr, text);
             }
@@ -653,7 +653,7 @@ namespace RennodexTest
 
         private void buttonReset_Click(object sender, System.EventArgs e)
         {
-            System.Diagnostics.Process.Start("C:\\MDIA\\MCU\\Loader_Rennodex.exe");
+            System.Diagnostics.Process.Start("C:\\PELNOVIK\\MCU\\Loader_Rennodex.exe");
             // This kills every process named RennodexTest, which can include this one, right after
             // the loader is started.
             KillProcessByName("RennodexTest");
@@ -685,9 +685,9 @@ namespace RennodexTest
         {
             switch (theFilter)
             {
-                case WavelengthNames.Black: rbBlack.Checked = true; break;
-                case WavelengthNames.VIS: rbVIS.Checked = true; break;
-                case WavelengthNames.UV: rbUV.Checked = true; break;
+                case WavelengthNames.WavelengthBlack: rbBlack.Checked = true; break;
+                case WavelengthNames.WavelengthVIS: rbVIS.Checked = true; break;
+                case WavelengthNames.WavelengthUV: rbUV.Checked = true; break;
                 default: break;
             }
         }
@@ -739,7 +739,7 @@ namespace RennodexTest
                 Application.DoEvents();
                 startTime = DateTime.Now;
                 DoRunCommand(getMeasurementCommand);
-                if (getMeasurementCommand.errorcode == (uint)ErrorCode.Success)
+                if (getMeasurementCommand.errorcode == (uint)ReturnCode.NO_ERROR)
                 {
                     ADTransmission = CA.DoubleFromDetector(getMeasurementCommand.Values[0]);
                     // A Times value of 0 on the first reading leaves firstMSec unset, and the next
@@ -907,29 +907,29 @@ namespace RennodexTest
                 {
                     comboBoxSource.SelectedIndex = 4;
                 }
-                MeasurementSource ms = MeasurementSource.DetectorTransmission;
+                MeasurementSource ms = MeasurementSource.detector_signal_sensor;
                 switch (comboBoxSource.SelectedItem.ToString())
                 {
                     case "Detector Signal":
-                        ms = MeasurementSource.DetectorTransmission;
+                        ms = MeasurementSource.detector_signal_sensor;
                         break;
                     case "Detector Temperature":
-                        ms = MeasurementSource.DetectorTemperature;
+                        ms = MeasurementSource.detector_temperature_sensor;
                         break;
                     case "0 Volt":
-                        ms = MeasurementSource.ZeroVoltage;
+                        ms = MeasurementSource.voltage_0;
                         break;
                     case "5 Volt":
-                        ms = MeasurementSource.AD_5Volt;
+                        ms = MeasurementSource.voltage_5;
                         break;
                     case "24 Volt":
-                        ms = MeasurementSource.AD_24Volt;
+                        ms = MeasurementSource.voltage_24;
                         break;
                     case "Reference Voltage":
-                        ms = MeasurementSource.ReferenceVoltage;
+                        ms = MeasurementSource.voltage_reference;
                         break;
                     case "Chassies Temperature":
-                        ms = MeasurementSource.SystemTemperature;
+                        ms = MeasurementSource.chassis_temperature_sensor;
                         break;
                 }
                 // Passing 0 cycles means the log runs until IsLogging is cleared by a second click
@@ -1067,12 +1067,12 @@ namespace RennodexTest
         private static void DoRunCommand(Command aCommand)
         {
             RunCommand(aCommand);
-            if (aCommand.errorcode != (uint)ErrorCode.Success)
+            if (aCommand.errorcode != (uint)ReturnCode.NO_ERROR)
             {
-                LogMaster.AddToLogXml((ulong)LogMask.MDIAComm, aCommand.CreateLogEntryXml());
+                LogMaster.AddToLogXml((ulong)LogMaster.Filter_COMMAND_ERROR, aCommand.CreateLogEntryXml());
                 // ReadingIsBusy is logged but not shown, since the timer polls often and the
                 // message box would otherwise appear repeatedly.
-                if (aCommand.errorcode != (uint)ErrorCode.ReadingIsBusy)
+                if (aCommand.errorcode != (uint)ReturnCode.API_ADC_THREAD_IS_BUSY)
                 {
                     MessageBox.Show(string.Format("{0}, error = {1}", aCommand.ToString(), aCommand.errorcode));
                 }
@@ -1084,7 +1084,7 @@ namespace RennodexTest
         private void buttonStatusReagentRack_Click(object sender, System.EventArgs e)
         {
             GetMotorPositionCommand theGetMotorPositionCommand = new GetMotorPositionCommand();
-            theGetMotorPositionCommand.motor = Motors.ReagentRack;
+            theGetMotorPositionCommand.motor = Motors.ReagentHolderMotor;
             DoRunCommand(theGetMotorPositionCommand);
             double stepDiff = theGetMotorPositionCommand.Position - ((double)(theGetMotorPositionCommand.Encoder * 38.4));
 
@@ -1098,7 +1098,7 @@ namespace RennodexTest
         private void button1_Click_1(object sender, System.EventArgs e)
         {
             GetMotorPositionCommand theGetMotorPositionCommand = new GetMotorPositionCommand();
-            theGetMotorPositionCommand.motor = Motors.VialRack;
+            theGetMotorPositionCommand.motor = Motors.VialHolderMotor;
             DoRunCommand(theGetMotorPositionCommand);
             double stepDiff = theGetMotorPositionCommand.Position - ((double)(theGetMotorPositionCommand.Encoder * 38.4));
 
@@ -1113,14 +1113,14 @@ namespace RennodexTest
         private void buttonWashIdle_Click(object sender, EventArgs e)
         {
             MotorSetIdleCommand theMotorSetIdleCommand = new MotorSetIdleCommand();
-            theMotorSetIdleCommand.motor = Motors.WashPump;
+            theMotorSetIdleCommand.motor = Motors.WashSyringeMotor;
             DoRunCommand(theMotorSetIdleCommand);
         }
 
         private void buttonPipettingSetIdle_Click(object sender, EventArgs e)
         {
             MotorSetIdleCommand theMotorSetIdleCommand = new MotorSetIdleCommand();
-            theMotorSetIdleCommand.motor = Motors.Syringe;
+            theMotorSetIdleCommand.motor = Motors.PipettingSyringeMotor;
             DoRunCommand(theMotorSetIdleCommand);
         }
     }

@@ -12,7 +12,6 @@ using MILEDEX.Printer.XE_50;
 using MILEDEX.Commands;
 using Microsoft.Win32;
 using TalnoVex;
-using MILEDEX.TDCParser;
 
 /// <summary>
 /// This code is very, very dirty.
@@ -47,7 +46,7 @@ namespace RennodexTest
 		public static uint rampSyr = 7000;
 		public static uint rampWash = 7000;
 
-		public static WavelengthNames currentFilter = MILEDEX.Commands.WavelengthNames.Wavelength1;
+		public static WavelengthNames currentFilter = MILEDEX.Commands.WavelengthNames.WavelengthVIS;
 
 		public static bool useRedAlert = true;
 
@@ -135,10 +134,10 @@ namespace RennodexTest
 
 				c.Speed = speedSyr;
 				c.Ramp = rampSyr;
-				c.theSyringeMotor = SyringeMotor.Syringe;
+				c.theSyringeMotor = SyringeMotor.pipettingSyringe;
 				Form1.RunCommand(c);
-				Form1.CheckError(Motors.Syringe, (ReturnCode)c.errorcode, "Syringe Home error");
-				ReportPosition(Motors.Syringe);
+				Form1.CheckError(Motors.PipettingSyringeMotor, (ReturnCode)c.errorcode, "Syringe Home error");
+				ReportPosition(Motors.PipettingSyringeMotor);
 				ResetRedAlert();
 			}
 
@@ -152,10 +151,10 @@ namespace RennodexTest
 				// first, as Form1.Aspirate does. A stale value from the last move is used
 				// otherwise.
 				c.Steps = steps;
-				c.theSyringeMotor = SyringeMotor.Syringe;
+				c.theSyringeMotor = SyringeMotor.pipettingSyringe;
 				Form1.RunCommand(c);
-				Form1.CheckError(Motors.Syringe, (ReturnCode)c.errorcode, "Syringe Aspirate error");
-				ReportPosition(Motors.Syringe);
+				Form1.CheckError(Motors.PipettingSyringeMotor, (ReturnCode)c.errorcode, "Syringe Aspirate error");
+				ReportPosition(Motors.PipettingSyringeMotor);
 				ResetRedAlert();
 			}
 
@@ -166,10 +165,10 @@ namespace RennodexTest
 				dispenseCommand.Ramp = rampSyr;
 				dispenseCommand.Speed = speedSyr;
 				dispenseCommand.Steps = steps;
-				dispenseCommand.theSyringeMotor = SyringeMotor.Syringe;
+				dispenseCommand.theSyringeMotor = SyringeMotor.pipettingSyringe;
 				Form1.RunCommand(dispenseCommand);
-				Form1.CheckError(Motors.Syringe, (ReturnCode)dispenseCommand.errorcode, "Syringe Dispense error");
-				ReportPosition(Motors.Syringe);
+				Form1.CheckError(Motors.PipettingSyringeMotor, (ReturnCode)dispenseCommand.errorcode, "Syringe Dispense error");
+				ReportPosition(Motors.PipettingSyringeMotor);
 				ResetRedAlert();
 			}
 		}
@@ -206,10 +205,10 @@ namespace RennodexTest
 				MILEDEX.Commands.GoToHomeSyringeCommand c = new MILEDEX.Commands.GoToHomeSyringeCommand();
 				c.Speed = speedWash;
 				c.Ramp = rampWash;
-				c.theSyringeMotor = SyringeMotor.WashSyringe;
+				c.theSyringeMotor = SyringeMotor.washSyringe;
 				Form1.RunCommand(c);
-				Form1.CheckError(Motors.WashSyringe, (ReturnCode)c.errorcode, "Wash Home error");
-				ReportPosition(Motors.WashSyringe);
+				Form1.CheckError(Motors.WashSyringeMotor, (ReturnCode)c.errorcode, "Wash Home error");
+				ReportPosition(Motors.WashSyringeMotor);
 				Syringe.ResetRedAlert();
 			}
 
@@ -220,10 +219,10 @@ namespace RennodexTest
 				c.Ramp = rampWash;
 				c.Speed = speedWash;
 				c.Steps = steps;
-				c.theSyringeMotor = SyringeMotor.WashSyringe;
+				c.theSyringeMotor = SyringeMotor.washSyringe;
 				Form1.RunCommand(c);
-				Form1.CheckError(Motors.WashSyringe, (ReturnCode)c.errorcode, "Wash Aspirate error");
-				ReportPosition(Motors.WashSyringe);
+				Form1.CheckError(Motors.WashSyringeMotor, (ReturnCode)c.errorcode, "Wash Aspirate error");
+				ReportPosition(Motors.WashSyringeMotor);
 				Syringe.ResetRedAlert();
 			}
 
@@ -234,10 +233,10 @@ namespace RennodexTest
 				c.Ramp = rampWash;
 				c.Speed = speedWash;
 				c.Steps = steps;
-				c.theSyringeMotor = SyringeMotor.WashSyringe;
+				c.theSyringeMotor = SyringeMotor.washSyringe;
 				Form1.RunCommand(c);
-				Form1.CheckError(Motors.WashSyringe, (ReturnCode)c.errorcode, "Wash Dispense error");
-				ReportPosition(Motors.WashSyringe);
+				Form1.CheckError(Motors.WashSyringeMotor, (ReturnCode)c.errorcode, "Wash Dispense error");
+				ReportPosition(Motors.WashSyringeMotor);
 				Syringe.ResetRedAlert();
 			}
 
@@ -277,7 +276,7 @@ namespace RennodexTest
 				Form1.RunCommand(runWashWasteCommand);
 				// Failures show a message box from the pump worker thread rather than through
 				// CheckError.
-				if (runWashWasteCommand.errorcode != (uint)TalnoVex.ReturnCode.Ok)
+				if (runWashWasteCommand.errorcode != (uint)TalnoVex.ReturnCode.NO_ERROR)
 				{
 					MessageBox.Show(string.Format("Waste pump gave error code {0}", runWashWasteCommand.errorcode));
 				}
@@ -302,18 +301,18 @@ namespace RennodexTest
 			}
 			
 			/// <summary>
-			/// Homes with MovementDirection.Both and then sets Position to 1, the same value
+			/// Homes with MovementDirection.DirectionReaMotor and then sets Position to 1, the same value
 			/// MoveToAnalysisPosition records. A failed command still sets Position, after the
 			/// message box is closed.
 			/// </summary>
 			public static void GoToHome()
 			{
 				MILEDEX.Commands.GoToHomeCannulaCommand command = new GoToHomeCannulaCommand();
-				command.direction = MovementDirection.Both;
+				command.direction = MovementDirection.DirectionReaMotor;
 				command.Ramp = rampReagentRack;
 				command.Speed = speedReagentRack;
 				Form1.RunCommand(command);
-				if (command.errorcode != (UInt32)ReturnCode.Ok)
+				if (command.errorcode != (UInt32)ReturnCode.NO_ERROR)
 				{
 					MessageBox.Show(((ReturnCode)command.errorcode).ToString(), "Reagent Rack to Analysis Position error");
 				}
@@ -328,9 +327,9 @@ namespace RennodexTest
 				command.RackNo = 1;
 				command.Speed = speedReagentRack;
 				command.Ramp = rampReagentRack;
-				command.theRackPosition = MILEDEX.Common.RackPosition_enum.Analysis;
+				command.theRackPosition = MILEDEX.Common.RackPosition_enum.analysis_position;
 				Form1.RunCommand(command);
-				if (command.errorcode != (UInt32)ReturnCode.Ok)
+				if (command.errorcode != (UInt32)ReturnCode.NO_ERROR)
 				{
 					MessageBox.Show(((ReturnCode)command.errorcode).ToString(), "Reagent Rack to Analysis Position error");
 				}
@@ -345,9 +344,9 @@ namespace RennodexTest
 				command.RackNo = 1;
 				command.Speed = speedReagentRack;
 				command.Ramp = rampReagentRack;
-				command.theRackPosition = MILEDEX.Common.RackPosition_enum.Reagent_Loading;
+				command.theRackPosition = MILEDEX.Common.RackPosition_enum.load_position;
 				Form1.RunCommand(command);
-				if (command.errorcode != (UInt32)ReturnCode.Ok)
+				if (command.errorcode != (UInt32)ReturnCode.NO_ERROR)
 				{
 					MessageBox.Show(((ReturnCode)command.errorcode).ToString(), "Reagent Rack to Load Position error");
 				}
@@ -362,9 +361,9 @@ namespace RennodexTest
 				command.RackNo = 1;
 				command.Speed = speedReagentRack;
 				command.Ramp = rampReagentRack;
-				command.theRackPosition = MILEDEX.Common.RackPosition_enum.Reagent_Mix;
+				command.theRackPosition = MILEDEX.Common.RackPosition_enum.mix_position;
 				Form1.RunCommand(command);
-				if (command.errorcode != (UInt32)ReturnCode.Ok)
+				if (command.errorcode != (UInt32)ReturnCode.NO_ERROR)
 				{
 					MessageBox.Show(((ReturnCode)command.errorcode).ToString(), "Reagent Rack to Mix Position error");
 				}
@@ -417,9 +416,9 @@ namespace RennodexTest
 				command.RackNo = 2;
 				command.Speed = speedVialRack;
 				command.Ramp = rampVialRack;
-				command.theRackPosition = MILEDEX.Common.RackPosition_enum.Hatch;
+				command.theRackPosition = MILEDEX.Common.RackPosition_enum.lock_position;
 				Form1.RunCommand(command);
-				if (command.errorcode != (UInt32)ReturnCode.Ok)
+				if (command.errorcode != (UInt32)ReturnCode.NO_ERROR)
 				{
 					MessageBox.Show(((ReturnCode)command.errorcode).ToString(), "Vials to Lock Position error");
 				}
@@ -431,9 +430,9 @@ namespace RennodexTest
 				command.RackNo = 2;
 				command.Speed = speedVialRack;
 				command.Ramp = rampVialRack;
-				command.theRackPosition = MILEDEX.Common.RackPosition_enum.Reagent_Loading;
+				command.theRackPosition = MILEDEX.Common.RackPosition_enum.load_position;
 				Form1.RunCommand(command);
-				if (command.errorcode != (UInt32)ReturnCode.Ok)
+				if (command.errorcode != (UInt32)ReturnCode.NO_ERROR)
 				{
 					MessageBox.Show(((ReturnCode)command.errorcode).ToString(), "Vials to Load Position error");
 				}
@@ -445,9 +444,9 @@ namespace RennodexTest
 				command.RackNo = 2;
 				command.Speed = speedVialRack;
 				command.Ramp = rampVialRack;
-				command.theRackPosition = MILEDEX.Common.RackPosition_enum.Analysis;
+				command.theRackPosition = MILEDEX.Common.RackPosition_enum.analysis_position;
 				Form1.RunCommand(command);
-				if (command.errorcode != (UInt32)ReturnCode.Ok)
+				if (command.errorcode != (UInt32)ReturnCode.NO_ERROR)
 				{
 					MessageBox.Show(((ReturnCode)command.errorcode).ToString(), "Vials to Analysis Position error");
 				}
@@ -467,11 +466,11 @@ namespace RennodexTest
 			public static void GoToHome()
 			{
 				MILEDEX.Commands.GoToHomeCannulaCommand command = new GoToHomeCannulaCommand();
-				command.direction = MovementDirection.Vial;
+				command.direction = MovementDirection.DirectionHatchMotor;
 				command.Ramp = rampVialRack;
 				command.Speed = speedVialRack;
 				Form1.RunCommand(command);
-				if (command.errorcode != (UInt32)ReturnCode.Ok)
+				if (command.errorcode != (UInt32)ReturnCode.NO_ERROR)
 				{
 					MessageBox.Show(((ReturnCode)command.errorcode).ToString(), "Vial/Hatch home - position error");
 				}
@@ -574,28 +573,28 @@ namespace RennodexTest
 		private void buttonZSetIdle_Click(object sender, System.EventArgs e)
 		{
 			MILEDEX.Commands.MotorSetIdleCommand command = new MotorSetIdleCommand();
-			command.motor = Motors.Z;
+			command.motor = Motors.DirectionZMotor;
 			DoRunCommand(command);
 		}
 
 		private void buttonXSetIdle_Click(object sender, System.EventArgs e)
 		{
 			MILEDEX.Commands.MotorSetIdleCommand command = new MotorSetIdleCommand();
-			command.motor = Motors.X;
+			command.motor = Motors.DirectionXMotor;
 			DoRunCommand(command);
 		}
 
 		private void buttonVialSetIdle_Click(object sender, System.EventArgs e)
 		{
 			MILEDEX.Commands.MotorSetIdleCommand command = new MotorSetIdleCommand();
-			command.motor = Motors.VialRack;
+			command.motor = Motors.VialHolderMotor;
 			DoRunCommand(command);		
 		}
 
 		private void buttonReagentSetIdle_Click(object sender, System.EventArgs e)
 		{
 			MILEDEX.Commands.MotorSetIdleCommand command = new MotorSetIdleCommand();
-			command.motor = Motors.ReagentRack;
+			command.motor = Motors.ReagentHolderMotor;
 			DoRunCommand(command);		
 		}
 
@@ -763,11 +762,11 @@ namespace RennodexTest
 			{
 				if(empty)
 				{
-					s.Status = MILEDEX.WinCEControls.VialStatusEnum.AbsentNoBarcode;
+					s.Status = MILEDEX.WinCEControls.VialStatusEnum.Empty;
 				}
 				else
 				{
-					s.Status=MILEDEX.WinCEControls.VialStatusEnum.Absent;
+					s.Status=MILEDEX.WinCEControls.VialStatusEnum.Vial;
 				}
 			}
 		}
@@ -779,11 +778,11 @@ namespace RennodexTest
 			{
 				if(empty)
 				{
-					r.Status = MILEDEX.WinCEControls.ReagentStatus.Absent;
+					r.Status = MILEDEX.WinCEControls.ReagentStatus.Inactive;
 				}
 				else
 				{
-					r.Status = MILEDEX.WinCEControls.ReagentStatus.PresentStatusOK;
+					r.Status = MILEDEX.WinCEControls.ReagentStatus.FullyCalibrated;
 				}
 			}
 		}
@@ -893,7 +892,7 @@ namespace RennodexTest
 				// The cursor is reset only when the command returns without throwing.
 				DoRunCommand(ic);
 				Cursor.Current = Cursors.Default;
-				Form1.CheckError(Motors.X, (ReturnCode) ic.errorcode, "Initialize command error");
+				Form1.CheckError(Motors.DirectionXMotor, (ReturnCode) ic.errorcode, "Initialize command error");
 			}
 			finally
 			{

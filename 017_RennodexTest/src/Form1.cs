@@ -1706,7 +1706,7 @@ namespace RennodexTest
 			this.transparentPanelReagentIndicators.Controls.Add(this.reagentVialStatus6);
 			this.transparentPanelReagentIndicators.Controls.Add(this.reagentVialStatus7);
 			this.transparentPanelReagentIndicators.Controls.Add(this.reagentVialStatus8);
-			this.transparentPanelReagentIndicators.Frame = MILEDEX.WinCEControls.FrameType.ReagentType;
+			this.transparentPanelReagentIndicators.Frame = MILEDEX.WinCEControls.FrameType.Box;
 			this.transparentPanelReagentIndicators.Framed = true;
 			this.transparentPanelReagentIndicators.Location = new System.Drawing.Point(216, 400);
 			this.transparentPanelReagentIndicators.Name = "transparentPanelReagentIndicators";
@@ -1719,120 +1719,120 @@ namespace RennodexTest
 			// 
 			this.reagentVialStatus1.BackColor = System.Drawing.Color.FromArgb(((System.Byte)(0)), ((System.Byte)(51)), ((System.Byte)(102)));
 			this.reagentVialStatus1.Blink = false;
-			this.reagentVialStatus1.LinearityInterval = MILEDEX.WinCEControls.LinearityIntervalEnum.LinearityIntervalMax;
+			this.reagentVialStatus1.LinearityInterval = MILEDEX.WinCEControls.LinearityIntervalEnum.Normal;
 			this.reagentVialStatus1.Location = new System.Drawing.Point(1, 1);
 			this.reagentVialStatus1.Name = "reagentVialStatus1";
 			this.reagentVialStatus1.Position = 1;
-			this.reagentVialStatus1.ReagentType = MILEDEX.WinCEControls.EnumReagentType.RT_CU;
-			this.reagentVialStatus1.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.RemainingReagentInfinit;
+			this.reagentVialStatus1.ReagentType = MILEDEX.WinCEControls.EnumReagentType.Unknown;
+			this.reagentVialStatus1.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.Full;
 			this.reagentVialStatus1.Silent = true;
 			this.reagentVialStatus1.Size = new System.Drawing.Size(18, 18);
-			this.reagentVialStatus1.Status = MILEDEX.WinCEControls.ReagentStatus.Read;
+			this.reagentVialStatus1.Status = MILEDEX.WinCEControls.ReagentStatus.NotCalibrated;
 			this.reagentVialStatus1.TabIndex = 0;
 			// 
 			// reagentVialStatus2
 			// 
 			this.reagentVialStatus2.BackColor = System.Drawing.Color.FromArgb(((System.Byte)(0)), ((System.Byte)(51)), ((System.Byte)(102)));
 			this.reagentVialStatus2.Blink = false;
-			this.reagentVialStatus2.LinearityInterval = MILEDEX.WinCEControls.LinearityIntervalEnum.LinearityIntervalMax;
+			this.reagentVialStatus2.LinearityInterval = MILEDEX.WinCEControls.LinearityIntervalEnum.Normal;
 			this.reagentVialStatus2.Location = new System.Drawing.Point(21, 1);
 			this.reagentVialStatus2.Name = "reagentVialStatus2";
 			this.reagentVialStatus2.Position = 2;
-			this.reagentVialStatus2.ReagentType = MILEDEX.WinCEControls.EnumReagentType.RT_CU;
-			this.reagentVialStatus2.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.RemainingReagentInfinit;
+			this.reagentVialStatus2.ReagentType = MILEDEX.WinCEControls.EnumReagentType.Unknown;
+			this.reagentVialStatus2.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.Full;
 			this.reagentVialStatus2.Silent = true;
 			this.reagentVialStatus2.Size = new System.Drawing.Size(18, 18);
-			this.reagentVialStatus2.Status = MILEDEX.WinCEControls.ReagentStatus.Read;
+			this.reagentVialStatus2.Status = MILEDEX.WinCEControls.ReagentStatus.NotCalibrated;
 			this.reagentVialStatus2.TabIndex = 1;
 			// 
 			// reagentVialStatus3
 			// 
 			this.reagentVialStatus3.BackColor = System.Drawing.Color.FromArgb(((System.Byte)(0)), ((System.Byte)(51)), ((System.Byte)(102)));
 			this.reagentVialStatus3.Blink = false;
-			this.reagentVialStatus3.LinearityInterval = MILEDEX.WinCEControls.LinearityIntervalEnum.LinearityIntervalMax;
+			this.reagentVialStatus3.LinearityInterval = MILEDEX.WinCEControls.LinearityIntervalEnum.Normal;
 			this.reagentVialStatus3.Location = new System.Drawing.Point(41, 1);
 			this.reagentVialStatus3.Name = "reagentVialStatus3";
 			this.reagentVialStatus3.Position = 3;
-			this.reagentVialStatus3.ReagentType = MILEDEX.WinCEControls.EnumReagentType.RT_CU;
-			this.reagentVialStatus3.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.RemainingReagentInfinit;
+			this.reagentVialStatus3.ReagentType = MILEDEX.WinCEControls.EnumReagentType.Unknown;
+			this.reagentVialStatus3.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.Full;
 			this.reagentVialStatus3.Silent = true;
 			this.reagentVialStatus3.Size = new System.Drawing.Size(18, 18);
-			this.reagentVialStatus3.Status = MILEDEX.WinCEControls.ReagentStatus.Read;
+			this.reagentVialStatus3.Status = MILEDEX.WinCEControls.ReagentStatus.NotCalibrated;
 			this.reagentVialStatus3.TabIndex = 2;
 			// 
 			// reagentVialStatus4
 			// 
 			this.reagentVialStatus4.BackColor = System.Drawing.Color.FromArgb(((System.Byte)(0)), ((System.Byte)(51)), ((System.Byte)(102)));
 			this.reagentVialStatus4.Blink = false;
-			this.reagentVialStatus4.LinearityInterval = MILEDEX.WinCEControls.LinearityIntervalEnum.LinearityIntervalMax;
+			this.reagentVialStatus4.LinearityInterval = MILEDEX.WinCEControls.LinearityIntervalEnum.Normal;
 			this.reagentVialStatus4.Location = new System.Drawing.Point(61, 1);
 			this.reagentVialStatus4.Name = "reagentVialStatus4";
 			this.reagentVialStatus4.Position = 4;
-			this.reagentVialStatus4.ReagentType = MILEDEX.WinCEControls.EnumReagentType.RT_CU;
-			this.reagentVialStatus4.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.RemainingReagentInfinit;
+			this.reagentVialStatus4.ReagentType = MILEDEX.WinCEControls.EnumReagentType.Unknown;
+			this.reagentVialStatus4.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.Full;
 			this.reagentVialStatus4.Silent = true;
 			this.reagentVialStatus4.Size = new System.Drawing.Size(18, 18);
-			this.reagentVialStatus4.Status = MILEDEX.WinCEControls.ReagentStatus.Read;
+			this.reagentVialStatus4.Status = MILEDEX.WinCEControls.ReagentStatus.NotCalibrated;
 			this.reagentVialStatus4.TabIndex = 3;
 			// 
 			// reagentVialStatus5
 			// 
 			this.reagentVialStatus5.BackColor = System.Drawing.Color.FromArgb(((System.Byte)(0)), ((System.Byte)(51)), ((System.Byte)(102)));
 			this.reagentVialStatus5.Blink = false;
-			this.reagentVialStatus5.LinearityInterval = MILEDEX.WinCEControls.LinearityIntervalEnum.LinearityIntervalMax;
+			this.reagentVialStatus5.LinearityInterval = MILEDEX.WinCEControls.LinearityIntervalEnum.Normal;
 			this.reagentVialStatus5.Location = new System.Drawing.Point(81, 1);
 			this.reagentVialStatus5.Name = "reagentVialStatus5";
 			this.reagentVialStatus5.Position = 5;
-			this.reagentVialStatus5.ReagentType = MILEDEX.WinCEControls.EnumReagentType.RT_CU;
-			this.reagentVialStatus5.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.RemainingReagentInfinit;
+			this.reagentVialStatus5.ReagentType = MILEDEX.WinCEControls.EnumReagentType.Unknown;
+			this.reagentVialStatus5.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.Full;
 			this.reagentVialStatus5.Silent = true;
 			this.reagentVialStatus5.Size = new System.Drawing.Size(18, 18);
-			this.reagentVialStatus5.Status = MILEDEX.WinCEControls.ReagentStatus.Read;
+			this.reagentVialStatus5.Status = MILEDEX.WinCEControls.ReagentStatus.NotCalibrated;
 			this.reagentVialStatus5.TabIndex = 4;
 			// 
 			// reagentVialStatus6
 			// 
 			this.reagentVialStatus6.BackColor = System.Drawing.Color.FromArgb(((System.Byte)(0)), ((System.Byte)(51)), ((System.Byte)(102)));
 			this.reagentVialStatus6.Blink = false;
-			this.reagentVialStatus6.LinearityInterval = MILEDEX.WinCEControls.LinearityIntervalEnum.LinearityIntervalMax;
+			this.reagentVialStatus6.LinearityInterval = MILEDEX.WinCEControls.LinearityIntervalEnum.Normal;
 			this.reagentVialStatus6.Location = new System.Drawing.Point(101, 1);
 			this.reagentVialStatus6.Name = "reagentVialStatus6";
 			this.reagentVialStatus6.Position = 6;
-			this.reagentVialStatus6.ReagentType = MILEDEX.WinCEControls.EnumReagentType.RT_CU;
-			this.reagentVialStatus6.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.RemainingReagentInfinit;
+			this.reagentVialStatus6.ReagentType = MILEDEX.WinCEControls.EnumReagentType.Unknown;
+			this.reagentVialStatus6.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.Full;
 			this.reagentVialStatus6.Silent = true;
 			this.reagentVialStatus6.Size = new System.Drawing.Size(18, 18);
-			this.reagentVialStatus6.Status = MILEDEX.WinCEControls.ReagentStatus.Read;
+			this.reagentVialStatus6.Status = MILEDEX.WinCEControls.ReagentStatus.NotCalibrated;
 			this.reagentVialStatus6.TabIndex = 5;
 			// 
 			// reagentVialStatus7
 			// 
 			this.reagentVialStatus7.BackColor = System.Drawing.Color.FromArgb(((System.Byte)(0)), ((System.Byte)(51)), ((System.Byte)(102)));
 			this.reagentVialStatus7.Blink = false;
-			this.reagentVialStatus7.LinearityInterval = MILEDEX.WinCEControls.LinearityIntervalEnum.LinearityIntervalMax;
+			this.reagentVialStatus7.LinearityInterval = MILEDEX.WinCEControls.LinearityIntervalEnum.Normal;
 			this.reagentVialStatus7.Location = new System.Drawing.Point(129, 1);
 			this.reagentVialStatus7.Name = "reagentVialStatus7";
 			this.reagentVialStatus7.Position = 7;
-			this.reagentVialStatus7.ReagentType = MILEDEX.WinCEControls.EnumReagentType.RT_CU;
-			this.reagentVialStatus7.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.RemainingReagentInfinit;
+			this.reagentVialStatus7.ReagentType = MILEDEX.WinCEControls.EnumReagentType.Unknown;
+			this.reagentVialStatus7.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.Full;
 			this.reagentVialStatus7.Silent = true;
 			this.reagentVialStatus7.Size = new System.Drawing.Size(18, 18);
-			this.reagentVialStatus7.Status = MILEDEX.WinCEControls.ReagentStatus.Read;
+			this.reagentVialStatus7.Status = MILEDEX.WinCEControls.ReagentStatus.NotCalibrated;
 			this.reagentVialStatus7.TabIndex = 6;
 			// 
 			// reagentVialStatus8
 			// 
 			this.reagentVialStatus8.BackColor = System.Drawing.Color.FromArgb(((System.Byte)(0)), ((System.Byte)(51)), ((System.Byte)(102)));
 			this.reagentVialStatus8.Blink = false;
-			this.reagentVialStatus8.LinearityInterval = MILEDEX.WinCEControls.LinearityIntervalEnum.LinearityIntervalMax;
+			this.reagentVialStatus8.LinearityInterval = MILEDEX.WinCEControls.LinearityIntervalEnum.Normal;
 			this.reagentVialStatus8.Location = new System.Drawing.Point(149, 1);
 			this.reagentVialStatus8.Name = "reagentVialStatus8";
 			this.reagentVialStatus8.Position = 8;
-			this.reagentVialStatus8.ReagentType = MILEDEX.WinCEControls.EnumReagentType.RT_CU;
-			this.reagentVialStatus8.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.RemainingReagentInfinit;
+			this.reagentVialStatus8.ReagentType = MILEDEX.WinCEControls.EnumReagentType.Unknown;
+			this.reagentVialStatus8.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.Full;
 			this.reagentVialStatus8.Silent = true;
 			this.reagentVialStatus8.Size = new System.Drawing.Size(18, 18);
-			this.reagentVialStatus8.Status = MILEDEX.WinCEControls.ReagentStatus.Read;
+			this.reagentVialStatus8.Status = MILEDEX.WinCEControls.ReagentStatus.NotCalibrated;
 			this.reagentVialStatus8.TabIndex = 7;
 			// 
 			// transparentPanelVials
@@ -1855,7 +1855,7 @@ namespace RennodexTest
 			this.transparentPanelVials.Controls.Add(this.vialStatus2);
 			this.transparentPanelVials.Controls.Add(this.vialStatus3);
 			this.transparentPanelVials.Enabled = false;
-			this.transparentPanelVials.Frame = MILEDEX.WinCEControls.FrameType.ReagentType;
+			this.transparentPanelVials.Frame = MILEDEX.WinCEControls.FrameType.Box;
 			this.transparentPanelVials.Framed = true;
 			this.transparentPanelVials.Location = new System.Drawing.Point(216, 424);
 			this.transparentPanelVials.Name = "transparentPanelVials";
@@ -1878,7 +1878,7 @@ namespace RennodexTest
 			this.vialStatus9.Position = 0;
 			this.vialStatus9.Silent = false;
 			this.vialStatus9.Size = new System.Drawing.Size(10, 10);
-			this.vialStatus9.Status = MILEDEX.WinCEControls.VialStatusEnum.VialStatusSet;
+			this.vialStatus9.Status = MILEDEX.WinCEControls.VialStatusEnum.Empty;
 			this.vialStatus9.TabIndex = 0;
 			this.vialStatus9.VialDateTime = new System.DateTime(2007, 1, 1, 0, 0, 0, 0);
 			this.vialStatus9.VialID = "";
@@ -1898,7 +1898,7 @@ namespace RennodexTest
 			this.vialStatus10.Position = 0;
 			this.vialStatus10.Silent = false;
 			this.vialStatus10.Size = new System.Drawing.Size(10, 10);
-			this.vialStatus10.Status = MILEDEX.WinCEControls.VialStatusEnum.VialStatusSet;
+			this.vialStatus10.Status = MILEDEX.WinCEControls.VialStatusEnum.Empty;
 			this.vialStatus10.TabIndex = 1;
 			this.vialStatus10.VialDateTime = new System.DateTime(2007, 1, 1, 0, 0, 0, 0);
 			this.vialStatus10.VialID = "";
@@ -1918,7 +1918,7 @@ namespace RennodexTest
 			this.vialStatus11.Position = 0;
 			this.vialStatus11.Silent = false;
 			this.vialStatus11.Size = new System.Drawing.Size(10, 10);
-			this.vialStatus11.Status = MILEDEX.WinCEControls.VialStatusEnum.VialStatusSet;
+			this.vialStatus11.Status = MILEDEX.WinCEControls.VialStatusEnum.Empty;
 			this.vialStatus11.TabIndex = 2;
 			this.vialStatus11.VialDateTime = new System.DateTime(2007, 1, 1, 0, 0, 0, 0);
 			this.vialStatus11.VialID = "";
@@ -1938,7 +1938,7 @@ namespace RennodexTest
 			this.vialStatus12.Position = 0;
 			this.vialStatus12.Silent = false;
 			this.vialStatus12.Size = new System.Drawing.Size(10, 10);
-			this.vialStatus12.Status = MILEDEX.WinCEControls.VialStatusEnum.VialStatusSet;
+			this.vialStatus12.Status = MILEDEX.WinCEControls.VialStatusEnum.Empty;
 			this.vialStatus12.TabIndex = 3;
 			this.vialStatus12.VialDateTime = new System.DateTime(2007, 1, 1, 0, 0, 0, 0);
 			this.vialStatus12.VialID = "";
@@ -1958,7 +1958,7 @@ namespace RennodexTest
 			this.vialStatus13.Position = 0;
 			this.vialStatus13.Silent = false;
 			this.vialStatus13.Size = new System.Drawing.Size(10, 10);
-			this.vialStatus13.Status = MILEDEX.WinCEControls.VialStatusEnum.VialStatusSet;
+			this.vialStatus13.Status = MILEDEX.WinCEControls.VialStatusEnum.Empty;
 			this.vialStatus13.TabIndex = 4;
 			this.vialStatus13.VialDateTime = new System.DateTime(2007, 1, 1, 0, 0, 0, 0);
 			this.vialStatus13.VialID = "";
@@ -1978,7 +1978,7 @@ namespace RennodexTest
 			this.vialStatus14.Position = 0;
 			this.vialStatus14.Silent = false;
 			this.vialStatus14.Size = new System.Drawing.Size(10, 10);
-			this.vialStatus14.Status = MILEDEX.WinCEControls.VialStatusEnum.VialStatusSet;
+			this.vialStatus14.Status = MILEDEX.WinCEControls.VialStatusEnum.Empty;
 			this.vialStatus14.TabIndex = 5;
 			this.vialStatus14.VialDateTime = new System.DateTime(2007, 1, 1, 0, 0, 0, 0);
 			this.vialStatus14.VialID = "";
@@ -1998,7 +1998,7 @@ namespace RennodexTest
 			this.vialStatus15.Position = 0;
 			this.vialStatus15.Silent = false;
 			this.vialStatus15.Size = new System.Drawing.Size(10, 10);
-			this.vialStatus15.Status = MILEDEX.WinCEControls.VialStatusEnum.VialStatusSet;
+			this.vialStatus15.Status = MILEDEX.WinCEControls.VialStatusEnum.Empty;
 			this.vialStatus15.TabIndex = 6;
 			this.vialStatus15.VialDateTime = new System.DateTime(2007, 1, 1, 0, 0, 0, 0);
 			this.vialStatus15.VialID = "";
@@ -2018,7 +2018,7 @@ namespace RennodexTest
 			this.vialStatus16.Position = 0;
 			this.vialStatus16.Silent = false;
 			this.vialStatus16.Size = new System.Drawing.Size(10, 10);
-			this.vialStatus16.Status = MILEDEX.WinCEControls.VialStatusEnum.VialStatusSet;
+			this.vialStatus16.Status = MILEDEX.WinCEControls.VialStatusEnum.Empty;
 			this.vialStatus16.TabIndex = 7;
 			this.vialStatus16.VialDateTime = new System.DateTime(2007, 1, 1, 0, 0, 0, 0);
 			this.vialStatus16.VialID = "";
@@ -2038,7 +2038,7 @@ namespace RennodexTest
 			this.vialStatus8.Position = 0;
 			this.vialStatus8.Silent = false;
 			this.vialStatus8.Size = new System.Drawing.Size(10, 10);
-			this.vialStatus8.Status = MILEDEX.WinCEControls.VialStatusEnum.VialStatusSet;
+			this.vialStatus8.Status = MILEDEX.WinCEControls.VialStatusEnum.Empty;
 			this.vialStatus8.TabIndex = 8;
 			this.vialStatus8.VialDateTime = new System.DateTime(2007, 1, 1, 0, 0, 0, 0);
 			this.vialStatus8.VialID = "";
@@ -2058,7 +2058,7 @@ namespace RennodexTest
 			this.vialStatus7.Position = 0;
 			this.vialStatus7.Silent = false;
 			this.vialStatus7.Size = new System.Drawing.Size(10, 10);
-			this.vialStatus7.Status = MILEDEX.WinCEControls.VialStatusEnum.VialStatusSet;
+			this.vialStatus7.Status = MILEDEX.WinCEControls.VialStatusEnum.Empty;
 			this.vialStatus7.TabIndex = 9;
 			this.vialStatus7.VialDateTime = new System.DateTime(2007, 1, 1, 0, 0, 0, 0);
 			this.vialStatus7.VialID = "";
@@ -2078,7 +2078,7 @@ namespace RennodexTest
 			this.vialStatus6.Position = 0;
 			this.vialStatus6.Silent = false;
 			this.vialStatus6.Size = new System.Drawing.Size(10, 10);
-			this.vialStatus6.Status = MILEDEX.WinCEControls.VialStatusEnum.VialStatusSet;
+			this.vialStatus6.Status = MILEDEX.WinCEControls.VialStatusEnum.Empty;
 			this.vialStatus6.TabIndex = 10;
 			this.vialStatus6.VialDateTime = new System.DateTime(2007, 1, 1, 0, 0, 0, 0);
 			this.vialStatus6.VialID = "";
@@ -2098,7 +2098,7 @@ namespace RennodexTest
 			this.vialStatus5.Position = 0;
 			this.vialStatus5.Silent = false;
 			this.vialStatus5.Size = new System.Drawing.Size(10, 10);
-			this.vialStatus5.Status = MILEDEX.WinCEControls.VialStatusEnum.VialStatusSet;
+			this.vialStatus5.Status = MILEDEX.WinCEControls.VialStatusEnum.Empty;
 			this.vialStatus5.TabIndex = 11;
 			this.vialStatus5.VialDateTime = new System.DateTime(2007, 1, 1, 0, 0, 0, 0);
 			this.vialStatus5.VialID = "";
@@ -2118,7 +2118,7 @@ namespace RennodexTest
 			this.vialStatus4.Position = 0;
 			this.vialStatus4.Silent = false;
 			this.vialStatus4.Size = new System.Drawing.Size(10, 10);
-			this.vialStatus4.Status = MILEDEX.WinCEControls.VialStatusEnum.VialStatusSet;
+			this.vialStatus4.Status = MILEDEX.WinCEControls.VialStatusEnum.Empty;
 			this.vialStatus4.TabIndex = 12;
 			this.vialStatus4.VialDateTime = new System.DateTime(2007, 1, 1, 0, 0, 0, 0);
 			this.vialStatus4.VialID = "";
@@ -2138,7 +2138,7 @@ namespace RennodexTest
 			this.vialStatus1.Position = 0;
 			this.vialStatus1.Silent = false;
 			this.vialStatus1.Size = new System.Drawing.Size(10, 10);
-			this.vialStatus1.Status = MILEDEX.WinCEControls.VialStatusEnum.VialStatusSet;
+			this.vialStatus1.Status = MILEDEX.WinCEControls.VialStatusEnum.Empty;
 			this.vialStatus1.TabIndex = 13;
 			this.vialStatus1.VialDateTime = new System.DateTime(2007, 1, 1, 0, 0, 0, 0);
 			this.vialStatus1.VialID = "";
@@ -2158,7 +2158,7 @@ namespace RennodexTest
 			this.vialStatus2.Position = 0;
 			this.vialStatus2.Silent = false;
 			this.vialStatus2.Size = new System.Drawing.Size(10, 10);
-			this.vialStatus2.Status = MILEDEX.WinCEControls.VialStatusEnum.VialStatusSet;
+			this.vialStatus2.Status = MILEDEX.WinCEControls.VialStatusEnum.Empty;
 			this.vialStatus2.TabIndex = 14;
 			this.vialStatus2.VialDateTime = new System.DateTime(2007, 1, 1, 0, 0, 0, 0);
 			this.vialStatus2.VialID = "";
@@ -2178,7 +2178,7 @@ namespace RennodexTest
 			this.vialStatus3.Position = 0;
 			this.vialStatus3.Silent = false;
 			this.vialStatus3.Size = new System.Drawing.Size(10, 10);
-			this.vialStatus3.Status = MILEDEX.WinCEControls.VialStatusEnum.VialStatusSet;
+			this.vialStatus3.Status = MILEDEX.WinCEControls.VialStatusEnum.Empty;
 			this.vialStatus3.TabIndex = 15;
 			this.vialStatus3.VialDateTime = new System.DateTime(2007, 1, 1, 0, 0, 0, 0);
 			this.vialStatus3.VialID = "";

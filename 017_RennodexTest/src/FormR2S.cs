@@ -254,7 +254,7 @@ namespace RennodexTest
 		private List<Res2SumObject> ProcessMeasurements(string columnNameMean, string columnNameMax)
 		{
 			dateTimeStart = System.DateTime.Now;
-			List<Res2SumObject> res2Sums = theHeadForm.NoiseRes2Sums(NR_OF_MEASUREMENTS, MeasurementSource.AD);
+			List<Res2SumObject> res2Sums = theHeadForm.NoiseRes2Sums(NR_OF_MEASUREMENTS, MeasurementSource.detector_signal_sensor);
             int offset = GetOffset(res2Sums);
 			// From here on this field holds the count after the leading NaN samples. StartMethod
 			// reads it after MeasureVIS to decide whether UV and black are run.
@@ -317,7 +317,7 @@ namespace RennodexTest
 			// end. One cycle gives two flips and three cycles give four, so the flag ends as it
 			// started.
 			theHeadForm.IsLogging = !theHeadForm.IsLogging;//Include the Log Temperature button
-			SetFilter(WavelengthNames.Black);
+			SetFilter(WavelengthNames.WavelengthBlack);
 			lblProgress.Text = "Measuring black";
             return ProcessMeasurements(R2SClass.BlackMean, R2SClass.BlackMax);
 		}
@@ -325,7 +325,7 @@ namespace RennodexTest
 		private List<Res2SumObject> MeasureVIS()
 		{
 			theHeadForm.IsLogging = !theHeadForm.IsLogging;//Include the Log Temperature button
-			SetFilter(WavelengthNames.VIS);
+			SetFilter(WavelengthNames.WavelengthVIS);
 			lblProgress.Text = "Measuring VIS";
 			return ProcessMeasurements(R2SClass.VISMean, R2SClass.VISMax);
 		}
@@ -333,7 +333,7 @@ namespace RennodexTest
 		private List<Res2SumObject> MeasureUV()
 		{
 			theHeadForm.IsLogging = !theHeadForm.IsLogging;//Include the Log Temperature button
-			SetFilter(WavelengthNames.UV);
+			SetFilter(WavelengthNames.WavelengthUV);
 			lblProgress.Text = "Measuring UV";
 			return ProcessMeasurements(R2SClass.UVMean, R2SClass.UVMax);
 		}

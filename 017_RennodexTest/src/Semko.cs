@@ -25,7 +25,7 @@ namespace RennodexTest
 			public static ReturnCode GoToHomeX()
 			{
 				GoToHomeCannulaCommand theCommand = new GoToHomeCannulaCommand();
-				theCommand.direction = MovementDirection.MOVING_NEGATIVE;
+				theCommand.direction = MovementDirection.DirectionX;
 				theCommand.Speed = Form1.speedX;        // 1500;
 				theCommand.Ramp = Form1.rampX;          // 10500;
 				// DoRunCommand is used here instead of RunCommand. Errors are only returned to the
@@ -37,7 +37,7 @@ namespace RennodexTest
 			public static ReturnCode GoToHomeZ()
 			{
 				GoToHomeCannulaCommand theCommand = new GoToHomeCannulaCommand();
-				theCommand.direction = MovementDirection.MOVING_POSITIVE;
+				theCommand.direction = MovementDirection.DirectionZ;
 				theCommand.Speed = Form1.speedZ;        // 3500;
 				theCommand.Ramp = Form1.rampZ;          // 60000;
 				Form1.DoRunCommand(theCommand);
@@ -49,7 +49,7 @@ namespace RennodexTest
 				GoToHomeSyringeCommand theCommand = new GoToHomeSyringeCommand();
 				theCommand.Speed = Form1.speedSyr;
 				theCommand.Ramp = Form1.rampSyr;
-				theCommand.theSyringeMotor = SyringeMotor.REAGENT_VESSEL_SYRINGE;
+				theCommand.theSyringeMotor = SyringeMotor.pipettingSyringe;
 				Form1.DoRunCommand(theCommand);
 				return (ReturnCode)theCommand.errorcode;
 			}// GoToHomeSyr
@@ -59,7 +59,7 @@ namespace RennodexTest
 				GoToHomeSyringeCommand theCommand = new GoToHomeSyringeCommand();
 				theCommand.Speed = Form1.speedWash;
 				theCommand.Ramp = Form1.rampWash;
-				theCommand.theSyringeMotor = SyringeMotor.WASH_BIN_SYRINGE;
+				theCommand.theSyringeMotor = SyringeMotor.washSyringe;
 				Form1.DoRunCommand(theCommand);
 				return (ReturnCode)theCommand.errorcode;
 			}// GoToHomeWash
@@ -125,12 +125,12 @@ namespace RennodexTest
 			public static ReturnCode GoToX(uint position)
 			{
 				GetMotorPositionCommand theGetMotorPositionCommand = new GetMotorPositionCommand();
-				theGetMotorPositionCommand.motor = Motors.X_MOTOR;
+				theGetMotorPositionCommand.motor = Motors.DirectionXMotor;
 				Form1.DoRunCommand(theGetMotorPositionCommand);
 				int currentPosition = (int)theGetMotorPositionCommand.Position;
 
 				MoveCannulaRelativeCommand theCommand = new MoveCannulaRelativeCommand();
-				theCommand.direction = MovementDirection.MOVING_NEGATIVE;
+				theCommand.direction = MovementDirection.DirectionX;
 				// Example: a target of 1016320 from 1469440 gives a distance of -453120.
 				theCommand.Distance = (int) position - currentPosition;
 				theCommand.Speed = Form1.speedX;            // 1500;
@@ -142,7 +142,7 @@ namespace RennodexTest
 			public static ReturnCode MoveZ(int steps)
 			{
 				MoveCannulaRelativeCommand theCommand = new MoveCannulaRelativeCommand();
-				theCommand.direction = MovementDirection.MOVING_POSITIVE;
+				theCommand.direction = MovementDirection.DirectionZ;
 				theCommand.Speed = Form1.speedZ;        // 3500;
 				theCommand.Ramp = Form1.rampZ;          // 60000;
 				theCommand.Distance = steps;
@@ -171,7 +171,7 @@ namespace RennodexTest
 				theCommand.Speed = Form1.speedSyr;
 				// The int step count is cast to uint, so a negative count wraps to a huge value.
 				theCommand.Steps = (uint) steps;
-				theCommand.theSyringeMotor = SyringeMotor.REAGENT_VESSEL_SYRINGE;
+				theCommand.theSyringeMotor = SyringeMotor.pipettingSyringe;
 				Form1.DoRunCommand(theCommand);
 				return (ReturnCode) theCommand.errorcode;
 			}// Aspirate
@@ -181,7 +181,7 @@ namespace RennodexTest
 				theCommand.Ramp = Form1.rampSyr;
 				theCommand.Speed = Form1.speedSyr;
 				theCommand.Steps = (uint) steps;
-				theCommand.theSyringeMotor = SyringeMotor.REAGENT_VESSEL_SYRINGE;
+				theCommand.theSyringeMotor = SyringeMotor.pipettingSyringe;
 				Form1.DoRunCommand(theCommand);
 				return (ReturnCode) theCommand.errorcode;
 			}// Dispense
@@ -192,7 +192,7 @@ namespace RennodexTest
 				theCommand.Ramp = Form1.rampWash;
 				theCommand.Speed = Form1.speedWash;
 				theCommand.Steps = (uint) steps;
-				theCommand.theSyringeMotor = SyringeMotor.WASH_BIN_SYRINGE;
+				theCommand.theSyringeMotor = SyringeMotor.washSyringe;
 				Form1.DoRunCommand(theCommand);
 				return (ReturnCode) theCommand.errorcode;
 			}// AspirateWash
@@ -202,7 +202,7 @@ namespace RennodexTest
 				theCommand.Ramp = Form1.rampWash;
 				theCommand.Speed = Form1.speedWash;
 				theCommand.Steps = (uint) steps;
-				theCommand.theSyringeMotor = SyringeMotor.WASH_BIN_SYRINGE;
+				theCommand.theSyringeMotor = SyringeMotor.washSyringe;
 				Form1.DoRunCommand(theCommand);
 				return (ReturnCode) theCommand.errorcode;
 			}// DispenseWash

@@ -257,7 +257,7 @@ namespace RennodexTest
                         // Invoke blocks this polling thread until the UI thread has handled the
                         // update.
                         theForm.Invoke(
-                          new Form1.UpdateVialPositionDelegate(theForm.UpdateVialPosition),
+                          new Form1.UpdateVialPositionDelegate(theForm.SetVialPosition),
                           new object[] { i + 1, s[i] == '0' }
                         );
                     }

@@ -29,7 +29,7 @@ namespace RennodexTest
                         lock (VialDetector.theForm)
                         {
                             VialDetector.theForm.Invoke(
-                              new Form1.UpdateBottlePositionDelegate(VialDetector.theForm.UpdateBottlePosition),
+                              new Form1.UpdateBottlePositionDelegate(VialDetector.theForm.SetBottlePosition),
                               new object[] { i + 1, s[i] == '0' }
                             );
                         }

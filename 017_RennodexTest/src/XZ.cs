@@ -76,10 +76,10 @@ namespace RennodexTest
 				CalibrateCommand theCommand = new CalibrateCommand();
 				Form1.RunCommand(theCommand);
 				// A calibrate error is reported, but the X position is still read back afterwards.
-				Form1.CheckError(Motors.X_MOTOR, (ReturnCode)theCommand.errorcode,"Calibrate command error");
+				Form1.CheckError(Motors.DirectionXMotor, (ReturnCode)theCommand.errorcode,"Calibrate command error");
 
 				GetMotorPositionCommand theGetMotorPositionCommand = new GetMotorPositionCommand();
-				theGetMotorPositionCommand.motor = Motors.X_MOTOR;
+				theGetMotorPositionCommand.motor = Motors.DirectionXMotor;
 				Form1.RunCommand(theGetMotorPositionCommand);
 				CurrentX = theGetMotorPositionCommand.Position;
 
@@ -97,17 +97,17 @@ namespace RennodexTest
 				RedAlert(AlertPanel.X);
  
 				GoToHomeCannulaCommand theCommand = new GoToHomeCannulaCommand();
-				theCommand.direction = MovementDirection.MOVING_NEGATIVE;
+				theCommand.direction = MovementDirection.DirectionX;
 				theCommand.Speed = Form1.speedX;        // 1500;
 				theCommand.Ramp = Form1.rampX;          // 10500;
 				Form1.RunCommand(theCommand);
-				Form1.CheckError(Motors.X_MOTOR, (ReturnCode)theCommand.errorcode,"X Home error");
+				Form1.CheckError(Motors.DirectionXMotor, (ReturnCode)theCommand.errorcode,"X Home error");
 
 				GetMotorPositionCommand theGetMotorPositionCommand = new GetMotorPositionCommand();
-				theGetMotorPositionCommand.motor = Motors.X_MOTOR;
+				theGetMotorPositionCommand.motor = Motors.DirectionXMotor;
 				Form1.RunCommand(theGetMotorPositionCommand);
 				CurrentX = theGetMotorPositionCommand.Position;
-				Form1.ReportPosition(Motors.X_MOTOR);
+				Form1.ReportPosition(Motors.DirectionXMotor);
 				ResetRedAlert();
 			}// GoToHomeX
 
@@ -122,22 +122,22 @@ namespace RennodexTest
 					RedAlert(AlertPanel.X);
 
 					MoveCannulaRelativeCommand theCommand = new MoveCannulaRelativeCommand();
-					theCommand.direction = MovementDirection.MOVING_NEGATIVE;
+					theCommand.direction = MovementDirection.DirectionX;
 					// The casts to int allow a negative distance when the target is below the
 					// current position.
 					theCommand.Distance = (int)aPos - (int)CurrentX;
 					theCommand.Speed = Form1.speedX;            // 1500;
 					theCommand.Ramp = Form1.rampX;              // 10500;
 					Form1.RunCommand(theCommand);
-					Form1.CheckError(Motors.X_MOTOR, (ReturnCode)theCommand.errorcode,"X Move error");
+					Form1.CheckError(Motors.DirectionXMotor, (ReturnCode)theCommand.errorcode,"X Move error");
 
 					GetMotorPositionCommand theGetMotorPositionCommand = new GetMotorPositionCommand();
-					theGetMotorPositionCommand.motor = Motors.X_MOTOR;
+					theGetMotorPositionCommand.motor = Motors.DirectionXMotor;
 					Form1.RunCommand(theGetMotorPositionCommand);
 					// The position is read back instead of assumed, so later relative moves start
 					// from the real position.
 					CurrentX = theGetMotorPositionCommand.Position;
-					Form1.ReportPosition(Motors.X_MOTOR);
+					Form1.ReportPosition(Motors.DirectionXMotor);
 
 					ResetRedAlert();
 				}
@@ -154,12 +154,12 @@ namespace RennodexTest
 					RedAlert(AlertPanel.Z);
 
 					GoToHomeCannulaCommand theCommand = new GoToHomeCannulaCommand();
-					theCommand.direction = MovementDirection.MOVING_POSITIVE;
+					theCommand.direction = MovementDirection.DirectionZ;
 					theCommand.Speed = Form1.speedZ;        // 3500;
 					theCommand.Ramp = Form1.rampZ;          // 60000;
 					Form1.RunCommand(theCommand);
-					Form1.CheckError(Motors.Z_MOTOR, (ReturnCode)theCommand.errorcode,"Z Home error");
-					Form1.ReportPosition(Motors.Z_MOTOR);
+					Form1.CheckError(Motors.DirectionZMotor, (ReturnCode)theCommand.errorcode,"Z Home error");
+					Form1.ReportPosition(Motors.DirectionZMotor);
 					ResetRedAlert();
 				}
 			}// GoToHomeZ
@@ -171,13 +171,13 @@ namespace RennodexTest
 					RedAlert(AlertPanel.Z);
 
 					MoveCannulaRelativeCommand theCommand = new MoveCannulaRelativeCommand();
-					theCommand.direction = MovementDirection.MOVING_POSITIVE;
+					theCommand.direction = MovementDirection.DirectionZ;
 					theCommand.Speed = Form1.speedZ;        // 3500;
 					theCommand.Ramp = Form1.rampZ;          // 60000;
 					theCommand.Distance = steps;
 					Form1.RunCommand(theCommand);
-					Form1.CheckError(Motors.Z_MOTOR, (ReturnCode)theCommand.errorcode,"Z Move error");
-					Form1.ReportPosition(Motors.Z_MOTOR);
+					Form1.CheckError(Motors.DirectionZMotor, (ReturnCode)theCommand.errorcode,"Z Move error");
+					Form1.ReportPosition(Motors.DirectionZMotor);
 					ResetRedAlert();
 				}
 			}// MoveZ
@@ -195,9 +195,9 @@ namespace RennodexTest
 					// The callers here always pass 0.
 					theZCannulaCommand.Distance = (uint) steps;
 					Form1.RunCommand(theZCannulaCommand);
-					Form1.CheckError(Motors.Z_MOTOR, (ReturnCode)theZCannulaCommand.errorcode,"Z Move to Sensor error");
+					Form1.CheckError(Motors.DirectionZMotor, (ReturnCode)theZCannulaCommand.errorcode,"Z Move to Sensor error");
 					
-					Form1.ReportPosition(Motors.Z_MOTOR);
+					Form1.ReportPosition(Motors.DirectionZMotor);
 
 					ResetRedAlert();
 				}

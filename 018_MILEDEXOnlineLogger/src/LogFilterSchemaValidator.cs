@@ -53,8 +53,8 @@ namespace MILEDEX.OnlineLogger
 		}
 
 		/// <summary>
-		/// XmlResolver is null on both readers, so no external resources are fetched during parsing
-		/// or validation.
+		/// Both readers get a resolver of preloaded entities only, so no external resources are fetched
+		/// during parsing or validation (with a null resolver Mono finds no schema at all).
 		/// </summary>
 		private bool Validate(string theDoc, out string validationError)
 		{
@@ -62,9 +62,9 @@ namespace MILEDEX.OnlineLogger
 			{
 				_validationError = "";
 				XmlTextReader aTextReader = new XmlTextReader(new StringReader(theDoc));
-				aTextReader.XmlResolver = null;
+				aTextReader.XmlResolver = new System.Xml.Resolvers.XmlPreloadedResolver();
 				XmlValidatingReader myXmlValidatingReader = new XmlValidatingReader(aTextReader);
-				myXmlValidatingReader.XmlResolver = null;
+				myXmlValidatingReader.XmlResolver = new System.Xml.Resolvers.XmlPreloadedResolver();
 				myXmlValidatingReader.Schemas.Add(theXmlSchemaCollection);
 				myXmlValidatingReader.ValidationType = ValidationType.Schema;
 				return DoValidateXml(myXmlValidatingReader);

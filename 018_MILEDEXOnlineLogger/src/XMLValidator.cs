@@ -90,9 +90,9 @@ namespace MILEDEX.OnlineLogger
 				}
 
 				XmlTextReader aTextReader = new XmlTextReader(new StringReader(theDoc));
-				aTextReader.XmlResolver = null;
+				aTextReader.XmlResolver = new System.Xml.Resolvers.XmlPreloadedResolver(); // fetches nothing; Mono finds no schema with null
 				XmlValidatingReader myXmlValidatingReader = new XmlValidatingReader(aTextReader);
-				myXmlValidatingReader.XmlResolver = null;
+				myXmlValidatingReader.XmlResolver = new System.Xml.Resolvers.XmlPreloadedResolver();
 				myXmlValidatingReader.Schemas.Add(theXmlSchemaCollection);
 				myXmlValidatingReader.ValidationType = ValidationType.Schema;
 				return DoValidateXml(myXmlValidatingReader);

@@ -90,7 +90,8 @@ namespace MILEDEX.Adapter
 
     public double DoubleFromDetector(uint counts)
     {
-      return 0;
+      // The same count scale as CoreAdapter: 1,500,000 counts give 0 and 3,000,000 give 5.
+      return counts / 300000.0 - 5;
     }
     public void RunCommand(Command aCommand)
     {

@@ -30,7 +30,7 @@ namespace Start {
             this.coloredButtonClose.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(153)))), ((int)(((byte)(204)))), ((int)(((byte)(153)))));
             this.coloredButtonClose.BackColorControl = null;
             this.coloredButtonClose.Blink = 0;
-            this.coloredButtonClose.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Normal;
+            this.coloredButtonClose.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.coloredButtonClose.Font = new System.Drawing.Font("Microsoft Sans Serif", 15.75F, System.Drawing.FontStyle.Bold);
             this.coloredButtonClose.LastControl = null;
             this.coloredButtonClose.Location = new System.Drawing.Point(325, 544);
@@ -64,7 +64,7 @@ namespace Start {
             this.coloredButtonRefresh.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(153)))), ((int)(((byte)(204)))), ((int)(((byte)(153)))));
             this.coloredButtonRefresh.BackColorControl = null;
             this.coloredButtonRefresh.Blink = 0;
-            this.coloredButtonRefresh.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Normal;
+            this.coloredButtonRefresh.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.coloredButtonRefresh.Font = new System.Drawing.Font("Microsoft Sans Serif", 15.75F, System.Drawing.FontStyle.Bold);
             this.coloredButtonRefresh.LastControl = null;
             this.coloredButtonRefresh.Location = new System.Drawing.Point(167, 544);
@@ -86,7 +86,7 @@ namespace Start {
             this.coloredButtonRun.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(153)))), ((int)(((byte)(204)))), ((int)(((byte)(153)))));
             this.coloredButtonRun.BackColorControl = null;
             this.coloredButtonRun.Blink = 0;
-            this.coloredButtonRun.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Normal;
+            this.coloredButtonRun.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.coloredButtonRun.Font = new System.Drawing.Font("Microsoft Sans Serif", 15.75F, System.Drawing.FontStyle.Bold);
             this.coloredButtonRun.LastControl = null;
             this.coloredButtonRun.Location = new System.Drawing.Point(9, 544);
@@ -144,7 +144,7 @@ namespace Start {
             this.btnStartRENNODEX.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(153)))), ((int)(((byte)(204)))), ((int)(((byte)(153)))));
             this.btnStartRENNODEX.BackColorControl = null;
             this.btnStartRENNODEX.Blink = 0;
-            this.btnStartRENNODEX.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Normal;
+            this.btnStartRENNODEX.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.btnStartRENNODEX.Font = new System.Drawing.Font("Microsoft Sans Serif", 15.75F, System.Drawing.FontStyle.Bold);
             this.btnStartRENNODEX.LastControl = null;
             this.btnStartRENNODEX.Location = new System.Drawing.Point(483, 544);
@@ -166,7 +166,7 @@ namespace Start {
             this.btnUpdateBootup.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(153)))), ((int)(((byte)(204)))), ((int)(((byte)(153)))));
             this.btnUpdateBootup.BackColorControl = null;
             this.btnUpdateBootup.Blink = 0;
-            this.btnUpdateBootup.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Normal;
+            this.btnUpdateBootup.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.btnUpdateBootup.Font = new System.Drawing.Font("Microsoft Sans Serif", 15.75F, System.Drawing.FontStyle.Bold);
             this.btnUpdateBootup.LastControl = null;
             this.btnUpdateBootup.Location = new System.Drawing.Point(641, 544);
@@ -218,7 +218,7 @@ namespace Start {
             this.btnOSK.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(153)))), ((int)(((byte)(204)))), ((int)(((byte)(153)))));
             this.btnOSK.BackColorControl = null;
             this.btnOSK.Blink = 0;
-            this.btnOSK.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Normal;
+            this.btnOSK.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.btnOSK.Font = new System.Drawing.Font("Microsoft Sans Serif", 15.75F, System.Drawing.FontStyle.Bold);
             this.btnOSK.LastControl = null;
             this.btnOSK.Location = new System.Drawing.Point(11, 496);

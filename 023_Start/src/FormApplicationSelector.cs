@@ -96,7 +96,8 @@ namespace Start
 
 
             PRIMARY_DEVICE = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase).Substring(6, 3);
-            if (PRIMARY_DEVICE.StartsWith(@"C:\"))
+            // Started from no drive letter (under Mono the path has none): search the USB drives as from C:\
+            if (PRIMARY_DEVICE.StartsWith(@"C:\") || !PRIMARY_DEVICE.EndsWith(@":\"))
             {
                 PRIMARY_DEVICE = "D:\\";
                 if (!Directory.Exists(PRIMARY_DEVICE))
@@ -227,7 +228,7 @@ namespace Start
             //
             // Currently installed bootup file
             //
-            string currentBootupFile = @"C:\PELNOVIK\Bootup\Bootup.exe";
+            string currentBootupFile = BOOTUP_APPLICATION_DESTINATION_FILE;
 
             //
             // Test target version
@@ -298,6 +299,7 @@ namespace Start
             btnStartRENNODEX.Enabled = File.Exists(LOADER_RENNODEX);
             btnUpdateBootup.Visible = File.Exists(BOOTUP_APPLICATION_SOURCE);
 
+            progressBar1.Visible = timer1.Enabled = true; // the auto-run countdown (timer1_Tick); any touch stops it
             this.BringToFront();
         }
         private bool SetDirectoryAttribute(string dir, bool hidden)
@@ -503,7 +505,7 @@ namespace Start
                 //
                 OS_Access.KillProcessByName("PowerMonitor");
 
-                if (File.Exists(POWERMONITOR_APPLICATION_SOURCE))
+                if (File.Exists(POWERMONITOR_APPLICATION_DESTINATION_FILE))
                 {
                     //
                     // Is destination PowerMonitor file readonly
@@ -647,7 +649,7 @@ namespace Start
             }
             finally
             {
-                System.Diagnostics.Process.Start(POWERMONITOR_APPLICATION_DESTINATION_FILE);
+                OS_Access.CreateProcessNoWait(POWERMONITOR_APPLICATION_DESTINATION_FILE, ""); // as the other starts: no throw out of the handler
             }
         }
 

@@ -3,7 +3,7 @@ namespace Start
     /// <summary>
     /// This has three states, so a missing item is kept apart from a visible one.
     /// </summary>
-    enum IsHiddenAttribute
+    public enum IsHiddenAttribute
     {
         Hidden,
         NotHidden,

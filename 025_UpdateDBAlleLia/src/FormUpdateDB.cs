@@ -194,7 +194,7 @@ namespace UpdateDB_AlleLia
             this.coloredButtonGlycerolFix.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(221)))), ((int)(((byte)(221)))), ((int)(((byte)(221)))));
             this.coloredButtonGlycerolFix.BackColorControl = null;
             this.coloredButtonGlycerolFix.Blink = 0;
-            this.coloredButtonGlycerolFix.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Gel;
+            this.coloredButtonGlycerolFix.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.coloredButtonGlycerolFix.Font = new System.Drawing.Font("Tahoma", 15.75F);
             this.coloredButtonGlycerolFix.LastControl = null;
             this.coloredButtonGlycerolFix.Location = new System.Drawing.Point(17, 63);
@@ -208,7 +208,7 @@ namespace UpdateDB_AlleLia
             this.coloredButtonGlycerolFix.TabIndex = 12;
             this.coloredButtonGlycerolFix.Text = "Install Glycerol Fix";
             this.coloredButtonGlycerolFix.Transparent = true;
-            this.coloredButtonGlycerolFix.Type = MILEDEX.WinCEControls.KeyType.Setup;
+            this.coloredButtonGlycerolFix.Type = MILEDEX.WinCEControls.KeyType.Normal;
             this.coloredButtonGlycerolFix.Click += new System.EventHandler(this.coloredButtonGlycerolFix_Click);
             // 
             // coloredButtonOK
@@ -216,7 +216,7 @@ namespace UpdateDB_AlleLia
             this.coloredButtonOK.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(153)))), ((int)(((byte)(204)))), ((int)(((byte)(153)))));
             this.coloredButtonOK.BackColorControl = null;
             this.coloredButtonOK.Blink = 0;
-            this.coloredButtonOK.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Gel;
+            this.coloredButtonOK.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.coloredButtonOK.Font = new System.Drawing.Font("Tahoma", 14.25F);
             this.coloredButtonOK.LastControl = null;
             this.coloredButtonOK.Location = new System.Drawing.Point(287, 531);
@@ -230,7 +230,7 @@ namespace UpdateDB_AlleLia
             this.coloredButtonOK.TabIndex = 13;
             this.coloredButtonOK.Text = "OK";
             this.coloredButtonOK.Transparent = true;
-            this.coloredButtonOK.Type = MILEDEX.WinCEControls.KeyType.GreenArrow;
+            this.coloredButtonOK.Type = MILEDEX.WinCEControls.KeyType.OK;
             this.coloredButtonOK.Click += new System.EventHandler(this.coloredButtonOK_Click);
             // 
             // lblGlycerolFix
@@ -275,7 +275,7 @@ namespace UpdateDB_AlleLia
             this.cbGlutamateFix.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(221)))), ((int)(((byte)(221)))), ((int)(((byte)(221)))));
             this.cbGlutamateFix.BackColorControl = null;
             this.cbGlutamateFix.Blink = 0;
-            this.cbGlutamateFix.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Gel;
+            this.cbGlutamateFix.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.cbGlutamateFix.Font = new System.Drawing.Font("Tahoma", 15.75F);
             this.cbGlutamateFix.LastControl = null;
             this.cbGlutamateFix.Location = new System.Drawing.Point(17, 14);
@@ -289,7 +289,7 @@ namespace UpdateDB_AlleLia
             this.cbGlutamateFix.TabIndex = 15;
             this.cbGlutamateFix.Text = "Install Glutamate Fix";
             this.cbGlutamateFix.Transparent = true;
-            this.cbGlutamateFix.Type = MILEDEX.WinCEControls.KeyType.Setup;
+            this.cbGlutamateFix.Type = MILEDEX.WinCEControls.KeyType.Normal;
             this.cbGlutamateFix.Click += new System.EventHandler(this.coloredButtonGlutamateFix_Click);
             // 
             // lblSyringeSpeedFix
@@ -311,7 +311,7 @@ namespace UpdateDB_AlleLia
             this.btnSyringeSpeedFix.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(221)))), ((int)(((byte)(221)))), ((int)(((byte)(221)))));
             this.btnSyringeSpeedFix.BackColorControl = null;
             this.btnSyringeSpeedFix.Blink = 0;
-            this.btnSyringeSpeedFix.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Gel;
+            this.btnSyringeSpeedFix.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.btnSyringeSpeedFix.Font = new System.Drawing.Font("Tahoma", 15.75F);
             this.btnSyringeSpeedFix.LastControl = null;
             this.btnSyringeSpeedFix.Location = new System.Drawing.Point(17, 112);
@@ -325,7 +325,7 @@ namespace UpdateDB_AlleLia
             this.btnSyringeSpeedFix.TabIndex = 0x11;
             this.btnSyringeSpeedFix.Text = "Install Syringe Fix";
             this.btnSyringeSpeedFix.Transparent = true;
-            this.btnSyringeSpeedFix.Type = MILEDEX.WinCEControls.KeyType.Setup;
+            this.btnSyringeSpeedFix.Type = MILEDEX.WinCEControls.KeyType.Normal;
             this.btnSyringeSpeedFix.Click += new System.EventHandler(this.btnSyringeSpeedFix_Click);
             // 
             // panel1
@@ -380,7 +380,7 @@ namespace UpdateDB_AlleLia
             this.btnSetReagentDepth.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(221)))), ((int)(((byte)(221)))), ((int)(((byte)(221)))));
             this.btnSetReagentDepth.BackColorControl = null;
             this.btnSetReagentDepth.Blink = 0;
-            this.btnSetReagentDepth.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Gel;
+            this.btnSetReagentDepth.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.btnSetReagentDepth.Font = new System.Drawing.Font("Tahoma", 15.75F);
             this.btnSetReagentDepth.LastControl = null;
             this.btnSetReagentDepth.Location = new System.Drawing.Point(17, 161);
@@ -394,7 +394,7 @@ namespace UpdateDB_AlleLia
             this.btnSetReagentDepth.TabIndex = 20;
             this.btnSetReagentDepth.Text = "Set Cannula Depth";
             this.btnSetReagentDepth.Transparent = true;
-            this.btnSetReagentDepth.Type = MILEDEX.WinCEControls.KeyType.Setup;
+            this.btnSetReagentDepth.Type = MILEDEX.WinCEControls.KeyType.Normal;
             this.btnSetReagentDepth.Click += new System.EventHandler(this.btnSetReagentDepth_Click);
             // 
             // nudCannulaDepthInmm_10
@@ -456,7 +456,7 @@ namespace UpdateDB_AlleLia
             this.btnDefaultDepth.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(153)))), ((int)(((byte)(204)))), ((int)(((byte)(153)))));
             this.btnDefaultDepth.BackColorControl = null;
             this.btnDefaultDepth.Blink = 0;
-            this.btnDefaultDepth.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Gel;
+            this.btnDefaultDepth.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.btnDefaultDepth.Font = new System.Drawing.Font("Tahoma", 14.25F);
             this.btnDefaultDepth.LastControl = null;
             this.btnDefaultDepth.Location = new System.Drawing.Point(587, 155);
@@ -470,7 +470,7 @@ namespace UpdateDB_AlleLia
             this.btnDefaultDepth.TabIndex = 26;
             this.btnDefaultDepth.Text = "Default";
             this.btnDefaultDepth.Transparent = true;
-            this.btnDefaultDepth.Type = MILEDEX.WinCEControls.KeyType.Setup;
+            this.btnDefaultDepth.Type = MILEDEX.WinCEControls.KeyType.Normal;
             this.btnDefaultDepth.Click += new System.EventHandler(this.btnDefaultDepth_Click);
             // 
             // btnInstallLinearityFix
@@ -478,7 +478,7 @@ namespace UpdateDB_AlleLia
             this.btnInstallLinearityFix.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(221)))), ((int)(((byte)(221)))), ((int)(((byte)(221)))));
             this.btnInstallLinearityFix.BackColorControl = null;
             this.btnInstallLinearityFix.Blink = 0;
-            this.btnInstallLinearityFix.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Gel;
+            this.btnInstallLinearityFix.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.btnInstallLinearityFix.Font = new System.Drawing.Font("Tahoma", 15.75F);
             this.btnInstallLinearityFix.LastControl = null;
             this.btnInstallLinearityFix.Location = new System.Drawing.Point(17, 210);
@@ -492,7 +492,7 @@ namespace UpdateDB_AlleLia
             this.btnInstallLinearityFix.TabIndex = 32;
             this.btnInstallLinearityFix.Text = "Install Linearity Fix";
             this.btnInstallLinearityFix.Transparent = true;
-            this.btnInstallLinearityFix.Type = MILEDEX.WinCEControls.KeyType.Setup;
+            this.btnInstallLinearityFix.Type = MILEDEX.WinCEControls.KeyType.Normal;
             this.btnInstallLinearityFix.Click += new System.EventHandler(this.bntInstallLinearityFix_Click);
             // 
             // lblPyruvateLinearityFix
@@ -514,7 +514,7 @@ namespace UpdateDB_AlleLia
             this.cbSetUreaInitialBlankMax.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(221)))), ((int)(((byte)(221)))), ((int)(((byte)(221)))));
             this.cbSetUreaInitialBlankMax.BackColorControl = null;
             this.cbSetUreaInitialBlankMax.Blink = 0;
-            this.cbSetUreaInitialBlankMax.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Gel;
+            this.cbSetUreaInitialBlankMax.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.cbSetUreaInitialBlankMax.Font = new System.Drawing.Font("Tahoma", 15.75F);
             this.cbSetUreaInitialBlankMax.LastControl = null;
             this.cbSetUreaInitialBlankMax.Location = new System.Drawing.Point(17, 259);
@@ -528,7 +528,7 @@ namespace UpdateDB_AlleLia
             this.cbSetUreaInitialBlankMax.TabIndex = 39;
             this.cbSetUreaInitialBlankMax.Text = "Set Urea Initial Blank";
             this.cbSetUreaInitialBlankMax.Transparent = true;
-            this.cbSetUreaInitialBlankMax.Type = MILEDEX.WinCEControls.KeyType.Setup;
+            this.cbSetUreaInitialBlankMax.Type = MILEDEX.WinCEControls.KeyType.Normal;
             this.cbSetUreaInitialBlankMax.Click += new System.EventHandler(this.cbSetUreaInitialBlankMax_Click);
             // 
             // btnDefaultUreaBlankInitialMax
@@ -536,7 +536,7 @@ namespace UpdateDB_AlleLia
             this.btnDefaultUreaBlankInitialMax.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(153)))), ((int)(((byte)(204)))), ((int)(((byte)(153)))));
             this.btnDefaultUreaBlankInitialMax.BackColorControl = null;
             this.btnDefaultUreaBlankInitialMax.Blink = 0;
-            this.btnDefaultUreaBlankInitialMax.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Gel;
+            this.btnDefaultUreaBlankInitialMax.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.btnDefaultUreaBlankInitialMax.Font = new System.Drawing.Font("Tahoma", 14.25F);
             this.btnDefaultUreaBlankInitialMax.LastControl = null;
             this.btnDefaultUreaBlankInitialMax.Location = new System.Drawing.Point(587, 252);
@@ -550,7 +550,7 @@ namespace UpdateDB_AlleLia
             this.btnDefaultUreaBlankInitialMax.TabIndex = 41;
             this.btnDefaultUreaBlankInitialMax.Text = "Default";
             this.btnDefaultUreaBlankInitialMax.Transparent = true;
-            this.btnDefaultUreaBlankInitialMax.Type = MILEDEX.WinCEControls.KeyType.Setup;
+            this.btnDefaultUreaBlankInitialMax.Type = MILEDEX.WinCEControls.KeyType.Normal;
             this.btnDefaultUreaBlankInitialMax.Click += new System.EventHandler(this.btnDefaultUreaBlankInitialMax_Click);
             // 
             // nudUreaInitialBlankMax
@@ -597,7 +597,7 @@ namespace UpdateDB_AlleLia
             this.btnGlycerolFix2.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(221)))), ((int)(((byte)(221)))), ((int)(((byte)(221)))));
             this.btnGlycerolFix2.BackColorControl = null;
             this.btnGlycerolFix2.Blink = 0;
-            this.btnGlycerolFix2.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Gel;
+            this.btnGlycerolFix2.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.btnGlycerolFix2.Font = new System.Drawing.Font("Tahoma", 15.75F);
             this.btnGlycerolFix2.LastControl = null;
             this.btnGlycerolFix2.Location = new System.Drawing.Point(17, 306);
@@ -611,7 +611,7 @@ namespace UpdateDB_AlleLia
             this.btnGlycerolFix2.TabIndex = 51;
             this.btnGlycerolFix2.Text = "Install Glycerol Fix #2";
             this.btnGlycerolFix2.Transparent = true;
-            this.btnGlycerolFix2.Type = MILEDEX.WinCEControls.KeyType.Setup;
+            this.btnGlycerolFix2.Type = MILEDEX.WinCEControls.KeyType.Normal;
             this.btnGlycerolFix2.Click += new System.EventHandler(this.btnGlycerolFix2_Click);
             // 
             // lblGlycerolFix2
@@ -648,7 +648,7 @@ namespace UpdateDB_AlleLia
             this.btnLactateCalibrationFix.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(221)))), ((int)(((byte)(221)))), ((int)(((byte)(221)))));
             this.btnLactateCalibrationFix.BackColorControl = null;
             this.btnLactateCalibrationFix.Blink = 0;
-            this.btnLactateCalibrationFix.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Gel;
+            this.btnLactateCalibrationFix.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.btnLactateCalibrationFix.Font = new System.Drawing.Font("Tahoma", 15.75F);
             this.btnLactateCalibrationFix.LastControl = null;
             this.btnLactateCalibrationFix.Location = new System.Drawing.Point(17, 352);
@@ -662,7 +662,7 @@ namespace UpdateDB_AlleLia
             this.btnLactateCalibrationFix.TabIndex = 59;
             this.btnLactateCalibrationFix.Text = "Install Calibration Fix";
             this.btnLactateCalibrationFix.Transparent = true;
-            this.btnLactateCalibrationFix.Type = MILEDEX.WinCEControls.KeyType.Setup;
+            this.btnLactateCalibrationFix.Type = MILEDEX.WinCEControls.KeyType.Normal;
             this.btnLactateCalibrationFix.Click += new System.EventHandler(this.btnLactateCalibrationFix_Click);
             // 
             // btnCancel
@@ -670,7 +670,7 @@ namespace UpdateDB_AlleLia
             this.btnCancel.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(153)))), ((int)(((byte)(204)))), ((int)(((byte)(153)))));
             this.btnCancel.BackColorControl = null;
             this.btnCancel.Blink = 0;
-            this.btnCancel.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Gel;
+            this.btnCancel.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.btnCancel.Font = new System.Drawing.Font("Tahoma", 14.25F);
             this.btnCancel.LastControl = null;
             this.btnCancel.Location = new System.Drawing.Point(322, 531);
@@ -684,7 +684,7 @@ namespace UpdateDB_AlleLia
             this.btnCancel.TabIndex = 44;
             this.btnCancel.Text = "Cancel";
             this.btnCancel.Transparent = true;
-            this.btnCancel.Type = MILEDEX.WinCEControls.KeyType.GreenArrow;
+            this.btnCancel.Type = MILEDEX.WinCEControls.KeyType.Cancel;
             this.btnCancel.Visible = false;
             this.btnCancel.Click += new System.EventHandler(this.btnCancel_Click);
             // 
@@ -735,7 +735,7 @@ namespace UpdateDB_AlleLia
             this.btnDefaultDBParameters.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(153)))), ((int)(((byte)(204)))), ((int)(((byte)(153)))));
             this.btnDefaultDBParameters.BackColorControl = null;
             this.btnDefaultDBParameters.Blink = 0;
-            this.btnDefaultDBParameters.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Gel;
+            this.btnDefaultDBParameters.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.btnDefaultDBParameters.Font = new System.Drawing.Font("Tahoma", 14.25F);
             this.btnDefaultDBParameters.LastControl = null;
             this.btnDefaultDBParameters.Location = new System.Drawing.Point(562, 531);
@@ -749,7 +749,7 @@ namespace UpdateDB_AlleLia
             this.btnDefaultDBParameters.TabIndex = 67;
             this.btnDefaultDBParameters.Text = "Default DB parameters";
             this.btnDefaultDBParameters.Transparent = true;
-            this.btnDefaultDBParameters.Type = MILEDEX.WinCEControls.KeyType.Setup;
+            this.btnDefaultDBParameters.Type = MILEDEX.WinCEControls.KeyType.Normal;
             this.btnDefaultDBParameters.Click += new System.EventHandler(this.btnDefaultDBParameters_Click);
             // 
             // FormUpdateDB
@@ -829,7 +829,7 @@ namespace UpdateDB_AlleLia
 			// Anything but Yes, including No or Cancel, keeps the form open.
 			if( showWarning && 
 				MILEDEX.Common.FormYesNo.ShowDialog( msg, "Really want to exit", MessageBoxButtons.YesNoCancel, 
-				MILEDEX.Common.LabelType.Warning ) != DialogResult.Yes )
+				MILEDEX.Common.LabelType.ExclamationMark ) != DialogResult.Yes )
 			{
 				return;
 			}
@@ -1549,7 +1549,7 @@ namespace UpdateDB_AlleLia
 
 		private void FixNominalControlLevelsReadOnly()
 		{
-			FileInfo f = new FileInfo( @"C:\PELNOVIK\MCU\Clia\nominalcontrollevels.ini" );
+			FileInfo f = new FileInfo( @"C:\PELNOVIK\MCU\CLIA\NominalControlLevels.ini" );
 			// The panel appears only when the file was read-only and has just been made writable.
 			if( (f.Attributes & FileAttributes.ReadOnly) == FileAttributes.ReadOnly )
 			{

@@ -199,7 +199,7 @@ namespace VNCRegistrySettings
             this.pnlCannulaType.Controls.Add(this.label5);
             this.pnlCannulaType.Controls.Add(this.rbSnapType);
             this.pnlCannulaType.Controls.Add(this.rbScrewType);
-            this.pnlCannulaType.Frame = MILEDEX.WinCEControls.FrameType.Single;
+            this.pnlCannulaType.Frame = MILEDEX.WinCEControls.FrameType.Box;
             this.pnlCannulaType.Framed = true;
             this.pnlCannulaType.Location = new System.Drawing.Point(33, 253);
             this.pnlCannulaType.Name = "pnlCannulaType";
@@ -283,7 +283,7 @@ namespace VNCRegistrySettings
             this.pnlExternalDatabase.Controls.Add(this.btnDefaultIPAddress);
             this.pnlExternalDatabase.Controls.Add(this.tbIPAddress);
             this.pnlExternalDatabase.Controls.Add(this.label7);
-            this.pnlExternalDatabase.Frame = MILEDEX.WinCEControls.FrameType.Single;
+            this.pnlExternalDatabase.Frame = MILEDEX.WinCEControls.FrameType.Box;
             this.pnlExternalDatabase.Framed = true;
             this.pnlExternalDatabase.Location = new System.Drawing.Point(36, 377);
             this.pnlExternalDatabase.Name = "pnlExternalDatabase";

@@ -22,7 +22,7 @@ namespace VNCRegistrySettings
         const string DEFAULT_MOBIUS_USER = "Mobius";
         const string DEFAULT_MOBIUS_PASSWORD = "<default-ftp-password>";
         const string USER_ACCOUNTS_KEY = @"SYSTEM\Comm\Security\UserAccounts\";
-        const string HOSTS_FILE = @"C:\Windows\System32\Drivers\etc\hosts";
+        const string HOSTS_FILE = @"C:\Windows\System32\drivers\etc\hosts";
         const string WEB_SERVICE = "cmawebservices";
         const string DEFAULT_IP = "10.140.98.2";
 
@@ -478,7 +478,7 @@ namespace VNCRegistrySettings
         {
             if (lboxFTPUsers.SelectedIndex > -1)
             {
-                if (MILEDEX.Common.FormYesNo.ShowDialog(string.Format("Really want to delete FTP user {0}", lboxFTPUsers.SelectedItem.ToString()), "Delete FTP User", MessageBoxButtons.YesNoCancel, MILEDEX.Common.LabelType.Question) == DialogResult.Yes)
+                if (MILEDEX.Common.FormYesNo.ShowDialog(string.Format("Really want to delete FTP user {0}", lboxFTPUsers.SelectedItem.ToString()), "Delete FTP User", MessageBoxButtons.YesNoCancel, MILEDEX.Common.LabelType.QuestionMark) == DialogResult.Yes)
                 {
                     string user = lboxFTPUsers.SelectedItem.ToString();
                     if (user.ToUpper().Equals(DEFAULT_MOBIUS_USER.ToUpper()))

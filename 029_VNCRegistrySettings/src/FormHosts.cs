@@ -104,7 +104,7 @@ namespace VNCRegistrySettings
         {
             if (this.lboxHosts.SelectedIndex > -1)
             {
-                if (FormYesNo.ShowDialog(String.Format("Really want to remove host {0}", this.lboxHosts.SelectedItem), "Remove Host entry", MessageBoxButtons.YesNo, LabelType.Warning) == DialogResult.Yes)
+                if (FormYesNo.ShowDialog(String.Format("Really want to remove host {0}", this.lboxHosts.SelectedItem), "Remove Host entry", MessageBoxButtons.YesNo, LabelType.ExclamationMark) == DialogResult.Yes)
                 {
                     // open key for writing, note second 'true' parameter
                     hostsInRegistry = Registry.LocalMachine.OpenSubKey(@"SYSTEM\Comm\Tcpip\Hosts", true);
@@ -340,7 +340,7 @@ namespace VNCRegistrySettings
 
         private void btnRestoreOriginalHostsFile_Click(object sender, EventArgs e)
         {
-            if (FormYesNo.ShowDialog("Really want to restore original hosts file?", "Restore hosts file", MessageBoxButtons.YesNo, LabelType.Warning) == DialogResult.Yes)
+            if (FormYesNo.ShowDialog("Really want to restore original hosts file?", "Restore hosts file", MessageBoxButtons.YesNo, LabelType.ExclamationMark) == DialogResult.Yes)
             {
                 try
                 {

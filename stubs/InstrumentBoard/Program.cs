@@ -104,7 +104,7 @@ namespace InstrumentBoard
                 case 0x8A: return 5.0 / 2;                  // 5 V rail through a 1:2 divider
                 case 0x8B: return 24.0 / 10;                // 24 V rail through a 1:10 divider
                 case 0x8C: return 0.0;                      // 0 V
-                default: return 0.2 + 0.5 * (gpioOut & 0x03); // detector: the selected wavelength's light level
+                default: return 1.9 + 0.2 * (gpioOut & 0x03); // detector: the selected wavelength's light level, above the 1.851 V dark level
             }
         }
 

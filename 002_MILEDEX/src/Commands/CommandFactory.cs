@@ -50,9 +50,11 @@ namespace MILEDEX.Commands
 			case "MoveRackCommand": 				return new MoveRackCommand();
 			case "ResetCommand": 					return new ResetCommand();
 			case "RunWastePumpCommand": 			return new RunWastePumpCommand();
+			case "RunWastePumpCommandWithoutCheck":	return new RunWastePumpCommandWithoutCheck();
 			case "SetFanCommand": 					return new SetFanCommand();
 			case "SetWashValveCommand": 			return new SetWashValveCommand();
 			case "SetWavelengthCommand": 			return new SetWavelengthCommand();
+			case "UpdateStepperMotorPositionCommand":	return new UpdateStepperMotorPositionCommand();
 			}
 			return null;
 		}
@@ -147,6 +149,14 @@ namespace MILEDEX.Commands
 							gatherData = false;
 			}
 			return newCommand;
+		}
+
+		/// <summary>
+		/// The document with item id 0, as a macro records it.
+		/// </summary>
+		public static string Serialize(Command aCommand)
+		{
+			return Serialize(aCommand, 0);
 		}
 
 		public static string Serialize(Command aCommand, int itemId)

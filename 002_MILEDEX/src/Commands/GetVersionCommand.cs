@@ -32,16 +32,16 @@ namespace MILEDEX.Commands
 
 		internal override void DecodeSpecial(string fieldName, string theValue)
 		{
-			for(int i=0; i<theValue.Length && i<HardwareVersion.Length; i++)
+			string[] values = theValue.Split(' ');
+			for(int i=0; i<values.Length && i<HardwareVersion.Length; i++)
 			{
-				char c = theValue[i];
-				HardwareVersion[i] = c;
+				HardwareVersion[i] = ushort.Parse(values[i]);
 			}
 		}
 
 		internal override void EncodeSpecial(XmlTextWriter xWtr, string fieldName)
 		{
-			xWtr.WriteString(HardwareVersionString);
+			xWtr.WriteString(string.Join(" ", HardwareVersion));
 		}
 		#endregion
 		public ushort[] HardwareVersion ;		//mSHardwareVersion[128]

@@ -12,6 +12,8 @@ namespace MILEDEX.Commands
 		VialHolderMotor        = 5
 	}
 
+	// MotorDecoder stands twice; the copy in MotorDecoder.cs is the one built, this one stays out.
+#if MOTORDECODER_COPY_IN_MOTORS_CS
 	public class MotorDecoder
 	{
 		/// <summary>
@@ -33,4 +35,5 @@ namespace MILEDEX.Commands
 			}
 		}
 	}
+#endif
 }

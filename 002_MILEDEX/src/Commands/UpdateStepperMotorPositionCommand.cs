@@ -28,6 +28,14 @@ namespace MILEDEX.Commands
 			base.AssignTo( dest );
 		}
 
+		internal override void DecodeSpecial( String fieldName, String theValue )
+		{
+			if( fieldName == "MotorPositionToChange" )
+				this.MotorPositionToChange = (MotorPosition)Enum.Parse( typeof(MotorPosition), theValue );
+			else
+				base.DecodeSpecial( fieldName, theValue );
+		}
+
 		/// <summary>
 		/// Starts at unknown so an unset command names no real position; zero also matches the enum
 		/// default.

@@ -6,96 +6,91 @@ using System.Security.Permissions;
 using System.Diagnostics;
 using System.Globalization;
 using System.Reflection;
+using MILEDEX.Common;
+using Start; // IsHiddenAttribute: one copy, built in 023 Start (IsHiddenAttribute.cs)
 
 namespace Update
 {
-    enum IsHiddenAttribute
-    {
-        Hidden,
-        NotHidden,
-        DoesNotExist
-    }
-
     public class GalleVel
     {
-        const string SD_CARD = @"C:\MDIA\SDMEMORY";
+        const string SD_CARD = @"C:\PELNOVIK\SDMEMORY";
         const string USB_MEMORY = @"D:\";
 
-        const string SD_LOCK_FILE = @"C:\MDIA\BootDeviceUSB";
+        const string SD_LOCK_FILE = @"C:\PELNOVIK\BootDeviceUSB";
 
         public static string PRIMARY_DEVICE = USB_MEMORY;
         public static string PRE_UPDATE_DIRECTORY = @"GalleVel\Rennodex";
 
-        public const string INSTALL_LOGFILE_NAME = @"C:\MDIA\InstallationLogfile.txt";
-        public const string LOGFILE_NAME = @"C:\MDIA\MCU\Logfile.txt";
-        public const string RENNODEX_DIRECTORY = @"C:\MDIA\Rennodex";
+        public const string INSTALL_LOGFILE_NAME = @"C:\PELNOVIK\InstallationLogfile.txt";
+        public const string LOGFILE_NAME = @"C:\PELNOVIK\MCU\Logfile.txt";
+        public const string RENNODEX_DIRECTORY = @"C:\PELNOVIK\Rennodex";
 
-        public const string RESCUE_BACKUP_DATABASE_DIRECTORY = @"C:\MDIA\SDMEMORY";
-        public const string BACKUP_DATABASE_DIRECTORY = @"C:\MDIA";
+        public const string RESCUE_BACKUP_DATABASE_DIRECTORY = @"C:\PELNOVIK\SDMEMORY";
+        public const string BACKUP_DATABASE_DIRECTORY = @"C:\PELNOVIK";
 
-        public const string RESCUE_BACKUP_DATABASE_PATH = @"C:\MDIA\SDMEMORY\RennodexDB.sdf";
-        public const string RESCUE_BACKUP_DATABASEBACKUP_PATH = @"C:\MDIA\SDMEMORY\RennodexDB.bak";
-        public const string RESCUE_BACKUP_OLD_DATABASEBACKUP_PATH = @"C:\MDIA\SDMEMORY\RennodexDB.000";
-        public const string RESCUE_BACKUP_DATABASELOG_PATH = @"C:\MDIA\SDMEMORY\RennodexDB.log";
+        public const string RESCUE_BACKUP_DATABASE_PATH = @"C:\PELNOVIK\SDMEMORY\RennodexDB.sdf";
+        public const string RESCUE_BACKUP_DATABASEBACKUP_PATH = @"C:\PELNOVIK\SDMEMORY\RennodexDB.bak";
+        public const string RESCUE_BACKUP_OLD_DATABASEBACKUP_PATH = @"C:\PELNOVIK\SDMEMORY\RennodexDB.000";
+        public const string RESCUE_BACKUP_DATABASELOG_PATH = @"C:\PELNOVIK\SDMEMORY\RennodexDB.log";
 
-        public const string BACKUP_DATABASE_PATH = @"C:\MDIA\RennodexDB.sdf";
-        public const string BACKUP_DATABASEBACKUP_PATH = @"C:\MDIA\RennodexDB.bak";
-        public const string BACKUP_DATABASELOG_PATH = @"C:\MDIA\RennodexDB.log";
-        public const string BACKUP_OLD_DATABASEBACKUP_PATH = @"C:\MDIA\RennodexDB.000";
+        public const string BACKUP_DATABASE_PATH = @"C:\PELNOVIK\RennodexDB.sdf";
+        public const string BACKUP_DATABASEBACKUP_PATH = @"C:\PELNOVIK\RennodexDB.bak";
+        public const string BACKUP_DATABASELOG_PATH = @"C:\PELNOVIK\RennodexDB.log";
+        public const string BACKUP_OLD_DATABASEBACKUP_PATH = @"C:\PELNOVIK\RennodexDB.000";
 
-        public const string ORIGINAL_DATABASE_PATH = @"C:\MDIA\MCU\RennodexDB.sdf";
-        public const string ORIGINAL_DATABASEBACKUP_PATH = @"C:\MDIA\MCU\RennodexDB.bak";
-        public const string ORIGINAL_DATABASELOG_PATH = @"C:\MDIA\MCU\RennodexDB.log";
-        public const string ORIGINAL_OLD_DATABASEBACKUP_PATH = @"C:\MDIA\MCU\RennodexDB.000";
+        public const string ORIGINAL_DATABASE_PATH = @"C:\PELNOVIK\MCU\RennodexDB.sdf";
+        public const string ORIGINAL_DATABASEBACKUP_PATH = @"C:\PELNOVIK\MCU\RennodexDB.bak";
+        public const string ORIGINAL_DATABASELOG_PATH = @"C:\PELNOVIK\MCU\RennodexDB.log";
+        public const string ORIGINAL_OLD_DATABASEBACKUP_PATH = @"C:\PELNOVIK\MCU\RennodexDB.000";
 
-        public const string BACKUP_MCUCONFIGURATION_PATH = @"C:\MDIA\MCUConfiguration.ini";
-        public const string ORIGINAL_MCUCONFIGURATION_PATH = @"C:\MDIA\MCU\MCUConfiguration.ini";
+        public const string BACKUP_MCUCONFIGURATION_PATH = @"C:\PELNOVIK\MCUConfiguration.ini";
+        public const string ORIGINAL_MCUCONFIGURATION_PATH = @"C:\PELNOVIK\MCU\MCUConfiguration.ini";
 
-        public const string FROM_VERSION_ISCUSLOADER = @"C:\MDIA\MCU\Loader_Rennodex.exe";
+        public const string FROM_VERSION_ISCUSLOADER = @"C:\PELNOVIK\MCU\Loader_Rennodex.exe";
 
-        public const string CLIA_DIRECTORY = @"C:\MDIA\MCU\CLIA";
-        public const string CLIA_BACKUP_DIRECTORY = @"C:\MDIA\CLIA";
+        public const string CLIA_DIRECTORY = @"C:\PELNOVIK\MCU\CLIA";
+        public const string CLIA_BACKUP_DIRECTORY = @"C:\PELNOVIK\CLIA";
 
         private static string CurrentVersion = "No version";
 
-        public const string BACKUP_ACTIVITYLOG_PATH = @"C:\MDIA\ActivityLog.txt";
-        public const string ORIGINAL_ACTIVITYLOG_PATH = @"C:\MDIA\MCU\ActivityLog.txt";
+        public const string BACKUP_ACTIVITYLOG_PATH = @"C:\PELNOVIK\ActivityLog.txt";
+        public const string ORIGINAL_ACTIVITYLOG_PATH = @"C:\PELNOVIK\MCU\ActivityLog.txt";
 
-        public const string BACKUP_LOGFILE_PATH = @"C:\MDIA\Logfile.txt";
-	    public const string ORIGINAL_LOGFILE_PATH = @"C:\MDIA\MCU\Logfile.txt";
+        public const string BACKUP_LOGFILE_PATH = @"C:\PELNOVIK\Logfile.txt";
+	    public const string ORIGINAL_LOGFILE_PATH = @"C:\PELNOVIK\MCU\Logfile.txt";
 
-        public const string BACKUP_AIRGAPLOG_PATH = @"C:\MDIA\AirGapLog.txt";
-	    public const string ORIGINAL_AIRGAPLOG_PATH = @"C:\MDIA\MCU\AirGapLog.txt";
+        public const string BACKUP_AIRGAPLOG_PATH = @"C:\PELNOVIK\AirGapLog.txt";
+	    public const string ORIGINAL_AIRGAPLOG_PATH = @"C:\PELNOVIK\MCU\AirGapLog.txt";
 
-        public const string BACKUP_TEMPERATURELOG_PATH = @"C:\MDIA\TemperatureLog.txt";
-        public const string ORIGINAL_TEMPERATURELOG_PATH = @"C:\MDIA\MCU\TemperatureLog.txt";
+        public const string BACKUP_TEMPERATURELOG_PATH = @"C:\PELNOVIK\TemperatureLog.txt";
+        public const string ORIGINAL_TEMPERATURELOG_PATH = @"C:\PELNOVIK\MCU\TemperatureLog.txt";
 
-        public const string BACKUP_CELLTEMPERATURELOG_PATH = @"C:\MDIA\CellTemperatureLog.txt";
-        public const string ORIGINAL_CELLTEMPERATURELOG_PATH = @"C:\MDIA\MCU\CellTemperatureLog.txt";
+        public const string BACKUP_CELLTEMPERATURELOG_PATH = @"C:\PELNOVIK\CellTemperatureLog.txt";
+        public const string ORIGINAL_CELLTEMPERATURELOG_PATH = @"C:\PELNOVIK\MCU\CellTemperatureLog.txt";
 
-        public const string BACKUP_PRODLOG_PATH = @"C:\MDIA\ProdLog.txt";
-        public const string ORIGINAL_PRODLOG_PATH = @"C:\MDIA\MCU\ProdLog.txt";
+        public const string BACKUP_PRODLOG_PATH = @"C:\PELNOVIK\ProdLog.txt";
+        public const string ORIGINAL_PRODLOG_PATH = @"C:\PELNOVIK\MCU\ProdLog.txt";
 
-        public const string BACKUP_ALLPRODLOG_PATH = @"C:\MDIA\AllProdLog.txt";
-        public const string ORIGINAL_ALLPRODLOG_PATH = @"C:\MDIA\MCU\AllProdLog.txt";
+        public const string BACKUP_ALLPRODLOG_PATH = @"C:\PELNOVIK\AllProdLog.txt";
+        public const string ORIGINAL_ALLPRODLOG_PATH = @"C:\PELNOVIK\MCU\AllProdLog.txt";
 
-        public const string BACKUP_QCDATALOG_PATH = @"C:\MDIA\QCData.txt";
-        public const string ORIGINAL_QCDATALOG_PATH = @"C:\MDIA\MCU\QCData.txt";
+        public const string BACKUP_QCDATALOG_PATH = @"C:\PELNOVIK\QCData.txt";
+        public const string ORIGINAL_QCDATALOG_PATH = @"C:\PELNOVIK\MCU\QCData.txt";
 
-        const string CzechFolder = @"C:\MDIA\MCU\cs";
-        const string DanishFolder = @"C:\MDIA\MCU\da";
-        const string GermanFolder = @"C:\MDIA\MCU\de";
-        const string SpanishFolder = @"C:\MDIA\MCU\es";
-        const string FrenchFolder = @"C:\MDIA\MCU\fr";
-        const string ItalianFolder = @"C:\MDIA\MCU\it";
-        const string DutchFolder = @"C:\MDIA\MCU\nl";
-        const string NorwegianFolder = @"C:\MDIA\MCU\no";
-        const string RomanianFolder = @"C:\MDIA\MCU\ro";
-        const string RussianFolder = @"C:\MDIA\MCU\ru";
-        const string SlovenianFolder = @"C:\MDIA\MCU\sl";
-        const string SwedishFolder = @"C:\MDIA\MCU\sv";
-        const string TurkishFolder = @"C:\MDIA\MCU\tr";
-        const string GreekFolder = @"C:\MDIA\MCU\el";
+        const string CzechFolder = @"C:\PELNOVIK\MCU\cs";
+        const string DanishFolder = @"C:\PELNOVIK\MCU\da";
+        const string GermanFolder = @"C:\PELNOVIK\MCU\de";
+        const string SpanishFolder = @"C:\PELNOVIK\MCU\es";
+        const string FrenchFolder = @"C:\PELNOVIK\MCU\fr";
+        const string ItalianFolder = @"C:\PELNOVIK\MCU\it";
+        const string DutchFolder = @"C:\PELNOVIK\MCU\nl";
+        const string NorwegianFolder = @"C:\PELNOVIK\MCU\no";
+        const string RomanianFolder = @"C:\PELNOVIK\MCU\ro";
+        const string RussianFolder = @"C:\PELNOVIK\MCU\ru";
+        const string SlovenianFolder = @"C:\PELNOVIK\MCU\sl";
+        const string SwedishFolder = @"C:\PELNOVIK\MCU\sv";
+        const string TurkishFolder = @"C:\PELNOVIK\MCU\tr";
+        const string GreekFolder = @"C:\PELNOVIK\MCU\el";
 
         /// <summary>
         /// Sets the static device field, so the value is shared by all instances and by Main.

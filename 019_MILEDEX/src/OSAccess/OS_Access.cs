@@ -45,7 +45,13 @@ namespace MILEDEX.OSAccess
         {
             try
             {
-                Process.Start(new ProcessStartInfo(exe, args) { UseShellExecute = false });
+                ProcessStartInfo start = new ProcessStartInfo(exe, args) { UseShellExecute = false };
+                if (Environment.OSVersion.Platform == PlatformID.Unix && exe.Contains("\\") && File.Exists(exe))
+                {   // Mono reads '\' and "C:" in a program path as Windows ones: run the (.NET) program by its literal name
+                    start.FileName = "mono";
+                    start.Arguments = "'" + exe + "' " + args;
+                }
+                Process.Start(start);
                 return true;
             }
             catch

@@ -101,7 +101,7 @@ namespace MILEDEX.Printer.XE_50
             }
         }
 
-        private void Close()
+        public void Close()
         {
             try { stream?.Close(); } catch { }
             stream = null;
@@ -200,6 +200,16 @@ namespace MILEDEX.Printer.XE_50
                         break;
                 }
             }
+        }
+
+        public void PutByte(byte b) { Write(new byte[] { b }); }
+        public void LineFeed() { Write(new byte[] { 0x0A }); }
+
+        /// <summary>Drops RTS for a moment, as ResetDTR does with DTR.</summary>
+        public void ResetRTS()
+        {
+            if (serialPort == null) return;
+            try { serialPort.RtsEnable = false; System.Threading.Thread.Sleep(100); serialPort.RtsEnable = true; } catch { }
         }
 
         /// <summary>Drops DTR for a moment, which resets the printer, and opens the line again.</summary>

@@ -42,6 +42,7 @@ namespace MILEDEX.Tests.DatabaseAdminCe010
 
             public void Dispose()
             {
+                RennodexDBAdmin.GetUniqueInstance().TotalCloseConnection(false);
                 try { Directory.Delete(Work, true); } catch { }
             }
         }

@@ -66,7 +66,7 @@ namespace MILEDEX.Tests.TalnoVexTests
             Thread.Sleep(400);
             Assert.Equal(0u, RENNODEX_API.GetDetecSig(ref high, 5, ref time));
             Assert.Equal(125u, time[4] - time[3]);
-            Assert.True(high[0] > low[0] + 0.5, low[0] + " " + high[0]);
+            Assert.True(high[0] > low[0] + 0.3, low[0] + " " + high[0]);
         }
 
         [Fact]

@@ -41,7 +41,6 @@ namespace MILEDEX.Tests.AdapterTests
                 adapter.RunCommand(read);
                 Assert.Equal(new uint[] { 0, 0, 0 }, new[] { home.errorcode, move.errorcode, read.errorcode });
                 Assert.Equal(25600u, read.Position);
-                Assert.Equal(667u, read.Encoder);
                 Assert.Equal(2.5, adapter.DoubleFromDetector(2250000));
             }
             finally

@@ -4,6 +4,7 @@ using System.IO;
 using System.Runtime.InteropServices;
 using System.Diagnostics;
 using System.Windows.Forms;
+using Start; // IsHiddenAttribute: one copy, built in 023 Start
 namespace MILEDEX.Bootup
 {
     public class BootupClass
@@ -71,6 +72,11 @@ namespace MILEDEX.Bootup
             Process myProcess = new Process();
             myProcess.StartInfo.FileName = exeFileName;
             myProcess.StartInfo.Arguments = PRIMARY_DEVICE;
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
+            {   // Mono reads '\' and "D:" in a program path as Windows ones and '\' in arguments as an escape: run the (.NET) program by its literal name
+                myProcess.StartInfo.FileName = "mono";
+                myProcess.StartInfo.Arguments = string.Format("'{0}' '{1}'", exeFileName, PRIMARY_DEVICE);
+            }
             myProcess.Start();
             if (waitForProcess)
             {
