@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using MILEDEX.CannulaStop;
 using MILEDEX.SeriesBase;
 using MILEDEX.ViewLibrary.Enumerations;
+using Analyte = MILEDEX.Chemistry.Analyte;
 
 namespace MILEDEX.AutoControlSamples
 {
@@ -128,7 +129,7 @@ namespace MILEDEX.AutoControlSamples
         {
 			ReagentType aReagentType = ReagentType.GetFirstReagentTypeFromAnalyte(theAnalyte);
 			CalibratorResponseConstraint crc = aCalibratorType.GetCalibratorResponseConstraintFromReagentType(aReagentType, aReagentType.theLinearityInterval);
-			if(measurementStatus != SampleStatusCode.eNoStatus) {
+			if(measurementStatus != SampleStatusCode.measurement_OK) {
 				return AutoControlResultEnum.NotMeasuredYet;
 			} else if(measuredConc > crc.Max) {
 				LogMaster.AddToLog(4194304ul, "Auto-control for " + theAnalyte.Code + " HIGH - FAILED, " + measuredConc + " not within limits (" + crc.Min + " - " + crc.Max + ")");
@@ -147,7 +148,7 @@ namespace MILEDEX.AutoControlSamples
                 CLIA.UpdateControlLevels();
 
                 // 18.02 is the amount of glucose that is in 1mmol
-                if (CLIA.GlucoseUnit.Equals(GlucoseUnitEnum.mg_100ml))
+                if (CLIA.GlucoseUnit.Equals(GlucoseUnitEnum.mg_per_dL))
                 {
                     if (theAnalyte.Code.Equals("Glucose"))
                     {
@@ -230,7 +231,7 @@ namespace MILEDEX.AutoControlSamples
                 if (isInAutocontrolLimits)
                 {
 					LogMaster.AddToLog(4194304ul, "Auto-control for " + theAnalyte.Code + " was successful, " + measuredConc + " within limits (" + crc.Min + " - " + crc.Max + ")");
-                    return AutoControlResultEnum.Ok;
+                    return AutoControlResultEnum.OK;
                 }
 
 				// A result inside the calibrator limits but outside the control levels returns

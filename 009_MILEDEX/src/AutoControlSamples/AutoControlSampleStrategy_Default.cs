@@ -125,7 +125,7 @@ namespace MILEDEX.AutoControlSamples
 			CalibratorResponseConstraint crc = aCalibratorType.GetCalibratorResponseConstraintFromReagentType(aReagentType, aReagentType.theLinearityInterval);
 			// Any measurement status other than eNoStatus is treated as not measured, and the
 			// limits are never checked.
-			if(measurementStatus != SampleStatusCode.eNoStatus) {
+			if(measurementStatus != SampleStatusCode.measurement_OK) {
 				return AutoControlResultEnum.NotMeasuredYet;
 			} else if(measuredConc > crc.Max) {
 				LogMaster.AddToLog(4194304ul, "Auto-control for " + theAnalyte.Code + " HIGH - FAILED, " + measuredConc + " not within limits (" + crc.Min + " - " + crc.Max + ")");
@@ -135,7 +135,7 @@ namespace MILEDEX.AutoControlSamples
 				return AutoControlResultEnum.TooLow;
 			} else {
 				LogMaster.AddToLog(4194304ul, "Auto-control for " + theAnalyte.Code + " was successful, " + measuredConc + " within limits (" + crc.Min + " - " + crc.Max + ")");
-				return AutoControlResultEnum.Ok;
+				return AutoControlResultEnum.OK;
 			}
         }
         

@@ -133,9 +133,9 @@ namespace MILEDEX.Calculations
       {
         average /= n;
       }
-      if (LogMaster.FilterIsActive(LogLevelEnum.Sample))
+      if (LogMaster.FilterIsActive(LogMaster.Filter_Sampleinjection))
       {
-        LogMaster.AddToLog(LogLevelEnum.Calculation, $"AddRepeatabilityMeasurement item {repeatabilityValues.Count.ToString()}={average.ToString()}");
+        LogMaster.AddToLog(LogMaster.Filter_Calculation, $"AddRepeatabilityMeasurement item {repeatabilityValues.Count.ToString()}={average.ToString()}");
       }
       repeatabilityValues.Add(average);
     }
@@ -221,16 +221,16 @@ namespace MILEDEX.Calculations
       // Converted to a coefficient of variation in percent, compared against ackLevel.
       stDev = stDev / average * 100;
 
-      if (LogMaster.FilterIsActive(LogLevelEnum.Calculation))
+      if (LogMaster.FilterIsActive(LogMaster.Filter_Calculation))
       {
         System.Text.StringBuilder sb = new System.Text.StringBuilder();
         foreach (double value in repeatabilityValues)
         {
           sb.Append(string.Format("{0}\r\n", value));
         }
-        LogMaster.AddToLog(LogLevelEnum.Calculation, $"RepeatabilityOK based on values:\r\n{sb.ToString()}");
+        LogMaster.AddToLog(LogMaster.Filter_Calculation, $"RepeatabilityOK based on values:\r\n{sb.ToString()}");
       }
-      LogMaster.AddToLog(LogLevelEnum.Calculation, $"Repeatability: average={average}, stdev%={stDev}, level={ackLevel}");
+      LogMaster.AddToLog(LogMaster.Filter_Calculation, $"Repeatability: average={average}, stdev%={stDev}, level={ackLevel}");
       return stDev < ackLevel;
     }
 
@@ -270,9 +270,9 @@ namespace MILEDEX.Calculations
       {
         average /= n;
       }
-      if (LogMaster.FilterIsActive(LogLevelEnum.Sample))
+      if (LogMaster.FilterIsActive(LogMaster.Filter_Sampleinjection))
       {
-        LogMaster.AddToLog(LogLevelEnum.Calculation, $"Adding Carry over value #{carryOverValues.Count.ToString()} = {average.ToString()}");
+        LogMaster.AddToLog(LogMaster.Filter_Calculation, $"Adding Carry over value #{carryOverValues.Count.ToString()} = {average.ToString()}");
       }
       carryOverValues.Add(average);
 
@@ -368,9 +368,9 @@ namespace MILEDEX.Calculations
       carryOver = (carryOverValues[9] - next1BlankAverage) / (10 * ascAverage - next1BlankAverage);
       if (carryOver >= 0.001)
       {
-        if (LogMaster.FilterIsActive(LogLevelEnum.Sample))
+        if (LogMaster.FilterIsActive(LogMaster.Filter_Sampleinjection))
         {
-          LogMaster.AddToLog(LogLevelEnum.Calculation, "Carryover 1 blanks before failed");
+          LogMaster.AddToLog(LogMaster.Filter_Calculation, "Carryover 1 blanks before failed");
         }
         return false;
       }
@@ -447,13 +447,13 @@ namespace MILEDEX.Calculations
       stdev = Math.Sqrt((controlValues.Count * sumOfSquares - sum * sum) / controlValues.Count / (controlValues.Count - 1));
       if (Math.Abs(average - controlStart) > (controlStart * CONTROLS_DEVIATION_LIMIT))
       {
-        if (LogMaster.FilterIsActive(LogLevelEnum.Sample))
+        if (LogMaster.FilterIsActive(LogMaster.Filter_Sampleinjection))
         {
-          LogMaster.AddToLog(LogLevelEnum.Calculation, $"Nr of control samples = {controlValues.Count}");
+          LogMaster.AddToLog(LogMaster.Filter_Calculation, $"Nr of control samples = {controlValues.Count}");
           // F0 formatting rounds the printed 0.0505 limit to 0; failReason below prints it in
           // full.
-          LogMaster.AddToLog(LogLevelEnum.Calculation, $"Deviation {Math.Abs((average - controlStart) / controlStart).ToString()} > {CONTROLS_DEVIATION_LIMIT.ToString("F0")}");
-          LogMaster.AddToLog(LogLevelEnum.Calculation, $"Controls failed");
+          LogMaster.AddToLog(LogMaster.Filter_Calculation, $"Deviation {Math.Abs((average - controlStart) / controlStart).ToString()} > {CONTROLS_DEVIATION_LIMIT.ToString("F0")}");
+          LogMaster.AddToLog(LogMaster.Filter_Calculation, $"Controls failed");
         }
         failReason = $"Deviation {Math.Abs((average - controlStart) / controlStart).ToString()} > {CONTROLS_DEVIATION_LIMIT.ToString()}";
         return false;
@@ -461,18 +461,18 @@ namespace MILEDEX.Calculations
       // Relative SD must not exceed 5.05%.
       if ((stdev / average * 100) > CONTROLS_REL_DEV_LIMIT)
       {
-        if (LogMaster.FilterIsActive(LogLevelEnum.Sample))
+        if (LogMaster.FilterIsActive(LogMaster.Filter_Sampleinjection))
         {
-          LogMaster.AddToLog(LogLevelEnum.Calculation, $"Nr of control samples = {controlValues.Count}");
-          LogMaster.AddToLog(LogLevelEnum.Calculation, $"Stdev% {(stdev / average * 100).ToString()} > {CONTROLS_REL_DEV_LIMIT.ToString("F0")}");
-          LogMaster.AddToLog(LogLevelEnum.Calculation, $"Controls failed");
+          LogMaster.AddToLog(LogMaster.Filter_Calculation, $"Nr of control samples = {controlValues.Count}");
+          LogMaster.AddToLog(LogMaster.Filter_Calculation, $"Stdev% {(stdev / average * 100).ToString()} > {CONTROLS_REL_DEV_LIMIT.ToString("F0")}");
+          LogMaster.AddToLog(LogMaster.Filter_Calculation, $"Controls failed");
         }
         failReason = $"SD% {(stdev / average * 100).ToString("F4")} > {CONTROLS_REL_DEV_LIMIT.ToString()}";
         return false;
       }
-      if (LogMaster.FilterIsActive(LogLevelEnum.Sample))
+      if (LogMaster.FilterIsActive(LogMaster.Filter_Sampleinjection))
       {
-        LogMaster.AddToLog(LogLevelEnum.Calculation, $"Controls OK");
+        LogMaster.AddToLog(LogMaster.Filter_Calculation, $"Controls OK");
       }
       failReason = "";
       return true;
@@ -507,7 +507,7 @@ namespace MILEDEX.Calculations
       {
         average /= n;
       }
-      if (LogMaster.FilterIsActive(LogLevelEnum.Sample))
+      if (LogMaster.FilterIsActive(LogMaster.Filter_Sampleinjection))
       {
         System.Text.StringBuilder sb = new System.Text.StringBuilder();
         // Logs every raw value, not only the averaged window.
@@ -515,8 +515,8 @@ namespace MILEDEX.Calculations
         {
           sb.Append(string.Format("{0}\r\n", value));
         }
-        LogMaster.AddToLog(LogLevelEnum.Calculation, $"{n.ToString()} values = {sb.ToString()}");
-        LogMaster.AddToLog(LogLevelEnum.Calculation, $"AddCellRepeatabilityMeasurement item {cellRepeatabilityValues.Count.ToString()}={average.ToString()}");
+        LogMaster.AddToLog(LogMaster.Filter_Calculation, $"{n.ToString()} values = {sb.ToString()}");
+        LogMaster.AddToLog(LogMaster.Filter_Calculation, $"AddCellRepeatabilityMeasurement item {cellRepeatabilityValues.Count.ToString()}={average.ToString()}");
       }
       cellRepeatabilityValues.Add(average);
     }
@@ -563,16 +563,16 @@ namespace MILEDEX.Calculations
 
       // With fewer than two values the SD stays 0, so the check passes.
       AverageAndSD(cellRepeatabilityValues, 0, cellRepeatabilityValues.Count - 1, out average, out stdev);
-      if (LogMaster.FilterIsActive(LogLevelEnum.Sample))
+      if (LogMaster.FilterIsActive(LogMaster.Filter_Sampleinjection))
       {
         System.Text.StringBuilder sb = new System.Text.StringBuilder();
         foreach (double value in cellRepeatabilityValues)
         {
           sb.Append(string.Format("{0}\r\n", value));
         }
-        LogMaster.AddToLog(LogLevelEnum.Calculation, $"RepeatabilityOK based on values:\r\n{sb.ToString()}");
+        LogMaster.AddToLog(LogMaster.Filter_Calculation, $"RepeatabilityOK based on values:\r\n{sb.ToString()}");
       }
-      LogMaster.AddToLog(LogLevelEnum.Calculation, $"Repeatability: average={average}, stdev%={stdev}, level={CELL_REPEATABILITY_SD_LIMIT}");
+      LogMaster.AddToLog(LogMaster.Filter_Calculation, $"Repeatability: average={average}, stdev%={stdev}, level={CELL_REPEATABILITY_SD_LIMIT}");
       return stdev < CELL_REPEATABILITY_SD_LIMIT;
     }
 

@@ -1,11 +1,6 @@
 using MILEDEX.CoreLibrary;
 
-using MILEDEX.CommonVariables;
 using MILEDEX.Chemistry;
-using MILEDEX.Series;
-using MILEDEX.WorkList;
-using OSAccess;
-using MILEDEX.LogHandling;
 using MILEDEX.CannulaStop;
 
 

@@ -3,6 +3,7 @@ namespace MILEDEX.Calculations
   using System;
   using Common;
   using MILEDEX.ViewLibrary;
+  using Enumerations = MILEDEX.ViewLibrary.Enumerations;
   using MILEDEX.RunInformation;
 
   /// <summary>
@@ -96,7 +97,7 @@ namespace MILEDEX.Calculations
     {
       bool res2Fail = false;
       bool res2FailHigh = false;
-      Enumerations.CalibrationOutcome result = Enumerations.CalibrationOutcome.NoFailure;
+      Enumerations.CalibrationOutcome result = Enumerations.CalibrationOutcome.Approved;
 
       if (detectionLimit > 0)
       {
@@ -116,28 +117,28 @@ namespace MILEDEX.Calculations
         {
           if (Math.Abs((this.MaxMinSlopeRatio / mmrc) - 1) > MMRC_LEVEL_PF)
           {
-            LogMaster.AddToLog(LogLevelEnum.Polyfit, $"ErrorSumsOK failed due to MaxMinSlopeRatio (Abs({MaxMinSlopeRatio}/{mmrc})-1 = {Math.Abs((this.MaxMinSlopeRatio / mmrc) - 1)} > {MMRC_LEVEL_PF:F1}))");
-            LogMaster.AddToLog(LogLevelEnum.Polyfit, $"MaxMinSlopeRatio alternative criterion ({optima[(int)OptimumEnum.SearchMax]}/{optima[(int)OptimumEnum.SearchMin]} = {MaxMinSlopeRatio}))");
+            LogMaster.AddToLog(LogMaster.Filter_Calculation, $"ErrorSumsOK failed due to MaxMinSlopeRatio (Abs({MaxMinSlopeRatio}/{mmrc})-1 = {Math.Abs((this.MaxMinSlopeRatio / mmrc) - 1)} > {MMRC_LEVEL_PF:F1}))");
+            LogMaster.AddToLog(LogMaster.Filter_Calculation, $"MaxMinSlopeRatio alternative criterion ({optima[(int)OptimumEnum.SearchMax]}/{optima[(int)OptimumEnum.SearchMin]} = {MaxMinSlopeRatio}))");
             mmrcFail = true;
             result = Enumerations.CalibrationOutcome.MaxMinSlopeRatioFailed;
           }
           else
           {
-            LogMaster.AddToLog(LogLevelEnum.Polyfit, $"MaxMinSlopeRatio (Abs({MaxMinSlopeRatio}/{mmrc})-1 = {Math.Abs((MaxMinSlopeRatio / mmrc) - 1)} < {MMRC_LEVEL_PF:F1}) is OK)");
-            LogMaster.AddToLog(LogLevelEnum.Polyfit, $"MaxMinSlopeRatio alternative criterion ({optima[(int)OptimumEnum.SearchMax]}/{optima[(int)OptimumEnum.SearchMin]} = {MaxMinSlopeRatio}))");
+            LogMaster.AddToLog(LogMaster.Filter_Calculation, $"MaxMinSlopeRatio (Abs({MaxMinSlopeRatio}/{mmrc})-1 = {Math.Abs((MaxMinSlopeRatio / mmrc) - 1)} < {MMRC_LEVEL_PF:F1}) is OK)");
+            LogMaster.AddToLog(LogMaster.Filter_Calculation, $"MaxMinSlopeRatio alternative criterion ({optima[(int)OptimumEnum.SearchMax]}/{optima[(int)OptimumEnum.SearchMin]} = {MaxMinSlopeRatio}))");
           }
         }
       }
 
       if (this.Res2Sum < this.RES2SUM_LEVEL)
       {
-        LogMaster.AddToLog(LogLevelEnum.Polyfit, $"Res2Sum {this.Res2Sum.ToString()}<{RES2SUM_LEVEL.ToString()}");
+        LogMaster.AddToLog(LogMaster.Filter_Calculation, $"Res2Sum {this.Res2Sum.ToString()}<{RES2SUM_LEVEL.ToString()}");
         res2Fail = true;
       }
       else if (this.Res2Sum < this.RES2SUM_LEVEL_HIGH)
       {
         // Warning only
-        LogMaster.AddToLog(LogLevelEnum.Polyfit, $"Res2Sum {this.Res2Sum.ToString()}<{RES2SUM_LEVEL_HIGH.ToString()} (HIGH)");
+        LogMaster.AddToLog(LogMaster.Filter_Calculation, $"Res2Sum {this.Res2Sum.ToString()}<{RES2SUM_LEVEL_HIGH.ToString()} (HIGH)");
         res2FailHigh = true;
         res2Fail = true;
       }
@@ -149,7 +150,7 @@ namespace MILEDEX.Calculations
       // is only sent when the normalised check does not fail.
       if (this.Res2SumNorm < RES2SUMNORM_LEVEL)
       {
-        LogMaster.AddToLog(LogLevelEnum.Polyfit, $"Res2SumNorm {this.Res2SumNorm.ToString()}<{RES2SUMNORM_LEVEL}");
+        LogMaster.AddToLog(LogMaster.Filter_Calculation, $"Res2SumNorm {this.Res2SumNorm.ToString()}<{RES2SUMNORM_LEVEL}");
         res2Fail = true;
         res2FailHigh = false;
       }
@@ -163,7 +164,7 @@ namespace MILEDEX.Calculations
       }
       if (!res2Fail && !mmrcFail)
       {
-        LogMaster.AddToLog(LogLevelEnum.Polyfit, $"ErrorSums failed as Res2Sum {this.Res2Sum.ToString()}>{this.RES2SUM_LEVEL.ToString()} and Res2SumNorm {this.Res2SumNorm.ToString()}>{RES2SUMNORM_LEVEL}");
+        LogMaster.AddToLog(LogMaster.Filter_Calculation, $"ErrorSums failed as Res2Sum {this.Res2Sum.ToString()}>{this.RES2SUM_LEVEL.ToString()} and Res2SumNorm {this.Res2SumNorm.ToString()}>{RES2SUMNORM_LEVEL}");
       }
       if (mmrcFail)
       {
@@ -175,7 +176,7 @@ namespace MILEDEX.Calculations
       {
         if (concentration < -detectionLimit)
         {
-          return Enumerations.CalibrationOutcome.NoFailure;
+          return Enumerations.CalibrationOutcome.Approved;
         }
         if (concentration < 0)
           concentration = 0;
@@ -351,9 +352,9 @@ namespace MILEDEX.Calculations
       }
       else
         coeffs.CopyTo(Blanks);
-      if (LogMaster.FilterIsActive(LogLevelEnum.Sample))
+      if (LogMaster.FilterIsActive(LogMaster.Filter_Sampleinjection))
       {
-        LogMaster.AddToLog(LogLevelEnum.Polyfit, $"Blank coefficients set to A={Blanks.A.ToString()}, B={Blanks.B.ToString()}, C={Blanks.C.ToString()}, D={Blanks.D.ToString()}");
+        LogMaster.AddToLog(LogMaster.Filter_Calculation, $"Blank coefficients set to A={Blanks.A.ToString()}, B={Blanks.B.ToString()}, C={Blanks.C.ToString()}, D={Blanks.D.ToString()}");
       }
     }
 
@@ -521,9 +522,9 @@ namespace MILEDEX.Calculations
       else
         Res2SumNorm = 0;
       Res2SumNorm = Math.Abs(Res2SumNorm);
-      if (LogMaster.FilterIsActive(LogLevelEnum.Sample))
+      if (LogMaster.FilterIsActive(LogMaster.Filter_Sampleinjection))
       {
-        LogMaster.AddToLog(LogLevelEnum.Polyfit, $"Optimum = {optima[(int)optimum].ToString()}");
+        LogMaster.AddToLog(LogMaster.Filter_Calculation, $"Optimum = {optima[(int)optimum].ToString()}");
       }
       return optima[(int)optimum];
     }

@@ -18,7 +18,7 @@ namespace MILEDEX.Calculations
 		private string theNumeratorAnalyteName;
 		private string theDenominatorAnalyteName;
 		/// <summary>
-		/// Held and returned as a plain int, and not used anywhere else in this class.
+		/// Seconds within which a denominator point is paired with a numerator point (Calculate).
 		/// </summary>
 		private int theTimeWindow;
 		
@@ -103,6 +103,47 @@ namespace MILEDEX.Calculations
 		public int GetTimeWindow()
 		{
 			return this.theTimeWindow;
+		}
+
+		/// <summary>
+		/// Computes the ratio series: each valid numerator point over the valid denominator point
+		/// nearest in time, when that lies within the time window (seconds); the denominator is
+		/// taken in the numerator's display unit.
+		/// </summary>
+		public SeriesBase.Series Calculate(SeriesBase.PatientIdentifier patIdent, string catheterLocation, SeriesBase.Series numerator, SeriesBase.Series denominator)
+		{
+			Data.ConcreteSeries ratio = new Data.ConcreteSeries() { AnalyteCode = theRatioCode, CatheterLocation = catheterLocation, DisplayUnit = "", Calculated = true, thePatientIdentifier = patIdent };
+			if (numerator == null || denominator == null)
+				return ratio;
+			double factor = GetConversionFactor(denominator.DisplayUnit, numerator.DisplayUnit, theDenominatorAnalyteName);
+			numerator.BeginLock();
+			denominator.BeginLock();
+			try
+			{
+				foreach (SeriesBase.XYPoint n in numerator.theXYPoints)
+				{
+					if (n.Hidden || n.SampleStatus != SeriesBase.SampleStatusCode.measurement_OK)
+						continue;
+					SeriesBase.XYPoint nearest = null;
+					foreach (SeriesBase.XYPoint d in denominator.theXYPoints)
+					{
+						if (d.Hidden || d.SampleStatus != SeriesBase.SampleStatusCode.measurement_OK || d.Concentration == 0
+							|| Math.Abs((d.Time - n.Time).TotalSeconds) > theTimeWindow)
+							continue;
+						if (nearest == null || Math.Abs((d.Time - n.Time).Ticks) < Math.Abs((nearest.Time - n.Time).Ticks))
+							nearest = d;
+					}
+					if (nearest != null)
+						ratio.theXYPoints.Add(new SeriesBase.XYPointMD(n.Time, n.Concentration / (factor * nearest.Concentration), "", n.AttemptNo, n.SampleStatus,
+							(n as SeriesBase.XYPointMD)?.RecordingIdentityDB ?? 0, (n as SeriesBase.XYPointMD)?.VialID));
+				}
+			}
+			finally
+			{
+				denominator.EndLock();
+				numerator.EndLock();
+			}
+			return ratio;
 		}
 
 		/// <summary>

@@ -39,9 +39,9 @@ namespace MILEDEX.Calculations
         else
           mean = 0;
       }
-      if (LogMaster.FilterIsActive(LogLevelEnum.Sample))
+      if (LogMaster.FilterIsActive(LogMaster.Filter_Sampleinjection))
       {
-        LogMaster.AddToLog(LogLevelEnum.Polyfit, $"Calculated average = {mean.ToString()}, dev = {dev.ToString()}");
+        LogMaster.AddToLog(LogMaster.Filter_Calculation, $"Calculated average = {mean.ToString()}, dev = {dev.ToString()}");
       }
     }
 

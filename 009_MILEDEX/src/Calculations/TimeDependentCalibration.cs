@@ -63,11 +63,11 @@ namespace MILEDEX.Calculations
 
             if (optimum == OptimumEnum.SearchMax)
             {
-                MILEDEX.Common.LogMaster.AddToLog((ulong)Common.LogMaster.Details.Logic, "Searching for maximum");
+                MILEDEX.Common.LogMaster.AddToLog((ulong)Common.LogMaster.Filter_Calibration, "Searching for maximum");
             }
             else if (optimum == OptimumEnum.SearchMin)
             {
-                MILEDEX.Common.LogMaster.AddToLog((ulong)Common.LogMaster.Details.Logic, "Searching for minimum");
+                MILEDEX.Common.LogMaster.AddToLog((ulong)Common.LogMaster.Filter_Calibration, "Searching for minimum");
             }
 
             foreach (MILEDEX.CoreLibrary.AnalyteConcentration theAnalyteConcentration in theCalibrator.theCalibratorType.AnalyteConcentrations)
@@ -77,7 +77,7 @@ namespace MILEDEX.Calculations
                     CalibratorConcentration = theAnalyteConcentration.Concentration;
                     StringBuilder theString = new StringBuilder();
                     theString.Append(string.Format("Calibrator concentration for {1} is {0,6:f3}\n", CalibratorConcentration, theReagent.theReagentType.theAnalyte.Code));
-                    MILEDEX.Common.LogMaster.AddToLog((ulong)Common.LogMaster.Details.Detail, theString.ToString());
+                    MILEDEX.Common.LogMaster.AddToLog((ulong)Common.LogMaster.Filter_Extended, theString.ToString());
                     return;
                 }
             }
@@ -139,7 +139,7 @@ namespace MILEDEX.Calculations
                 }
                 catch
                 {
-                    MILEDEX.Common.LogMaster.AddToLog((ulong)Common.LogMaster.Details.Error, "Initial blank absorbance problem"); ;
+                    MILEDEX.Common.LogMaster.AddToLog((ulong)Common.LogMaster.Filter_Calibration, "Initial blank absorbance problem"); ;
                 }
 
                 if (coeffA < theReagentType.GetInitialAbsorbanceBlankMin(theLinearityInterval))
@@ -159,7 +159,7 @@ namespace MILEDEX.Calculations
                 }
                 catch
                 {
-                    MILEDEX.Common.LogMaster.AddToLog((ulong)Common.LogMaster.Details.Error, "Blank slope problems");
+                    MILEDEX.Common.LogMaster.AddToLog((ulong)Common.LogMaster.Filter_Calibration, "Blank slope problems");
                 }
 
                 CalibrationStatus = CalibrationOutcome.BlankSlopeTooAbove;
@@ -172,7 +172,7 @@ namespace MILEDEX.Calculations
                 }
                 catch
                 {
-                    MILEDEX.Common.LogMaster.AddToLog((ulong)Common.LogMaster.Details.Error, "Blank slope problems");
+                    MILEDEX.Common.LogMaster.AddToLog((ulong)Common.LogMaster.Filter_Calibration, "Blank slope problems");
                 }
 
                 CalibrationStatus = CalibrationOutcome.BlankSlopeTooBelow;
@@ -190,7 +190,7 @@ namespace MILEDEX.Calculations
                 }
                 catch
                 {
-                    MILEDEX.Common.LogMaster.AddToLog((ulong)Common.LogMaster.Details.Error, "Blank injection approved problem");
+                    MILEDEX.Common.LogMaster.AddToLog((ulong)Common.LogMaster.Filter_Calibration, "Blank injection approved problem");
                 }
 
             }
@@ -203,10 +203,10 @@ namespace MILEDEX.Calculations
                 }
                 catch
                 {
-                    MILEDEX.Common.LogMaster.AddToLog((ulong)Common.LogMaster.Details.Error, "Blank injection not approved problem");
+                    MILEDEX.Common.LogMaster.AddToLog((ulong)Common.LogMaster.Filter_Calibration, "Blank injection not approved problem");
                 }
             }
-            MILEDEX.Common.LogMaster.AddToLog((ulong)Common.LogMaster.Details.Detail, theString.ToString());
+            MILEDEX.Common.LogMaster.AddToLog((ulong)Common.LogMaster.Filter_Extended, theString.ToString());
 
             if (CalibrationStatus != CalibrationOutcome.Approved)
             {
@@ -227,7 +227,7 @@ namespace MILEDEX.Calculations
         {
             uint NrOfValuesUsed = NrOfADs;
  
-            if (MILEDEX.Common.LogMaster.FilterIsActive((ulong)MILEDEX.Common.LogMaster.Details.Detail))
+            if (MILEDEX.Common.LogMaster.FilterIsActive((ulong)MILEDEX.Common.LogMaster.Filter_Extended))
             {
                 StringBuilder theValuesString = new StringBuilder();
                 theValuesString.Append("Blank for " + theReagent.theReagentType.theAnalyte.Code + " (" + values.Length.ToString() + " values):\r\n");
@@ -236,12 +236,12 @@ namespace MILEDEX.Calculations
                     theValuesString.Append(values[n].ToString());
                     theValuesString.Append("\r\n");
                 }
-                MILEDEX.Common.LogMaster.AddToLog((ulong)Common.LogMaster.Details.Detail, theValuesString.ToString());
+                MILEDEX.Common.LogMaster.AddToLog((ulong)Common.LogMaster.Filter_Extended, theValuesString.ToString());
             }
  
             // Check how many values were taken within time limit.
             NrOfValuesUsed = CalculateNrOfPointsFromTime(timeValues, NrOfADs);
-            MILEDEX.Common.LogMaster.AddToLog((ulong)Common.LogMaster.Details.Detail, String.Format("Last {0} values used", NrOfValuesUsed.ToString()));
+            MILEDEX.Common.LogMaster.AddToLog((ulong)Common.LogMaster.Filter_Extended, String.Format("Last {0} values used", NrOfValuesUsed.ToString()));
 
             // Create a new array with the measured values used.
             double[] timeCorrectedValues = new double[NrOfValuesUsed];
@@ -296,7 +296,7 @@ namespace MILEDEX.Calculations
                     }
                     catch
                     {
-                        MILEDEX.Common.LogMaster.AddToLog((ulong)Common.LogMaster.Details.Error, "Blank slope problems");
+                        MILEDEX.Common.LogMaster.AddToLog((ulong)Common.LogMaster.Filter_Calibration, "Blank slope problems");
                     }
 
                     CalibrationStatus = CalibrationOutcome.BlankSlopeTooAbove;
@@ -309,7 +309,7 @@ namespace MILEDEX.Calculations
                     }
                     catch
                     {
-                        MILEDEX.Common.LogMaster.AddToLog((ulong)Common.LogMaster.Details.Error, "Blank slope problems");
+                        MILEDEX.Common.LogMaster.AddToLog((ulong)Common.LogMaster.Filter_Calibration, "Blank slope problems");
                     }
 
                     CalibrationStatus = CalibrationOutcome.BlankSlopeTooBelow;
@@ -329,7 +329,7 @@ namespace MILEDEX.Calculations
 
                 approved = false;
             }
-            MILEDEX.Common.LogMaster.AddToLog((ulong)Common.LogMaster.Details.Detail, theString.ToString());
+            MILEDEX.Common.LogMaster.AddToLog((ulong)Common.LogMaster.Filter_Extended, theString.ToString());
 
             if (CalibrationStatus != CalibrationOutcome.Approved)
             {
@@ -441,12 +441,12 @@ namespace MILEDEX.Calculations
 
                     if (deviation > NEW_CALIBRATION_DEVIATION_LIMIT)
                     {
-                        MILEDEX.Common.LogMaster.AddToLog((ulong)Common.LogMaster.Details.Logic, string.Format("NewCalibDeviatesTooMuch == true - {0} > {1}", deviation, NEW_CALIBRATION_DEVIATION_LIMIT));
+                        MILEDEX.Common.LogMaster.AddToLog((ulong)Common.LogMaster.Filter_Calibration, string.Format("NewCalibDeviatesTooMuch == true - {0} > {1}", deviation, NEW_CALIBRATION_DEVIATION_LIMIT));
                         return true;
                     }
                     else
                     {
-                        MILEDEX.Common.LogMaster.AddToLog((ulong)Common.LogMaster.Details.Logic, string.Format("NewCalibDeviatesTooMuch == false - {0} < {1}", deviation, NEW_CALIBRATION_DEVIATION_LIMIT));
+                        MILEDEX.Common.LogMaster.AddToLog((ulong)Common.LogMaster.Filter_Calibration, string.Format("NewCalibDeviatesTooMuch == false - {0} < {1}", deviation, NEW_CALIBRATION_DEVIATION_LIMIT));
                         return false;
                     }
                 }
@@ -688,12 +688,12 @@ namespace MILEDEX.Calculations
                         }
                     }
                 }
-                MILEDEX.Common.LogMaster.AddToLog((ulong)Common.LogMaster.Details.Detail, theString.ToString());
+                MILEDEX.Common.LogMaster.AddToLog((ulong)Common.LogMaster.Filter_Extended, theString.ToString());
             }
             else
             {
                 theString.Append(string.Format("Calibrator injection for {0} wasn't approved\n", theReagent.theReagentType.theAnalyte.Code));
-                MILEDEX.Common.LogMaster.AddToLog((ulong)Common.LogMaster.Details.Detail, theString.ToString());
+                MILEDEX.Common.LogMaster.AddToLog((ulong)Common.LogMaster.Filter_Extended, theString.ToString());
             }
 
             if (CalibrationStatus != CalibrationOutcome.Approved)
@@ -723,7 +723,7 @@ namespace MILEDEX.Calculations
         {
             double diff = 0.0;
             uint NrOfValuesUsed = NrOfADs;
-            if (MILEDEX.Common.LogMaster.FilterIsActive((ulong)MILEDEX.Common.LogMaster.Details.Detail))
+            if (MILEDEX.Common.LogMaster.FilterIsActive((ulong)MILEDEX.Common.LogMaster.Filter_Extended))
             {
                 StringBuilder theValuesString = new StringBuilder();
                 theValuesString.Append(string.Format("Calibrator Injection for {0} ({1} values):\r\n", theReagent.theReagentType.theAnalyte.Code, values.GetLength(0).ToString()));
@@ -732,12 +732,12 @@ namespace MILEDEX.Calculations
                     theValuesString.Append(values[n].ToString());
                     theValuesString.Append("\r\n");
                 }
-                MILEDEX.Common.LogMaster.AddToLog((ulong)Common.LogMaster.Details.Detail, theValuesString.ToString());
+                MILEDEX.Common.LogMaster.AddToLog((ulong)Common.LogMaster.Filter_Extended, theValuesString.ToString());
             }
 
             // Check how many values were taken within time limit.
             NrOfValuesUsed = CalculateNrOfPointsFromTime(timeValues, NrOfADs);
-            MILEDEX.Common.LogMaster.AddToLog((ulong)Common.LogMaster.Details.Detail, String.Format("Last {0} values used", NrOfValuesUsed.ToString()));
+            MILEDEX.Common.LogMaster.AddToLog((ulong)Common.LogMaster.Filter_Extended, String.Format("Last {0} values used", NrOfValuesUsed.ToString()));
 
             approved = false;
             PolynomialFit pf = (Calib1IsValid ? Calib2PolFit : Calib1PolFit);
@@ -762,7 +762,7 @@ namespace MILEDEX.Calculations
             coeffD = pf.theCoefficients.D;
 
             Res2Sum = pf.Res2Sum;
-            MILEDEX.Common.LogMaster.AddToLog((ulong)Common.LogMaster.Details.Logic, String.Format("{4} calibration coefficients set to A={0}, B={1}, C={2}, D={3}", coeffA.ToString(), coeffB.ToString(), coeffC.ToString(), coeffD.ToString(), theReagent.theReagentType.theAnalyte.Code));
+            MILEDEX.Common.LogMaster.AddToLog((ulong)Common.LogMaster.Filter_Calibration, String.Format("{4} calibration coefficients set to A={0}, B={1}, C={2}, D={3}", coeffA.ToString(), coeffB.ToString(), coeffC.ToString(), coeffD.ToString(), theReagent.theReagentType.theAnalyte.Code));
 
             CalibrationInjectionValues theCalibrationInjectionValues = new CalibrationInjectionValues();
             theCalibrationInjectionValues.Values = timeCorrectedValues;
@@ -883,24 +883,24 @@ namespace MILEDEX.Calculations
                         }
                     }
                 }
-                MILEDEX.Common.LogMaster.AddToLog((ulong)Common.LogMaster.Details.Detail, theString.ToString());
+                MILEDEX.Common.LogMaster.AddToLog((ulong)Common.LogMaster.Filter_Extended, theString.ToString());
             }
             else
             {
                 approved = false;
                 theString.Append(string.Format("Calibrator injection for {1} gave Res2Sum = {0,6:f3}\n", pf.Res2Sum.ToString(), theReagent.theReagentType.theAnalyte.Code));
-                MILEDEX.Common.LogMaster.AddToLog((ulong)Common.LogMaster.Details.Detail, theString.ToString());
+                MILEDEX.Common.LogMaster.AddToLog((ulong)Common.LogMaster.Filter_Extended, theString.ToString());
                 // The builder is reset so the normalised sum goes into a log entry of its own.
                 theString = new StringBuilder();
                 theString.Append(string.Format("Calibrator injection for {1} gave Res2SumNorm = {0,6:f3}\n", pf.Res2SumNorm.ToString(), theReagent.theReagentType.theAnalyte.Code));
-                MILEDEX.Common.LogMaster.AddToLog((ulong)Common.LogMaster.Details.Detail, theString.ToString());
+                MILEDEX.Common.LogMaster.AddToLog((ulong)Common.LogMaster.Filter_Extended, theString.ToString());
                 // be verbose
                 String theFinalString = "";
                 for (int n = timeCorrectedValues.GetLowerBound(0); n <= timeCorrectedValues.GetUpperBound(0); n++)
                 {
                     theFinalString = theFinalString + timeCorrectedValues[n] + ",";
                 }
-                MILEDEX.Common.LogMaster.AddToLog((ulong)LogMaster.Details.Detail|(ulong)LogMaster.Details.Serial, "Array = "+theFinalString.ToString());
+                MILEDEX.Common.LogMaster.AddToLog((ulong)LogMaster.Filter_Extended|(ulong)LogMaster.Filter_Results, "Array = "+theFinalString.ToString());
 
             }
 
@@ -946,11 +946,11 @@ namespace MILEDEX.Calculations
 
             if (sqr != 0)
             {
-                MILEDEX.Common.LogMaster.AddToLog((ulong)Common.LogMaster.Details.Calculation, string.Format("Curve fit: Inflection point = {0}, Local min. = {1}, max. = {2}", middle, lmin, lmax));
+                MILEDEX.Common.LogMaster.AddToLog((ulong)Common.LogMaster.Filter_Calculation, string.Format("Curve fit: Inflection point = {0}, Local min. = {1}, max. = {2}", middle, lmin, lmax));
             }
             else
             {
-                MILEDEX.Common.LogMaster.AddToLog((ulong)Common.LogMaster.Details.Calculation, string.Format("Curve fit: Terrace point = {0}", middle));
+                MILEDEX.Common.LogMaster.AddToLog((ulong)Common.LogMaster.Filter_Calculation, string.Format("Curve fit: Terrace point = {0}", middle));
             }
 
             if (sqr == 0)
@@ -984,7 +984,7 @@ namespace MILEDEX.Calculations
             // Check how many values were taken within time limit.
             uint NrOfValuesUsed = CalculateNrOfPointsFromTime(timeValues, NrOfADs);
 
-            if (MILEDEX.Common.LogMaster.FilterIsActive((ulong)MILEDEX.Common.LogMaster.Details.Calculation))
+            if (MILEDEX.Common.LogMaster.FilterIsActive((ulong)MILEDEX.Common.LogMaster.Filter_Calculation))
             {
                 StringBuilder theString = new StringBuilder();
                 theString.Append(string.Format("Sample for {0} ({1} values):\r\n", theReagent.theReagentType.theAnalyte.Code, NrOfValuesUsed.ToString()));
@@ -993,9 +993,9 @@ namespace MILEDEX.Calculations
 
                     theString.Append(string.Format("{0}\r\n", values[n]));
                 }
-                MILEDEX.Common.LogMaster.AddToLog((ulong)MILEDEX.Common.LogMaster.Details.Calculation, theString.ToString());
+                MILEDEX.Common.LogMaster.AddToLog((ulong)MILEDEX.Common.LogMaster.Filter_Calculation, theString.ToString());
             }
-            MILEDEX.Common.LogMaster.AddToLog((ulong)Common.LogMaster.Details.Detail, String.Format("Last {0} values used", NrOfValuesUsed.ToString()));
+            MILEDEX.Common.LogMaster.AddToLog((ulong)Common.LogMaster.Filter_Extended, String.Format("Last {0} values used", NrOfValuesUsed.ToString()));
 
             // Create a new array with the measured values used.
             double[] timeCorrectedValues = new double[NrOfValuesUsed];
@@ -1016,7 +1016,7 @@ namespace MILEDEX.Calculations
             B = pf.theCoefficients.B;
             C = pf.theCoefficients.C;
             D = pf.theCoefficients.D;
-            MILEDEX.Common.LogMaster.AddToLog((ulong)Common.LogMaster.Details.Logic, String.Format("{4} injection coefficients set to A={0}, B={1}, C={2}, D={3}", A.ToString(), B.ToString(), C.ToString(), D.ToString(), theReagent.theReagentType.theAnalyte.Code));
+            MILEDEX.Common.LogMaster.AddToLog((ulong)Common.LogMaster.Filter_Calibration, String.Format("{4} injection coefficients set to A={0}, B={1}, C={2}, D={3}", A.ToString(), B.ToString(), C.ToString(), D.ToString(), theReagent.theReagentType.theAnalyte.Code));
 
             // Sample concentration is the sample response over the mean of the two calibrator
             // responses, times the calibrator concentration. Example: responses 0.40 and 0.42 with
@@ -1032,43 +1032,43 @@ namespace MILEDEX.Calculations
                 if (TimeZeroOffsetOKForSample(pf) == CalibrationOutcome.TimeZeroOffsetFailure)
                 {
                     CalibrationStatus = CalibrationOutcome.TimeZeroOffsetFailure;
-                    MILEDEX.Common.LogMaster.AddToLog((ulong)MILEDEX.Common.LogMaster.Details.Calculation, String.Format("{0} sample response outside TimeZeroOffset interval\r\n", theReagent.theReagentType.theAnalyte.Code));
+                    MILEDEX.Common.LogMaster.AddToLog((ulong)MILEDEX.Common.LogMaster.Filter_Calculation, String.Format("{0} sample response outside TimeZeroOffset interval\r\n", theReagent.theReagentType.theAnalyte.Code));
                     return SampleStatusCode.ReRun;
                 }
                 bool theCheck = MinMaxInInterval(pf);
-                MILEDEX.Common.LogMaster.AddToLog((ulong)Common.LogMaster.Details.Calculation, String.Format("{0} sample injection response is {1,6:f3}", theReagent.theReagentType.theAnalyte.Code, Optima));
-                MILEDEX.Common.LogMaster.AddToLog((ulong)Common.LogMaster.Details.Calculation, String.Format("Res2Sum = {0,6:f3}", pf.Res2Sum));
-                MILEDEX.Common.LogMaster.AddToLog((ulong)Common.LogMaster.Details.Calculation, String.Format("Res2SumNorm = {0,6:f3}", pf.Res2SumNorm));
+                MILEDEX.Common.LogMaster.AddToLog((ulong)Common.LogMaster.Filter_Calculation, String.Format("{0} sample injection response is {1,6:f3}", theReagent.theReagentType.theAnalyte.Code, Optima));
+                MILEDEX.Common.LogMaster.AddToLog((ulong)Common.LogMaster.Filter_Calculation, String.Format("Res2Sum = {0,6:f3}", pf.Res2Sum));
+                MILEDEX.Common.LogMaster.AddToLog((ulong)Common.LogMaster.Filter_Calculation, String.Format("Res2SumNorm = {0,6:f3}", pf.Res2SumNorm));
                 StringBuilder theString = new StringBuilder();
                 theString.Append(String.Format("Calibration factor for {1} is {0,6:f3}\n", CalibrationFactor, theReagent.theReagentType.theAnalyte.Code));
-                MILEDEX.Common.LogMaster.AddToLog((ulong)Common.LogMaster.Details.Detail, theString.ToString());
+                MILEDEX.Common.LogMaster.AddToLog((ulong)Common.LogMaster.Filter_Extended, theString.ToString());
                 // The order sets priority: detection limit first, then linearity, then the extrema
                 // check, then reportable ranges.
                 if (concentration < theReagent.theReagentType.GetDetectionLimit(theLinearityInterval))
                 {
-                    if (MILEDEX.Common.LogMaster.FilterIsActive((ulong)Common.LogMaster.Details.Serial))
+                    if (MILEDEX.Common.LogMaster.FilterIsActive((ulong)Common.LogMaster.Filter_Results))
                     {
-                        MILEDEX.Common.LogMaster.AddToLog((ulong)MILEDEX.Common.LogMaster.Details.Calculation, String.Format("Concentration = {0} is under detection limit {1}", concentration.ToString(), theReagent.theReagentType.GetDetectionLimit(theLinearityInterval).ToString()));
+                        MILEDEX.Common.LogMaster.AddToLog((ulong)MILEDEX.Common.LogMaster.Filter_Calculation, String.Format("Concentration = {0} is under detection limit {1}", concentration.ToString(), theReagent.theReagentType.GetDetectionLimit(theLinearityInterval).ToString()));
                     }
-                    return SampleStatusCode.BelowDetectionLimit;
+                    return SampleStatusCode.under_detection_limit;
                 }
                 else if (concentration > theReagent.theReagentType.GetLinearityLimit(theLinearityInterval))
                 {
-                    if (MILEDEX.Common.LogMaster.FilterIsActive((ulong)Common.LogMaster.Details.Serial))
+                    if (MILEDEX.Common.LogMaster.FilterIsActive((ulong)Common.LogMaster.Filter_Results))
                     {
-                        MILEDEX.Common.LogMaster.AddToLog((ulong)MILEDEX.Common.LogMaster.Details.Calculation, String.Format("Concentration = {0} is above linearity interval {1}", concentration.ToString(), theReagent.theReagentType.GetLinearityLimit(theLinearityInterval).ToString()));
+                        MILEDEX.Common.LogMaster.AddToLog((ulong)MILEDEX.Common.LogMaster.Filter_Calculation, String.Format("Concentration = {0} is above linearity interval {1}", concentration.ToString(), theReagent.theReagentType.GetLinearityLimit(theLinearityInterval).ToString()));
                     }
-                    return SampleStatusCode.AboveLinearityInterval;
+                    return SampleStatusCode.above_linearity_limit;
                 }
                 else if (theCheck == true)
                 {
-                    MILEDEX.Common.LogMaster.AddToLog((ulong)MILEDEX.Common.LogMaster.Details.Calculation, String.Format("{0} sample response polynomial fit has both local min and max values in X interval (0-30)", theReagent.theReagentType.theAnalyte.Code));
+                    MILEDEX.Common.LogMaster.AddToLog((ulong)MILEDEX.Common.LogMaster.Filter_Calculation, String.Format("{0} sample response polynomial fit has both local min and max values in X interval (0-30)", theReagent.theReagentType.theAnalyte.Code));
                     // When minMaxCheck is off, a curve with both extrema in range still goes on to
                     // the range checks and can come back as Measured.
                     if (minMaxCheck == true)
                     {
                         CalibrationStatus = CalibrationOutcome.CheckFailure;
-                        MILEDEX.Common.LogMaster.AddToLog((ulong)MILEDEX.Common.LogMaster.Details.Calculation, String.Format("{0} sample injection response is {1,6:f3} but failing as MinMaxCheck is ON\r\n", theReagent.theReagentType.theAnalyte.Code, Optima));
+                        MILEDEX.Common.LogMaster.AddToLog((ulong)MILEDEX.Common.LogMaster.Filter_Calculation, String.Format("{0} sample injection response is {1,6:f3} but failing as MinMaxCheck is ON\r\n", theReagent.theReagentType.theAnalyte.Code, Optima));
                         return SampleStatusCode.ReRun;
                     }
                 }
@@ -1083,34 +1083,34 @@ namespace MILEDEX.Calculations
                     correctFactor = MILEDEX.Chemistry.Unit.Convert(theAnalyte.StorageUnit, theAnalyte.CLIAUnit, theAnalyte);
                     if (concentration < MILEDEX.OSAccess.CLIA.reportableRanges.GetEvaluatedMin(AnalyteCode) / correctFactor)
                     {
-                        if (MILEDEX.Common.LogMaster.FilterIsActive((ulong)Common.LogMaster.Details.Serial))
+                        if (MILEDEX.Common.LogMaster.FilterIsActive((ulong)Common.LogMaster.Filter_Results))
                         {
-                            MILEDEX.Common.LogMaster.AddToLog((ulong)MILEDEX.Common.LogMaster.Details.Calculation, String.Format("Concentration = {0} is below reportable range {1}", concentration.ToString(), theReagent.theReagentType.theAnalyte.Code).ToString());
+                            MILEDEX.Common.LogMaster.AddToLog((ulong)MILEDEX.Common.LogMaster.Filter_Calculation, String.Format("Concentration = {0} is below reportable range {1}", concentration.ToString(), theReagent.theReagentType.theAnalyte.Code).ToString());
                         }
-                        return SampleStatusCode.BelowReportableRange;
+                        return SampleStatusCode.below_reportable_range;
                     }
                     else if (concentration > MILEDEX.OSAccess.CLIA.reportableRanges.GetEvaluatedMax(theReagent.theReagentType.theAnalyte.Code) / correctFactor)
                     {
-                        if (MILEDEX.Common.LogMaster.FilterIsActive((ulong)Common.LogMaster.Details.Serial))
+                        if (MILEDEX.Common.LogMaster.FilterIsActive((ulong)Common.LogMaster.Filter_Results))
                         {
-                            MILEDEX.Common.LogMaster.AddToLog((ulong)MILEDEX.Common.LogMaster.Details.Calculation, String.Format("Concentration = {0} is above reportable range {1}", concentration.ToString(), theReagent.theReagentType.theAnalyte.Code).ToString());
+                            MILEDEX.Common.LogMaster.AddToLog((ulong)MILEDEX.Common.LogMaster.Filter_Calculation, String.Format("Concentration = {0} is above reportable range {1}", concentration.ToString(), theReagent.theReagentType.theAnalyte.Code).ToString());
                         }
-                        return SampleStatusCode.AboveReportableRange;
+                        return SampleStatusCode.above_reportable_range;
                     }
                 }
-                if (MILEDEX.Common.LogMaster.FilterIsActive((ulong)Common.LogMaster.Details.Serial))
+                if (MILEDEX.Common.LogMaster.FilterIsActive((ulong)Common.LogMaster.Filter_Results))
                 {
-                    MILEDEX.Common.LogMaster.AddToLog((ulong)MILEDEX.Common.LogMaster.Details.Calculation, String.Format("Concentration is within limits (>{0} and <{1})", theReagent.theReagentType.GetDetectionLimit(theLinearityInterval), theReagent.theReagentType.GetLinearityLimit(theLinearityInterval)));
+                    MILEDEX.Common.LogMaster.AddToLog((ulong)MILEDEX.Common.LogMaster.Filter_Calculation, String.Format("Concentration is within limits (>{0} and <{1})", theReagent.theReagentType.GetDetectionLimit(theLinearityInterval), theReagent.theReagentType.GetLinearityLimit(theLinearityInterval)));
                 }
-                return SampleStatusCode.Measured;
+                return SampleStatusCode.measurement_OK;
             }
             else
             {
                 // A failed fit reports 0 so no computed value goes out with ReRun.
                 concentration = 0.0;
-                if (MILEDEX.Common.LogMaster.FilterIsActive((ulong)Common.LogMaster.Details.Serial))
+                if (MILEDEX.Common.LogMaster.FilterIsActive((ulong)Common.LogMaster.Filter_Results))
                 {
-                    MILEDEX.Common.LogMaster.AddToLog((ulong)MILEDEX.Common.LogMaster.Details.Calculation, "Measurement failed");
+                    MILEDEX.Common.LogMaster.AddToLog((ulong)MILEDEX.Common.LogMaster.Filter_Calculation, "Measurement failed");
                 }
                 return SampleStatusCode.ReRun;
             }

@@ -494,6 +494,12 @@ namespace MILEDEX.CannulaStop
 			return (ReagentComposite)this.MemberwiseClone();
 		}
 
+		protected override MILEDEX.ViewLibrary.DataClasses.AbstractBottleInfo DoCreateBottleInfo()
+		{
+			return new MILEDEX.ViewLibrary.DataClasses.BottleInfo_ReagentComposite()
+				{ SolutionIDCode = theReagentCompositeType.Code, analyteCode = theReagentCompositeType.theReagentType.theAnalyte.Code };
+		}
+
 		protected override bool IsSameSolutionType(MILEDEX.ViewLibrary.DataClasses.AbstractBottleInfo bottleInfo)
 		{
 			return bottleInfo is MILEDEX.ViewLibrary.DataClasses.BottleInfo_ReagentComposite

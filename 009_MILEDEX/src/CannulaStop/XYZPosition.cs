@@ -307,13 +307,13 @@ namespace MILEDEX.CannulaStop
 		{
 			switch (direction)
 			{
-				case MovementDirection.X:
+				case MovementDirection.DirectionX:
 					return XPosition;
-				case MovementDirection.Z:
+				case MovementDirection.DirectionZ:
 					return ZPosition;
-				case MovementDirection.REAGENT:
+				case MovementDirection.DirectionReaMotor:
 					return ReaPosition;
-				case MovementDirection.HATCH:
+				case MovementDirection.DirectionHatchMotor:
 					return HatchPosition;
 				default:
 					// Any direction other than X, Z, REAGENT or HATCH is rejected when reading.
@@ -326,16 +326,16 @@ namespace MILEDEX.CannulaStop
 			// An unknown direction is ignored when writing.
 			switch (direction)
 			{
-				case MovementDirection.X:
+				case MovementDirection.DirectionX:
 					XPosition = newValue;
 					break;
-				case MovementDirection.Z:
+				case MovementDirection.DirectionZ:
 					ZPosition = newValue;
 					break;
-				case MovementDirection.REAGENT:
+				case MovementDirection.DirectionReaMotor:
 					ReaPosition = newValue;
 					break;
-				case MovementDirection.HATCH:
+				case MovementDirection.DirectionHatchMotor:
 					HatchPosition = newValue;
 					break;
 			}

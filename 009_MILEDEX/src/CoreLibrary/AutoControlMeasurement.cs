@@ -1,9 +1,5 @@
 using System;
-using MILEDEX.CoreLibrary.Base;
-using MILEDEX.Common.Diagnostics;
-using MILEDEX.Common.Types;
 using MILEDEX.SeriesBase;
-using AnalyteWorker = MILEDEX.Data.AnalyteWorker;
 
 namespace MILEDEX.CoreLibrary
 {

@@ -8,11 +8,8 @@ using System.Xml;
 using MILEDEX.CannulaStop;
 using MILEDEX.Common;
 using MILEDEX.Data;
-using MILEDEX.Foundation.Data;
 using MILEDEX.SeriesBase;
-using MILEDEX.Utilities;
 using MILEDEX.ViewLibrary;
-using MILEDEX.Foundation.ProtocolCommon;
 
 namespace MILEDEX.CoreLibrary {
    /// <summary>
@@ -49,7 +46,7 @@ namespace MILEDEX.CoreLibrary {
             choosenTempFinalPath = Path.Combine(choosenTempFinalPath, GetPatientIDFolder(patientID));
             // The hidden XML subfolder is added only to final paths, and never when the media root
             // is the internal SD memory folder or the USB store.
-            if (!_removableMediaRoot.Equals("C:\\MDIA\\SDMEMORY\\") && !_removableMediaRoot.Equals(MILEDEX.Common.CommonConstants.USB_STORE) && !temporary) {
+            if (!_removableMediaRoot.Equals("C:\\PELNOVIK\\SDMEMORY\\") && !_removableMediaRoot.Equals(MILEDEX.Common.CommonConstants.USB_STORE) && !temporary) {
                if (DataStructureHidden) {
                   choosenTempFinalPath = Path.Combine(choosenTempFinalPath, XML_HIDDEN_SUBSTORE);
                }
@@ -290,10 +287,10 @@ namespace MILEDEX.CoreLibrary {
                theWriter.WriteAttributeString("final", _patientAdmission.Closed ? "Yes" : "No");
 
                switch (_patientAdmission.DataReduction) {
-                  case PatientAdmission.DataReductionState.Cannot:
+                  case PatientAdmission.DataReductionState.drsMDDataHasNOTBeenReduced:
                      theWriter.WriteAttributeString("dataHasBeenReduced", "No");
                      break;
-                  case PatientAdmission.DataReductionState.HasBeen:
+                  case PatientAdmission.DataReductionState.drsMDDataHasBeenReduced:
                      theWriter.WriteAttributeString("dataHasBeenReduced", "Yes");
                      break;
                }
@@ -350,26 +347,26 @@ namespace MILEDEX.CoreLibrary {
                                  case SampleStatusCode.undefined:
                                     theWriter.WriteElementString("Status", "undefined");
                                     break;
-                                 case SampleStatusCode.normal:
+                                 case SampleStatusCode.measurement_OK:
                                     break;
-                                 case SampleStatusCode.underRangeDetection:
+                                 case SampleStatusCode.under_detection_limit:
                                     theWriter.WriteElementString("Status", "under detection limit");
                                     break;
-                                 case SampleStatusCode.overRange:
+                                 case SampleStatusCode.above_linearity_limit:
                                     theWriter.WriteElementString("Status", "above linearity interval");
                                     break;
-                                 case SampleStatusCode.failed:
+                                 case SampleStatusCode.measurement_failed:
                                     theWriter.WriteElementString("Status", "failed");
                                     break;
-                                 case SampleStatusCode.warn:
+                                 case SampleStatusCode.above_measuring_max:
                                     break;
-                                 case SampleStatusCode.underRange:
+                                 case SampleStatusCode.below_reportable_range:
                                     theWriter.WriteElementString("Status", "below reportable range");
                                     break;
-                                 case SampleStatusCode.overRange2:
+                                 case SampleStatusCode.above_reportable_range:
                                     theWriter.WriteElementString("Status", "above reportable range");
                                     break;
-                                 case SampleStatusCode.outsideReportableRange:
+                                 case SampleStatusCode.outside_reportable_range:
                                     theWriter.WriteElementString("Status", "outside reportable range");
                                     break;
                               }
@@ -434,7 +431,7 @@ namespace MILEDEX.CoreLibrary {
                                     try {
                                        if (File.Exists(destination)) {
                                           // An existing file is only replaced when its data cannot be reduced.
-                                          if (patientAdmission.DataReduction != MILEDEX.Data.PatientAdmission.DataReductionState.Cannot) {
+                                          if (patientAdmission.DataReduction != MILEDEX.Data.PatientAdmission.DataReductionState.drsMDDataHasNOTBeenReduced) {
                                              continue;
                                           } else {
                                              File.Delete(destination);
@@ -447,7 +444,7 @@ namespace MILEDEX.CoreLibrary {
                                           // since destination already contains it. It is made
                                           // hidden only when the media is not the internal SD
                                           // folder or the USB store.
-                                          CheckXMLHiddenDirectory(Path.GetDirectoryName(destination), false, !_removableMediaRoot.Equals("C:\\MDIA\\SDMEMORY\\") && !_removableMediaRoot.Equals(MILEDEX.Common.CommonConstants.USB_STORE));
+                                          CheckXMLHiddenDirectory(Path.GetDirectoryName(destination), false, !_removableMediaRoot.Equals("C:\\PELNOVIK\\SDMEMORY\\") && !_removableMediaRoot.Equals(MILEDEX.Common.CommonConstants.USB_STORE));
 
                                           // OpenWrite does not truncate an existing file. Any
                                           // existing file has already been deleted above, so no

@@ -4,8 +4,6 @@ using System.Collections;
 using MILEDEX.CannulaStop;
 using MILEDEX.Data;
 using MILEDEX.SeriesBase;
-using MILEDEX.ThreadSavety;
-using MILEDEX.Utilities;
 using MILEDEX.ViewLibrary;
 
 
@@ -207,7 +205,7 @@ namespace MILEDEX.CoreLibrary {
            B = 0;
            C = 0;
            D = 0;
-            return SampleStatusCode.failed;
+            return SampleStatusCode.measurement_failed;
         }
         /// <summary>
         /// Calculate concentration from values. This implementation, used by AS 341 and 359, is straight-forward some simple "type-conversion" with fixed offset.
@@ -221,7 +219,7 @@ namespace MILEDEX.CoreLibrary {
             B = 0;
             C = 0;
             D = 0;
-            return SampleStatusCode.failed;
+            return SampleStatusCode.measurement_failed;
         }
         #endregion
         #region "Thread-Safe wrappers"

@@ -1,10 +1,6 @@
 using System;
 using MILEDEX.CoreLibrary;
-using MILEDEX.CoreLibrary.Base;
-using MILEDEX.Common.Diagnostics;
-using MILEDEX.Common.Types;
 using MILEDEX.ViewLibrary.Enumerations;
-using cfg;
 
 namespace MILEDEX.CoreLibrary
 {

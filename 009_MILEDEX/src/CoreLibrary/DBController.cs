@@ -19,6 +19,7 @@ using MILEDEX.Common;
 using MILEDEX.ViewLibrary.DataClasses;
 using MILEDEX.RennodexErrors;
 using MILEDEX.ViewLibrary.Enumerations;
+using Delegates = MILEDEX.ViewLibrary.Delegates;
 
 namespace MILEDEX.CoreLibrary
 {
@@ -1305,17 +1306,17 @@ namespace MILEDEX.CoreLibrary
 				i = rdr.GetOrdinal("MDDataReduced");
 				if (rdr.IsDBNull(i))
 				{
-					pe.DataReduction = PatientAdmission.DataReductionState.unknown;
+					pe.DataReduction = PatientAdmission.DataReductionState.drsUnknown;
 				}
 				else
 				{
 					if (rdr.GetBoolean(i))
 					{
-						pe.DataReduction = PatientAdmission.DataReductionState.reduced;
+						pe.DataReduction = PatientAdmission.DataReductionState.drsMDDataHasBeenReduced;
 					}
 					else
 					{
-						pe.DataReduction = PatientAdmission.DataReductionState.notReduced;
+						pe.DataReduction = PatientAdmission.DataReductionState.drsMDDataHasNOTBeenReduced;
 					}
 				}
 			}
@@ -1441,11 +1442,11 @@ namespace MILEDEX.CoreLibrary
 						aReagType.NoOfMeasurements = (uint)rdr.GetInt32(rdr.GetOrdinal("NoOfMeasurements"));
 						if (rdr.GetBoolean(rdr.GetOrdinal("WavelengthVIS")))
 						{
-							aReagType.usedWavelength = WavelengthNames.wavelengthVIS;
+							aReagType.usedWavelength = WavelengthNames.WavelengthVIS;
 						}
 						else
 						{
-							aReagType.usedWavelength = WavelengthNames.wavelengthUV;
+							aReagType.usedWavelength = WavelengthNames.WavelengthUV;
 						}
 						// Interval columns hold TimeSpan ticks.
 						aReagType.CalibrationInterval = new TimeSpan(rdr.GetInt64(rdr.GetOrdinal("CalibrationInterval")));
@@ -1858,16 +1859,16 @@ namespace MILEDEX.CoreLibrary
             switch (remoteDataClientExportProtocol)
             {
                 case 0:
-                    remoteExportProtocol = ExportProtocolEnum.first_generation;
+                    remoteExportProtocol = ExportProtocolEnum.XML;
                     break;
                 case 1:
-                    remoteExportProtocol = ExportProtocolEnum.route_57_safety_stock;
+                    remoteExportProtocol = ExportProtocolEnum.ASTM;
                     break;
                 case 2:
-                    remoteExportProtocol = ExportProtocolEnum.second_generation;
+                    remoteExportProtocol = ExportProtocolEnum.MILEDEX_EXT;
                     break;
                 default:
-                    remoteExportProtocol = ExportProtocolEnum.first_generation;
+                    remoteExportProtocol = ExportProtocolEnum.XML;
                     break;
             }
 
@@ -3876,10 +3877,10 @@ namespace MILEDEX.CoreLibrary
 		{
 			switch (wavelength)
 			{
-				case Commands.WavelengthNames.wavelengthVIS:
+				case Commands.WavelengthNames.WavelengthVIS:
 					this.theRennodexDBAdmin.UpdateMachine(MILEDEX.DeviceProxies.Machine.GetUniqueInstance().SerialNo, "OffsetVIS", SqlDbType.Int, newOffset);
 					break;
-				case Commands.WavelengthNames.wavelengthUV:
+				case Commands.WavelengthNames.WavelengthUV:
 					this.theRennodexDBAdmin.UpdateMachine(MILEDEX.DeviceProxies.Machine.GetUniqueInstance().SerialNo, "OffsetUV", SqlDbType.Int, newOffset);
 					break;
 			}
@@ -3934,13 +3935,13 @@ namespace MILEDEX.CoreLibrary
             int exportProtocolId = 0;
             switch(epe)
             {
-                case ExportProtocolEnum.first_generation:
+                case ExportProtocolEnum.XML:
                     exportProtocolId = 0;
                     break;
-                case ExportProtocolEnum.route_57_safety_stock:
+                case ExportProtocolEnum.ASTM:
                     exportProtocolId = 1;
                     break;
-                case ExportProtocolEnum.second_generation:
+                case ExportProtocolEnum.MILEDEX_EXT:
                     exportProtocolId = 2;
                     break;
                 default:

@@ -5,14 +5,13 @@ using Common = MILEDEX.Common;
 using Data = MILEDEX.Data;
 using SeriesBase = MILEDEX.SeriesBase;
 using ViewLibrary = MILEDEX.ViewLibrary;
-using PresentationLibrary = MILEDEX.PresentationLibrary;
+using PresentationLibrary = MILEDEX.CoreLibrary;
 
 using Chemistry = MILEDEX.Chemistry;
 
 using System.Threading;
 using System.Windows.Forms;
 using MILEDEX.CannulaStop;
-using MILEDEX.Attributes;
 using MILEDEX.ViewLibrary.Enumerations;
 
 namespace MILEDEX.CoreLibrary
@@ -236,6 +235,7 @@ namespace MILEDEX.CoreLibrary
         private event PresentationLibrary.SendMDVialMeasurements OnSendTextToRemote;
 
         private IDataServerTCP theDataServerTcp = null;
+        private DataRequestServer theDataRequestServer = null;
 
         private List<SeriesBase.EventSeries> theEventSeries = new List<SeriesBase.EventSeries>();
         internal bool IncludeAllAdmissionsForPatient = true;
@@ -263,6 +263,8 @@ namespace MILEDEX.CoreLibrary
             {
                 theDataServerTcp.Close();
             }
+            if (theDataRequestServer != null)
+                theDataRequestServer.Close();
         }
 
         /// <summary>
@@ -286,8 +288,16 @@ namespace MILEDEX.CoreLibrary
                     OnSendNewAdmission -= new PresentationLibrary.SendNewAdmissionDelegate(theDataServerTcp.SendNewAdmission);
                     OnSendAllEvents -= new PresentationLibrary.SendAllEventsDelegate(theDataServerTcp.SendAllEvents);
                     OnSendTextToRemote -= new PresentationLibrary.SendMDVialMeasurements(theDataServerTcp.SendTextToRemote);
+                    OnSendEvent -= new PresentationLibrary.SendEventDelegate(theDataServerTcp.SendEvent);
+                    OnSendEventDelete -= new PresentationLibrary.SendEventDelegate(theDataServerTcp.SendEventDelete);
+                    OnSendEventModify -= new PresentationLibrary.SendEventModifyDelegate(theDataServerTcp.SendEventModify);
                 }
                 theDataServerTcp = null;
+            }
+            if (theDataRequestServer != null)
+            {
+                theDataRequestServer.Close();
+                theDataRequestServer = null;
             }
 
             // A null or empty remoteClient leaves no server connected, yet the setting is still
@@ -296,7 +306,7 @@ namespace MILEDEX.CoreLibrary
             {
                 switch (eProt)
                 {
-                    case MILEDEX.ViewLibrary.Enumerations.ExportProtocolEnum.CMAext:
+                    case MILEDEX.ViewLibrary.Enumerations.ExportProtocolEnum.MILEDEX_EXT:
                         theDataServerTcp = new DataServerMiledexExt(remoteClient, port);
                         break;
                     case MILEDEX.ViewLibrary.Enumerations.ExportProtocolEnum.ASTM:
@@ -305,6 +315,8 @@ namespace MILEDEX.CoreLibrary
                     // Any protocol other than CMAext and ASTM falls back to XML.
                     default:
                         theDataServerTcp = new DataServerXML(remoteClient, port);
+                        // The XML client may also ask for data (active patients, admissions) on the same port.
+                        theDataRequestServer = new DataRequestServer(port, this);
                         break;
 
                 }
@@ -316,6 +328,9 @@ namespace MILEDEX.CoreLibrary
                 OnSendNewAdmission += new PresentationLibrary.SendNewAdmissionDelegate(theDataServerTcp.SendNewAdmission);
                 OnSendAllEvents += new PresentationLibrary.SendAllEventsDelegate(theDataServerTcp.SendAllEvents);
                 OnSendTextToRemote += new PresentationLibrary.SendMDVialMeasurements(theDataServerTcp.SendTextToRemote);
+                OnSendEvent += new PresentationLibrary.SendEventDelegate(theDataServerTcp.SendEvent);
+                OnSendEventDelete += new PresentationLibrary.SendEventDelegate(theDataServerTcp.SendEventDelete);
+                OnSendEventModify += new PresentationLibrary.SendEventModifyDelegate(theDataServerTcp.SendEventModify);
             }
             theMachine.theDBController.UpdateRemoteDataClient(remoteClient, port, eProt);
         }
@@ -1017,6 +1032,124 @@ namespace MILEDEX.CoreLibrary
             finally
             {
                 updateSemaphore.ReleaseMutex();
+            }
+        }
+        internal void ModifyEvent(MILEDEX.SeriesBase.PatientIdentifier patIdent, DateTime timestamp, string text, DateTime newTimestamp, string newText)
+        {
+            ChangeEvent(patIdent, timestamp, text, false, newTimestamp, newText);
+        }
+
+        internal bool DeleteEvent(MILEDEX.SeriesBase.PatientIdentifier patIdent, DateTime timestamp, string text)
+        {
+            return ChangeEvent(patIdent, timestamp, text, true, timestamp, null);
+        }
+
+        /// <summary>
+        /// Deletes or modifies an event the way AddEvent adds one: in the database for the patient's
+        /// active admission, in the event series in memory, and at the connected data server.
+        /// </summary>
+        private bool ChangeEvent(MILEDEX.SeriesBase.PatientIdentifier patIdent, DateTime timestamp, string text, bool delete, DateTime newTimestamp, string newText)
+        {
+            bool done = false;
+            MILEDEX.Data.PatientAdmission tmpPatAdmission = null;
+            updateSemaphore.WaitOne();
+            try
+            {
+                foreach (MILEDEX.Data.PatientAdmission pa in this.ActivePatientAdmissions)
+                {
+                    if (patIdent.Equals(pa.PatientID))
+                    {
+                        done = delete ? DBController.GetUniqueInstance().DeleteEvent(pa.IdentityDB, timestamp, text)
+                                      : DBController.GetUniqueInstance().ModifyEvent(pa.IdentityDB, timestamp, text, newTimestamp, newText);
+                        tmpPatAdmission = pa;
+                        break;
+                    }
+                }
+                foreach (SeriesBase.EventSeries es in this.theEventSeries)
+                {
+                    if (es.thePatientIdentifier.Equals(patIdent))
+                    {
+                        es.BeginLock();
+                        for (int i = es.theEventPoints.Count - 1; i >= 0; i--)
+                        {
+                            SeriesBase.EventPoint ep = (SeriesBase.EventPoint)es.theEventPoints[i];
+                            if (ep.Time == timestamp && ep.EventText == text)
+                            {
+                                if (delete)
+                                    es.theEventPoints.RemoveAt(i);
+                                else
+                                {
+                                    ep.Time = newTimestamp;
+                                    ep.EventText = newText;
+                                }
+                                break;
+                            }
+                        }
+                        es.Sort();
+                        es.EndLock();
+                        break;
+                    }
+                }
+
+                if (tmpPatAdmission != null)
+                {
+                    if (delete && OnSendEventDelete != null)
+                        OnSendEventDelete(null, tmpPatAdmission, timestamp, text);
+                    if (!delete && OnSendEventModify != null)
+                        OnSendEventModify(null, tmpPatAdmission, timestamp, text, newText);
+                }
+                return done;
+            }
+            finally
+            {
+                updateSemaphore.ReleaseMutex();
+            }
+        }
+
+        /// <summary>
+        /// Stores a patient sample result, adds the point to the patient's series in memory and sends
+        /// it to the connected data server.
+        /// </summary>
+        internal void AddMDMeasurement(int recordingIdentityDB, Calibration theCalibration, string analyteCode, string analyteUnit, DateTime measurementTime, DateTime injectionTime, uint attempt, string vialID, int vialNr, string operatorIdentity, double concentration, SeriesBase.SampleStatusCode measurementStatus, uint waterValue, uint offset, double A, double B, double C, double D, uint[] samples, uint[] times)
+        {
+            DBController.GetUniqueInstance().AddMDMeasurement(recordingIdentityDB, theCalibration, measurementTime, injectionTime, attempt, vialID, concentration, measurementStatus, waterValue, offset, A, B, C, D, samples, times);
+            MILEDEX.Data.PatientAdmission patAdm = null;
+            MILEDEX.Data.Patient pat = null;
+            string catheterLocation = "";
+            updateSemaphore.WaitOne();
+            try
+            {
+                MILEDEX.Data.Recording aRecording = InternalGetRecording(recordingIdentityDB);
+                if (aRecording != null)
+                {
+                    catheterLocation = aRecording.CatheterLocation;
+                    patAdm = GetActivePatientAdmissionFromIdentityDB(aRecording.AdmissionCodeDB);
+                }
+                if (patAdm != null)
+                {
+                    pat = GetActivePatientFromId(patAdm.PatientID);
+                    MILEDEX.Data.ConcreteSeries aSeries = GetSeriesCreateIfNeeded(CreatePatientIdentifier(patAdm), catheterLocation, analyteCode);
+                    aSeries.BeginLock();
+                    try
+                    {
+                        double analyteFactor = Chemistry.Unit.Convert(aSeries.theAnalyte.StorageUnit, aSeries.theAnalyte.PresentationUnit, aSeries.theAnalyte);
+                        aSeries.theXYPoints.Add(new SeriesBase.XYPointMD(measurementTime, analyteFactor * concentration, analyteUnit, attempt, measurementStatus, recordingIdentityDB, vialID));
+                        aSeries.Sort();
+                    }
+                    finally
+                    {
+                        aSeries.EndLock();
+                    }
+                }
+            }
+            finally
+            {
+                updateSemaphore.ReleaseMutex();
+            }
+            lock (this)
+            {
+                if (OnSendMDMeasurement != null && patAdm != null)
+                    OnSendMDMeasurement(pat, patAdm, analyteCode, analyteUnit, Chemistry.Analyte.GetAnalyteFromCode(analyteCode).PresentationUnit.Name, catheterLocation, measurementTime, attempt, false, vialID, vialNr, operatorIdentity, concentration, measurementStatus, waterValue, offset, samples);
             }
         }
         /// <summary>

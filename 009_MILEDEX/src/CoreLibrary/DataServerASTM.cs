@@ -1,7 +1,6 @@
 using System;
 using MILEDEX.Common;
 using MILEDEX.ViewLibrary.Enumerations;
-using MILEDEX.ViewLibrary.ViewDTO;
 using MILEDEX.Chemistry;
 using MILEDEX.SeriesBase;
 using MILEDEX.Data;
@@ -222,10 +221,10 @@ namespace MILEDEX.CoreLibrary
 			string errorString = "";
 			switch (resultStatus)
 			{
-				case SampleStatusCode.Undefined:
+				case SampleStatusCode.undefined:
 					errorString = "Undefined";
 					break;
-				case SampleStatusCode.Normal:
+				case SampleStatusCode.measurement_OK:
 					// For a normal status, the auto-control verdict replaces "OK" when it is set.
 					errorString = "OK";
 					// work with AutoControl
@@ -240,29 +239,29 @@ namespace MILEDEX.CoreLibrary
 						case AutoControlResultEnum.TooHigh:
 							errorString = "Too High";
 							break;
-						case AutoControlResultEnum.CannotEvaluate:
+						case AutoControlResultEnum.NotMeasuredYet:
 							errorString = "Measurement Failed, Result Unknown";
 							break;
 						default:
 							break;
 					}
 					break;
-				case SampleStatusCode.DL:
+				case SampleStatusCode.under_detection_limit:
 					errorString = "DL";
 					break;
-				case SampleStatusCode.LL:
+				case SampleStatusCode.above_linearity_limit:
 					errorString = "LL";
 					break;
-				case SampleStatusCode.LessThan:
+				case SampleStatusCode.measurement_failed:
 					errorString = "Less than";
 					break;
-				case SampleStatusCode.AboveReportableRange:
+				case SampleStatusCode.above_reportable_range:
 					errorString = "above reportable range";
 					break;
-				case SampleStatusCode.BelowReportableRange:
+				case SampleStatusCode.below_reportable_range:
 					errorString = "below reportable range";
 					break;
-				case SampleStatusCode.OutsideReportableRange:
+				case SampleStatusCode.outside_reportable_range:
 					errorString = "outside reportable range";
 					break;
 				default:
@@ -296,7 +295,7 @@ namespace MILEDEX.CoreLibrary
 			}
             // Any calibration outcome other than Success overrides the OK/Fail text with the
             // outcome's enum name.
-            if (calibrationOutcome != CalibrationOutcome.Success)
+            if (calibrationOutcome != CalibrationOutcome.Approved)
                 errorString = calibrationOutcome.ToString();
 
             sWrt.WriteLine(string.Format(RESULT_RECORD,
@@ -422,6 +421,11 @@ namespace MILEDEX.CoreLibrary
 		public override void SendTextToRemote(string totalMessage, int timeout)
 		{
 			DoSendText(totalMessage,timeout);
+		}
+
+		public override void SendAllEvents(Patient pat, PatientAdmission patAdm, string totalText)
+		{
+			DoSendText(totalText);
 		}
 
 		/// <summary>

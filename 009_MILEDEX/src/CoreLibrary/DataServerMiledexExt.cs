@@ -5,9 +5,7 @@ using System.Text;
 using MILEDEX.Common;
 using MILEDEX.Chemistry;
 using MILEDEX.ViewLibrary;
-using MILEDEX.Controlling;
 using MILEDEX.ViewLibrary.Enumerations;
-using MILEDEX.ViewLibrary.ViewDTO;
 using MILEDEX.SeriesBase;
 using MILEDEX.Data;
 
@@ -93,16 +91,18 @@ namespace MILEDEX.CoreLibrary
 
 		internal DataServerMiledexExt(string remoteClient,int port) : base (remoteClient,port)
 		{
-			// The file contents replace the default wrappers unconditionally, so a missing or
-			// empty file leaves the framing empty.
-			StartWrapper = ReadFileToEnd(START_WRAPPER_FILENAME);
-			StopWrapper  = ReadFileToEnd(STOP_WRAPPER_FILENAME);
+			// A wrapper file with content replaces the default wrapper; a missing or empty file
+			// keeps the default framing.
+			string startWrapper = ReadFileToEnd(START_WRAPPER_FILENAME);
+			string stopWrapper  = ReadFileToEnd(STOP_WRAPPER_FILENAME);
+			if (startWrapper.Length > 0) StartWrapper = startWrapper;
+			if (stopWrapper.Length > 0) StopWrapper = stopWrapper;
 			theSender.SetRemoteHost(remoteClient,port,"");
 		}
 
 		public override ExportProtocolEnum GetExportProtocol()
 		{
-			return ExportProtocolEnum.CMAEXTENSION;
+			return ExportProtocolEnum.MILEDEX_EXT;
 		}
 
 		private void Wrap(Wrapee method,object[] args)
@@ -318,6 +318,10 @@ namespace MILEDEX.CoreLibrary
 		}
 
 		public override void SendEvent(Patient pat, PatientAdmission patAdm, DateTime eventTime, string eventText)
+		{
+		}
+
+		public override void SendAllEvents(Patient pat, PatientAdmission patAdm, string totalText)
 		{
 		}
 

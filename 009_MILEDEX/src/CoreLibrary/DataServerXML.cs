@@ -5,11 +5,8 @@ using System.Xml;
 using MILEDEX.Data;
 using MILEDEX.Common;
 
-using MILEDEX.ViewLibrary.Forms;
-using MILEDEX.ViewLibrary.Interface;
 using MILEDEX.ViewLibrary.Enumerations;
 
-using MILEDEX.CLIAControl;
 using MILEDEX.SeriesBase;
 using MILEDEX.Chemistry;
 
@@ -47,7 +44,7 @@ namespace MILEDEX.CoreLibrary
 
 		public override ExportProtocolEnum GetExportProtocol()
 		{
-			return ExportProtocolEnum.Xml;
+			return ExportProtocolEnum.XML;
 		}
 
 		//=====================================  
@@ -163,15 +160,15 @@ namespace MILEDEX.CoreLibrary
 			switch(measurementStatus)
             {
             case SampleStatusCode.undefined:			xWtr.WriteElementString("Status", "undefined"); break;
-            case SampleStatusCode.OK:					/* do not show OK*/ break;
-            case SampleStatusCode.underDetLimit:		xWtr.WriteElementString("Status", "under detection limit"); break;
-            case SampleStatusCode.aboveLinInterval:		xWtr.WriteElementString("Status", "above linearity interval"); break;
-			case SampleStatusCode.measFailed:			xWtr.WriteElementString("Status", "failed"); break;
+            case SampleStatusCode.measurement_OK:					/* do not show OK*/ break;
+            case SampleStatusCode.under_detection_limit:		xWtr.WriteElementString("Status", "under detection limit"); break;
+            case SampleStatusCode.above_linearity_limit:		xWtr.WriteElementString("Status", "above linearity interval"); break;
+			case SampleStatusCode.measurement_failed:			xWtr.WriteElementString("Status", "failed"); break;
 
-			case SampleStatusCode.FluorTooDark:			/* do not show OK*/ break;
-            case SampleStatusCode.belowReportableRange:	xWtr.WriteElementString("Status", "below reportable range"); break;
-            case SampleStatusCode.aboveReportableRange:	xWtr.WriteElementString("Status", "above reportable range"); break;
-            case SampleStatusCode.outsideReportableRange:xWtr.WriteElementString("Status", "outside reportable range"); break;
+			case SampleStatusCode.above_measuring_max:			/* do not show OK*/ break;
+            case SampleStatusCode.below_reportable_range:	xWtr.WriteElementString("Status", "below reportable range"); break;
+            case SampleStatusCode.above_reportable_range:	xWtr.WriteElementString("Status", "above reportable range"); break;
+            case SampleStatusCode.outside_reportable_range:xWtr.WriteElementString("Status", "outside reportable range"); break;
             }
 			
 			// Zero means "not available", so the element is left out.
@@ -275,28 +272,28 @@ namespace MILEDEX.CoreLibrary
 			case SampleStatusCode.undefined: 
 				xWtr.WriteElementString("Status", "undefined"); 
 				break;
-			case SampleStatusCode.OK: 
+			case SampleStatusCode.measurement_OK: 
 				/* do not show OK*/
 				break;
-			case SampleStatusCode.underDetLimit: 
+			case SampleStatusCode.under_detection_limit: 
 				xWtr.WriteElementString("Status", "under detection limit"); 
 				break;
-			case SampleStatusCode.aboveLinInterval: 
+			case SampleStatusCode.above_linearity_limit: 
 				xWtr.WriteElementString("Status", "above linearity interval"); 
 				break;
-			case SampleStatusCode.measFailed: 
+			case SampleStatusCode.measurement_failed: 
 				xWtr.WriteElementString("Status", "failed"); 
 				break;
-			case SampleStatusCode.FluorTooDark:
+			case SampleStatusCode.above_measuring_max:
 				/* do not show OK*/
 				break;
-			case SampleStatusCode.belowReportableRange:	
+			case SampleStatusCode.below_reportable_range:	
 				xWtr.WriteElementString("Status", "below reportable range"); 
 				break;
-			case SampleStatusCode.aboveReportableRange:	
+			case SampleStatusCode.above_reportable_range:	
 				xWtr.WriteElementString("Status", "above reportable range"); 
 				break;
-			case SampleStatusCode.outsideReportableRange:
+			case SampleStatusCode.outside_reportable_range:
 				xWtr.WriteElementString("Status", "outside reportable range"); 
 				break;
 			}
@@ -373,7 +370,7 @@ namespace MILEDEX.CoreLibrary
 			// Any AutoControlResultEnum value not listed here writes no AutoControlResult element.
 			switch(controlResult)
 			{
-				case AutoControlResultEnum.Unknown:
+				case AutoControlResultEnum.NotMeasuredYet:
 					xWtr.WriteElementString("AutoControlResult", "Unknown");
 					break;
 				case AutoControlResultEnum.OK:
@@ -393,16 +390,16 @@ namespace MILEDEX.CoreLibrary
 			case SampleStatusCode.undefined: 
 				xWtr.WriteElementString("Status", "undefined"); 
 				break;
-			case SampleStatusCode.OK: 
+			case SampleStatusCode.measurement_OK: 
 				/* do not show OK*/
 				break;
-			case SampleStatusCode.underDetLimit: 
+			case SampleStatusCode.under_detection_limit: 
 				xWtr.WriteElementString("Status", "under detection limit"); 
 				break;
-			case SampleStatusCode.aboveLinInterval: 
+			case SampleStatusCode.above_linearity_limit: 
 				xWtr.WriteElementString("Status", "above linearity interval"); 
 				break;
-			case SampleStatusCode.measFailed: 
+			case SampleStatusCode.measurement_failed: 
 				xWtr.WriteElementString("Status", "failed"); 
 				break;
 

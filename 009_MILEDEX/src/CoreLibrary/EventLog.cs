@@ -1,10 +1,4 @@
 using System;
-using MILEDEX.CoreLibrary.Base;
-using MILEDEX.Common.Diagnostics;
-using MILEDEX.Common.Types;
-using MILEDEX.Configuration;
-using PatientWorker = MILEDEX.Data.PatientWorker;
-using PatientAdmissionWorker = MILEDEX.Data.PatientAdmissionWorker;
 using MILEDEX.Data;
 
 namespace MILEDEX.CoreLibrary

@@ -14,4 +14,12 @@ namespace MILEDEX.CoreLibrary
 		recovered_but_OK = 1
 	}
 
+	/// <summary>
+	/// Error codes of the board that the core tells apart: the waste (return) pump reports 83 when
+	/// the wash bin did not empty in time (015 RENNODEX_API.RunWastePump).
+	/// </summary>
+	internal enum HardwareOutErrors
+	{
+		RETURN_PUMP_TIMEOUT = 83
+	}
 }

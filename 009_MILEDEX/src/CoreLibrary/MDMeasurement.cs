@@ -1,7 +1,4 @@
 using System;
-using MILEDEX.CoreLibrary.Base;
-using MILEDEX.Common.Diagnostics;
-using MILEDEX.Common.Types;
 using MILEDEX.SeriesBase;
 
 namespace MILEDEX.CoreLibrary

@@ -34,8 +34,8 @@ namespace MILEDEX.CoreLibrary
             HardwareAdapter.RunCommand(aCommand);
             // Successful commands are logged only when the array category is set in the filter
             // mask.
-            if ((Common.LogMaster.fFilterMask & (ulong)Common.LogMaster.Category.c_Array) > 0)
-            { Common.LogMaster.AddToLogXml((ulong)Common.LogMaster.Category.c_Array, aCommand.CreateLogEntryXml()); }
+            if ((Common.LogMaster.fFilterMask & (ulong)Common.LogMaster.Filter_Echo_Commands) > 0)
+            { Common.LogMaster.AddToLogXml((ulong)Common.LogMaster.Filter_Echo_Commands, aCommand.CreateLogEntryXml()); }
         }
 
         internal void RunCommand(Commands.Command aCommand, uint noOfRetries, ref HardwareCommandResult cmdRes, bool automaticalErrorReport)
@@ -48,14 +48,14 @@ namespace MILEDEX.CoreLibrary
                 {
                     // A success after a failure marks the result as recovered only if no worse
                     // result was already set.
-                    if (i > 0 && cmdRes == HardwareCommandResult.success)
+                    if (i > 0 && cmdRes == HardwareCommandResult.All_OK)
                         cmdRes = HardwareCommandResult.recovered_but_OK;
                     return;
                 }
                 else
                 {
                     // Every failed attempt is logged as an error, not just the last one.
-                    Common.LogMaster.AddToLogXml((ulong)Common.LogMaster.Category.c_Error, aCommand.CreateLogEntryXml());  // error on array-command 
+                    Common.LogMaster.AddToLogXml((ulong)Common.LogMaster.Filter_COMMAND_ERROR, aCommand.CreateLogEntryXml());  // error on array-command 
                     if (aCommand.AddErrorToServiceLog())
                         Common.LogMaster.AppendServiceLog(String.Format("{0}\t{1}\t{2}", DateTime.Now.ToString("yyMMdd HH:mm"), aCommand.MethodNo, aCommand.errorcode));
                 }

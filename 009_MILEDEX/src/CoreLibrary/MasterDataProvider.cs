@@ -2,19 +2,8 @@ using System.Data.SqlServerCe;
 using System.Security.Cryptography;
 using System.Windows.Forms;
 
-using MILEDEX.Common.Diagnostics;
-using MILEDEX.Common.Types;
-using MILEDEX.CoreLibrary.Base;
-using OSAccess;
 using Microsoft.Win32;
-using MILEDEX.DBLibrary;
 using MILEDEX.Production;
-using EntityWorker = MILEDEX.Data.EntityWorker;
-using UserWorker = MILEDEX.Data.UserWorker;
-using SettingWorker = MILEDEX.Data.SettingWorker;
-using PatientWorker = MILEDEX.Data.PatientWorker;
-using PatientAdmissionWorker = MILEDEX.Data.PatientAdmissionWorker;
-using MasterDataWorker = MILEDEX.Data.MasterDataWorker;
 
 namespace MILEDEX.CoreLibrary
 {

@@ -53,11 +53,11 @@ namespace MILEDEX.CoreLibrary
                         // state.
                         switch (patientAdmission.DataReduction)
                         {
-                            case PatientAdmission.DataReductionState.none:
+                            case PatientAdmission.DataReductionState.drsMDDataHasNOTBeenReduced:
                                 theWriter.WriteAttributeString(XML_TAG_Admission_DataHasBeenReduced, "No");
                                 break;
 
-                            case PatientAdmission.DataReductionState.hasBeenReduced:
+                            case PatientAdmission.DataReductionState.drsMDDataHasBeenReduced:
                                 theWriter.WriteAttributeString(XML_TAG_Admission_DataHasBeenReduced, "Yes");
                                 break;
                         }
@@ -388,7 +388,7 @@ namespace MILEDEX.CoreLibrary
                                                 // The note is set after the row exists, because it
                                                 // needs the IdentityDB returned by
                                                 // AddPatientAdmission.
-                                                _ = dbController.SetAdmissionNote(admission.IdentityDB, admission.Note);
+                                                dbController.SetAdmissionNote(admission.IdentityDB, admission.Note);
                                             }
 
                                             recording = new Recording();
@@ -614,7 +614,7 @@ namespace MILEDEX.CoreLibrary
                                         // passed for both time arguments.
                                         if (!measurementWritten)
                                         {
-                                            _ = dbController.AddMDMeasurement(recording!.IdentityDB, null, point!.Time, point.Time, point.AttemptNo, point.VialID, point.Concentration, point.SampleStatus);
+                                            dbController.AddMDMeasurement(recording!.IdentityDB, null, point!.Time, point.Time, point.AttemptNo, point.VialID, point.Concentration, point.SampleStatus, 0, 0, 0, 0, 0, 0, null, null);
                                             point.RecordingIdentityDB = recording.IdentityDB;
                                             measurementWritten = true;
                                         }
@@ -785,9 +785,8 @@ namespace MILEDEX.CoreLibrary
             string[]? folders = fullFileName.Split(new char[] { '\\' });
             if (fullFileName.ToUpper().StartsWith("C:\\PELNOVIK\\SDMEMORY"))
             {
-                // Only the first path segment is checked here. For example,
-                // "C:\PELNOVIK\SDMEMORY\x\" checks "C:".
-                return Directory.Exists(folders[0]);
+                // The SD memory folder itself: "C:\PELNOVIK\SDMEMORY\x\" checks "C:\PELNOVIK\SDMEMORY".
+                return Directory.Exists(string.Join("\\", folders, 0, 3));
             }
             else if (folders[0].ToUpper().Equals(CommonConstants.USB_STORE.ToUpper().Trim('\\')))
             {

@@ -196,7 +196,7 @@ namespace MILEDEX.CoreLibrary
         {
             // A missing "final" attribute counts as final, and the reduction state stays unknown.
             final = true;
-            dataReduction = PatientAdmission.DataReductionState.unknown;
+            dataReduction = PatientAdmission.DataReductionState.drsUnknown;
 
             int maxAttributeCount = 2;  // number of possible attributes (final / dataHasBeenReduced)  
             if (theReader.MoveToFirstAttribute())
@@ -217,8 +217,8 @@ namespace MILEDEX.CoreLibrary
                         {
                             // Values other than Yes and No leave the state unknown but still count
                             // as seen.
-                            case ADMISSION_DATA_HAS_BEEN_REDUCED_CODE_Yes: dataReduction = PatientAdmission.DataReductionState.yes; break;
-                            case ADMISSION_DATA_HAS_BEEN_REDUCED_CODE_No: dataReduction = PatientAdmission.DataReductionState.no; break;
+                            case ADMISSION_DATA_HAS_BEEN_REDUCED_CODE_Yes: dataReduction = PatientAdmission.DataReductionState.drsMDDataHasBeenReduced; break;
+                            case ADMISSION_DATA_HAS_BEEN_REDUCED_CODE_No: dataReduction = PatientAdmission.DataReductionState.drsMDDataHasNOTBeenReduced; break;
                         }
                         maxAttributeCount -= 1;
                     }
@@ -400,9 +400,9 @@ namespace MILEDEX.CoreLibrary
                                     // Works on the raw text, so only the exact spelling with
                                     // double quotes on a single line is found. Only the first
                                     // occurrence is changed.
-                                    if (!foundMarker && line.IndexOf("Admission final=\"No\"") > -1)
+                                    if (!foundMarker && line.IndexOf(final ? "Admission final=\"No\"" : "Admission final=\"Yes\"") > -1)
                                     {
-                                        line = line.Replace("Admission final=\"No\"", "Admission final=\"Yes\"");
+                                        line = final ? line.Replace("Admission final=\"No\"", "Admission final=\"Yes\"") : line.Replace("Admission final=\"Yes\"", "Admission final=\"No\"");
                                         foundMarker = true;
                                     }
                                     // WriteLine uses the platform newline, so line endings in the

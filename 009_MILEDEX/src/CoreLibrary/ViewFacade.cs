@@ -346,15 +346,15 @@ namespace MILEDEX.CoreLibrary
             // An unlisted hardware version leaves MachineVersion at its default value.
             switch(theMachine.Hardware)
             {
-                case RENNODEXHardwareVersion.RENNODEX_v1_0:
+                case RENNODEXHardwareVersion.hwvOldRENNODEX:
                     hw.MachineVersion = MachineHardwareEnum.RENNODEX;
                     break;
 
-                case RENNODEXHardwareVersion.FORSCUS_v2_0:
+                case RENNODEXHardwareVersion.hwvFORSCUS:
                     hw.MachineVersion = MachineHardwareEnum.FORSCUS;
                     break;
 
-                case RENNODEXHardwareVersion.FORSCUS_v2_5:
+                case RENNODEXHardwareVersion.hwvNewRENNODEX:
                     hw.MachineVersion = MachineHardwareEnum.FORSCUS_w_extended_x;
                     break;
 
@@ -444,7 +444,7 @@ namespace MILEDEX.CoreLibrary
         /// <summary> Method to open the vial rack </summary>
         public void OpenVialRack()
         {
-            DoMoveRack(RackModule.VialRack, true, null);
+            DoMoveRack(RackModule.Vial, true, null);
         }
 
         /// <summary> Method to cancel closing the vial rack </summary>
@@ -459,13 +459,13 @@ namespace MILEDEX.CoreLibrary
         {
             // The vial rack is closed with an empty rack code. Only the reagent rack closes with a
             // caller-supplied code.
-            DoMoveRack(RackModule.VialRack, false, "");
+            DoMoveRack(RackModule.Vial, false, "");
         }
 
         /// <summary> Method to open the reagent rack </summary>
         public void OpenReagentRack()
         {
-            DoMoveRack(RackModule.ReagentRack, true, null);
+            DoMoveRack(RackModule.Reagent, true, null);
         }
 
         /// <summary> Method to cancel closing the reagent rack </summary>
@@ -478,7 +478,7 @@ namespace MILEDEX.CoreLibrary
         /// <summary> Method to close the reagent rack </summary>
         public void CloseReagentRack(string rackCode)
         {
-            DoMoveRack(RackModule.ReagentRack, false, rackCode);
+            DoMoveRack(RackModule.Reagent, false, rackCode);
         }
 
         /// <summary>Method to return if the reagent rack is physically present in the slot</summary> 
@@ -556,7 +556,7 @@ namespace MILEDEX.CoreLibrary
         {
             // Work is aborted only when entering transport mode. The overload that takes a rack
             // code does not abort.
-            if (transportMode == TransportModeEnum.On)
+            if (transportMode == TransportModeEnum.TM_SUSPEND)
             {
                 AbortRunningWorkPackages();
             }
@@ -1043,12 +1043,12 @@ namespace MILEDEX.CoreLibrary
         {
             switch (vialType)
             {
-                case VialTypeEnum.VialTypeChromacol:
+                case VialTypeEnum.Chromacol:
                     // The offset is read from the machine parameters as text and parsed. A missing
                     // or non-numeric value throws FormatException or ArgumentNullException.
                     VialLocation.StepsAfterSensorVialTypeOffset = int.Parse(GetMachineParameter(MachineParameter.SENSOR_OFFSET_CHROMACOL));
                     break;
-                case VialTypeEnum.VialTypeETH:
+                case VialTypeEnum.ETH:
                     VialLocation.StepsAfterSensorVialTypeOffset = int.Parse(GetMachineParameter(MachineParameter.SENSOR_OFFSET_ETH));
                     break;
                 default:
@@ -1068,7 +1068,7 @@ namespace MILEDEX.CoreLibrary
         public void SetVialDetection(bool automatic)
         {
             // RENNODEX hardware gets 4 manual vial positions. Every other version gets 16.
-            if (theMachine.Hardware == RENNODEXHardwareVersion.RENNODEX_v1_0)
+            if (theMachine.Hardware == RENNODEXHardwareVersion.hwvOldRENNODEX)
             {
                 if (automatic)
                 {
@@ -1800,6 +1800,12 @@ namespace MILEDEX.CoreLibrary
         }
 
         //120222
+        public MILEDEX.SeriesBase.Series GetRatio(MILEDEX.SeriesBase.PatientIdentifier patIdent, string catheterLocation, string ratioCode, string numeratorAnalyte, string denominatorAnalyte, int timeWindow)
+        {
+            return new Calculations.RatioCalculation(ratioCode, numeratorAnalyte, denominatorAnalyte, timeWindow)
+                .Calculate(patIdent, catheterLocation, GetSeries(patIdent, catheterLocation, numeratorAnalyte), GetSeries(patIdent, catheterLocation, denominatorAnalyte));
+        }
+
         public MILEDEX.SeriesBase.Series GetSeries(MILEDEX.SeriesBase.PatientIdentifier patIdent, string catheterLocation, string analyteCode)
         {
             return theMachine.theDataHandler.GetSeries(patIdent, catheterLocation, analyteCode);
@@ -2238,11 +2244,11 @@ namespace MILEDEX.CoreLibrary
         {
             if (visibleLight)
             {
-                theMachine.theProductionManager.LedAmplificationTest(Commands.WavelengthNames.VIS, active);
+                theMachine.theProductionManager.LedAmplificationTest(Commands.WavelengthNames.WavelengthVIS, active);
             }
             else
             {
-                theMachine.theProductionManager.LedAmplificationTest(Commands.WavelengthNames.UV, active);
+                theMachine.theProductionManager.LedAmplificationTest(Commands.WavelengthNames.WavelengthUV, active);
             }
         }
 
@@ -2353,7 +2359,7 @@ namespace MILEDEX.CoreLibrary
             // The offset is added to the stored vial X position in 64-bit and then cast to int.
             // For example, 12000 + -150 gives 11850.
             int Pos = (int)((long)vialPosX + offset);
-            theMachine.theProductionManager.SetStepperMotorPosition(new StepperMotorPosition[] { StepperMotorPosition.VIAL_RACK_STEPPER_MOTOR }, new int[] { Pos });
+            theMachine.theProductionManager.SetStepperMotorPosition(new StepperMotorPosition[] { StepperMotorPosition.VialAnalysis }, new int[] { Pos });
         }
 
 
@@ -2423,7 +2429,7 @@ namespace MILEDEX.CoreLibrary
             theDBController.UpdateXYZPosition_X("VialLoad", (int)washBin.XPosition);
             theDBController.UpdateXYZPosition_X("ReagentMix", (int)washBin.XPosition);
   
-            if (theMachine.Hardware == RENNODEXHardwareVersion.RENNODEX_v1_0)
+            if (theMachine.Hardware == RENNODEXHardwareVersion.hwvOldRENNODEX)
                 theDBController.UpdateXYZPosition_X("VialLock", (int)washBin.XPosition);
         }
 
@@ -2531,7 +2537,7 @@ namespace MILEDEX.CoreLibrary
 
                 // The reagent type decides whether the fit's maximum or minimum is taken as the
                 // calibration factor.
-                Calculations.OptimumEnum optType = rt.UseExtremeMax ? Calculations.OptimumEnum.OTTIMUM_MAX : Calculations.OptimumEnum.OTTIMUM_MIN;
+                Calculations.OptimumEnum optType = rt.UseExtremeMax ? Calculations.OptimumEnum.SearchMax : Calculations.OptimumEnum.SearchMin;
                 o.theCalibrationFactor = Calculations.PolynomialFit.FindOptimum(A, B, C, optType);
             }
             return result;
@@ -2563,12 +2569,12 @@ namespace MILEDEX.CoreLibrary
             theMachine.theProductionManager.ManualControl_Valve(openRinseToCannula);
         }
 
-        public void ManualControl_MotorIdle(MotorsEnum motor)
+        public void ManualControl_MotorIdle(MILEDEX.Commands.Motors motor)
         {
             theMachine.theProductionManager.ManualControl_MotorIdle(motor);
         }
 
-        public void ManualControl_MotorHome(MotorsEnum motor)
+        public void ManualControl_MotorHome(MILEDEX.Commands.Motors motor)
         {
             theMachine.theProductionManager.ManualControl_MotorHome(motor);
         }

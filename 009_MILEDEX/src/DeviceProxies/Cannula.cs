@@ -8,8 +8,6 @@ using System.Threading;
 using MILEDEX.Common;
 using MILEDEX.RunInformation;
 using MILEDEX.RennodexErrors;
-using MILEDEX.Canisters;
-using MILEDEX.FullRennodexModeRequests;
 
 namespace MILEDEX.DeviceProxies
 {
@@ -84,7 +82,7 @@ namespace MILEDEX.DeviceProxies
                 // until the rea axis is moved again.
                 performedXYZPosition.SetReaPosition(UInt32.MaxValue);
             }
-            currentXYZPosition.SetOneDimensionPosition(MovementDirection.Rea,0);
+            currentXYZPosition.SetOneDimensionPosition(MovementDirection.DirectionReaMotor,0);
         }
 
         // GoHome sets currentStepsAfterCannulaSensor=STEPS_AFTER_CANNULA_SENSOR_UNKNOWN
@@ -96,23 +94,23 @@ namespace MILEDEX.DeviceProxies
 
             switch (direction)
             {
-                case MovementDirection.X_Axis :
-                	gmpc.motor=Motors.X_Axis;
+                case MovementDirection.DirectionX :
+                	gmpc.motor=Motors.DirectionXMotor;
                 	break;
-                case MovementDirection.Z_Axis :
-                	gmpc.motor=Motors.Z_Axis;                
+                case MovementDirection.DirectionZ :
+                	gmpc.motor=Motors.DirectionZMotor;                
                 	break;
-                case MovementDirection.Rea :
-                	gmpc.motor=Motors.Rea_Servo;
+                case MovementDirection.DirectionReaMotor :
+                	gmpc.motor=Motors.ReagentHolderMotor;
                 	break;
-                case MovementDirection.Hatch :
-                	gmpc.motor=Motors.Hatch_Motor;
+                case MovementDirection.DirectionHatchMotor :
+                	gmpc.motor=Motors.VialHolderMotor;
                 	break;
                 default:
                     throw new Exception("Error in call. Code kanm8913");
             }
 
-            theMachineController.RunCommand(gmpc,1,out res);
+            theMachineController.RunCommand(gmpc,1, ref res);
 
             // A failed read leaves the position unchanged and still returns true, so only a
             // successful read can report a moved motor.
@@ -139,7 +137,7 @@ namespace MILEDEX.DeviceProxies
             int result=0;
             int maxSensorChecks=5;
             HardwareCommandResult commandRes = HardwareCommandResult.All_OK;
-            if (direction == MovementDirection.Z_Axis)
+            if (direction == MovementDirection.DirectionZ)
             {
                 currentStepsAfterCannulaSensor = STEPS_AFTER_CANNULA_SENSOR_UNKNOWN;
             }
@@ -150,28 +148,28 @@ namespace MILEDEX.DeviceProxies
 
             switch (direction)
             {
-                case MovementDirection.X_Axis :
+                case MovementDirection.DirectionX :
                 	command.Speed=SpeedX;
                 	command.Ramp=RampX;
                 	break;
-                case MovementDirection.Z_Axis :
+                case MovementDirection.DirectionZ :
 					command.Speed=SpeedZ;
                 	command.Ramp=RampZ;
    
                 	break;
-                case MovementDirection.Rea :
+                case MovementDirection.DirectionReaMotor :
 					command.Speed=SpeedRea;
                 	command.Ramp=RampRea;
                 	break;
-                case MovementDirection.Hatch :
+                case MovementDirection.DirectionHatchMotor :
 					command.Speed=SpeedHatch;
                 	command.Ramp=RampHatch;
                 	break;
             }
 
-            theMachineController.RunCommand(command,1,out commandRes);
+            theMachineController.RunCommand(command,1, ref commandRes);
 
-            if (direction == MovementDirection.Z_Axis)
+            if (direction == MovementDirection.DirectionZ)
             {
                 // Z may still be settling after the home command, so the sensor is polled up to 5
                 // times at 250 ms (about 1.25 s) before giving up.
@@ -181,7 +179,7 @@ namespace MILEDEX.DeviceProxies
                     for (z = 0; z < maxSensorChecks; z++)
                     {
                         Thread.Sleep(250);
-                        if(direction == MovementDirection.Z_Axis)
+                        if(direction == MovementDirection.DirectionZ)
                         {
                             if (CannulaIsUp())
                             {
@@ -242,10 +240,10 @@ namespace MILEDEX.DeviceProxies
         internal HardwareCommandResult ReadZPosition(out UInt32 position)
         {
             GetMotorPositionCommand command=new GetMotorPositionCommand();
-            command.motor=Motors.Z_Axis;
+            command.motor=Motors.DirectionZMotor;
             HardwareCommandResult correctness=0;
             
-            theMachineController.RunCommand(command,1,out correctness);
+            theMachineController.RunCommand(command,1, ref correctness);
             position=command.Position;
             return correctness;
         }
@@ -253,9 +251,9 @@ namespace MILEDEX.DeviceProxies
         private HardwareCommandResult ReadXPosition(out UInt32 position)
         {
             GetMotorPositionCommand command=new GetMotorPositionCommand();
-            command.motor=Motors.X_Axis;
+            command.motor=Motors.DirectionXMotor;
             HardwareCommandResult correctness=0;
-            theMachineController.RunCommand(command, 1, out correctness);
+            theMachineController.RunCommand(command, 1, ref correctness);
             position=command.Position;
             return correctness;
         }
@@ -298,7 +296,7 @@ namespace MILEDEX.DeviceProxies
                     HardwareCommandResult res=HardwareCommandResult.All_OK;
                     try
                     {
-                        MachineController.GetUniqueInstance().RunCommand(command,0,out res);
+                        MachineController.GetUniqueInstance().RunCommand(command,0, ref res);
                     }
                     catch(Exception e)
                     {
@@ -323,13 +321,13 @@ namespace MILEDEX.DeviceProxies
                 currentXYZPosition.ZPosition=position;
                 MoveCannulaRelativeCommand moveCannulaRelativeCommand=new MoveCannulaRelativeCommand();
                 moveCannulaRelativeCommand.Distance=stepsAfterSensor;
-                moveCannulaRelativeCommand.direction=MovementDirection.Z_Axis;
+                moveCannulaRelativeCommand.direction=MovementDirection.DirectionZ;
                 moveCannulaRelativeCommand.Speed=SpeedZ;
                 moveCannulaRelativeCommand.Ramp=RampZ;
                 try
                 {
                     HardwareCommandResult res=HardwareCommandResult.All_OK;
-                    MachineController.GetUniqueInstance().RunCommand(moveCannulaRelativeCommand,0,out res);
+                    MachineController.GetUniqueInstance().RunCommand(moveCannulaRelativeCommand,0, ref res);
         
                     result |= (int)res;
                     // Recorded only after the relative move succeeds, so a later call can use the
@@ -346,7 +344,7 @@ namespace MILEDEX.DeviceProxies
                     {
                         // After a failed relative move, Z is homed so the retry starts from a
                         // known top position.
-                        GoHome(MovementDirection.Z_Axis);
+                        GoHome(MovementDirection.DirectionZ);
                         result |= 1;
                         continue;
                     }
@@ -355,7 +353,7 @@ namespace MILEDEX.DeviceProxies
             }
             // Also runs after two caught attempts that both hit continue, so the target can be
             // stored even when the second move failed.
-            performedXYZPosition = theNewPosition.ShallowClone();
+            performedXYZPosition = theNewPosition.ShallowClone(false);
             UInt32 poss = new UInt32();
             result |= (int)ReadZPosition(out poss);
             currentXYZPosition.ZPosition = poss;
@@ -388,21 +386,21 @@ namespace MILEDEX.DeviceProxies
                 moveCannulaCommand.direction=direction;
                 switch (direction)
                 {
-                    case MovementDirection.X_Axis :
+                    case MovementDirection.DirectionX :
                         moveCannulaCommand.Speed=SpeedX;
                         moveCannulaCommand.Ramp=RampX;
                          break;
-                     case MovementDirection.Z_Axis :
+                     case MovementDirection.DirectionZ :
                          // Any plain Z move invalidates the offset below the cannula sensor.
                          currentStepsAfterCannulaSensor = STEPS_AFTER_CANNULA_SENSOR_UNKNOWN;
                         moveCannulaCommand.Speed=SpeedZ;
                         moveCannulaCommand.Ramp=RampZ;
                          break;
-                    case MovementDirection.Rea :
+                    case MovementDirection.DirectionReaMotor :
                         moveCannulaCommand.Speed=SpeedRea;
                         moveCannulaCommand.Ramp=RampRea;
                         break;
-                    case MovementDirection.Hatch :
+                    case MovementDirection.DirectionHatchMotor :
                         moveCannulaCommand.Speed=SpeedHatch;
                         moveCannulaCommand.Ramp=RampHatch;
                         break;
@@ -410,18 +408,18 @@ namespace MILEDEX.DeviceProxies
 
                 try
                 {
-                    theMachineController.RunCommand(moveCannulaCommand,0,out commandRes);
+                    theMachineController.RunCommand(moveCannulaCommand,0, ref commandRes);
                     // The tracked position is set to the target without a read-back, so the rule
                     // that only successful moves update it must be kept.
                     currentXYZPosition.SetOneDimensionPosition(moveCannulaCommand.direction, newPosition);
                 }
                 catch(Exception e)
                 {
-                    if (moveCannulaCommand.direction == MovementDirection.Rea || 
-                        moveCannulaCommand.direction == MovementDirection.Hatch) 
+                    if (moveCannulaCommand.direction == MovementDirection.DirectionReaMotor || 
+                        moveCannulaCommand.direction == MovementDirection.DirectionHatchMotor) 
                     {
                         uint rack;
-                        if (moveCannulaCommand.direction == MovementDirection.Rea) 
+                        if (moveCannulaCommand.direction == MovementDirection.DirectionReaMotor) 
                             rack = 1;
                         else
                             rack = 2;
@@ -497,16 +495,16 @@ namespace MILEDEX.DeviceProxies
                 if (newXYZPosition is AirPosition)
                 {
                     result |= (int)this.GotoAirPosition();
-                    performedXYZPosition = newXYZPosition.ShallowClone();
+                    performedXYZPosition = newXYZPosition.ShallowClone(false);
                     return (HardwareCommandResult)result;
                 }
                 // make sure X doesnt think it has been moved
-                if (!UpdateCurrentPosition(MovementDirection.X_Axis))
+                if (!UpdateCurrentPosition(MovementDirection.DirectionX))
                 {
                     // Z is homed before X so the needle is raised before X travels.
-                    GoHome(MovementDirection.Z_Axis);
-                    GoHome(MovementDirection.X_Axis);
-                    if (!UpdateCurrentPosition(MovementDirection.X_Axis))
+                    GoHome(MovementDirection.DirectionZ);
+                    GoHome(MovementDirection.DirectionX);
+                    if (!UpdateCurrentPosition(MovementDirection.DirectionX))
                     {
                         throw new ApplicationException("X Motor probably moved");
                     }
@@ -526,32 +524,32 @@ namespace MILEDEX.DeviceProxies
                         // throws after its own polling fails.
                         while (!CannulaIsUp())
                         {
-                            result |= (int)GoHome(MovementDirection.Z_Axis);
+                            result |= (int)GoHome(MovementDirection.DirectionZ);
                         }
                     }
 
                     // Rea drift is ignored while the rack-not-OK sensor is active. Homing errors
                     // there are swallowed and only a still-failing check throws.
                     if (newXYZPosition.ReaPositionActive && 
-                        !UpdateCurrentPosition(MovementDirection.Rea) &&
+                        !UpdateCurrentPosition(MovementDirection.DirectionReaMotor) &&
                         !Machine.GetUniqueInstance().GetSensor(Parameters.RACK_NOT_OK_PATTERN))
                     {
                         try
                         {
-                            GoHome(MovementDirection.Rea);
+                            GoHome(MovementDirection.DirectionReaMotor);
                         }
                         catch {}
                         if (!Machine.GetUniqueInstance().GetSensor(Parameters.RACK_NOT_OK_PATTERN) && 
-                            !UpdateCurrentPosition(MovementDirection.Rea))
+                            !UpdateCurrentPosition(MovementDirection.DirectionReaMotor))
                         {
                             throw new ApplicationException("Rea Motor probably moved");
                         }
                     }
 
-                    if (newXYZPosition.HatchPositionActive && !UpdateCurrentPosition(MovementDirection.Hatch))
+                    if (newXYZPosition.HatchPositionActive && !UpdateCurrentPosition(MovementDirection.DirectionHatchMotor))
                     {
-                        GoHome(MovementDirection.Hatch);
-                        if (!UpdateCurrentPosition(MovementDirection.Hatch))
+                        GoHome(MovementDirection.DirectionHatchMotor);
+                        if (!UpdateCurrentPosition(MovementDirection.DirectionHatchMotor))
                         {
                             throw new ApplicationException("Hatch Motor probably moved");
                         }
@@ -564,11 +562,11 @@ namespace MILEDEX.DeviceProxies
                     {
                         if (newXYZPosition.HatchPositionActive)
                         {
-                            result |= (int)DoGotoPosition(MovementDirection.Hatch, newXYZPosition.HatchPosition);
+                            result |= (int)DoGotoPosition(MovementDirection.DirectionHatchMotor, newXYZPosition.HatchPosition);
                         }
                         if (newXYZPosition.ReaPositionActive)
                         {
-                            result |= (int)DoGotoPosition(MovementDirection.Rea, newXYZPosition.ReaPosition);
+                            result |= (int)DoGotoPosition(MovementDirection.DirectionReaMotor, newXYZPosition.ReaPosition);
                             initEnc = GetReaEncoderPos(out readPos);
                         }
                     }
@@ -576,12 +574,12 @@ namespace MILEDEX.DeviceProxies
                     {
                         if (newXYZPosition.ReaPositionActive)
                         {
-                            result |= (int)DoGotoPosition(MovementDirection.Rea, newXYZPosition.ReaPosition);
+                            result |= (int)DoGotoPosition(MovementDirection.DirectionReaMotor, newXYZPosition.ReaPosition);
                             initEnc = GetReaEncoderPos(out readPos);
                         }
                         if (newXYZPosition.HatchPositionActive)
                         {
-                            result |= (int)DoGotoPosition(MovementDirection.Hatch, newXYZPosition.HatchPosition, setHatchIdle);
+                            result |= (int)DoGotoPosition(MovementDirection.DirectionHatchMotor, newXYZPosition.HatchPosition, setHatchIdle);
                         }
                     }
                 }
@@ -593,10 +591,10 @@ namespace MILEDEX.DeviceProxies
                 {
                     while (!CannulaIsUp())
                     {
-                        result |= (int)GoHome(MovementDirection.Z_Axis);
+                        result |= (int)GoHome(MovementDirection.DirectionZ);
                     }
 
-                    result |= (int)DoGotoPosition(MovementDirection.X_Axis, newXYZPosition.XPosition);
+                    result |= (int)DoGotoPosition(MovementDirection.DirectionX, newXYZPosition.XPosition);
                 }
                 if (initEnc != UInt32.MaxValue)
                 {
@@ -614,7 +612,7 @@ namespace MILEDEX.DeviceProxies
                 }
                 else if (newXYZPosition.ZPositionActive)
                 {
-                    result |= (int)DoGotoPosition(MovementDirection.Z_Axis, newXYZPosition.ZPosition);
+                    result |= (int)DoGotoPosition(MovementDirection.DirectionZ, newXYZPosition.ZPosition);
                 }
             }
             catch (Exception e)
@@ -623,14 +621,14 @@ namespace MILEDEX.DeviceProxies
                 performedXYZPosition = null;
                 throw e;
             }
-            performedXYZPosition = newXYZPosition.ShallowClone();
+            performedXYZPosition = newXYZPosition.ShallowClone(false);
             
             return (HardwareCommandResult) result;
         }// GotoPosition
 
         internal HardwareCommandResult GotoAirPosition()
         {
-            return this.GoHome(MovementDirection.Z_Axis);
+            return this.GoHome(MovementDirection.DirectionZ);
         }
 
         internal HardwareCommandResult GotoNormalPosition()
@@ -685,11 +683,11 @@ namespace MILEDEX.DeviceProxies
                 moveCannulaCommand.direction = direction;
                 switch (direction)
                 {
-                    case MovementDirection.X_Axis:
+                    case MovementDirection.DirectionX:
                         moveCannulaCommand.Speed = SpeedX;
                         moveCannulaCommand.Ramp = RampX;
                         break;
-                    case MovementDirection.Z_Axis:
+                    case MovementDirection.DirectionZ:
                         currentStepsAfterCannulaSensor = STEPS_AFTER_CANNULA_SENSOR_UNKNOWN;
                         moveCannulaCommand.Speed = SpeedZ;
                         moveCannulaCommand.Ramp = RampZ;
@@ -697,7 +695,7 @@ namespace MILEDEX.DeviceProxies
                 }
                 try
                 {
-                    theMachineController.RunCommand(moveCannulaCommand, 0, out commandRes, false);
+                    theMachineController.RunCommand(moveCannulaCommand, 0, ref commandRes, false);
                 }
                 catch (System.Exception)
                 {
@@ -708,14 +706,14 @@ namespace MILEDEX.DeviceProxies
 
         internal void ShakeX(int amplitude)
         {
-            Shake(MovementDirection.X_Axis, amplitude);
+            Shake(MovementDirection.DirectionX, amplitude);
         }
 
         internal HardwareCommandResult Reset()
         {
             // All four homings run in order Z, X, rea, hatch, with Z first so the needle is up,
             // and their flag results are OR-ed.
-            return GoHome(MovementDirection.Z_Axis) | GoHome(MovementDirection.X_Axis) | GoHome(MovementDirection.Rea) | GoHome(MovementDirection.Hatch);
+            return GoHome(MovementDirection.DirectionZ) | GoHome(MovementDirection.DirectionX) | GoHome(MovementDirection.DirectionReaMotor) | GoHome(MovementDirection.DirectionHatchMotor);
         }
 
         internal HardwareCommandResult ResetRea()
@@ -723,7 +721,7 @@ namespace MILEDEX.DeviceProxies
 
             // Moves to the wash bin before homing rea, so that rea homing happens there.
             GotoWashbinPosition(false);
-            return (GoHome(MovementDirection.Rea));
+            return (GoHome(MovementDirection.DirectionReaMotor));
         }
 
         internal HardwareCommandResult ReleaseXZ()
@@ -731,15 +729,15 @@ namespace MILEDEX.DeviceProxies
             int result = 0;
             HardwareCommandResult commandResult = HardwareCommandResult.All_OK;
             MotorSetIdleCommand xIdleCommand = new MotorSetIdleCommand();
-            xIdleCommand.motor = Motors.X_Axis;
-            theMachineController.RunCommand(xIdleCommand, 1, out commandResult);
+            xIdleCommand.motor = Motors.DirectionXMotor;
+            theMachineController.RunCommand(xIdleCommand, 1, ref commandResult);
             result |= (int)commandResult;
 
             MotorSetIdleCommand zIdleCommand = new MotorSetIdleCommand();
-            zIdleCommand.motor = Motors.Z_Axis;
+            zIdleCommand.motor = Motors.DirectionZMotor;
             // An idle Z can drift, so the offset below the sensor is no longer known.
             currentStepsAfterCannulaSensor = STEPS_AFTER_CANNULA_SENSOR_UNKNOWN;
-            theMachineController.RunCommand(zIdleCommand, 1, out commandResult);
+            theMachineController.RunCommand(zIdleCommand, 1, ref commandResult);
             return (HardwareCommandResult)(result | (int)commandResult);
         }
 
@@ -756,8 +754,8 @@ namespace MILEDEX.DeviceProxies
         {
             HardwareCommandResult postres = HardwareCommandResult.All_OK;
             GetMotorPositionCommand command = new GetMotorPositionCommand();
-            command.motor = Motors.Rea_Servo;
-            theMachineController.RunCommand(command, 0, out postres, false);
+            command.motor = Motors.ReagentHolderMotor;
+            theMachineController.RunCommand(command, 0, ref postres, false);
             pos = command.Position;
             return (UInt32)command.Encoder;
         }
@@ -775,13 +773,13 @@ namespace MILEDEX.DeviceProxies
             {
                 MoveCannulaRelativeCommand moveCannulaRelativeCommand = new MoveCannulaRelativeCommand();
                 moveCannulaRelativeCommand.Distance = Convert.ToInt32(diff);
-                moveCannulaRelativeCommand.direction = MovementDirection.Rea;
+                moveCannulaRelativeCommand.direction = MovementDirection.DirectionReaMotor;
                 moveCannulaRelativeCommand.Speed = SpeedRea;
                 moveCannulaRelativeCommand.Ramp = RampRea;
                 try
                 {
                     HardwareCommandResult res = HardwareCommandResult.All_OK;
-                    theMachineController.RunCommand(moveCannulaRelativeCommand, 0, out res);
+                    theMachineController.RunCommand(moveCannulaRelativeCommand, 0, ref res);
                 }
                 catch
                 { }
@@ -819,7 +817,7 @@ namespace MILEDEX.DeviceProxies
                         _servoActivated = true;
                         MoveCannulaRelativeCommand moveCannulaRelativeCommand = new MoveCannulaRelativeCommand();
                         moveCannulaRelativeCommand.Distance = Convert.ToInt32(difference);
-                        moveCannulaRelativeCommand.direction = MovementDirection.Rea;
+                        moveCannulaRelativeCommand.direction = MovementDirection.DirectionReaMotor;
                         moveCannulaRelativeCommand.Speed = SpeedRea;
                         moveCannulaRelativeCommand.Ramp = RampRea;
                         try
@@ -827,7 +825,7 @@ namespace MILEDEX.DeviceProxies
                             HardwareCommandResult res = HardwareCommandResult.All_OK;
                             if (servoActive)
                             {
-                                theMachineController.RunCommand(moveCannulaRelativeCommand, 0, out res);
+                                theMachineController.RunCommand(moveCannulaRelativeCommand, 0, ref res);
                             }
                         }
                         catch
@@ -864,7 +862,7 @@ namespace MILEDEX.DeviceProxies
 
         internal HardwareCommandResult GotoPositionXOffsetAdjust(SensorPosition newPosition)
         {
-            while(!UpdateCurrentPosition(MovementDirection.X_Axis))
+            while(!UpdateCurrentPosition(MovementDirection.DirectionX))
             {
                 this.Reset();
             }
@@ -878,12 +876,12 @@ namespace MILEDEX.DeviceProxies
         {
             MoveCannulaRelativeCommand moveCannulaRelativeCommand = new MoveCannulaRelativeCommand();
             moveCannulaRelativeCommand.Distance = deltaZ;
-            moveCannulaRelativeCommand.direction = MovementDirection.Z_Axis;
+            moveCannulaRelativeCommand.direction = MovementDirection.DirectionZ;
             moveCannulaRelativeCommand.Speed = SpeedZ;
             moveCannulaRelativeCommand.Ramp = RampZ;
             currentStepsAfterCannulaSensor = STEPS_AFTER_CANNULA_SENSOR_UNKNOWN;
             HardwareCommandResult res = HardwareCommandResult.All_OK;
-            MachineController.GetUniqueInstance().RunCommand(moveCannulaRelativeCommand, 0, out res);
+            MachineController.GetUniqueInstance().RunCommand(moveCannulaRelativeCommand, 0, ref res);
             return res;
         }
 
@@ -905,26 +903,26 @@ namespace MILEDEX.DeviceProxies
             moveCannulaCommand.direction = direction;
             switch (direction)
             {
-                case MovementDirection.X_Axis:
+                case MovementDirection.DirectionX:
                     moveCannulaCommand.Speed = SpeedX;
                     moveCannulaCommand.Ramp = RampX;
                     break;
-                case MovementDirection.Z_Axis:
+                case MovementDirection.DirectionZ:
                     currentStepsAfterCannulaSensor = STEPS_AFTER_CANNULA_SENSOR_UNKNOWN;
                     moveCannulaCommand.Speed = SpeedZ;
                     moveCannulaCommand.Ramp = RampZ;
                     break;
-                case MovementDirection.Rea:
+                case MovementDirection.DirectionReaMotor:
                     moveCannulaCommand.Speed = SpeedRea;
                     moveCannulaCommand.Ramp = RampRea;
                     break;
-                case MovementDirection.Hatch:
+                case MovementDirection.DirectionHatchMotor:
                     moveCannulaCommand.Speed = SpeedHatch;
                     moveCannulaCommand.Ramp = RampHatch;
                     break;
             }
 
-            theMachineController.RunCommand(moveCannulaCommand, 0, out commandRes);
+            theMachineController.RunCommand(moveCannulaCommand, 0, ref commandRes);
             UpdateCurrentPosition(direction);
             return commandRes;
         }

@@ -1,7 +1,5 @@
 using MILEDEX.CoreLibrary;
 using MILEDEX.Commands;
-using MILEDEX.Canisters;
-using MILEDEX.Versioning;
 
 namespace MILEDEX.DeviceProxies
 {
@@ -34,12 +32,12 @@ namespace MILEDEX.DeviceProxies
                     if (_currentSpeed == 0)
                     {
                         c.Speed = FAN_MAX_SPEED;
-                        MILEDEX.CoreLibrary.MachineController.GetUniqueInstance().RunCommand(c, 1, out result);
+                        MILEDEX.CoreLibrary.MachineController.GetUniqueInstance().RunCommand(c, 1, ref result);
                         System.Threading.Thread.Sleep(WAIT_FOR_FAN_TO_START_TIME_MS);
                         // Don't care about the results
                     }
                     c.Speed = value;
-                    MILEDEX.CoreLibrary.MachineController.GetUniqueInstance().RunCommand(c, 1, out result);
+                    MILEDEX.CoreLibrary.MachineController.GetUniqueInstance().RunCommand(c, 1, ref result);
                     // Recorded whatever result the command returned, so the same value set again
                     // sends nothing.
                     _currentSpeed = value;

@@ -1,6 +1,4 @@
-using MILEDEX.Communication;
 using MILEDEX.CoreLibrary;
-using MILEDEX.CoreLibrary.Base;
 
 namespace MILEDEX.DeviceProxies
 {

@@ -8,7 +8,6 @@ using MILEDEX.OSAccess;
 using System.Windows.Forms;
 using System.IO.Ports;
 using MILEDEX.Common;
-using MILEDEX.Common.DataTypes;
 using MILEDEX.AdapterLibrary;
 using TalnoVex;
 
@@ -182,7 +181,7 @@ namespace MILEDEX.DeviceProxies
         //==========================//
         // Hardware setting
         //==========================//
-        private RENNODEXHardwareVersion _Hardware = RENNODEXHardwareVersion.RENNODEX_I;
+        private RENNODEXHardwareVersion _Hardware = RENNODEXHardwareVersion.hwvOldRENNODEX;
         internal RENNODEXHardwareVersion Hardware
         {
             get
@@ -197,14 +196,14 @@ namespace MILEDEX.DeviceProxies
                 // relative cannula moves. The reagent direction is the same for all versions.
                 switch (_Hardware)
                 {
-                    case RENNODEXHardwareVersion.RENNODEX_I:
+                    case RENNODEXHardwareVersion.hwvOldRENNODEX:
                         theVialDetector = VialDetector_RENNODEX.GetUniqueInstance();
                         MoveCannulaRelativeCommand.VialHatchPositionDecreasingInwards = true;
                         MoveCannulaRelativeCommand.ReagentPositionDecreasingInwards = true;
                         break;
 
-                    case RENNODEXHardwareVersion.RENNODEX_I_Non_Display:
-                    case RENNODEXHardwareVersion.RENNODEX_II:
+                    case RENNODEXHardwareVersion.hwvFORSCUS:
+                    case RENNODEXHardwareVersion.hwvNewRENNODEX:
                         theVialDetector = VialDetector_FORSCUS.GetUniqueInstance();
                         MoveCannulaRelativeCommand.VialHatchPositionDecreasingInwards = false;
                         MoveCannulaRelativeCommand.ReagentPositionDecreasingInwards = true;
@@ -829,15 +828,15 @@ namespace MILEDEX.DeviceProxies
 
             switch (Hardware)
             {
-                case RENNODEXHardwareVersion.RENNODEX_I_Non_Display:
-                case RENNODEXHardwareVersion.RENNODEX_II:
+                case RENNODEXHardwareVersion.hwvFORSCUS:
+                case RENNODEXHardwareVersion.hwvNewRENNODEX:
                     // The detector reports chassis temperature in tenths of a degree, so 372 gives
                     // 37.2.
                     ChassisTemperature = theVialDetector.Temperature / 10.0;
                     hardwareCommandResult = HardwareCommandResult.All_OK;
                     break;
-                case RENNODEXHardwareVersion.RENNODEX_I:
-                    hardwareCommandResult = theADConverter.MeasureSingle(MeasurementSource.ssaTHETA_TEMP, ref measurementValue, 100);
+                case RENNODEXHardwareVersion.hwvOldRENNODEX:
+                    hardwareCommandResult = theADConverter.MeasureSingle(MeasurementSource.chassis_temperature_sensor, ref measurementValue, 100);
                     // The AD reading is also scaled by tenths. The value 100 passed to
                     // MeasureSingle is kept as it stands.
                     ChassisTemperature = measurementValue / 10.0;
@@ -859,14 +858,14 @@ namespace MILEDEX.DeviceProxies
 
             switch (Hardware)
             {
-                case RENNODEXHardwareVersion.RENNODEX_I_Non_Display:
-                case RENNODEXHardwareVersion.RENNODEX_II:
-                    hardwareCommandResult = theADConverter.MeasureSingle(MeasurementSource.ssaCELL_TEMP, ref measurementValue, 100);
+                case RENNODEXHardwareVersion.hwvFORSCUS:
+                case RENNODEXHardwareVersion.hwvNewRENNODEX:
+                    hardwareCommandResult = theADConverter.MeasureSingle(MeasurementSource.detector_temperature_sensor, ref measurementValue, 100);
                     // The cell reading is in hundredths of a degree plus the offset. Example: 3725
                     // / 100.0 + (-0.25) = 37.00.
                     MeasurementCellTemperature = measurementValue / 100.0 + CellTemperatureOffset;
                     break;
-                case RENNODEXHardwareVersion.RENNODEX_I:
+                case RENNODEXHardwareVersion.hwvOldRENNODEX:
                     // This version has no cell temperature channel, so the value is set to 0 and
                     // reported as All_OK.
                     MeasurementCellTemperature = 0;

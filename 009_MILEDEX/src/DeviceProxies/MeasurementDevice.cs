@@ -75,11 +75,11 @@ namespace MILEDEX.DeviceProxies
 				int timeToWait = WAIT_TIME_IN_SEC_AFTER_IGNITION_VIS;
 
 				switch (fActiveWavelength) {
-					case WavelengthNames.WV_340:
+					case WavelengthNames.WavelengthUV:
 						timeToWait = WAIT_TIME_IN_SEC_AFTER_IGNITION_UV;
 						break;
 
-					case WavelengthNames.WV_620_3_or_664:
+					case WavelengthNames.WavelengthVIS:
 						timeToWait = WAIT_TIME_IN_SEC_AFTER_IGNITION_VIS;
 						break;
 					// The UV, VIS and fallback waits are all 30 seconds, so every branch currently

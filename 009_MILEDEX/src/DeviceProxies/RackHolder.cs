@@ -144,9 +144,9 @@ namespace MILEDEX.DeviceProxies
 		private Motors GetHolderMotor()
 		{
 			if (MotorCode == 1) {
-				return Motors.HOLDER1;
+				return Motors.ReagentHolderMotor;
 			} else if (MotorCode == 2) {
-				return Motors.HOLDER2;
+				return Motors.VialHolderMotor;
 			} else {
 				throw new Exception("No motor for this rack holder");
 			}
@@ -181,7 +181,7 @@ namespace MILEDEX.DeviceProxies
 			Machine theMachine = Machine.GetUniqueInstance();
 
 			// The old hardware has one position sensor and does not use the bottle pattern.
-			if (theMachine.Hardware == RENNODEXHardwareVersion.OldAnalyzer) {
+			if (theMachine.Hardware == RENNODEXHardwareVersion.hwvOldRENNODEX) {
 				return (!_rackCanBeRemoved || theMachine.GetSensor(Parameters.RACK_POSITION_SENSOR_PATTERN));
 			}
 

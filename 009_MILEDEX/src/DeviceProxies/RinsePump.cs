@@ -77,7 +77,7 @@ namespace MILEDEX.DeviceProxies
         internal HardwareCommandResult DoGotoHome(bool reducePlay)
         {
             GoToHomeSyringeCommand theCommand = new GoToHomeSyringeCommand();
-            theCommand.theSyringeMotor = SyringeMotor.Rinse;
+            theCommand.theSyringeMotor = SyringeMotor.washSyringe;
             SetSpeedAndRampDispense(theCommand);
             theCommand.AllowErrorCheck = AllowErrorCheck;
             HardwareCommandResult resultAll = HardwareCommandResult.All_OK;
@@ -95,7 +95,7 @@ namespace MILEDEX.DeviceProxies
                 // Stop bypass motor altso:
                 MotorSetIdleCommand stopBypass = new MILEDEX.Commands.MotorSetIdleCommand();
                 // Without play reduction the bypass motor is also set idle after homing.
-                stopBypass.motor = Motors.Motor_42SHD0001_4D1008B_641RD;
+                stopBypass.motor = Motors.WashSyringeMotor;
                 stopBypass.errorcode = 0;
                 this.theMachineController.RunCommand(stopBypass, 0, ref resultAll);
                 aResultAll |= (int)resultAll;
@@ -107,7 +107,7 @@ namespace MILEDEX.DeviceProxies
         {
             AspirateCommand theCommand = new AspirateCommand();
             SetSpeedAndRampAspirate(theCommand);
-            theCommand.theSyringeMotor = SyringeMotor.Rinse;
+            theCommand.theSyringeMotor = SyringeMotor.washSyringe;
             theCommand.Steps = this.Steps(aVolume);
             theCommand.AllowErrorCheck = AllowErrorCheck;
             HardwareCommandResult resultAll = HardwareCommandResult.All_OK;
@@ -202,7 +202,7 @@ namespace MILEDEX.DeviceProxies
             {
                 SetSpeedAndRampAspirate(theCommand);
             }
-			theCommand.theSyringeMotor = SyringeMotor.Rinse;
+			theCommand.theSyringeMotor = SyringeMotor.washSyringe;
 		    theCommand.Steps = this.Steps(aVolume);
 			theCommand.AllowErrorCheck = AllowErrorCheck;
 			HardwareCommandResult resultAll = HardwareCommandResult.All_OK;
@@ -229,7 +229,7 @@ namespace MILEDEX.DeviceProxies
             {
                 SetSpeedAndRampDispense(theCommand);
             }
-			theCommand.theSyringeMotor = SyringeMotor.Rinse;
+			theCommand.theSyringeMotor = SyringeMotor.washSyringe;
 			theCommand.Steps = this.Steps(aVolume);
 			HardwareCommandResult resultAll = HardwareCommandResult.All_OK;
 			this.theMachineController.RunCommand(theCommand, 0, ref resultAll);

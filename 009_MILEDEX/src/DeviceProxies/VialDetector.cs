@@ -318,7 +318,7 @@ namespace MILEDEX.DeviceProxies
                         // hardware; the stored state still updates on other hardware.
                         switch ( Machine.GetUniqueInstance().Hardware)
                         {
-                            case MILEDEX.Common.RENNODEXHardwareVersion.FORSCUS_Version_16_32:
+                            case MILEDEX.Common.RENNODEXHardwareVersion.hwvFORSCUS:
                                 this.theViewFacade.DispatchRunInformation(aBottlePosition);
                                 break;
                             default:
@@ -508,6 +508,54 @@ namespace MILEDEX.DeviceProxies
         internal static VialDetector_RENNODEX GetUniqueInstance()
         {
             if (uniqueInstance == null) uniqueInstance = new VialDetector_RENNODEX();
+            return uniqueInstance;
+        }
+    }
+    internal class VialDetector_FORSCUS : VialDetector_FORSCUS_Custom
+    {
+        private VialDetector_FORSCUS()
+        {
+            VialCount = VIAL_COUNT;
+            BottleCount = BOTTLE_COUNT;
+        }
+
+        private static VialDetector_FORSCUS uniqueInstance;
+        internal static VialDetector_FORSCUS GetUniqueInstance()
+        {
+            if (uniqueInstance == null) uniqueInstance = new VialDetector_FORSCUS();
+            return uniqueInstance;
+        }
+    }
+
+    /// <summary>
+    /// Manual vial detection on FORSCUS: the user sets vial presence (SendManualUpdate); bottles and
+    /// temperature still come from the board.
+    /// </summary>
+    internal class VialDetector_Manual_FORSCUS : VialDetector_FORSCUS_Custom
+    {
+        protected override void CheckVials(string s)
+        {
+        }
+
+        private static VialDetector_Manual_FORSCUS uniqueInstance;
+        internal static VialDetector_Manual_FORSCUS GetUniqueInstance(int vialCount)
+        {
+            if (uniqueInstance == null) uniqueInstance = new VialDetector_Manual_FORSCUS() { BottleCount = BOTTLE_COUNT };
+            uniqueInstance.VialCount = vialCount;
+            return uniqueInstance;
+        }
+    }
+
+    /// <summary>
+    /// Manual vial detection on RENNODEX: no sensors are polled, the user sets vial presence.
+    /// </summary>
+    internal class VialDetector_Manual_RENNODEX : VialDetector
+    {
+        private static VialDetector_Manual_RENNODEX uniqueInstance;
+        internal static VialDetector_Manual_RENNODEX GetUniqueInstance(int vialCount)
+        {
+            if (uniqueInstance == null) uniqueInstance = new VialDetector_Manual_RENNODEX();
+            uniqueInstance.VialCount = vialCount;
             return uniqueInstance;
         }
     }

@@ -193,14 +193,14 @@ namespace MILEDEX.DeviceProxies
 					}
 					else
 					{
-						aResult |= (int) thePipettingPump.Aspirate(theMachine.measurementDevice.theCell.CenterVolume , PipettingPump.Speed.sNormal);
+						aResult |= (int) thePipettingPump.Aspirate(theMachine.measurementDevice.theCell.CenterVolume , PipettingPump.Speed.sNormal, 0);
 
 						//Sweep
 						for (int i=0 ; i < SWEEP_CYCLES; i++)
 						{
 							CheckForAbortAndThrowIfSo();
 							aResult |= (int) thePipettingPump.Dispense(SWEEP_VOLUME, PipettingPump.Speed.sNormal);
-							aResult |= (int) thePipettingPump.Aspirate(SWEEP_VOLUME, PipettingPump.Speed.sNormal);
+							aResult |= (int) thePipettingPump.Aspirate(SWEEP_VOLUME, PipettingPump.Speed.sNormal, 0);
 						}
 						
 						aResult |= (int) thePipettingPump.Dispense(theMachine.measurementDevice.theCell.CenterVolume, PipettingPump.Speed.sNormal);

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using MILEDEX.Common.Diagnostics;
 
-using OSAccess;
 using TalnoVex;
 using MILEDEX.CoreLibrary;
 using MILEDEX.ViewLibrary;

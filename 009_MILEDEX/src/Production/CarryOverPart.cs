@@ -201,7 +201,7 @@ namespace MILEDEX.Production
 					string failedReason = null;
 					if (ok == false)
 						failedReason = "Carry over";
-					string conclusion = string.Format("{0:F1} ({1:F2}%)", MILEDEX.Production.WorkPackageResultHandler.Mean(workPackage.CompensatedValues), 100.0 * percentage);
+					string conclusion = string.Format("{0:F1} ({1:F2}%)", Mean (workPackage.CompensatedValues), 100.0 * percentage);
 					theDBController.UpdateProductionTestCasePostAnalysis(_currentProductionTest, PRODUCTION_TEST_MINOR_CarryOver_05_NO2_H2O , 1, ok, failedReason, conclusion);
 					theDBController.UpdateProductionTestCasePostAnalysis(_currentProductionTest, PRODUCTION_TEST_MINOR_CarryOver_H2O_H2O , 1, ok, failedReason, conclusion);
 					theDBController.UpdateProductionTestCasePostAnalysis(_currentProductionTest, PRODUCTION_TEST_MINOR_CarryOver_5_NO2_H2O , 1, ok, failedReason, conclusion);
@@ -215,7 +215,7 @@ namespace MILEDEX.Production
 				}
 				else
 				{
-					FirePartCompleted(_iteration, string.Format("{0:F1} ", MILEDEX.Production.WorkPackageResultHandler.Mean(workPackage.CompensatedValues)), ok, false, null);
+					FirePartCompleted(_iteration, string.Format("{0:F1} ", Mean (workPackage.CompensatedValues)), ok, false, null);
 				}
 			}
 		}

@@ -118,15 +118,15 @@ namespace MILEDEX.Production
 					string failedReason = null;
 					if (ok == false)
 						failedReason = STD_DEV_TOO_HIGH;
-					string conclusion = string.Format ("{0:F3} ({1:F2})", MILEDEX.Production.WorkPackageResultHandler.Mean (injectionWorkPackage.CompensatedValues), cellTestStdDev);
+					string conclusion = string.Format ("{0:F3} ({1:F2})", Mean (injectionWorkPackage.CompensatedValues), cellTestStdDev);
 					theDBController.UpdateProductionTestCasePostAnalysis(_currentProductionTest, PRODUCTION_TEST_MINOR_Cell_Test, _batch, ok, failedReason, conclusion);
 					
-					FirePartCompleted(_iteration, string.Format ("{0:F3} ({1:F2})", MILEDEX.Production.WorkPackageResultHandler.Mean (injectionWorkPackage.CompensatedValues), cellTestStdDev), ok, true, conclusion);
+					FirePartCompleted(_iteration, string.Format ("{0:F3} ({1:F2})", Mean (injectionWorkPackage.CompensatedValues), cellTestStdDev), ok, true, conclusion);
 					_completed = true;
 				}
 				else
 				{
-					FirePartCompleted(_iteration, string.Format ("{0:F3} (>={1:F2})", MILEDEX.Production.WorkPackageResultHandler.Mean (injectionWorkPackage.CompensatedValues), cellTestStdDev), ok, false, null);				
+					FirePartCompleted(_iteration, string.Format ("{0:F3} (>={1:F2})", Mean (injectionWorkPackage.CompensatedValues), cellTestStdDev), ok, false, null);				
 				}
 			
 				// Fires a failure for every injection that looks bad, not only for the final

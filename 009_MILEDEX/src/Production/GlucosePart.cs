@@ -19,7 +19,7 @@ namespace MILEDEX.Production
         {
             get
             {
-                if (theRENNODEXHardwareVersion == Common.RENNODEXHardwareVersion.RENNODEX_ONE)
+                if (theRENNODEXHardwareVersion == Common.RENNODEXHardwareVersion.hwvOldRENNODEX)
                 {
                     return NO_OF_ITERATIONS_RENNODEX;
                 }
@@ -40,8 +40,8 @@ namespace MILEDEX.Production
             {
                 switch (theRENNODEXHardwareVersion)
                 {
-                    case MILEDEX.Common.RENNODEXHardwareVersion.FORSCUS:
-                    case MILEDEX.Common.RENNODEXHardwareVersion.FORSCUS_FLEX:
+                    case MILEDEX.Common.RENNODEXHardwareVersion.hwvFORSCUS:
+                    case MILEDEX.Common.RENNODEXHardwareVersion.hwvNewRENNODEX:
                         return VIALS_NEEDED_FOR_TEST_FORSCUS_GLUCOSE;
                     default:
                         return VIALS_NEEDED_FOR_TEST_RENNODEX_GLUCOSE;
@@ -119,7 +119,7 @@ namespace MILEDEX.Production
 					// Picks the vials in rotation: on 4-vial hardware, iteration 5 uses vial 0
 					// again.
 					res = theAnalysisManager.ForceAnalyzeSynchronous(_vials[(_iteration-1)%VIALS_NEEDED_FOR_TEST], _reagent.actualReagent, _reagent.actualReagent.theReagentType.theLinearityInterval, out values, out sampleStatus);
-					ok = sampleStatus == MILEDEX.SeriesBase.SampleStatusCode.OK;
+					ok = sampleStatus == MILEDEX.SeriesBase.SampleStatusCode.measurement_OK;
 					theDBController.AddProductionTestCase(_currentProductionTest, PRODUCTION_TEST_MINOR_Glucose_Sample, _batch, _iteration, res, ok, values);
 					
 					ProductionTestPart.theCalculate.AddControlMeasurement(res, out avarage, out variation);

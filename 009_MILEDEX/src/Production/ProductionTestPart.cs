@@ -9,7 +9,6 @@ using MILEDEX.CannulaStop;
 using MILEDEX.RunInformation;
 using MILEDEX.RennodexErrors;
 using MILEDEX.Exceptions;
-using MILEDEX.MeasurementClasses;
 using MILEDEX.Calculations;
 
 namespace MILEDEX.Production
@@ -247,7 +246,7 @@ namespace MILEDEX.Production
             if (_noOfWPRequests > 0)
                 return null;
 
-            return new WorkPackage[] { new OpticalTestWP(_vis ? WavelengthNames.VIS : WavelengthNames.UV, _composite) };
+            return new WorkPackage[] { new OpticalTestWP(_vis ? WavelengthNames.WavelengthVIS : WavelengthNames.WavelengthUV, _composite) };
         }
 
 
@@ -291,9 +290,9 @@ namespace MILEDEX.Production
                 if (StrayLightOK & SolventBlankOK)
                 {
                     if (_vis)
-                        LogMaster.AddToLog(LogBitMask.ProductionTest, "StrayLight VIS OK");
+                        LogMaster.AddToLog(LogMaster.Filter_ProductionTest, "StrayLight VIS OK");
                     else
-                        LogMaster.AddToLog(LogBitMask.ProductionTest, "StrayLight UV OK");
+                        LogMaster.AddToLog(LogMaster.Filter_ProductionTest, "StrayLight UV OK");
                 }
                 else
                 {
@@ -304,9 +303,9 @@ namespace MILEDEX.Production
                         reason += "Solvent blank failed";
                     FireFailed(reason, comment);
                     if (_vis)
-                        LogMaster.AddToLog(LogBitMask.ProductionTest, "StrayLight VIS FAILED");
+                        LogMaster.AddToLog(LogMaster.Filter_ProductionTest, "StrayLight VIS FAILED");
                     else
-                        LogMaster.AddToLog(LogBitMask.ProductionTest, "StrayLight UV FAILED");
+                        LogMaster.AddToLog(LogMaster.Filter_ProductionTest, "StrayLight UV FAILED");
                 }
                 _completed = true;
             }
@@ -449,7 +448,7 @@ namespace MILEDEX.Production
                 message = string.Format("Repeatability with vials scheduled 0.5 ul ({0} parts)", NO_OF_ITERATIONS);
 
             SendGeneralProductionRI(message);
-            LogMaster.AddToLog(LogBitMask.ProductionTest, message);
+            LogMaster.AddToLog(LogMaster.Filter_ProductionTest, message);
 
             // The base constructor stores null as the sample, so in this class this block never
             // runs.
@@ -522,7 +521,7 @@ namespace MILEDEX.Production
 
                 // A running check made after each injection, so a bad trend can show before all 20
                 // are done.
-                repeatableOK = !theCalculate.RepeatabilityLookingBad(_smallVolume ? Calculate.repeatabilityTest.Small : Calculate.repeatabilityTest.Normal, NO_OF_ITERATIONS, out curRepeatability);
+                repeatableOK = !theCalculate.RepeatabilityLookingBad(_smallVolume ? Calculate.repeatabilityTest.smallSample : Calculate.repeatabilityTest.normalSample, NO_OF_ITERATIONS, out curRepeatability);
                 theDBController.AddProductionTestCase(_currentProductionTest, _smallVolume ? PRODUCTION_TEST_MINOR_Repeatability_NO202 : PRODUCTION_TEST_MINOR_Repeatability_NO205,
                   _batch, _iteration, Mean(theWorkpackage.CompensatedValues), repeatableOK,
                   theWorkpackage.CompensatedValues,
@@ -536,7 +535,7 @@ namespace MILEDEX.Production
                 // The final verdict comes only at the last iteration and replaces the running one.
                 if (_iteration == NO_OF_ITERATIONS)
                 {
-                    repeatableOK = theCalculate.RepeatabilityOK(_smallVolume ? Calculate.repeatabilityTest.Small : Calculate.repeatabilityTest.Normal);
+                    repeatableOK = theCalculate.RepeatabilityOK(_smallVolume ? Calculate.repeatabilityTest.smallSample : Calculate.repeatabilityTest.normalSample);
 
                     string log = null;
                     if (repeatableOK == false)

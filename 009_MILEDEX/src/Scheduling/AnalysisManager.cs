@@ -134,7 +134,7 @@ namespace MILEDEX.Scheduling
 				_waitingWorkPackages.Add(wp);
 			}
 			wp.theReagent = null;
-			wp.measurementStatus = SeriesBase.SampleStatusCode.STATUS_MEASUREMENT_NOT_DONE;
+			wp.measurementStatus = SeriesBase.SampleStatusCode.NotDone;
 			wp.MeasuredConcentration = Double.NaN;
 
 			lock (this)
@@ -262,7 +262,7 @@ namespace MILEDEX.Scheduling
 
 					// When the results are too similar, the package is measured again while
 					// attempts remain. This does not use up one of its planned injections.
-					if ((aWorkPackage as MDSampleInjectionWP).measurementStatus == SeriesBase.SampleStatusCode.STATUS_RETRY_FOR_SIMILAR_MEAS_RESULTS)
+					if ((aWorkPackage as MDSampleInjectionWP).measurementStatus == SeriesBase.SampleStatusCode.ReRun)
 					{
 						if (aWorkPackage.AttemptNo >= MAXIMUM_ALLOWED_NO_OF_FAILS_FOR_ANALYSIS + (aWorkPackage as MDSampleInjectionWP).theAnalyte.AnalysisInjections - 1)
 						{

@@ -691,7 +691,7 @@ namespace MILEDEX.Scheduling
 
                 // Calibration injections are requested at base priority 3060 plus the
                 // calibration's priority delta, which is at most 255, so 3060 to 3315.
-                aWP.Priority = (uint)aCalibration.PriorityDelta + 3060;
+                aWP.Priority = (int)aCalibration.PriorityDelta + 3060;
                 aWP.ShallRunInProductionState = aCalibration.ShallRunInProduction;
                 aWP.theSample = theBlankSample;
                 this.NewWorkPackageActive(aWP);
@@ -708,7 +708,7 @@ namespace MILEDEX.Scheduling
                 aWP.theCalibration = aCalibration;
                 aWP.theReagent = aCalibration.theReagent;
                 aWP.theLinearityInterval = aCalibration.theLinearityInterval;
-                aWP.Priority = (uint)aCalibration.PriorityDelta + 3060;
+                aWP.Priority = (int)aCalibration.PriorityDelta + 3060;
                 aWP.ShallRunInProductionState = aCalibration.ShallRunInProduction;
                 // The sample is the first non-auto-control calibrator currently loaded, which may
                 // not be the calibrator this calibration was created with, and may be null.
@@ -1178,23 +1178,23 @@ namespace MILEDEX.Scheduling
                 aRemainingVolume /= aReagent.theReagentComposite[0].theReagentCompositeType.Capacity;
                 if (aStatus.RemainingInjections <= 0)
                 {
-                    aStatus.RemainingPart = CalibrationStatus.RemainingPartEnum.RemainingPart0;
+                    aStatus.RemainingPart = CalibrationStatus.RemainingPartEnum.Empty;
                 }
                 else if (aRemainingVolume < 0.375)
                 {
-                    aStatus.RemainingPart = CalibrationStatus.RemainingPartEnum.RemainingPart1;
+                    aStatus.RemainingPart = CalibrationStatus.RemainingPartEnum.NearlyEmpty;
                 }
                 else if (aRemainingVolume < 0.625)
                 {
-                    aStatus.RemainingPart = CalibrationStatus.RemainingPartEnum.RemainingPart2;
+                    aStatus.RemainingPart = CalibrationStatus.RemainingPartEnum.HalfFull;
                 }
                 else if (aRemainingVolume < 0.875)
                 {
-                    aStatus.RemainingPart = CalibrationStatus.RemainingPartEnum.RemainingPart3;
+                    aStatus.RemainingPart = CalibrationStatus.RemainingPartEnum.NearlyFull;
                 }
                 else
                 {
-                    aStatus.RemainingPart = CalibrationStatus.RemainingPartEnum.RemainingPart4;
+                    aStatus.RemainingPart = CalibrationStatus.RemainingPartEnum.Full;
                 }
                 if (aReagent.theReagentComposite[0].theRack is ReagentSet)
                 {
@@ -1209,12 +1209,12 @@ namespace MILEDEX.Scheduling
                 // MinValue.
                 if (ShouldStopCalibrating(aReagent))
                 {
-                    aStatus.Status = CalibrationStatus.CalibrationState.CALIBREAGENT_DISABLED;
+                    aStatus.Status = CalibrationStatus.CalibrationState.failedThusBlocked;
                     aStatus.NextScheduledCalibration = System.DateTime.MinValue;
                 }
                 else if (CalibrationIsStillValid(aReagent, out lastCalibrationTime))
                 {
-                    aStatus.Status = CalibrationStatus.CalibrationState.CALIBREAGENT_OK;
+                    aStatus.Status = CalibrationStatus.CalibrationState.valid;
                     aStatus.NextScheduledCalibration = lastCalibrationTime.Add(aReagent.theReagentType.CalibrationInterval);
                 }
                 else
@@ -1222,11 +1222,11 @@ namespace MILEDEX.Scheduling
                     Calibration latestCal = aReagent.GetLatestCompleteCalibration();
                     if (latestCal != null && !latestCal.Valid())
                     {
-                        aStatus.Status = CalibrationStatus.CalibrationState.CALIBREAGENT_FAILED;
+                        aStatus.Status = CalibrationStatus.CalibrationState.failed;
                     }
                     else
                     {
-                        aStatus.Status = CalibrationStatus.CalibrationState.CALIBREAGENT_RECALIBRAGENT;
+                        aStatus.Status = CalibrationStatus.CalibrationState.notValid;
                     }
                     aStatus.NextScheduledCalibration = System.DateTime.Now;
                 }

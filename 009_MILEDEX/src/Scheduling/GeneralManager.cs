@@ -197,7 +197,7 @@ namespace MILEDEX.Scheduling
 				// does not wait for the user.
 				if (theReplaceSyringeWP == null ||
 					theReplaceSyringeWP.CurrentState == ReplaceSyringeWP.WorkpackageState.wpsPreparingAdjust ||
-					theReplaceSyringeWP.CurrentState == ReplaceSyringeWP.WorkpackageState.wpsStartingInitialization ||
+					theReplaceSyringeWP.CurrentState == ReplaceSyringeWP.WorkpackageState.wpsPreparingReplace ||
 					theReplaceSyringeWP.CurrentState == ReplaceSyringeWP.WorkpackageState.wpsEnding)
 				{
 					return false;
@@ -249,7 +249,7 @@ namespace MILEDEX.Scheduling
 			lock(_activeWPs)
 			{
 				// cantSpray withdraws all pending transport mode packages before queuing its own.
-				if (transportMode == TransportModeEnum.cantSpray)
+				if (transportMode == TransportModeEnum.TM_UNSHIELDING)
 				{
 					for (int i = _activeWPs.Count - 1; i >= 0; i--)
 					{
@@ -276,7 +276,7 @@ namespace MILEDEX.Scheduling
                     lastTransportModeWP.Continue();
                 }
 
-                if (transportMode != TransportModeEnum.cantSpray)
+                if (transportMode != TransportModeEnum.TM_UNSHIELDING)
                 {
                     lastTransportModeWP = wp;
                 }
@@ -401,7 +401,7 @@ namespace MILEDEX.Scheduling
 			}
 			else
 			{
-				if (aWorkPackage is TransportModeWP && (aWorkPackage as TransportModeWP).TransportMode == TransportModeEnum.doSpray)
+				if (aWorkPackage is TransportModeWP && (aWorkPackage as TransportModeWP).TransportMode == TransportModeEnum.TM_SHIPPING)
 					theMachine.UpdateTotalUptime(true);
 
 				aWorkPackage.Execute();

@@ -1,5 +1,3 @@
-using MILEDEX.Common.Diagnostics;
-using MILEDEX.Common.Log;
 using MILEDEX.WorkPackages;
 
 namespace MILEDEX.Scheduling

@@ -266,7 +266,7 @@ namespace MILEDEX.Scheduling
                     int vialsNeededForGlucoseTest;
                     // Only the RENNODEX hardware uses 4 vials for glucose. Every other hardware value
                     // uses all 16.
-                    if (theMachine.Hardware == RENNODEXHardwareVersion.RENNODEX)
+                    if (theMachine.Hardware == RENNODEXHardwareVersion.hwvOldRENNODEX)
                     {
                         vialsNeededForGlucoseTest = VIALS_NEEDED_FOR_GLUCOSE_RENNODEX;
                     }
@@ -386,13 +386,13 @@ namespace MILEDEX.Scheduling
 
 						if ( (aWorkPackage as LoadPositionOffsetsAdjustmentWP).AdjustingReagent )
 						{
-							runInformation_hatch.theMotorPosition = StepperMotorPosition.ReagentLoad;
-							runInformation_rea.theMotorPosition = StepperMotorPosition.Reagent;
+							runInformation_hatch.theMotorPosition = StepperMotorPosition.ReagentLoadHatch;
+							runInformation_rea.theMotorPosition = StepperMotorPosition.ReagentLoad;
 						}
 						else
 						{
-							runInformation_hatch.theMotorPosition = StepperMotorPosition.VialLoad;
-							runInformation_rea.theMotorPosition = StepperMotorPosition.Vial;
+							runInformation_hatch.theMotorPosition = StepperMotorPosition.VialLoadHatch;
+							runInformation_rea.theMotorPosition = StepperMotorPosition.VialLoad;
 						}
 
 						runInformation_hatch.Offset = (aWorkPackage as LoadPositionOffsetsAdjustmentWP).MeasuredOffset_Hatch;
@@ -405,7 +405,7 @@ namespace MILEDEX.Scheduling
 						StepperMotorPositionAdjustedRI runInformation = new StepperMotorPositionAdjustedRI();
 						if ( aWorkPackage is HatchOffsetAdjustmentWP )
 						{
-							runInformation.theMotorPosition = StepperMotorPosition.ReagentTube;
+							runInformation.theMotorPosition = StepperMotorPosition.ReagentAnalysisHatch;
 						}
 						else
 						{
@@ -414,20 +414,20 @@ namespace MILEDEX.Scheduling
 							// dispatched.
 							switch ( (aWorkPackage as RackOffsetAdjustmentWP).theRackPositionEnum)
 							{
-								case RackPosition_enum.fullyRetracted: 
+								case RackPosition_enum.analysis_position: 
 									if ( aWorkPackage is VialOffsetAdjustmentWP )
 									{
-										runInformation.theMotorPosition = StepperMotorPosition.VialGapDetector;
+										runInformation.theMotorPosition = StepperMotorPosition.VialAnalysis;
 									}
 									else
 									{
 										runInformation.theMotorPosition = StepperMotorPosition.ReagentAnalysis;
 									}
 									break;
-								case RackPosition_enum.backPosition: 
-									runInformation.theMotorPosition = StepperMotorPosition.Storage;
+								case RackPosition_enum.mix_position: 
+									runInformation.theMotorPosition = StepperMotorPosition.ReagentMix;
 									break;
-								case RackPosition_enum.analysisLock :
+								case RackPosition_enum.lock_position :
 									runInformation.theMotorPosition = StepperMotorPosition.VialLock;
 									break;
 								default: 
@@ -534,15 +534,15 @@ namespace MILEDEX.Scheduling
 			// A failure is reported as failed even when the completed flag is set as well.
 			if ( !success )
 			{
-				runInformation.Success = ProductionStatusRI.SuccessState.Failed;
+				runInformation.Success = ProductionStatusRI.SuccessState.ssFailed;
 			}
 			else if ( completed )
 			{
-				runInformation.Success = ProductionStatusRI.SuccessState.Successful;
+				runInformation.Success = ProductionStatusRI.SuccessState.ssOK;
 			}
 			else
 			{
-				runInformation.Success = ProductionStatusRI.SuccessState.InProgress;
+				runInformation.Success = ProductionStatusRI.SuccessState.ssUnknown;
 			}
 			theViewController.DispatchRunInformation(runInformation);
 		}
@@ -607,7 +607,7 @@ namespace MILEDEX.Scheduling
 			lock ( theVials )
 			{
                 int vialsNeededForTest;
-                if (theMachine.Hardware == RENNODEXHardwareVersion.RENNODEX)
+                if (theMachine.Hardware == RENNODEXHardwareVersion.hwvOldRENNODEX)
                 {
                     vialsNeededForTest = VIALS_NEEDED_FOR_TEST_RENNODEX;
                 }
@@ -822,9 +822,9 @@ namespace MILEDEX.Scheduling
                 // Check if already in queue
                 lock (_activeWPs)
                 {
-                    foreach (WorkPackage wp in _activeWPs)
+                    foreach (WorkPackage activeWp in _activeWPs)
                     {
-                        if (wp is VialOffsetAdjustmentWP)
+                        if (activeWp is VialOffsetAdjustmentWP)
                         {
                             isBusy = true;
                             // The jump skips creating the package and returns false while an
@@ -855,20 +855,20 @@ namespace MILEDEX.Scheduling
                         if (x.CodeAndShellOrder == 2u)
                         {
                             // In the cannula stop the Rea position and the analysis position share the same X/Z-coordinates
-                            wp.theRackPositionEnum = RackPosition_enum.fullyRetracted;
+                            wp.theRackPositionEnum = RackPosition_enum.analysis_position;
                             wp.theRackPosition = x.NormalPosition;
 
                             switch (theMachine.Hardware)
                             {
-                                case RENNODEXHardwareVersion.RENNODEX:
+                                case RENNODEXHardwareVersion.hwvOldRENNODEX:
                                     {
                                         break;
                                     }
                                 // On ISCUSmax and AlleLia the target keeps the holder's normal
                                 // position but uses the first vial's Rea position. Without a
                                 // loaded rack or vial it stays at the normal position.
-                                case RENNODEXHardwareVersion.ISCUSmax:
-                                case RENNODEXHardwareVersion.AlleLia:
+                                case RENNODEXHardwareVersion.hwvFORSCUS:
+                                case RENNODEXHardwareVersion.hwvNewRENNODEX:
                                     {
                                         VialLocation vl = null;
 
@@ -895,7 +895,7 @@ namespace MILEDEX.Scheduling
                     // rack position set here.
                     wp = new VialLockOffsetAdjustmentWP();
 
-                    wp.theRackPositionEnum = RackPosition_enum.analysisLock;
+                    wp.theRackPositionEnum = RackPosition_enum.lock_position;
                 }
 				DoRequestWork(wp);
 
@@ -938,7 +938,7 @@ namespace MILEDEX.Scheduling
 
         internal void TestVialLockPosition()
         {
-            TestRackHolderPositionWP wp = new TestRackHolderPositionWP(RackModule.Vial, RackPosition_enum.analysisLock);
+            TestRackHolderPositionWP wp = new TestRackHolderPositionWP(RackModule.Vial, RackPosition_enum.lock_position);
             DoRequestWork(wp);
         }
 		internal bool HatchOffsetAdjust(bool start)
@@ -949,9 +949,9 @@ namespace MILEDEX.Scheduling
 				// Check if already in queue
 				lock ( _activeWPs )
 				{
-					foreach ( WorkPackage wp in _activeWPs )
+					foreach ( WorkPackage activeWp in _activeWPs )
 					{
-						if ( wp is HatchOffsetAdjustmentWP )
+						if ( activeWp is HatchOffsetAdjustmentWP )
 						{
 							isBusy = true;
 							goto onlyOne;
@@ -1051,7 +1051,7 @@ namespace MILEDEX.Scheduling
 
 	    internal void TestReagentMixPosition()
 	    {
-            TestRackHolderPositionWP wp = new TestRackHolderPositionWP(RackModule.Reagent, RackPosition_enum.backPosition);
+            TestRackHolderPositionWP wp = new TestRackHolderPositionWP(RackModule.Reagent, RackPosition_enum.mix_position);
             DoRequestWork(wp);
 	    }
 
@@ -1064,9 +1064,9 @@ namespace MILEDEX.Scheduling
 				// Check if already in queue
 				lock ( _activeWPs )
 				{
-					foreach ( WorkPackage wp in _activeWPs )
+					foreach ( WorkPackage activeWp in _activeWPs )
 					{
-						if ( wp is ReagentOffsetAdjustmentWP )
+						if ( activeWp is ReagentOffsetAdjustmentWP )
 						{
 							isBusy = true;
 							goto onlyOne;
@@ -1092,12 +1092,12 @@ namespace MILEDEX.Scheduling
 					{
                         if (analysisPosition)
                         {
-                            wp.theRackPositionEnum = RackPosition_enum.fullyRetracted;
+                            wp.theRackPositionEnum = RackPosition_enum.analysis_position;
                             wp.theRackPosition = x.NormalPosition;
                         }
                         else
                         {
-                            wp.theRackPositionEnum = RackPosition_enum.backPosition;
+                            wp.theRackPositionEnum = RackPosition_enum.mix_position;
                             wp.theRackPosition = x.BackPosition;
                         }
 
@@ -1150,9 +1150,9 @@ namespace MILEDEX.Scheduling
 				// Check if already in queue
 				lock ( _activeWPs )
 				{
-					foreach ( WorkPackage wp in _activeWPs )
+					foreach ( WorkPackage activeWp in _activeWPs )
 					{
-						if ( wp is LoadPositionOffsetsAdjustmentWP )
+						if ( activeWp is LoadPositionOffsetsAdjustmentWP )
 						{
 							isBusy = true;
 							goto onlyOne;
@@ -1429,7 +1429,7 @@ namespace MILEDEX.Scheduling
 			// that scan instead of starting a second one.
 			if ( active && scanAdWP == null )
 			{
-                scanAdWP = new ScanAdConverterWP(MeasurementSource.ICS, timeSlot, sleepTimeInMs);
+                scanAdWP = new ScanAdConverterWP(MeasurementSource.detector_signal_sensor, timeSlot, sleepTimeInMs);
 				DoRequestWork(scanAdWP);
 			}
 			else if ( scanAdWP != null )
@@ -1479,14 +1479,14 @@ namespace MILEDEX.Scheduling
 				manWP.SetValve(openRinseToCannula);
 			}
 		}
-		public void ManualControl_MotorIdle(MotorsEnum motor)
+		public void ManualControl_MotorIdle(Motors motor)
 		{
 			if ( manWP != null )
 			{
 				manWP.SetMotorIdle(motor);
 			}
 		}
-		public void ManualControl_MotorHome(MotorsEnum motor)
+		public void ManualControl_MotorHome(Motors motor)
 		{
 			if ( manWP != null )
 			{

@@ -58,7 +58,7 @@ namespace MILEDEX.Scheduling
         {
             // The strategy is chosen from the usage filter at the time of the call; a later filter
             // change takes effect only when this is called again.
-            if (theMachine.UsageFilter == CommonData.UsageFilter.CLIA)
+            if (theMachine.UsageFilter == (int)UsageFilter.NonEuropeanChinese)
                 autoControlStrategy = new AutoControlSampleStrategy_CLIA(interval);
             else
                 autoControlStrategy = new AutoControlSampleStrategy_Default(interval);
@@ -440,13 +440,13 @@ namespace MILEDEX.Scheduling
                     {
                         bottleNumber = (aWorkPackage as ControlSampleInjectionWP).theSample.SampleLocation.BottleNumber;
                         analyzingSampleRI = new AnalyzingAutoControlSampleRI(true, bottleNumber, analyte);
-                        Common.LogMaster.AddToLog(Common.LogBitMask.MainHP, string.Format("Analyzing Autocontrol for {0} from bottle {1} ", analyte, bottleNumber));
+                        Common.LogMaster.AddToLog(Common.LogMaster.Filter_General, string.Format("Analyzing Autocontrol for {0} from bottle {1} ", analyte, bottleNumber));
                     }
                     else
                     {
                         vialNumber = (aWorkPackage as ControlSampleInjectionWP).theSample.SampleLocation.VialNumber;
                         analyzingSampleRI = new AnalyzingSampleRI(true, vialNumber, analyte);
-                        Common.LogMaster.AddToLog(Common.LogBitMask.MainHP, string.Format("Analyzing Control Sample for {0} from bottle {1} ", analyte, vialNumber));
+                        Common.LogMaster.AddToLog(Common.LogMaster.Filter_General, string.Format("Analyzing Control Sample for {0} from bottle {1} ", analyte, vialNumber));
                     }
                     viewController.DispatchRunInformation(analyzingSampleRI);
                     int result = 0;
@@ -548,7 +548,7 @@ namespace MILEDEX.Scheduling
                         // A measurement that finished with SEE_ERROR is stored and then requeued
                         // the same way as a thrown failure; the point is still dispatched to the
                         // view below, even when requeued.
-                        if ((aWorkPackage as ControlSampleInjectionWP).measurementStatus == SampleStatusCode.SEE_ERROR)
+                        if ((aWorkPackage as ControlSampleInjectionWP).measurementStatus == SampleStatusCode.ReRun)
                         {
                             // Once the attempt limit is passed only the error report is raised and
                             // the method returns early, so no chart point is dispatched for the
@@ -791,7 +791,7 @@ namespace MILEDEX.Scheduling
                                     ControlSampleInjectionWP wp = new ControlSampleInjectionWP();
                                     wp.theSample = ctrlSample;
                                     wp.theAnalyte = anAnalyte;
-                                    Common.LogMaster.AddToLog(Common.LogBitMask.Statistics, string.Format("Requesting {0}.Analyzing {1} for the control sample", wp.ToString(), anAnalyte.Code));
+                                    Common.LogMaster.AddToLog(Common.LogMaster.Filter_Scheduling, string.Format("Requesting {0}.Analyzing {1} for the control sample", wp.ToString(), anAnalyte.Code));
                                     _activeWorkPackages.Add(wp);
                                     theScheduler.RequestWork(wp, this);
                                 }
@@ -848,7 +848,7 @@ namespace MILEDEX.Scheduling
                                     // the analyte; this throws if the analyte has no reagent type.
                                     wp.theLinearityInterval = ReagentType.GetFirstReagentTypeFromAnalyte(anAnalyte).theLinearityInterval;
                                     wp.theCalibratorType = ctrlSample.theCalibratorType;
-                                    Common.LogMaster.AddToLog(Common.LogBitMask.Statistics, string.Format("Request {0} ({1}) for the auto-control sample", wp.ToString(), anAnalyte.Code));
+                                    Common.LogMaster.AddToLog(Common.LogMaster.Filter_Scheduling, string.Format("Request {0} ({1}) for the auto-control sample", wp.ToString(), anAnalyte.Code));
                                     ctrlSample.AddWaitingAnalysis();
                                     _activeWorkPackages.Add(wp);
                                     theScheduler.RequestWork(wp, this);
@@ -865,7 +865,7 @@ namespace MILEDEX.Scheduling
         {
             // Outside CLIA usage, when CLIA is inactive, or when no control level is checked,
             // every analyte may run.
-            if (theMachine.UsageFilter != CommonData.UsageFilter.CLIA)
+            if (theMachine.UsageFilter != (int)UsageFilter.NonEuropeanChinese)
             {
                 return true;
             }

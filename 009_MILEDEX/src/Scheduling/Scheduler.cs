@@ -148,7 +148,7 @@ namespace MILEDEX.Scheduling
 						SchedulerIdle.Set();
 						try
 						{
-							LogMaster.AddToLog(LogBitMask.Communication, "Scheduler Idle...");
+							LogMaster.AddToLog(LogMaster.Filter_Scheduling, "Scheduler Idle...");
 							// The short sleep limits how often an idle pass repeats when the guard
 							// was already set.
 							Thread.Sleep(WAIT_BETWEEN_LOOPS_MS);
@@ -163,7 +163,7 @@ namespace MILEDEX.Scheduling
 					}
 					else
 					{
-						LogMaster.AddToLog(LogBitMask.Communication, string.Format("Before PrepareAction for {0}", aWorkPackage.ToString()));
+						LogMaster.AddToLog(LogMaster.Filter_Scheduling, string.Format("Before PrepareAction for {0}", aWorkPackage.ToString()));
 						// PrepareAction is expected to lock the package's resources and return
 						// false if it cannot; a package that cannot be locked stays queued and the
 						// loop moves on to the next one.
@@ -196,7 +196,7 @@ namespace MILEDEX.Scheduling
 							// The package runs outside the scheduler thread, so several packages
 							// holding separate resources can run at once.
 							ThreadPool.QueueUserWorkItem(new WaitCallback(aWPThreadContainer.StartWorkPackageThread),null);
-							LogMaster.AddToLog(LogBitMask.Communication, string.Format("Starting {0}", aWorkPackage.ToString()));
+							LogMaster.AddToLog(LogMaster.Filter_Scheduling, string.Format("Starting {0}", aWorkPackage.ToString()));
 							aWorkPackage = null;
 						}
 					}
@@ -254,7 +254,7 @@ namespace MILEDEX.Scheduling
           NoReagentError theError = new NoReagentError(e.AnalyteCode);
           theError.ErrorLevel = ErrorLevelEnumeration.FatalHardware;
           Machine.GetUniqueInstance().theErrorHandler.AddErrorReport(theError, this, 0);
-          LogMaster.AddToLog(LogBitMask.Error, string.Format("Reagent removed : Workpackage={0}, error={1}", _wp.ToString(), e.ToString()));
+          LogMaster.AddToLog(LogMaster.Filter_General, string.Format("Reagent removed : Workpackage={0}, error={1}", _wp.ToString(), e.ToString()));
         }
 				catch (Exception e)
 				{
@@ -263,7 +263,7 @@ namespace MILEDEX.Scheduling
 					anRennodexWorkpackagePerformActionException.WorkpackageClass = _wp.ToString();
 					anRennodexWorkpackagePerformActionException.ExceptionMessage = e.ToString();
 					Machine.GetUniqueInstance().theErrorHandler.AddErrorReport(anRennodexWorkpackagePerformActionException, this, 0);
-					LogMaster.AddToLog(LogBitMask.Error, string.Format("Unhandled SW exception in Manager.PerformAction(..) : Workpackage={0}, error={1}", _wp.ToString(), e.ToString()));
+					LogMaster.AddToLog(LogMaster.Filter_General, string.Format("Unhandled SW exception in Manager.PerformAction(..) : Workpackage={0}, error={1}", _wp.ToString(), e.ToString()));
 				}
 				// Reached on every path, including errors, so the package always leaves the
 				// running list.

@@ -3,7 +3,6 @@ using System.Data;
 using MILEDEX.Common;
 using MILEDEX.CoreLibrary;
 using MILEDEX.DeviceProxies;
-using MILEDEX.Enumerations;
 using MILEDEX.RunInformation;
 using MILEDEX.ViewLibrary;
 using MILEDEX.ViewLibrary.Enumerations;
@@ -90,14 +89,14 @@ namespace MILEDEX.WorkPackages
             // the trigger becomes 0.
             switch (theMachine.Hardware)
             {
-               case RENNODEXHardwareVersion.sivPlus:
+               case RENNODEXHardwareVersion.hwvOldRENNODEX:
                   XYZPositionInfo rl = theDBController.GetXYZPosition("ReagentLoad");      // init pos during test
                   XYZPositionInfo aa = theDBController.GetXYZPosition("Normal");
                   ht = ((int)rl.ReaPosition + (int)aa.ReaPosition) / 2;
                   break;
 
-               case RENNODEXHardwareVersion.siv30Std:
-               case RENNODEXHardwareVersion.siv30Rev2:
+               case RENNODEXHardwareVersion.hwvNewRENNODEX:
+               case RENNODEXHardwareVersion.hwvFORSCUS:
                   XYZPositionInfo vl = theDBController.GetXYZPosition("VialLoad");      // init pos during test
                   XYZPositionInfo ra = theDBController.GetXYZPosition("ReagentAnalysis");
                   ht = ((int)vl.ReaPosition + (int)ra.ReaPosition) / 2;
@@ -140,7 +139,7 @@ namespace MILEDEX.WorkPackages
                   UpdateAllKnownPoints("Calibrator 1Pierce", MotorPosToUpdate_enum.rea, theNewValue);
 
                   // The extra bottle positions are only updated when the hardware is not sivPlus.
-                  if (theMachine.Hardware != RENNODEXHardwareVersion.sivPlus)
+                  if (theMachine.Hardware != RENNODEXHardwareVersion.hwvOldRENNODEX)
                   {
                      UpdateAllKnownPoints("ExtraBottlePosition1", MotorPosToUpdate_enum.rea, theNewValue);
                      UpdateAllKnownPoints("ExtraBottlePosition2", MotorPosToUpdate_enum.rea, theNewValue);
@@ -158,7 +157,7 @@ namespace MILEDEX.WorkPackages
                case StepperMotorPosition.VialAnalysis:
                   // siv30Rev2 uses the numbered FORSCUS vial stops and the Normal position; other
                   // hardware uses the older vial names.
-                  if (theMachine.Hardware != RENNODEXHardwareVersion.siv30Rev2)
+                  if (theMachine.Hardware != RENNODEXHardwareVersion.hwvFORSCUS)
                   {
                      UpdateAllKnownPoints("VialAnalysis", MotorPosToUpdate_enum.rea, theNewValue);
 

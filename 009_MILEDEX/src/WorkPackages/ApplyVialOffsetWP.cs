@@ -37,7 +37,7 @@ namespace MILEDEX.WorkPackages
          }
          // The light source is switched off before initialising, as the measure offset step also
          // does.
-         theMachine.measurementDevice.theLightSource.ActiveWavelength = WavelengthNames.wnOff;
+         theMachine.measurementDevice.theLightSource.ActiveWavelength = WavelengthNames.WavelengthBlack;
          HardwareCommandResult result = HardwareCommandResult.All_OK;
          MachineController.GetUniqueInstance().RunCommand(initializeCommand, 0, ref result);
          

@@ -2,7 +2,6 @@ using MILEDEX.Common;
 using MILEDEX.CoreLibrary;
 using MILEDEX.DeviceProxies;
 using MILEDEX.Exceptions;
-using MILEDEX.Localization;
 
 namespace MILEDEX.WorkPackages
 {

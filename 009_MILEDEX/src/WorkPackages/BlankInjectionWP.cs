@@ -53,13 +53,13 @@ namespace MILEDEX.WorkPackages
 
          // The blank uses compensated values, while the database row below stores the raw Values.
          theCalibration.AddBlankInjection(CompensatedValues, Times, 
-                                          out motorized50ulPerSyringeRevolutionTriggered, out blank1, out blank2, out blank3, out corrBlank1, out corrBlank2, out corrBlank3);
+                                          out motorized50ulPerSyringeRevolutionTriggered, out blank1, out blank2, out blank3, out corrBlank1, out corrBlank2);
 
          //Injections from non-production samples are saved in MonthlyReagentCheck and CigPreCalibration
          if(!theCalibration.theCalibrator.theRack.IsProductionRack)
             DBController.GetUniqueInstance().AddCalibrationInjection(theCalibration.IdentifierInDB, true,
                InjectionTime, WaterLevel, Offset,
-               Values, Times, motorized50ulPerSyringeRevolutionTriggered, blank1, blank2, blank3, corrBlank1, corrBlank2, corrBlank3);
+               Values, Times, motorized50ulPerSyringeRevolutionTriggered, blank1, blank2, blank3, corrBlank1, corrBlank2);
       }
 
       /// <summary>

@@ -2,6 +2,7 @@ using MILEDEX.Common;
 using MILEDEX.CoreLibrary;
 using MILEDEX.Exceptions;
 using MILEDEX.RunInformation;
+using MILEDEX.DeviceProxies;
 
 namespace MILEDEX.WorkPackages
 {
@@ -53,13 +54,13 @@ namespace MILEDEX.WorkPackages
          corrBlank3 = 0.0;
 
          theCalibration.AddCalibratorInjection(CompensatedValues, Times, 
-                                               out motorized50ulPerSyringeRevolutionTriggered, out blank1, out blank2, out blank3, out corrBlank1, out corrBlank2, out corrBlank3);
+                                               out motorized50ulPerSyringeRevolutionTriggered, out blank1, out blank2, out blank3, out corrBlank1, out corrBlank2);
 
          //Injections from non-production samples are saved in MonthlyReagentCheck and CigPreCalibration
          if (!theCalibration.theCalibrator.theRack.IsProductionRack)
             DBController.GetUniqueInstance().AddCalibrationInjection(theCalibration.IdentifierInDB, false, InjectionTime, WaterLevel, Offset,
                                                                   Values, Times, 
-                                                                  motorized50ulPerSyringeRevolutionTriggered, blank1, blank2, blank3, corrBlank1, corrBlank2, corrBlank3);
+                                                                  motorized50ulPerSyringeRevolutionTriggered, blank1, blank2, blank3, corrBlank1, corrBlank2);
       }
 
       protected override bool CheckDependentOnRack(Rack aRack)

@@ -3,6 +3,7 @@ using MILEDEX.Commands;
 using MILEDEX.CoreLibrary;
 using MILEDEX.CannulaStop;
 using MILEDEX.Exceptions;
+using MILEDEX.DeviceProxies;
 
 namespace MILEDEX.WorkPackages
 {
@@ -31,10 +32,10 @@ namespace MILEDEX.WorkPackages
 
       protected override void DoExecute()
       {
-         Prepare(WavelengthNames.wn289, 1);
+         Prepare(WavelengthNames.WavelengthUV, 1);
 
          // collect water in cannula and go to reagent sample
-         bool ok = theCannula.GotoPosition(theSample);
+         theCannula.GotoPosition(theSample);
 
          // aspirate sample 
          thePipettingPump.Aspirate(CELL_TEST_INJECTION_VOLUME, PipettingPump.Speed.sLow, 3000);
@@ -46,7 +47,7 @@ namespace MILEDEX.WorkPackages
          string airgapIssue = FinishUp(CELL_TEST_INJECTION_VOLUME);
 
          // log the result
-         MILEDEX.Common.LogMaster.AddToLog(MILEDEX.Common.LogMaskEntries.lmeMethodRelevant, string.Format("WaterValue\t{0}\n", WaterLevel));
+         MILEDEX.Common.LogMaster.AddToLog(MILEDEX.Common.LogMaster.Filter_ProductionTest, string.Format("WaterValue\t{0}\n", WaterLevel));
 
          StringBuilder logData = new StringBuilder();
          logData.Append("Compensated Values\r\n");
@@ -59,7 +60,7 @@ namespace MILEDEX.WorkPackages
          {
             logData.Append(string.Format("{0}\t{1}\r\n", (Times[index] - injectStartTime), CompensatedValues[index]));
          }
-         MILEDEX.Common.LogMaster.AddToLog(MILEDEX.Common.LogMaskEntries.lmeMethodRelevant, logData.ToString());
+         MILEDEX.Common.LogMaster.AddToLog(MILEDEX.Common.LogMaster.Filter_ProductionTest, logData.ToString());
 
          // The log is written before the air gap error is thrown, so the data is kept even when
          // the injection fails.

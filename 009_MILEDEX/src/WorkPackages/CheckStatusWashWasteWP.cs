@@ -38,7 +38,7 @@ namespace MILEDEX.WorkPackages
             }
             else if(isInErrorState)
             {
-                CoreLibrary.ViewFacade.GetUniqueInstance().DispatchRunInformation(new MILEDEX.RunInformation.FluidResetRI(RunInformation.FluidRI.Fluid.Waste));
+                CoreLibrary.ViewFacade.GetUniqueInstance().DispatchRunInformation(new MILEDEX.RunInformation.FluidResetRI(RunInformation.FluidRI.Fluid.waste));
                 isInErrorState = false;
             }
         }

@@ -46,7 +46,7 @@ namespace MILEDEX.WorkPackages
 		{
 			CleanSystemRI cleanSystemRI = new CleanSystemRI();
 
-			cleanSystemRI.CurrentState = CleanSystemRI.CleaningState.csCleanCannula;
+			cleanSystemRI.CurrentState = CleanSystemRI.CleaningState.csStarting;
 			ViewFacade.GetUniqueInstance().DispatchRunInformation(cleanSystemRI); 
 			theMachine.AddUptimeCleaningRacks();
 
@@ -64,7 +64,7 @@ namespace MILEDEX.WorkPackages
 					theMachine.theWashValve.OpenToCannula();
 					AspirateAndDispense(theCleaningFluid, ASPIRATE_VOLUME_LARGE);
 					cleanSystemRI = new CleanSystemRI();
-					cleanSystemRI.CurrentState = CleanSystemRI.CleaningState.csCleanTubes;
+					cleanSystemRI.CurrentState = CleanSystemRI.CleaningState.csAspirateAndDispense;
 					ViewFacade.GetUniqueInstance().DispatchRunInformation(cleanSystemRI); 
 				}
 				theMachine.theReturnPump.Pump();	
@@ -81,7 +81,7 @@ namespace MILEDEX.WorkPackages
 				for (int i = 0; i < WAIT_TIME_IN_MINUTES * 2; i++)
 				{
 					cleanSystemRI = new CleanSystemRI();
-					cleanSystemRI.CurrentState = CleanSystemRI.CleaningState.csWaiting;
+					cleanSystemRI.CurrentState = CleanSystemRI.CleaningState.csWait;
 					ViewFacade.GetUniqueInstance().DispatchRunInformation(cleanSystemRI); 
 					CheckForAbortAndThrowIfSo();
 					Thread.Sleep(30 * 1000);
@@ -94,7 +94,7 @@ namespace MILEDEX.WorkPackages
 					CheckForAbortAndThrowIfSo();
 
 					cleanSystemRI = new CleanSystemRI();
-					cleanSystemRI.CurrentState = CleanSystemRI.CleaningState.csEndRinsing;
+					cleanSystemRI.CurrentState = CleanSystemRI.CleaningState.csFlush;
 					ViewFacade.GetUniqueInstance().DispatchRunInformation(cleanSystemRI); 
 					// The air volume is cleared so each wash starts with an empty air count.
 					theMachine.measurementDevice.theCell.CurrentAirVolume = 0;
@@ -104,7 +104,7 @@ namespace MILEDEX.WorkPackages
 			}
 			
 			cleanSystemRI = new CleanSystemRI();
-			cleanSystemRI.CurrentState = CleanSystemRI.CleaningState.csFinish;
+			cleanSystemRI.CurrentState = CleanSystemRI.CleaningState.csCompleted;
 			ViewFacade.GetUniqueInstance().DispatchRunInformation(cleanSystemRI); 
 		}
 

@@ -97,13 +97,13 @@ namespace MILEDEX.WorkPackages
                     if (_ageLimitDataReduction != DateTime.MinValue)
                     {
                         aDateTime = DateTime.Now;
-                        LogMaster.AddToLog((uint)LogMaster.ErrorLevels.Information, string.Format("DeleteOldMDMeasurementPoints limit= {0}", _ageLimitDataReduction));
+                        LogMaster.AddToLog((uint)LogMaster.Filter_Database, string.Format("DeleteOldMDMeasurementPoints limit= {0}", _ageLimitDataReduction));
                         theDBController.DeleteOldMDMeasurementPoints(_ageLimitDataReduction, MAX_NO_OF_CURVEFORMS_TO_DELETE);
                         theDBController.DeleteOldControlSamplePoints(_ageLimitDataReduction, MAX_NO_OF_CURVEFORMS_TO_DELETE);
                         // This call uses the removal limit, not the reduction limit.
                         theDBController.DeleteEventsWithEmptyAdmission(_ageLimitDataRemoval, MAX_NO_OF_EVENTS_TO_DELETE);
                         theDBController.DeleteOldCalibrationInjectionPoints(_ageLimitDataReduction);
-                        LogMaster.AddToLog((uint)LogMaster.ErrorLevels.Information, string.Format("DeleteOldMDMeasurementPoints took {0} seconds", (DateTime.Now - aDateTime).TotalSeconds));
+                        LogMaster.AddToLog((uint)LogMaster.Filter_Database, string.Format("DeleteOldMDMeasurementPoints took {0} seconds", (DateTime.Now - aDateTime).TotalSeconds));
 
                         // The return value is the number of control samples still left. A positive
                         // count is shown to the user.
@@ -125,12 +125,12 @@ namespace MILEDEX.WorkPackages
                         if (_ageLimitDataRemoval != DateTime.MinValue)
                         {
                             aDateTime = DateTime.Now;
-                            LogMaster.AddToLog((uint)LogMaster.ErrorLevels.Information, string.Format("DeleteOldMDMeasurements limit= {0}", _ageLimitDataRemoval));
+                            LogMaster.AddToLog((uint)LogMaster.Filter_Database, string.Format("DeleteOldMDMeasurements limit= {0}", _ageLimitDataRemoval));
                             theDBController.DeleteOldMDMeasurements(_ageLimitDataRemoval, MAX_NO_OF_SAMPLES_TO_DELETE);
                             theDBController.DeleteOldProductionTests(_ageLimitDataRemoval);
                             theDBController.DeleteOldCalibrations(_ageLimitDataRemoval);
                             MILEDEX.CoreLibrary.BackgroundDataHandler.GetUniqueInstance().Cleanup(_ageLimitDataRemoval);
-                            LogMaster.AddToLog((uint)LogMaster.ErrorLevels.Information, string.Format("DeleteOldMDMeasurements took {0} seconds", (DateTime.Now - aDateTime).TotalSeconds));
+                            LogMaster.AddToLog((uint)LogMaster.Filter_Database, string.Format("DeleteOldMDMeasurements took {0} seconds", (DateTime.Now - aDateTime).TotalSeconds));
                         }
                         theDBController.DeleteEmptyAdmissions();
 
@@ -147,7 +147,7 @@ namespace MILEDEX.WorkPackages
             }
             catch (Exception e)
             {
-                LogMaster.AddToLog((uint)LogMaster.ErrorLevels.Error, string.Format("Could not delete old data. {0}", e.Message));
+                LogMaster.AddToLog((uint)LogMaster.Filter_Database, string.Format("Could not delete old data. {0}", e.Message));
                 // The exception is rethrown after logging so that the scheduler still sees the
                 // failure.
                 throw e;

@@ -54,7 +54,7 @@ namespace MILEDEX.WorkPackages
         /// </summary>
         protected override void DoExecute()
         {
-            Prepare(WavelengthNames.vis, 1u);
+            Prepare(WavelengthNames.WavelengthVIS, 1u);
             theLogger.SendText(string.Format("WaterLevel\t{0}\n", WaterLevel));
             theCannula.GotoWashbinPosition(false);
             thePipettingPump.Aspirate(5u, PipettingPump.Speed.sLow, 3000);

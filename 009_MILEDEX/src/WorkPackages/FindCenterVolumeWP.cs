@@ -98,7 +98,7 @@ namespace MILEDEX.WorkPackages
 
             // First check center volume - 1/10 with air
 
-            Prepare(WavelengthNames.vis);
+            Prepare(WavelengthNames.WavelengthVIS, 1);
 
             // The threshold is midway between the water level and the detector offset. A reading
             // above it is taken as liquid, and a reading at or below it as air.
@@ -111,7 +111,7 @@ namespace MILEDEX.WorkPackages
             error = (int)theCannula.GotoAirPosition();
             if(thePipettingPump.UseRinsePumpForCenterVolume())
             {
-                error |= (int)theRinsePump.Aspirate(centerVolume - oneTenthOfSampleAndReagent, true);
+                error |= (int)theRinsePump.Aspirate(centerVolume - oneTenthOfSampleAndReagent, true, true);
             }
             else
             {
@@ -133,7 +133,7 @@ namespace MILEDEX.WorkPackages
             // Then check center volume - 1/10 + sample and reagent
 
             theViewFacade.DispatchRunInformation(new RunInformation.SimpleFeedbackRI(string.Format("Verifying center volume - 10% ({0:F1} µL) with water", (centerVolume - oneTenthOfSampleAndReagent)/10.0)));
-            Prepare(WavelengthNames.vis);
+            Prepare(WavelengthNames.WavelengthVIS, 1);
 
             error = (int)theCannula.GotoWashbinPosition(false);
             error |= (int)thePipettingPump.Aspirate(SAMPLE_AND_REAGENT_VOLUME, PipettingPump.Speed.sLow, 3000);
@@ -143,7 +143,7 @@ namespace MILEDEX.WorkPackages
             {
                 // The slug centre is offset by half the slug (45), so the slug should sit in the
                 // cell.
-                error |= (int)theRinsePump.Aspirate(centerVolume - oneTenthOfSampleAndReagent - SAMPLE_AND_REAGENT_VOLUME / 2, true);
+                error |= (int)theRinsePump.Aspirate(centerVolume - oneTenthOfSampleAndReagent - SAMPLE_AND_REAGENT_VOLUME / 2, true, true);
             }
             else
             {
@@ -163,7 +163,7 @@ namespace MILEDEX.WorkPackages
             theWashVirtualDevice.WashSystem(false);
 
             theViewFacade.DispatchRunInformation(new RunInformation.SimpleFeedbackRI(string.Format("Verifying center volume + 10% ({0:F1} µL) with water", (centerVolume + oneTenthOfSampleAndReagent)/10.0)));
-            Prepare(WavelengthNames.vis);
+            Prepare(WavelengthNames.WavelengthVIS, 1);
 
             error = (int)theCannula.GotoWashbinPosition(false);
             error |= (int)thePipettingPump.Aspirate(SAMPLE_AND_REAGENT_VOLUME, PipettingPump.Speed.sLow, 3000);
@@ -171,7 +171,7 @@ namespace MILEDEX.WorkPackages
             error = (int)theCannula.GotoAirPosition();
             if(thePipettingPump.UseRinsePumpForCenterVolume())
             {
-                error |= (int)theRinsePump.Aspirate(centerVolume + oneTenthOfSampleAndReagent - SAMPLE_AND_REAGENT_VOLUME / 2, true);
+                error |= (int)theRinsePump.Aspirate(centerVolume + oneTenthOfSampleAndReagent - SAMPLE_AND_REAGENT_VOLUME / 2, true, true);
             }
             else
             {
@@ -207,7 +207,7 @@ namespace MILEDEX.WorkPackages
             {
                 Trials -= 1;
                 theViewFacade.DispatchRunInformation(new RunInformation.SimpleFeedbackRI(string.Format("Turning on LED and preparing air bubble for Find Center Volume")));
-                Prepare(WavelengthNames.vis);
+                Prepare(WavelengthNames.WavelengthVIS, 1);
 
                 error = (int)theCannula.GotoWashbinPosition(false);
                 error |= (int)thePipettingPump.Aspirate(SAMPLE_AND_REAGENT_VOLUME, PipettingPump.Speed.sLow, 3000);
@@ -217,7 +217,7 @@ namespace MILEDEX.WorkPackages
                 theViewFacade.DispatchRunInformation(new RunInformation.SimpleFeedbackRI(string.Format("Aspirating to interesting part, {0:F1} µL", (INTERESTING_INTERVAL_START + SAMPLE_AND_REAGENT_VOLUME) / 10.0)));
                 if (thePipettingPump.UseRinsePumpForCenterVolume())
                 {
-                    error |= (int)theRinsePump.Aspirate(INTERESTING_INTERVAL_START, true);
+                    error |= (int)theRinsePump.Aspirate(INTERESTING_INTERVAL_START, true, true);
                 }
                 else
                 {

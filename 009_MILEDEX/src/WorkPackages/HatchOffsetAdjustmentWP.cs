@@ -31,7 +31,7 @@ namespace MILEDEX.WorkPackages
 
             theMachine.theCannula.GotoPosition(theRackPosition);
             StepperMotorPositionReadyToAdjustRI ri = new StepperMotorPositionReadyToAdjustRI();
-            ri.theMotorPosition = StepperMotorPosition.smpLockPosition;
+            ri.theMotorPosition = StepperMotorPosition.ReagentAnalysisHatch;
 
             ViewFacade.GetUniqueInstance().DispatchRunInformation(ri);
 
@@ -47,7 +47,7 @@ namespace MILEDEX.WorkPackages
                         try
                         {
                             // Positive steps move up from the hatch start position.
-                            theMachine.theCannula.AdjustMotorPos(deltaStepsToMove, MovementDirection.mdUp);
+                            theMachine.theCannula.AdjustMotorPos(deltaStepsToMove, MovementDirection.DirectionHatchMotor);
                             MeasuredOffset += deltaStepsToMove;
                             deltaStepsToMove = 0;
                         }

@@ -51,7 +51,7 @@ namespace MILEDEX.WorkPackages
 				theCannula.GotoAirPosition();
 
                 // Only the Flex hardware frees the XZ axes and shakes X before returning to air.
-                if (theMachine.Hardware == MILEDEX.Common.RENNODEXHardwareVersion.AlleLia)
+                if (theMachine.Hardware == MILEDEX.Common.RENNODEXHardwareVersion.hwvNewRENNODEX)
                 {
                     theCannula.ReleaseXZ();
                     theCannula.ShakeX(INITIALIZATION_SHAKE_AMPLITUDE);

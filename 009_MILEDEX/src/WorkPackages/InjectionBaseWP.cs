@@ -135,7 +135,7 @@ namespace MILEDEX.WorkPackages
             }
             
 
-            HardwareCommandResult retVal = HardwareCommandResult.ok;
+            HardwareCommandResult retVal = HardwareCommandResult.All_OK;
             // be sure to decompensate with the same wavelength as you use in the following injection!
             if (noOfSamples > 0)
             {
@@ -149,10 +149,10 @@ namespace MILEDEX.WorkPackages
 
             switch (aWavelength)
             {
-                case WavelengthNames.amb340nm:
+                case WavelengthNames.WavelengthUV:
                     this.Offset = Machine.GetUniqueInstance().measurementDevice.theDetector.OffsetUV;
                     break;
-                case WavelengthNames.amb670nm:
+                case WavelengthNames.WavelengthVIS:
                     this.Offset = Machine.GetUniqueInstance().measurementDevice.theDetector.OffsetVIS;
                     break;
             }

@@ -155,7 +155,7 @@ namespace MILEDEX.WorkPackages
 				}
 			}
 
-			HardwareCommandResult hardwareCommandResult = HardwareCommandResult.ok;
+			HardwareCommandResult hardwareCommandResult = HardwareCommandResult.All_OK;
 			
 			// Water reference and air gap are taken at the reagent's wavelength, so the
 			// compensation in FinishUp uses the same wavelength.

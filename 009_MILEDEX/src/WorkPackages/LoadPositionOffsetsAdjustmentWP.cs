@@ -45,7 +45,7 @@ namespace MILEDEX.WorkPackages
 
         internal LoadPositionOffsetsAdjustmentWP(bool adjustingReagent)
         {
-            theRackPositionEnum = Common.RackPosition_enum.LoadPosition;
+            theRackPositionEnum = Common.RackPosition_enum.load_position;
 
             AdjustingReagent = adjustingReagent;
         }
@@ -70,7 +70,7 @@ namespace MILEDEX.WorkPackages
             theCanulla.ReleaseXZ();
 
             StepperMotorPositionReadyToAdjustRI ri = new StepperMotorPositionReadyToAdjustRI();
-            ri.theMotorPosition = StepperMotorPosition.Enum_ReadyToAdjustsLoadPosition;
+            ri.theMotorPosition = AdjustingReagent ? StepperMotorPosition.ReagentLoad : StepperMotorPosition.VialLoad;
             ViewFacade.GetUniqueInstance().DispatchRunInformation(ri);
 
             // Only _aborted ends this loop, so the operator must abort to finish the adjustment;
@@ -85,7 +85,7 @@ namespace MILEDEX.WorkPackages
                         {
                             // The running total is updated only after a successful move, so it
                             // always matches the steps actually taken.
-                            theCanulla.AdjustMotorPos(deltaStepsToMove_Reagent, MovementDirection.Down);
+                            theCanulla.AdjustMotorPos(deltaStepsToMove_Reagent, MovementDirection.DirectionReaMotor);
                             MeasuredOffset_Rea += deltaStepsToMove_Reagent;
                         }
                         catch
@@ -95,7 +95,7 @@ namespace MILEDEX.WorkPackages
                             theCanulla.Reset();
                             theCanulla.GotoPosition(theRackPosition);
                             theCanulla.ReleaseXZ();
-                            theCanulla.AdjustMotorPos(MeasuredOffset_Rea, MovementDirection.Down);
+                            theCanulla.AdjustMotorPos(MeasuredOffset_Rea, MovementDirection.DirectionReaMotor);
                         }
                         // Cleared even after a failure so a move that cannot be made is not
                         // retried forever.
@@ -106,7 +106,7 @@ namespace MILEDEX.WorkPackages
                     {
                         try
                         {
-                            theCanulla.AdjustMotorPos(deltaStepsToMove_Hatch, MovementDirection.Up);
+                            theCanulla.AdjustMotorPos(deltaStepsToMove_Hatch, MovementDirection.DirectionHatchMotor);
                             MeasuredOffset_Hatch += deltaStepsToMove_Hatch;
                         }
                         catch
@@ -114,7 +114,7 @@ namespace MILEDEX.WorkPackages
                             theCanulla.Reset();
                             theCanulla.GotoPosition(theRackPosition);
                             theCanulla.ReleaseXZ();
-                            theCanulla.AdjustMotorPos(MeasuredOffset_Hatch, MovementDirection.Up);
+                            theCanulla.AdjustMotorPos(MeasuredOffset_Hatch, MovementDirection.DirectionHatchMotor);
                         }
 
                         deltaStepsToMove_Hatch = 0;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using MILEDEX.ViewLibrary.Events;
 using MILEDEX.CoreLibrary;
 using MILEDEX.Data;
 using MILEDEX.CannulaStop;
@@ -67,7 +66,7 @@ namespace MILEDEX.WorkPackages
         internal double MeasuredConcentration = double.NaN;
         internal double mmrc_level = 0.5;
         internal bool MinMaxInIntervalCheck = true;
-        internal SampleStatusCode measurementStatus = SampleStatusCode.SampleFault;
+        internal SampleStatusCode measurementStatus = SampleStatusCode.measurement_failed;
 
         internal MDSampleInjectionWP(double ammrc_level, bool aMinMaxCheck)
         {
@@ -146,7 +145,7 @@ namespace MILEDEX.WorkPackages
                   mmrc_level,
                   MinMaxInIntervalCheck);
 
-                if (measurementStatus == SampleStatusCode.UnderDetection ||
+                if (measurementStatus == SampleStatusCode.under_detection_limit ||
                   measurementStatus == SampleStatusCode.EmptyVial)
                 {
                     IncrementUnderDetectionCounter();

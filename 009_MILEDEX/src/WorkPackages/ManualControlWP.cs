@@ -138,12 +138,12 @@ namespace MILEDEX.WorkPackages
         internal void ManualControl_LoopZ(int count)
         {
             lock (_requests)
-                _requests.Enqueue(new MechRequest_Loop(Motors.Z, count));
+                _requests.Enqueue(new MechRequest_Loop(Motors.DirectionZMotor, count));
         }
         internal void ManualControl_LoopX(int count)
         {
             lock (_requests)
-                _requests.Enqueue(new MechRequest_Loop(Motors.X, count));
+                _requests.Enqueue(new MechRequest_Loop(Motors.DirectionXMotor, count));
         }
 
 		internal void Reset()
@@ -268,7 +268,7 @@ namespace MILEDEX.WorkPackages
                         MechRequest_Loop mechRequest_Loop = request as MechRequest_Loop;
                         switch (mechRequest_Loop.theMotor)
                         {
-                            case Motors.X:
+                            case Motors.DirectionXMotor:
                                 // Stays null if the custom rack has no bottle number 1; then the
                                 // loop only moves between washbin X positions.
                                 CannulaStop.XYZPosition bottle1Position = null;
@@ -291,7 +291,7 @@ namespace MILEDEX.WorkPackages
                                     theCannula.GotoPosition(washbinPosition);
                                 }
                                 break;
-                            case Motors.Z:
+                            case Motors.DirectionZMotor:
                                 for (int i = 0; i < mechRequest_Loop.LoopCount; i++)
                                 {
                                     theCannula.GotoWashbinPosition(false);

@@ -41,20 +41,20 @@ namespace MILEDEX.WorkPackages
                 // This check comes before the range checks, so a failed heater is reported as an
                 // error rather than a low temperature.
                 if (diff < 2)
-                    return CellTemperatureRI.CellTemperatureState.Error_NoRegulation;
+                    return CellTemperatureRI.CellTemperatureState.tsNotConnected;
                 // With the defaults, 36.4 to 38.4 inclusive counts as OK.
                 if (temp < CellTemperatureTooLow)
-                    return CellTemperatureRI.CellTemperatureState.Warning_TempLow;
+                    return CellTemperatureRI.CellTemperatureState.tsTooLow;
                 if (temp > CellTemperatureTooHigh)
-                    return CellTemperatureRI.CellTemperatureState.Warning_TempHigh;
-                return CellTemperatureRI.CellTemperatureState.OK;
+                    return CellTemperatureRI.CellTemperatureState.tsTooHigh;
+                return CellTemperatureRI.CellTemperatureState.tsOk;
             }
             else
             {
                 if (diff < 2)
-                    return CellTemperatureRI.CellTemperatureState.Error_NoRegulation;
+                    return CellTemperatureRI.CellTemperatureState.tsNotConnected;
                 else
-                    return CellTemperatureRI.CellTemperatureState.Warning_StillWarming;
+                    return CellTemperatureRI.CellTemperatureState.tsNotWarm;
             }
         }
 
@@ -64,7 +64,7 @@ namespace MILEDEX.WorkPackages
             // The converter is released straight after the reading so measurements are not held up
             // by logging and reporting.
             LockMechanism.UnlockItem(theMachine.theADConverter, this);
-            Common.LogMaster.AddToLog(Common.LogMaster.LogMasterLogType.Dbg_UseMeasess, string.Format("Measurement Cell Temp = {0}", theMachine.MeasurementCellTemperature));
+            Common.LogMaster.AddToLog(Common.LogMaster.Filter_Measurements, string.Format("Measurement Cell Temp = {0}", theMachine.MeasurementCellTemperature));
             CellTemperatureRI ri = new CellTemperatureRI(theMachine.MeasurementCellTemperature, this.GetState(theMachine.MeasurementCellTemperature));
             ViewFacade.GetUniqueInstance().DispatchRunInformation(ri);
         }

@@ -30,15 +30,15 @@ namespace MILEDEX.WorkPackages
          theViewFacade.DispatchRunInformation(new SimpleFeedbackRI("Measuring offset"));
 
          // The light source is switched off so the single reading is the detector's dark offset.
-         theMachine.measurementDevice.theLightSource.ActiveWavelength = WavelengthNames.wnOff;
+         theMachine.measurementDevice.theLightSource.ActiveWavelength = WavelengthNames.WavelengthBlack;
          theMachine.measurementDevice.theLightSource.WaitUntilLedReady();
 
          uint measuredOffset = MeasureOne();
 
          // The same dark reading is stored for both wavelengths and applied to both the UV and VIS
          // offsets.
-         DBController.GetUniqueInstance().UpdateOffset(WavelengthNames.wn424, (int)measuredOffset);
-         DBController.GetUniqueInstance().UpdateOffset(WavelengthNames.wn289, (int)measuredOffset);
+         DBController.GetUniqueInstance().UpdateOffset(WavelengthNames.WavelengthVIS, (int)measuredOffset);
+         DBController.GetUniqueInstance().UpdateOffset(WavelengthNames.WavelengthUV, (int)measuredOffset);
          theMachine.measurementDevice.theDetector.OffsetUV = measuredOffset;
          theMachine.measurementDevice.theDetector.OffsetVIS = measuredOffset;
 

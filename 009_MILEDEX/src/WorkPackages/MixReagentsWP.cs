@@ -47,7 +47,7 @@ namespace MILEDEX.WorkPackages
                 // Abort is checked only between rounds of 3 tilts, so a started round always
                 // finishes.
                 CheckForAbortAndThrowIfSo();
-                theRackHolder.Mix(TILTS_PER_ABORT_CHECK);
+                theRackHolder.Mix(TILTS_PER_ABORT_CHECK, false);
             }
             // The last single tilt runs with true and without an abort check before it.
             theRackHolder.Mix(1, true);

@@ -1,6 +1,4 @@
 using MILEDEX.DeviceProxies;
-using MILEDEX.Trace;
-using MILEDEX.Forms.Dispatcher;
 using MILEDEX.CoreLibrary;
 
 namespace MILEDEX.WorkPackages

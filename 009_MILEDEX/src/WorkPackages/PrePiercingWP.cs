@@ -158,7 +158,7 @@ namespace MILEDEX.WorkPackages
 
 		protected override void DoExecute()
 		{
-			LogMaster.AddToLog(LogType.Lab, "Piercing started");
+			LogMaster.AddToLog(LogMaster.Filter_General, "Piercing started");
 
 			Cannula theCannula = Cannula.GetUniqueInstance();
 
@@ -207,7 +207,7 @@ namespace MILEDEX.WorkPackages
 				}
 			}
 			theCannula.GotoWashbinPosition(false);
-			LogMaster.AddToLog(LogType.Lab, "Piercing ended");
+			LogMaster.AddToLog(LogMaster.Filter_General, "Piercing ended");
 		}
 		
 		protected override void DoGotoSafeHaven(bool aborted, string error)

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using MILEDEX.DeviceProxies;
 using MILEDEX.Scheduling;
-using MILEDEX.Scheduling.Program.Task;
 using MILEDEX.CoreLibrary;
 using MILEDEX.Commands;
 using MILEDEX.CannulaStop;
@@ -10,7 +9,6 @@ using MILEDEX.RunInformation;
 using MILEDEX.ViewLibrary.Enumerations;
 using MILEDEX.WorkPackages;
 using MILEDEX.Common;
-using MILEDEX.Algorithms;
 
 namespace MILEDEX.WorkPackages
 {
@@ -24,7 +22,7 @@ namespace MILEDEX.WorkPackages
         /// </summary>
         public int MeasuredOffset;
         public XYZPosition theRackPosition;
-        public RackPosition_enum theRackPositionEnum = RackPosition_enum.NORMAL;
+        public RackPosition_enum theRackPositionEnum = RackPosition_enum.analysis_position;
 
         protected RackOffsetAdjustmentWP()
         {

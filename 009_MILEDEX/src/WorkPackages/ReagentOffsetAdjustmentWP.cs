@@ -54,10 +54,10 @@ namespace MILEDEX.WorkPackages
 			StepperMotorPositionReadyToAdjustRI aStepperMotorPosRI = new StepperMotorPositionReadyToAdjustRI();
 			// Any other rack position leaves the motor position in the run information at its
 			// default.
-			if ( theRackPositionEnum == RackPosition_enum.RackPosition_Wash )
-				aStepperMotorPosRI.theMotorPosition = StepperMotorPosition.motorPosWash;
-			else if ( theRackPositionEnum == RackPosition_enum.RackPosition_Top )
-				aStepperMotorPosRI.theMotorPosition = StepperMotorPosition.motorPosTop;
+			if ( theRackPositionEnum == RackPosition_enum.analysis_position )
+				aStepperMotorPosRI.theMotorPosition = StepperMotorPosition.ReagentAnalysis;
+			else if ( theRackPositionEnum == RackPosition_enum.mix_position )
+				aStepperMotorPosRI.theMotorPosition = StepperMotorPosition.ReagentMix;
 			ViewFacade.GetUniqueInstance().DispatchRunInformation(aStepperMotorPosRI);
 			while (!_aborted)
 			{
@@ -67,7 +67,7 @@ namespace MILEDEX.WorkPackages
 						try       
 						{
 							// the rayshaft was not returned if adjustment target was not reachable
-							theMachine.theCannula.AdjustMotorPos((int) deltaStepsToMove, MovementDirection.dir_Above );
+							theMachine.theCannula.AdjustMotorPos((int) deltaStepsToMove, MovementDirection.DirectionReaMotor );
 							MeasuredOffset += deltaStepsToMove;
 						}
 						catch       
@@ -75,7 +75,7 @@ namespace MILEDEX.WorkPackages
 							theMachine.theCannula.Reset();
 							theMachine.theCannula.GotoPosition(theRackPosition);
 							theMachine.theCannula.ReleaseXZ();
-							theMachine.theCannula.AdjustMotorPos(MeasuredOffset, MovementDirection.dir_Above );
+							theMachine.theCannula.AdjustMotorPos(MeasuredOffset, MovementDirection.DirectionReaMotor );
 						}
 						deltaStepsToMove=0;
 					}

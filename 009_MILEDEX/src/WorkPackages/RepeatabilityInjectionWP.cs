@@ -131,9 +131,9 @@ namespace MILEDEX.WorkPackages
 			do 
 			{
 				if (NO2Repeatability)
-					Prepare((WavelengthNames.wnNO2), 1);
+					Prepare((WavelengthNames.WavelengthUV), 1);
 				else
-					Prepare((WavelengthNames.wnH2O), 1);
+					Prepare((WavelengthNames.WavelengthVIS), 1);
 				noOfWaterBlanksToMeasure--;
 				// A good blank ends the loop early; otherwise the system is washed and another
 				// blank is taken, up to the count above.
@@ -163,7 +163,7 @@ namespace MILEDEX.WorkPackages
 			string errorMsg = FinishUp(SampleVolume + H2OVolume);
 
 			//Log
-			LogMaster.AddToLog(LogType.DrugMethod, string.Format("WaterValue\t{0}\n", WaterLevel));
+			LogMaster.AddToLog(LogMaster.Filter_ProductionTest, string.Format("WaterValue\t{0}\n", WaterLevel));
 			StringBuilder valueList = new StringBuilder();
 			valueList.Append("Compensated Values\r\n");
 			valueList.Append("Time (ms)\tA/D Counts\r\n");
@@ -171,7 +171,7 @@ namespace MILEDEX.WorkPackages
 			uint offset = Times[0];
 			for (int i = 0; i < CompensatedValues.Length; i++)
 				valueList.Append(string.Format("{0}\t{1}\r\n", Times[i] - offset, CompensatedValues[i]));
-			LogMaster.AddToLog(LogType.DrugMethod, valueList.ToString());
+			LogMaster.AddToLog(LogMaster.Filter_ProductionTest, valueList.ToString());
 
 			// The log is written before the throw, so air-gap failures still leave their data.
 			if (errorMsg != "")

@@ -73,7 +73,7 @@ namespace MILEDEX.WorkPackages
 			set
 			{
 				_currentState = value;
-				theViewFacade.DispatchRunInformation(new ReplaceSyringeRI(value)); 
+				theViewFacade.DispatchRunInformation(new ReplaceSyringeRI((ReplaceSyringeRI.ReplacementState)value)); 
 			}
 		}
 

@@ -34,13 +34,13 @@ namespace MILEDEX.WorkPackages
 		protected override void DoExecute()
 		{
 			ADConverter ad = Machine.GetUniqueInstance().theADConverter;
-			LogMaster.AddToLog(LogType.ADConverterScan, "Date-Time (yyyy-MM-dd HH:mm:ss)\tA/D Counts");
+			LogMaster.AddToLog(LogMaster.Filter_DetectorResults, "Date-Time (yyyy-MM-dd HH:mm:ss)\tA/D Counts");
 			UInt32 thevalueNowMeasured = 0;
 			while (!_abort)
 			{					
 				ad.MeasureSingle(theMeasurementSource, ref thevalueNowMeasured, theTimeSlot);
 				string dateTimeString = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
-				LogMaster.AddToLog(LogType.ADConverterScan, dateTimeString + "\t" + thevalueNowMeasured.ToString());
+				LogMaster.AddToLog(LogMaster.Filter_DetectorResults, dateTimeString + "\t" + thevalueNowMeasured.ToString());
 				if (!_abort) //This checks if we should continue with the sleep
 					System.Threading.Thread.Sleep(theSleepTimeInMs);
 			}

@@ -1,15 +1,10 @@
 using System;
 using System.Collections.Generic;
-using MILEDEX.Common.BusinessDomain;
 
 using MILEDEX.ViewLibrary.Enumerations;
 
 using MILEDEX.Scheduling;
-using MILEDEX.Context;
 using MILEDEX.CoreLibrary;
-using MILEDEX.Measurement;
-using MILEDEX.Sampling;
-using MILEDEX.Scheduling.Program.Task;
 using MILEDEX.DeviceProxies;
 using MILEDEX.RunInformation;
 using MILEDEX.WorkPackages;

@@ -46,7 +46,7 @@ namespace MILEDEX.WorkPackages
 		private int ForceFan = -1;
 		internal TemperatureAdjustmentWP(int forceFan)
 		{
-			Priority = (int)Scheduling.Priorities.WPPriority.MEASURE_TEMP;
+			Priority = PRIORITY_BASE_Normal;
 			ForceFan = forceFan;
 		}
 

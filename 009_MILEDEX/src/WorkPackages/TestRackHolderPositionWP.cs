@@ -55,16 +55,16 @@ namespace MILEDEX.WorkPackages
         {            
             switch (theRackPosition)
             {
-                case RackPosition_enum.LOAD:
+                case RackPosition_enum.load_position:
                     theMachine.theCannula.GotoPosition(theRackHolder.LoadPosition);
                     break;
 
-                case RackPosition_enum.NORMAL:
+                case RackPosition_enum.analysis_position:
                     theMachine.theCannula.GotoPosition(theRackHolder.NormalPosition);
                     break;
 
-                case RackPosition_enum.BACK:
-                case RackPosition_enum.UN_LOCK:
+                case RackPosition_enum.mix_position:
+                case RackPosition_enum.lock_position:
                     theMachine.theCannula.GotoPosition(theRackHolder.BackPosition);
                     break;
 

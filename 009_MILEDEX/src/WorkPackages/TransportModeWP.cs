@@ -30,7 +30,7 @@ namespace MILEDEX.WorkPackages
 
         internal TransportModeWP() 
         { 
-            Priority = (int)Scheduling.Priorities.WPPriority.TRANSPORTMODE; 
+            Priority = PRIORITY_BASE_Transport; 
         }
 
         /// <summary>
@@ -149,10 +149,10 @@ namespace MILEDEX.WorkPackages
 				{
 					switch (rh.CodeAndShellOrder)
 					{
-						case (uint) RackHolderModuleCodeAndShellOrder.DUPLO_HOLDER:
+						case (uint) RackHolders_enum.rackholder_Reagent:
 							theDuplo = rh;
 							break;
-						case (uint) RackHolderModuleCodeAndShellOrder.LARGE_VIAL_HOLDER:
+						case (uint) RackHolders_enum.rackholder_Vial:
 							theLargeHolder = rh;
 							break;
 					}

@@ -18,7 +18,7 @@ namespace MILEDEX.WorkPackages
         {
             // Unlock keeps the cannula in the washbin; other positions release X and Z so the
             // needle can be moved freely.
-            if (theRackPositionEnum == RackPosition_enum.UN_LOCK)
+            if (theRackPositionEnum == RackPosition_enum.lock_position)
             {
                 theMachine.theCannula.GotoWashbinPosition(false);
             }
@@ -37,7 +37,7 @@ namespace MILEDEX.WorkPackages
             foreach (RackHolder rh in theMachine.theRackHolders)
             {
                 rh.Reset();
-                if (rh.CodeAndShellOrder == (uint)RackHolderModuleCodeAndShellOrder.DUPLO_HOLDER)
+                if (rh.CodeAndShellOrder == (uint)RackHolders_enum.rackholder_Reagent)
                 {
                     rackHolder = rh;
                 }
@@ -50,13 +50,13 @@ namespace MILEDEX.WorkPackages
             ri = new StepperMotorPositionReadyToAdjustRI();
 
             // Positions other than NORMAL and UN_LOCK dispatch ri with no motor position set.
-            if (theRackPositionEnum == RackPosition_enum.NORMAL)
+            if (theRackPositionEnum == RackPosition_enum.analysis_position)
             {
-                ri.theMotorPosition = StepperMotorPosition.smpRackHolder1LoadPosition;
+                ri.theMotorPosition = StepperMotorPosition.VialAnalysis;
             }
-            else if (theRackPositionEnum == RackPosition_enum.UN_LOCK)
+            else if (theRackPositionEnum == RackPosition_enum.lock_position)
             {
-                ri.theMotorPosition = StepperMotorPosition.smpRackHolder1UnLockPosition;
+                ri.theMotorPosition = StepperMotorPosition.VialLock;
             }
 
             // A "StepperMotorPositionReadyToAdjustRI" parameter will inform the MILEDEX-controller when
@@ -79,7 +79,7 @@ namespace MILEDEX.WorkPackages
 
             
             // Only the non-unlock path resets the holder afterwards.
-            if (theRackPositionEnum == RackPosition_enum.UN_LOCK)
+            if (theRackPositionEnum == RackPosition_enum.lock_position)
             {
                 theMachine.theCannula.Reset();
                 theMachine.theCannula.GotoWashbinPosition(false);

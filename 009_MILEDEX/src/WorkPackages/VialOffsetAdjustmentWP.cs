@@ -42,9 +42,9 @@ namespace MILEDEX.WorkPackages
             theMachine.theCannula.GotoPosition(theRackPosition);
             ri = new StepperMotorPositionReadyToAdjustRI();
 
-            if (theRackPositionEnum == RackPosition_enum.NORMAL)
+            if (theRackPositionEnum == RackPosition_enum.analysis_position)
             {
-                ri.theMotorPosition = StepperMotorPosition.smpRackHolder1LoadPosition;
+                ri.theMotorPosition = StepperMotorPosition.VialAnalysis;
             }
 
              ViewFacade.GetUniqueInstance().DispatchRunInformation(ri);
@@ -58,7 +58,7 @@ namespace MILEDEX.WorkPackages
                       // holds the total nudge since start.
                       if (deltaStepsToMove != 0)
                       {
-                          theMachine.theCannula.AdjustMotorPos(deltaStepsToMove, MovementDirection.mdBack);
+                          theMachine.theCannula.AdjustMotorPos(deltaStepsToMove, MovementDirection.DirectionReaMotor);
                           MeasuredOffset += deltaStepsToMove;
                           deltaStepsToMove = 0;
                       }

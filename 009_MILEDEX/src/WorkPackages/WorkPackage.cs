@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Threading;
-using MILEDEX.Trace;
 using MILEDEX.Common;
 using MILEDEX.Exceptions;
 using MILEDEX.ViewLibrary.Enumerations;
@@ -10,11 +9,7 @@ using MILEDEX.AdapterLibrary;
 using MILEDEX.DeviceProxies;
 using MILEDEX.CannulaStop;
 using MILEDEX.Scheduling;
-using MILEDEX.Positions.PositionBase;
 using System.Windows.Forms;
-using MILEDEX.InternalEvents;
-using MILEDEX.CloudConnectivity;
-using MILEDEX.CloudConnectivity.CloudMessages;
 
 namespace MILEDEX.WorkPackages
 {

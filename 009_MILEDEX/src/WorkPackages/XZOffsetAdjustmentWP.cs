@@ -3,13 +3,10 @@ using MILEDEX.AdapterLibrary;
 using MILEDEX.CannulaStop;
 using MILEDEX.CoreLibrary;
 using MILEDEX.DeviceProxies;
-using MILEDEX.Trace;
 using MILEDEX.Common;
 using MILEDEX.Exceptions;
 using MILEDEX.ViewLibrary.Enumerations;
-using MILEDEX.Forms.Dispatcher;
 using System.Collections.Generic;
-using MILEDEX.Positions.PositionBase;
 
 namespace MILEDEX.WorkPackages
 {
@@ -42,7 +39,7 @@ namespace MILEDEX.WorkPackages
         {
             lock (this)
             {
-                if (theMode == XZOffsetAdjustMode.MOVE_TO_WASHBIN_AND_ADJUST_Z)
+                if (theMode == XZOffsetAdjustMode.VialAnalysis)
                 {
                     XYZPosition.OffsetX = newOffset;
                     _offsetXChanged = true;
@@ -52,7 +49,7 @@ namespace MILEDEX.WorkPackages
 
         internal void ChangeReagent1Pos(uint reagent1_X)
         {
-            if (theMode == XZOffsetAdjustMode.MOVE_TO_REAGENT1_AND_ADJUST_X)
+            if (theMode == XZOffsetAdjustMode.GlucoseAnalysis)
             {
                 AdjustmentPos.SetXPosition(reagent1_X);
                 _offsetXChanged = true;
@@ -61,7 +58,7 @@ namespace MILEDEX.WorkPackages
 
         internal void ChangeWashbinPos(uint washBin_X)
         {
-            if (theMode == XZOffsetAdjustMode.MOVE_TO_WASHBIN_AND_ADJUST_X)
+            if (theMode == XZOffsetAdjustMode.WashBin)
             {
                 AdjustmentPos.SetXPosition(washBin_X);
                 _offsetXChanged = true;
@@ -73,7 +70,7 @@ namespace MILEDEX.WorkPackages
         {
             lock (this)
             {
-                if (theMode == XZOffsetAdjustMode.MOVE_TO_WASHBIN_AND_ADJUST_Z)
+                if (theMode == XZOffsetAdjustMode.VialAnalysis)
                 {
                     SensorPosition.ZSensorOffset = newOffset;
                     _offsetSensorChanged = true;

@@ -1,18 +1,14 @@
 using System;
 using System.Collections.Generic;
 using MILEDEX.CannulaStop;
-using MILEDEX.Positions.PositionBase;
 using MILEDEX.DeviceProxies;
 using MILEDEX.AdapterLibrary;
-using MILEDEX.Trace;
 using MILEDEX.Common;
 using MILEDEX.Exceptions;
 using MILEDEX.ViewLibrary.Enumerations;
-using MILEDEX.Forms.Dispatcher;
 using MILEDEX.RunInformation;
 using MILEDEX.CoreLibrary;
 using System.Threading;
-using MILEDEX.InternalEvents;
 
 namespace MILEDEX.WorkPackages
 {
@@ -66,7 +62,7 @@ namespace MILEDEX.WorkPackages
 
             switch (theMachine.Hardware)
             {
-                case RENNODEXHardwareVersion._3RR2:
+                case RENNODEXHardwareVersion.hwvOldRENNODEX:
                     {
                         for (int cnt = 0; cnt < Parameters.POSITION_VIAL_PATTERNS.Length; cnt++)
                         {
@@ -75,8 +71,8 @@ namespace MILEDEX.WorkPackages
                         }
                         return (res);
                     }
-                case RENNODEXHardwareVersion._4VR1:
-                case RENNODEXHardwareVersion._5VR1:
+                case RENNODEXHardwareVersion.hwvFORSCUS:
+                case RENNODEXHardwareVersion.hwvNewRENNODEX:
                     {
                         // These hardware versions have 16 vial sensors, numbered from 1.
                         for (int cnt = 1; cnt <= 16; cnt++)
@@ -110,7 +106,7 @@ namespace MILEDEX.WorkPackages
                         {
                             if (rh.theRack is ReagentSet)
                             {
-                                int rackCode = ((ReagentSet)rh.theRack).RackCode;
+                                string rackCode = ((ReagentSet)rh.theRack).RackCode;
                             }
                         }
                     }
