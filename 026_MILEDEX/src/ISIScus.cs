@@ -1,11 +1,8 @@
 using System.Windows.Forms;
 
 using FenmeLia;
-using Common_FORSCUS;
-using Core_FORSCUS;
 using MILEDEX.UserGUI;
 
-using ViewLib_FORSCUS;
 using StatusBar_FORSCUS;
 
 internal interface IForscusForms {

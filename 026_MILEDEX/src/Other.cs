@@ -1,6 +1,3 @@
-using OSAccess;
-using XE_50;
-using Core_FORSCUS;
 
 
 /// <summary>
@@ -26,6 +23,7 @@ internal enum AnalysingVial {
     IsAnalying,           
     IsReady,               
     DontCare,
+    NoVial,
 };
 
 public enum CLIAControls {
@@ -46,4 +44,12 @@ public enum NormalIntervalComparisonEnum {   // defines how the actual point rel
     PointIsWithinNormalInterval, 
     PointIsBelowNormalInterval,  
     PointIsAboveNormalInterval,  
+}
+
+/// <summary>
+/// Events sent to the remote data client with SendEventsToRemote (FormTransportMode); the number
+/// goes on as the send's timeout, 0 being "don't wait".
+/// </summary>
+internal enum RemoteEventID {
+    reID_CultureFinished,
 }

@@ -5,8 +5,6 @@ using System.Threading;
 
 using MILEDEX.Common;
 using MILEDEX.Data;
-using MILEDEX.Core;
-using ForscusCore = MILEDEX.Core;
 using MILEDEX.ViewLibrary.Interfaces;
 
 namespace MILEDEX.UserGUI

@@ -1,3 +1,4 @@
+using MILEDEX.Common.GUI;
 using System.Text;
 using System.Xml;
 using System.Windows.Forms;

@@ -1,7 +1,5 @@
 using System.Xml.Serialization;
 using System.Windows.Forms;
-using Common_FORSCUS;
-using Core_FORSCUS;
 using FenmeLia;
 using UserGUI_FORSCUS;
 

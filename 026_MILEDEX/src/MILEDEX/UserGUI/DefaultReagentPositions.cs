@@ -189,16 +189,16 @@ namespace MILEDEX.UserGUI
 				case EnumReagentType.Urea:
 					SetDefaultContent(position, "Urea"); 
 					break; 
-				case EnumReagentType.AutoControlLow:
+				case EnumReagentType.ControlLow:
 					SetDefaultContent(position, "AutoControlLow"); 
 					break; 
-				case EnumReagentType.AutoControlMedium: 
+				case EnumReagentType.ControlNormal: 
 					SetDefaultContent(position, "AutoControlMedium"); 
 					break;
-				case EnumReagentType.AutoControlHigh: 
+				case EnumReagentType.ControlElevated: 
 					SetDefaultContent(position, "AutoControlHigh"); 
 					break;
-				case EnumReagentType.Calibrator1:
+				case EnumReagentType.Calibrator:
 					SetDefaultContent(position, "Calibrator1"); 
 					break; 
 			} 

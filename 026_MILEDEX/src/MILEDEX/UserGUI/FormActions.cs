@@ -1,3 +1,5 @@
+using ViewServiceLog;
+using MILEDEX.Common.GUI;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -6,7 +8,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.IO;
 using MILEDEX.Common;
-using MILEDEX.Common.Rennodex;
 using MILEDEX.OSAccess;
 using MILEDEX.ViewLibrary;
 using MILEDEX.ViewLibrary.Enumerations;
@@ -115,7 +116,7 @@ namespace MILEDEX.UserGUI
             this.coloredButtonReagentOpen.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(221)))), ((int)(((byte)(221)))), ((int)(((byte)(221)))));
             this.coloredButtonReagentOpen.BackColorControl = null;
             this.coloredButtonReagentOpen.Blink = 0;
-            this.coloredButtonReagentOpen.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.dsRectangle3D;
+            this.coloredButtonReagentOpen.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.coloredButtonReagentOpen.LastControl = null;
             this.coloredButtonReagentOpen.MultipleLines = false;
             this.coloredButtonReagentOpen.Name = "coloredButtonReagentOpen";
@@ -124,7 +125,7 @@ namespace MILEDEX.UserGUI
             this.coloredButtonReagentOpen.PressedImage = ((System.Drawing.Image)(resources.GetObject("coloredButtonReagentOpen.PressedImage")));
             this.coloredButtonReagentOpen.RepeatKey = false;
             this.coloredButtonReagentOpen.Transparent = true;
-            this.coloredButtonReagentOpen.Type = MILEDEX.WinCEControls.KeyType.CurrentDialog;
+            this.coloredButtonReagentOpen.Type = MILEDEX.WinCEControls.KeyType.Normal;
             this.coloredButtonReagentOpen.Click += new System.EventHandler(this.coloredButtonAction2_Click);
             // 
             // coloredButtonDatabaseOpen
@@ -133,7 +134,7 @@ namespace MILEDEX.UserGUI
             this.coloredButtonDatabaseOpen.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(221)))), ((int)(((byte)(221)))), ((int)(((byte)(221)))));
             this.coloredButtonDatabaseOpen.BackColorControl = null;
             this.coloredButtonDatabaseOpen.Blink = 0;
-            this.coloredButtonDatabaseOpen.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.dsRectangle3D;
+            this.coloredButtonDatabaseOpen.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.coloredButtonDatabaseOpen.LastControl = null;
             this.coloredButtonDatabaseOpen.MultipleLines = false;
             this.coloredButtonDatabaseOpen.Name = "coloredButtonDatabaseOpen";
@@ -142,7 +143,7 @@ namespace MILEDEX.UserGUI
             this.coloredButtonDatabaseOpen.PressedImage = ((System.Drawing.Image)(resources.GetObject("coloredButtonDatabaseOpen.PressedImage")));
             this.coloredButtonDatabaseOpen.RepeatKey = false;
             this.coloredButtonDatabaseOpen.Transparent = true;
-            this.coloredButtonDatabaseOpen.Type = MILEDEX.WinCEControls.KeyType.CurrentDialog;
+            this.coloredButtonDatabaseOpen.Type = MILEDEX.WinCEControls.KeyType.Normal;
             this.coloredButtonDatabaseOpen.Click += new System.EventHandler(this.coloredButtonDatabaseOpen_Click);
             // 
             // coloredButton1
@@ -151,7 +152,7 @@ namespace MILEDEX.UserGUI
             this.coloredButton1.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(221)))), ((int)(((byte)(221)))), ((int)(((byte)(221)))));
             this.coloredButton1.BackColorControl = null;
             this.coloredButton1.Blink = 0;
-            this.coloredButton1.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.dsRectangle3D;
+            this.coloredButton1.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.coloredButton1.LastControl = null;
             this.coloredButton1.MultipleLines = false;
             this.coloredButton1.Name = "coloredButton1";
@@ -160,7 +161,7 @@ namespace MILEDEX.UserGUI
             this.coloredButton1.PressedImage = ((System.Drawing.Image)(resources.GetObject("coloredButton1.PressedImage")));
             this.coloredButton1.RepeatKey = false;
             this.coloredButton1.Transparent = true;
-            this.coloredButton1.Type = MILEDEX.WinCEControls.KeyType.CurrentDialog;
+            this.coloredButton1.Type = MILEDEX.WinCEControls.KeyType.Normal;
             this.coloredButton1.Click += new System.EventHandler(this.coloredButton1_Click);
             // 
             // coloredButtonControlSamples
@@ -169,7 +170,7 @@ namespace MILEDEX.UserGUI
             this.coloredButtonControlSamples.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(221)))), ((int)(((byte)(221)))), ((int)(((byte)(221)))));
             this.coloredButtonControlSamples.BackColorControl = null;
             this.coloredButtonControlSamples.Blink = 0;
-            this.coloredButtonControlSamples.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.dsRectangle3D;
+            this.coloredButtonControlSamples.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.coloredButtonControlSamples.LastControl = null;
             this.coloredButtonControlSamples.MultipleLines = false;
             this.coloredButtonControlSamples.Name = "coloredButtonControlSamples";
@@ -178,7 +179,7 @@ namespace MILEDEX.UserGUI
             this.coloredButtonControlSamples.PressedImage = ((System.Drawing.Image)(resources.GetObject("coloredButtonControlSamples.PressedImage")));
             this.coloredButtonControlSamples.RepeatKey = false;
             this.coloredButtonControlSamples.Transparent = true;
-            this.coloredButtonControlSamples.Type = MILEDEX.WinCEControls.KeyType.CurrentDialog;
+            this.coloredButtonControlSamples.Type = MILEDEX.WinCEControls.KeyType.Normal;
             this.coloredButtonControlSamples.Click += new System.EventHandler(this.coloredButtonControlSamples_Click);
             // 
             // btnBatchAnalysis
@@ -187,7 +188,7 @@ namespace MILEDEX.UserGUI
             this.btnBatchAnalysis.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(221)))), ((int)(((byte)(221)))), ((int)(((byte)(221)))));
             this.btnBatchAnalysis.BackColorControl = null;
             this.btnBatchAnalysis.Blink = 0;
-            this.btnBatchAnalysis.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.dsRectangle3D;
+            this.btnBatchAnalysis.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.btnBatchAnalysis.LastControl = null;
             this.btnBatchAnalysis.MultipleLines = false;
             this.btnBatchAnalysis.Name = "btnBatchAnalysis";
@@ -196,7 +197,7 @@ namespace MILEDEX.UserGUI
             this.btnBatchAnalysis.PressedImage = ((System.Drawing.Image)(resources.GetObject("btnBatchAnalysis.PressedImage")));
             this.btnBatchAnalysis.RepeatKey = false;
             this.btnBatchAnalysis.Transparent = true;
-            this.btnBatchAnalysis.Type = MILEDEX.WinCEControls.KeyType.CurrentDialog;
+            this.btnBatchAnalysis.Type = MILEDEX.WinCEControls.KeyType.Normal;
             this.btnBatchAnalysis.Click += new System.EventHandler(this.btnBatchAnalysis_Click);
             // 
             // coloredButtonNeedleOpen
@@ -205,7 +206,7 @@ namespace MILEDEX.UserGUI
             this.coloredButtonNeedleOpen.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(221)))), ((int)(((byte)(221)))), ((int)(((byte)(221)))));
             this.coloredButtonNeedleOpen.BackColorControl = null;
             this.coloredButtonNeedleOpen.Blink = 0;
-            this.coloredButtonNeedleOpen.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.dsRectangle3D;
+            this.coloredButtonNeedleOpen.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.coloredButtonNeedleOpen.LastControl = null;
             this.coloredButtonNeedleOpen.MultipleLines = false;
             this.coloredButtonNeedleOpen.Name = "coloredButtonNeedleOpen";
@@ -214,7 +215,7 @@ namespace MILEDEX.UserGUI
             this.coloredButtonNeedleOpen.PressedImage = ((System.Drawing.Image)(resources.GetObject("coloredButtonNeedleOpen.PressedImage")));
             this.coloredButtonNeedleOpen.RepeatKey = false;
             this.coloredButtonNeedleOpen.Transparent = true;
-            this.coloredButtonNeedleOpen.Type = MILEDEX.WinCEControls.KeyType.CurrentDialog;
+            this.coloredButtonNeedleOpen.Type = MILEDEX.WinCEControls.KeyType.Normal;
             this.coloredButtonNeedleOpen.Click += new System.EventHandler(this.coloredButtonNeedleOpen_Click);
             // 
             // coloredButtonPrintServiceLog
@@ -223,7 +224,7 @@ namespace MILEDEX.UserGUI
             this.coloredButtonPrintServiceLog.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(221)))), ((int)(((byte)(221)))), ((int)(((byte)(221)))));
             this.coloredButtonPrintServiceLog.BackColorControl = null;
             this.coloredButtonPrintServiceLog.Blink = 0;
-            this.coloredButtonPrintServiceLog.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.dsRectangle3D;
+            this.coloredButtonPrintServiceLog.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.coloredButtonPrintServiceLog.LastControl = null;
             this.coloredButtonPrintServiceLog.MultipleLines = false;
             this.coloredButtonPrintServiceLog.Name = "coloredButtonPrintServiceLog";
@@ -232,7 +233,7 @@ namespace MILEDEX.UserGUI
             this.coloredButtonPrintServiceLog.PressedImage = ((System.Drawing.Image)(resources.GetObject("coloredButtonPrintServiceLog.PressedImage")));
             this.coloredButtonPrintServiceLog.RepeatKey = false;
             this.coloredButtonPrintServiceLog.Transparent = true;
-            this.coloredButtonPrintServiceLog.Type = MILEDEX.WinCEControls.KeyType.CurrentDialog;
+            this.coloredButtonPrintServiceLog.Type = MILEDEX.WinCEControls.KeyType.Normal;
             this.coloredButtonPrintServiceLog.Click += new System.EventHandler(this.coloredButtonPrintServiceLog_Click);
             // 
             // coloredButtonService
@@ -241,7 +242,7 @@ namespace MILEDEX.UserGUI
             this.coloredButtonService.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(221)))), ((int)(((byte)(221)))), ((int)(((byte)(221)))));
             this.coloredButtonService.BackColorControl = null;
             this.coloredButtonService.Blink = 0;
-            this.coloredButtonService.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.dsRectangle3D;
+            this.coloredButtonService.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.coloredButtonService.LastControl = null;
             this.coloredButtonService.MultipleLines = false;
             this.coloredButtonService.Name = "coloredButtonService";
@@ -250,7 +251,7 @@ namespace MILEDEX.UserGUI
             this.coloredButtonService.PressedImage = ((System.Drawing.Image)(resources.GetObject("coloredButtonService.PressedImage")));
             this.coloredButtonService.RepeatKey = false;
             this.coloredButtonService.Transparent = true;
-            this.coloredButtonService.Type = MILEDEX.WinCEControls.KeyType.CurrentDialog;
+            this.coloredButtonService.Type = MILEDEX.WinCEControls.KeyType.Normal;
             this.coloredButtonService.Click += new System.EventHandler(this.coloredButtonService_Click);
             // 
             // transparentLabelManualAction
@@ -272,7 +273,7 @@ namespace MILEDEX.UserGUI
             this.btnSetDateTime.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(221)))), ((int)(((byte)(221)))), ((int)(((byte)(221)))));
             this.btnSetDateTime.BackColorControl = null;
             this.btnSetDateTime.Blink = 0;
-            this.btnSetDateTime.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.dsRectangle3D;
+            this.btnSetDateTime.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.btnSetDateTime.LastControl = null;
             this.btnSetDateTime.MultipleLines = false;
             this.btnSetDateTime.Name = "btnSetDateTime";
@@ -281,14 +282,14 @@ namespace MILEDEX.UserGUI
             this.btnSetDateTime.PressedImage = ((System.Drawing.Image)(resources.GetObject("btnSetDateTime.PressedImage")));
             this.btnSetDateTime.RepeatKey = false;
             this.btnSetDateTime.Transparent = true;
-            this.btnSetDateTime.Type = MILEDEX.WinCEControls.KeyType.CurrentDialog;
+            this.btnSetDateTime.Type = MILEDEX.WinCEControls.KeyType.Normal;
             this.btnSetDateTime.Click += new System.EventHandler(this.btnSetDateTime_Click);
             // 
             // transparentPanel1
             // 
             resources.ApplyResources(this.transparentPanel1, "transparentPanel1");
             this.transparentPanel1.BackColor = System.Drawing.Color.Gray;
-            this.transparentPanel1.Frame = MILEDEX.WinCEControls.FrameType.FLAT3D;
+            this.transparentPanel1.Frame = MILEDEX.WinCEControls.FrameType.Box;
             this.transparentPanel1.Framed = false;
             this.transparentPanel1.Name = "transparentPanel1";
             this.transparentPanel1.PenColor = System.Drawing.Color.Black;
@@ -315,7 +316,7 @@ namespace MILEDEX.UserGUI
             this.btnShowCLIALog.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(221)))), ((int)(((byte)(221)))), ((int)(((byte)(221)))));
             this.btnShowCLIALog.BackColorControl = null;
             this.btnShowCLIALog.Blink = 0;
-            this.btnShowCLIALog.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.dsRectangle3D;
+            this.btnShowCLIALog.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.btnShowCLIALog.LastControl = null;
             this.btnShowCLIALog.MultipleLines = false;
             this.btnShowCLIALog.Name = "btnShowCLIALog";
@@ -324,7 +325,7 @@ namespace MILEDEX.UserGUI
             this.btnShowCLIALog.PressedImage = ((System.Drawing.Image)(resources.GetObject("btnShowCLIALog.PressedImage")));
             this.btnShowCLIALog.RepeatKey = false;
             this.btnShowCLIALog.Transparent = true;
-            this.btnShowCLIALog.Type = MILEDEX.WinCEControls.KeyType.CurrentDialog;
+            this.btnShowCLIALog.Type = MILEDEX.WinCEControls.KeyType.Normal;
             this.btnShowCLIALog.Click += new System.EventHandler(this.btnShowCLIALog_Click);
             // 
             // timerActions
@@ -671,34 +672,34 @@ namespace MILEDEX.UserGUI
                     WinCEControls.ReagentVialStatus theRS = formInitial.formStatus.GetReagentVial(i);
                     switch (theRS.ReagentType)
                     {
-                        case WinCEControls.EnumReagentType.ertCalibrator:
+                        case WinCEControls.EnumReagentType.Calibrator:
                             theName = formInitial.theCalibrator;
                             break;
-                        case WinCEControls.EnumReagentType.ertHighControl:
+                        case WinCEControls.EnumReagentType.ControlElevated:
                             theName = formInitial.LocRM.GetString("strControlHigh");
                             break;
-                        case WinCEControls.EnumReagentType.ertLowControl:
+                        case WinCEControls.EnumReagentType.ControlLow:
                             theName = formInitial.LocRM.GetString("strControlLow");
                             break;
-                        case WinCEControls.EnumReagentType.ertReferenceControl:
+                        case WinCEControls.EnumReagentType.ControlNormal:
                             theName = formInitial.LocRM.GetString("strControlNormal");
                             break;
-                        case WinCEControls.EnumReagentType.ertGlucose:
+                        case WinCEControls.EnumReagentType.Glucose:
                             theName = formInitial.LocRM.GetString("strGlucose");
                             break;
-                        case WinCEControls.EnumReagentType.ertLactate:
+                        case WinCEControls.EnumReagentType.Lactate:
                             theName = formInitial.LocRM.GetString("strLactate");
                             break;
-                        case WinCEControls.EnumReagentType.ertGlutamate:
+                        case WinCEControls.EnumReagentType.Glutamate:
                             theName = formInitial.LocRM.GetString("strGlutamate");
                             break;
-                        case WinCEControls.EnumReagentType.ertGlycerol:
+                        case WinCEControls.EnumReagentType.Glycerol:
                             theName = formInitial.LocRM.GetString("strGlycerol");
                             break;
-                        case WinCEControls.EnumReagentType.ertPyruvate:
+                        case WinCEControls.EnumReagentType.Pyruvate:
                             theName = formInitial.LocRM.GetString("strPyruvate");
                             break;
-                        case WinCEControls.EnumReagentType.ertUrea:
+                        case WinCEControls.EnumReagentType.Urea:
                             theName = formInitial.LocRM.GetString("strUrea");
                             break;
                         default:
@@ -706,7 +707,7 @@ namespace MILEDEX.UserGUI
                             break;
                     }
                     // " (*)" marks a vial whose linearity interval is the upper one.
-                    if (theRS.LinearityInterval == WinCEControls.LinearityIntervalEnum.lieUpper)
+                    if (theRS.LinearityInterval == WinCEControls.LinearityIntervalEnum.PreClinical)
                     {
                         theName += " (*)";
                     }
@@ -736,7 +737,7 @@ namespace MILEDEX.UserGUI
                     blankCount = 0;
                     controlCount = 0;
 
-                    formInitial.theIViewController.GetCalibrationFactors(theAnalyte, ref calResults, ref sdev, ref cv, ref dt, ref atCalibration, ref outcomes, ref blankCount, ref controlCount);
+                    formInitial.theIViewController.GetCalibrationFactors(theAnalyte, out calResults, out sdev, out cv, out dt, out atCalibration, out outcomes, out blankCount, out controlCount);
                     // Relies on GetCalibrationFactors leaving calResults non-null. The arrays are
                     // passed by ref and reused from one analyte to the next.
                     if (calResults.Length + blankCount + controlCount > 0)
@@ -786,7 +787,7 @@ namespace MILEDEX.UserGUI
                                 }
                                 // Both outlier kinds are counted for the BB figure below,
                                 // including rows that were not taken at calibration.
-                                if (outcomes[i] == CalibrationOutcome.OutlierDuplicate || outcomes[i] == CalibrationOutcome.OutlierInCalSet)
+                                if (outcomes[i] == CalibrationOutcome.CalibratorInjectionsDeviateTooMuch || outcomes[i] == CalibrationOutcome.CalibrationsDeviateTooMuch)
                                 {
                                     numOutliers++;
                                 }
@@ -849,6 +850,23 @@ namespace MILEDEX.UserGUI
                 printStrings.Add(s + "\n");
         }
 
+        /// <summary>
+        /// The wash and waste containers' remaining volume and capacity, as the machine parameters
+        /// hold them.
+        /// </summary>
+        private System.Collections.ArrayList PrintWaterLevels(bool doPrint)
+        {
+            ArrayList retList = new ArrayList();
+            string[] names = { "Wash", "Waste" };
+            MachineParameter[,] parameters = { { MachineParameter.WASH_CONTAINER_REMAINING_VOLUME, MachineParameter.WASH_CONTAINER_CAPACITY },
+                                               { MachineParameter.WASTE_CONTAINER_REMAINING_VOLUME, MachineParameter.WASTE_CONTAINER_CAPACITY } };
+            for (int i = 0; i < names.Length; i++)
+                AddStringToList(retList, String.Format("{0}: {1} / {2}", names[i], formInitial.theIViewController.GetMachineParameter(parameters[i, 0]),
+                    formInitial.theIViewController.GetMachineParameter(parameters[i, 1])), doPrint);
+            AddStringToList(retList, "", doPrint);
+            return retList;
+        }
+
         private System.Collections.ArrayList PrintMachineInfo(bool doPrint)
         {
             ArrayList retList = new ArrayList();
@@ -858,7 +876,7 @@ namespace MILEDEX.UserGUI
             {
                 // The machine parameter is read as a tick count. If it is missing or unparsable
                 // the total becomes zero and the TH line is left out.
-                total = new TimeSpan(Convert.ToInt64(formInitial.theIViewController.GetMachineParameter(MachineParameter.ElapsedMachineTime)));
+                total = new TimeSpan(Convert.ToInt64(formInitial.theIViewController.GetMachineParameter(MachineParameter.UPTIME_TOTAL)));
             }
             catch
             {
@@ -870,10 +888,10 @@ namespace MILEDEX.UserGUI
             string cr;
 
             string str;
-            ts = formInitial.theIViewController.GetMachineParameter(MachineParameter.ElapsedPowerOnCount);
-            ac = formInitial.theIViewController.GetMachineParameter(MachineParameter.ElapsedStartOfCycle);
-            rc = formInitial.theIViewController.GetMachineParameter(MachineParameter.ElapsedNoStartOfCycle);
-            cr = formInitial.theIViewController.GetMachineParameter(MachineParameter.ElapsedCalibration);
+            ts = formInitial.theIViewController.GetMachineParameter(MachineParameter.STARTUP_TOTAL);
+            ac = formInitial.theIViewController.GetMachineParameter(MachineParameter.UPTIME_ANALYSIS_CYCLES);
+            rc = formInitial.theIViewController.GetMachineParameter(MachineParameter.UPTIME_RINSE_CYCLES);
+            cr = formInitial.theIViewController.GetMachineParameter(MachineParameter.UPTIME_CLEANING);
 
             if (ts != null)
             {
@@ -1268,7 +1286,7 @@ namespace MILEDEX.UserGUI
                 {
                     if (Directory.Exists("C:\\PELNOVIK\\SDMEMORY\\"))
                     {
-                        formInitial.formStatus.SetExternalMedia(MILEDEX.Common.GUI.Enums.ExternalMedia.SD);
+                        formInitial.formStatus.SetExternalMedia(MILEDEX.Common.GUI.Enums.ExternalMedia.SDCard);
                         theStoreDir = DoTheActualSave(printStrings, PatientDataDeviceEnum.SDCard);
                         // The SD card is written without a prefix, so each save overwrites the
                         // previous Logfile.txt there.
@@ -1291,7 +1309,7 @@ namespace MILEDEX.UserGUI
                 {
                     if (Directory.Exists(CommonConstants.USB_STORE))
                     {
-                        formInitial.formStatus.SetExternalMedia(MILEDEX.Common.GUI.Enums.ExternalMedia.USB);
+                        formInitial.formStatus.SetExternalMedia(MILEDEX.Common.GUI.Enums.ExternalMedia.USBMemory);
                         theStoreDir = DoTheActualSave(printStrings, PatientDataDeviceEnum.USB, theLogPrefix);
                         LastLogSavePrefix = Path.Combine(theStoreDir, theLogPrefix);
                     }
@@ -1306,7 +1324,7 @@ namespace MILEDEX.UserGUI
                     {
                         if (Directory.Exists(RennodexParameters.NetworkStore))
                         {
-                            formInitial.formStatus.SetExternalMedia(MILEDEX.Common.GUI.Enums.ExternalMedia.Network);
+                            formInitial.formStatus.SetExternalMedia(MILEDEX.Common.GUI.Enums.ExternalMedia.NetworkStore);
                             theStoreDir = DoTheActualSave(printStrings, PatientDataDeviceEnum.Network, theLogPrefix);
                             LastLogSavePrefix = Path.Combine(theStoreDir, theLogPrefix);
                         }

@@ -1,3 +1,4 @@
+using MILEDEX.Common.GUI;
 using System;
 using MILEDEX.WinCEControls;
 using MILEDEX.ViewLibrary.Enumerations;
@@ -329,7 +330,7 @@ namespace MILEDEX.UserGUI
 			this.vialStatus16.PatientColor = System.Drawing.Color.Khaki;
 			this.vialStatus16.Position = 1;
 			this.vialStatus16.Silent = false;
-			this.vialStatus16.Status = MILEDEX.WinCEControls.VialStatusEnum.vsEmpty;
+			this.vialStatus16.Status = MILEDEX.WinCEControls.VialStatusEnum.Empty;
 			this.vialStatus16.VialDateTime = new System.DateTime(2007, 1, 1, 0, 0, 0, 0);
 			this.vialStatus16.VialID = "";
 			this.vialStatus16.VialNr = 16;
@@ -348,7 +349,7 @@ namespace MILEDEX.UserGUI
 			this.vialStatus15.PatientColor = System.Drawing.Color.Khaki;
 			this.vialStatus15.Position = 1;
 			this.vialStatus15.Silent = false;
-			this.vialStatus15.Status = MILEDEX.WinCEControls.VialStatusEnum.vsEmpty;
+			this.vialStatus15.Status = MILEDEX.WinCEControls.VialStatusEnum.Empty;
 			this.vialStatus15.VialDateTime = new System.DateTime(2007, 1, 1, 0, 0, 0, 0);
 			this.vialStatus15.VialID = "";
 			this.vialStatus15.VialNr = 15;
@@ -367,7 +368,7 @@ namespace MILEDEX.UserGUI
 			this.vialStatus14.PatientColor = System.Drawing.Color.Khaki;
 			this.vialStatus14.Position = 1;
 			this.vialStatus14.Silent = false;
-			this.vialStatus14.Status = MILEDEX.WinCEControls.VialStatusEnum.vsEmpty;
+			this.vialStatus14.Status = MILEDEX.WinCEControls.VialStatusEnum.Empty;
 			this.vialStatus14.VialDateTime = new System.DateTime(2007, 1, 1, 0, 0, 0, 0);
 			this.vialStatus14.VialID = "";
 			this.vialStatus14.VialNr = 14;
@@ -386,7 +387,7 @@ namespace MILEDEX.UserGUI
 			this.vialStatus13.PatientColor = System.Drawing.Color.Khaki;
 			this.vialStatus13.Position = 1;
 			this.vialStatus13.Silent = false;
-			this.vialStatus13.Status = MILEDEX.WinCEControls.VialStatusEnum.vsEmpty;
+			this.vialStatus13.Status = MILEDEX.WinCEControls.VialStatusEnum.Empty;
 			this.vialStatus13.VialDateTime = new System.DateTime(2007, 1, 1, 0, 0, 0, 0);
 			this.vialStatus13.VialID = "";
 			this.vialStatus13.VialNr = 13;
@@ -405,7 +406,7 @@ namespace MILEDEX.UserGUI
 			this.vialStatus12.PatientColor = System.Drawing.Color.Khaki;
 			this.vialStatus12.Position = 1;
 			this.vialStatus12.Silent = false;
-			this.vialStatus12.Status = MILEDEX.WinCEControls.VialStatusEnum.vsEmpty;
+			this.vialStatus12.Status = MILEDEX.WinCEControls.VialStatusEnum.Empty;
 			this.vialStatus12.VialDateTime = new System.DateTime(2007, 1, 1, 0, 0, 0, 0);
 			this.vialStatus12.VialID = "";
 			this.vialStatus12.VialNr = 12;
@@ -424,7 +425,7 @@ namespace MILEDEX.UserGUI
 			this.vialStatus11.PatientColor = System.Drawing.Color.Khaki;
 			this.vialStatus11.Position = 1;
 			this.vialStatus11.Silent = false;
-			this.vialStatus11.Status = MILEDEX.WinCEControls.VialStatusEnum.vsEmpty;
+			this.vialStatus11.Status = MILEDEX.WinCEControls.VialStatusEnum.Empty;
 			this.vialStatus11.VialDateTime = new System.DateTime(2007, 1, 1, 0, 0, 0, 0);
 			this.vialStatus11.VialID = "";
 			this.vialStatus11.VialNr = 11;
@@ -443,7 +444,7 @@ namespace MILEDEX.UserGUI
 			this.vialStatus10.PatientColor = System.Drawing.Color.Khaki;
 			this.vialStatus10.Position = 1;
 			this.vialStatus10.Silent = false;
-			this.vialStatus10.Status = MILEDEX.WinCEControls.VialStatusEnum.vsEmpty;
+			this.vialStatus10.Status = MILEDEX.WinCEControls.VialStatusEnum.Empty;
 			this.vialStatus10.VialDateTime = new System.DateTime(2007, 1, 1, 0, 0, 0, 0);
 			this.vialStatus10.VialID = "";
 			this.vialStatus10.VialNr = 10;
@@ -462,7 +463,7 @@ namespace MILEDEX.UserGUI
 			this.vialStatus9.PatientColor = System.Drawing.Color.Khaki;
 			this.vialStatus9.Position = 1;
 			this.vialStatus9.Silent = false;
-			this.vialStatus9.Status = MILEDEX.WinCEControls.VialStatusEnum.vsEmpty;
+			this.vialStatus9.Status = MILEDEX.WinCEControls.VialStatusEnum.Empty;
 			this.vialStatus9.VialDateTime = new System.DateTime(2007, 1, 1, 0, 0, 0, 0);
 			this.vialStatus9.VialID = "";
 			this.vialStatus9.VialNr = 9;
@@ -481,7 +482,7 @@ namespace MILEDEX.UserGUI
 			this.vialStatus8.PatientColor = System.Drawing.Color.Khaki;
 			this.vialStatus8.Position = 1;
 			this.vialStatus8.Silent = false;
-			this.vialStatus8.Status = MILEDEX.WinCEControls.VialStatusEnum.vsEmpty;
+			this.vialStatus8.Status = MILEDEX.WinCEControls.VialStatusEnum.Empty;
 			this.vialStatus8.VialDateTime = new System.DateTime(2007, 1, 1, 0, 0, 0, 0);
 			this.vialStatus8.VialID = "";
 			this.vialStatus8.VialNr = 8;
@@ -500,7 +501,7 @@ namespace MILEDEX.UserGUI
 			this.vialStatus7.PatientColor = System.Drawing.Color.Khaki;
 			this.vialStatus7.Position = 1;
 			this.vialStatus7.Silent = false;
-			this.vialStatus7.Status = MILEDEX.WinCEControls.VialStatusEnum.vsEmpty;
+			this.vialStatus7.Status = MILEDEX.WinCEControls.VialStatusEnum.Empty;
 			this.vialStatus7.VialDateTime = new System.DateTime(2007, 1, 1, 0, 0, 0, 0);
 			this.vialStatus7.VialID = "";
 			this.vialStatus7.VialNr = 7;
@@ -519,7 +520,7 @@ namespace MILEDEX.UserGUI
 			this.vialStatus6.PatientColor = System.Drawing.Color.Khaki;
 			this.vialStatus6.Position = 1;
 			this.vialStatus6.Silent = false;
-			this.vialStatus6.Status = MILEDEX.WinCEControls.VialStatusEnum.vsEmpty;
+			this.vialStatus6.Status = MILEDEX.WinCEControls.VialStatusEnum.Empty;
 			this.vialStatus6.VialDateTime = new System.DateTime(2007, 1, 1, 0, 0, 0, 0);
 			this.vialStatus6.VialID = "";
 			this.vialStatus6.VialNr = 6;
@@ -538,7 +539,7 @@ namespace MILEDEX.UserGUI
 			this.vialStatus5.PatientColor = System.Drawing.Color.Khaki;
 			this.vialStatus5.Position = 1;
 			this.vialStatus5.Silent = false;
-			this.vialStatus5.Status = MILEDEX.WinCEControls.VialStatusEnum.vsEmpty;
+			this.vialStatus5.Status = MILEDEX.WinCEControls.VialStatusEnum.Empty;
 			this.vialStatus5.VialDateTime = new System.DateTime(2007, 1, 1, 0, 0, 0, 0);
 			this.vialStatus5.VialID = "";
 			this.vialStatus5.VialNr = 5;
@@ -557,7 +558,7 @@ namespace MILEDEX.UserGUI
 			this.vialStatus4.PatientColor = System.Drawing.Color.Khaki;
 			this.vialStatus4.Position = 1;
 			this.vialStatus4.Silent = false;
-			this.vialStatus4.Status = MILEDEX.WinCEControls.VialStatusEnum.vsEmpty;
+			this.vialStatus4.Status = MILEDEX.WinCEControls.VialStatusEnum.Empty;
 			this.vialStatus4.VialDateTime = new System.DateTime(2007, 1, 1, 0, 0, 0, 0);
 			this.vialStatus4.VialID = "";
 			this.vialStatus4.VialNr = 4;
@@ -576,7 +577,7 @@ namespace MILEDEX.UserGUI
 			this.vialStatus3.PatientColor = System.Drawing.Color.Khaki;
 			this.vialStatus3.Position = 1;
 			this.vialStatus3.Silent = false;
-			this.vialStatus3.Status = MILEDEX.WinCEControls.VialStatusEnum.vsEmpty;
+			this.vialStatus3.Status = MILEDEX.WinCEControls.VialStatusEnum.Empty;
 			this.vialStatus3.VialDateTime = new System.DateTime(2007, 1, 1, 0, 0, 0, 0);
 			this.vialStatus3.VialID = "";
 			this.vialStatus3.VialNr = 3;
@@ -595,7 +596,7 @@ namespace MILEDEX.UserGUI
 			this.vialStatus2.PatientColor = System.Drawing.Color.Khaki;
 			this.vialStatus2.Position = 1;
 			this.vialStatus2.Silent = false;
-			this.vialStatus2.Status = MILEDEX.WinCEControls.VialStatusEnum.vsEmpty;
+			this.vialStatus2.Status = MILEDEX.WinCEControls.VialStatusEnum.Empty;
 			this.vialStatus2.VialDateTime = new System.DateTime(2007, 1, 1, 0, 0, 0, 0);
 			this.vialStatus2.VialID = "";
 			this.vialStatus2.VialNr = 2;
@@ -614,7 +615,7 @@ namespace MILEDEX.UserGUI
 			this.vialStatus1.PatientColor = System.Drawing.Color.Khaki;
 			this.vialStatus1.Position = 1;
 			this.vialStatus1.Silent = false;
-			this.vialStatus1.Status = MILEDEX.WinCEControls.VialStatusEnum.vsEmpty;
+			this.vialStatus1.Status = MILEDEX.WinCEControls.VialStatusEnum.Empty;
 			this.vialStatus1.VialDateTime = new System.DateTime(2007, 1, 1, 0, 0, 0, 0);
 			this.vialStatus1.VialID = "";
 			this.vialStatus1.VialNr = 1;
@@ -693,7 +694,7 @@ namespace MILEDEX.UserGUI
 			this.btnFocus.BackColor = System.Drawing.Color.FromArgb(((System.Byte)(221)), ((System.Byte)(221)), ((System.Byte)(221)));
 			this.btnFocus.BackColorControl = null;
 			this.btnFocus.Blink = 0;
-			this.btnFocus.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.dsClassic;
+			this.btnFocus.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			this.btnFocus.LastControl = null;
 			this.btnFocus.MultipleLines = false;
 			this.btnFocus.Name = "btnFocus";
@@ -702,7 +703,7 @@ namespace MILEDEX.UserGUI
 			this.btnFocus.PressedImage = ((System.Drawing.Image)(resources.GetObject("btnFocus.PressedImage")));
 			this.btnFocus.RepeatKey = false;
 			this.btnFocus.Transparent = true;
-			this.btnFocus.Type = MILEDEX.WinCEControls.KeyType.kbBACK;
+			this.btnFocus.Type = MILEDEX.WinCEControls.KeyType.Cancel;
 			// 
 			// btnOK
 			// 
@@ -710,7 +711,7 @@ namespace MILEDEX.UserGUI
 			this.btnOK.BackColor = System.Drawing.Color.FromArgb(((System.Byte)(221)), ((System.Byte)(221)), ((System.Byte)(221)));
 			this.btnOK.BackColorControl = null;
 			this.btnOK.Blink = 0;
-			this.btnOK.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.dsClassic;
+			this.btnOK.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			this.btnOK.LastControl = null;
 			this.btnOK.MultipleLines = false;
 			this.btnOK.Name = "btnOK";
@@ -719,7 +720,7 @@ namespace MILEDEX.UserGUI
 			this.btnOK.PressedImage = ((System.Drawing.Image)(resources.GetObject("btnOK.PressedImage")));
 			this.btnOK.RepeatKey = false;
 			this.btnOK.Transparent = true;
-			this.btnOK.Type = MILEDEX.WinCEControls.KeyType.kbEnter;
+			this.btnOK.Type = MILEDEX.WinCEControls.KeyType.OK;
 			this.btnOK.Click += new System.EventHandler(this.BtnOK_Click);
 			// 
 			// lblVialID
@@ -809,7 +810,7 @@ namespace MILEDEX.UserGUI
 			this.pnlMain.Controls.Add(this.lblInterval);
 			this.pnlMain.Controls.Add(this.lblReagents);
 			this.pnlMain.Controls.Add(this.pnlReagentIndicators);
-			this.pnlMain.Frame = MILEDEX.WinCEControls.FrameType.ftNone;
+			this.pnlMain.Frame = MILEDEX.WinCEControls.FrameType.None;
 			this.pnlMain.Framed = false;
 			this.pnlMain.Name = "pnlMain";
 			this.pnlMain.PenColor = System.Drawing.Color.Black;
@@ -847,7 +848,7 @@ namespace MILEDEX.UserGUI
 			this.comboBoxMHPatientID.DownArrow = true;
 			this.comboBoxMHPatientID.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
 			this.comboBoxMHPatientID.FormattingEnabled = true;
-			this.comboBoxMHPatientID.Indicator = MILEDEX.WinCEControls.IndicatorEnum.Off;
+			this.comboBoxMHPatientID.Indicator = MILEDEX.WinCEControls.IndicatorEnum.None;
 			this.comboBoxMHPatientID.Items.AddRange(new object[] {
 										resources.GetString("comboBoxMHPatientID.Items")});
 			this.comboBoxMHPatientID.MarkedIndex = -1;
@@ -921,7 +922,7 @@ namespace MILEDEX.UserGUI
 			this.pnlReagentIndicators.Controls.Add(this.reagentVialStatus4);
 			this.pnlReagentIndicators.Controls.Add(this.reagentVialStatus2);
 			this.pnlReagentIndicators.Controls.Add(this.reagentVialStatus1);
-			this.pnlReagentIndicators.Frame = MILEDEX.WinCEControls.FrameType.ftSingleFrame;
+			this.pnlReagentIndicators.Frame = MILEDEX.WinCEControls.FrameType.Box;
 			this.pnlReagentIndicators.Framed = true;
 			this.pnlReagentIndicators.Name = "pnlReagentIndicators";
 			this.pnlReagentIndicators.PenColor = System.Drawing.Color.Black;
@@ -936,9 +937,9 @@ namespace MILEDEX.UserGUI
 			this.reagentVialStatus6.Name = "reagentVialStatus6";
 			this.reagentVialStatus6.Position = ((System.Byte)(0));
 			this.reagentVialStatus6.ReagentType = MILEDEX.WinCEControls.EnumReagentType.Urea;
-			this.reagentVialStatus6.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.rrReagent;
+			this.reagentVialStatus6.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.Full;
 			this.reagentVialStatus6.Silent = false;
-			this.reagentVialStatus6.Status = MILEDEX.WinCEControls.ReagentStatus.On;
+			this.reagentVialStatus6.Status = MILEDEX.WinCEControls.ReagentStatus.FullyCalibrated;
 			this.reagentVialStatus6.OnClick += new MILEDEX.WinCEControls.OnClickDelegate(this.reagentVialStatus6_OnClick);
 			// 
 			// reagentVialStatus5
@@ -950,9 +951,9 @@ namespace MILEDEX.UserGUI
 			this.reagentVialStatus5.Name = "reagentVialStatus5";
 			this.reagentVialStatus5.Position = ((System.Byte)(0));
 			this.reagentVialStatus5.ReagentType = MILEDEX.WinCEControls.EnumReagentType.Glutamate;
-			this.reagentVialStatus5.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.rrReagent;
+			this.reagentVialStatus5.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.Full;
 			this.reagentVialStatus5.Silent = false;
-			this.reagentVialStatus5.Status = MILEDEX.WinCEControls.ReagentStatus.On;
+			this.reagentVialStatus5.Status = MILEDEX.WinCEControls.ReagentStatus.FullyCalibrated;
 			this.reagentVialStatus5.OnClick += new MILEDEX.WinCEControls.OnClickDelegate(this.reagentVialStatus5_OnClick);
 			// 
 			// reagentVialStatus3
@@ -964,9 +965,9 @@ namespace MILEDEX.UserGUI
 			this.reagentVialStatus3.Name = "reagentVialStatus3";
 			this.reagentVialStatus3.Position = ((System.Byte)(0));
 			this.reagentVialStatus3.ReagentType = MILEDEX.WinCEControls.EnumReagentType.Pyruvate;
-			this.reagentVialStatus3.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.rrReagent;
+			this.reagentVialStatus3.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.Full;
 			this.reagentVialStatus3.Silent = false;
-			this.reagentVialStatus3.Status = MILEDEX.WinCEControls.ReagentStatus.On;
+			this.reagentVialStatus3.Status = MILEDEX.WinCEControls.ReagentStatus.FullyCalibrated;
 			this.reagentVialStatus3.OnClick += new MILEDEX.WinCEControls.OnClickDelegate(this.reagentVialStatus3_OnClick);
 			// 
 			// reagentVialStatus4
@@ -978,9 +979,9 @@ namespace MILEDEX.UserGUI
 			this.reagentVialStatus4.Name = "reagentVialStatus4";
 			this.reagentVialStatus4.Position = ((System.Byte)(0));
 			this.reagentVialStatus4.ReagentType = MILEDEX.WinCEControls.EnumReagentType.Glycerol;
-			this.reagentVialStatus4.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.rrReagent;
+			this.reagentVialStatus4.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.Full;
 			this.reagentVialStatus4.Silent = false;
-			this.reagentVialStatus4.Status = MILEDEX.WinCEControls.ReagentStatus.On;
+			this.reagentVialStatus4.Status = MILEDEX.WinCEControls.ReagentStatus.FullyCalibrated;
 			this.reagentVialStatus4.OnClick += new MILEDEX.WinCEControls.OnClickDelegate(this.reagentVialStatus4_OnClick);
 			// 
 			// reagentVialStatus2
@@ -992,9 +993,9 @@ namespace MILEDEX.UserGUI
 			this.reagentVialStatus2.Name = "reagentVialStatus2";
 			this.reagentVialStatus2.Position = ((System.Byte)(0));
 			this.reagentVialStatus2.ReagentType = MILEDEX.WinCEControls.EnumReagentType.Lactate;
-			this.reagentVialStatus2.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.rrReagent;
+			this.reagentVialStatus2.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.Full;
 			this.reagentVialStatus2.Silent = false;
-			this.reagentVialStatus2.Status = MILEDEX.WinCEControls.ReagentStatus.On;
+			this.reagentVialStatus2.Status = MILEDEX.WinCEControls.ReagentStatus.FullyCalibrated;
 			this.reagentVialStatus2.OnClick += new MILEDEX.WinCEControls.OnClickDelegate(this.reagentVialStatus2_OnClick);
 			// 
 			// reagentVialStatus1
@@ -1006,9 +1007,9 @@ namespace MILEDEX.UserGUI
 			this.reagentVialStatus1.Name = "reagentVialStatus1";
 			this.reagentVialStatus1.Position = ((System.Byte)(0));
 			this.reagentVialStatus1.ReagentType = MILEDEX.WinCEControls.EnumReagentType.Glucose;
-			this.reagentVialStatus1.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.rrReagent;
+			this.reagentVialStatus1.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.Full;
 			this.reagentVialStatus1.Silent = false;
-			this.reagentVialStatus1.Status = MILEDEX.WinCEControls.ReagentStatus.On;
+			this.reagentVialStatus1.Status = MILEDEX.WinCEControls.ReagentStatus.FullyCalibrated;
 			this.reagentVialStatus1.OnClick += new MILEDEX.WinCEControls.OnClickDelegate(this.reagentVialStatus1_OnClick);
 			// 
 			// pnlTime
@@ -1022,7 +1023,7 @@ namespace MILEDEX.UserGUI
 			this.pnlTime.Controls.Add(this.lblHour);
 			this.pnlTime.Controls.Add(this.udMinutes);
 			this.pnlTime.Controls.Add(this.udHours);
-			this.pnlTime.Frame = MILEDEX.WinCEControls.FrameType.ftSingleFrame;
+			this.pnlTime.Frame = MILEDEX.WinCEControls.FrameType.Box;
 			this.pnlTime.Framed = true;
 			this.pnlTime.Name = "pnlTime";
 			this.pnlTime.PenColor = System.Drawing.Color.Black;
@@ -1053,7 +1054,7 @@ namespace MILEDEX.UserGUI
 			resources.ApplyResources(this.coloredButton1, "coloredButton1");
 			this.coloredButton1.BackColorControl = null;
 			this.coloredButton1.Blink = 0;
-			this.coloredButton1.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.dsNormal;
+			this.coloredButton1.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			this.coloredButton1.LastControl = null;
 			this.coloredButton1.MultipleLines = false;
 			this.coloredButton1.Name = "coloredButton1";
@@ -1062,7 +1063,7 @@ namespace MILEDEX.UserGUI
 			this.coloredButton1.PressedImage = null;
 			this.coloredButton1.RepeatKey = false;
 			this.coloredButton1.Transparent = false;
-			this.coloredButton1.Type = MILEDEX.WinCEControls.KeyType.kbBACK;
+			this.coloredButton1.Type = MILEDEX.WinCEControls.KeyType.Cancel;
 			this.coloredButton1.Click += new System.EventHandler(this.coloredButton1_Click);
 			// 
 			// btnTimeOK
@@ -1070,7 +1071,7 @@ namespace MILEDEX.UserGUI
 			resources.ApplyResources(this.btnTimeOK, "btnTimeOK");
 			this.btnTimeOK.BackColorControl = null;
 			this.btnTimeOK.Blink = 0;
-			this.btnTimeOK.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.dsNormal;
+			this.btnTimeOK.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			this.btnTimeOK.LastControl = null;
 			this.btnTimeOK.MultipleLines = false;
 			this.btnTimeOK.Name = "btnTimeOK";
@@ -1079,7 +1080,7 @@ namespace MILEDEX.UserGUI
 			this.btnTimeOK.PressedImage = null;
 			this.btnTimeOK.RepeatKey = false;
 			this.btnTimeOK.Transparent = false;
-			this.btnTimeOK.Type = MILEDEX.WinCEControls.KeyType.kbEnter;
+			this.btnTimeOK.Type = MILEDEX.WinCEControls.KeyType.OK;
 			this.btnTimeOK.Click += new System.EventHandler(this.btnTimeOK_Click);
 			// 
 			// udHours
@@ -1198,7 +1199,7 @@ namespace MILEDEX.UserGUI
 			this.btnVialsOut.BackColor = System.Drawing.Color.FromArgb(((System.Byte)(221)), ((System.Byte)(221)), ((System.Byte)(221)));
 			this.btnVialsOut.BackColorControl = null;
 			this.btnVialsOut.Blink = 0;
-			this.btnVialsOut.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.dsClassic;
+			this.btnVialsOut.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			this.btnVialsOut.LastControl = null;
 			this.btnVialsOut.MultipleLines = false;
 			this.btnVialsOut.Name = "btnVialsOut";
@@ -1207,7 +1208,7 @@ namespace MILEDEX.UserGUI
 			this.btnVialsOut.PressedImage = ((System.Drawing.Image)(resources.GetObject("btnVialsOut.PressedImage")));
 			this.btnVialsOut.RepeatKey = false;
 			this.btnVialsOut.Transparent = true;
-			this.btnVialsOut.Type = MILEDEX.WinCEControls.KeyType.kbEscape;
+			this.btnVialsOut.Type = MILEDEX.WinCEControls.KeyType.Cancel;
 			this.btnVialsOut.Click += new System.EventHandler(this.btnVialsOut_Click);
 			// 
 			// btnCheckBatch
@@ -1216,7 +1217,7 @@ namespace MILEDEX.UserGUI
 			this.btnCheckBatch.BackColor = System.Drawing.Color.FromArgb(((System.Byte)(221)), ((System.Byte)(221)), ((System.Byte)(221)));
 			this.btnCheckBatch.BackColorControl = null;
 			this.btnCheckBatch.Blink = 0;
-			this.btnCheckBatch.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.dsClassic;
+			this.btnCheckBatch.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			this.btnCheckBatch.LastControl = null;
 			this.btnCheckBatch.MultipleLines = false;
 			this.btnCheckBatch.Name = "btnCheckBatch";
@@ -1225,7 +1226,7 @@ namespace MILEDEX.UserGUI
 			this.btnCheckBatch.PressedImage = ((System.Drawing.Image)(resources.GetObject("btnCheckBatch.PressedImage")));
 			this.btnCheckBatch.RepeatKey = false;
 			this.btnCheckBatch.Transparent = true;
-			this.btnCheckBatch.Type = MILEDEX.WinCEControls.KeyType.kbEscape;
+			this.btnCheckBatch.Type = MILEDEX.WinCEControls.KeyType.Cancel;
 			this.btnCheckBatch.Click += new System.EventHandler(this.btnCheckBatch_Click);
 			// 
 			// lbCheckList
@@ -1258,7 +1259,7 @@ namespace MILEDEX.UserGUI
 			this.btnCloseCheckList.BackColor = System.Drawing.Color.FromArgb(((System.Byte)(221)), ((System.Byte)(221)), ((System.Byte)(221)));
 			this.btnCloseCheckList.BackColorControl = null;
 			this.btnCloseCheckList.Blink = 0;
-			this.btnCloseCheckList.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.dsClassic;
+			this.btnCloseCheckList.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			this.btnCloseCheckList.LastControl = null;
 			this.btnCloseCheckList.MultipleLines = false;
 			this.btnCloseCheckList.Name = "btnCloseCheckList";
@@ -1267,7 +1268,7 @@ namespace MILEDEX.UserGUI
 			this.btnCloseCheckList.PressedImage = ((System.Drawing.Image)(resources.GetObject("btnCloseCheckList.PressedImage")));
 			this.btnCloseCheckList.RepeatKey = false;
 			this.btnCloseCheckList.Transparent = true;
-			this.btnCloseCheckList.Type = MILEDEX.WinCEControls.KeyType.kbEscape;
+			this.btnCloseCheckList.Type = MILEDEX.WinCEControls.KeyType.Cancel;
 			this.btnCloseCheckList.Click += new System.EventHandler(this.btnCloseCheckList_Click);
 			// 
 			// pnlInstructions
@@ -1280,7 +1281,7 @@ namespace MILEDEX.UserGUI
 			this.pnlInstructions.Controls.Add(this.transparentLabel6);
 			this.pnlInstructions.Controls.Add(this.transparentLabel5);
 			this.pnlInstructions.Controls.Add(this.lblInstruction);
-			this.pnlInstructions.Frame = MILEDEX.WinCEControls.FrameType.ftSingleFrame;
+			this.pnlInstructions.Frame = MILEDEX.WinCEControls.FrameType.Box;
 			this.pnlInstructions.Framed = true;
 			this.pnlInstructions.Name = "pnlInstructions";
 			this.pnlInstructions.PenColor = System.Drawing.Color.FromArgb(((System.Byte)(178)), ((System.Byte)(178)), ((System.Byte)(178)));
@@ -1315,7 +1316,7 @@ namespace MILEDEX.UserGUI
 			// transparentPanel3
 			// 
 			resources.ApplyResources(this.transparentPanel3, "transparentPanel3");
-			this.transparentPanel3.Frame = MILEDEX.WinCEControls.FrameType.ftSingleFrame;
+			this.transparentPanel3.Frame = MILEDEX.WinCEControls.FrameType.Box;
 			this.transparentPanel3.Framed = true;
 			this.transparentPanel3.Name = "transparentPanel3";
 			this.transparentPanel3.PenColor = System.Drawing.Color.FromArgb(((System.Byte)(178)), ((System.Byte)(178)), ((System.Byte)(178)));
@@ -1353,7 +1354,7 @@ namespace MILEDEX.UserGUI
 			this.btnCancel.BackColor = System.Drawing.Color.FromArgb(((System.Byte)(221)), ((System.Byte)(221)), ((System.Byte)(221)));
 			this.btnCancel.BackColorControl = null;
 			this.btnCancel.Blink = 0;
-			this.btnCancel.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.dsClassic;
+			this.btnCancel.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			this.btnCancel.LastControl = null;
 			this.btnCancel.MultipleLines = false;
 			this.btnCancel.Name = "btnCancel";
@@ -1362,7 +1363,7 @@ namespace MILEDEX.UserGUI
 			this.btnCancel.PressedImage = ((System.Drawing.Image)(resources.GetObject("btnCancel.PressedImage")));
 			this.btnCancel.RepeatKey = false;
 			this.btnCancel.Transparent = true;
-			this.btnCancel.Type = MILEDEX.WinCEControls.KeyType.kbBACK;
+			this.btnCancel.Type = MILEDEX.WinCEControls.KeyType.Cancel;
 			this.btnCancel.Click += new System.EventHandler(this.btnCancel_Click);
 			// 
 			// btnClear
@@ -1371,7 +1372,7 @@ namespace MILEDEX.UserGUI
 			this.btnClear.BackColor = System.Drawing.Color.FromArgb(((System.Byte)(221)), ((System.Byte)(221)), ((System.Byte)(221)));
 			this.btnClear.BackColorControl = null;
 			this.btnClear.Blink = 0;
-			this.btnClear.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.dsClassic;
+			this.btnClear.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			this.btnClear.LastControl = null;
 			this.btnClear.MultipleLines = false;
 			this.btnClear.Name = "btnClear";
@@ -1380,7 +1381,7 @@ namespace MILEDEX.UserGUI
 			this.btnClear.PressedImage = ((System.Drawing.Image)(resources.GetObject("btnClear.PressedImage")));
 			this.btnClear.RepeatKey = false;
 			this.btnClear.Transparent = true;
-			this.btnClear.Type = MILEDEX.WinCEControls.KeyType.kbEscape;
+			this.btnClear.Type = MILEDEX.WinCEControls.KeyType.Cancel;
 			this.btnClear.Click += new System.EventHandler(this.btnClear_Click);
 			// 
 			// pnlVials
@@ -1409,7 +1410,7 @@ namespace MILEDEX.UserGUI
 			this.pnlVials.Controls.Add(this.vialStatus13);
 			this.pnlVials.Controls.Add(this.vialStatus12);
 			this.pnlVials.Controls.Add(this.pnl5678);
-			this.pnlVials.Frame = MILEDEX.WinCEControls.FrameType.ftNone;
+			this.pnlVials.Frame = MILEDEX.WinCEControls.FrameType.None;
 			this.pnlVials.Framed = false;
 			this.pnlVials.Name = "pnlVials";
 			this.pnlVials.PenColor = System.Drawing.Color.Black;
@@ -1424,7 +1425,7 @@ namespace MILEDEX.UserGUI
 			this.transparentPanel4.Controls.Add(this.label3);
 			this.transparentPanel4.Controls.Add(this.label19);
 			this.transparentPanel4.Controls.Add(this.label20);
-			this.transparentPanel4.Frame = MILEDEX.WinCEControls.FrameType.ftNone;
+			this.transparentPanel4.Frame = MILEDEX.WinCEControls.FrameType.None;
 			this.transparentPanel4.Framed = false;
 			this.transparentPanel4.Name = "transparentPanel4";
 			this.transparentPanel4.PenColor = System.Drawing.Color.Black;
@@ -1463,7 +1464,7 @@ namespace MILEDEX.UserGUI
 			this.transparentPanel1.Controls.Add(this.label1);
 			this.transparentPanel1.Controls.Add(this.label16);
 			this.transparentPanel1.Controls.Add(this.label18);
-			this.transparentPanel1.Frame = MILEDEX.WinCEControls.FrameType.ftNone;
+			this.transparentPanel1.Frame = MILEDEX.WinCEControls.FrameType.None;
 			this.transparentPanel1.Framed = false;
 			this.transparentPanel1.Name = "transparentPanel1";
 			this.transparentPanel1.PenColor = System.Drawing.Color.Black;
@@ -1502,7 +1503,7 @@ namespace MILEDEX.UserGUI
 			this.pnl13141516.Controls.Add(this.label14);
 			this.pnl13141516.Controls.Add(this.label13);
 			this.pnl13141516.Controls.Add(this.label12);
-			this.pnl13141516.Frame = MILEDEX.WinCEControls.FrameType.ftNone;
+			this.pnl13141516.Frame = MILEDEX.WinCEControls.FrameType.None;
 			this.pnl13141516.Framed = false;
 			this.pnl13141516.Name = "pnl13141516";
 			this.pnl13141516.PenColor = System.Drawing.Color.Black;
@@ -1517,7 +1518,7 @@ namespace MILEDEX.UserGUI
 			this.pnl5678.Controls.Add(this.label6);
 			this.pnl5678.Controls.Add(this.label5);
 			this.pnl5678.Controls.Add(this.label4);
-			this.pnl5678.Frame = MILEDEX.WinCEControls.FrameType.ftNone;
+			this.pnl5678.Frame = MILEDEX.WinCEControls.FrameType.None;
 			this.pnl5678.Framed = false;
 			this.pnl5678.Name = "pnl5678";
 			this.pnl5678.PenColor = System.Drawing.Color.Black;
@@ -1612,7 +1613,7 @@ namespace MILEDEX.UserGUI
 	
 		private void FormBatchAnalysesNew_Load(object sender, System.EventArgs e)
 		{
-			BatchInterval = TimeSpan.FromMinutes(MILEDEX.Data.RennodexParameters.BatchInterval);
+			BatchInterval = TimeSpan.FromMinutes(RennodexParameters.BatchInterval);
 			tboxInterval.Text = DateTime.Now.Date.Add(BatchInterval).ToString("HH:mm");
 
 			// An empty AM string means a 24-hour clock, with hours 0-23. Otherwise hours are 1-12
@@ -1732,7 +1733,7 @@ namespace MILEDEX.UserGUI
 			int selectedCatheter = comboBoxMHCatheter.SelectedIndex;
 			int selectedPatient = comboBoxMHPatientID.SelectedIndex;
 
-			UseSIP(MILEDEX.Data.RennodexParameters.UseSIP);
+			UseSIP(RennodexParameters.UseSIP);
 
 			comboBoxMHCatheter.BeginUpdate();
 			comboBoxMHPatientID.BeginUpdate();
@@ -1808,7 +1809,7 @@ namespace MILEDEX.UserGUI
 			if (firstTime)
 			{
                 // Reagents
-                if (MILEDEX.Data.RennodexParameters.CLIAEnabled)
+                if (RennodexParameters.CLIAEnabled)
 				{
                     // With CLIAEnabled, urea is switched off for empty vials, and the panel is cut
                     // at the sixth indicator's left edge, which hides that indicator.
@@ -1863,7 +1864,7 @@ namespace MILEDEX.UserGUI
 				// With DontCare, an analyte counts as available when its reagent is On, Warning or
 				// Blink. True or False overrides that, and an analyte without a reagent vial is
 				// always set off.
-				setAnalyse = (theVial.Status == ReagentStatus.On) || (theVial.Status == ReagentStatus.Warning) || (theVial.Status == ReagentStatus.Blink);
+				setAnalyse = (theVial.Status == ReagentStatus.FullyCalibrated) || (theVial.Status == ReagentStatus.PartlyCalibrated) || (theVial.Status == ReagentStatus.NotCalibrated);
 				
 				switch (doSet)
 				{
@@ -1972,7 +1973,7 @@ namespace MILEDEX.UserGUI
 		{
 			// An empty batch vial counts as present only if at least one analyte is selected.
 			// Every other vial is marked absent.
-			if ((vialStatus.Status == VialStatusEnum.vsEmpty) && (vialStatus.BatchVial))
+			if ((vialStatus.Status == VialStatusEnum.Empty) && (vialStatus.BatchVial))
 			{
 				if (this.GetAnalyseString(vialStatus) != "")
 				{
@@ -1983,7 +1984,7 @@ namespace MILEDEX.UserGUI
 					frmInitial.theIViewController.SetVialPresence(vialStatus.VialNr, false);
 				}
 			}
-			else if ((vialStatus.Status == VialStatusEnum.vsReady) || (vialStatus.Status == VialStatusEnum.vsEmptyReagent) || (vialStatus.Status == VialStatusEnum.vsOpenRack))
+			else if ((vialStatus.Status == VialStatusEnum.Ready) || (vialStatus.Status == VialStatusEnum.Vial) || (vialStatus.Status == VialStatusEnum.NotAvailable))
 			{
 				frmInitial.theIViewController.SetVialPresence(vialStatus.VialNr, false);
 			}
@@ -2052,7 +2053,7 @@ namespace MILEDEX.UserGUI
 
 			// While the rack is ejected, a click only marks presence for that vial and changes no
 			// batch settings.
-			if (frmInitial.theIViewController.RackHolderIsEjected(RackModule.rmVial))
+			if (frmInitial.theIViewController.RackHolderIsEjected(RackModule.Vial))
 			{
 				ClickVial(vialStatus.VialNr, vialStatus);
 				return;
@@ -2293,12 +2294,12 @@ namespace MILEDEX.UserGUI
 					{
 						if (newVial)
 						{
-							theReagentVial.Remaining = RemainingReagentEnum.rrNoReagent;
+							theReagentVial.Remaining = RemainingReagentEnum.Empty;
 							foreach (string anInsertedAnalyte in inserted_analytes)
 							{
 								if (anInsertedAnalyte.Equals(theReagentVial.AnalyteCode))
 								{
-									theReagentVial.Remaining = RemainingReagentEnum.rrReagent;
+									theReagentVial.Remaining = RemainingReagentEnum.Full;
 									noreagents = false;
 									break;
 								}
@@ -2311,17 +2312,17 @@ namespace MILEDEX.UserGUI
 							noreagents = false;
 							if (frmInitial.theIViewController.GetAnalyseForAnalyte(aVial.VialNr, theReagentVial.AnalyteCode))
 							{
-								theReagentVial.Remaining = RemainingReagentEnum.rrReagent;
+								theReagentVial.Remaining = RemainingReagentEnum.Full;
 							}
 							else
 							{
-								theReagentVial.Remaining = RemainingReagentEnum.rrNoReagent;
+								theReagentVial.Remaining = RemainingReagentEnum.Empty;
 							}
 						}
 					}
 					else
 					{
-						theReagentVial.Remaining = RemainingReagentEnum.rrNoReagent;
+						theReagentVial.Remaining = RemainingReagentEnum.Empty;
 					}
 				}
 			}
@@ -2330,18 +2331,18 @@ namespace MILEDEX.UserGUI
 			// the vial's Position.
 			if (noreagents)
 			{
-				if (aVial.Status.Equals(VialStatusEnum.vsReady))
+				if (aVial.Status.Equals(VialStatusEnum.Ready))
 				{
-					aVial.Status = VialStatusEnum.vsEmptyReagent;
-					frmInitial.formStatus.SetVialStatus(aVial.Position, VialStatusEnum.vsEmptyReagent);
+					aVial.Status = VialStatusEnum.Vial;
+					frmInitial.formStatus.SetVialStatus(aVial.Position, VialStatusEnum.Vial);
 				}
 			}
 			else
 			{
-				if (aVial.Status.Equals(VialStatusEnum.vsEmptyReagent))
+				if (aVial.Status.Equals(VialStatusEnum.Vial))
 				{
-					aVial.Status = VialStatusEnum.vsReady;
-					frmInitial.formStatus.SetVialStatus(aVial.Position, VialStatusEnum.vsReady);
+					aVial.Status = VialStatusEnum.Ready;
+					frmInitial.formStatus.SetVialStatus(aVial.Position, VialStatusEnum.Ready);
 				}
 			}
 			
@@ -2722,18 +2723,18 @@ namespace MILEDEX.UserGUI
 
 		private void ReagentVialStatus_Click(ReagentVialStatus rvs)
 		{
-				if (rvs.Remaining == RemainingReagentEnum.rrReagent)
+				if (rvs.Remaining == RemainingReagentEnum.Full)
 				{
-					rvs.Remaining = RemainingReagentEnum.rrNoReagent;
+					rvs.Remaining = RemainingReagentEnum.Empty;
 				}
 				else
 				{
-					rvs.Remaining = RemainingReagentEnum.rrReagent;
+					rvs.Remaining = RemainingReagentEnum.Full;
 				}
 
 				if (LastVial != null)
 				{
-					frmInitial.theIViewController.SetAnalyseForAnalyte(LastVial.VialNr, rvs.AnalyteCode, rvs.Remaining == RemainingReagentEnum.rrReagent);
+					frmInitial.theIViewController.SetAnalyseForAnalyte(LastVial.VialNr, rvs.AnalyteCode, rvs.Remaining == RemainingReagentEnum.Full);
 
 					bool noreagents = true;
 
@@ -2745,7 +2746,7 @@ namespace MILEDEX.UserGUI
 							// code.
 							rvs = (ReagentVialStatus)ctrl;
 
-							if (rvs.Remaining != RemainingReagentEnum.rrNoReagent)
+							if (rvs.Remaining != RemainingReagentEnum.Empty)
 							{
 								noreagents = false;
 							}
@@ -2753,18 +2754,18 @@ namespace MILEDEX.UserGUI
 					}
 					if (noreagents)
 					{
-						if (LastVial.Status.Equals(VialStatusEnum.vsReady))
+						if (LastVial.Status.Equals(VialStatusEnum.Ready))
 						{
-							LastVial.Status = VialStatusEnum.vsEmptyReagent;
-							frmInitial.formStatus.SetVialStatus(LastVial.Position, VialStatusEnum.vsEmptyReagent);
+							LastVial.Status = VialStatusEnum.Vial;
+							frmInitial.formStatus.SetVialStatus(LastVial.Position, VialStatusEnum.Vial);
 						}
 					}
 					else
 					{
-						if (LastVial.Status.Equals(VialStatusEnum.vsEmptyReagent))
+						if (LastVial.Status.Equals(VialStatusEnum.Vial))
 						{
-							LastVial.Status = VialStatusEnum.vsReady;
-							frmInitial.formStatus.SetVialStatus(LastVial.Position, VialStatusEnum.vsReady);
+							LastVial.Status = VialStatusEnum.Ready;
+							frmInitial.formStatus.SetVialStatus(LastVial.Position, VialStatusEnum.Ready);
 						}
 					}
 				}
@@ -2851,7 +2852,7 @@ namespace MILEDEX.UserGUI
 
 		internal VialStatusEnum SetVial(int vial, bool isEmpty, bool setStatus, AnalysingVial analysingVial)
 		{
-			VialStatusEnum theVialStatus = VialStatusEnum.vsNone;
+			VialStatusEnum theVialStatus = VialStatusEnum.Empty;
 			VialStatus aVial = this.GetVialStatusComponent(vial);
 
 			if (aVial != null)
@@ -2860,24 +2861,24 @@ namespace MILEDEX.UserGUI
 				// Cancel does not bring back an older status.
 				if (analysingVial == AnalysingVial.IsReady)
 				{
-					aVial.Status = VialStatusEnum.vsEmptyReagent;
-					vialSettingsAtEntry[aVial.VialNr -1].Status = VialStatusEnum.vsEmptyReagent;
-					return VialStatusEnum.vsEmptyReagent;
+					aVial.Status = VialStatusEnum.Vial;
+					vialSettingsAtEntry[aVial.VialNr -1].Status = VialStatusEnum.Vial;
+					return VialStatusEnum.Vial;
 				}
 				else if (analysingVial == AnalysingVial.NoVial)
 				{
-					aVial.Status = VialStatusEnum.vsOpenRack;
-					vialSettingsAtEntry[aVial.VialNr -1].Status = VialStatusEnum.vsOpenRack;
-					return VialStatusEnum.vsOpenRack;
+					aVial.Status = VialStatusEnum.NotAvailable;
+					vialSettingsAtEntry[aVial.VialNr -1].Status = VialStatusEnum.NotAvailable;
+					return VialStatusEnum.NotAvailable;
 				}
 				
 				if (isEmpty)
 				{
 					// An empty slot that was hidden or had no status leaves the batch if it was in
 					// it, and is hidden otherwise.
-					if (aVial.Status == VialStatusEnum.vsNone || aVial.Visible == false)
+					if (aVial.Status == VialStatusEnum.Empty || aVial.Visible == false)
 					{
-						aVial.Status = VialStatusEnum.vsEmpty;
+						aVial.Status = VialStatusEnum.Empty;
 						if (aVial.BatchVial)
 						{
 							aVial.BatchVial = false;
@@ -2889,32 +2890,32 @@ namespace MILEDEX.UserGUI
 					}
 					else
 					{
-						aVial.Status = VialStatusEnum.vsEmpty;
+						aVial.Status = VialStatusEnum.Empty;
 					}
 					
-					theVialStatus = VialStatusEnum.vsEmpty;
-					frmInitial.formStatus.SetVialStatus(vial, VialStatusEnum.vsEmpty);
+					theVialStatus = VialStatusEnum.Empty;
+					frmInitial.formStatus.SetVialStatus(vial, VialStatusEnum.Empty);
 				}
 				else if ((aVial.Visible)&& (aVial.BatchVial))
 				{
 					if (this.frmInitial.theIViewController.AnalyzedVials(true)[vial - 1] && !setStatus)
 					{
-						theVialStatus	   = VialStatusEnum.vsEmptyReagent;
-						aVial.Status = VialStatusEnum.vsEmptyReagent;
+						theVialStatus	   = VialStatusEnum.Vial;
+						aVial.Status = VialStatusEnum.Vial;
 						if (setStatus)
 						{
-							frmInitial.formStatus.SetVialStatus(vial , VialStatusEnum.vsEmptyReagent);
+							frmInitial.formStatus.SetVialStatus(vial , VialStatusEnum.Vial);
 						}
 					}
 					else if (setStatus)
 					{
 						if ( this.GetAnalyseString(aVial) != "")
 						{
-							theVialStatus = VialStatusEnum.vsReady;
+							theVialStatus = VialStatusEnum.Ready;
 						}
 						else
 						{
-							theVialStatus = VialStatusEnum.vsEmptyReagent;
+							theVialStatus = VialStatusEnum.Vial;
 						}
 
 						aVial.Status = theVialStatus;
@@ -2926,14 +2927,14 @@ namespace MILEDEX.UserGUI
 					
 					// A visible unassigned vial joins the batch as Ready, but only while the rack
 					// is in.
-					if ((aVial.Visible) && (aVial.Position == 0) && (!frmInitial.theIViewController.RackHolderIsEjected(RackModule.rmVial)))
+					if ((aVial.Visible) && (aVial.Position == 0) && (!frmInitial.theIViewController.RackHolderIsEjected(RackModule.Vial)))
 					{
 						aVial.BatchVial   = true;
-						theVialStatus			= VialStatusEnum.vsReady;
+						theVialStatus			= VialStatusEnum.Ready;
 					}
 					else
 					{
-						theVialStatus			= VialStatusEnum.vsNone;
+						theVialStatus			= VialStatusEnum.Empty;
 					}
 					aVial.Status = theVialStatus;
 					if (setStatus)
@@ -3020,7 +3021,7 @@ namespace MILEDEX.UserGUI
 		private void btnVialsOut_Click(object sender, System.EventArgs e)
 		{
 			EnableButtons(false);
-			if (frmInitial.theIViewController.RackHolderIsEjected(RackModule.rmVial))
+			if (frmInitial.theIViewController.RackHolderIsEjected(RackModule.Vial))
 			{
 				this.lblNotice.Text = this.frmInitial.LocRM.GetString("strMicrovialIn");
 				lblNotice.ForeColor = System.Drawing.Color.Red;
@@ -3353,7 +3354,7 @@ namespace MILEDEX.UserGUI
 		{
 			// An ejected rack is closed. Otherwise a pending reagent rack opening is cancelled,
 			// and if there was none, a pending vial rack opening is cancelled.
-			if (frmInitial.theIViewController.RackHolderIsEjected(RackModule.rmVial))
+			if (frmInitial.theIViewController.RackHolderIsEjected(RackModule.Vial))
 			{
 				frmInitial.theIViewController.CloseVialRack();
 			}
@@ -3423,7 +3424,7 @@ namespace MILEDEX.UserGUI
 						// If any cleared vial had a status other than None or Empty, the rack is
 						// opened through btnVialsOut_Click, which also commits positions.
 						// Otherwise positions are committed directly.
-						if (theVialStatus.Status != VialStatusEnum.vsNone && theVialStatus.Status != VialStatusEnum.vsEmpty)
+						if (theVialStatus.Status != VialStatusEnum.Empty && theVialStatus.Status != VialStatusEnum.Empty)
 						{
 							needClose = true;
 						}
@@ -3461,7 +3462,7 @@ namespace MILEDEX.UserGUI
 			{
 				theVial = this.GetVial(i);
 				// Only vials with status Empty have urea changed.
-				if ((theVial != null) && (theVial.Status == VialStatusEnum.vsEmpty))
+				if ((theVial != null) && (theVial.Status == VialStatusEnum.Empty))
 				{
 					this.frmInitial.theIViewController.SetAnalyseForAnalyte(i, "Urea", !doBlock);
 				}
@@ -3514,7 +3515,7 @@ namespace MILEDEX.UserGUI
 			frmInitial.SetLastDialog(DialogForm.DialogFormBatchNew);
 			if(this.imageList1.Images.Count > 11)
 			{
-				switch(MILEDEX.Data.RennodexParameters.MicrovialType)
+				switch(RennodexParameters.MicrovialType)
 				{
 					case "MicroVial":
 						pBoxVialType.Image = null;
@@ -3528,7 +3529,7 @@ namespace MILEDEX.UserGUI
 				}
 			}
 
-			ShowVialID(MILEDEX.Data.RennodexParameters.UseVialID);
+			ShowVialID(RennodexParameters.UseVialID);
 			lblNotice.Visible = false;
 		}
 
@@ -3561,7 +3562,7 @@ namespace MILEDEX.UserGUI
 
 		private void SIPFocusProcessing(object sender)
 		{
-			if (!MILEDEX.Data.RennodexParameters.UseSIP)
+			if (!RennodexParameters.UseSIP)
 			{
 				return;
 			}

@@ -7,7 +7,6 @@ using System.Reflection;
 using MILEDEX.WinCEControls;
 using Microsoft.Win32;
 using MILEDEX.Common;
-using XE_50;
 namespace MILEDEX.UserGUI
 {
     /// <summary>
@@ -250,7 +249,7 @@ namespace MILEDEX.UserGUI
 			this.coloredButtonOpen.BackColor = System.Drawing.Color.FromArgb(((System.Byte)(153)), ((System.Byte)(204)), ((System.Byte)(153)));
 			this.coloredButtonOpen.BackColorControl = null;
 			this.coloredButtonOpen.Blink = 0;
-			this.coloredButtonOpen.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Bordless;
+			this.coloredButtonOpen.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			resources.ApplyResources(this.coloredButtonOpen, "coloredButtonOpen");
 			this.coloredButtonOpen.LastControl = null;
 			this.coloredButtonOpen.MultipleLines = false;
@@ -260,7 +259,7 @@ namespace MILEDEX.UserGUI
 			this.coloredButtonOpen.PressedImage = ((System.Drawing.Image)(resources.GetObject("coloredButtonOpen.PressedImage")));
 			this.coloredButtonOpen.RepeatKey = false;
 			this.coloredButtonOpen.Transparent = true;
-			this.coloredButtonOpen.Type = MILEDEX.WinCEControls.KeyType.Enabled;
+			this.coloredButtonOpen.Type = MILEDEX.WinCEControls.KeyType.Normal;
 			this.coloredButtonOpen.Click += new System.EventHandler(this.coloredButtonOpen_Click);
 			// 
 			// coloredButtonDone
@@ -268,7 +267,7 @@ namespace MILEDEX.UserGUI
 			this.coloredButtonDone.BackColor = System.Drawing.Color.FromArgb(((System.Byte)(153)), ((System.Byte)(204)), ((System.Byte)(153)));
 			this.coloredButtonDone.BackColorControl = null;
 			this.coloredButtonDone.Blink = 0;
-			this.coloredButtonDone.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Bordless;
+			this.coloredButtonDone.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			resources.ApplyResources(this.coloredButtonDone, "coloredButtonDone");
 			this.coloredButtonDone.LastControl = null;
 			this.coloredButtonDone.MultipleLines = false;
@@ -278,7 +277,7 @@ namespace MILEDEX.UserGUI
 			this.coloredButtonDone.PressedImage = ((System.Drawing.Image)(resources.GetObject("coloredButtonDone.PressedImage")));
 			this.coloredButtonDone.RepeatKey = false;
 			this.coloredButtonDone.Transparent = true;
-			this.coloredButtonDone.Type = MILEDEX.WinCEControls.KeyType.Enabled;
+			this.coloredButtonDone.Type = MILEDEX.WinCEControls.KeyType.Normal;
 			this.coloredButtonDone.Click += new System.EventHandler(this.coloredButtonDone_Click);
 			// 
 			// coloredButtonClose
@@ -286,7 +285,7 @@ namespace MILEDEX.UserGUI
 			this.coloredButtonClose.BackColor = System.Drawing.Color.FromArgb(((System.Byte)(221)), ((System.Byte)(221)), ((System.Byte)(221)));
 			this.coloredButtonClose.BackColorControl = null;
 			this.coloredButtonClose.Blink = 0;
-			this.coloredButtonClose.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Bordless;
+			this.coloredButtonClose.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			resources.ApplyResources(this.coloredButtonClose, "coloredButtonClose");
 			this.coloredButtonClose.LastControl = null;
 			this.coloredButtonClose.MultipleLines = false;
@@ -296,7 +295,7 @@ namespace MILEDEX.UserGUI
 			this.coloredButtonClose.PressedImage = ((System.Drawing.Image)(resources.GetObject("coloredButtonClose.PressedImage")));
 			this.coloredButtonClose.RepeatKey = false;
 			this.coloredButtonClose.Transparent = true;
-			this.coloredButtonClose.Type = MILEDEX.WinCEControls.KeyType.Enabled;
+			this.coloredButtonClose.Type = MILEDEX.WinCEControls.KeyType.Normal;
 			this.coloredButtonClose.Click += new System.EventHandler(this.coloredButtonCancel_Click);
 			// 
 			// coloredButtonCancel
@@ -304,7 +303,7 @@ namespace MILEDEX.UserGUI
 			this.coloredButtonCancel.BackColor = System.Drawing.Color.FromArgb(((System.Byte)(221)), ((System.Byte)(221)), ((System.Byte)(221)));
 			this.coloredButtonCancel.BackColorControl = null;
 			this.coloredButtonCancel.Blink = 0;
-			this.coloredButtonCancel.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Bordless;
+			this.coloredButtonCancel.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			resources.ApplyResources(this.coloredButtonCancel, "coloredButtonCancel");
 			this.coloredButtonCancel.LastControl = null;
 			this.coloredButtonCancel.MultipleLines = false;
@@ -354,7 +353,7 @@ namespace MILEDEX.UserGUI
 			// tpOldCannula
 			// 
 			this.tpOldCannula.Controls.Add(this.pictureBoxRemoveNeedle);
-			this.tpOldCannula.Frame = MILEDEX.WinCEControls.FrameType.squares;
+			this.tpOldCannula.Frame = MILEDEX.WinCEControls.FrameType.Box;
 			this.tpOldCannula.Framed = true;
 			resources.ApplyResources(this.tpOldCannula, "tpOldCannula");
 			this.tpOldCannula.Name = "tpOldCannula";
@@ -371,7 +370,7 @@ namespace MILEDEX.UserGUI
 			// tpNewCannula
 			// 
 			this.tpNewCannula.Controls.Add(this.pictureBoxMountNeedle);
-			this.tpNewCannula.Frame = MILEDEX.WinCEControls.FrameType.squares;
+			this.tpNewCannula.Frame = MILEDEX.WinCEControls.FrameType.Box;
 			this.tpNewCannula.Framed = true;
 			resources.ApplyResources(this.tpNewCannula, "tpNewCannula");
 			this.tpNewCannula.Name = "tpNewCannula";
@@ -387,7 +386,7 @@ namespace MILEDEX.UserGUI
 			// 
 			// transparentPanel2
 			// 
-			this.transparentPanel2.Frame = MILEDEX.WinCEControls.FrameType.squares;
+			this.transparentPanel2.Frame = MILEDEX.WinCEControls.FrameType.Box;
 			this.transparentPanel2.Framed = true;
 			resources.ApplyResources(this.transparentPanel2, "transparentPanel2");
 			this.transparentPanel2.Name = "transparentPanel2";
@@ -398,7 +397,7 @@ namespace MILEDEX.UserGUI
 			// 
 			this.tpUpperLid.BackColor = System.Drawing.Color.FromArgb(((System.Byte)(248)), ((System.Byte)(248)), ((System.Byte)(248)));
 			this.tpUpperLid.Controls.Add(this.pictureBoxUpperLid);
-			this.tpUpperLid.Frame = MILEDEX.WinCEControls.FrameType.squares;
+			this.tpUpperLid.Frame = MILEDEX.WinCEControls.FrameType.Box;
 			this.tpUpperLid.Framed = true;
 			resources.ApplyResources(this.tpUpperLid, "tpUpperLid");
 			this.tpUpperLid.Name = "tpUpperLid";
@@ -416,7 +415,7 @@ namespace MILEDEX.UserGUI
 			// transparentPanel3
 			// 
 			this.transparentPanel3.BackColor = System.Drawing.Color.FromArgb(((System.Byte)(248)), ((System.Byte)(248)), ((System.Byte)(248)));
-			this.transparentPanel3.Frame = MILEDEX.WinCEControls.FrameType.squares;
+			this.transparentPanel3.Frame = MILEDEX.WinCEControls.FrameType.Box;
 			this.transparentPanel3.Framed = true;
 			resources.ApplyResources(this.transparentPanel3, "transparentPanel3");
 			this.transparentPanel3.Name = "transparentPanel3";
@@ -425,7 +424,7 @@ namespace MILEDEX.UserGUI
 			// 
 			// transparentPanel1
 			// 
-			this.transparentPanel1.Frame = MILEDEX.WinCEControls.FrameType.squares;
+			this.transparentPanel1.Frame = MILEDEX.WinCEControls.FrameType.Box;
 			this.transparentPanel1.Framed = true;
 			resources.ApplyResources(this.transparentPanel1, "transparentPanel1");
 			this.transparentPanel1.Name = "transparentPanel1";

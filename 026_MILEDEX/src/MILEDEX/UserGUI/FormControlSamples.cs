@@ -1,17 +1,15 @@
+using MILEDEX.Common.GUI;
 #region Using Directives
 using System;
 using System.Drawing;
 using MILEDEX.Common;
-using MILEDEX.TalnoVex;
 using MILEDEX.SeriesBase;
 using MILEDEX.ViewLibrary;
 using MILEDEX.ViewLibrary.Enumerations;
 using MILEDEX.WinCEControls;
 using MILEDEX.OSAccess;
 using System.Collections;
-using MILEDEX.Common.GUI.Actions;
 using MILEDEX.Common.GUI.Enums;
-using MILEDEX.Common.GUI.Interfaces;
 using System.Windows.Forms;
 using System.Text;
 using System.Globalization;
@@ -109,7 +107,7 @@ namespace MILEDEX.UserGUI
 			this.coloredButtonPrint.BackColor = System.Drawing.Color.FromArgb(((System.Byte)(153)), ((System.Byte)(204)), ((System.Byte)(153)));
 			this.coloredButtonPrint.BackColorControl = null;
 			this.coloredButtonPrint.Blink = 0;
-			this.coloredButtonPrint.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Picture;
+			this.coloredButtonPrint.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			resources.ApplyResources(this.coloredButtonPrint, "coloredButtonPrint");
 			this.coloredButtonPrint.LastControl = null;
 			this.coloredButtonPrint.MultipleLines = false;
@@ -119,7 +117,7 @@ namespace MILEDEX.UserGUI
 			this.coloredButtonPrint.PressedImage = (System.Drawing.Image)(resources.GetObject("coloredButtonPrint.PressedImage"));
 			this.coloredButtonPrint.RepeatKey = false;
 			this.coloredButtonPrint.Transparent = true;
-			this.coloredButtonPrint.Type = MILEDEX.WinCEControls.KeyType.StandardKey;
+			this.coloredButtonPrint.Type = MILEDEX.WinCEControls.KeyType.Normal;
 			this.coloredButtonPrint.Click += new System.EventHandler(this.coloredButtonPrint_Click);
 			// 
 			// coloredButtonReturn
@@ -127,7 +125,7 @@ namespace MILEDEX.UserGUI
 			this.coloredButtonReturn.BackColor = System.Drawing.Color.FromArgb(((System.Byte)(153)), ((System.Byte)(204)), ((System.Byte)(153)));
 			this.coloredButtonReturn.BackColorControl = null;
 			this.coloredButtonReturn.Blink = 0;
-			this.coloredButtonReturn.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Picture;
+			this.coloredButtonReturn.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			resources.ApplyResources(this.coloredButtonReturn, "coloredButtonReturn");
 			this.coloredButtonReturn.LastControl = null;
 			this.coloredButtonReturn.MultipleLines = false;
@@ -137,7 +135,7 @@ namespace MILEDEX.UserGUI
 			this.coloredButtonReturn.PressedImage = (System.Drawing.Image)(resources.GetObject("coloredButtonReturn.PressedImage"));
 			this.coloredButtonReturn.RepeatKey = false;
 			this.coloredButtonReturn.Transparent = true;
-			this.coloredButtonReturn.Type = MILEDEX.WinCEControls.KeyType.BackwardKey;
+			this.coloredButtonReturn.Type = MILEDEX.WinCEControls.KeyType.Cancel;
 			this.coloredButtonReturn.Click += new System.EventHandler(this.coloredButtonReturn_Click);
 			// 
 			// btnRefresh
@@ -145,7 +143,7 @@ namespace MILEDEX.UserGUI
 			this.btnRefresh.BackColor = System.Drawing.Color.FromArgb(((System.Byte)(153)), ((System.Byte)(204)), ((System.Byte)(153)));
 			this.btnRefresh.BackColorControl = null;
 			this.btnRefresh.Blink = 0;
-			this.btnRefresh.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Picture;
+			this.btnRefresh.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			resources.ApplyResources(this.btnRefresh, "btnRefresh");
 			this.btnRefresh.LastControl = null;
 			this.btnRefresh.MultipleLines = false;
@@ -155,7 +153,7 @@ namespace MILEDEX.UserGUI
 			this.btnRefresh.PressedImage = (System.Drawing.Image)(resources.GetObject("btnRefresh.PressedImage"));
 			this.btnRefresh.RepeatKey = false;
 			this.btnRefresh.Transparent = true;
-			this.btnRefresh.Type = MILEDEX.WinCEControls.KeyType.StandardKey;
+			this.btnRefresh.Type = MILEDEX.WinCEControls.KeyType.Normal;
 			this.btnRefresh.Click += new System.EventHandler(this.btnRefresh_Click);
 			// 
 			// pnlRefresh
@@ -174,7 +172,7 @@ namespace MILEDEX.UserGUI
 			this.listBoxControlSamples.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
 			resources.ApplyResources(this.listBoxControlSamples, "listBoxControlSamples");
 			this.listBoxControlSamples.ForeColor = System.Drawing.Color.Black;
-			this.listBoxControlSamples.Indicator = MILEDEX.WinCEControls.IndicatorEnum.NoIndicator;
+			this.listBoxControlSamples.Indicator = MILEDEX.WinCEControls.IndicatorEnum.None;
 			this.listBoxControlSamples.InhibitIndexChangeDelegate = false;
 			this.listBoxControlSamples.LoosingFocus = false;
 			this.listBoxControlSamples.MarkedIndex = -1;
@@ -336,9 +334,9 @@ namespace MILEDEX.UserGUI
 		{
 			try
 			{
-				if (System.IO.Directory.Exists("C:\\MDIA\\SDMEMORY\\"))
+				if (System.IO.Directory.Exists("C:\\PELNOVIK\\SDMEMORY\\"))
 				{
-					formInitial.formStatus.SetExternalMedia(ExternalMedia.MediaSDCard);
+					formInitial.formStatus.SetExternalMedia(ExternalMedia.SDCard);
 					DoTheActualSave(PatientDataDeviceEnum.SDCard);
 				}
 			}
@@ -351,7 +349,7 @@ namespace MILEDEX.UserGUI
 			{
 				if (System.IO.Directory.Exists(CommonConstants.USB_STORE))
 				{
-					this.formInitial.formStatus.SetExternalMedia(ExternalMedia.MediaUsbStore);
+					this.formInitial.formStatus.SetExternalMedia(ExternalMedia.USBMemory);
 					this.DoTheActualSave(PatientDataDeviceEnum.USB, pathAddition);
 				}
 			}
@@ -364,7 +362,7 @@ namespace MILEDEX.UserGUI
 				{
 					if (System.IO.Directory.Exists(RennodexParameters.NetworkStore))
 					{
-						this.formInitial.formStatus.SetExternalMedia(ExternalMedia.MediaAdvanced);
+						this.formInitial.formStatus.SetExternalMedia(ExternalMedia.NetworkStore);
 						this.DoTheActualSave(PatientDataDeviceEnum.Network, pathAddition);
 					}
 				}
@@ -432,12 +430,12 @@ namespace MILEDEX.UserGUI
 		{
 			switch(sampleStatus)// Criteria for which statuses is to be used
 			{
-				case SampleStatusCode.NoErrors: 
-				case SampleStatusCode.Invalid:
-				case SampleStatusCode.Missing:
-				case SampleStatusCode.Aborted:
-				case SampleStatusCode.Unknown:
-				case SampleStatusCode.Warning:
+				case SampleStatusCode.measurement_OK: 
+				case SampleStatusCode.measurement_failed:
+				case SampleStatusCode.NotDone:
+				case SampleStatusCode.ReRun:
+				case SampleStatusCode.undefined:
+				case SampleStatusCode.above_measuring_max:
 					return true;
 				default:
 					return false;
@@ -464,7 +462,7 @@ namespace MILEDEX.UserGUI
 			bool isCLIA;
 			// CLIA judging applies only when a usage filter is set and CLIA is active. Any other
 			// CLIAIsActive value counts as not active.
-			if (formInitial.theIViewController.GetUsageFilter() == (IViewLib.UsageType.NoFilter))
+			if (formInitial.theIViewController.GetUsageFilter() == (MILEDEX.ViewLibrary.Enumerations.UsageFilter)0)
 			{
 				isCLIA = false;
 			}
@@ -644,7 +642,7 @@ namespace MILEDEX.UserGUI
 									MILEDEX.ViewLibrary.Enumerations.AutoControlResultEnum acResult = cs.AutoControlResult;
 									switch (acResult)
 									{
-										case MILEDEX.ViewLibrary.Enumerations.AutoControlResultEnum.NotAnalyzed:
+										case MILEDEX.ViewLibrary.Enumerations.AutoControlResultEnum.NotMeasuredYet:
 											resultStr = string.Format(this.formInitial.LocRM.GetString("strMeasurementFailedResultUnknown"), resultStr, analyteStr, cs.FormattedValue(), unitString);
 											break;
 										case MILEDEX.ViewLibrary.Enumerations.AutoControlResultEnum.OK:
@@ -829,7 +827,7 @@ namespace MILEDEX.UserGUI
 									MILEDEX.ViewLibrary.Enumerations.AutoControlResultEnum acResult = cs.AutoControlResult;
 									switch (acResult)
 									{
-										case MILEDEX.ViewLibrary.Enumerations.AutoControlResultEnum.NotAnalyzed:
+										case MILEDEX.ViewLibrary.Enumerations.AutoControlResultEnum.NotMeasuredYet:
 											resultStr = string.Format(this.formInitial.LocRM.GetString("strMeasurementFailedResultUnknown"), resultStr, analyteStr, cs.FormattedValue(), unitString);
 											break;
 										case MILEDEX.ViewLibrary.Enumerations.AutoControlResultEnum.OK:

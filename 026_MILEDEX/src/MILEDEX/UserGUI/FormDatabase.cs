@@ -20,7 +20,6 @@ using MILEDEX.Common.GUI;
 using MILEDEX.Data;
 using MILEDEX.ViewLibrary.Interfaces;
 using MILEDEX.OSAccess;
-using CMASERIESLib;
 using FenmeLia;
 
 namespace MILEDEX.UserGUI
@@ -143,7 +142,7 @@ namespace MILEDEX.UserGUI
       this.coloredButtonShow.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(153)))), ((int)(((byte)(204)))), ((int)(((byte)(153)))));
       this.coloredButtonShow.BackColorControl = null;
       this.coloredButtonShow.Blink = 0;
-      this.coloredButtonShow.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.DrawSize;
+      this.coloredButtonShow.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
       resources.ApplyResources(this.coloredButtonShow, "coloredButtonShow");
       this.coloredButtonShow.LastControl = null;
       this.coloredButtonShow.MultipleLines = false;
@@ -153,7 +152,7 @@ namespace MILEDEX.UserGUI
       this.coloredButtonShow.PressedImage = ((System.Drawing.Image)(resources.GetObject("coloredButtonShow.PressedImage")));
       this.coloredButtonShow.RepeatKey = false;
       this.coloredButtonShow.Transparent = true;
-      this.coloredButtonShow.Type = MILEDEX.WinCEControls.KeyType.Button;
+      this.coloredButtonShow.Type = MILEDEX.WinCEControls.KeyType.Normal;
       this.coloredButtonShow.Click += new System.EventHandler(this.coloredButtonShow_Click);
       // 
       // coloredButtonDelete
@@ -161,7 +160,7 @@ namespace MILEDEX.UserGUI
       this.coloredButtonDelete.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(153)))), ((int)(((byte)(204)))), ((int)(((byte)(153)))));
       this.coloredButtonDelete.BackColorControl = null;
       this.coloredButtonDelete.Blink = 0;
-      this.coloredButtonDelete.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.DrawSize;
+      this.coloredButtonDelete.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
       resources.ApplyResources(this.coloredButtonDelete, "coloredButtonDelete");
       this.coloredButtonDelete.LastControl = null;
       this.coloredButtonDelete.MultipleLines = false;
@@ -171,7 +170,7 @@ namespace MILEDEX.UserGUI
       this.coloredButtonDelete.PressedImage = ((System.Drawing.Image)(resources.GetObject("coloredButtonDelete.PressedImage")));
       this.coloredButtonDelete.RepeatKey = false;
       this.coloredButtonDelete.Transparent = true;
-      this.coloredButtonDelete.Type = MILEDEX.WinCEControls.KeyType.Button;
+      this.coloredButtonDelete.Type = MILEDEX.WinCEControls.KeyType.Normal;
       this.coloredButtonDelete.Click += new System.EventHandler(this.coloredButtonDelete_Click);
       // 
       // coloredButtonStore
@@ -179,7 +178,7 @@ namespace MILEDEX.UserGUI
       this.coloredButtonStore.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(153)))), ((int)(((byte)(204)))), ((int)(((byte)(153)))));
       this.coloredButtonStore.BackColorControl = null;
       this.coloredButtonStore.Blink = 0;
-      this.coloredButtonStore.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.DrawSize;
+      this.coloredButtonStore.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
       resources.ApplyResources(this.coloredButtonStore, "coloredButtonStore");
       this.coloredButtonStore.LastControl = null;
       this.coloredButtonStore.MultipleLines = false;
@@ -189,7 +188,7 @@ namespace MILEDEX.UserGUI
       this.coloredButtonStore.PressedImage = ((System.Drawing.Image)(resources.GetObject("coloredButtonStore.PressedImage")));
       this.coloredButtonStore.RepeatKey = false;
       this.coloredButtonStore.Transparent = true;
-      this.coloredButtonStore.Type = MILEDEX.WinCEControls.KeyType.Button;
+      this.coloredButtonStore.Type = MILEDEX.WinCEControls.KeyType.Normal;
       this.coloredButtonStore.Click += new System.EventHandler(this.coloredButtonStore_Click);
       // 
       // coloredButtonLoadPatient
@@ -197,7 +196,7 @@ namespace MILEDEX.UserGUI
       this.coloredButtonLoadPatient.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(153)))), ((int)(((byte)(204)))), ((int)(((byte)(153)))));
       this.coloredButtonLoadPatient.BackColorControl = null;
       this.coloredButtonLoadPatient.Blink = 0;
-      this.coloredButtonLoadPatient.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.DrawSize;
+      this.coloredButtonLoadPatient.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
       resources.ApplyResources(this.coloredButtonLoadPatient, "coloredButtonLoadPatient");
       this.coloredButtonLoadPatient.LastControl = null;
       this.coloredButtonLoadPatient.MultipleLines = false;
@@ -207,7 +206,7 @@ namespace MILEDEX.UserGUI
       this.coloredButtonLoadPatient.PressedImage = ((System.Drawing.Image)(resources.GetObject("coloredButtonLoadPatient.PressedImage")));
       this.coloredButtonLoadPatient.RepeatKey = false;
       this.coloredButtonLoadPatient.Transparent = true;
-      this.coloredButtonLoadPatient.Type = MILEDEX.WinCEControls.KeyType.Button;
+      this.coloredButtonLoadPatient.Type = MILEDEX.WinCEControls.KeyType.Normal;
       this.coloredButtonLoadPatient.Click += new System.EventHandler(this.coloredButtonLoadPatient_Click);
       // 
       // coloredButtonDeleteFromSD
@@ -215,7 +214,7 @@ namespace MILEDEX.UserGUI
       this.coloredButtonDeleteFromSD.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(153)))), ((int)(((byte)(204)))), ((int)(((byte)(153)))));
       this.coloredButtonDeleteFromSD.BackColorControl = null;
       this.coloredButtonDeleteFromSD.Blink = 0;
-      this.coloredButtonDeleteFromSD.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.DrawSize;
+      this.coloredButtonDeleteFromSD.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
       resources.ApplyResources(this.coloredButtonDeleteFromSD, "coloredButtonDeleteFromSD");
       this.coloredButtonDeleteFromSD.LastControl = null;
       this.coloredButtonDeleteFromSD.MultipleLines = false;
@@ -225,7 +224,7 @@ namespace MILEDEX.UserGUI
       this.coloredButtonDeleteFromSD.PressedImage = ((System.Drawing.Image)(resources.GetObject("coloredButtonDeleteFromSD.PressedImage")));
       this.coloredButtonDeleteFromSD.RepeatKey = false;
       this.coloredButtonDeleteFromSD.Transparent = true;
-      this.coloredButtonDeleteFromSD.Type = MILEDEX.WinCEControls.KeyType.Button;
+      this.coloredButtonDeleteFromSD.Type = MILEDEX.WinCEControls.KeyType.Normal;
       this.coloredButtonDeleteFromSD.Click += new System.EventHandler(this.coloredButtonDeleteFromSD_Click);
       // 
       // coloredButtonReturn
@@ -233,7 +232,7 @@ namespace MILEDEX.UserGUI
       this.coloredButtonReturn.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(153)))), ((int)(((byte)(204)))), ((int)(((byte)(153)))));
       this.coloredButtonReturn.BackColorControl = null;
       this.coloredButtonReturn.Blink = 0;
-      this.coloredButtonReturn.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.DrawSize;
+      this.coloredButtonReturn.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
       resources.ApplyResources(this.coloredButtonReturn, "coloredButtonReturn");
       this.coloredButtonReturn.LastControl = null;
       this.coloredButtonReturn.MultipleLines = false;
@@ -243,7 +242,7 @@ namespace MILEDEX.UserGUI
       this.coloredButtonReturn.PressedImage = ((System.Drawing.Image)(resources.GetObject("coloredButtonReturn.PressedImage")));
       this.coloredButtonReturn.RepeatKey = false;
       this.coloredButtonReturn.Transparent = true;
-      this.coloredButtonReturn.Type = MILEDEX.WinCEControls.KeyType.Button;
+      this.coloredButtonReturn.Type = MILEDEX.WinCEControls.KeyType.Normal;
       this.coloredButtonReturn.Click += new System.EventHandler(this.coloredButtonReturn_Click);
       // 
       // transparentLabelPatient
@@ -273,7 +272,7 @@ namespace MILEDEX.UserGUI
       this.panelShowIn.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(248)))), ((int)(((byte)(248)))), ((int)(((byte)(248)))));
       this.panelShowIn.Controls.Add(this.comboBoxPatientContainersLocal);
       this.panelShowIn.Controls.Add(this.transparentLabel2);
-      this.panelShowIn.Frame = MILEDEX.WinCEControls.FrameType.Line;
+      this.panelShowIn.Frame = MILEDEX.WinCEControls.FrameType.Box;
       this.panelShowIn.Framed = true;
       resources.ApplyResources(this.panelShowIn, "panelShowIn");
       this.panelShowIn.Name = "panelShowIn";
@@ -288,7 +287,7 @@ namespace MILEDEX.UserGUI
       this.comboBoxPatientContainersLocal.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
       resources.ApplyResources(this.comboBoxPatientContainersLocal, "comboBoxPatientContainersLocal");
       this.comboBoxPatientContainersLocal.FormattingEnabled = true;
-      this.comboBoxPatientContainersLocal.Indicator = MILEDEX.WinCEControls.IndicatorEnum.Normal;
+      this.comboBoxPatientContainersLocal.Indicator = MILEDEX.WinCEControls.IndicatorEnum.None;
       this.comboBoxPatientContainersLocal.MarkedIndex = -1;
       this.comboBoxPatientContainersLocal.Name = "comboBoxPatientContainersLocal";
       this.comboBoxPatientContainersLocal.Silent = true;
@@ -308,7 +307,7 @@ namespace MILEDEX.UserGUI
       // panelShowLine
       // 
       this.panelShowLine.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(178)))), ((int)(((byte)(178)))), ((int)(((byte)(178)))));
-      this.panelShowLine.Frame = MILEDEX.WinCEControls.FrameType.Line;
+      this.panelShowLine.Frame = MILEDEX.WinCEControls.FrameType.Box;
       this.panelShowLine.Framed = true;
       resources.ApplyResources(this.panelShowLine, "panelShowLine");
       this.panelShowLine.Name = "panelShowLine";
@@ -322,7 +321,7 @@ namespace MILEDEX.UserGUI
       this.listBoxPatients.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
       resources.ApplyResources(this.listBoxPatients, "listBoxPatients");
       this.listBoxPatients.ForeColor = System.Drawing.Color.Black;
-      this.listBoxPatients.Indicator = MILEDEX.WinCEControls.IndicatorEnum.Normal;
+      this.listBoxPatients.Indicator = MILEDEX.WinCEControls.IndicatorEnum.None;
       this.listBoxPatients.InhibitIndexChangeDelegate = false;
       this.listBoxPatients.LoosingFocus = false;
       this.listBoxPatients.MarkedIndex = -1;
@@ -340,7 +339,7 @@ namespace MILEDEX.UserGUI
       this.listBoxSoundSDPatients.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
       resources.ApplyResources(this.listBoxSoundSDPatients, "listBoxSoundSDPatients");
       this.listBoxSoundSDPatients.ForeColor = System.Drawing.Color.Black;
-      this.listBoxSoundSDPatients.Indicator = MILEDEX.WinCEControls.IndicatorEnum.Normal;
+      this.listBoxSoundSDPatients.Indicator = MILEDEX.WinCEControls.IndicatorEnum.None;
       this.listBoxSoundSDPatients.InhibitIndexChangeDelegate = false;
       this.listBoxSoundSDPatients.LoosingFocus = false;
       this.listBoxSoundSDPatients.MarkedIndex = -1;
@@ -368,7 +367,7 @@ namespace MILEDEX.UserGUI
       this.btnArchive.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(153)))), ((int)(((byte)(204)))), ((int)(((byte)(153)))));
       this.btnArchive.BackColorControl = null;
       this.btnArchive.Blink = 0;
-      this.btnArchive.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.DrawSize;
+      this.btnArchive.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
       resources.ApplyResources(this.btnArchive, "btnArchive");
       this.btnArchive.LastControl = null;
       this.btnArchive.MultipleLines = false;
@@ -378,7 +377,7 @@ namespace MILEDEX.UserGUI
       this.btnArchive.PressedImage = ((System.Drawing.Image)(resources.GetObject("btnArchive.PressedImage")));
       this.btnArchive.RepeatKey = false;
       this.btnArchive.Transparent = true;
-      this.btnArchive.Type = MILEDEX.WinCEControls.KeyType.Button;
+      this.btnArchive.Type = MILEDEX.WinCEControls.KeyType.Normal;
       this.btnArchive.Click += new System.EventHandler(this.btnArchive_Click);
       // 
       // transparentPanel1
@@ -388,7 +387,7 @@ namespace MILEDEX.UserGUI
       this.transparentPanel1.Controls.Add(this.rbName);
       this.transparentPanel1.Controls.Add(this.rbID);
       this.transparentPanel1.Controls.Add(this.transparentLabel1);
-      this.transparentPanel1.Frame = MILEDEX.WinCEControls.FrameType.Line;
+      this.transparentPanel1.Frame = MILEDEX.WinCEControls.FrameType.Box;
       this.transparentPanel1.Framed = true;
       resources.ApplyResources(this.transparentPanel1, "transparentPanel1");
       this.transparentPanel1.Name = "transparentPanel1";
@@ -432,7 +431,7 @@ namespace MILEDEX.UserGUI
       this.transparentPanel2.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(248)))), ((int)(((byte)(248)))), ((int)(((byte)(248)))));
       this.transparentPanel2.Controls.Add(this.transparentLabel3);
       this.transparentPanel2.Controls.Add(this.cboxFinalOnly);
-      this.transparentPanel2.Frame = MILEDEX.WinCEControls.FrameType.Line;
+      this.transparentPanel2.Frame = MILEDEX.WinCEControls.FrameType.Box;
       this.transparentPanel2.Framed = true;
       resources.ApplyResources(this.transparentPanel2, "transparentPanel2");
       this.transparentPanel2.Name = "transparentPanel2";
@@ -515,7 +514,7 @@ namespace MILEDEX.UserGUI
       this.btnMoveArchive.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(153)))), ((int)(((byte)(204)))), ((int)(((byte)(153)))));
       this.btnMoveArchive.BackColorControl = null;
       this.btnMoveArchive.Blink = 0;
-      this.btnMoveArchive.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.DrawSize;
+      this.btnMoveArchive.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
       resources.ApplyResources(this.btnMoveArchive, "btnMoveArchive");
       this.btnMoveArchive.LastControl = null;
       this.btnMoveArchive.MultipleLines = false;
@@ -525,7 +524,7 @@ namespace MILEDEX.UserGUI
       this.btnMoveArchive.PressedImage = ((System.Drawing.Image)(resources.GetObject("btnMoveArchive.PressedImage")));
       this.btnMoveArchive.RepeatKey = false;
       this.btnMoveArchive.Transparent = true;
-      this.btnMoveArchive.Type = MILEDEX.WinCEControls.KeyType.Button;
+      this.btnMoveArchive.Type = MILEDEX.WinCEControls.KeyType.Normal;
       this.btnMoveArchive.Click += new System.EventHandler(this.btnMoveArchive_Click);
       // 
       // cboxAsCSV
@@ -986,7 +985,7 @@ namespace MILEDEX.UserGUI
     private void coloredButtonStore_Click(object sender, System.EventArgs e)
     {
       // The Res030 usage filter stores directly without any CLIA decision.
-      if (formInitial.theIViewController.GetUsageFilter() == (MILEDEX.SeriesBase.UsageFilter.Res030))
+      if (formInitial.theIViewController.GetUsageFilter() == ((MILEDEX.ViewLibrary.Enumerations.UsageFilter)0 /* Res030: not a UsageFilter of 027 */))
       {
         this.DoStorePatientDataToExternalMedia();
         return;
@@ -1043,11 +1042,11 @@ namespace MILEDEX.UserGUI
         // The network store is tested first, so a network path that also matched a local device
         // name is reported as Network.
         if (PATIENT_DATA_DEVICE_IN_FORMDATABASE.Equals(RennodexParameters.NetworkStore))
-          formInitial.formStatus.SetExternalMedia(ExternalMedia.Network);
+          formInitial.formStatus.SetExternalMedia(ExternalMedia.NetworkStore);
         else if (PATIENT_DATA_DEVICE_IN_FORMDATABASE == formInitial.PATIENT_DATA_DEVICE_USB)
-          formInitial.formStatus.SetExternalMedia(ExternalMedia.USB);
+          formInitial.formStatus.SetExternalMedia(ExternalMedia.USBMemory);
         else if (PATIENT_DATA_DEVICE_IN_FORMDATABASE.Equals(formInitial.PATIENT_DATA_DEVICE_SDMEM))
-          formInitial.formStatus.SetExternalMedia(ExternalMedia.SD);
+          formInitial.formStatus.SetExternalMedia(ExternalMedia.SDCard);
 
         // the device was actually tested building PATIENT_DATA_DIR
         Directory.CreateDirectory(PATIENT_DATA_DIR);
@@ -1093,7 +1092,7 @@ namespace MILEDEX.UserGUI
               // Hidden data structure applies only when the status medium is SDCard or Network and
               // the parameter is set.
               bool structureHidden = (eme.Equals(ExternalMedia.SDCard)
-                || eme.Equals(ExternalMedia.Network)) && RennodexParameters.DataStructureHidden;
+                || eme.Equals(ExternalMedia.NetworkStore)) && RennodexParameters.DataStructureHidden;
               formInitial.theIViewController.SavePatientAdmissionsToFiles(theAdmissions,
                 PATIENT_DATA_DIR, true, structureHidden);
 
@@ -1254,7 +1253,7 @@ namespace MILEDEX.UserGUI
       {
         // Anything but Yes cancels the load and undoes the disabling above.
         if (FormYesNo.ShowDialog(formInitial.LocRM.GetString("strNotFinal"),
-          formInitial.LocRM.GetString("strWarning"), MessageBoxButtons.YesNoCancel, LabelType.Warning) != DialogResult.Yes)
+          formInitial.LocRM.GetString("strWarning"), MessageBoxButtons.YesNoCancel, LabelType.ExclamationMark) != DialogResult.Yes)
         {
           this.Enabled = true;
           formInitial.formStatus.EnableReagentAndVialIndicators(true);
@@ -1387,7 +1386,7 @@ namespace MILEDEX.UserGUI
           labelExternalMedia.Text = string.Format("{0} ({1})", formInitial.LocRM.GetString("strExternalMedia"),
             RennodexParameters.NetworkStore.Trim("\\".ToCharArray()));
           // The network list is hidden while the status medium is Red.
-          labelExternalMedia.Enabled = !formInitial.formStatus.ExternalMedia.Equals(ExternalMedia.Red);
+          labelExternalMedia.Enabled = !formInitial.formStatus.ExternalMedia.Equals(ExternalMedia.NetworkStoreNotOnline);
           SetExternalMediaVisibility(labelExternalMedia.Enabled);
         }
 
@@ -1698,7 +1697,7 @@ namespace MILEDEX.UserGUI
               if (RennodexParameters.AdmissionChangeAllow)
               {
                 if (FormYesNo.ShowDialog(formInitial.LocRM.GetString("strNotFinal"),
-                  formInitial.LocRM.GetString("strWarning"), MessageBoxButtons.YesNoCancel, LabelType.Warning) != DialogResult.Yes)
+                  formInitial.LocRM.GetString("strWarning"), MessageBoxButtons.YesNoCancel, LabelType.ExclamationMark) != DialogResult.Yes)
                 {
                   SetExternalMediaButtons(false, true);
                   return;
@@ -2084,7 +2083,7 @@ namespace MILEDEX.UserGUI
         new System.Collections.Generic.List<PatientAdmissionGroup>();
       foreach (PatientAdmissionGroup pag in this.listBoxSoundSDPatients.Items)
       {
-        PatientDetailed pd = pag.thePatient;
+        PatientDetailed pd = pag.thePatient as PatientDetailed;
         if (pag.EndDateTime < this.theArchiveDate)
         {
           theAdmissionsToArchive.Add(pag);
@@ -2101,13 +2100,13 @@ namespace MILEDEX.UserGUI
           drAsk = FormYesNo.ShowDialog( string.Format(formInitial.LocRM.GetString("strReallyWantToArchive"), 
           theAdmissionsToArchive.Count, this.theArchiveDate.ToShortDateString()),
           string.Format(formInitial.LocRM.GetString("strArchive"), externalMedia, archiveTo, theAdmissionsToArchive.Count),
-            MessageBoxButtons.YesNoCancel, LabelType.Warning);
+            MessageBoxButtons.YesNoCancel, LabelType.ExclamationMark);
         }
         else
         {
           drAsk = FormYesNo.ShowDialog(string.Format(formInitial.LocRM.GetString("strCopyArchivedData"), 
           theAdmissionsToArchive.Count, this.theArchiveDate.ToShortDateString()), string.Format(formInitial.LocRM.GetString("strArchive"), 
-          externalMedia, archiveTo, theAdmissionsToArchive.Count), MessageBoxButtons.YesNoCancel, LabelType.Warning);
+          externalMedia, archiveTo, theAdmissionsToArchive.Count), MessageBoxButtons.YesNoCancel, LabelType.ExclamationMark);
         }
 
         if (drAsk.Equals(DialogResult.Yes))
@@ -2155,26 +2154,37 @@ namespace MILEDEX.UserGUI
         if (this.rbID.Checked)
         {
         PatientAdmissionGroup.lbFormat = ListboxItemFormat.IDNameDate;
-        listBoxSoundSDPatients.Items.Sort(new PatientAdmissionGroup.internalComparerID());
+        SortItems(listBoxSoundSDPatients, new PatientAdmissionGroup.internalComparerID());
         PatientForListbox.lbFormat = ListboxItemFormat.IDNameDate;
-        listBoxPatients.Items.Sort(new PatientForListbox.internalComparerID());
+        SortItems(listBoxPatients, new PatientForListbox.internalComparerID());
       }
         else if (this.rbName.Checked)
         {
         PatientAdmissionGroup.lbFormat = ListboxItemFormat.NameIDDate;
-        listBoxSoundSDPatients.Items.Sort(new PatientAdmissionGroup.internalComparerName());
+        SortItems(listBoxSoundSDPatients, new PatientAdmissionGroup.internalComparerName());
         PatientForListbox.lbFormat = ListboxItemFormat.NameIDDate;
-        listBoxPatients.Items.Sort(new PatientForListbox.internalComparerName());
+        SortItems(listBoxPatients, new PatientForListbox.internalComparerName());
       }
         else if (this.rbDate.Checked)
         {
         PatientAdmissionGroup.lbFormat = ListboxItemFormat.DateIDName;
-        listBoxSoundSDPatients.Items.Sort(new PatientAdmissionGroup.internalComparerDate());
+        SortItems(listBoxSoundSDPatients, new PatientAdmissionGroup.internalComparerDate());
         PatientForListbox.lbFormat = ListboxItemFormat.DateIDName;
-        listBoxPatients.Items.Sort(new PatientForListbox.internalComparerDate());
+        SortItems(listBoxPatients, new PatientForListbox.internalComparerDate());
       }
       listBoxSoundSDPatients.Invalidate();
       listBoxPatients.Invalidate();
+    }
+
+    /// <summary>
+    /// Sorts a list box's items with the comparer (WinForms' item collection has no Sort).
+    /// </summary>
+    private static void SortItems(ListBox listBox, System.Collections.IComparer comparer)
+    {
+      ArrayList items = new ArrayList(listBox.Items);
+      items.Sort(comparer);
+      listBox.Items.Clear();
+      listBox.Items.AddRange(items.ToArray());
     }
 
     /// <summary>

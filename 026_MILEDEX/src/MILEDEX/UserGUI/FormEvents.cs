@@ -1,3 +1,4 @@
+using MILEDEX.Common.GUI;
 using System;
 using System.Drawing;
 using System.Collections;
@@ -5,7 +6,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using MILEDEX.WinCEControls;
 using MILEDEX.Common;
-using MILEDEX.Common.DebugDiag;
 using MILEDEX.OSAccess;
 using MILEDEX.SeriesBase;
 using MILEDEX.Data;
@@ -109,7 +109,7 @@ namespace MILEDEX.UserGUI
 		{
 			// Returns the live item list only for the patient shown, otherwise null.
 			if (patientID == patID)
-				return lbEvents.Items;
+				return new ArrayList(lbEvents.Items);
 			else
 				return null;
 		}
@@ -181,7 +181,7 @@ namespace MILEDEX.UserGUI
 			this.btnClose.BackColor = System.Drawing.Color.FromArgb(((System.Byte)(153)), ((System.Byte)(204)), ((System.Byte)(153)));
 			this.btnClose.BackColorControl = null;
 			this.btnClose.Blink = 0;
-			this.btnClose.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Button;
+			this.btnClose.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			resources.ApplyResources(this.btnClose, "btnClose");
 			this.btnClose.LastControl = null;
 			this.btnClose.MultipleLines = false;
@@ -192,7 +192,7 @@ namespace MILEDEX.UserGUI
 			this.btnClose.RepeatKey = false;
 			this.btnClose.TabStop = false;
 			this.btnClose.Transparent = true;
-			this.btnClose.Type = MILEDEX.WinCEControls.KeyType.DefaultKey;
+			this.btnClose.Type = MILEDEX.WinCEControls.KeyType.Normal;
 			this.btnClose.Click += new System.EventHandler(this.btnClose_Click);
 			this.btnClose.GotFocus += new System.EventHandler(this.CloseTimePanel);
 			// 
@@ -201,7 +201,7 @@ namespace MILEDEX.UserGUI
 			this.btnDelete.BackColor = System.Drawing.Color.FromArgb(((System.Byte)(153)), ((System.Byte)(204)), ((System.Byte)(153)));
 			this.btnDelete.BackColorControl = null;
 			this.btnDelete.Blink = 0;
-			this.btnDelete.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Button;
+			this.btnDelete.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			resources.ApplyResources(this.btnDelete, "btnDelete");
 			this.btnDelete.LastControl = null;
 			this.btnDelete.MultipleLines = false;
@@ -212,7 +212,7 @@ namespace MILEDEX.UserGUI
 			this.btnDelete.RepeatKey = false;
 			this.btnDelete.TabStop = false;
 			this.btnDelete.Transparent = true;
-			this.btnDelete.Type = MILEDEX.WinCEControls.KeyType.DefaultKey;
+			this.btnDelete.Type = MILEDEX.WinCEControls.KeyType.Normal;
 			this.btnDelete.Click += new System.EventHandler(this.btnDelete_Click);
 			this.btnDelete.GotFocus += new System.EventHandler(this.CloseTimePanel);
 			// 
@@ -221,7 +221,7 @@ namespace MILEDEX.UserGUI
 			this.btnNew.BackColor = System.Drawing.Color.FromArgb(((System.Byte)(153)), ((System.Byte)(204)), ((System.Byte)(153)));
 			this.btnNew.BackColorControl = null;
 			this.btnNew.Blink = 0;
-			this.btnNew.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Button;
+			this.btnNew.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			resources.ApplyResources(this.btnNew, "btnNew");
 			this.btnNew.LastControl = null;
 			this.btnNew.MultipleLines = false;
@@ -232,7 +232,7 @@ namespace MILEDEX.UserGUI
 			this.btnNew.RepeatKey = false;
 			this.btnNew.TabStop = false;
 			this.btnNew.Transparent = true;
-			this.btnNew.Type = MILEDEX.WinCEControls.KeyType.DefaultKey;
+			this.btnNew.Type = MILEDEX.WinCEControls.KeyType.Normal;
 			this.btnNew.Click += new System.EventHandler(this.btnNew_Click);
 			this.btnNew.GotFocus += new System.EventHandler(this.CloseTimePanel);
 			// 
@@ -241,7 +241,7 @@ namespace MILEDEX.UserGUI
 			this.btnChange.BackColor = System.Drawing.Color.FromArgb(((System.Byte)(153)), ((System.Byte)(204)), ((System.Byte)(153)));
 			this.btnChange.BackColorControl = null;
 			this.btnChange.Blink = 0;
-			this.btnChange.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Button;
+			this.btnChange.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			resources.ApplyResources(this.btnChange, "btnChange");
 			this.btnChange.LastControl = null;
 			this.btnChange.MultipleLines = false;
@@ -252,7 +252,7 @@ namespace MILEDEX.UserGUI
 			this.btnChange.RepeatKey = false;
 			this.btnChange.TabStop = false;
 			this.btnChange.Transparent = true;
-			this.btnChange.Type = MILEDEX.WinCEControls.KeyType.DefaultKey;
+			this.btnChange.Type = MILEDEX.WinCEControls.KeyType.Normal;
 			this.btnChange.Click += new System.EventHandler(this.btnChange_Click);
 			this.btnChange.GotFocus += new System.EventHandler(this.CloseTimePanel);
 			// 
@@ -261,7 +261,7 @@ namespace MILEDEX.UserGUI
 			this.btnOK.BackColor = System.Drawing.Color.FromArgb(((System.Byte)(153)), ((System.Byte)(204)), ((System.Byte)(153)));
 			this.btnOK.BackColorControl = null;
 			this.btnOK.Blink = 0;
-			this.btnOK.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Button;
+			this.btnOK.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			resources.ApplyResources(this.btnOK, "btnOK");
 			this.btnOK.LastControl = null;
 			this.btnOK.MultipleLines = false;
@@ -282,7 +282,7 @@ namespace MILEDEX.UserGUI
 			this.btnCancel.BackColor = System.Drawing.Color.FromArgb(((System.Byte)(153)), ((System.Byte)(204)), ((System.Byte)(153)));
 			this.btnCancel.BackColorControl = null;
 			this.btnCancel.Blink = 0;
-			this.btnCancel.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Button;
+			this.btnCancel.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			resources.ApplyResources(this.btnCancel, "btnCancel");
 			this.btnCancel.LastControl = null;
 			this.btnCancel.MultipleLines = false;
@@ -379,7 +379,7 @@ namespace MILEDEX.UserGUI
 			this.pnlTime.Controls.Add(this.lblHour);
 			this.pnlTime.Controls.Add(this.udMinutes);
 			this.pnlTime.Controls.Add(this.udHours);
-			this.pnlTime.Frame = MILEDEX.WinCEControls.FrameType.Line;
+			this.pnlTime.Frame = MILEDEX.WinCEControls.FrameType.Box;
 			this.pnlTime.Framed = true;
 			resources.ApplyResources(this.pnlTime, "pnlTime");
 			this.pnlTime.Name = "pnlTime";
@@ -393,7 +393,7 @@ namespace MILEDEX.UserGUI
 			this.btnTimeOK.BackColor = System.Drawing.Color.FromArgb(((System.Byte)(153)), ((System.Byte)(204)), ((System.Byte)(153)));
 			this.btnTimeOK.BackColorControl = null;
 			this.btnTimeOK.Blink = 0;
-			this.btnTimeOK.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Button;
+			this.btnTimeOK.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			resources.ApplyResources(this.btnTimeOK, "btnTimeOK");
 			this.btnTimeOK.LastControl = null;
 			this.btnTimeOK.MultipleLines = false;
@@ -666,7 +666,7 @@ namespace MILEDEX.UserGUI
 				formInitial.theIViewController.AddEvent(new PatientIdentifier(patientID), newDateTime, tboxText.Text);
 				if (formInitial.CLIAIsActive == CLIAIsActive.Yes) {
 					CLIA.SetLastEvent(string.Format("{0} - {1}",newDateTime,tboxText.Text), TypeOfEvent.New);
-					CLIA.SendAlleLiaEvent( (int)RennodexEvents.PatientData, TypeOfEvent.New);
+					CLIA.SendAlleLiaEvent( UserMessage.EventMsg, TypeOfEvent.New);
 				}
 			}
 			else 
@@ -675,7 +675,7 @@ namespace MILEDEX.UserGUI
 					formInitial.theIViewController.ModifyEvent (new PatientIdentifier(patientID), LastChangePoint.Time, LastChangePoint.EventText, newDateTime, tboxText.Text);
 					if (formInitial.CLIAIsActive == CLIAIsActive.Yes) {
 						CLIA.SetLastEvent(string.Format("{0} - {1}",newDateTime,tboxText.Text),TypeOfEvent.Change);
-						CLIA.SendAlleLiaEvent( (int)RennodexEvents.PatientData, TypeOfEvent.Change);
+						CLIA.SendAlleLiaEvent( UserMessage.EventMsg, TypeOfEvent.Change);
 					}
 				}
 			// The list is reloaded from the controller instead of edited in place, so it follows
@@ -695,7 +695,7 @@ namespace MILEDEX.UserGUI
 			PatientAdmission pa = formInitial.GetAdmissionFromPatientID(patient.PatientID);
 			formInitial.theIViewController.SendEventsToRemote(patient,pa,data,0);
             // autoAdd is true only when the external media is a QCard or a Smartcard.
-            bool autoAdd = (formInitial.formStatus.ExternalMedia.Equals (ExternalMedia.QCard) || formInitial.formStatus.ExternalMedia.Equals (ExternalMedia.Smartcard));
+            bool autoAdd = (formInitial.formStatus.ExternalMedia.Equals (ExternalMedia.SDCard) || formInitial.formStatus.ExternalMedia.Equals (ExternalMedia.SDCard));
             formInitial.theIViewController.SavePatientEventsToFile(formInitial.theIViewController.GetEventSeries(new PatientIdentifier(patient.PatientID)), formInitial.PATIENT_DATA_DIR, patient, autoAdd);
             buttonAction (false);
 		}
@@ -703,7 +703,7 @@ namespace MILEDEX.UserGUI
 		public void btnOK_Click(object sender, System.EventArgs e)
 		{
 			// In algorithm usage the change is saved at once, with no authorization.
-			if (formInitial.theIViewController.GetUsageFilter() == UsageFilter.algorithm) {
+			if (formInitial.theIViewController.GetUsageFilter() == (MILEDEX.ViewLibrary.Enumerations.UsageFilter)0 /* algorithm: not a UsageFilter of 027 */) {
 				DoOkClick();
 				return;
 			}
@@ -732,7 +732,7 @@ namespace MILEDEX.UserGUI
 		{
 			if (lbEvents.SelectedIndex < 0) return;
 			if (FormYesNo.ShowDialog(formInitial.LocRM.GetString("strReallyWantToDeleteEvent"), lblHeader.Text, MessageBoxButtons.YesNo) == DialogResult.Yes) {  
-				if (formInitial.theIViewController.GetUsageFilter() == UsageFilter.algorithm) {
+				if (formInitial.theIViewController.GetUsageFilter() == (MILEDEX.ViewLibrary.Enumerations.UsageFilter)0 /* algorithm: not a UsageFilter of 027 */) {
 					DoDelete();
 					return;
 				}
@@ -759,7 +759,7 @@ namespace MILEDEX.UserGUI
 			if (formInitial.theIViewController.DeleteEvent (new PatientIdentifier(patientID), thePoint.Time, thePoint.EventText)) {
 				if (formInitial.CLIAIsActive == CLIAIsActive.Yes) {
 					CLIA.SetLastEvent((string) pointDesc,TypeOfEvent.Delete);
-					CLIA.SendAlleLiaEvent( (int)RennodexEvents.PatientData, TypeOfEvent.Delete);
+					CLIA.SendAlleLiaEvent( UserMessage.EventMsg, TypeOfEvent.Delete);
 				}
 				// The list item is removed only if the controller deleted the event. The remote
 				// send and the file save below run either way.
@@ -770,7 +770,7 @@ namespace MILEDEX.UserGUI
 			string data = formInitial.theIViewController.BuildEventList(patient);
 			PatientAdmission pa = formInitial.GetAdmissionFromPatientID(patient.PatientID);
 			formInitial.theIViewController.SendEventsToRemote(patient,pa,data,0);
-			bool autoAdd = (formInitial.formStatus.ExternalMedia.Equals (ExternalMedia.QCard) || formInitial.formStatus.ExternalMedia.Equals (ExternalMedia.Smartcard));
+			bool autoAdd = (formInitial.formStatus.ExternalMedia.Equals (ExternalMedia.SDCard) || formInitial.formStatus.ExternalMedia.Equals (ExternalMedia.SDCard));
 			formInitial.theIViewController.SavePatientEventsToFile(formInitial.theIViewController.GetEventSeries(new PatientIdentifier(patient.PatientID)), formInitial.PATIENT_DATA_DIR, patient, autoAdd);
 		}
 		#endregion 

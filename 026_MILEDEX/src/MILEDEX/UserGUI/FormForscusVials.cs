@@ -1,3 +1,4 @@
+using MILEDEX.Common.GUI;
 using System;
 using System.ComponentModel;
 using System.Drawing;
@@ -306,13 +307,13 @@ namespace MILEDEX.UserGUI
                     switch (RennodexParameters.MicrovialType)
                     {
                         case "MicroVial":
-                            vi.MicroVialType = VialTypeEnum.IsscusRack;
+                            vi.MicroVialType = VialTypeEnum.Microvial;
                             break;
                         case "Chromacol":
-                            vi.MicroVialType = VialTypeEnum.PreClinicalVial;
+                            vi.MicroVialType = VialTypeEnum.Chromacol;
                             break;
                         case "ETH":
-                            vi.MicroVialType = VialTypeEnum.EthVial;
+                            vi.MicroVialType = VialTypeEnum.ETH;
                             break;
                     }
                     // Check if the vial is inserted for the current patient.  If it is a vial is inserted to the machine but not to the patient then it may be used on the next patient.
@@ -324,7 +325,7 @@ namespace MILEDEX.UserGUI
                         {
                             // A vial still waiting to be inserted takes the eject request time.
                             // That time is copied back into the status so both agree.
-                            if (vs.Status == VialStatusEnum.requiredAndRemoved)
+                            if (vs.Status == VialStatusEnum.NotAvailable)
                             {
                                 vi.VialDateTime = formInitial.theIViewController.GetVialRackEjectRequestTime();
                                 vs.VialDateTime = vi.VialDateTime;
@@ -392,7 +393,7 @@ namespace MILEDEX.UserGUI
         {
             for (int position = 1; position <= FormPatient.NR_OF_VIALS; ++position)
             {
-                if (formInitial.formStatus.GetVialStatus(position) != VialStatusEnum.requiredAndRemoved)
+                if (formInitial.formStatus.GetVialStatus(position) != VialStatusEnum.NotAvailable)
                     return false;
             }
             return true;
@@ -439,7 +440,7 @@ namespace MILEDEX.UserGUI
         /// </summary>
         internal VialStatusEnum SetVial(int vial, bool isEmpty, bool setStatus, AnalysingVial analysingVial)
         {
-            VialStatusEnum sResult = VialStatusEnum.vialNotAvailable;
+            VialStatusEnum sResult = VialStatusEnum.NotAvailable;
 
             if (!VialRackIsOut)
                 return sResult;
@@ -457,12 +458,12 @@ namespace MILEDEX.UserGUI
             // and theLastVial was already updated above.
             if (analysingVial == AnalysingVial.IsReady)
             {
-                vi.Status = VialStatusEnum.measured;
+                vi.Status = VialStatusEnum.Analysed;
                 return vi.Status;
             }        
-            if (analysingVial == AnalysingVial.No)
+            if (analysingVial == AnalysingVial.NoVial)
             {
-                    vi.Status = VialStatusEnum.notNeeded;
+                    vi.Status = VialStatusEnum.Empty;
                     return vi.Status;
             }        
 
@@ -471,17 +472,17 @@ namespace MILEDEX.UserGUI
             if (isEmpty)
             {
                 vi.BatchVial = false;
-                vi.Status = VialStatusEnum.requiredAndRemoved;
+                vi.Status = VialStatusEnum.NotAvailable;
                 vi.VialDateTime = formInitial.theIViewController.GetVialRackEjectRequestTime();
                 FixLabel(vi, false);
                 if (setStatus)
                 {
-                    formInitial.formStatus.SetVialStatus(vial, VialStatusEnum.requiredAndRemoved);
+                    formInitial.formStatus.SetVialStatus(vial, VialStatusEnum.NotAvailable);
                     formInitial.formStatus.FindVialStatus(vial).VialDateTime = formInitial.theIViewController.GetVialRackEjectRequestTime();
                     vi.Editable = false;
                 }
                 this.Focus();
-                return VialStatusEnum.requiredAndRemoved;
+                return VialStatusEnum.NotAvailable;
             }
 
             // Tells the controller which slots do not belong to the shown patient.
@@ -492,18 +493,18 @@ namespace MILEDEX.UserGUI
                 // setStatus the vial always goes through the required branch.
                 if (formInitial.theIViewController.AnalyzedVials(true)[vial - 1] && !setStatus)
                 {
-                    vi.Status = VialStatusEnum.measured;
+                    vi.Status = VialStatusEnum.Analysed;
                     if (setStatus)
-                        formInitial.formStatus.SetVialStatus(vial, VialStatusEnum.measured);
-                    sResult = VialStatusEnum.measured;
+                        formInitial.formStatus.SetVialStatus(vial, VialStatusEnum.Analysed);
+                    sResult = VialStatusEnum.Analysed;
                 }
                 else
                 {
-                    sResult = VialStatusEnum.required;
-                    vi.Status = VialStatusEnum.required;
+                    sResult = VialStatusEnum.Vial;
+                    vi.Status = VialStatusEnum.Vial;
                     if (setStatus)
                     {
-                        formInitial.formStatus.SetVialStatus(vial, VialStatusEnum.required);
+                        formInitial.formStatus.SetVialStatus(vial, VialStatusEnum.Vial);
                         vi.Editable = true;
                         vi.VialDateTime = formInitial.theIViewController.GetVialRackEjectRequestTime();
                         SetSampleTimeCombo(vi.VialDateTime, true);
@@ -516,8 +517,8 @@ namespace MILEDEX.UserGUI
                         // This can turn the vial into measured when none of its analytes is
                         // inserted, so the result is checked again below.
                         SetReagentVialStatus(vi, true);
-                        if (vi.Status.Equals(VialStatusEnum.measured))
-                            sResult = VialStatusEnum.measured;
+                        if (vi.Status.Equals(VialStatusEnum.Analysed))
+                            sResult = VialStatusEnum.Analysed;
                         if (tbVialID.Visible
                             && RennodexParameters.FocusOnVialIDWhenVialInserted)
                             tbVialID.Focus();
@@ -526,10 +527,10 @@ namespace MILEDEX.UserGUI
             }
             else
             {
-                sResult = VialStatusEnum.vialNotAvailable;
-                vi.Status = VialStatusEnum.vialNotAvailable;
+                sResult = VialStatusEnum.NotAvailable;
+                vi.Status = VialStatusEnum.NotAvailable;
                 if (setStatus)
-                    formInitial.formStatus.SetVialStatus(vial, VialStatusEnum.vialNotAvailable);
+                    formInitial.formStatus.SetVialStatus(vial, VialStatusEnum.NotAvailable);
                 Sound.PlayQuestion();
             }
             return sResult;
@@ -692,7 +693,7 @@ namespace MILEDEX.UserGUI
             this.cboxPatients.DownArrow = true;
             this.cboxPatients.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cboxPatients.FormattingEnabled = true;
-            this.cboxPatients.Indicator = MILEDEX.WinCEControls.IndicatorEnum.Yellow;
+            this.cboxPatients.Indicator = MILEDEX.WinCEControls.IndicatorEnum.None;
             this.cboxPatients.MarkedIndex = -1;
             this.cboxPatients.Name = "cboxPatients";
             this.cboxPatients.Silent = true;
@@ -709,7 +710,7 @@ namespace MILEDEX.UserGUI
             resources.ApplyResources(this.lblVial1, "lblVial1");
             this.lblVial1.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(221)))), ((int)(((byte)(221)))), ((int)(((byte)(221)))));
 
-            this.lblVial1.Blink = MILEDEX.WinCEControls.BlinkType.Off;
+            this.lblVial1.Blink = 0;
             this.lblVial1.FrameColor = System.Drawing.Color.Black;
             this.lblVial1.Framed = false;
             this.lblVial1.Name = "lblVial1";
@@ -721,7 +722,7 @@ namespace MILEDEX.UserGUI
             resources.ApplyResources(this.lblVial2, "lblVial2");
             this.lblVial2.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(221)))), ((int)(((byte)(221)))), ((int)(((byte)(221)))));
 
-            this.lblVial2.Blink = MILEDEX.WinCEControls.BlinkType.Off;
+            this.lblVial2.Blink = 0;
             this.lblVial2.FrameColor = System.Drawing.Color.Black;
             this.lblVial2.Framed = false;
             this.lblVial2.Name = "lblVial2";
@@ -733,7 +734,7 @@ namespace MILEDEX.UserGUI
             resources.ApplyResources(this.lblVial3, "lblVial3");
             this.lblVial3.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(221)))), ((int)(((byte)(221)))), ((int)(((byte)(221)))));
 
-            this.lblVial3.Blink = MILEDEX.WinCEControls.BlinkType.Off;
+            this.lblVial3.Blink = 0;
             this.lblVial3.FrameColor = System.Drawing.Color.Black;
             this.lblVial3.Framed = false;
             this.lblVial3.Name = "lblVial3";
@@ -745,7 +746,7 @@ namespace MILEDEX.UserGUI
             resources.ApplyResources(this.lblVial4, "lblVial4");
             this.lblVial4.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(221)))), ((int)(((byte)(221)))), ((int)(((byte)(221)))));
 
-            this.lblVial4.Blink = MILEDEX.WinCEControls.BlinkType.Off;
+            this.lblVial4.Blink = 0;
             this.lblVial4.FrameColor = System.Drawing.Color.Black;
             this.lblVial4.Framed = false;
             this.lblVial4.Name = "lblVial4";
@@ -757,7 +758,7 @@ namespace MILEDEX.UserGUI
             resources.ApplyResources(this.lblVial5, "lblVial5");
             this.lblVial5.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(221)))), ((int)(((byte)(221)))), ((int)(((byte)(221)))));
 
-            this.lblVial5.Blink = MILEDEX.WinCEControls.BlinkType.Off;
+            this.lblVial5.Blink = 0;
             this.lblVial5.FrameColor = System.Drawing.Color.Black;
             this.lblVial5.Framed = false;
             this.lblVial5.Name = "lblVial5";
@@ -769,7 +770,7 @@ namespace MILEDEX.UserGUI
             resources.ApplyResources(this.lblVial6, "lblVial6");
             this.lblVial6.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(221)))), ((int)(((byte)(221)))), ((int)(((byte)(221)))));
 
-            this.lblVial6.Blink = MILEDEX.WinCEControls.BlinkType.Off;
+            this.lblVial6.Blink = 0;
             this.lblVial6.FrameColor = System.Drawing.Color.Black;
             this.lblVial6.Framed = false;
             this.lblVial6.Name = "lblVial6";
@@ -781,7 +782,7 @@ namespace MILEDEX.UserGUI
             resources.ApplyResources(this.lblVial7, "lblVial7");
             this.lblVial7.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(221)))), ((int)(((byte)(221)))), ((int)(((byte)(221)))));
 
-            this.lblVial7.Blink = MILEDEX.WinCEControls.BlinkType.Off;
+            this.lblVial7.Blink = 0;
             this.lblVial7.FrameColor = System.Drawing.Color.Black;
             this.lblVial7.Framed = false;
             this.lblVial7.Name = "lblVial7";
@@ -793,7 +794,7 @@ namespace MILEDEX.UserGUI
             resources.ApplyResources(this.lblVial8, "lblVial8");
             this.lblVial8.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(221)))), ((int)(((byte)(221)))), ((int)(((byte)(221)))));
 
-            this.lblVial8.Blink = MILEDEX.WinCEControls.BlinkType.Off;
+            this.lblVial8.Blink = 0;
             this.lblVial8.FrameColor = System.Drawing.Color.Black;
             this.lblVial8.Framed = false;
             this.lblVial8.Name = "lblVial8";
@@ -805,7 +806,7 @@ namespace MILEDEX.UserGUI
             resources.ApplyResources(this.lblVial9, "lblVial9");
             this.lblVial9.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(221)))), ((int)(((byte)(221)))), ((int)(((byte)(221)))));
 
-            this.lblVial9.Blink = MILEDEX.WinCEControls.BlinkType.Off;
+            this.lblVial9.Blink = 0;
             this.lblVial9.FrameColor = System.Drawing.Color.Black;
             this.lblVial9.Framed = false;
             this.lblVial9.Name = "lblVial9";
@@ -817,7 +818,7 @@ namespace MILEDEX.UserGUI
             resources.ApplyResources(this.lblVial10, "lblVial10");
             this.lblVial10.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(221)))), ((int)(((byte)(221)))), ((int)(((byte)(221)))));
 
-            this.lblVial10.Blink = MILEDEX.WinCEControls.BlinkType.Off;
+            this.lblVial10.Blink = 0;
             this.lblVial10.FrameColor = System.Drawing.Color.Black;
             this.lblVial10.Framed = false;
             this.lblVial10.Name = "lblVial10";
@@ -829,7 +830,7 @@ namespace MILEDEX.UserGUI
             resources.ApplyResources(this.lblVial11, "lblVial11");
             this.lblVial11.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(221)))), ((int)(((byte)(221)))), ((int)(((byte)(221)))));
 
-            this.lblVial11.Blink = MILEDEX.WinCEControls.BlinkType.Off;
+            this.lblVial11.Blink = 0;
             this.lblVial11.FrameColor = System.Drawing.Color.Black;
             this.lblVial11.Framed = false;
             this.lblVial11.Name = "lblVial11";
@@ -841,7 +842,7 @@ namespace MILEDEX.UserGUI
             resources.ApplyResources(this.lblVial12, "lblVial12");
             this.lblVial12.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(221)))), ((int)(((byte)(221)))), ((int)(((byte)(221)))));
 
-            this.lblVial12.Blink = MILEDEX.WinCEControls.BlinkType.Off;
+            this.lblVial12.Blink = 0;
             this.lblVial12.FrameColor = System.Drawing.Color.Black;
             this.lblVial12.Framed = false;
             this.lblVial12.Name = "lblVial12";
@@ -853,7 +854,7 @@ namespace MILEDEX.UserGUI
             resources.ApplyResources(this.lblVial13, "lblVial13");
             this.lblVial13.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(221)))), ((int)(((byte)(221)))), ((int)(((byte)(221)))));
 
-            this.lblVial13.Blink = MILEDEX.WinCEControls.BlinkType.Off;
+            this.lblVial13.Blink = 0;
             this.lblVial13.FrameColor = System.Drawing.Color.Black;
             this.lblVial13.Framed = false;
             this.lblVial13.Name = "lblVial13";
@@ -865,7 +866,7 @@ namespace MILEDEX.UserGUI
             resources.ApplyResources(this.lblVial14, "lblVial14");
             this.lblVial14.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(221)))), ((int)(((byte)(221)))), ((int)(((byte)(221)))));
 
-            this.lblVial14.Blink = MILEDEX.WinCEControls.BlinkType.Off;
+            this.lblVial14.Blink = 0;
             this.lblVial14.FrameColor = System.Drawing.Color.Black;
             this.lblVial14.Framed = false;
             this.lblVial14.Name = "lblVial14";
@@ -877,7 +878,7 @@ namespace MILEDEX.UserGUI
             resources.ApplyResources(this.lblVial15, "lblVial15");
             this.lblVial15.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(221)))), ((int)(((byte)(221)))), ((int)(((byte)(221)))));
 
-            this.lblVial15.Blink = MILEDEX.WinCEControls.BlinkType.Off;
+            this.lblVial15.Blink = 0;
             this.lblVial15.FrameColor = System.Drawing.Color.Black;
             this.lblVial15.Framed = false;
             this.lblVial15.Name = "lblVial15";
@@ -889,7 +890,7 @@ namespace MILEDEX.UserGUI
             resources.ApplyResources(this.lblVial16, "lblVial16");
             this.lblVial16.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(221)))), ((int)(((byte)(221)))), ((int)(((byte)(221)))));
 
-            this.lblVial16.Blink = MILEDEX.WinCEControls.BlinkType.Off;
+            this.lblVial16.Blink = 0;
             this.lblVial16.FrameColor = System.Drawing.Color.Black;
             this.lblVial16.Framed = false;
             this.lblVial16.Name = "lblVial16";
@@ -900,7 +901,7 @@ namespace MILEDEX.UserGUI
             // 
             resources.ApplyResources(this.pnlSelectedVial, "pnlSelectedVial");
             this.pnlSelectedVial.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(248)))), ((int)(((byte)(248)))), ((int)(((byte)(248)))));
-            this.pnlSelectedVial.Frame = MILEDEX.WinCEControls.FrameType.LineInsetSunken;
+            this.pnlSelectedVial.Frame = MILEDEX.WinCEControls.FrameType.Box;
             this.pnlSelectedVial.Framed = true;
             this.pnlSelectedVial.Name = "pnlSelectedVial";
             this.pnlSelectedVial.PenColor = System.Drawing.Color.Black;
@@ -917,12 +918,12 @@ namespace MILEDEX.UserGUI
             this.vialIndicator16.Framed = true;
             this.vialIndicator16.imageList = this.imageList1;
             this.vialIndicator16.IsAvailable = true;
-            this.vialIndicator16.MicroVialType = MILEDEX.WinCEControls.VialTypeEnum.IsscusRack;
+            this.vialIndicator16.MicroVialType = MILEDEX.WinCEControls.VialTypeEnum.Microvial;
             this.vialIndicator16.Name = "vialIndicator16";
             this.vialIndicator16.PatientColor = System.Drawing.Color.White;
             this.vialIndicator16.PatientPosition = 0;
             this.vialIndicator16.Silent = false;
-            this.vialIndicator16.Status = MILEDEX.WinCEControls.VialStatusEnum.requiredAndRemoved;
+            this.vialIndicator16.Status = MILEDEX.WinCEControls.VialStatusEnum.NotAvailable;
             this.vialIndicator16.VialDateTime = new System.DateTime(2007, 1, 1, 0, 0, 0, 0);
             this.vialIndicator16.VialID = "";
             this.vialIndicator16.VialNr = 16;
@@ -939,12 +940,12 @@ namespace MILEDEX.UserGUI
             this.vialIndicator15.Framed = true;
             this.vialIndicator15.imageList = this.imageList1;
             this.vialIndicator15.IsAvailable = false;
-            this.vialIndicator15.MicroVialType = MILEDEX.WinCEControls.VialTypeEnum.IsscusRack;
+            this.vialIndicator15.MicroVialType = MILEDEX.WinCEControls.VialTypeEnum.Microvial;
             this.vialIndicator15.Name = "vialIndicator15";
             this.vialIndicator15.PatientColor = System.Drawing.Color.White;
             this.vialIndicator15.PatientPosition = 0;
             this.vialIndicator15.Silent = false;
-            this.vialIndicator15.Status = MILEDEX.WinCEControls.VialStatusEnum.requiredAndRemoved;
+            this.vialIndicator15.Status = MILEDEX.WinCEControls.VialStatusEnum.NotAvailable;
             this.vialIndicator15.VialDateTime = new System.DateTime(2007, 1, 1, 0, 0, 0, 0);
             this.vialIndicator15.VialID = "";
             this.vialIndicator15.VialNr = 15;
@@ -961,12 +962,12 @@ namespace MILEDEX.UserGUI
             this.vialIndicator14.Framed = true;
             this.vialIndicator14.imageList = this.imageList1;
             this.vialIndicator14.IsAvailable = false;
-            this.vialIndicator14.MicroVialType = MILEDEX.WinCEControls.VialTypeEnum.IsscusRack;
+            this.vialIndicator14.MicroVialType = MILEDEX.WinCEControls.VialTypeEnum.Microvial;
             this.vialIndicator14.Name = "vialIndicator14";
             this.vialIndicator14.PatientColor = System.Drawing.Color.White;
             this.vialIndicator14.PatientPosition = 0;
             this.vialIndicator14.Silent = false;
-            this.vialIndicator14.Status = MILEDEX.WinCEControls.VialStatusEnum.requiredAndRemoved;
+            this.vialIndicator14.Status = MILEDEX.WinCEControls.VialStatusEnum.NotAvailable;
             this.vialIndicator14.VialDateTime = new System.DateTime(2007, 1, 1, 0, 0, 0, 0);
             this.vialIndicator14.VialID = "";
             this.vialIndicator14.VialNr = 14;
@@ -983,12 +984,12 @@ namespace MILEDEX.UserGUI
             this.vialIndicator13.Framed = true;
             this.vialIndicator13.imageList = this.imageList1;
             this.vialIndicator13.IsAvailable = false;
-            this.vialIndicator13.MicroVialType = MILEDEX.WinCEControls.VialTypeEnum.IsscusRack;
+            this.vialIndicator13.MicroVialType = MILEDEX.WinCEControls.VialTypeEnum.Microvial;
             this.vialIndicator13.Name = "vialIndicator13";
             this.vialIndicator13.PatientColor = System.Drawing.Color.White;
             this.vialIndicator13.PatientPosition = 0;
             this.vialIndicator13.Silent = false;
-            this.vialIndicator13.Status = MILEDEX.WinCEControls.VialStatusEnum.requiredAndRemoved;
+            this.vialIndicator13.Status = MILEDEX.WinCEControls.VialStatusEnum.NotAvailable;
             this.vialIndicator13.VialDateTime = new System.DateTime(2007, 1, 1, 0, 0, 0, 0);
             this.vialIndicator13.VialID = "";
             this.vialIndicator13.VialNr = 13;
@@ -1005,12 +1006,12 @@ namespace MILEDEX.UserGUI
             this.vialIndicator12.Framed = true;
             this.vialIndicator12.imageList = this.imageList1;
             this.vialIndicator12.IsAvailable = true;
-            this.vialIndicator12.MicroVialType = MILEDEX.WinCEControls.VialTypeEnum.IsscusRack;
+            this.vialIndicator12.MicroVialType = MILEDEX.WinCEControls.VialTypeEnum.Microvial;
             this.vialIndicator12.Name = "vialIndicator12";
             this.vialIndicator12.PatientColor = System.Drawing.Color.White;
             this.vialIndicator12.PatientPosition = 0;
             this.vialIndicator12.Silent = false;
-            this.vialIndicator12.Status = MILEDEX.WinCEControls.VialStatusEnum.requiredAndRemoved;
+            this.vialIndicator12.Status = MILEDEX.WinCEControls.VialStatusEnum.NotAvailable;
             this.vialIndicator12.VialDateTime = new System.DateTime(2007, 1, 1, 0, 0, 0, 0);
             this.vialIndicator12.VialID = "";
             this.vialIndicator12.VialNr = 12;
@@ -1027,12 +1028,12 @@ namespace MILEDEX.UserGUI
             this.vialIndicator11.Framed = true;
             this.vialIndicator11.imageList = this.imageList1;
             this.vialIndicator11.IsAvailable = false;
-            this.vialIndicator11.MicroVialType = MILEDEX.WinCEControls.VialTypeEnum.IsscusRack;
+            this.vialIndicator11.MicroVialType = MILEDEX.WinCEControls.VialTypeEnum.Microvial;
             this.vialIndicator11.Name = "vialIndicator11";
             this.vialIndicator11.PatientColor = System.Drawing.Color.White;
             this.vialIndicator11.PatientPosition = 0;
             this.vialIndicator11.Silent = false;
-            this.vialIndicator11.Status = MILEDEX.WinCEControls.VialStatusEnum.requiredAndRemoved;
+            this.vialIndicator11.Status = MILEDEX.WinCEControls.VialStatusEnum.NotAvailable;
             this.vialIndicator11.VialDateTime = new System.DateTime(2007, 1, 1, 0, 0, 0, 0);
             this.vialIndicator11.VialID = "";
             this.vialIndicator11.VialNr = 11;
@@ -1049,12 +1050,12 @@ namespace MILEDEX.UserGUI
             this.vialIndicator10.Framed = true;
             this.vialIndicator10.imageList = this.imageList1;
             this.vialIndicator10.IsAvailable = false;
-            this.vialIndicator10.MicroVialType = MILEDEX.WinCEControls.VialTypeEnum.IsscusRack;
+            this.vialIndicator10.MicroVialType = MILEDEX.WinCEControls.VialTypeEnum.Microvial;
             this.vialIndicator10.Name = "vialIndicator10";
             this.vialIndicator10.PatientColor = System.Drawing.Color.White;
             this.vialIndicator10.PatientPosition = 0;
             this.vialIndicator10.Silent = false;
-            this.vialIndicator10.Status = MILEDEX.WinCEControls.VialStatusEnum.requiredAndRemoved;
+            this.vialIndicator10.Status = MILEDEX.WinCEControls.VialStatusEnum.NotAvailable;
             this.vialIndicator10.VialDateTime = new System.DateTime(2007, 1, 1, 0, 0, 0, 0);
             this.vialIndicator10.VialID = "";
             this.vialIndicator10.VialNr = 10;
@@ -1071,12 +1072,12 @@ namespace MILEDEX.UserGUI
             this.vialIndicator9.Framed = true;
             this.vialIndicator9.imageList = this.imageList1;
             this.vialIndicator9.IsAvailable = false;
-            this.vialIndicator9.MicroVialType = MILEDEX.WinCEControls.VialTypeEnum.IsscusRack;
+            this.vialIndicator9.MicroVialType = MILEDEX.WinCEControls.VialTypeEnum.Microvial;
             this.vialIndicator9.Name = "vialIndicator9";
             this.vialIndicator9.PatientColor = System.Drawing.Color.White;
             this.vialIndicator9.PatientPosition = 0;
             this.vialIndicator9.Silent = false;
-            this.vialIndicator9.Status = MILEDEX.WinCEControls.VialStatusEnum.requiredAndRemoved;
+            this.vialIndicator9.Status = MILEDEX.WinCEControls.VialStatusEnum.NotAvailable;
             this.vialIndicator9.VialDateTime = new System.DateTime(2007, 1, 1, 0, 0, 0, 0);
             this.vialIndicator9.VialID = "";
             this.vialIndicator9.VialNr = 9;
@@ -1093,12 +1094,12 @@ namespace MILEDEX.UserGUI
             this.vialIndicator8.Framed = true;
             this.vialIndicator8.imageList = this.imageList1;
             this.vialIndicator8.IsAvailable = true;
-            this.vialIndicator8.MicroVialType = MILEDEX.WinCEControls.VialTypeEnum.IsscusRack;
+            this.vialIndicator8.MicroVialType = MILEDEX.WinCEControls.VialTypeEnum.Microvial;
             this.vialIndicator8.Name = "vialIndicator8";
             this.vialIndicator8.PatientColor = System.Drawing.Color.White;
             this.vialIndicator8.PatientPosition = 0;
             this.vialIndicator8.Silent = false;
-            this.vialIndicator8.Status = MILEDEX.WinCEControls.VialStatusEnum.requiredAndRemoved;
+            this.vialIndicator8.Status = MILEDEX.WinCEControls.VialStatusEnum.NotAvailable;
             this.vialIndicator8.VialDateTime = new System.DateTime(2007, 1, 1, 0, 0, 0, 0);
             this.vialIndicator8.VialID = "";
             this.vialIndicator8.VialNr = 8;
@@ -1115,12 +1116,12 @@ namespace MILEDEX.UserGUI
             this.vialIndicator7.Framed = true;
             this.vialIndicator7.imageList = this.imageList1;
             this.vialIndicator7.IsAvailable = false;
-            this.vialIndicator7.MicroVialType = MILEDEX.WinCEControls.VialTypeEnum.IsscusRack;
+            this.vialIndicator7.MicroVialType = MILEDEX.WinCEControls.VialTypeEnum.Microvial;
             this.vialIndicator7.Name = "vialIndicator7";
             this.vialIndicator7.PatientColor = System.Drawing.Color.White;
             this.vialIndicator7.PatientPosition = 0;
             this.vialIndicator7.Silent = false;
-            this.vialIndicator7.Status = MILEDEX.WinCEControls.VialStatusEnum.requiredAndRemoved;
+            this.vialIndicator7.Status = MILEDEX.WinCEControls.VialStatusEnum.NotAvailable;
             this.vialIndicator7.VialDateTime = new System.DateTime(2007, 1, 1, 0, 0, 0, 0);
             this.vialIndicator7.VialID = "";
             this.vialIndicator7.VialNr = 7;
@@ -1137,12 +1138,12 @@ namespace MILEDEX.UserGUI
             this.vialIndicator6.Framed = true;
             this.vialIndicator6.imageList = this.imageList1;
             this.vialIndicator6.IsAvailable = false;
-            this.vialIndicator6.MicroVialType = MILEDEX.WinCEControls.VialTypeEnum.IsscusRack;
+            this.vialIndicator6.MicroVialType = MILEDEX.WinCEControls.VialTypeEnum.Microvial;
             this.vialIndicator6.Name = "vialIndicator6";
             this.vialIndicator6.PatientColor = System.Drawing.Color.White;
             this.vialIndicator6.PatientPosition = 0;
             this.vialIndicator6.Silent = false;
-            this.vialIndicator6.Status = MILEDEX.WinCEControls.VialStatusEnum.requiredAndRemoved;
+            this.vialIndicator6.Status = MILEDEX.WinCEControls.VialStatusEnum.NotAvailable;
             this.vialIndicator6.VialDateTime = new System.DateTime(2007, 1, 1, 0, 0, 0, 0);
             this.vialIndicator6.VialID = "";
             this.vialIndicator6.VialNr = 6;
@@ -1159,12 +1160,12 @@ namespace MILEDEX.UserGUI
             this.vialIndicator5.Framed = true;
             this.vialIndicator5.imageList = this.imageList1;
             this.vialIndicator5.IsAvailable = false;
-            this.vialIndicator5.MicroVialType = MILEDEX.WinCEControls.VialTypeEnum.IsscusRack;
+            this.vialIndicator5.MicroVialType = MILEDEX.WinCEControls.VialTypeEnum.Microvial;
             this.vialIndicator5.Name = "vialIndicator5";
             this.vialIndicator5.PatientColor = System.Drawing.Color.White;
             this.vialIndicator5.PatientPosition = 0;
             this.vialIndicator5.Silent = false;
-            this.vialIndicator5.Status = MILEDEX.WinCEControls.VialStatusEnum.requiredAndRemoved;
+            this.vialIndicator5.Status = MILEDEX.WinCEControls.VialStatusEnum.NotAvailable;
             this.vialIndicator5.VialDateTime = new System.DateTime(2007, 1, 1, 0, 0, 0, 0);
             this.vialIndicator5.VialID = "";
             this.vialIndicator5.VialNr = 5;
@@ -1181,12 +1182,12 @@ namespace MILEDEX.UserGUI
             this.vialIndicator4.Framed = true;
             this.vialIndicator4.imageList = this.imageList1;
             this.vialIndicator4.IsAvailable = true;
-            this.vialIndicator4.MicroVialType = MILEDEX.WinCEControls.VialTypeEnum.IsscusRack;
+            this.vialIndicator4.MicroVialType = MILEDEX.WinCEControls.VialTypeEnum.Microvial;
             this.vialIndicator4.Name = "vialIndicator4";
             this.vialIndicator4.PatientColor = System.Drawing.Color.White;
             this.vialIndicator4.PatientPosition = 0;
             this.vialIndicator4.Silent = false;
-            this.vialIndicator4.Status = MILEDEX.WinCEControls.VialStatusEnum.requiredAndRemoved;
+            this.vialIndicator4.Status = MILEDEX.WinCEControls.VialStatusEnum.NotAvailable;
             this.vialIndicator4.VialDateTime = new System.DateTime(2007, 1, 1, 0, 0, 0, 0);
             this.vialIndicator4.VialID = "";
             this.vialIndicator4.VialNr = 4;
@@ -1203,12 +1204,12 @@ namespace MILEDEX.UserGUI
             this.vialIndicator3.Framed = true;
             this.vialIndicator3.imageList = this.imageList1;
             this.vialIndicator3.IsAvailable = false;
-            this.vialIndicator3.MicroVialType = MILEDEX.WinCEControls.VialTypeEnum.IsscusRack;
+            this.vialIndicator3.MicroVialType = MILEDEX.WinCEControls.VialTypeEnum.Microvial;
             this.vialIndicator3.Name = "vialIndicator3";
             this.vialIndicator3.PatientColor = System.Drawing.Color.White;
             this.vialIndicator3.PatientPosition = 0;
             this.vialIndicator3.Silent = false;
-            this.vialIndicator3.Status = MILEDEX.WinCEControls.VialStatusEnum.requiredAndRemoved;
+            this.vialIndicator3.Status = MILEDEX.WinCEControls.VialStatusEnum.NotAvailable;
             this.vialIndicator3.VialDateTime = new System.DateTime(2007, 1, 1, 0, 0, 0, 0);
             this.vialIndicator3.VialID = "";
             this.vialIndicator3.VialNr = 3;
@@ -1225,12 +1226,12 @@ namespace MILEDEX.UserGUI
             this.vialIndicator2.Framed = true;
             this.vialIndicator2.imageList = this.imageList1;
             this.vialIndicator2.IsAvailable = false;
-            this.vialIndicator2.MicroVialType = MILEDEX.WinCEControls.VialTypeEnum.IsscusRack;
+            this.vialIndicator2.MicroVialType = MILEDEX.WinCEControls.VialTypeEnum.Microvial;
             this.vialIndicator2.Name = "vialIndicator2";
             this.vialIndicator2.PatientColor = System.Drawing.Color.White;
             this.vialIndicator2.PatientPosition = 0;
             this.vialIndicator2.Silent = false;
-            this.vialIndicator2.Status = MILEDEX.WinCEControls.VialStatusEnum.requiredAndRemoved;
+            this.vialIndicator2.Status = MILEDEX.WinCEControls.VialStatusEnum.NotAvailable;
             this.vialIndicator2.VialDateTime = new System.DateTime(2007, 1, 1, 0, 0, 0, 0);
             this.vialIndicator2.VialID = "";
             this.vialIndicator2.VialNr = 2;
@@ -1247,12 +1248,12 @@ namespace MILEDEX.UserGUI
             this.vialIndicator1.Framed = true;
             this.vialIndicator1.imageList = this.imageList1;
             this.vialIndicator1.IsAvailable = false;
-            this.vialIndicator1.MicroVialType = MILEDEX.WinCEControls.VialTypeEnum.IsscusRack;
+            this.vialIndicator1.MicroVialType = MILEDEX.WinCEControls.VialTypeEnum.Microvial;
             this.vialIndicator1.Name = "vialIndicator1";
             this.vialIndicator1.PatientColor = System.Drawing.Color.White;
             this.vialIndicator1.PatientPosition = 0;
             this.vialIndicator1.Silent = false;
-            this.vialIndicator1.Status = MILEDEX.WinCEControls.VialStatusEnum.requiredAndRemoved;
+            this.vialIndicator1.Status = MILEDEX.WinCEControls.VialStatusEnum.NotAvailable;
             this.vialIndicator1.VialDateTime = new System.DateTime(2007, 1, 1, 0, 0, 0, 0);
             this.vialIndicator1.VialID = "";
             this.vialIndicator1.VialNr = 1;
@@ -1277,7 +1278,7 @@ namespace MILEDEX.UserGUI
             this.panelTime.Controls.Add(this.tbVialID);
 
 
-            this.panelTime.Frame = MILEDEX.WinCEControls.FrameType.LineInsetRaise;
+            this.panelTime.Frame = MILEDEX.WinCEControls.FrameType.Box;
             this.panelTime.Framed = true;
             this.panelTime.Name = "panelTime";
             this.panelTime.PenColor = System.Drawing.Color.Black;
@@ -1290,7 +1291,7 @@ namespace MILEDEX.UserGUI
             this.comboBoxMHTime.BorderStyle = System.Windows.Forms.BorderStyle.Fixed3D;
             this.comboBoxMHTime.DownArrow = true;
             this.comboBoxMHTime.FormattingEnabled = true;
-            this.comboBoxMHTime.Indicator = MILEDEX.WinCEControls.IndicatorEnum.Gray;
+            this.comboBoxMHTime.Indicator = MILEDEX.WinCEControls.IndicatorEnum.None;
             this.comboBoxMHTime.MarkedIndex = -1;
             this.comboBoxMHTime.Name = "comboBoxMHTime";
             this.comboBoxMHTime.Silent = true;
@@ -1312,7 +1313,7 @@ namespace MILEDEX.UserGUI
             this.pnlReagentIndicators.Controls.Add(this.reagentVialStatus4);
             this.pnlReagentIndicators.Controls.Add(this.reagentVialStatus2);
             this.pnlReagentIndicators.Controls.Add(this.reagentVialStatus1);
-            this.pnlReagentIndicators.Frame = MILEDEX.WinCEControls.FrameType.LineInsetRaise;
+            this.pnlReagentIndicators.Frame = MILEDEX.WinCEControls.FrameType.Box;
             this.pnlReagentIndicators.Framed = true;
             this.pnlReagentIndicators.Name = "pnlReagentIndicators";
             this.pnlReagentIndicators.PenColor = System.Drawing.Color.Black;
@@ -1323,13 +1324,13 @@ namespace MILEDEX.UserGUI
             resources.ApplyResources(this.reagentVialStatus6, "reagentVialStatus6");
             this.reagentVialStatus6.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(203)))), ((int)(((byte)(203)))), ((int)(((byte)(203)))));
             this.reagentVialStatus6.Blink = false;
-            this.reagentVialStatus6.LinearityInterval = MILEDEX.WinCEControls.LinearityIntervalEnum.Unknown;
+            this.reagentVialStatus6.LinearityInterval = MILEDEX.WinCEControls.LinearityIntervalEnum.NotDisplayed;
             this.reagentVialStatus6.Name = "reagentVialStatus6";
             this.reagentVialStatus6.Position = 0;
-            this.reagentVialStatus6.ReagentType = MILEDEX.WinCEControls.EnumReagentType.Substance_5;
-            this.reagentVialStatus6.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.None;
+            this.reagentVialStatus6.ReagentType = MILEDEX.WinCEControls.EnumReagentType.Urea;
+            this.reagentVialStatus6.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.Full;
             this.reagentVialStatus6.Silent = false;
-            this.reagentVialStatus6.Status = MILEDEX.WinCEControls.ReagentStatus.NotInserted;
+            this.reagentVialStatus6.Status = MILEDEX.WinCEControls.ReagentStatus.Inactive;
             this.reagentVialStatus6.OnClick += new MILEDEX.WinCEControls.OnClickDelegate(this.reagentVialStatus6_OnClick);
             // 
             // reagentVialStatus5
@@ -1337,13 +1338,13 @@ namespace MILEDEX.UserGUI
             resources.ApplyResources(this.reagentVialStatus5, "reagentVialStatus5");
             this.reagentVialStatus5.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(203)))), ((int)(((byte)(203)))), ((int)(((byte)(203)))));
             this.reagentVialStatus5.Blink = false;
-            this.reagentVialStatus5.LinearityInterval = MILEDEX.WinCEControls.LinearityIntervalEnum.Unknown;
+            this.reagentVialStatus5.LinearityInterval = MILEDEX.WinCEControls.LinearityIntervalEnum.NotDisplayed;
             this.reagentVialStatus5.Name = "reagentVialStatus5";
             this.reagentVialStatus5.Position = 0;
-            this.reagentVialStatus5.ReagentType = MILEDEX.WinCEControls.EnumReagentType.Substance_4;
-            this.reagentVialStatus5.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.None;
+            this.reagentVialStatus5.ReagentType = MILEDEX.WinCEControls.EnumReagentType.Glutamate;
+            this.reagentVialStatus5.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.Full;
             this.reagentVialStatus5.Silent = false;
-            this.reagentVialStatus5.Status = MILEDEX.WinCEControls.ReagentStatus.NotInserted;
+            this.reagentVialStatus5.Status = MILEDEX.WinCEControls.ReagentStatus.Inactive;
             this.reagentVialStatus5.OnClick += new MILEDEX.WinCEControls.OnClickDelegate(this.reagentVialStatus5_OnClick);
             // 
             // reagentVialStatus3
@@ -1351,13 +1352,13 @@ namespace MILEDEX.UserGUI
             resources.ApplyResources(this.reagentVialStatus3, "reagentVialStatus3");
             this.reagentVialStatus3.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(203)))), ((int)(((byte)(203)))), ((int)(((byte)(203)))));
             this.reagentVialStatus3.Blink = false;
-            this.reagentVialStatus3.LinearityInterval = MILEDEX.WinCEControls.LinearityIntervalEnum.Unknown;
+            this.reagentVialStatus3.LinearityInterval = MILEDEX.WinCEControls.LinearityIntervalEnum.NotDisplayed;
             this.reagentVialStatus3.Name = "reagentVialStatus3";
             this.reagentVialStatus3.Position = 0;
-            this.reagentVialStatus3.ReagentType = MILEDEX.WinCEControls.EnumReagentType.Substance_2;
-            this.reagentVialStatus3.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.None;
+            this.reagentVialStatus3.ReagentType = MILEDEX.WinCEControls.EnumReagentType.Pyruvate;
+            this.reagentVialStatus3.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.Full;
             this.reagentVialStatus3.Silent = false;
-            this.reagentVialStatus3.Status = MILEDEX.WinCEControls.ReagentStatus.NotInserted;
+            this.reagentVialStatus3.Status = MILEDEX.WinCEControls.ReagentStatus.Inactive;
             this.reagentVialStatus3.OnClick += new MILEDEX.WinCEControls.OnClickDelegate(this.reagentVialStatus3_OnClick);
             // 
             // reagentVialStatus4
@@ -1365,13 +1366,13 @@ namespace MILEDEX.UserGUI
             resources.ApplyResources(this.reagentVialStatus4, "reagentVialStatus4");
             this.reagentVialStatus4.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(203)))), ((int)(((byte)(203)))), ((int)(((byte)(203)))));
             this.reagentVialStatus4.Blink = false;
-            this.reagentVialStatus4.LinearityInterval = MILEDEX.WinCEControls.LinearityIntervalEnum.Unknown;
+            this.reagentVialStatus4.LinearityInterval = MILEDEX.WinCEControls.LinearityIntervalEnum.NotDisplayed;
             this.reagentVialStatus4.Name = "reagentVialStatus4";
             this.reagentVialStatus4.Position = 0;
-            this.reagentVialStatus4.ReagentType = MILEDEX.WinCEControls.EnumReagentType.Substance_3;
-            this.reagentVialStatus4.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.None;
+            this.reagentVialStatus4.ReagentType = MILEDEX.WinCEControls.EnumReagentType.Glycerol;
+            this.reagentVialStatus4.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.Full;
             this.reagentVialStatus4.Silent = false;
-            this.reagentVialStatus4.Status = MILEDEX.WinCEControls.ReagentStatus.NotInserted;
+            this.reagentVialStatus4.Status = MILEDEX.WinCEControls.ReagentStatus.Inactive;
             this.reagentVialStatus4.OnClick += new MILEDEX.WinCEControls.OnClickDelegate(this.reagentVialStatus4_OnClick);
             // 
             // reagentVialStatus2
@@ -1379,13 +1380,13 @@ namespace MILEDEX.UserGUI
             resources.ApplyResources(this.reagentVialStatus2, "reagentVialStatus2");
             this.reagentVialStatus2.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(203)))), ((int)(((byte)(203)))), ((int)(((byte)(203)))));
             this.reagentVialStatus2.Blink = false;
-            this.reagentVialStatus2.LinearityInterval = MILEDEX.WinCEControls.LinearityIntervalEnum.Unknown;
+            this.reagentVialStatus2.LinearityInterval = MILEDEX.WinCEControls.LinearityIntervalEnum.NotDisplayed;
             this.reagentVialStatus2.Name = "reagentVialStatus2";
             this.reagentVialStatus2.Position = 0;
-            this.reagentVialStatus2.ReagentType = MILEDEX.WinCEControls.EnumReagentType.Substance_1;
-            this.reagentVialStatus2.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.None;
+            this.reagentVialStatus2.ReagentType = MILEDEX.WinCEControls.EnumReagentType.Lactate;
+            this.reagentVialStatus2.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.Full;
             this.reagentVialStatus2.Silent = false;
-            this.reagentVialStatus2.Status = MILEDEX.WinCEControls.ReagentStatus.NotInserted;
+            this.reagentVialStatus2.Status = MILEDEX.WinCEControls.ReagentStatus.Inactive;
             this.reagentVialStatus2.OnClick += new MILEDEX.WinCEControls.OnClickDelegate(this.reagentVialStatus2_OnClick);
             // 
             // reagentVialStatus1
@@ -1393,13 +1394,13 @@ namespace MILEDEX.UserGUI
             resources.ApplyResources(this.reagentVialStatus1, "reagentVialStatus1");
             this.reagentVialStatus1.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(203)))), ((int)(((byte)(203)))), ((int)(((byte)(203)))));
             this.reagentVialStatus1.Blink = false;
-            this.reagentVialStatus1.LinearityInterval = MILEDEX.WinCEControls.LinearityIntervalEnum.Unknown;
+            this.reagentVialStatus1.LinearityInterval = MILEDEX.WinCEControls.LinearityIntervalEnum.NotDisplayed;
             this.reagentVialStatus1.Name = "reagentVialStatus1";
             this.reagentVialStatus1.Position = 0;
             this.reagentVialStatus1.ReagentType = MILEDEX.WinCEControls.EnumReagentType.Glucose;
-            this.reagentVialStatus1.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.None;
+            this.reagentVialStatus1.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.Full;
             this.reagentVialStatus1.Silent = false;
-            this.reagentVialStatus1.Status = MILEDEX.WinCEControls.ReagentStatus.NotInserted;
+            this.reagentVialStatus1.Status = MILEDEX.WinCEControls.ReagentStatus.Inactive;
             this.reagentVialStatus1.OnClick += new MILEDEX.WinCEControls.OnClickDelegate(this.reagentVialStatus1_OnClick);
             // 
             // transparentLabel1
@@ -1407,7 +1408,7 @@ namespace MILEDEX.UserGUI
             resources.ApplyResources(this.transparentLabel1, "transparentLabel1");
             this.transparentLabel1.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(248)))), ((int)(((byte)(248)))), ((int)(((byte)(248)))));
 
-            this.transparentLabel1.Blink = MILEDEX.WinCEControls.BlinkType.Off;
+            this.transparentLabel1.Blink = 0;
             this.transparentLabel1.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(57)))), ((int)(((byte)(57)))), ((int)(((byte)(57)))));
             this.transparentLabel1.FrameColor = System.Drawing.Color.Black;
             this.transparentLabel1.Framed = false;
@@ -1419,8 +1420,8 @@ namespace MILEDEX.UserGUI
             // 
             resources.ApplyResources(this.coloredButtonLater, "coloredButtonLater");
             this.coloredButtonLater.BackColorControl = null;
-            this.coloredButtonLater.Blink = MILEDEX.WinCEControls.BlinkType.Off;
-            this.coloredButtonLater.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.LineInsetGradient;
+            this.coloredButtonLater.Blink = 0;
+            this.coloredButtonLater.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.coloredButtonLater.ForeColor = System.Drawing.Color.Green;
             this.coloredButtonLater.LastControl = null;
             this.coloredButtonLater.MultipleLines = false;
@@ -1437,8 +1438,8 @@ namespace MILEDEX.UserGUI
             // 
             resources.ApplyResources(this.coloredButtonPrevious, "coloredButtonPrevious");
             this.coloredButtonPrevious.BackColorControl = null;
-            this.coloredButtonPrevious.Blink = MILEDEX.WinCEControls.BlinkType.Off;
-            this.coloredButtonPrevious.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Solid;
+            this.coloredButtonPrevious.Blink = 0;
+            this.coloredButtonPrevious.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.coloredButtonPrevious.ForeColor = System.Drawing.Color.Green;
             this.coloredButtonPrevious.LastControl = null;
             this.coloredButtonPrevious.MultipleLines = false;
@@ -1454,7 +1455,7 @@ namespace MILEDEX.UserGUI
             // transparentPanel1
             // 
             resources.ApplyResources(this.transparentPanel1, "transparentPanel1");
-            this.transparentPanel1.Frame = MILEDEX.WinCEControls.FrameType.LineInsetRaise;
+            this.transparentPanel1.Frame = MILEDEX.WinCEControls.FrameType.Box;
             this.transparentPanel1.Framed = true;
             this.transparentPanel1.Name = "transparentPanel1";
             this.transparentPanel1.PenColor = System.Drawing.Color.FromArgb(((int)(((byte)(178)))), ((int)(((byte)(178)))), ((int)(((byte)(178)))));
@@ -1482,7 +1483,7 @@ namespace MILEDEX.UserGUI
             resources.ApplyResources(this.transparentLabel20, "transparentLabel20");
             this.transparentLabel20.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(248)))), ((int)(((byte)(248)))), ((int)(((byte)(248)))));
 
-            this.transparentLabel20.Blink = MILEDEX.WinCEControls.BlinkType.Off;
+            this.transparentLabel20.Blink = 0;
             this.transparentLabel20.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(57)))), ((int)(((byte)(57)))), ((int)(((byte)(57)))));
             this.transparentLabel20.FrameColor = System.Drawing.Color.Black;
             this.transparentLabel20.Framed = false;
@@ -1495,7 +1496,7 @@ namespace MILEDEX.UserGUI
             resources.ApplyResources(this.transparentLabel19, "transparentLabel19");
             this.transparentLabel19.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(248)))), ((int)(((byte)(248)))), ((int)(((byte)(248)))));
 
-            this.transparentLabel19.Blink = MILEDEX.WinCEControls.BlinkType.Off;
+            this.transparentLabel19.Blink = 0;
             this.transparentLabel19.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(57)))), ((int)(((byte)(57)))), ((int)(((byte)(57)))));
             this.transparentLabel19.FrameColor = System.Drawing.Color.Black;
             this.transparentLabel19.Framed = false;
@@ -1508,7 +1509,7 @@ namespace MILEDEX.UserGUI
             resources.ApplyResources(this.labelVialID, "labelVialID");
             this.labelVialID.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(248)))), ((int)(((byte)(248)))), ((int)(((byte)(248)))));
 
-            this.labelVialID.Blink = MILEDEX.WinCEControls.BlinkType.Off;
+            this.labelVialID.Blink = 0;
             this.labelVialID.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(57)))), ((int)(((byte)(57)))), ((int)(((byte)(57)))));
             this.labelVialID.FrameColor = System.Drawing.Color.Black;
             this.labelVialID.Framed = false;
@@ -1540,7 +1541,7 @@ namespace MILEDEX.UserGUI
             resources.ApplyResources(this.transparentLabelEjection, "transparentLabelEjection");
             this.transparentLabelEjection.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(248)))), ((int)(((byte)(248)))), ((int)(((byte)(248)))));
 
-            this.transparentLabelEjection.Blink = MILEDEX.WinCEControls.BlinkType.Off;
+            this.transparentLabelEjection.Blink = 0;
             this.transparentLabelEjection.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(57)))), ((int)(((byte)(57)))), ((int)(((byte)(57)))));
             this.transparentLabelEjection.FrameColor = System.Drawing.Color.Black;
             this.transparentLabelEjection.Framed = false;
@@ -1559,8 +1560,8 @@ namespace MILEDEX.UserGUI
             resources.ApplyResources(this.coloredButtonClose, "coloredButtonClose");
             this.coloredButtonClose.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(221)))), ((int)(((byte)(221)))), ((int)(((byte)(221)))));
             this.coloredButtonClose.BackColorControl = null;
-            this.coloredButtonClose.Blink = MILEDEX.WinCEControls.BlinkType.Off;
-            this.coloredButtonClose.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.LineInsetGradient;
+            this.coloredButtonClose.Blink = 0;
+            this.coloredButtonClose.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.coloredButtonClose.LastControl = null;
             this.coloredButtonClose.MultipleLines = false;
             this.coloredButtonClose.Name = "coloredButtonClose";
@@ -1577,7 +1578,7 @@ namespace MILEDEX.UserGUI
             resources.ApplyResources(this.transparentLabel17, "transparentLabel17");
             this.transparentLabel17.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(221)))), ((int)(((byte)(221)))), ((int)(((byte)(221)))));
 
-            this.transparentLabel17.Blink = MILEDEX.WinCEControls.BlinkType.Off;
+            this.transparentLabel17.Blink = 0;
             this.transparentLabel17.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(57)))), ((int)(((byte)(57)))), ((int)(((byte)(57)))));
             this.transparentLabel17.FrameColor = System.Drawing.Color.Black;
             this.transparentLabel17.Framed = false;
@@ -1590,8 +1591,8 @@ namespace MILEDEX.UserGUI
             resources.ApplyResources(this.coloredButtonCancel, "coloredButtonCancel");
             this.coloredButtonCancel.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(221)))), ((int)(((byte)(221)))), ((int)(((byte)(221)))));
             this.coloredButtonCancel.BackColorControl = null;
-            this.coloredButtonCancel.Blink = MILEDEX.WinCEControls.BlinkType.Off;
-            this.coloredButtonCancel.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.LineInsetGradient;
+            this.coloredButtonCancel.Blink = 0;
+            this.coloredButtonCancel.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.coloredButtonCancel.LastControl = null;
             this.coloredButtonCancel.MultipleLines = false;
             this.coloredButtonCancel.Name = "coloredButtonCancel";
@@ -1725,7 +1726,7 @@ namespace MILEDEX.UserGUI
         /// </summary>
         public void SetupVialsFromStatus(int patientPosition)
         {
-            VialStatusEnum vialStatus = VialStatusEnum.requiredAndRemoved;
+            VialStatusEnum vialStatus = VialStatusEnum.NotAvailable;
             for (int n = 0; n < FormPatient.NR_OF_VIALS; ++n)
             {
                 VialIndicator vi = FindIndicator(n + 1);
@@ -1755,10 +1756,10 @@ namespace MILEDEX.UserGUI
                 // get position 0.
                 if (patientHasVials)
                 {
-                    if (vialStatus == VialStatusEnum.notNeeded)
-                        vialStatus = VialStatusEnum.required;
-                    else if (vialStatus == VialStatusEnum.vialNotAvailable)
-                        vialStatus = VialStatusEnum.requiredAndRemoved;
+                    if (vialStatus == VialStatusEnum.Empty)
+                        vialStatus = VialStatusEnum.Vial;
+                    else if (vialStatus == VialStatusEnum.NotAvailable)
+                        vialStatus = VialStatusEnum.NotAvailable;
                     vi.Status = vialStatus;
                     vi.Visible = true;
                     vi.Dimmed = false;
@@ -1768,7 +1769,7 @@ namespace MILEDEX.UserGUI
                 else
                 {
                     vi.IsAvailable = false;
-                    vi.Status = VialStatusEnum.requiredAndRemoved;
+                    vi.Status = VialStatusEnum.NotAvailable;
                     vi.Visible = true;
                     vi.Dimmed = true;
                     vi.PatientPosition = 0;
@@ -1802,15 +1803,15 @@ namespace MILEDEX.UserGUI
                     if (vi.IsAvailable)
                     {
                         if (analyzedVials[n])
-                            vi.Status = VialStatusEnum.measured;
+                            vi.Status = VialStatusEnum.Analysed;
                         else
-                            vi.Status = VialStatusEnum.required;
+                            vi.Status = VialStatusEnum.Vial;
                     }
                     else
-                        vi.Status = VialStatusEnum.vialNotAvailable;
+                        vi.Status = VialStatusEnum.NotAvailable;
                 }
                 else
-                    vi.Status = VialStatusEnum.requiredAndRemoved;
+                    vi.Status = VialStatusEnum.NotAvailable;
             }
         }
 
@@ -2081,7 +2082,7 @@ namespace MILEDEX.UserGUI
                     {
                         if ((thePatientPosition == vi.PatientPosition) || (vi.PatientPosition == 999))
                         {
-                            if (vi.Status != VialStatusEnum.requiredAndRemoved)
+                            if (vi.Status != VialStatusEnum.NotAvailable)
                             {
                                 TimeItem ti = new TimeItem(vi.VialDateTime);
                                 if (comboBoxMHTime.Items.IndexOf(ti) < 0)
@@ -2237,29 +2238,29 @@ namespace MILEDEX.UserGUI
                     {
                         if (newVial)
                         {
-                            rvs.Remaining = RemainingReagentEnum.noAnalyse;
+                            rvs.Remaining = RemainingReagentEnum.Empty;
                             foreach (string insertedAnalyte in insertedAnalytes)
                             {
                                 if (insertedAnalyte.Equals(rvs.AnalyteCode))
                                 {
-                                    rvs.Remaining = RemainingReagentEnum.None;
+                                    rvs.Remaining = RemainingReagentEnum.Full;
                                     allAnalyse = false;
                                     break;
                                 }
                             }
-                            formInitial.theIViewController.SetAnalyseForAnalyte(aVial.VialNr, rvs.AnalyteCode, (rvs.Remaining == RemainingReagentEnum.None));
+                            formInitial.theIViewController.SetAnalyseForAnalyte(aVial.VialNr, rvs.AnalyteCode, (rvs.Remaining == RemainingReagentEnum.Full));
                         }
                         else
                         {
                             allAnalyse = false;
                             if (formInitial.theIViewController.GetAnalyseForAnalyte(aVial.VialNr, rvs.AnalyteCode))
-                                rvs.Remaining = RemainingReagentEnum.None;
+                                rvs.Remaining = RemainingReagentEnum.Full;
                             else
-                                rvs.Remaining = RemainingReagentEnum.noAnalyse;
+                                rvs.Remaining = RemainingReagentEnum.Empty;
                         }
                     }
                     else
-                        rvs.Remaining = RemainingReagentEnum.noAnalyse;
+                        rvs.Remaining = RemainingReagentEnum.Empty;
                 }
             }
 
@@ -2267,15 +2268,15 @@ namespace MILEDEX.UserGUI
             // measured. If something is, a measured vial goes back to required.
             if (allAnalyse)
             {
-                aVial.Status = VialStatusEnum.measured;
-                formInitial.formStatus.SetVialStatus(aVial.VialNr, VialStatusEnum.measured);
+                aVial.Status = VialStatusEnum.Analysed;
+                formInitial.formStatus.SetVialStatus(aVial.VialNr, VialStatusEnum.Analysed);
             }
             else
             {
-                if (aVial.Status.Equals(VialStatusEnum.measured))
+                if (aVial.Status.Equals(VialStatusEnum.Analysed))
                 {
-                    aVial.Status = VialStatusEnum.required;
-                    formInitial.formStatus.SetVialStatus(aVial.VialNr, VialStatusEnum.required);
+                    aVial.Status = VialStatusEnum.Vial;
+                    formInitial.formStatus.SetVialStatus(aVial.VialNr, VialStatusEnum.Vial);
                 }
             }
         }
@@ -2303,7 +2304,7 @@ namespace MILEDEX.UserGUI
             // Clicking an empty slot marks it present. It gets a new ID, default analytes and the
             // eject request time, in that order, so the time is set after theLastVial already
             // points at it.
-            if (vialIndicator.Status == VialStatusEnum.requiredAndRemoved)
+            if (vialIndicator.Status == VialStatusEnum.NotAvailable)
             {
                 formInitial.theIViewController.SetVialPresence(vialIndicator.VialNr, true);
                 vialIndicator.VialID = SetNewVialID(vialIndicator.VialNr);
@@ -2311,13 +2312,13 @@ namespace MILEDEX.UserGUI
                 SetReagentVialStatus(theLastVial, true);
                 SetSampleTimeCombo(formInitial.theIViewController.GetVialRackEjectRequestTime(), true);
             }
-            else if (vialIndicator.Status == VialStatusEnum.vialNotAvailable)
+            else if (vialIndicator.Status == VialStatusEnum.NotAvailable)
             {
                 formInitial.theIViewController.SetVialPresence(vialIndicator.VialNr, false);
             }
-            else if ((vialIndicator.Status == VialStatusEnum.required) ||
-                (vialIndicator.Status == VialStatusEnum.measured) ||
-                (vialIndicator.Status == VialStatusEnum.notNeeded))
+            else if ((vialIndicator.Status == VialStatusEnum.Vial) ||
+                (vialIndicator.Status == VialStatusEnum.Analysed) ||
+                (vialIndicator.Status == VialStatusEnum.Empty))
             {
                 // Clicking the already selected vial again marks it not present; clicking another
                 // vial only loads its values.
@@ -2522,13 +2523,13 @@ namespace MILEDEX.UserGUI
         {
             coloredButtonClose.Focus();
             // Toggles one analyte. Without a selected vial only the indicator changes.
-            if (rvs.Remaining == RemainingReagentEnum.None)
-                rvs.Remaining = RemainingReagentEnum.noAnalyse;
+            if (rvs.Remaining == RemainingReagentEnum.Full)
+                rvs.Remaining = RemainingReagentEnum.Empty;
             else
-                rvs.Remaining = RemainingReagentEnum.None;
+                rvs.Remaining = RemainingReagentEnum.Full;
             if (theLastVial != null)
             {
-                formInitial.theIViewController.SetAnalyseForAnalyte(theLastVial.VialNr, rvs.AnalyteCode, (rvs.Remaining == RemainingReagentEnum.None));
+                formInitial.theIViewController.SetAnalyseForAnalyte(theLastVial.VialNr, rvs.AnalyteCode, (rvs.Remaining == RemainingReagentEnum.Full));
                 bool allAnalyse = true;
                 foreach (Control c in pnlReagentIndicators.Controls)
                 {
@@ -2537,21 +2538,21 @@ namespace MILEDEX.UserGUI
                         rvs = (ReagentVialStatus)c;
                         // Here indicators without a code count as noAnalyse, so they never keep
                         // the vial from becoming measured.
-                        if (rvs.Remaining != RemainingReagentEnum.noAnalyse)
+                        if (rvs.Remaining != RemainingReagentEnum.Empty)
                             allAnalyse = false;
                     }
                 }
                 if (allAnalyse)
                 {
-                    theLastVial.Status = VialStatusEnum.measured;
-                    formInitial.formStatus.SetVialStatus(theLastVial.VialNr, VialStatusEnum.measured);
+                    theLastVial.Status = VialStatusEnum.Analysed;
+                    formInitial.formStatus.SetVialStatus(theLastVial.VialNr, VialStatusEnum.Analysed);
                 }
                 else
                 {
-                    if (theLastVial.Status == VialStatusEnum.measured)
+                    if (theLastVial.Status == VialStatusEnum.Analysed)
                     {
-                        theLastVial.Status = VialStatusEnum.required;
-                        formInitial.formStatus.SetVialStatus(theLastVial.VialNr, VialStatusEnum.required);
+                        theLastVial.Status = VialStatusEnum.Vial;
+                        formInitial.formStatus.SetVialStatus(theLastVial.VialNr, VialStatusEnum.Vial);
                     }
                 }
             }

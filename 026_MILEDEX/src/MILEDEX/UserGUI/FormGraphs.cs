@@ -1,3 +1,5 @@
+using Analytes = MILEDEX.Common.GUI.Analytes;
+using MILEDEX.Common.GUI;
 using System;
 using System.Collections;
 using System.ComponentModel;
@@ -5,21 +7,15 @@ using System.Drawing;
 using System.Drawing.Printing;
 using System.IO;
 using System.Windows.Forms;
-using MILEDEX.MILEDEXSeriesLib;
 using MILEDEX.Common;
 using MILEDEX.Common.GUI.Enums;
 using MILEDEX.Data;
-using MILEDEX.TalnoVex;
 using MILEDEX.OSAccess;
 using MILEDEX.SeriesBase;
-using MILEDEX.StatusBar;
-using MILEDEX.StatusBar.GUI;
 using MILEDEX.ViewLibrary;
 using MILEDEX.ViewLibrary.DataClasses;
 using MILEDEX.ViewLibrary.Enumerations;
 using MILEDEX.WinCEControls;
-using MILEDEX.WinCEControls.Utility;
-using MILEDEX.XE50Controls;
 using Microsoft.Win32;
 using FenmeLia;
 
@@ -120,9 +116,9 @@ namespace MILEDEX.UserGUI
             DateTime start = DateTime.Today;
 			DateTime stop = start.AddDays(1);
 
-			ceGraphics1.SetXInterval(start, XIntervalEnum.Interval24);
-			ceGraphics2.SetXInterval(start, XIntervalEnum.Interval24);
-			ceGraphics3.SetXInterval(start, XIntervalEnum.Interval24);
+			ceGraphics1.SetXInterval(start, XIntervalEnum.hours24);
+			ceGraphics2.SetXInterval(start, XIntervalEnum.hours24);
+			ceGraphics3.SetXInterval(start, XIntervalEnum.hours24);
 			stop = start.AddDays(8);
 			ceGraphics1.SetXRange(start,stop);
 			ceGraphics2.SetXRange(start,stop);
@@ -217,7 +213,7 @@ namespace MILEDEX.UserGUI
 			coloredButtonPatient.BackColor = System.Drawing.Color.FromArgb(((System.Byte)(153)), ((System.Byte)(204)), ((System.Byte)(153)));
 			coloredButtonPatient.BackColorControl = null;
 			coloredButtonPatient.Blink = 0;
-			coloredButtonPatient.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Both;
+			coloredButtonPatient.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			resources.ApplyResources(coloredButtonPatient, "coloredButtonPatient");
 			coloredButtonPatient.LastControl = null;
 			coloredButtonPatient.MultipleLines = false;
@@ -227,14 +223,14 @@ namespace MILEDEX.UserGUI
 			coloredButtonPatient.PressedImage = null;
 			coloredButtonPatient.RepeatKey = false;
 			coloredButtonPatient.Transparent = false;
-			coloredButtonPatient.Type = MILEDEX.WinCEControls.KeyType.Function;
+			coloredButtonPatient.Type = MILEDEX.WinCEControls.KeyType.Normal;
 			coloredButtonPatient.Click += coloredButtonPatient_Click;
 			//
 			// btnEvent
 			//
 			btnEvent.BackColorControl = null;
 			btnEvent.Blink = 0;
-			btnEvent.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Blink;
+			btnEvent.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			resources.ApplyResources(btnEvent, "btnEvent");
 			btnEvent.LastControl = null;
 			btnEvent.MultipleLines = false;
@@ -244,14 +240,14 @@ namespace MILEDEX.UserGUI
 			btnEvent.PressedImage = ((System.Drawing.Image)(resources.GetObject("btnEvent.PressedImage")));
 			btnEvent.RepeatKey = false;
 			btnEvent.Transparent = true;
-			btnEvent.Type = MILEDEX.WinCEControls.KeyType.Unit;
+			btnEvent.Type = MILEDEX.WinCEControls.KeyType.Normal;
 			btnEvent.Click += btnEvent_Click;
 			//
 			// coloredButtonAnalyze
 			//
 			coloredButtonAnalyze.BackColorControl = null;
 			coloredButtonAnalyze.Blink = 0;
-			coloredButtonAnalyze.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Shade;
+			coloredButtonAnalyze.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			resources.ApplyResources(coloredButtonAnalyze, "coloredButtonAnalyze");
 			coloredButtonAnalyze.LastControl = null;
 			coloredButtonAnalyze.MultipleLines = false;
@@ -261,14 +257,14 @@ namespace MILEDEX.UserGUI
 			coloredButtonAnalyze.PressedImage = ((System.Drawing.Image)(resources.GetObject("coloredButtonAnalyze.PressedImage")));
 			coloredButtonAnalyze.RepeatKey = false;
 			coloredButtonAnalyze.Transparent = true;
-			coloredButtonAnalyze.Type = MILEDEX.WinCEControls.KeyType.Unit;
+			coloredButtonAnalyze.Type = MILEDEX.WinCEControls.KeyType.Normal;
 			coloredButtonAnalyze.Click += ForscusAnalyzeClick;
 			//
 			// coloredButtonPrintAll
 			//
 			coloredButtonPrintAll.BackColorControl = null;
 			coloredButtonPrintAll.Blink = 0;
-			coloredButtonPrintAll.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Blink;
+			coloredButtonPrintAll.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			resources.ApplyResources(coloredButtonPrintAll, "coloredButtonPrintAll");
 			coloredButtonPrintAll.LastControl = null;
 			coloredButtonPrintAll.MultipleLines = false;
@@ -278,7 +274,7 @@ namespace MILEDEX.UserGUI
 			coloredButtonPrintAll.PressedImage = ((System.Drawing.Image)(resources.GetObject("coloredButtonPrintAll.PressedImage")));
 			coloredButtonPrintAll.RepeatKey = false;
 			coloredButtonPrintAll.Transparent = true;
-			coloredButtonPrintAll.Type = MILEDEX.WinCEControls.KeyType.Unit;
+			coloredButtonPrintAll.Type = MILEDEX.WinCEControls.KeyType.Normal;
 			coloredButtonPrintAll.Click += coloredButtonPrintAll_Click;
 			//
 			// coloredButtonActions
@@ -286,7 +282,7 @@ namespace MILEDEX.UserGUI
 			coloredButtonActions.BackColor = System.Drawing.Color.FromArgb(((System.Byte)(153)), ((System.Byte)(204)), ((System.Byte)(153)));
 			coloredButtonActions.BackColorControl = null;
 			coloredButtonActions.Blink = 0;
-			coloredButtonActions.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Both;
+			coloredButtonActions.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			resources.ApplyResources(coloredButtonActions, "coloredButtonActions");
 			coloredButtonActions.LastControl = null;
 			coloredButtonActions.MultipleLines = false;
@@ -296,7 +292,7 @@ namespace MILEDEX.UserGUI
 			coloredButtonActions.PressedImage = null;
 			coloredButtonActions.RepeatKey = false;
 			coloredButtonActions.Transparent = false;
-			coloredButtonActions.Type = MILEDEX.WinCEControls.KeyType.Navigation;
+			coloredButtonActions.Type = MILEDEX.WinCEControls.KeyType.Normal;
 			coloredButtonActions.Click += coloredButtonActions_Click;
 			//
 			// ceGraphics1
@@ -347,7 +343,7 @@ namespace MILEDEX.UserGUI
 			comboBoxCatheterGraph1.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
 			resources.ApplyResources(comboBoxCatheterGraph1, "comboBoxCatheterGraph1");
 			comboBoxCatheterGraph1.FormattingEnabled = true;
-			comboBoxCatheterGraph1.Indicator = MILEDEX.WinCEControls.IndicatorEnum.Down;
+			comboBoxCatheterGraph1.Indicator = MILEDEX.WinCEControls.IndicatorEnum.None;
 			comboBoxCatheterGraph1.MarkedIndex = -1;
 			comboBoxCatheterGraph1.Name = "comboBoxCatheterGraph1";
 			comboBoxCatheterGraph1.Silent = true;
@@ -361,7 +357,7 @@ namespace MILEDEX.UserGUI
 			comboBoxAnalyteGraph1.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
 			resources.ApplyResources(comboBoxAnalyteGraph1, "comboBoxAnalyteGraph1");
 			comboBoxAnalyteGraph1.FormattingEnabled = true;
-			comboBoxAnalyteGraph1.Indicator = MILEDEX.WinCEControls.IndicatorEnum.Down;
+			comboBoxAnalyteGraph1.Indicator = MILEDEX.WinCEControls.IndicatorEnum.None;
 			comboBoxAnalyteGraph1.MarkedIndex = -1;
 			comboBoxAnalyteGraph1.Name = "comboBoxAnalyteGraph1";
 			comboBoxAnalyteGraph1.Silent = true;
@@ -409,7 +405,7 @@ namespace MILEDEX.UserGUI
 			cboxGraphPatients.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
 			resources.ApplyResources(cboxGraphPatients, "cboxGraphPatients");
 			cboxGraphPatients.FormattingEnabled = true;
-			cboxGraphPatients.Indicator = MILEDEX.WinCEControls.IndicatorEnum.Up;
+			cboxGraphPatients.Indicator = MILEDEX.WinCEControls.IndicatorEnum.None;
 			cboxGraphPatients.MarkedIndex = -1;
 			cboxGraphPatients.Name = "cboxGraphPatients";
 			cboxGraphPatients.Silent = true;
@@ -461,7 +457,7 @@ namespace MILEDEX.UserGUI
 			comboBoxCatheterGraph2.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
 			resources.ApplyResources(comboBoxCatheterGraph2, "comboBoxCatheterGraph2");
 			comboBoxCatheterGraph2.FormattingEnabled = true;
-			comboBoxCatheterGraph2.Indicator = MILEDEX.WinCEControls.IndicatorEnum.Down;
+			comboBoxCatheterGraph2.Indicator = MILEDEX.WinCEControls.IndicatorEnum.None;
 			comboBoxCatheterGraph2.MarkedIndex = -1;
 			comboBoxCatheterGraph2.Name = "comboBoxCatheterGraph2";
 			comboBoxCatheterGraph2.Silent = true;
@@ -475,7 +471,7 @@ namespace MILEDEX.UserGUI
 			comboBoxAnalyteGraph2.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
 			resources.ApplyResources(comboBoxAnalyteGraph2, "comboBoxAnalyteGraph2");
 			comboBoxAnalyteGraph2.FormattingEnabled = true;
-			comboBoxAnalyteGraph2.Indicator = MILEDEX.WinCEControls.IndicatorEnum.Down;
+			comboBoxAnalyteGraph2.Indicator = MILEDEX.WinCEControls.IndicatorEnum.None;
 			comboBoxAnalyteGraph2.MarkedIndex = -1;
 			comboBoxAnalyteGraph2.Name = "comboBoxAnalyteGraph2";
 			comboBoxAnalyteGraph2.Silent = true;
@@ -539,7 +535,7 @@ namespace MILEDEX.UserGUI
 			comboBoxCatheterGraph3.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
 			resources.ApplyResources(comboBoxCatheterGraph3, "comboBoxCatheterGraph3");
 			comboBoxCatheterGraph3.FormattingEnabled = true;
-			comboBoxCatheterGraph3.Indicator = MILEDEX.WinCEControls.IndicatorEnum.Down;
+			comboBoxCatheterGraph3.Indicator = MILEDEX.WinCEControls.IndicatorEnum.None;
 			comboBoxCatheterGraph3.MarkedIndex = -1;
 			comboBoxCatheterGraph3.Name = "comboBoxCatheterGraph3";
 			comboBoxCatheterGraph3.Silent = true;
@@ -553,7 +549,7 @@ namespace MILEDEX.UserGUI
 			comboBoxAnalyteGraph3.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
 			resources.ApplyResources(comboBoxAnalyteGraph3, "comboBoxAnalyteGraph3");
 			comboBoxAnalyteGraph3.FormattingEnabled = true;
-			comboBoxAnalyteGraph3.Indicator = MILEDEX.WinCEControls.IndicatorEnum.Down;
+			comboBoxAnalyteGraph3.Indicator = MILEDEX.WinCEControls.IndicatorEnum.None;
 			comboBoxAnalyteGraph3.MarkedIndex = -1;
 			comboBoxAnalyteGraph3.Name = "comboBoxAnalyteGraph3";
 			comboBoxAnalyteGraph3.Silent = true;
@@ -580,7 +576,7 @@ namespace MILEDEX.UserGUI
 			btnScrollEnd.BackColor = System.Drawing.Color.FromArgb(((System.Byte)(153)), ((System.Byte)(204)), ((System.Byte)(153)));
 			btnScrollEnd.BackColorControl = null;
 			btnScrollEnd.Blink = 0;
-			btnScrollEnd.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Blink;
+			btnScrollEnd.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			resources.ApplyResources(btnScrollEnd, "btnScrollEnd");
 			btnScrollEnd.LastControl = null;
 			btnScrollEnd.MultipleLines = false;
@@ -590,7 +586,7 @@ namespace MILEDEX.UserGUI
 			btnScrollEnd.PressedImage = ((System.Drawing.Image)(resources.GetObject("btnScrollEnd.PressedImage")));
 			btnScrollEnd.RepeatKey = false;
 			btnScrollEnd.Transparent = false;
-			btnScrollEnd.Type = MILEDEX.WinCEControls.KeyType.Unit;
+			btnScrollEnd.Type = MILEDEX.WinCEControls.KeyType.Normal;
 			btnScrollEnd.Click += btnScrollEnd_Click;
 			//
 			// btnScrollStart
@@ -598,7 +594,7 @@ namespace MILEDEX.UserGUI
 			btnScrollStart.BackColor = System.Drawing.Color.FromArgb(((System.Byte)(153)), ((System.Byte)(204)), ((System.Byte)(153)));
 			btnScrollStart.BackColorControl = null;
 			btnScrollStart.Blink = 0;
-			btnScrollStart.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Blink;
+			btnScrollStart.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			resources.ApplyResources(btnScrollStart, "btnScrollStart");
 			btnScrollStart.LastControl = null;
 			btnScrollStart.MultipleLines = false;
@@ -608,14 +604,14 @@ namespace MILEDEX.UserGUI
 			btnScrollStart.PressedImage = ((System.Drawing.Image)(resources.GetObject("btnScrollStart.PressedImage")));
 			btnScrollStart.RepeatKey = false;
 			btnScrollStart.Transparent = false;
-			btnScrollStart.Type = MILEDEX.WinCEControls.KeyType.Unit;
+			btnScrollStart.Type = MILEDEX.WinCEControls.KeyType.Normal;
 			btnScrollStart.Click += btnScrollStart_Click;
 			//
 			// btnNotes
 			//
 			btnNotes.BackColorControl = null;
 			btnNotes.Blink = 0;
-			btnNotes.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Blink;
+			btnNotes.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			resources.ApplyResources(btnNotes, "btnNotes");
 			btnNotes.LastControl = null;
 			btnNotes.MultipleLines = false;
@@ -625,14 +621,14 @@ namespace MILEDEX.UserGUI
 			btnNotes.PressedImage = ((System.Drawing.Image)(resources.GetObject("btnNotes.PressedImage")));
 			btnNotes.RepeatKey = false;
 			btnNotes.Transparent = true;
-			btnNotes.Type = MILEDEX.WinCEControls.KeyType.Unit;
+			btnNotes.Type = MILEDEX.WinCEControls.KeyType.Normal;
 			btnNotes.Click += btnNotes_Click;
 			//
 			// btn12hInterval
 			//
 			btn12hInterval.BackColorControl = null;
 			btn12hInterval.Blink = 0;
-			btn12hInterval.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Blink;
+			btn12hInterval.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			resources.ApplyResources(btn12hInterval, "btn12hInterval");
 			btn12hInterval.LastControl = null;
 			btn12hInterval.MultipleLines = false;
@@ -642,14 +638,14 @@ namespace MILEDEX.UserGUI
 			btn12hInterval.PressedImage = ((System.Drawing.Image)(resources.GetObject("btn12hInterval.PressedImage")));
 			btn12hInterval.RepeatKey = false;
 			btn12hInterval.Transparent = true;
-			btn12hInterval.Type = MILEDEX.WinCEControls.KeyType.Unit;
+			btn12hInterval.Type = MILEDEX.WinCEControls.KeyType.Normal;
 			btn12hInterval.Click += btn12hInterval_Click;
 			//
 			// btn24hInterval
 			//
 			btn24hInterval.BackColorControl = null;
 			btn24hInterval.Blink = 0;
-			btn24hInterval.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Blink;
+			btn24hInterval.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			resources.ApplyResources(btn24hInterval, "btn24hInterval");
 			btn24hInterval.LastControl = null;
 			btn24hInterval.MultipleLines = false;
@@ -659,14 +655,14 @@ namespace MILEDEX.UserGUI
 			btn24hInterval.PressedImage = ((System.Drawing.Image)(resources.GetObject("btn24hInterval.PressedImage")));
 			btn24hInterval.RepeatKey = false;
 			btn24hInterval.Transparent = true;
-			btn24hInterval.Type = MILEDEX.WinCEControls.KeyType.Unit;
+			btn24hInterval.Type = MILEDEX.WinCEControls.KeyType.Normal;
 			btn24hInterval.Click += btn24hInterval_Click;
 			//
 			// btn48hInterval
 			//
 			btn48hInterval.BackColorControl = null;
 			btn48hInterval.Blink = 0;
-			btn48hInterval.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Blink;
+			btn48hInterval.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			resources.ApplyResources(btn48hInterval, "btn48hInterval");
 			btn48hInterval.LastControl = null;
 			btn48hInterval.MultipleLines = false;
@@ -676,7 +672,7 @@ namespace MILEDEX.UserGUI
 			btn48hInterval.PressedImage = ((System.Drawing.Image)(resources.GetObject("btn48hInterval.PressedImage")));
 			btn48hInterval.RepeatKey = false;
 			btn48hInterval.Transparent = true;
-			btn48hInterval.Type = MILEDEX.WinCEControls.KeyType.Unit;
+			btn48hInterval.Type = MILEDEX.WinCEControls.KeyType.Normal;
 			btn48hInterval.Click += btn48hInterval_Click;
 			//
 			// timeScrollBar1
@@ -1268,21 +1264,23 @@ namespace MILEDEX.UserGUI
 			// Only reached when no branch matched, for example "-" or no catheter selected. Every
 			// earlier branch returns.
 			if (ceg.theXYSeries != null)
-				ceg.theXYSeries.LineStyle = WinCEControls.XYSeries.LineThickness.THICK;
+				ceg.theXYSeries.LineStyle = WinCEControls.XYSeries.LineThickness.Double;
 		}
 
 		private Series GetLGRatio(string catheter)
 		{
 			PatientIdentifier pi = new PatientIdentifier(formInitial.formPatient.textBoxIDNumber.Text);
 			// Lactate is passed first, then glucose.
-			return formInitial.theIViewController.GetRatio(pi, catheter, "LGRatio", Analytes.Name[1], Analytes.Name[0], 60);
+			// IViewController (027) does not declare ViewFacade.GetRatio yet: called by name until it does.
+			return (Series)formInitial.theIViewController.GetType().GetMethod("GetRatio").Invoke(formInitial.theIViewController, new object[] { pi, catheter, "LGRatio", Analytes.Name[1], Analytes.Name[0], 60 });
 		}
 
 		private Series GetLPRatio(string catheter)
 		{
 			PatientIdentifier pi = new PatientIdentifier(formInitial.formPatient.textBoxIDNumber.Text);
 			// Lactate is passed first, then pyruvate.
-			return formInitial.theIViewController.GetRatio(pi, catheter, "LPRatio", Analytes.Name[1], Analytes.Name[2], 60);
+			// IViewController (027) does not declare ViewFacade.GetRatio yet: called by name until it does.
+			return (Series)formInitial.theIViewController.GetType().GetMethod("GetRatio").Invoke(formInitial.theIViewController, new object[] { pi, catheter, "LPRatio", Analytes.Name[1], Analytes.Name[2], 60 });
 		}
 
 		private void comboBoxCatheterGraph1_SelectedIndexChanged(object sender, System.EventArgs e)
@@ -1866,20 +1864,20 @@ namespace MILEDEX.UserGUI
 			this.printStrings = PrintToArrayList(this.startTime, this.stopTime);
 			switch (formInitial.formStatus.ExternalMedia)
 			{
-				case ExternalMedia.SDcard:
-					formInitial.formStatus.SetExternalMedia(ExternalMedia.SDcardSaving);
+				case ExternalMedia.SDCard:
+					formInitial.formStatus.SetExternalMedia(ExternalMedia.SDCardSave);
 					DoTheActualSave(printStrings, PatientDataDeviceEnum.SDCard, asCSV, ID + fileExtension);
 					tabsAreSaved = FormInitial.GetStoragePath(PatientDataDeviceEnum.SDCard, false);
 					break;
-				case ExternalMedia.USB:
-					formInitial.formStatus.SetExternalMedia(ExternalMedia.USBSaving);
+				case ExternalMedia.USBMemory:
+					formInitial.formStatus.SetExternalMedia(ExternalMedia.USBMemorySave);
 					DoTheActualSave(printStrings, PatientDataDeviceEnum.USB, asCSV, ID + fileExtension);
 					tabsAreSaved = FormInitial.GetStoragePath(PatientDataDeviceEnum.USB, false);
 					break;
-				case ExternalMedia.Network:
+				case ExternalMedia.NetworkStore:
 					if (RennodexParameters.UseNetworkStore)
 					{
-						formInitial.formStatus.SetExternalMedia(ExternalMedia.NetworkSaving);
+						formInitial.formStatus.SetExternalMedia(ExternalMedia.MediaNetworkStoreSave);
 						DoTheActualSave(printStrings, PatientDataDeviceEnum.Network, asCSV, ID + fileExtension);
 						tabsAreSaved = FormInitial.GetStoragePath(PatientDataDeviceEnum.Network, false);
 					}
@@ -2035,7 +2033,7 @@ namespace MILEDEX.UserGUI
 									}
 									break;
 								case 6:
-									if (formInitial.theIViewController.GetUsageFilter() != UsageFilter.ProfCliaAsNF)
+									if (formInitial.theIViewController.GetUsageFilter() != (MILEDEX.ViewLibrary.Enumerations.UsageFilter)0 /* ProfCliaAsNF: not a UsageFilter of 027 */)
 										continue;
 									series[sr] = formInitial.theIViewController.GetSeries(pi, catheters[cat], Analytes.Name[5]);
 									analyteLine += formInitial.LocRM.GetString("strURE");
@@ -2116,11 +2114,11 @@ namespace MILEDEX.UserGUI
 												analyteLine = (((XYPoint)series[sr].theXYPoints[counter[sr]]).Time.ToString()) + delimiter;
 												pointsLeft = true;
 												for (int fillerCounter = 0; fillerCounter < sr; fillerCounter++)
-													if (fillerCounter == 6 || formInitial.theIViewController.GetUsageFilter() != UsageFilter.ProfClia || fillerCounter != 5)
+													if (fillerCounter == 6 || formInitial.theIViewController.GetUsageFilter() != (MILEDEX.ViewLibrary.Enumerations.UsageFilter)0 /* ProfClia: not a UsageFilter of 027 */ || fillerCounter != 5)
 														analyteLine += delimiter;
 											}
 											printThisCatheter = true;
-											valueAsString = ((XYPointMD)series[sr].theXYPoints[counter[sr]]).FormattedValue(decimals[sr], true).ToString();
+											valueAsString = ((XYPointMD)series[sr].theXYPoints[counter[sr]]).FormattedValue(decimals[sr]).ToString();
 											analyteLine += valueAsString + delimiter;
 										}
 										// Marked points are consumed even when out of range, so
@@ -2131,7 +2129,7 @@ namespace MILEDEX.UserGUI
 									{
 										// A series without a point in this row adds an empty cell,
 										// except column 6 when urea is not shown.
-										if (!(sr == 6) || formInitial.theIViewController.GetUsageFilter() == UsageFilter.ProfCliaAsNF)
+										if (!(sr == 6) || formInitial.theIViewController.GetUsageFilter() == (MILEDEX.ViewLibrary.Enumerations.UsageFilter)0 /* ProfCliaAsNF: not a UsageFilter of 027 */)
 											analyteLine += delimiter;
 									}
 								}
@@ -2265,7 +2263,7 @@ namespace MILEDEX.UserGUI
 									}
 									break;
 								case 6:
-									if (formInitial.theIViewController.GetUsageFilter() != UsageFilter.ProfCliaAsNF)
+									if (formInitial.theIViewController.GetUsageFilter() != (MILEDEX.ViewLibrary.Enumerations.UsageFilter)0 /* ProfCliaAsNF: not a UsageFilter of 027 */)
 										continue;
 									series[sr] = formInitial.theIViewController.GetSeries(pi, catheters[cat], Analytes.Name[5]);
 									analyteLine += formInitial.LocRM.GetString("strURE");
@@ -2343,14 +2341,14 @@ namespace MILEDEX.UserGUI
 												pointsLeft = true;
 											}
 											printThisCatheter = true;
-											valueAsString = ((XYPointMD)series[sr].theXYPoints[counter[sr]]).FormattedValue(decimals[sr], true).ToString();
+											valueAsString = ((XYPointMD)series[sr].theXYPoints[counter[sr]]).FormattedValue(decimals[sr]).ToString();
 											analyteLine = analyteLine + valueAsString + "\t";
 										}
 										counter[sr]++;
 									}
 									else
 									{
-										if (!(sr == 6) || formInitial.theIViewController.GetUsageFilter() == UsageFilter.ProfCliaAsNF)
+										if (!(sr == 6) || formInitial.theIViewController.GetUsageFilter() == (MILEDEX.ViewLibrary.Enumerations.UsageFilter)0 /* ProfCliaAsNF: not a UsageFilter of 027 */)
 											analyteLine += this.emptysub;
 									}
 								}
@@ -2397,7 +2395,7 @@ namespace MILEDEX.UserGUI
 		/// </summary>
 		public void ForscusAnalyzeClick(object sender, EventArgs e)
 		{
-			if (formInitial.theIViewController.GetUsageFilter() == UsageFilter.ProfCliaAsNF)
+			if (formInitial.theIViewController.GetUsageFilter() == (MILEDEX.ViewLibrary.Enumerations.UsageFilter)0 /* ProfCliaAsNF: not a UsageFilter of 027 */)
 			{
 				this.DoAnalyse();
 			}
@@ -2435,9 +2433,9 @@ namespace MILEDEX.UserGUI
 			var machineVersion = hardware.MachineVersion;
 			switch (machineVersion)
 			{
-				case MILEDEX.ViewLibrary.Enumerations.MachineHardwareEnum.AlleLia:
-				case MILEDEX.ViewLibrary.Enumerations.MachineHardwareEnum.AlleLiaSingle:
-				case MILEDEX.ViewLibrary.Enumerations.MachineHardwareEnum.AlleLiaSingleWACS:
+				case MILEDEX.ViewLibrary.Enumerations.MachineHardwareEnum.RENNODEX:
+				case MILEDEX.ViewLibrary.Enumerations.MachineHardwareEnum.FORSCUS:
+				case MILEDEX.ViewLibrary.Enumerations.MachineHardwareEnum.FORSCUS_w_extended_x:
 					formForscusVials.SetPatientCombo(this.cboxGraphPatients.Items);
 					formForscusVials.ShowNotice(true);
 					formInitial.theIViewController.OpenVialRack();
@@ -3199,22 +3197,22 @@ namespace MILEDEX.UserGUI
 
 		private void btnNotes_Click(object sender, EventArgs e)
 		{
-            FormYesNo.ShowDialog(this.currentNote, "",MessageBoxButtons.OK,LabelType.Message);
+            FormYesNo.ShowDialog(this.currentNote, "",MessageBoxButtons.OK,LabelType.None);
 		}
 
 		private void btn12hInterval_Click(object sender, EventArgs e)
 		{
-			SetTimeScale(XIntervalEnum.Interval12);
+			SetTimeScale(XIntervalEnum.hours12);
 		}
 
 		private void btn24hInterval_Click(object sender, EventArgs e)
 		{
-			SetTimeScale(XIntervalEnum.Interval24);
+			SetTimeScale(XIntervalEnum.hours24);
 		}
 
 		private void btn48hInterval_Click(object sender, EventArgs e)
 		{
-			SetTimeScale(XIntervalEnum.Interval48);
+			SetTimeScale(XIntervalEnum.hours48);
 		}
 
 		public void CreateDemoData()

@@ -1,3 +1,6 @@
+using VialTypeEnum = MILEDEX.ViewLibrary.Enumerations.VialTypeEnum;
+using Analytes = MILEDEX.Common.GUI.Analytes;
+using MILEDEX.Common.GUI;
 using System;
 using System.Threading;
 using System.IO;
@@ -16,7 +19,6 @@ using MILEDEX.ViewLibrary;
 using MILEDEX.ViewLibrary.Interfaces;
 using MILEDEX.ViewLibrary.DataClasses;
 using MILEDEX.ViewLibrary.Enumerations;
-using MILEDEX.Common.Xml;
 
 using MILEDEX.OSAccess;
 
@@ -40,7 +42,7 @@ namespace MILEDEX.UserGUI
     public partial class FormInitial: FormWithTryAction, IView
     {
 		#region Printer vars
-        public static PrintCommands Printer;
+        public static PrintCommands Printer = MILEDEX.Common.GUI.Printer.thePrinter;
 		#endregion Printer vars
 		#region resource vars
 		public System.Resources.ResourceManager LocRM;
@@ -103,8 +105,8 @@ namespace MILEDEX.UserGUI
         #endregion GUI declarations
 
         #region Interface implementations
-        private const string START_WRAPPER_FILENAME_DEST = @"C:\MDIA\MCU\MILEDEXExtStartWrapper.dat";
-        private const string STOP_WRAPPER_FILENAME_DEST = @"C:\MDIA\MCU\MILEDEXExtStopWrapper.dat";
+        private const string START_WRAPPER_FILENAME_DEST = @"C:\PELNOVIK\MCU\MILEDEXExtStartWrapper.dat";
+        private const string STOP_WRAPPER_FILENAME_DEST = @"C:\PELNOVIK\MCU\MILEDEXExtStopWrapper.dat";
         private string START_WRAPPER_FILENAME_SOURCE = "MILEDEXExtStartWrapper.dat";
         private string STOP_WRAPPER_FILENAME_SOURCE = "MILEDEXExtStopWrapper.dat";
         #endregion Interface implementations
@@ -129,14 +131,14 @@ namespace MILEDEX.UserGUI
         }
 
         /// <summary>
-        /// A network store that is not in use falls through to C:\MDIA.
+        /// A network store that is not in use falls through to C:\PELNOVIK.
         /// </summary>
         internal static string GetStoragePathRoot(XMLSource xmlSource)
         {
             switch (xmlSource)
             {
                 case XMLSource.SDCard:
-                    return @"C:\MDIA\SDMEMORY\";
+                    return @"C:\PELNOVIK\SDMEMORY\";
 
                 case XMLSource.USB:
                     return CommonConstants.USB_STORE;
@@ -149,7 +151,7 @@ namespace MILEDEX.UserGUI
                     break;
             }
 
-            return @"C:\MDIA";
+            return @"C:\PELNOVIK";
         }
 
         internal static string GetStoragePath(XMLSource xmlSource)
@@ -166,7 +168,7 @@ namespace MILEDEX.UserGUI
                     return GetStoragePath(PatientDataDeviceEnum.Network, false);
 
                 default:
-                    return @"C:\MDIA";
+                    return @"C:\PELNOVIK";
             }
         }
 
@@ -181,7 +183,7 @@ namespace MILEDEX.UserGUI
             switch (dataDevice)
             {
                 case PatientDataDeviceEnum.Network:
-                    result = Path.Combine(Path.Combine(RennodexParameters.NetworkStore, "AlleLia"),RennodexParameters.formInitial.theIViewController.GetSerialNo());
+                    result = Path.Combine(Path.Combine(RennodexParameters.NetworkStore, "AlleLia"),RennodexParameters.theIViewController.GetSerialNo());
                     if (includeBackupFolder)
                         result = Path.Combine(result, "BACKUP\\");
                     // Failure to create a network folder is shown in a dialog, while failures on
@@ -199,7 +201,7 @@ namespace MILEDEX.UserGUI
                     break;
 
                 case PatientDataDeviceEnum.USB:
-                    result = Path.Combine(Path.Combine(CommonConstants.USB_STORE, "AlleLia"), RennodexParameters.formInitial.theIViewController.GetSerialNo());
+                    result = Path.Combine(Path.Combine(CommonConstants.USB_STORE, "AlleLia"), RennodexParameters.theIViewController.GetSerialNo());
                     if (includeBackupFolder)
                         result = Path.Combine(result, "BACKUP\\");
                     if (Directory.Exists(CommonConstants.USB_STORE))
@@ -208,10 +210,10 @@ namespace MILEDEX.UserGUI
                     break;
 
                 case PatientDataDeviceEnum.SDCard:
-                    result = @"C:\MDIA\SDMEMORY\";
+                    result = @"C:\PELNOVIK\SDMEMORY\";
                     if (includeBackupFolder)
                         result = Path.Combine(result, "BACKUP\\");
-                    if (Directory.Exists(@"C:\MDIA\SDMEMORY\"))
+                    if (Directory.Exists(@"C:\PELNOVIK\SDMEMORY\"))
                         if (!Directory.Exists(result))
                             Directory.CreateDirectory(result);
                     break;
@@ -225,7 +227,7 @@ namespace MILEDEX.UserGUI
             // Only Yes returns true. No or Cancel mean do not print.
             if (RennodexParameters.PrinterAskBeforePrinting)
             {
-                if (FormYesNo.ShowDialog(LocRM.GetString("strReallyPrint"), "", MessageBoxButtons.YesNoCancel, LabelType.Question) == DialogResult.Yes)
+                if (FormYesNo.ShowDialog(LocRM.GetString("strReallyPrint"), "", MessageBoxButtons.YesNoCancel, LabelType.QuestionMark) == DialogResult.Yes)
                     return true;
                 else
                     return false;
@@ -285,11 +287,6 @@ namespace MILEDEX.UserGUI
         }
 
         private bool _enableXMLScanning = true;
-        public FormScreenSaver theScreenSaver
-        {
-            get { return _theScreenSaver; }
-            set { _theScreenSaver = value; }
-        }
         
         public void ViewCLIALog()
         {
@@ -715,8 +712,11 @@ namespace MILEDEX.UserGUI
             // disable this form.
             Enabled = false;
 
-            // Put Form instances in RennodexParameters
-            RennodexParameters.formInitial = this;
+            // RennodexParameters (024) reaches the forms through its events
+            RennodexParameters.OnGraphDisplayChanged += delegate { formGraphs.Invalidate(); };
+            RennodexParameters.OnParametersRead += delegate { formRennodexParameters.PrepareFields(true); };
+            RennodexParameters.OnCatheterAdded += delegate { formRennodexParameters.FixComboBoxCatheters(true); };
+            RennodexParameters.OnUnitRead += FormRennodexParameters.UpdateGlucoseUnitForCLIA;
             theCalibrator = LocRM.GetString(OS_Access.GetStrCalibrator());
 
             try
@@ -745,7 +745,7 @@ namespace MILEDEX.UserGUI
             finally
             {
                 // RennodexParameters must exist before ReadXML and before any setting below is read.
-                RennodexParameters.GetUniqueInstance(GetCatheterLocationsSorted(), this);
+                RennodexParameters.GetUniqueInstance(GetCatheterLocationsSorted(), theIViewController);
 
                 // Update to reflect content of in SMC Rennodex.xml.
                 try
@@ -794,11 +794,11 @@ namespace MILEDEX.UserGUI
                         break;
 
                     case "ETH":
-                        theIViewController.SetVialType(VialTypeEnum.Ethanol);
+                        theIViewController.SetVialType(VialTypeEnum.ETH);
                         break;
 
                     case "MicroVial":
-                        theIViewController.SetVialType(VialTypeEnum.MicroVial);
+                        theIViewController.SetVialType(VialTypeEnum.Microvial);
                         break;
                 }
 
@@ -884,7 +884,7 @@ namespace MILEDEX.UserGUI
             this.btnStart.BackColor = System.Drawing.Color.Silver;
             this.btnStart.BackColorControl = null;
             this.btnStart.Blink = 0;
-            this.btnStart.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.RectButton;
+            this.btnStart.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             resources.ApplyResources(this.btnStart, "btnStart");
             this.btnStart.LastControl = null;
             this.btnStart.MultipleLines = false;
@@ -894,7 +894,7 @@ namespace MILEDEX.UserGUI
             this.btnStart.PressedImage = ((System.Drawing.Image)(resources.GetObject("btnStart.PressedImage")));
             this.btnStart.RepeatKey = false;
             this.btnStart.Transparent = true;
-            this.btnStart.Type = MILEDEX.WinCEControls.KeyType.Start;
+            this.btnStart.Type = MILEDEX.WinCEControls.KeyType.Normal;
             this.btnStart.Click += new System.EventHandler(this.btnStart_Click);
             // 
             // labelNG
@@ -1055,22 +1055,22 @@ namespace MILEDEX.UserGUI
         private void SetAutoControlStatus(string anAnalyte, AutoControlStatusEnum status)
         {
             int i = GetReagentOrder(anAnalyte);
-            ReagentVialStatus rvs = formStatus.FindReagentIndicator(EnumReagentType.AutoControlLow);
-            ReagentIndicator rIndicator = formCassetteCode.GetReagentIndicator(EnumReagentType.AutoControlLow);
+            ReagentVialStatus rvs = formStatus.FindReagentIndicator(EnumReagentType.ControlLow);
+            ReagentIndicator rIndicator = formCassetteCode.GetReagentIndicator(EnumReagentType.ControlLow);
             if (rvs != null)
                 rvs.ACStatus[i] = status;
             if (rIndicator != null)
                 rIndicator.ACStatus[i] = status;
 
-            rvs = formStatus.FindReagentIndicator(EnumReagentType.AutoControlMedium);
-            rIndicator = formCassetteCode.GetReagentIndicator(EnumReagentType.AutoControlMedium);
+            rvs = formStatus.FindReagentIndicator(EnumReagentType.ControlNormal);
+            rIndicator = formCassetteCode.GetReagentIndicator(EnumReagentType.ControlNormal);
             if (rvs != null)
                 rvs.ACStatus[i] = status;
             if (rIndicator != null)
                 rIndicator.ACStatus[i] = status;
 
-            rvs = formStatus.FindReagentIndicator(EnumReagentType.AutoControlHigh);
-            rIndicator = formCassetteCode.GetReagentIndicator(EnumReagentType.AutoControlHigh);
+            rvs = formStatus.FindReagentIndicator(EnumReagentType.ControlElevated);
+            rIndicator = formCassetteCode.GetReagentIndicator(EnumReagentType.ControlElevated);
             if (rvs != null)
                 rvs.ACStatus[i] = status;
             if (rIndicator != null)
@@ -1157,7 +1157,7 @@ namespace MILEDEX.UserGUI
                 {
                     if (LastRunInfo[c] is CellTemperatureRI)
                     {
-                        if (!(((LastRunInfo[c] as CellTemperatureRI).CellState).Equals(CellTemperatureRI.CellTemperatureState.Normal)))
+                        if (!(((LastRunInfo[c] as CellTemperatureRI).CellState).Equals(CellTemperatureRI.CellTemperatureState.tsOk)))
                         {
                             result = true;
                         }
@@ -1197,9 +1197,9 @@ namespace MILEDEX.UserGUI
                 VialStatus vsBatch = formStatus.FindVialStatus(batchVial);
                 if (vsBatch != null)
                     if (vsBatch.BatchVial)
-                        if (vsBatch.Status == VialStatusEnum.CheckMeDataAcquisition)
+                        if (vsBatch.Status == VialStatusEnum.Analysing)
                             return true;
-                        else if (vsBatch.Status == VialStatusEnum.CheckMeExtraction)
+                        else if (vsBatch.Status == VialStatusEnum.Analysing)
                             return true;
             }
             return false;
@@ -1226,7 +1226,6 @@ namespace MILEDEX.UserGUI
         private Form theMsgWindow;
         private CLIAIsActive _CLIAIsActive;
         public CLIAControls CLIAControls;
-        public FormSelectOverridenSensors formSelectOverridenSensors;
         public bool AutomaticPrintoutAllowed;
         public string PATIENT_DATA_DIR;
         public string PATIENT_DATA_DEVICE;
@@ -1246,7 +1245,6 @@ namespace MILEDEX.UserGUI
         public string MeasurementCellIdentity;
         public string CannulaType;
         public bool BrightnessControlNotWorking;
-        private FormScreenSaver _theScreenSaver;
         public IViewController theIViewController;
         private bool _settingTransportMode;
         private bool _cancellingTransportMode;
@@ -2004,21 +2002,21 @@ namespace MILEDEX.UserGUI
             {
                 try
                 {
-                    File.Copy(PATIENT_DATA_DEVICE + fileName, Path.Combine(@"C:\MDIA", fileName), true);
+                    File.Copy(PATIENT_DATA_DEVICE + fileName, Path.Combine(@"C:\PELNOVIK", fileName), true);
                 }
                 catch { }
             }
 
-            if (File.Exists(Path.Combine(@"C:\MDIA", fileName)))
+            if (File.Exists(Path.Combine(@"C:\PELNOVIK", fileName)))
             {
-                designator = ReadFileToEnd(Path.Combine(@"C:\MDIA", fileName));
+                designator = ReadFileToEnd(Path.Combine(@"C:\PELNOVIK", fileName));
             }
             else
             {
                 // Store default variable to file
                 try
                 {
-                    using (StreamWriter sw = new StreamWriter(Path.Combine(@"C:\MDIA", fileName)))
+                    using (StreamWriter sw = new StreamWriter(Path.Combine(@"C:\PELNOVIK", fileName)))
                     {
                         sw.Write(designator);
                     }
@@ -2099,8 +2097,8 @@ namespace MILEDEX.UserGUI
 
             USBStoreSearch();
             PATIENT_DATA_DEVICE_USB = CommonConstants.USB_STORE;
-            PATIENT_DATA_DEVICE_SDMEM = @"C:\MDIA\SDMEMORY\";
-            DefaultReagentPositions.GetUniqueInstance(!(theIViewController.GetUsageFilter().Equals(UsageFilter.University)));
+            PATIENT_DATA_DEVICE_SDMEM = @"C:\PELNOVIK\SDMEMORY\";
+            DefaultReagentPositions.GetUniqueInstance(!(theIViewController.GetUsageFilter().Equals((MILEDEX.ViewLibrary.Enumerations.UsageFilter)0 /* University: not a UsageFilter of 027 */)));
 
             formStatus.SetUsage(RennodexParameters.CLIAEnabled);
             
@@ -2129,7 +2127,7 @@ namespace MILEDEX.UserGUI
             #region CLIARefresh
             OSAccess.CLIA.UpdateNominalControlLevels();
             SetReagentLots();
-            theIViewController.RefreshCalibratorTypes(@"C:\MDIA\MCU\CLIA\NominalControlLevels.ini");
+            theIViewController.RefreshCalibratorTypes(@"C:\PELNOVIK\MCU\CLIA\NominalControlLevels.ini");
             theIViewController.UpdateLowControlsConstraint();
             theIViewController.UpdateNormalControlsConstraint();
             theIViewController.UpdateElevatedControlsConstraint();
@@ -2210,7 +2208,7 @@ namespace MILEDEX.UserGUI
             if (Directory.Exists(PATIENT_DATA_DEVICE_USB))
             {
                 USBIsPresent = true;
-                deviceType = ExternalMedia.USB;
+                deviceType = ExternalMedia.USBMemory;
                 result = PATIENT_DATA_DEVICE_USB;
             }
             else
@@ -2284,7 +2282,7 @@ namespace MILEDEX.UserGUI
                 }
                 if (networkOK)
                 {
-                    formStatus.SetExternalMedia(ExternalMedia.NetworkPresent);
+                    formStatus.SetExternalMedia(ExternalMedia.NetworkStore);
 
                     // A successful probe restarts the 15-second clock. If the store was off, it is
                     // switched back on and the user is told once.
@@ -2300,7 +2298,7 @@ namespace MILEDEX.UserGUI
                 }
 
                 // Continue if there has been no network provided.
-                formStatus.SetExternalMedia(ExternalMedia.NetworkAbsent);
+                formStatus.SetExternalMedia(ExternalMedia.NetworkStoreNotOnline);
                 // The network store is switched off, with one dialog, only once it has been
                 // unreachable for more than 15 seconds since the last success or start.
                 if (ts.TotalSeconds > 15 * 1)
@@ -2490,7 +2488,7 @@ namespace MILEDEX.UserGUI
             {
                 if (RennodexParameters.SendDataToHost)
                 {
-                    if (RennodexParameters.Protocol == ExportProtocolEnum.XML2)
+                    if (RennodexParameters.Protocol == ExportProtocolEnum.XML)
                     {
                         TryToCopyWrapperFiles();
                     }
@@ -2775,8 +2773,8 @@ namespace MILEDEX.UserGUI
         /// </summary>
         internal void CLIAUpdate(int wParam, int lParam)
         {
-            ReagentVialStatus lowRvs = formStatus.FindReagentIndicator(EnumReagentType.AutoControlLow);
-            ReagentIndicator lowRi = formCassetteCode.GetReagentIndicator(EnumReagentType.AutoControlLow);
+            ReagentVialStatus lowRvs = formStatus.FindReagentIndicator(EnumReagentType.ControlLow);
+            ReagentIndicator lowRi = formCassetteCode.GetReagentIndicator(EnumReagentType.ControlLow);
             // A level is skipped entirely unless both its status indicator and its cassette
             // indicator exist.
             if (lowRvs != null && lowRi != null)
@@ -2807,8 +2805,8 @@ namespace MILEDEX.UserGUI
                     UpdateAutoControls(lowRvs, lowRi, AutoControlStatusEnum.Bad, "Glutamate", "AutoControlLow");
             }
 
-            ReagentVialStatus normRvs = formStatus.FindReagentIndicator(EnumReagentType.AutoControlMedium);
-            ReagentIndicator normRi = formCassetteCode.GetReagentIndicator(EnumReagentType.AutoControlMedium);
+            ReagentVialStatus normRvs = formStatus.FindReagentIndicator(EnumReagentType.ControlNormal);
+            ReagentIndicator normRi = formCassetteCode.GetReagentIndicator(EnumReagentType.ControlNormal);
             if (normRvs != null && normRi != null)
             {
                 if ((wParam & 256).Equals(256))
@@ -2837,8 +2835,8 @@ namespace MILEDEX.UserGUI
                     UpdateAutoControls(normRvs, normRi, AutoControlStatusEnum.Bad, "Glutamate", "AutoControlMedium");
             }
 
-            ReagentVialStatus higRvs = formStatus.FindReagentIndicator(EnumReagentType.AutoControlHigh);
-            ReagentIndicator higRi = formCassetteCode.GetReagentIndicator(EnumReagentType.AutoControlHigh);
+            ReagentVialStatus higRvs = formStatus.FindReagentIndicator(EnumReagentType.ControlElevated);
+            ReagentIndicator higRi = formCassetteCode.GetReagentIndicator(EnumReagentType.ControlElevated);
             if (higRvs != null && higRi != null)
             {
                 if ((wParam & 65536).Equals(65536))

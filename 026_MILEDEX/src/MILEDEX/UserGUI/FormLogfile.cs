@@ -1,3 +1,4 @@
+using ViewServiceLog;
 using System;
 using System.Drawing;
 using System.Collections;
@@ -7,10 +8,6 @@ using System.Windows.Forms;
 using MILEDEX.Common;
 using MILEDEX.WinCEControls;
 using MILEDEX.OSAccess;
-using MILEDEX.Core;
-using MILEDEX.GUI;
-using MILEDEX.Xml;
-using MILEDEX.GUI.Common;
 
 namespace MILEDEX.UserGUI
 {
@@ -116,7 +113,7 @@ namespace MILEDEX.UserGUI
 			this.coloredButtonPrint.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(153)))), ((int)(((byte)(204)))), ((int)(((byte)(153)))));
 			this.coloredButtonPrint.BackColorControl = null;
 			this.coloredButtonPrint.Blink = 0;
-			this.coloredButtonPrint.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Picture;
+			this.coloredButtonPrint.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			resources.ApplyResources(this.coloredButtonPrint, "coloredButtonPrint");
 			this.coloredButtonPrint.LastControl = null;
 			this.coloredButtonPrint.MultipleLines = false;
@@ -126,7 +123,7 @@ namespace MILEDEX.UserGUI
 			this.coloredButtonPrint.PressedImage = ((System.Drawing.Image)(resources.GetObject("coloredButtonPrint.PressedImage")));
 			this.coloredButtonPrint.RepeatKey = false;
 			this.coloredButtonPrint.Transparent = true;
-			this.coloredButtonPrint.Type = MILEDEX.WinCEControls.KeyType.ScreenHandling;
+			this.coloredButtonPrint.Type = MILEDEX.WinCEControls.KeyType.Normal;
 			this.coloredButtonPrint.Click += new System.EventHandler(this.coloredButtonPrint_Click);
 			// 
 			// coloredButtonOK
@@ -134,7 +131,7 @@ namespace MILEDEX.UserGUI
 			this.coloredButtonOK.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(153)))), ((int)(((byte)(204)))), ((int)(((byte)(153)))));
 			this.coloredButtonOK.BackColorControl = null;
 			this.coloredButtonOK.Blink = 0;
-			this.coloredButtonOK.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Picture;
+			this.coloredButtonOK.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			resources.ApplyResources(this.coloredButtonOK, "coloredButtonOK");
 			this.coloredButtonOK.LastControl = null;
 			this.coloredButtonOK.MultipleLines = false;
@@ -144,7 +141,7 @@ namespace MILEDEX.UserGUI
 			this.coloredButtonOK.PressedImage = ((System.Drawing.Image)(resources.GetObject("coloredButtonOK.PressedImage")));
 			this.coloredButtonOK.RepeatKey = false;
 			this.coloredButtonOK.Transparent = true;
-			this.coloredButtonOK.Type = MILEDEX.WinCEControls.KeyType.ActionToControl;
+			this.coloredButtonOK.Type = MILEDEX.WinCEControls.KeyType.OK;
 			this.coloredButtonOK.Click += new System.EventHandler(this.coloredButtonOK_Click);
 			// 
 			// transparentLabel1
@@ -164,7 +161,7 @@ namespace MILEDEX.UserGUI
 			this.btnClear.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(153)))), ((int)(((byte)(204)))), ((int)(((byte)(153)))));
 			this.btnClear.BackColorControl = null;
 			this.btnClear.Blink = 0;
-			this.btnClear.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Picture;
+			this.btnClear.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			resources.ApplyResources(this.btnClear, "btnClear");
 			this.btnClear.LastControl = null;
 			this.btnClear.MultipleLines = false;
@@ -174,7 +171,7 @@ namespace MILEDEX.UserGUI
 			this.btnClear.PressedImage = ((System.Drawing.Image)(resources.GetObject("btnClear.PressedImage")));
 			this.btnClear.RepeatKey = false;
 			this.btnClear.Transparent = true;
-			this.btnClear.Type = MILEDEX.WinCEControls.KeyType.ScreenHandling;
+			this.btnClear.Type = MILEDEX.WinCEControls.KeyType.Normal;
 			this.btnClear.Click += new System.EventHandler(this.btnClear_Click);
 			// 
 			// cbIncludeCalibrations
@@ -213,7 +210,7 @@ namespace MILEDEX.UserGUI
 			this.btnUpdate.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(153)))), ((int)(((byte)(204)))), ((int)(((byte)(153)))));
 			this.btnUpdate.BackColorControl = null;
 			this.btnUpdate.Blink = 0;
-			this.btnUpdate.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Picture;
+			this.btnUpdate.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			resources.ApplyResources(this.btnUpdate, "btnUpdate");
 			this.btnUpdate.LastControl = null;
 			this.btnUpdate.MultipleLines = false;
@@ -223,7 +220,7 @@ namespace MILEDEX.UserGUI
 			this.btnUpdate.PressedImage = ((System.Drawing.Image)(resources.GetObject("btnUpdate.PressedImage")));
 			this.btnUpdate.RepeatKey = false;
 			this.btnUpdate.Transparent = true;
-			this.btnUpdate.Type = MILEDEX.WinCEControls.KeyType.ScreenHandling;
+			this.btnUpdate.Type = MILEDEX.WinCEControls.KeyType.Normal;
 			this.btnUpdate.Click += new System.EventHandler(this.btnUpdate_Click);
 			// 
 			// lbLogfile
@@ -233,7 +230,7 @@ namespace MILEDEX.UserGUI
 			this.lbLogfile.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
 			resources.ApplyResources(this.lbLogfile, "lbLogfile");
 			this.lbLogfile.ForeColor = System.Drawing.Color.Black;
-			this.lbLogfile.Indicator = MILEDEX.WinCEControls.IndicatorEnum.IndicatorLine;
+			this.lbLogfile.Indicator = MILEDEX.WinCEControls.IndicatorEnum.None;
 			this.lbLogfile.InhibitIndexChangeDelegate = false;
 			this.lbLogfile.LoosingFocus = false;
 			this.lbLogfile.MarkedIndex = -1;

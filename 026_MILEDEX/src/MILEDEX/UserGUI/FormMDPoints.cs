@@ -120,7 +120,7 @@ namespace MILEDEX.UserGUI
 			this.btnOK.BackColor = System.Drawing.Color.FromArgb(((System.Byte)(153)), ((System.Byte)(204)), ((System.Byte)(153)));
 			this.btnOK.BackColorControl = null;
 			this.btnOK.Blink = 0;
-			this.btnOK.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Gel;
+			this.btnOK.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			resources.ApplyResources(this.btnOK, "btnOK");
 			this.btnOK.LastControl = null;
 			this.btnOK.MultipleLines = false;
@@ -130,7 +130,7 @@ namespace MILEDEX.UserGUI
 			this.btnOK.PressedImage = ((System.Drawing.Image)(resources.GetObject("btnOK.PressedImage")));
 			this.btnOK.RepeatKey = false;
 			this.btnOK.Transparent = true;
-			this.btnOK.Type = MILEDEX.WinCEControls.KeyType.RightArrow;
+			this.btnOK.Type = MILEDEX.WinCEControls.KeyType.OK;
 			this.btnOK.Click += new System.EventHandler(this.btnOK_Click);
 			// 
 			// cbApplyToVials
@@ -156,7 +156,7 @@ namespace MILEDEX.UserGUI
 			this.btnCancel.BackColor = System.Drawing.Color.FromArgb(((System.Byte)(153)), ((System.Byte)(204)), ((System.Byte)(153)));
 			this.btnCancel.BackColorControl = null;
 			this.btnCancel.Blink = 0;
-			this.btnCancel.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Gel;
+			this.btnCancel.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			resources.ApplyResources(this.btnCancel, "btnCancel");
 			this.btnCancel.LastControl = null;
 			this.btnCancel.MultipleLines = false;
@@ -166,7 +166,7 @@ namespace MILEDEX.UserGUI
 			this.btnCancel.PressedImage = ((System.Drawing.Image)(resources.GetObject("btnCancel.PressedImage")));
 			this.btnCancel.RepeatKey = false;
 			this.btnCancel.Transparent = true;
-			this.btnCancel.Type = MILEDEX.WinCEControls.KeyType.LeftArrow;
+			this.btnCancel.Type = MILEDEX.WinCEControls.KeyType.Cancel;
 			this.btnCancel.Click += new System.EventHandler(this.btnCancel_Click);
 			// 
 			// lbMDPoints

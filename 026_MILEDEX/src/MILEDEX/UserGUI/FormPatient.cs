@@ -1,3 +1,4 @@
+using MILEDEX.Common.GUI;
 namespace MILEDEX.UserGUI
 {
 	using System;
@@ -7,16 +8,12 @@ namespace MILEDEX.UserGUI
 	using System.Windows.Forms;
 	using MILEDEX.Common;
 	using Data;
-    using MILEDEX.ViewLibrary.Common;
     using System.Xml;
     using System.IO;
     using WinCEControls;
     using StatusBar_FORSCUS;
-    using Common_FORSCUS;
-    using ViewLib_FORSCUS;
     using MILEDEX.ViewLibrary.Enumerations;
     using MILEDEX.WinCEControls;
-    using ViewLib_FORSCUS.FormularyClasses;
 
 
     public class FormPatient : FormWithTryAction, IForscusForms
@@ -30,7 +27,7 @@ namespace MILEDEX.UserGUI
         private FormInitial formInitial;
         private FenmeLia.ComboBoxMH ComboBoxForSIPactions;
         private string defaultCatheterForSIPactions;
-        private const string STORAGE_DEVICE = @"C:\MDIA";
+        private const string STORAGE_DEVICE = @"C:\PELNOVIK";
         private const string LAST_SETTINGS_FILE = "LastSettings.xml";
         public const int MAX_NR_OF_PATIENTS = 8;
         /// <summary>
@@ -473,7 +470,7 @@ namespace MILEDEX.UserGUI
             // 
             // transparentPanel1
             // 
-            this.transparentPanel1.Frame = MILEDEX.WinCEControls.FrameType.Smaller;
+            this.transparentPanel1.Frame = MILEDEX.WinCEControls.FrameType.Box;
             this.transparentPanel1.Framed = true;
             resources.ApplyResources(this.transparentPanel1, "transparentPanel1");
             this.transparentPanel1.Name = "transparentPanel1";
@@ -517,12 +514,12 @@ namespace MILEDEX.UserGUI
             this.textBoxFirstPosition1.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
             this.textBoxFirstPosition1.DownArrow = false;
             resources.ApplyResources(this.textBoxFirstPosition1, "textBoxFirstPosition1");
-            this.textBoxFirstPosition1.Indicator = MILEDEX.WinCEControls.IndicatorEnum.Round;
+            this.textBoxFirstPosition1.Indicator = MILEDEX.WinCEControls.IndicatorEnum.Circle;
             this.textBoxFirstPosition1.IndicatorNumber = 1;
             this.textBoxFirstPosition1.Name = "textBoxFirstPosition1";
             this.textBoxFirstPosition1.PatientPosition = 1;
             this.textBoxFirstPosition1.TabStop = false;
-            this.textBoxFirstPosition1.TextAlign = MILEDEX.WinCEControls.TextAlignExtended.Center;
+            this.textBoxFirstPosition1.TextAlign = MILEDEX.WinCEControls.TextAlignExtended.MiddleCenter;
             // 
             // textBoxFirstPosition2
             // 
@@ -531,12 +528,12 @@ namespace MILEDEX.UserGUI
             this.textBoxFirstPosition2.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
             this.textBoxFirstPosition2.DownArrow = false;
             resources.ApplyResources(this.textBoxFirstPosition2, "textBoxFirstPosition2");
-            this.textBoxFirstPosition2.Indicator = MILEDEX.WinCEControls.IndicatorEnum.Round;
+            this.textBoxFirstPosition2.Indicator = MILEDEX.WinCEControls.IndicatorEnum.Circle;
             this.textBoxFirstPosition2.IndicatorNumber = 2;
             this.textBoxFirstPosition2.Name = "textBoxFirstPosition2";
             this.textBoxFirstPosition2.PatientPosition = 1;
             this.textBoxFirstPosition2.TabStop = false;
-            this.textBoxFirstPosition2.TextAlign = MILEDEX.WinCEControls.TextAlignExtended.Center;
+            this.textBoxFirstPosition2.TextAlign = MILEDEX.WinCEControls.TextAlignExtended.MiddleCenter;
             // 
             // textBoxFirstPosition3
             // 
@@ -545,12 +542,12 @@ namespace MILEDEX.UserGUI
             this.textBoxFirstPosition3.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
             this.textBoxFirstPosition3.DownArrow = false;
             resources.ApplyResources(this.textBoxFirstPosition3, "textBoxFirstPosition3");
-            this.textBoxFirstPosition3.Indicator = MILEDEX.WinCEControls.IndicatorEnum.Round;
+            this.textBoxFirstPosition3.Indicator = MILEDEX.WinCEControls.IndicatorEnum.Circle;
             this.textBoxFirstPosition3.IndicatorNumber = 3;
             this.textBoxFirstPosition3.Name = "textBoxFirstPosition3";
             this.textBoxFirstPosition3.PatientPosition = 1;
             this.textBoxFirstPosition3.TabStop = false;
-            this.textBoxFirstPosition3.TextAlign = MILEDEX.WinCEControls.TextAlignExtended.Center;
+            this.textBoxFirstPosition3.TextAlign = MILEDEX.WinCEControls.TextAlignExtended.MiddleCenter;
             // 
             // textBoxFirstPosition4
             // 
@@ -559,12 +556,12 @@ namespace MILEDEX.UserGUI
             this.textBoxFirstPosition4.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
             this.textBoxFirstPosition4.DownArrow = false;
             resources.ApplyResources(this.textBoxFirstPosition4, "textBoxFirstPosition4");
-            this.textBoxFirstPosition4.Indicator = MILEDEX.WinCEControls.IndicatorEnum.Round;
+            this.textBoxFirstPosition4.Indicator = MILEDEX.WinCEControls.IndicatorEnum.Circle;
             this.textBoxFirstPosition4.IndicatorNumber = 4;
             this.textBoxFirstPosition4.Name = "textBoxFirstPosition4";
             this.textBoxFirstPosition4.PatientPosition = 999;
             this.textBoxFirstPosition4.TabStop = false;
-            this.textBoxFirstPosition4.TextAlign = MILEDEX.WinCEControls.TextAlignExtended.Center;
+            this.textBoxFirstPosition4.TextAlign = MILEDEX.WinCEControls.TextAlignExtended.MiddleCenter;
             // 
             // myScrollbar1
             // 
@@ -583,7 +580,7 @@ namespace MILEDEX.UserGUI
             // 
             // pnlClearPosition
             // 
-            this.pnlClearPosition.Frame = MILEDEX.WinCEControls.FrameType.Smaller;
+            this.pnlClearPosition.Frame = MILEDEX.WinCEControls.FrameType.Box;
             this.pnlClearPosition.Framed = true;
             resources.ApplyResources(this.pnlClearPosition, "pnlClearPosition");
             this.pnlClearPosition.Name = "pnlClearPosition";
@@ -615,7 +612,7 @@ namespace MILEDEX.UserGUI
             resources.ApplyResources(this.comboBoxPatientContainers, "comboBoxPatientContainers");
             this.comboBoxPatientContainers.ForeColor = System.Drawing.SystemColors.WindowText;
             this.comboBoxPatientContainers.FormattingEnabled = true;
-            this.comboBoxPatientContainers.Indicator = MILEDEX.WinCEControls.IndicatorEnum.Round;
+            this.comboBoxPatientContainers.Indicator = MILEDEX.WinCEControls.IndicatorEnum.Circle;
             this.comboBoxPatientContainers.Items.AddRange(new object[] {
             resources.GetString("comboBoxPatientContainers.Items"),
             resources.GetString("comboBoxPatientContainers.Items1"),
@@ -1570,7 +1567,7 @@ namespace MILEDEX.UserGUI
             this.ShowPositionsAndLabels(1);
             this.SetCatheterCombos(1);
             if (formInitial.theIViewController.GetHardware().MachineVersion !=
-                MachineHardwareEnum.XE100)
+                MachineHardwareEnum.FORSCUS)
             {
                 // The small scrollbar is used only on XE100 machines.
                 this.myScrollbar1.Visible = false;
@@ -1666,7 +1663,7 @@ namespace MILEDEX.UserGUI
                 {
                     formInitial.theIViewController.SavePatientAdmissionsToFiles(
                         allAdmissions,
-                        Path.Combine(@"C:\MDIA\SDMEMORY\", "Data"),
+                        Path.Combine(@"C:\PELNOVIK\SDMEMORY\", "Data"),
                         false);
                 }
                 catch (System.Exception theException)
@@ -1980,7 +1977,7 @@ namespace MILEDEX.UserGUI
                     string filePath = "";
                     if (fromSDCard)
                     {
-                        filePath = Path.Combine(@"C:\MDIA\SDMEMORY\", LAST_SETTINGS_FILE);
+                        filePath = Path.Combine(@"C:\PELNOVIK\SDMEMORY\", LAST_SETTINGS_FILE);
                     }
                     else
                     {
@@ -2329,7 +2326,7 @@ namespace MILEDEX.UserGUI
             string filePath = "";
             if (toSDCard)
             {
-                filePath = Path.Combine(@"C:\MDIA\SDMEMORY\", LAST_SETTINGS_FILE);
+                filePath = Path.Combine(@"C:\PELNOVIK\SDMEMORY\", LAST_SETTINGS_FILE);
             }
             else
             {
@@ -2459,12 +2456,12 @@ namespace MILEDEX.UserGUI
 
         public bool SettingsFileExistsOnSDCard()
         {
-            string filePath = Path.Combine(@"C:\MDIA\SDMEMORY\", LAST_SETTINGS_FILE);
+            string filePath = Path.Combine(@"C:\PELNOVIK\SDMEMORY\", LAST_SETTINGS_FILE);
             return File.Exists(filePath);
         }
         public bool SDCardIsPresent()
         {
-            return Directory.Exists(@"C:\MDIA\SDMEMORY\");
+            return Directory.Exists(@"C:\PELNOVIK\SDMEMORY\");
         }
 
         private void FormPatient_LostFocus(object sender, System.EventArgs e)
@@ -2614,7 +2611,7 @@ namespace MILEDEX.UserGUI
             if (forceChange)
             {
                 if (formInitial.theIViewController.GetHardware().MachineVersion ==
-                    MachineHardwareEnum.XE100)
+                    MachineHardwareEnum.FORSCUS)
                 {
                     this.FirstDisplayedPosition =
                         this.FindFirstPositionForPatient(this.comboBoxPatientContainers.SelectedIndex + 1);

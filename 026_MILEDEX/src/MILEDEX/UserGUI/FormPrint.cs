@@ -1,3 +1,4 @@
+using MILEDEX.Common.GUI;
 namespace MILEDEX.UserGUI
 {
 	using System;
@@ -146,7 +147,7 @@ namespace MILEDEX.UserGUI
             this.coloredButtonPrint.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(153)))), ((int)(((byte)(204)))), ((int)(((byte)(153)))));
             this.coloredButtonPrint.BackColorControl = null;
             this.coloredButtonPrint.Blink = 0;
-            this.coloredButtonPrint.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.ButtonI;
+            this.coloredButtonPrint.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             resources.ApplyResources(this.coloredButtonPrint, "coloredButtonPrint");
             this.coloredButtonPrint.LastControl = null;
             this.coloredButtonPrint.MultipleLines = false;
@@ -156,7 +157,7 @@ namespace MILEDEX.UserGUI
             this.coloredButtonPrint.PressedImage = ((System.Drawing.Image)(resources.GetObject("coloredButtonPrint.PressedImage")));
             this.coloredButtonPrint.RepeatKey = false;
             this.coloredButtonPrint.Transparent = true;
-            this.coloredButtonPrint.Type = MILEDEX.WinCEControls.KeyType.Continue;
+            this.coloredButtonPrint.Type = MILEDEX.WinCEControls.KeyType.Normal;
             this.coloredButtonPrint.Click += new System.EventHandler(this.coloredButtonPrint_Click);
             // 
             // lblHeader
@@ -176,7 +177,7 @@ namespace MILEDEX.UserGUI
             this.coloredButtonOK.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(153)))), ((int)(((byte)(204)))), ((int)(((byte)(153)))));
             this.coloredButtonOK.BackColorControl = null;
             this.coloredButtonOK.Blink = 0;
-            this.coloredButtonOK.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.ButtonI;
+            this.coloredButtonOK.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             resources.ApplyResources(this.coloredButtonOK, "coloredButtonOK");
             this.coloredButtonOK.LastControl = null;
             this.coloredButtonOK.MultipleLines = false;
@@ -186,7 +187,7 @@ namespace MILEDEX.UserGUI
             this.coloredButtonOK.PressedImage = ((System.Drawing.Image)(resources.GetObject("coloredButtonOK.PressedImage")));
             this.coloredButtonOK.RepeatKey = false;
             this.coloredButtonOK.Transparent = true;
-            this.coloredButtonOK.Type = MILEDEX.WinCEControls.KeyType.Ok;
+            this.coloredButtonOK.Type = MILEDEX.WinCEControls.KeyType.OK;
             this.coloredButtonOK.Click += new System.EventHandler(this.coloredButtonOK_Click);
             // 
             // pictureBoxPrinter
@@ -304,7 +305,7 @@ namespace MILEDEX.UserGUI
             if ( !FormInitial.doPrint)
                 return;
 			bool needsClia = false;
-			if((int)formInitial.theIViewController.GetUsageFilter() == (int)enumUsageFilter.ufDemo || thePrintSource == enumPrintSource.psRennodexParameters || thePrintSource == enumPrintSource.psControlSamples || thePrintSource == enumPrintSource.psStatusMessages || thePrintSource == enumPrintSource.psServiceLog)
+			if((int)formInitial.theIViewController.GetUsageFilter() == 0 /* ufDemo: not a UsageFilter of 027 */ || thePrintSource == enumPrintSource.psRennodexParameters || thePrintSource == enumPrintSource.psControlSamples || thePrintSource == enumPrintSource.psStatusMessages || thePrintSource == enumPrintSource.psServiceLog)
 				needsClia = true;
 			else
 			{

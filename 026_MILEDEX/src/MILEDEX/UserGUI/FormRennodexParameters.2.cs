@@ -1,3 +1,4 @@
+using MILEDEX.Common.GUI;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -57,10 +58,10 @@ namespace MILEDEX.UserGUI
                         formInitial.formStatus.SetExternalMedia(Common.GUI.Enums.ExternalMedia.SDCard);
                         break;
                     case XMLSource.USB:
-                        formInitial.formStatus.SetExternalMedia(Common.GUI.Enums.ExternalMedia.USB);
+                        formInitial.formStatus.SetExternalMedia(Common.GUI.Enums.ExternalMedia.USBMemory);
                         break;
                     case XMLSource.NetworkStore:
-                        formInitial.formStatus.SetExternalMedia(Common.GUI.Enums.ExternalMedia.Network);
+                        formInitial.formStatus.SetExternalMedia(Common.GUI.Enums.ExternalMedia.NetworkStore);
                         break;
                }
                 RennodexParameters.WriteXML(subSDDir, xmlSource);
@@ -271,7 +272,7 @@ namespace MILEDEX.UserGUI
                             formInitial.theIViewController.SetTemporaryCalibrationInterval(RennodexParameters.CalibrationInterval);
                             formInitial.SetUseSIP(RennodexParameters.UseSIP);
                             this.formInitial.formPatient.SetLockAnalysisPositions(RennodexParameters.LockAnalysisPositions);
-                            this.formInitial.formGraphs.SetAllGraphs(true);
+                            this.formInitial.formGraphs.SetAllGraphs(true, true);
                         }
                         finally
                         {
@@ -286,7 +287,7 @@ namespace MILEDEX.UserGUI
                         {
                             this.parameterAnalyte[i].Unit = this.formInitial.theIViewController.GetDisplayUnitForAnalyte(this.parameterAnalyte[i].Name);
                         }
-                        RennodexParameters.GetUniqueInstance(formInitial.GetCatheterLocationsSorted(), formInitial);
+                        RennodexParameters.GetUniqueInstance(formInitial.GetCatheterLocationsSorted(), formInitial.theIViewController);
                         RennodexParameters.ReadXML(XMLSource.SMC);
                         this.parameterCatheter = RennodexParameters.parameterCatheter;
                         Sound.Silent = !this.InitialSoundSetting;
@@ -340,7 +341,7 @@ namespace MILEDEX.UserGUI
             this.labelIP.Text = "AlleLia IP = " + MILEDEXListener.LocalIPAddress().ToString();
             this.formInitial.ForceGetDataDevice();
             this.SetLabel();
-            this.formInitial.theIViewController.GetRemoteClient(ref this.remoteClient, ref this.port, ref this.eProt);
+            this.formInitial.theIViewController.GetRemoteClient(out this.remoteClient, out this.port, out this.eProt);
             // The scrollbar throws if the status brightness lies outside its Minimum..Maximum
             // range.
             this.hScrollBarBrightness.Value = this.formInitial.formStatus.LCDBrightness;
@@ -396,14 +397,14 @@ namespace MILEDEX.UserGUI
             {
                 case XMLSource.SDCard:
                     // SD card and USB use their own roots. Every other source, internal memory
-                    // included, falls under C:\MDIA.
-                    this.selectedSubDir = Path.Combine("C:\\MDIA\\SDMEMORY\\", subDir);
+                    // included, falls under C:\PELNOVIK.
+                    this.selectedSubDir = Path.Combine("C:\\PELNOVIK\\SDMEMORY\\", subDir);
                     break;
                 case XMLSource.USB:
                     this.selectedSubDir = Path.Combine(Common.CommonConstants.USB_STORE, subDir);
                     break;
                 default:
-                    this.selectedSubDir = Path.Combine("C:\\MDIA", subDir);
+                    this.selectedSubDir = Path.Combine("C:\\PELNOVIK", subDir);
                     break;
             }
             // A language is selectable only if a settings file exists in its subfolder. The panel
@@ -534,7 +535,7 @@ namespace MILEDEX.UserGUI
             // Default reagent positions are written to the SD card, to internal memory and to the
             // current medium unless that is the SD card. Each write is independent and its failure
             // is ignored.
-            if (this.formInitial.theIViewController.GetUsageFilter() != ViewLibrary.Enumerations.UsageFilter.Domiciliary) //Not allowed for domiciliary (reset to default)!
+            if (this.formInitial.theIViewController.GetUsageFilter() != (MILEDEX.ViewLibrary.Enumerations.UsageFilter)0 /* Domiciliary: not a UsageFilter of 027 */) //Not allowed for domiciliary (reset to default)!
             {
                 try
                 {
@@ -760,15 +761,15 @@ namespace MILEDEX.UserGUI
         /// </summary>
         private string MicrovialType()
         {
-            if (this.viMicrovial.Status == WinCEControls.VialStatusEnum.Active)
+            if (this.viMicrovial.Status == WinCEControls.VialStatusEnum.Vial)
             {
                 return "MicroVial";
             }
-            if (this.viChromacol.Status == WinCEControls.VialStatusEnum.Active)
+            if (this.viChromacol.Status == WinCEControls.VialStatusEnum.Vial)
             {
                 return "Chromacol";
             }
-            if (this.viETH.Status == WinCEControls.VialStatusEnum.Active)
+            if (this.viETH.Status == WinCEControls.VialStatusEnum.Vial)
             {
                 return "ETH";
             }
@@ -785,29 +786,29 @@ namespace MILEDEX.UserGUI
             {
                 case ViewLibrary.Enumerations.VialTypeEnum.Microvial:
                     this.lblMicrovial.ForeColor = SystemColors.ControlText;
-                    this.viMicrovial.Status = WinCEControls.VialStatusEnum.Active;
+                    this.viMicrovial.Status = WinCEControls.VialStatusEnum.Vial;
                     this.lblChromacol.ForeColor = SystemColors.GrayText;
-                    this.viChromacol.Status = WinCEControls.VialStatusEnum.PartlyActive;
+                    this.viChromacol.Status = WinCEControls.VialStatusEnum.NotAvailable;
                     this.lblETH.ForeColor = SystemColors.GrayText;
-                    this.viETH.Status = WinCEControls.VialStatusEnum.PartlyActive;
+                    this.viETH.Status = WinCEControls.VialStatusEnum.NotAvailable;
                     this.formInitial.theIViewController.SetVialType(ViewLibrary.Enumerations.VialTypeEnum.Microvial);
                     break;
                 case ViewLibrary.Enumerations.VialTypeEnum.Chromacol:
                     this.lblMicrovial.ForeColor = SystemColors.GrayText;
-                    this.viMicrovial.Status = WinCEControls.VialStatusEnum.PartlyActive;
+                    this.viMicrovial.Status = WinCEControls.VialStatusEnum.NotAvailable;
                     this.lblChromacol.ForeColor = SystemColors.ControlText;
-                    this.viChromacol.Status = WinCEControls.VialStatusEnum.Active;
+                    this.viChromacol.Status = WinCEControls.VialStatusEnum.Vial;
                     this.lblETH.ForeColor = SystemColors.GrayText;
-                    this.viETH.Status = WinCEControls.VialStatusEnum.PartlyActive;
+                    this.viETH.Status = WinCEControls.VialStatusEnum.NotAvailable;
                     this.formInitial.theIViewController.SetVialType(ViewLibrary.Enumerations.VialTypeEnum.Chromacol);
                     break;
                 case ViewLibrary.Enumerations.VialTypeEnum.ETH:
                     this.lblMicrovial.ForeColor = SystemColors.GrayText;
-                    this.viMicrovial.Status = WinCEControls.VialStatusEnum.PartlyActive;
+                    this.viMicrovial.Status = WinCEControls.VialStatusEnum.NotAvailable;
                     this.lblChromacol.ForeColor = SystemColors.GrayText;
-                    this.viChromacol.Status = WinCEControls.VialStatusEnum.PartlyActive;
+                    this.viChromacol.Status = WinCEControls.VialStatusEnum.NotAvailable;
                     this.lblETH.ForeColor = SystemColors.ControlText;
-                    this.viETH.Status = WinCEControls.VialStatusEnum.Active;
+                    this.viETH.Status = WinCEControls.VialStatusEnum.Vial;
                     this.formInitial.theIViewController.SetVialType(ViewLibrary.Enumerations.VialTypeEnum.ETH);
                     break;
                 default:

@@ -1,23 +1,17 @@
+using Analyte = MILEDEX.Chemistry.Analyte;
+using VialTypeEnum = MILEDEX.ViewLibrary.Enumerations.VialTypeEnum;
+using MILEDEX.Common.GUI;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using MILEDEX.ViewLibrary;
-using HardWare;
 using MILEDEX.Chemistry;
 using MILEDEX.WinCEControls;
 using MILEDEX.OSAccess;
 using MILEDEX.Common;
-using MILEDEX.ForscusCore;
-using Localization;
-using ConfigUtil;
-using iSourceIntf;
-using CassetteReader;
-using MILEDEXXmlRPCServer.DataObjects;
 using MILEDEX.ViewLibrary.DataClasses;
 using MILEDEX.ViewLibrary.Enumerations;
-using MILEDEX.XmlRpcServer;
-using ChemistryGraph;
 
 namespace MILEDEX.UserGUI
 {
@@ -126,7 +120,7 @@ namespace MILEDEX.UserGUI
 			switch (theRemovableMediaRoot)
 			{
                 	case "MicroVial":
-                    SetMicrovialType(VialTypeEnum.MicroVial);
+                    SetMicrovialType(VialTypeEnum.Microvial);
 			break;
 
         			case "Chromacol":
@@ -187,19 +181,19 @@ namespace MILEDEX.UserGUI
 			// values to index 1, three hours.
 			switch (RennodexParameters.TimeScale)
 			{
-				case XIntervalEnum.xiOne_hour:
+				case XIntervalEnum.hours2:
 					cbTimeScale.SelectedIndex = 0;
 					break;
-				case XIntervalEnum.xiThree_hours:
+				case XIntervalEnum.hours6:
 					cbTimeScale.SelectedIndex = 1;
 					break;
-				case XIntervalEnum.xiTwelve_hours:
+				case XIntervalEnum.hours12:
 					cbTimeScale.SelectedIndex = 2;
 					break;
-				case XIntervalEnum.xiOneDay:
+				case XIntervalEnum.hours24:
 					cbTimeScale.SelectedIndex = 3;
 					break;
-				case XIntervalEnum.xiSevenDays:
+				case XIntervalEnum.hours48:
 					cbTimeScale.SelectedIndex = 4;
 					break;
 				//Added in such case if new values are introduced to XIntervalEnum
@@ -359,22 +353,22 @@ namespace MILEDEX.UserGUI
 			switch (cbTimeScale.SelectedIndex)
 			{
 				case 0:
-					RennodexParameters.TimeScale = XIntervalEnum.xiOne_hour;
+					RennodexParameters.TimeScale = XIntervalEnum.hours2;
 					break;
 				case 1:
-					RennodexParameters.TimeScale = XIntervalEnum.xiThree_hours;
+					RennodexParameters.TimeScale = XIntervalEnum.hours6;
 					break;
 				case 2:
-					RennodexParameters.TimeScale = XIntervalEnum.xiTwelve_hours;
+					RennodexParameters.TimeScale = XIntervalEnum.hours12;
 					break;
 				case 3:
-					RennodexParameters.TimeScale = XIntervalEnum.xiOneDay;
+					RennodexParameters.TimeScale = XIntervalEnum.hours24;
 					break;
 				case 4:
-					RennodexParameters.TimeScale = XIntervalEnum.xiSevenDays;
+					RennodexParameters.TimeScale = XIntervalEnum.hours48;
 					break;
 				default:
-					RennodexParameters.TimeScale = XIntervalEnum.xiThree_hours;
+					RennodexParameters.TimeScale = XIntervalEnum.hours6;
 					break;
 			}
 			RennodexParameters.PrintAsCSV = cboxAsCSV.Checked;
@@ -520,7 +514,7 @@ namespace MILEDEX.UserGUI
 			{
 				//Check if mg/dL
 				if (newUnit == "mg/dL")
-					CLIA.GlucoseUnit = GlucoseUnitEnum.gumg_dL;
+					CLIA.GlucoseUnit = GlucoseUnitEnum.mg_per_dL;
 				else	//Default mmol/l
 					CLIA.GlucoseUnit = GlucoseUnitEnum.gummol_L;
 
@@ -542,12 +536,12 @@ namespace MILEDEX.UserGUI
 		{
 			// loads XML file and sets these values to the form
 			string returnMessage = "";
-			// Reagent positions come from the storage root first, then from C:\MDIA. Failures of
+			// Reagent positions come from the storage root first, then from C:\PELNOVIK. Failures of
 			// both are ignored, and the step is skipped on the simulator.
 			XMLSource theXMLSource = formInitial.GetDataSource(PATIENT_DATA_DEVICE);
 
 			string theStoragePathRoot = FormInitial.GetStoragePathRoot(theXMLSource);
-            if(formInitial.theIViewController.GetUsageFilter() != UsageFilter.reSimulator)
+            if(formInitial.theIViewController.GetUsageFilter() != (MILEDEX.ViewLibrary.Enumerations.UsageFilter)0 /* reSimulator: not a UsageFilter of 027 */)
             {
 				try
                 {
@@ -557,7 +551,7 @@ namespace MILEDEX.UserGUI
                 {
 					try
                     {
-						DefaultReagentPositions.ReadXML(@"C:\MDIA");
+						DefaultReagentPositions.ReadXML(@"C:\PELNOVIK");
 					}
 					catch
                     {

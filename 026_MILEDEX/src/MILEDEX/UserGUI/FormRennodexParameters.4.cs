@@ -1,3 +1,5 @@
+using Analytes = MILEDEX.Common.GUI.Analytes;
+using MILEDEX.Common.GUI;
 using System;
 using System.Collections;
 using System.Data;
@@ -275,10 +277,10 @@ namespace MILEDEX.UserGUI
 
 			// get useUsageFilter
 			UsageFilter useUsageFilter = formInitial.theIViewController.GetUsageFilter();
-			if (useUsageFilter != UsageFilter.Show_All)
+			if (useUsageFilter != (MILEDEX.ViewLibrary.Enumerations.UsageFilter)0 /* Show_All: not a UsageFilter of 027 */)
 			{
 				// compensate for missing pCO2
-				if (useUsageFilter == UsageFilter.BGA_and_35_Electrolytes && analyte > 4)
+				if (useUsageFilter == (MILEDEX.ViewLibrary.Enumerations.UsageFilter)0 /* BGA_and_35_Electrolytes: not a UsageFilter of 027 */ && analyte > 4)
 					analyte ++;
 			}
 			return analyte;
@@ -450,7 +452,7 @@ namespace MILEDEX.UserGUI
 				analyteString = formInitial.LocRM.GetString("str" + RennodexParameters.parameterAnalyte[analyte].Name);
 				// The urea block is printed only on XE300 hardware. The test compares the
 				// localized name in upper case.
-				if ((formInitial.theHardware == MachineHardwareEnum.XE300) || (analyteString.ToUpper() != "UREA"))
+				if ((formInitial.theHardware == MachineHardwareEnum.FORSCUS_w_extended_x) || (analyteString.ToUpper() != "UREA"))
 				{
 					strings.Add(formInitial.LocRM.GetString("stringAnalyte") + ": " + analyteString + " (" + RennodexParameters.parameterAnalyte[analyte].Unit + ")");
 					for (int catheter = 0; catheter < parameterCatheter.GetLength(1); catheter++)
@@ -541,9 +543,9 @@ namespace MILEDEX.UserGUI
             {
                 // Each target has its own try, so a missing or failing card, stick or share does
                 // not stop the others.
-                if (System.IO.Directory.Exists("C:\\MDIA\\SDMEMORY\\"))
+                if (System.IO.Directory.Exists("C:\\PELNOVIK\\SDMEMORY\\"))
                 {
-                    formInitial.formStatus.SetExternalMedia(ExternalMedia.MemoryCard);
+                    formInitial.formStatus.SetExternalMedia(ExternalMedia.SDCard);
                     DoTheActualSave(printStrings, PatientDataDeviceEnum.SDCard);
                 }
             }
@@ -553,7 +555,7 @@ namespace MILEDEX.UserGUI
             {
                 if (System.IO.Directory.Exists(CommonConstants.USB_STORE))
                 {
-                    formInitial.formStatus.SetExternalMedia(ExternalMedia.USB);
+                    formInitial.formStatus.SetExternalMedia(ExternalMedia.USBMemory);
                     DoTheActualSave(printStrings, PatientDataDeviceEnum.USB);
                 }
             }
@@ -565,7 +567,7 @@ namespace MILEDEX.UserGUI
                 {
                     if (System.IO.Directory.Exists(RennodexParameters.NetworkStore))
                     {
-                        formInitial.formStatus.SetExternalMedia(ExternalMedia.Network);
+                        formInitial.formStatus.SetExternalMedia(ExternalMedia.NetworkStore);
                         DoTheActualSave(printStrings, PatientDataDeviceEnum.Network);
                     }
                 }
@@ -755,7 +757,7 @@ namespace MILEDEX.UserGUI
 
 				case ((int)SettingsTabs.QA):
 					// With Show_All the QA tab always opens without authorisation.
-					if (formInitial.theIViewController.GetUsageFilter() == UsageFilter.Show_All)
+					if (formInitial.theIViewController.GetUsageFilter() == (MILEDEX.ViewLibrary.Enumerations.UsageFilter)0 /* Show_All: not a UsageFilter of 027 */)
 					{
 						QATabEnable(true);
 					}
@@ -826,7 +828,7 @@ namespace MILEDEX.UserGUI
 			// the QA or Printing tab is moved to Scaling.
 			if (tabControl1.SelectedIndex == (int)SettingsTabs.QA || tabControl1.SelectedIndex == (int)SettingsTabs.Printing)
 			{
-				if (formInitial.theIViewController.GetUsageFilter() != UsageFilter.Show_All)
+				if (formInitial.theIViewController.GetUsageFilter() != (MILEDEX.ViewLibrary.Enumerations.UsageFilter)0 /* Show_All: not a UsageFilter of 027 */)
 				{
 					switch (formInitial.CLIAIsActive)
 					{

@@ -1,3 +1,5 @@
+using VialTypeEnum = MILEDEX.ViewLibrary.Enumerations.VialTypeEnum;
+using MILEDEX.Common.GUI;
 using System;
 using System.Drawing;
 using System.ComponentModel;
@@ -205,7 +207,7 @@ namespace MILEDEX.UserGUI
 		private void viPreclinical_MyClick(object sender, EventArgs e)
 		{
 			isReturnDirty = true;
-			SetMicrovialType(VialTypeEnum.Preclinical);
+			SetMicrovialType(VialTypeEnum.Chromacol);
 		}
 
 		private void cbRunRegularly_CheckStateChanged(object sender, EventArgs e)
@@ -266,23 +268,23 @@ namespace MILEDEX.UserGUI
 			// when the choice differs from the stored scale.
 			switch (RennodexParameters.TimeScale)
 			{
-				case XIntervalEnum._2H:
+				case XIntervalEnum.hours2:
 					if (cbTimeScale.SelectedIndex != 0)
 						isReturnDirty = true;
 					break;
-				case XIntervalEnum._6H:
+				case XIntervalEnum.hours6:
 					if (cbTimeScale.SelectedIndex != 1)
 						isReturnDirty = true;
 					break;
-				case XIntervalEnum._12H:
+				case XIntervalEnum.hours12:
 					if (cbTimeScale.SelectedIndex != 2)
 						isReturnDirty = true;
 					break;
-				case XIntervalEnum._24H:
+				case XIntervalEnum.hours24:
 					if (cbTimeScale.SelectedIndex != 3)
 						isReturnDirty = true;
 					break;
-				case XIntervalEnum._48H:
+				case XIntervalEnum.hours48:
 					if (cbTimeScale.SelectedIndex != 4)
 						isReturnDirty = true;
 					break;

@@ -1,10 +1,7 @@
+using MILEDEX.Common.GUI;
 using System;
 using System.Windows.Forms;
-using MILEDEX.MILEDEXSeriesLib;
-using MILEDEX.Core;
 using MILEDEX.Common;
-using MILEDEX.ViewLib;
-using MILEDEX.StatusBar;
 using MILEDEX.WinCEControls;
 
 namespace MILEDEX.UserGUI

@@ -3,20 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Collections.Generic;
 using MILEDEX.WinCEControls;
-using MILEDEX.TalnoVex;
-using MILEDEX.ViewLib_FORSCUS;
-using MILEDEX.CommonLib;
-using MILEDEX.ViewLib_FORSCUS.Properties;
-using MILEDEX.Status_FORSCUS;
-using MILEDEX.Core_FORSCUS;
-using XECommunications;
-using MILEDEX.CommonDbLib.Core;
-using MILEDEX.CommonDbLib.QAModels;
-using MILEDEX.CommonDbLib.COMProvider;
-using MILEDEX.CommonDbLib.ConfigModels;
-using MILEDEX.CommonDbLib.ReagentModels;
-using Common_FORSCUS.Classes;
-using MILEDEX.GlobalType;
 
 namespace MILEDEX.UserGUI
 {
@@ -239,7 +225,7 @@ namespace MILEDEX.UserGUI
             coloredButtonReturn.BackColor = System.Drawing.Color.FromArgb(153, 204, 153);
             coloredButtonReturn.BackColorControl = null;
             coloredButtonReturn.Blink = 0;
-            coloredButtonReturn.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.ButtonDrawReturn;
+            coloredButtonReturn.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             coloredButtonReturn.LastControl = null;
             coloredButtonReturn.MultipleLines = false;
             coloredButtonReturn.Name = "coloredButtonReturn";
@@ -249,7 +235,7 @@ namespace MILEDEX.UserGUI
             coloredButtonReturn.RepeatKey = false;
             coloredButtonReturn.TabStop = false;
             coloredButtonReturn.Transparent = true;
-            coloredButtonReturn.Type = MILEDEX.WinCEControls.KeyType.ReturnKey;
+            coloredButtonReturn.Type = MILEDEX.WinCEControls.KeyType.OK;
             coloredButtonReturn.Click += new System.EventHandler(coloredButtonReturn_Click);
             // 
             // tabControl1
@@ -281,7 +267,7 @@ namespace MILEDEX.UserGUI
             transparentPanel9.BackColor = System.Drawing.Color.FromArgb(248, 248, 248);
             transparentPanel9.Controls.Add(lblInstruction);
             transparentPanel9.Controls.Add(transparentLabel3);
-            transparentPanel9.Frame = MILEDEX.WinCEControls.FrameType.Complete;
+            transparentPanel9.Frame = MILEDEX.WinCEControls.FrameType.Box;
             transparentPanel9.Framed = true;
             transparentPanel9.Name = "transparentPanel9";
             transparentPanel9.PenColor = System.Drawing.Color.FromArgb(178, 178, 178);
@@ -326,7 +312,7 @@ namespace MILEDEX.UserGUI
             transparentPanel2.Controls.Add(labelYMinUnit);
             transparentPanel2.Controls.Add(labelYMaxUnit);
             transparentPanel2.Controls.Add(labelYAxisScale);
-            transparentPanel2.Frame = MILEDEX.WinCEControls.FrameType.Complete;
+            transparentPanel2.Frame = MILEDEX.WinCEControls.FrameType.Box;
             transparentPanel2.Framed = false;
             transparentPanel2.Name = "transparentPanel2";
             transparentPanel2.PenColor = System.Drawing.Color.Black;
@@ -368,7 +354,7 @@ namespace MILEDEX.UserGUI
             cboxDecimalPlaces.DownArrow = true;
             cboxDecimalPlaces.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             cboxDecimalPlaces.FormattingEnabled = true;
-            cboxDecimalPlaces.Indicator = MILEDEX.WinCEControls.IndicatorEnum.Decimals;
+            cboxDecimalPlaces.Indicator = MILEDEX.WinCEControls.IndicatorEnum.None;
             cboxDecimalPlaces.Items.AddRange(new object[] {
             resources.GetString("cboxDecimalPlaces.Items"),
             resources.GetString("cboxDecimalPlaces.Items1"),
@@ -399,7 +385,7 @@ namespace MILEDEX.UserGUI
             cbTimeScale.DownArrow = true;
             cbTimeScale.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             cbTimeScale.FormattingEnabled = true;
-            cbTimeScale.Indicator = MILEDEX.WinCEControls.IndicatorEnum.Decimals;
+            cbTimeScale.Indicator = MILEDEX.WinCEControls.IndicatorEnum.None;
             cbTimeScale.MarkedIndex = -1;
             cbTimeScale.Name = "cbTimeScale";
             cbTimeScale.Silent = false;
@@ -413,7 +399,7 @@ namespace MILEDEX.UserGUI
             comboBoxCatheters.DownArrow = true;
             comboBoxCatheters.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             comboBoxCatheters.FormattingEnabled = true;
-            comboBoxCatheters.Indicator = MILEDEX.WinCEControls.IndicatorEnum.Decimals;
+            comboBoxCatheters.Indicator = MILEDEX.WinCEControls.IndicatorEnum.None;
             comboBoxCatheters.MarkedIndex = -1;
             comboBoxCatheters.Name = "comboBoxCatheters";
             comboBoxCatheters.Silent = false;
@@ -427,7 +413,7 @@ namespace MILEDEX.UserGUI
             comboBoxAnalytes.DownArrow = true;
             comboBoxAnalytes.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             comboBoxAnalytes.FormattingEnabled = true;
-            comboBoxAnalytes.Indicator = MILEDEX.WinCEControls.IndicatorEnum.Decimals;
+            comboBoxAnalytes.Indicator = MILEDEX.WinCEControls.IndicatorEnum.None;
             comboBoxAnalytes.MarkedIndex = -1;
             comboBoxAnalytes.Name = "comboBoxAnalytes";
             comboBoxAnalytes.Silent = false;
@@ -441,7 +427,7 @@ namespace MILEDEX.UserGUI
             panelNormalInterval.Controls.Add(sipNumericBoxNormalIntervalMin);
             panelNormalInterval.Controls.Add(labelNormalIntervalMin);
             panelNormalInterval.Controls.Add(labelNormalIntervalMax);
-            panelNormalInterval.Frame = MILEDEX.WinCEControls.FrameType.Complete;
+            panelNormalInterval.Frame = MILEDEX.WinCEControls.FrameType.Box;
             panelNormalInterval.Framed = true;
             panelNormalInterval.Name = "panelNormalInterval";
             panelNormalInterval.PenColor = System.Drawing.Color.Black;
@@ -586,7 +572,7 @@ namespace MILEDEX.UserGUI
             coloredButtonPrint.BackColor = System.Drawing.Color.FromArgb(153, 204, 153);
             coloredButtonPrint.BackColorControl = null;
             coloredButtonPrint.Blink = 0;
-            coloredButtonPrint.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.ButtonDrawReturn;
+            coloredButtonPrint.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             coloredButtonPrint.LastControl = null;
             coloredButtonPrint.MultipleLines = true;
             coloredButtonPrint.Name = "coloredButtonPrint";
@@ -596,7 +582,7 @@ namespace MILEDEX.UserGUI
             coloredButtonPrint.RepeatKey = false;
             coloredButtonPrint.TabStop = false;
             coloredButtonPrint.Transparent = true;
-            coloredButtonPrint.Type = MILEDEX.WinCEControls.KeyType.PrintKey;
+            coloredButtonPrint.Type = MILEDEX.WinCEControls.KeyType.Normal;
             coloredButtonPrint.Click += new System.EventHandler(coloredButtonPrint_Click);
             // 
             // label9
@@ -649,7 +635,7 @@ namespace MILEDEX.UserGUI
             transparentPanel4.Controls.Add(listBoxAnalytes);
             transparentPanel4.Controls.Add(label2);
             transparentPanel4.Controls.Add(label4);
-            transparentPanel4.Frame = MILEDEX.WinCEControls.FrameType.Complete;
+            transparentPanel4.Frame = MILEDEX.WinCEControls.FrameType.Box;
             transparentPanel4.Framed = false;
             transparentPanel4.Name = "transparentPanel4";
             transparentPanel4.PenColor = System.Drawing.Color.Black;
@@ -663,7 +649,7 @@ namespace MILEDEX.UserGUI
             comboBoxSoundUnit.DownArrow = true;
             comboBoxSoundUnit.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             comboBoxSoundUnit.FormattingEnabled = true;
-            comboBoxSoundUnit.Indicator = MILEDEX.WinCEControls.IndicatorEnum.Decimals;
+            comboBoxSoundUnit.Indicator = MILEDEX.WinCEControls.IndicatorEnum.None;
             comboBoxSoundUnit.MarkedIndex = -1;
             comboBoxSoundUnit.Name = "comboBoxSoundUnit";
             comboBoxSoundUnit.Silent = false;
@@ -676,7 +662,7 @@ namespace MILEDEX.UserGUI
             listBoxAnalytes.BorderColor = System.Drawing.Color.Black;
             listBoxAnalytes.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
             listBoxAnalytes.ForeColor = System.Drawing.Color.Black;
-            listBoxAnalytes.Indicator = MILEDEX.WinCEControls.IndicatorEnum.Decimals;
+            listBoxAnalytes.Indicator = MILEDEX.WinCEControls.IndicatorEnum.None;
             listBoxAnalytes.InhibitIndexChangeDelegate = false;
             listBoxAnalytes.LoosingFocus = false;
             listBoxAnalytes.MarkedIndex = -1;
@@ -713,7 +699,7 @@ namespace MILEDEX.UserGUI
             transparentPanel5.Controls.Add(sipTextBoxEdit);
             transparentPanel5.Controls.Add(coloredButtonDelete);
             transparentPanel5.Controls.Add(coloredButtonAdd);
-            transparentPanel5.Frame = MILEDEX.WinCEControls.FrameType.Complete;
+            transparentPanel5.Frame = MILEDEX.WinCEControls.FrameType.Box;
             transparentPanel5.Framed = false;
             transparentPanel5.Name = "transparentPanel5";
             transparentPanel5.PenColor = System.Drawing.Color.Black;
@@ -726,7 +712,7 @@ namespace MILEDEX.UserGUI
             listBoxCatheterLocations.BorderColor = System.Drawing.Color.Black;
             listBoxCatheterLocations.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
             listBoxCatheterLocations.ForeColor = System.Drawing.Color.Black;
-            listBoxCatheterLocations.Indicator = MILEDEX.WinCEControls.IndicatorEnum.Decimals;
+            listBoxCatheterLocations.Indicator = MILEDEX.WinCEControls.IndicatorEnum.None;
             listBoxCatheterLocations.InhibitIndexChangeDelegate = false;
             listBoxCatheterLocations.LoosingFocus = false;
             listBoxCatheterLocations.MarkedIndex = -1;
@@ -760,7 +746,7 @@ namespace MILEDEX.UserGUI
             coloredButtonAdd.BackColor = System.Drawing.Color.FromArgb(153, 204, 153);
             coloredButtonAdd.BackColorControl = null;
             coloredButtonAdd.Blink = 0;
-            coloredButtonAdd.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.ButtonDrawReturn;
+            coloredButtonAdd.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             coloredButtonAdd.LastControl = null;
             coloredButtonAdd.MultipleLines = false;
             coloredButtonAdd.Name = "coloredButtonAdd";
@@ -769,7 +755,7 @@ namespace MILEDEX.UserGUI
             coloredButtonAdd.PressedImage = ((System.Drawing.Image)(resources.GetObject("coloredButtonAdd.PressedImage")));
             coloredButtonAdd.RepeatKey = false;
             coloredButtonAdd.Transparent = true;
-            coloredButtonAdd.Type = MILEDEX.WinCEControls.KeyType.PrintKey;
+            coloredButtonAdd.Type = MILEDEX.WinCEControls.KeyType.Normal;
             coloredButtonAdd.Click += new System.EventHandler(coloredButtonAdd_Click);
             // 
             // coloredButtonDelete
@@ -778,7 +764,7 @@ namespace MILEDEX.UserGUI
             coloredButtonDelete.BackColor = System.Drawing.Color.FromArgb(153, 204, 153);
             coloredButtonDelete.BackColorControl = null;
             coloredButtonDelete.Blink = 0;
-            coloredButtonDelete.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.ButtonDrawReturn;
+            coloredButtonDelete.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             coloredButtonDelete.LastControl = null;
             coloredButtonDelete.MultipleLines = false;
             coloredButtonDelete.Name = "coloredButtonDelete";
@@ -787,7 +773,7 @@ namespace MILEDEX.UserGUI
             coloredButtonDelete.PressedImage = ((System.Drawing.Image)(resources.GetObject("coloredButtonDelete.PressedImage")));
             coloredButtonDelete.RepeatKey = false;
             coloredButtonDelete.Transparent = true;
-            coloredButtonDelete.Type = MILEDEX.WinCEControls.KeyType.PrintKey;
+            coloredButtonDelete.Type = MILEDEX.WinCEControls.KeyType.Normal;
             coloredButtonDelete.Click += new System.EventHandler(coloredButtonDelete_Click);
             // 
             // tabPagePrinting
@@ -811,7 +797,7 @@ namespace MILEDEX.UserGUI
             transparentPanel10.Controls.Add(rbPM);
             transparentPanel10.Controls.Add(rbAM);
             transparentPanel10.Controls.Add(cboxAsCSV);
-            transparentPanel10.Frame = MILEDEX.WinCEControls.FrameType.Bottom;
+            transparentPanel10.Frame = MILEDEX.WinCEControls.FrameType.Box;
             transparentPanel10.Framed = false;
             transparentPanel10.Name = "transparentPanel10";
             transparentPanel10.PenColor = System.Drawing.Color.Black;
@@ -825,7 +811,7 @@ namespace MILEDEX.UserGUI
             comboBoxSoundDailyPrintTimeMinute.DownArrow = true;
             comboBoxSoundDailyPrintTimeMinute.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             comboBoxSoundDailyPrintTimeMinute.FormattingEnabled = true;
-            comboBoxSoundDailyPrintTimeMinute.Indicator = MILEDEX.WinCEControls.IndicatorEnum.Decimals;
+            comboBoxSoundDailyPrintTimeMinute.Indicator = MILEDEX.WinCEControls.IndicatorEnum.None;
             comboBoxSoundDailyPrintTimeMinute.MarkedIndex = -1;
             comboBoxSoundDailyPrintTimeMinute.Name = "comboBoxSoundDailyPrintTimeMinute";
             comboBoxSoundDailyPrintTimeMinute.Silent = false;
@@ -839,7 +825,7 @@ namespace MILEDEX.UserGUI
             comboBoxSoundDailyPrintTimeHour.DownArrow = true;
             comboBoxSoundDailyPrintTimeHour.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             comboBoxSoundDailyPrintTimeHour.FormattingEnabled = true;
-            comboBoxSoundDailyPrintTimeHour.Indicator = MILEDEX.WinCEControls.IndicatorEnum.Decimals;
+            comboBoxSoundDailyPrintTimeHour.Indicator = MILEDEX.WinCEControls.IndicatorEnum.None;
             comboBoxSoundDailyPrintTimeHour.MarkedIndex = -1;
             comboBoxSoundDailyPrintTimeHour.Name = "comboBoxSoundDailyPrintTimeHour";
             comboBoxSoundDailyPrintTimeHour.Silent = false;
@@ -848,7 +834,7 @@ namespace MILEDEX.UserGUI
             // transparentPanel11
             // 
             resources.ApplyResources(transparentPanel11, "transparentPanel11");
-            transparentPanel11.Frame = MILEDEX.WinCEControls.FrameType.Complete;
+            transparentPanel11.Frame = MILEDEX.WinCEControls.FrameType.Box;
             transparentPanel11.Framed = true;
             transparentPanel11.Name = "transparentPanel11";
             transparentPanel11.PenColor = System.Drawing.Color.FromArgb(178, 178, 178);
@@ -871,7 +857,7 @@ namespace MILEDEX.UserGUI
             coloredButtonPrintAll.BackColor = System.Drawing.Color.FromArgb(153, 204, 153);
             coloredButtonPrintAll.BackColorControl = null;
             coloredButtonPrintAll.Blink = 0;
-            coloredButtonPrintAll.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.ButtonDrawReturn;
+            coloredButtonPrintAll.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             coloredButtonPrintAll.LastControl = null;
             coloredButtonPrintAll.MultipleLines = true;
             coloredButtonPrintAll.Name = "coloredButtonPrintAll";
@@ -880,7 +866,7 @@ namespace MILEDEX.UserGUI
             coloredButtonPrintAll.PressedImage = ((System.Drawing.Image)(resources.GetObject("coloredButtonPrintAll.PressedImage")));
             coloredButtonPrintAll.RepeatKey = false;
             coloredButtonPrintAll.Transparent = true;
-            coloredButtonPrintAll.Type = MILEDEX.WinCEControls.KeyType.PrintKey;
+            coloredButtonPrintAll.Type = MILEDEX.WinCEControls.KeyType.Normal;
             coloredButtonPrintAll.Click += new System.EventHandler(coloredButtonPrintAll_Click);
             // 
             // transparentLabel8
@@ -952,7 +938,7 @@ namespace MILEDEX.UserGUI
             // transparentPanel12
             // 
             resources.ApplyResources(transparentPanel12, "transparentPanel12");
-            transparentPanel12.Frame = MILEDEX.WinCEControls.FrameType.Complete;
+            transparentPanel12.Frame = MILEDEX.WinCEControls.FrameType.Box;
             transparentPanel12.Framed = true;
             transparentPanel12.Name = "transparentPanel12";
             transparentPanel12.PenColor = System.Drawing.Color.FromArgb(178, 178, 178);
@@ -972,7 +958,7 @@ namespace MILEDEX.UserGUI
             transparentPanel15.Controls.Add(cbOutsideNormalIntervalIndicator);
             transparentPanel15.Controls.Add(cbTrendReminder);
             transparentPanel15.Controls.Add(transparentPanelSoundChoices);
-            transparentPanel15.Frame = MILEDEX.WinCEControls.FrameType.Complete;
+            transparentPanel15.Frame = MILEDEX.WinCEControls.FrameType.Box;
             transparentPanel15.Framed = false;
             transparentPanel15.Name = "transparentPanel15";
             transparentPanel15.PenColor = System.Drawing.Color.Black;
@@ -1025,7 +1011,7 @@ namespace MILEDEX.UserGUI
             coloredButtonLight.BackColor = System.Drawing.Color.FromArgb(153, 204, 153);
             coloredButtonLight.BackColorControl = null;
             coloredButtonLight.Blink = 0;
-            coloredButtonLight.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.ButtonDrawReturn;
+            coloredButtonLight.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             coloredButtonLight.LastControl = null;
             coloredButtonLight.MultipleLines = false;
             coloredButtonLight.Name = "coloredButtonLight";
@@ -1034,7 +1020,7 @@ namespace MILEDEX.UserGUI
             coloredButtonLight.PressedImage = ((System.Drawing.Image)(resources.GetObject("coloredButtonLight.PressedImage")));
             coloredButtonLight.RepeatKey = false;
             coloredButtonLight.Transparent = true;
-            coloredButtonLight.Type = MILEDEX.WinCEControls.KeyType.PrintKey;
+            coloredButtonLight.Type = MILEDEX.WinCEControls.KeyType.Normal;
             coloredButtonLight.Click += new System.EventHandler(this.coloredButtonLight_Click);
             // 
             // coloredButtonDark
@@ -1043,7 +1029,7 @@ namespace MILEDEX.UserGUI
             coloredButtonDark.BackColor = System.Drawing.Color.FromArgb(153, 204, 153);
             coloredButtonDark.BackColorControl = null;
             coloredButtonDark.Blink = 0;
-            coloredButtonDark.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.ButtonDrawReturn;
+            coloredButtonDark.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             coloredButtonDark.LastControl = null;
             coloredButtonDark.MultipleLines = false;
             coloredButtonDark.Name = "coloredButtonDark";
@@ -1052,7 +1038,7 @@ namespace MILEDEX.UserGUI
             coloredButtonDark.PressedImage = ((System.Drawing.Image)(resources.GetObject("coloredButtonDark.PressedImage")));
             coloredButtonDark.RepeatKey = false;
             coloredButtonDark.Transparent = true;
-            coloredButtonDark.Type = MILEDEX.WinCEControls.KeyType.PrintKey;
+            coloredButtonDark.Type = MILEDEX.WinCEControls.KeyType.Normal;
             coloredButtonDark.Click += new System.EventHandler(this.coloredButtonDark_Click);
             // 
             // hScrollBarVolume
@@ -1079,7 +1065,7 @@ namespace MILEDEX.UserGUI
             // transparentPanel3
             // 
             resources.ApplyResources(transparentPanel3, "transparentPanel3");
-            transparentPanel3.Frame = MILEDEX.WinCEControls.FrameType.Complete;
+            transparentPanel3.Frame = MILEDEX.WinCEControls.FrameType.Box;
             transparentPanel3.Framed = true;
             transparentPanel3.Name = "transparentPanel3";
             transparentPanel3.PenColor = System.Drawing.Color.FromArgb(178, 178, 178);
@@ -1124,7 +1110,7 @@ namespace MILEDEX.UserGUI
             transparentPanelSoundChoices.BackColor = System.Drawing.Color.FromArgb(234, 234, 234);
             transparentPanelSoundChoices.Controls.Add(radioButtonSoundMenuPopSound);
             transparentPanelSoundChoices.Controls.Add(radioButtonSoundMenuSelSound);
-            transparentPanelSoundChoices.Frame = MILEDEX.WinCEControls.FrameType.Bottom;
+            transparentPanelSoundChoices.Frame = MILEDEX.WinCEControls.FrameType.Box;
             transparentPanelSoundChoices.Framed = false;
             transparentPanelSoundChoices.Name = "transparentPanelSoundChoices";
             transparentPanelSoundChoices.PenColor = System.Drawing.Color.Black;
@@ -1167,7 +1153,7 @@ namespace MILEDEX.UserGUI
             transparentPanel16.Controls.Add(labelIP);
             transparentPanel16.Controls.Add(panelRemoteDataHost);
             transparentPanel16.Controls.Add(checkBoxSendData);
-            transparentPanel16.Frame = MILEDEX.WinCEControls.FrameType.Complete;
+            transparentPanel16.Frame = MILEDEX.WinCEControls.FrameType.Box;
             transparentPanel16.Framed = false;
             transparentPanel16.Name = "transparentPanel16";
             transparentPanel16.PenColor = System.Drawing.Color.Black;
@@ -1219,7 +1205,7 @@ namespace MILEDEX.UserGUI
             panelRemoteLogHost.Controls.Add(sipTextBoxRemoteLogPort);
             panelRemoteLogHost.Controls.Add(label3);
             panelRemoteLogHost.Controls.Add(sipTextBoxRemoteLogHost);
-            panelRemoteLogHost.Frame = MILEDEX.WinCEControls.FrameType.Bottom;
+            panelRemoteLogHost.Frame = MILEDEX.WinCEControls.FrameType.Box;
             panelRemoteLogHost.Framed = false;
             panelRemoteLogHost.Name = "panelRemoteLogHost";
             panelRemoteLogHost.PenColor = System.Drawing.Color.Black;
@@ -1301,7 +1287,7 @@ namespace MILEDEX.UserGUI
             panelRemoteDataHost.Controls.Add(label8);
             panelRemoteDataHost.Controls.Add(rbMiledexExt);
             panelRemoteDataHost.Controls.Add(rbASTM);
-            panelRemoteDataHost.Frame = MILEDEX.WinCEControls.FrameType.Bottom;
+            panelRemoteDataHost.Frame = MILEDEX.WinCEControls.FrameType.Box;
             panelRemoteDataHost.Framed = false;
             panelRemoteDataHost.Name = "panelRemoteDataHost";
             panelRemoteDataHost.PenColor = System.Drawing.Color.Black;
@@ -1425,7 +1411,7 @@ namespace MILEDEX.UserGUI
             transparentPanel17.Controls.Add(labelLoadFromSD);
             transparentPanel17.Controls.Add(coloredButtonLoadSettings);
             transparentPanel17.Controls.Add(transparentPanelMountSD);
-            transparentPanel17.Frame = MILEDEX.WinCEControls.FrameType.Complete;
+            transparentPanel17.Frame = MILEDEX.WinCEControls.FrameType.Box;
             transparentPanel17.Framed = false;
             transparentPanel17.Name = "transparentPanel17";
             transparentPanel17.PenColor = System.Drawing.Color.Black;
@@ -1437,7 +1423,7 @@ namespace MILEDEX.UserGUI
             coloredButtonStoreSettings.BackColor = System.Drawing.Color.FromArgb(153, 204, 153);
             coloredButtonStoreSettings.BackColorControl = null;
             coloredButtonStoreSettings.Blink = 0;
-            coloredButtonStoreSettings.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.ButtonDrawReturn;
+            coloredButtonStoreSettings.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             coloredButtonStoreSettings.LastControl = null;
             coloredButtonStoreSettings.MultipleLines = false;
             coloredButtonStoreSettings.Name = "coloredButtonStoreSettings";
@@ -1446,7 +1432,7 @@ namespace MILEDEX.UserGUI
             coloredButtonStoreSettings.PressedImage = ((System.Drawing.Image)(resources.GetObject("coloredButtonStoreSettings.PressedImage")));
             coloredButtonStoreSettings.RepeatKey = false;
             coloredButtonStoreSettings.Transparent = true;
-            coloredButtonStoreSettings.Type = MILEDEX.WinCEControls.KeyType.PrintKey;
+            coloredButtonStoreSettings.Type = MILEDEX.WinCEControls.KeyType.Normal;
             coloredButtonStoreSettings.Click += new System.EventHandler(coloredButtonStoreSettings_Click);
             // 
             // coloredButtonLoadSettings
@@ -1455,7 +1441,7 @@ namespace MILEDEX.UserGUI
             coloredButtonLoadSettings.BackColor = System.Drawing.Color.FromArgb(153, 204, 153);
             coloredButtonLoadSettings.BackColorControl = null;
             coloredButtonLoadSettings.Blink = 0;
-            coloredButtonLoadSettings.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.ButtonDrawReturn;
+            coloredButtonLoadSettings.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             coloredButtonLoadSettings.LastControl = null;
             coloredButtonLoadSettings.MultipleLines = false;
             coloredButtonLoadSettings.Name = "coloredButtonLoadSettings";
@@ -1464,7 +1450,7 @@ namespace MILEDEX.UserGUI
             coloredButtonLoadSettings.PressedImage = ((System.Drawing.Image)(resources.GetObject("coloredButtonLoadSettings.PressedImage")));
             coloredButtonLoadSettings.RepeatKey = false;
             coloredButtonLoadSettings.Transparent = true;
-            coloredButtonLoadSettings.Type = MILEDEX.WinCEControls.KeyType.PrintKey;
+            coloredButtonLoadSettings.Type = MILEDEX.WinCEControls.KeyType.Normal;
             coloredButtonLoadSettings.Click += new System.EventHandler(coloredButtonLoadSettings_Click);
             // 
             // labelStoreOnSD
@@ -1574,7 +1560,7 @@ namespace MILEDEX.UserGUI
             resources.ApplyResources(transparentPanelMountSD, "transparentPanelMountSD");
             transparentPanelMountSD.BackColor = System.Drawing.Color.FromArgb(234, 234, 234);
             transparentPanelMountSD.Controls.Add(labelEnterSD);
-            transparentPanelMountSD.Frame = MILEDEX.WinCEControls.FrameType.Complete;
+            transparentPanelMountSD.Frame = MILEDEX.WinCEControls.FrameType.Box;
             transparentPanelMountSD.Framed = true;
             transparentPanelMountSD.Name = "transparentPanelMountSD";
             transparentPanelMountSD.PenColor = System.Drawing.Color.Black;
@@ -1613,7 +1599,7 @@ namespace MILEDEX.UserGUI
             transparentPanel1.Controls.Add(rbAnalysisOrderTime);
             transparentPanel1.Controls.Add(rbAnalysisOrderNormal);
             transparentPanel1.Controls.Add(rbAnalysisOrderRandom);
-            transparentPanel1.Frame = MILEDEX.WinCEControls.FrameType.Complete;
+            transparentPanel1.Frame = MILEDEX.WinCEControls.FrameType.Box;
             transparentPanel1.Framed = false;
             transparentPanel1.Name = "transparentPanel1";
             transparentPanel1.PenColor = System.Drawing.Color.Black;
@@ -1635,7 +1621,7 @@ namespace MILEDEX.UserGUI
             viMicrovial.PatientColor = System.Drawing.Color.White;
             viMicrovial.PatientPosition = 0;
             viMicrovial.Silent = false;
-            viMicrovial.Status = MILEDEX.WinCEControls.VialStatusEnum.VialAvailable;
+            viMicrovial.Status = MILEDEX.WinCEControls.VialStatusEnum.Vial;
             viMicrovial.VialDateTime = new System.DateTime(2007, 1, 1, 0, 0, 0, 0);
             viMicrovial.VialID = "";
             viMicrovial.VialNr = 0;
@@ -1673,7 +1659,7 @@ namespace MILEDEX.UserGUI
             // transparentPanel7
             // 
             resources.ApplyResources(transparentPanel7, "transparentPanel7");
-            transparentPanel7.Frame = MILEDEX.WinCEControls.FrameType.Complete;
+            transparentPanel7.Frame = MILEDEX.WinCEControls.FrameType.Box;
             transparentPanel7.Framed = true;
             transparentPanel7.Name = "transparentPanel7";
             transparentPanel7.PenColor = System.Drawing.Color.FromArgb(178, 178, 178);
@@ -1682,7 +1668,7 @@ namespace MILEDEX.UserGUI
             // transparentPanel13
             // 
             resources.ApplyResources(transparentPanel13, "transparentPanel13");
-            transparentPanel13.Frame = MILEDEX.WinCEControls.FrameType.Complete;
+            transparentPanel13.Frame = MILEDEX.WinCEControls.FrameType.Box;
             transparentPanel13.Framed = true;
             transparentPanel13.Name = "transparentPanel13";
             transparentPanel13.PenColor = System.Drawing.Color.FromArgb(178, 178, 178);
@@ -1704,7 +1690,7 @@ namespace MILEDEX.UserGUI
             viETH.PatientColor = System.Drawing.Color.White;
             viETH.PatientPosition = 0;
             viETH.Silent = false;
-            viETH.Status = MILEDEX.WinCEControls.VialStatusEnum.VialNotAvailable;
+            viETH.Status = MILEDEX.WinCEControls.VialStatusEnum.NotAvailable;
             viETH.VialDateTime = new System.DateTime(2007, 1, 1, 0, 0, 0, 0);
             viETH.VialID = "";
             viETH.VialNr = 0;
@@ -1726,7 +1712,7 @@ namespace MILEDEX.UserGUI
             viChromacol.PatientColor = System.Drawing.Color.White;
             viChromacol.PatientPosition = 0;
             viChromacol.Silent = false;
-            viChromacol.Status = MILEDEX.WinCEControls.VialStatusEnum.VialNotAvailable;
+            viChromacol.Status = MILEDEX.WinCEControls.VialStatusEnum.NotAvailable;
             viChromacol.VialDateTime = new System.DateTime(2007, 1, 1, 0, 0, 0, 0);
             viChromacol.VialID = "";
             viChromacol.VialNr = 0;
@@ -1857,7 +1843,7 @@ namespace MILEDEX.UserGUI
             transparentPanel18.Controls.Add(transparentLabel5);
             transparentPanel18.Controls.Add(cbRunAtReagentChange);
             transparentPanel18.Controls.Add(pnlRunEveryXHour);
-            transparentPanel18.Frame = MILEDEX.WinCEControls.FrameType.Complete;
+            transparentPanel18.Frame = MILEDEX.WinCEControls.FrameType.Box;
             transparentPanel18.Framed = false;
             transparentPanel18.Name = "transparentPanel18";
             transparentPanel18.PenColor = System.Drawing.Color.Black;
@@ -1909,7 +1895,7 @@ namespace MILEDEX.UserGUI
             btnRunAutoControlNow.BackColor = System.Drawing.Color.FromArgb(153, 204, 153);
             btnRunAutoControlNow.BackColorControl = null;
             btnRunAutoControlNow.Blink = 0;
-            btnRunAutoControlNow.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.ButtonDrawReturn;
+            btnRunAutoControlNow.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             btnRunAutoControlNow.LastControl = null;
             btnRunAutoControlNow.MultipleLines = false;
             btnRunAutoControlNow.Name = "btnRunAutoControlNow";
@@ -1918,7 +1904,7 @@ namespace MILEDEX.UserGUI
             btnRunAutoControlNow.PressedImage = ((System.Drawing.Image)(resources.GetObject("btnRunAutoControlNow.PressedImage")));
             btnRunAutoControlNow.RepeatKey = false;
             btnRunAutoControlNow.Transparent = true;
-            btnRunAutoControlNow.Type = MILEDEX.WinCEControls.KeyType.PrintKey;
+            btnRunAutoControlNow.Type = MILEDEX.WinCEControls.KeyType.Normal;
             btnRunAutoControlNow.Click += new System.EventHandler(btnRunAutoControlNow_Click);
             // 
             // cbRunAfterCalibration
@@ -1960,7 +1946,7 @@ namespace MILEDEX.UserGUI
             pnlRunEveryXHour.Controls.Add(udHours);
             pnlRunEveryXHour.Controls.Add(lblHour);
             pnlRunEveryXHour.Controls.Add(transparentLabel9);
-            pnlRunEveryXHour.Frame = MILEDEX.WinCEControls.FrameType.Bottom;
+            pnlRunEveryXHour.Frame = MILEDEX.WinCEControls.FrameType.Box;
             pnlRunEveryXHour.Framed = false;
             pnlRunEveryXHour.Name = "pnlRunEveryXHour";
             pnlRunEveryXHour.PenColor = System.Drawing.Color.Black;

@@ -1,10 +1,10 @@
+using MILEDEX.Common.GUI;
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using FenmeLia;
 using MILEDEX.WinCEControls;
-using ViewLib_FORSCUS;
 using MILEDEX.WinCEControls.SIP;
 using MILEDEX.Common;
 using MILEDEX.OSAccess;
@@ -150,7 +150,7 @@ namespace MILEDEX.UserGUI
                 {
                     sip.SelectCulture("NUM");
                 }
-                else if ((formInitial.SIPfor == SIPforEnum.SIPnumeric))
+                else if ((formInitial.SIPfor == SIPforEnum.Scaling))
                 {
                     sip.SelectCulture("NUM");
                 }
@@ -158,7 +158,7 @@ namespace MILEDEX.UserGUI
                 {
                     // Control-question, cassette-code and network entry switch to English only
                     // when the keyboard is not already on the QWERTY layout.
-                    if (formInitial.formSIP.sip.Layout != KeyLayout.ButtonLayout.AlphaNumeric_QWERTY)
+                    if (formInitial.formSIP.sip.Layout != KeyLayout.ButtonLayout.layoutUSInternational)
                         formInitial.formSIP.sip.SelectCulture("ENG");
                 }
                 else
@@ -178,7 +178,7 @@ namespace MILEDEX.UserGUI
                 {
                     btOK.Enabled = (tbVialID.Text.Length > 0);
                 }
-                else if (this.formInitial.SIPfor == SIPforEnum.SIPnumeric)
+                else if (this.formInitial.SIPfor == SIPforEnum.Scaling)
                 {
                     btOK.Enabled = true;
                 }
@@ -394,7 +394,7 @@ namespace MILEDEX.UserGUI
                 DoHide();
 
             }
-            else  if ((formInitial.SIPfor == SIPforEnum.SIPnumeric))
+            else  if ((formInitial.SIPfor == SIPforEnum.Scaling))
             {
                 formInitial.formRennodexParameters.sipNumericBoxYMax.Text = this.sipNumericBoxYMax.Text;
                 formInitial.formRennodexParameters.sipNumericBoxYMin.Text = this.sipNumericBoxYMin.Text;
@@ -1236,7 +1236,7 @@ namespace MILEDEX.UserGUI
 
         internal void SetHeader(string header, string anAnalyte, string catheter)
         {
-            if (formInitial.SIPfor == SIPforEnum.SIPnumeric)
+            if (formInitial.SIPfor == SIPforEnum.Scaling)
                 this.lblYAxisScale.Text = string.Format("{0} ({1}, {2})", header, anAnalyte, catheter);
         }
 
@@ -1785,7 +1785,7 @@ namespace MILEDEX.UserGUI
             this.panelNormalInterval.Controls.Add(this.sipNumericBoxNormalIntervalMin);
             this.panelNormalInterval.Controls.Add(this.labelNormalIntervalMin);
             this.panelNormalInterval.Controls.Add(this.sipNumericBoxNormalIntervalMax);
-            this.panelNormalInterval.Frame = MILEDEX.WinCEControls.FrameType.StyleGroupBox;
+            this.panelNormalInterval.Frame = MILEDEX.WinCEControls.FrameType.Box;
             this.panelNormalInterval.Framed = true;
             resources.ApplyResources(this.panelNormalInterval, "panelNormalInterval");
             this.panelNormalInterval.Name = "panelNormalInterval";
@@ -1936,7 +1936,7 @@ namespace MILEDEX.UserGUI
             this.btCancel.BackColor = System.Drawing.Color.FromArgb(153, 204, 153);
             this.btCancel.BackColorControl = this.pnPatient;
             this.btCancel.Blink = 0;
-            this.btCancel.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.StyleMainForm;
+            this.btCancel.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             resources.ApplyResources(this.btCancel, "btCancel");
             this.btCancel.LastControl = null;
             this.btCancel.MultipleLines = false;
@@ -1947,7 +1947,7 @@ namespace MILEDEX.UserGUI
             this.btCancel.RepeatKey = false;
             this.btCancel.TabStop = false;
             this.btCancel.Transparent = true;
-            this.btCancel.Type = MILEDEX.WinCEControls.KeyType.Margin;
+            this.btCancel.Type = MILEDEX.WinCEControls.KeyType.Cancel;
             this.btCancel.Click += new System.EventHandler(this.btCancel_Click);
             this.btCancel.GotFocus += new System.EventHandler(this.btCancel_GotFocus);
             // 
@@ -2059,7 +2059,7 @@ namespace MILEDEX.UserGUI
             this.btOK.BackColor = System.Drawing.Color.FromArgb(153, 204, 153);
             this.btOK.BackColorControl = this.pnPatient;
             this.btOK.Blink = 0;
-            this.btOK.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.StyleMainForm;
+            this.btOK.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             resources.ApplyResources(this.btOK, "btOK");
             this.btOK.LastControl = null;
             this.btOK.MultipleLines = false;
@@ -2216,7 +2216,7 @@ namespace MILEDEX.UserGUI
             this.sip.BackColor = System.Drawing.Color.FromArgb(221, 221, 221);
             this.sip.BlockInvalidInputChars = true;
             resources.ApplyResources(this.sip, "sip");
-            this.sip.Layout = KeyLayout.ButtonLayout.AlphaNumeric_QWERTY_80;
+            this.sip.Layout = KeyLayout.ButtonLayout.layoutUSInternational;
             this.sip.Name = "sip";
             this.sip.TargetTextBox = null;
             this.sip.Enter += new System.EventHandler(this.sip_Enter);
@@ -2285,7 +2285,7 @@ namespace MILEDEX.UserGUI
             this.pnlTime.Controls.Add(this.lblHour);
             this.pnlTime.Controls.Add(this.udMinutes);
             this.pnlTime.Controls.Add(this.udHours);
-            this.pnlTime.Frame = MILEDEX.WinCEControls.FrameType.StyleGroupBox;
+            this.pnlTime.Frame = MILEDEX.WinCEControls.FrameType.Box;
             this.pnlTime.Framed = true;
             resources.ApplyResources(this.pnlTime, "pnlTime");
             this.pnlTime.Name = "pnlTime";
@@ -2297,7 +2297,7 @@ namespace MILEDEX.UserGUI
             this.btnTimeOK.BackColor = System.Drawing.Color.FromArgb(153, 204, 153);
             this.btnTimeOK.BackColorControl = null;
             this.btnTimeOK.Blink = 0;
-            this.btnTimeOK.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.StyleMainForm;
+            this.btnTimeOK.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             resources.ApplyResources(this.btnTimeOK, "btnTimeOK");
             this.btnTimeOK.LastControl = null;
             this.btnTimeOK.MultipleLines = false;
@@ -2554,7 +2554,7 @@ namespace MILEDEX.UserGUI
             this.coloredButtonNoCode.BackColor = System.Drawing.Color.FromArgb(153, 204, 153);
             this.coloredButtonNoCode.BackColorControl = null;
             this.coloredButtonNoCode.Blink = 0;
-            this.coloredButtonNoCode.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.StyleMainForm;
+            this.coloredButtonNoCode.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             resources.ApplyResources(this.coloredButtonNoCode, "coloredButtonNoCode");
             this.coloredButtonNoCode.LastControl = null;
             this.coloredButtonNoCode.MultipleLines = false;
@@ -2564,13 +2564,13 @@ namespace MILEDEX.UserGUI
             this.coloredButtonNoCode.PressedImage = ((System.Drawing.Image)(resources.GetObject("coloredButtonNoCode.PressedImage")));
             this.coloredButtonNoCode.RepeatKey = false;
             this.coloredButtonNoCode.Transparent = true;
-            this.coloredButtonNoCode.Type = MILEDEX.WinCEControls.KeyType.Standard;
+            this.coloredButtonNoCode.Type = MILEDEX.WinCEControls.KeyType.Normal;
             this.coloredButtonNoCode.Click += new System.EventHandler(this.coloredButtonNoCode_Click_1);
             // 
             // transparentPanelChange
             // 
             this.transparentPanelChange.BackColor = System.Drawing.Color.FromArgb(178, 178, 178);
-            this.transparentPanelChange.Frame = MILEDEX.WinCEControls.FrameType.StyleGroupBox;
+            this.transparentPanelChange.Frame = MILEDEX.WinCEControls.FrameType.Box;
             this.transparentPanelChange.Framed = true;
             resources.ApplyResources(this.transparentPanelChange, "transparentPanelChange");
             this.transparentPanelChange.Name = "transparentPanelChange";

@@ -1,3 +1,4 @@
+using MILEDEX.Common.GUI;
 using System;
 using System.Drawing;
 using System.Windows.Forms;
@@ -282,7 +283,7 @@ namespace MILEDEX.UserGUI
                 ReagentVialStatus reagentVS = this.GetReagentVial(i);
                 if (reagentVS != null)
                 {
-                    if ((GetReagentVial(i).Remaining != RemainingReagentEnum.inserted)
+                    if ((GetReagentVial(i).Remaining != RemainingReagentEnum.Empty)
                         && (reagentVS.AnalyteCode != null))
                     {
                         insertedAnalytes.Add(GetReagentVial(i).AnalyteCode);
@@ -879,7 +880,7 @@ namespace MILEDEX.UserGUI
             this.coloredButtonShutDown.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(0)))), ((int)(((byte)(192)))));
             this.coloredButtonShutDown.BackColorControl = null;
             this.coloredButtonShutDown.Blink = 0;
-            this.coloredButtonShutDown.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Width;
+            this.coloredButtonShutDown.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             resources.ApplyResources(this.coloredButtonShutDown, "coloredButtonShutDown");
             this.coloredButtonShutDown.LastControl = null;
             this.coloredButtonShutDown.MultipleLines = false;
@@ -889,7 +890,7 @@ namespace MILEDEX.UserGUI
             this.coloredButtonShutDown.PressedImage = ((System.Drawing.Image)(resources.GetObject("coloredButtonShutDown.PressedImage")));
             this.coloredButtonShutDown.RepeatKey = false;
             this.coloredButtonShutDown.Transparent = true;
-            this.coloredButtonShutDown.Type = MILEDEX.WinCEControls.KeyType.ENTER;
+            this.coloredButtonShutDown.Type = MILEDEX.WinCEControls.KeyType.OK;
             this.coloredButtonShutDown.Click += new System.EventHandler(this.coloredButtonShutDown_Click);
             // 
             // transparentLabelDateTime
@@ -915,7 +916,7 @@ namespace MILEDEX.UserGUI
             this.transparentPanelReagentIndicators.Controls.Add(this.reagentVialStatus6);
             this.transparentPanelReagentIndicators.Controls.Add(this.reagentVialStatus7);
             this.transparentPanelReagentIndicators.Controls.Add(this.reagentVialStatus8);
-            this.transparentPanelReagentIndicators.Frame = MILEDEX.WinCEControls.FrameType.NoSides;
+            this.transparentPanelReagentIndicators.Frame = MILEDEX.WinCEControls.FrameType.None;
             this.transparentPanelReagentIndicators.Framed = false;
             resources.ApplyResources(this.transparentPanelReagentIndicators, "transparentPanelReagentIndicators");
             this.transparentPanelReagentIndicators.Name = "transparentPanelReagentIndicators";
@@ -928,105 +929,105 @@ namespace MILEDEX.UserGUI
             // 
             this.reagentVialStatus1.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(51)))), ((int)(((byte)(102)))));
             this.reagentVialStatus1.Blink = false;
-            this.reagentVialStatus1.LinearityInterval = MILEDEX.WinCEControls.LinearityIntervalEnum.Empty;
+            this.reagentVialStatus1.LinearityInterval = MILEDEX.WinCEControls.LinearityIntervalEnum.NotDisplayed;
             resources.ApplyResources(this.reagentVialStatus1, "reagentVialStatus1");
             this.reagentVialStatus1.Name = "reagentVialStatus1";
             this.reagentVialStatus1.Position = 1;
-            this.reagentVialStatus1.ReagentType = MILEDEX.WinCEControls.EnumReagentType.None;
-            this.reagentVialStatus1.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.undefined;
+            this.reagentVialStatus1.ReagentType = MILEDEX.WinCEControls.EnumReagentType.Unknown;
+            this.reagentVialStatus1.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.Full;
             this.reagentVialStatus1.Silent = true;
-            this.reagentVialStatus1.Status = MILEDEX.WinCEControls.ReagentStatus.Null;
+            this.reagentVialStatus1.Status = MILEDEX.WinCEControls.ReagentStatus.Inactive;
             // 
             // reagentVialStatus2
             // 
             this.reagentVialStatus2.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(51)))), ((int)(((byte)(102)))));
             this.reagentVialStatus2.Blink = false;
-            this.reagentVialStatus2.LinearityInterval = MILEDEX.WinCEControls.LinearityIntervalEnum.Empty;
+            this.reagentVialStatus2.LinearityInterval = MILEDEX.WinCEControls.LinearityIntervalEnum.NotDisplayed;
             resources.ApplyResources(this.reagentVialStatus2, "reagentVialStatus2");
             this.reagentVialStatus2.Name = "reagentVialStatus2";
             this.reagentVialStatus2.Position = 2;
-            this.reagentVialStatus2.ReagentType = MILEDEX.WinCEControls.EnumReagentType.None;
-            this.reagentVialStatus2.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.undefined;
+            this.reagentVialStatus2.ReagentType = MILEDEX.WinCEControls.EnumReagentType.Unknown;
+            this.reagentVialStatus2.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.Full;
             this.reagentVialStatus2.Silent = true;
-            this.reagentVialStatus2.Status = MILEDEX.WinCEControls.ReagentStatus.Null;
+            this.reagentVialStatus2.Status = MILEDEX.WinCEControls.ReagentStatus.Inactive;
             // 
             // reagentVialStatus3
             // 
             this.reagentVialStatus3.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(51)))), ((int)(((byte)(102)))));
             this.reagentVialStatus3.Blink = false;
-            this.reagentVialStatus3.LinearityInterval = MILEDEX.WinCEControls.LinearityIntervalEnum.Empty;
+            this.reagentVialStatus3.LinearityInterval = MILEDEX.WinCEControls.LinearityIntervalEnum.NotDisplayed;
             resources.ApplyResources(this.reagentVialStatus3, "reagentVialStatus3");
             this.reagentVialStatus3.Name = "reagentVialStatus3";
             this.reagentVialStatus3.Position = 3;
-            this.reagentVialStatus3.ReagentType = MILEDEX.WinCEControls.EnumReagentType.None;
-            this.reagentVialStatus3.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.undefined;
+            this.reagentVialStatus3.ReagentType = MILEDEX.WinCEControls.EnumReagentType.Unknown;
+            this.reagentVialStatus3.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.Full;
             this.reagentVialStatus3.Silent = true;
-            this.reagentVialStatus3.Status = MILEDEX.WinCEControls.ReagentStatus.Null;
+            this.reagentVialStatus3.Status = MILEDEX.WinCEControls.ReagentStatus.Inactive;
             // 
             // reagentVialStatus4
             // 
             this.reagentVialStatus4.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(51)))), ((int)(((byte)(102)))));
             this.reagentVialStatus4.Blink = false;
-            this.reagentVialStatus4.LinearityInterval = MILEDEX.WinCEControls.LinearityIntervalEnum.Empty;
+            this.reagentVialStatus4.LinearityInterval = MILEDEX.WinCEControls.LinearityIntervalEnum.NotDisplayed;
             resources.ApplyResources(this.reagentVialStatus4, "reagentVialStatus4");
             this.reagentVialStatus4.Name = "reagentVialStatus4";
             this.reagentVialStatus4.Position = 4;
-            this.reagentVialStatus4.ReagentType = MILEDEX.WinCEControls.EnumReagentType.None;
-            this.reagentVialStatus4.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.undefined;
+            this.reagentVialStatus4.ReagentType = MILEDEX.WinCEControls.EnumReagentType.Unknown;
+            this.reagentVialStatus4.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.Full;
             this.reagentVialStatus4.Silent = true;
-            this.reagentVialStatus4.Status = MILEDEX.WinCEControls.ReagentStatus.Null;
+            this.reagentVialStatus4.Status = MILEDEX.WinCEControls.ReagentStatus.Inactive;
             // 
             // reagentVialStatus5
             // 
             this.reagentVialStatus5.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(51)))), ((int)(((byte)(102)))));
             this.reagentVialStatus5.Blink = false;
-            this.reagentVialStatus5.LinearityInterval = MILEDEX.WinCEControls.LinearityIntervalEnum.Empty;
+            this.reagentVialStatus5.LinearityInterval = MILEDEX.WinCEControls.LinearityIntervalEnum.NotDisplayed;
             resources.ApplyResources(this.reagentVialStatus5, "reagentVialStatus5");
             this.reagentVialStatus5.Name = "reagentVialStatus5";
             this.reagentVialStatus5.Position = 5;
-            this.reagentVialStatus5.ReagentType = MILEDEX.WinCEControls.EnumReagentType.None;
-            this.reagentVialStatus5.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.undefined;
+            this.reagentVialStatus5.ReagentType = MILEDEX.WinCEControls.EnumReagentType.Unknown;
+            this.reagentVialStatus5.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.Full;
             this.reagentVialStatus5.Silent = true;
-            this.reagentVialStatus5.Status = MILEDEX.WinCEControls.ReagentStatus.Null;
+            this.reagentVialStatus5.Status = MILEDEX.WinCEControls.ReagentStatus.Inactive;
             // 
             // reagentVialStatus6
             // 
             this.reagentVialStatus6.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(51)))), ((int)(((byte)(102)))));
             this.reagentVialStatus6.Blink = false;
-            this.reagentVialStatus6.LinearityInterval = MILEDEX.WinCEControls.LinearityIntervalEnum.Empty;
+            this.reagentVialStatus6.LinearityInterval = MILEDEX.WinCEControls.LinearityIntervalEnum.NotDisplayed;
             resources.ApplyResources(this.reagentVialStatus6, "reagentVialStatus6");
             this.reagentVialStatus6.Name = "reagentVialStatus6";
             this.reagentVialStatus6.Position = 6;
-            this.reagentVialStatus6.ReagentType = MILEDEX.WinCEControls.EnumReagentType.None;
-            this.reagentVialStatus6.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.undefined;
+            this.reagentVialStatus6.ReagentType = MILEDEX.WinCEControls.EnumReagentType.Unknown;
+            this.reagentVialStatus6.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.Full;
             this.reagentVialStatus6.Silent = true;
-            this.reagentVialStatus6.Status = MILEDEX.WinCEControls.ReagentStatus.Null;
+            this.reagentVialStatus6.Status = MILEDEX.WinCEControls.ReagentStatus.Inactive;
             // 
             // reagentVialStatus7
             // 
             this.reagentVialStatus7.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(51)))), ((int)(((byte)(102)))));
             this.reagentVialStatus7.Blink = false;
-            this.reagentVialStatus7.LinearityInterval = MILEDEX.WinCEControls.LinearityIntervalEnum.Empty;
+            this.reagentVialStatus7.LinearityInterval = MILEDEX.WinCEControls.LinearityIntervalEnum.NotDisplayed;
             resources.ApplyResources(this.reagentVialStatus7, "reagentVialStatus7");
             this.reagentVialStatus7.Name = "reagentVialStatus7";
             this.reagentVialStatus7.Position = 7;
-            this.reagentVialStatus7.ReagentType = MILEDEX.WinCEControls.EnumReagentType.None;
-            this.reagentVialStatus7.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.undefined;
+            this.reagentVialStatus7.ReagentType = MILEDEX.WinCEControls.EnumReagentType.Unknown;
+            this.reagentVialStatus7.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.Full;
             this.reagentVialStatus7.Silent = true;
-            this.reagentVialStatus7.Status = MILEDEX.WinCEControls.ReagentStatus.Null;
+            this.reagentVialStatus7.Status = MILEDEX.WinCEControls.ReagentStatus.Inactive;
             // 
             // reagentVialStatus8
             // 
             this.reagentVialStatus8.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(0)))), ((int)(((byte)(51)))), ((int)(((byte)(102)))));
             this.reagentVialStatus8.Blink = false;
-            this.reagentVialStatus8.LinearityInterval = MILEDEX.WinCEControls.LinearityIntervalEnum.Empty;
+            this.reagentVialStatus8.LinearityInterval = MILEDEX.WinCEControls.LinearityIntervalEnum.NotDisplayed;
             resources.ApplyResources(this.reagentVialStatus8, "reagentVialStatus8");
             this.reagentVialStatus8.Name = "reagentVialStatus8";
             this.reagentVialStatus8.Position = 8;
-            this.reagentVialStatus8.ReagentType = MILEDEX.WinCEControls.EnumReagentType.None;
-            this.reagentVialStatus8.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.undefined;
+            this.reagentVialStatus8.ReagentType = MILEDEX.WinCEControls.EnumReagentType.Unknown;
+            this.reagentVialStatus8.Remaining = MILEDEX.WinCEControls.RemainingReagentEnum.Full;
             this.reagentVialStatus8.Silent = true;
-            this.reagentVialStatus8.Status = MILEDEX.WinCEControls.ReagentStatus.Null;
+            this.reagentVialStatus8.Status = MILEDEX.WinCEControls.ReagentStatus.Inactive;
             // 
             // transparentPanelVials
             // 
@@ -1048,7 +1049,7 @@ namespace MILEDEX.UserGUI
             this.transparentPanelVials.Controls.Add(this.vialStatus2);
             this.transparentPanelVials.Controls.Add(this.vialStatus3);
             resources.ApplyResources(this.transparentPanelVials, "transparentPanelVials");
-            this.transparentPanelVials.Frame = MILEDEX.WinCEControls.FrameType.NoSides;
+            this.transparentPanelVials.Frame = MILEDEX.WinCEControls.FrameType.None;
             this.transparentPanelVials.Framed = false;
             this.transparentPanelVials.Name = "transparentPanelVials";
             this.transparentPanelVials.PenColor = System.Drawing.Color.Black;
@@ -1457,16 +1458,16 @@ namespace MILEDEX.UserGUI
             // type actually changes.
             if (patientPosition == 0)
             {
-                if (formInitial.theIViewController.GetVialPositionType(vs.VialNr) != VialPositionTypeEnum.Patient)
-                    formInitial.theIViewController.SetVialPositionType(vs.VialNr, VialPositionTypeEnum.Patient);
+                if (formInitial.theIViewController.GetVialPositionType(vs.VialNr) != VialPositionTypeEnum.VialPositionPatientSample)
+                    formInitial.theIViewController.SetVialPositionType(vs.VialNr, VialPositionTypeEnum.VialPositionPatientSample);
             }
             else if (patientPosition == 999)
             {
-                if (formInitial.theIViewController.GetVialPositionType(vs.VialNr) != VialPositionTypeEnum.Control)
-                    formInitial.theIViewController.SetVialPositionType(vs.VialNr, VialPositionTypeEnum.Control);
+                if (formInitial.theIViewController.GetVialPositionType(vs.VialNr) != VialPositionTypeEnum.VialPositionControlSample)
+                    formInitial.theIViewController.SetVialPositionType(vs.VialNr, VialPositionTypeEnum.VialPositionControlSample);
             }
-            else if (formInitial.theIViewController.GetVialPositionType(vs.VialNr) != VialPositionTypeEnum.Patient)
-                formInitial.theIViewController.SetVialPositionType(vs.VialNr, VialPositionTypeEnum.Patient);
+            else if (formInitial.theIViewController.GetVialPositionType(vs.VialNr) != VialPositionTypeEnum.VialPositionPatientSample)
+                formInitial.theIViewController.SetVialPositionType(vs.VialNr, VialPositionTypeEnum.VialPositionPatientSample);
         }
 
         public System.Drawing.Color GetVialPatientColor(int vial)
@@ -1517,7 +1518,7 @@ namespace MILEDEX.UserGUI
             if (isEmpty == true)
                 vs.Status = MILEDEX.WinCEControls.VialStatusEnum.Empty;
             else if (isAvailable == true)
-                vs.Status = MILEDEX.WinCEControls.VialStatusEnum.Sampled;
+                vs.Status = MILEDEX.WinCEControls.VialStatusEnum.Ready;
             else
                 vs.Status = MILEDEX.WinCEControls.VialStatusEnum.NotAvailable;
         }
@@ -1552,7 +1553,7 @@ namespace MILEDEX.UserGUI
             for (int i = 1; i <= FormPatient.NR_OF_VIALS; i++)
             {
                 vs = FindVialStatus(i);
-                if ((vs.Status == MILEDEX.WinCEControls.VialStatusEnum.Sampled || vs.Status == MILEDEX.WinCEControls.VialStatusEnum.Sampling))
+                if ((vs.Status == MILEDEX.WinCEControls.VialStatusEnum.Ready || vs.Status == MILEDEX.WinCEControls.VialStatusEnum.Analysing))
                 {
                     if (vs.Position == patientPosition)
                         return false;
@@ -1600,8 +1601,8 @@ namespace MILEDEX.UserGUI
         public bool VialIsAvailable(int vialNr)
         {
             VialStatusEnum currentStatus = this.GetVialStatus(vialNr);
-            if (currentStatus == VialStatusEnum.Sampled ||
-                currentStatus == VialStatusEnum.Sampling)
+            if (currentStatus == VialStatusEnum.Ready ||
+                currentStatus == VialStatusEnum.Analysing)
                 return false;
             else
                 return true;
@@ -1626,7 +1627,7 @@ namespace MILEDEX.UserGUI
             }
             if (isAnalyzing == true)
             {
-                vs.Status = MILEDEX.WinCEControls.VialStatusEnum.Sampling;
+                vs.Status = MILEDEX.WinCEControls.VialStatusEnum.Analysing;
                 return;
             }
 
@@ -1636,7 +1637,7 @@ namespace MILEDEX.UserGUI
                 if (isAnalyzedVial[vialPosition - 1])
                     vs.Status = MILEDEX.WinCEControls.VialStatusEnum.Analysed;
                 else
-                    vs.Status = MILEDEX.WinCEControls.VialStatusEnum.Sampled;
+                    vs.Status = MILEDEX.WinCEControls.VialStatusEnum.Ready;
             }
             catch	
             {
@@ -1663,10 +1664,10 @@ namespace MILEDEX.UserGUI
 
             switch (status)
             {
-                case MILEDEX.RunInformation.SimpleStatusRI.StatusString.ADConversion:
+                case MILEDEX.RunInformation.SimpleStatusRI.StatusString.adMeasuring:
                     IsADConverting = true;
                     break;
-                case MILEDEX.RunInformation.SimpleStatusRI.StatusString.ADConverted:
+                case MILEDEX.RunInformation.SimpleStatusRI.StatusString.adReady:
                     IsADConverting = false;
                     break;
             }
@@ -1685,14 +1686,14 @@ namespace MILEDEX.UserGUI
         {
             if (System.DateTime.Now.Subtract(LastCurrentOperationTime) > TimeSpan.FromSeconds(10))
             {
-                if (LastCurrentOperation == SimpleStatusRI.StatusString.Idle)
+                if (LastCurrentOperation == SimpleStatusRI.StatusString.empty)
                     return;
-                if (LastCurrentOperation == SimpleStatusRI.StatusString.ADConversion)
+                if (LastCurrentOperation == SimpleStatusRI.StatusString.adMeasuring)
                     return;
                 if (IsADConverting)
-                    SetCurrentOperation(SimpleStatusRI.StatusString.ADConversion);
+                    SetCurrentOperation(SimpleStatusRI.StatusString.adMeasuring);
                 else
-                    SetCurrentOperation(SimpleStatusRI.StatusString.Idle);
+                    SetCurrentOperation(SimpleStatusRI.StatusString.empty);
             }
         }
 
@@ -1741,7 +1742,7 @@ namespace MILEDEX.UserGUI
         /// </summary>
         private void FormStatus_Load(object sender, System.EventArgs e)
         {
-            SetCurrentOperation(SimpleStatusRI.StatusString.Idle);
+            SetCurrentOperation(SimpleStatusRI.StatusString.empty);
             this.SetUsage();
             this.SetLastSettingsThings();
         }
@@ -1760,17 +1761,17 @@ namespace MILEDEX.UserGUI
         public void SetUsage(bool checkCLIASettings)
         {
             UsageFilter uf = formInitial.theIViewController.GetUsageFilter();
-            if (uf == MILEDEX.ViewLibrary.Enumerations.UsageFilter.WorldVariant)
+            if (uf == MILEDEX.ViewLibrary.Enumerations.UsageFilter.NonEuropean)
             {
                 pictureBoxUsageFilter.Image = imageListUsageFilter.Images[USAGE_FILTER_WORLD];
-                formInitial.theIViewController.SetUsageFilter(MILEDEX.ViewLibrary.Enumerations.UsageFilter.WorldVariant, RennodexParameters.AutoControlRunRegularlyInterval);
+                formInitial.theIViewController.SetUsageFilter(MILEDEX.ViewLibrary.Enumerations.UsageFilter.NonEuropean, RennodexParameters.AutoControlRunRegularlyInterval);
             }
             else
-                if (uf == MILEDEX.ViewLibrary.Enumerations.UsageFilter.JapaneseVariant)
+                if (uf == MILEDEX.ViewLibrary.Enumerations.UsageFilter.NonEuropeanChinese)
             {
                 pictureBoxUsageFilter.Image = imageListUsageFilter.Images[USAGE_FILTER_USA];
                 //turn off any CLIA mode
-                formInitial.theIViewController.SetUsageFilter(MILEDEX.ViewLibrary.Enumerations.UsageFilter.JapaneseVariant, false, false, false, false, RennodexParameters.AutoControlRunRegularlyInterval);
+                formInitial.theIViewController.SetUsageFilter(MILEDEX.ViewLibrary.Enumerations.UsageFilter.NonEuropeanChinese, false, false, false, false, RennodexParameters.AutoControlRunRegularlyInterval);
             }
 
             //turn on any CLIA mode again
@@ -1808,24 +1809,24 @@ namespace MILEDEX.UserGUI
         }
 
         /// <summary>
-        /// Any part not listed maps to undefined.
+        /// Any part not listed maps to Full, the indicators' default.
         /// </summary>
         public RemainingReagentEnum RemainingReagentFromRemainingPartEnum(MILEDEX.ViewLibrary.CalibrationStatus.RemainingPartEnum rp)
         {
             switch (rp)
             {
-                case MILEDEX.ViewLibrary.CalibrationStatus.RemainingPartEnum.Inserted:
-                    return RemainingReagentEnum.inserted;
+                case MILEDEX.ViewLibrary.CalibrationStatus.RemainingPartEnum.Empty:
+                    return RemainingReagentEnum.Empty;
                 case MILEDEX.ViewLibrary.CalibrationStatus.RemainingPartEnum.Full:
-                    return RemainingReagentEnum.full;
-                case MILEDEX.ViewLibrary.CalibrationStatus.RemainingPartEnum.Enough:
-                    return RemainingReagentEnum.enough;
-                case MILEDEX.ViewLibrary.CalibrationStatus.RemainingPartEnum.AlmostEmpty:
-                    return RemainingReagentEnum.almostempty;
-                case MILEDEX.ViewLibrary.CalibrationStatus.RemainingPartEnum.Low:
-                    return RemainingReagentEnum.low;
+                    return RemainingReagentEnum.Full;
+                case MILEDEX.ViewLibrary.CalibrationStatus.RemainingPartEnum.NearlyFull:
+                    return RemainingReagentEnum.Three_Quarter;
+                case MILEDEX.ViewLibrary.CalibrationStatus.RemainingPartEnum.HalfFull:
+                    return RemainingReagentEnum.Half;
+                case MILEDEX.ViewLibrary.CalibrationStatus.RemainingPartEnum.NearlyEmpty:
+                    return RemainingReagentEnum.One_Quarter;
                 default:
-                    return RemainingReagentEnum.undefined;
+                    return RemainingReagentEnum.Full;
             }
         }
 
@@ -1839,27 +1840,27 @@ namespace MILEDEX.UserGUI
             rvs.ReagentType = ert;
             switch (ert)
             {
-                case MILEDEX.WinCEControls.EnumReagentType.GlucoseReagent:
+                case MILEDEX.WinCEControls.EnumReagentType.Glucose:
                     rvs.AnalyteCode = "Glucose";
                     rvs.ReagentCode = "GlucoseReagent";
                     break;
-                case MILEDEX.WinCEControls.EnumReagentType.LactateReagent:
+                case MILEDEX.WinCEControls.EnumReagentType.Lactate:
                     rvs.AnalyteCode = "Lactate";
                     rvs.ReagentCode = "LactateReagent";
                     break;
-                case MILEDEX.WinCEControls.EnumReagentType.PyruvateReagent:
+                case MILEDEX.WinCEControls.EnumReagentType.Pyruvate:
                     rvs.AnalyteCode = "Pyruvate";
                     rvs.ReagentCode = "PyruvateReagent";
                     break;
-                case MILEDEX.WinCEControls.EnumReagentType.GlycerolReagent:
+                case MILEDEX.WinCEControls.EnumReagentType.Glycerol:
                     rvs.AnalyteCode = "Glycerol";
                     rvs.ReagentCode = "GlycerolReagent";
                     break;
-                case MILEDEX.WinCEControls.EnumReagentType.GlutamateReagent:
+                case MILEDEX.WinCEControls.EnumReagentType.Glutamate:
                     rvs.AnalyteCode = "Glutamate";
                     rvs.ReagentCode = "GlutamateReagent";
                     break;
-                case MILEDEX.WinCEControls.EnumReagentType.UreaReagent:
+                case MILEDEX.WinCEControls.EnumReagentType.Urea:
                     rvs.AnalyteCode = "Urea";
                     rvs.ReagentCode = "UreaReagent";
                     break;
@@ -1990,12 +1991,12 @@ namespace MILEDEX.UserGUI
 
         public void SetReagentIndicator(MILEDEX.WinCEControls.ReagentIndicator ri, MILEDEX.ViewLibrary.CalibrationStatus.CalibrationState calibState)
         {
-            SetReagentIndicator(ri, calibState, ViewLibrary.CalibrationStatus.RemainingPartEnum.Undefined);
+            SetReagentIndicator(ri, calibState, ViewLibrary.CalibrationStatus.RemainingPartEnum.Full);
         }
 
         /// <summary>
         /// Calibration states not in the switch leave Status as it was. Remaining is set in every
-        /// case, to undefined when rp is Undefined.
+        /// case, to Full when no part is given.
         /// </summary>
         public void SetReagentIndicator(MILEDEX.WinCEControls.ReagentIndicator ri, MILEDEX.ViewLibrary.CalibrationStatus.CalibrationState calibState, MILEDEX.ViewLibrary.CalibrationStatus.RemainingPartEnum rp)
         {
@@ -2003,17 +2004,17 @@ namespace MILEDEX.UserGUI
                 return;
             switch (calibState)
             {
-                case ViewLibrary.CalibrationStatus.CalibrationState.NotCalibrated:
+                case ViewLibrary.CalibrationStatus.CalibrationState.notValid:
                     ri.Status = MILEDEX.WinCEControls.ReagentStatus.NotCalibrated;
                     break;
-                case ViewLibrary.CalibrationStatus.CalibrationState.PartlyCalibrated:
-                    ri.Status = MILEDEX.WinCEControls.ReagentStatus.PartlyCalibrated;
+                case ViewLibrary.CalibrationStatus.CalibrationState.failedThusBlocked:
+                    ri.Status = MILEDEX.WinCEControls.ReagentStatus.Blocked;
                     break;
-                case ViewLibrary.CalibrationStatus.CalibrationState.FullyCalibrated:
+                case ViewLibrary.CalibrationStatus.CalibrationState.valid:
                     ri.Status = MILEDEX.WinCEControls.ReagentStatus.FullyCalibrated;
                     break;
-                case ViewLibrary.CalibrationStatus.CalibrationState.CalibrationNeeded:
-                    ri.Status = MILEDEX.WinCEControls.ReagentStatus.CalibrationNeeded;
+                case ViewLibrary.CalibrationStatus.CalibrationState.failed:
+                    ri.Status = MILEDEX.WinCEControls.ReagentStatus.NotCalibrated;
                     break;
             }
             ri.Remaining = formInitial.formStatus.RemainingReagentFromRemainingPartEnum(rp);
@@ -2023,7 +2024,7 @@ namespace MILEDEX.UserGUI
 
         public void SetReagentIndicator(MILEDEX.WinCEControls.ReagentIndicator ri, MILEDEX.WinCEControls.ReagentStatus status)
         {
-            SetReagentIndicator(ri, status, ViewLibrary.CalibrationStatus.RemainingPartEnum.Undefined);
+            SetReagentIndicator(ri, status, ViewLibrary.CalibrationStatus.RemainingPartEnum.Full);
         }
 
         public void SetReagentIndicator(MILEDEX.WinCEControls.ReagentIndicator ri, MILEDEX.WinCEControls.ReagentStatus status, MILEDEX.ViewLibrary.CalibrationStatus.RemainingPartEnum rp)
@@ -2046,7 +2047,7 @@ namespace MILEDEX.UserGUI
             reagentVialStatus4.Visible = visible;
             reagentVialStatus5.Visible = visible;
             reagentVialStatus6.Visible = visible;
-            if (formInitial.theIViewController.GetHardware().MachineVersion == MachineHardwareEnum.IscusberyllV1)
+            if (formInitial.theIViewController.GetHardware().MachineVersion == MachineHardwareEnum.RENNODEX)
             {
                 reagentVialStatus7.Visible = false;
                 reagentVialStatus8.Visible = false;
@@ -2106,12 +2107,12 @@ namespace MILEDEX.UserGUI
             for (int i = 1; i <= FormInitial.NR_OF_REAGENT_VIALS; i++)
             {
                 rvs = FindReagentIndicator(i);
-                if (rvs.ReagentType == MILEDEX.WinCEControls.EnumReagentType.GlucoseReagent ||
-                    rvs.ReagentType == MILEDEX.WinCEControls.EnumReagentType.LactateReagent ||
-                    rvs.ReagentType == MILEDEX.WinCEControls.EnumReagentType.PyruvateReagent ||
-                    rvs.ReagentType == MILEDEX.WinCEControls.EnumReagentType.GlycerolReagent ||
-                    rvs.ReagentType == MILEDEX.WinCEControls.EnumReagentType.GlutamateReagent ||
-                    rvs.ReagentType == MILEDEX.WinCEControls.EnumReagentType.UreaReagent)
+                if (rvs.ReagentType == MILEDEX.WinCEControls.EnumReagentType.Glucose ||
+                    rvs.ReagentType == MILEDEX.WinCEControls.EnumReagentType.Lactate ||
+                    rvs.ReagentType == MILEDEX.WinCEControls.EnumReagentType.Pyruvate ||
+                    rvs.ReagentType == MILEDEX.WinCEControls.EnumReagentType.Glycerol ||
+                    rvs.ReagentType == MILEDEX.WinCEControls.EnumReagentType.Glutamate ||
+                    rvs.ReagentType == MILEDEX.WinCEControls.EnumReagentType.Urea)
                 {
                     if (rvs.ReagentCode == reagentOrAnalyte || rvs.AnalyteCode == reagentOrAnalyte)
                         return rvs;
@@ -2153,15 +2154,15 @@ namespace MILEDEX.UserGUI
         {
             if (rvs == null)
                 return;
-            if (rvs.Status == ReagentStatus.CassetteNotReady ||
-                rvs.Status == ReagentStatus.CassetteReady)
+            if (rvs.Status == ReagentStatus.OtherUseCleaning ||
+                rvs.Status == ReagentStatus.OtherUseProduction)
                 return;
             rvs.Status = rs;
         }
 
         private void ResetReagentVialStatus(MILEDEX.WinCEControls.ReagentVialStatus rvs)
         {
-            SetReagentVialStatus(rvs, MILEDEX.WinCEControls.ReagentStatus.Null);
+            SetReagentVialStatus(rvs, MILEDEX.WinCEControls.ReagentStatus.Inactive);
         }
 
         /// <summary>
@@ -2176,7 +2177,7 @@ namespace MILEDEX.UserGUI
                 return;
             MILEDEX.WinCEControls.ReagentVialStatus rvs;
             bool buzy;
-            ViewLibrary.CalibrationStatus[] csList = formInitial.theIViewController.GetCalibrationStatus(out buzy);
+            ViewLibrary.CalibrationStatus[] csList = (ViewLibrary.CalibrationStatus[])formInitial.theIViewController.GetCalibrationStatus(out buzy).ToArray(typeof(ViewLibrary.CalibrationStatus));
             for (int analytCalibIndex = 0; analytCalibIndex < csList.Length; analytCalibIndex++)
             {
                 if (buzy)
@@ -2185,21 +2186,21 @@ namespace MILEDEX.UserGUI
                 rvs = GetReagentVial(cs.AnalyteCode);
                 if (cs.RemainingInjections == 0)
                 {
-                    SetReagentVialStatus(rvs, MILEDEX.WinCEControls.ReagentStatus.Null);
+                    SetReagentVialStatus(rvs, MILEDEX.WinCEControls.ReagentStatus.Inactive);
                     continue;
                 }
                 switch (cs.Status)
                 {
-                    case ViewLibrary.CalibrationStatus.CalibrationState.CalibrationNeeded:
-                        SetReagentIndicator(rvs, MILEDEX.WinCEControls.ReagentStatus.CalibrationNeeded, cs.RemainingPart);
+                    case ViewLibrary.CalibrationStatus.CalibrationState.failed:
+                        SetReagentIndicator(rvs, MILEDEX.WinCEControls.ReagentStatus.NotCalibrated, cs.RemainingPart);
                         break;
-                    case ViewLibrary.CalibrationStatus.CalibrationState.FullyCalibrated:
+                    case ViewLibrary.CalibrationStatus.CalibrationState.valid:
                         SetReagentIndicator(rvs, MILEDEX.WinCEControls.ReagentStatus.FullyCalibrated, cs.RemainingPart);
                         break;
-                    case ViewLibrary.CalibrationStatus.CalibrationState.PartlyCalibrated:
-                        SetReagentIndicator(rvs, MILEDEX.WinCEControls.ReagentStatus.PartlyCalibrated, cs.RemainingPart);
+                    case ViewLibrary.CalibrationStatus.CalibrationState.failedThusBlocked:
+                        SetReagentIndicator(rvs, MILEDEX.WinCEControls.ReagentStatus.Blocked, cs.RemainingPart);
                         break;
-                    case ViewLibrary.CalibrationStatus.CalibrationState.NotCalibrated:
+                    case ViewLibrary.CalibrationStatus.CalibrationState.notValid:
                         SetReagentIndicator(rvs, MILEDEX.WinCEControls.ReagentStatus.NotCalibrated, cs.RemainingPart);
                         break;
                 }
@@ -2331,35 +2332,35 @@ namespace MILEDEX.UserGUI
             bool ret = false;
             switch (tempRI.State)
             {
-                case TemperatureRI.TemperatureState.OK:
+                case TemperatureRI.TemperatureState.TEMPERATURE_STATE_LOW:
                     pictureBoxThermometerMediumHigh.Visible = false;
                     pictureBoxThermometerHigh.Visible = false;
                     pictureBoxThermometerTooHigh.Visible = false;
                     pictureBoxThermometerMediumLow.Visible = false;
                     break;
 
-                case TemperatureRI.TemperatureState.LowerWarning:
+                case TemperatureRI.TemperatureState.TEMPERATURE_STATE_TOO_LOW:
                     pictureBoxThermometerMediumHigh.Visible = false;
                     pictureBoxThermometerHigh.Visible = false;
                     pictureBoxThermometerTooHigh.Visible = false;
                     pictureBoxThermometerMediumLow.Visible = true;
                     break;
 
-                case TemperatureRI.TemperatureState.UpperWarning:
+                case TemperatureRI.TemperatureState.TEMPERATURE_STATE_MEDIUM:
                     pictureBoxThermometerMediumHigh.Visible = true;
                     pictureBoxThermometerHigh.Visible = false;
                     pictureBoxThermometerTooHigh.Visible = false;
                     pictureBoxThermometerMediumLow.Visible = false;
                     break;
 
-                case TemperatureRI.TemperatureState.UpperLimit:
+                case TemperatureRI.TemperatureState.TEMPERATURE_STATE_HIGH:
                     pictureBoxThermometerMediumHigh.Visible = false;
                     pictureBoxThermometerHigh.Visible = true;
                     pictureBoxThermometerTooHigh.Visible = false;
                     pictureBoxThermometerMediumLow.Visible = false;
                     break;
 
-                case TemperatureRI.TemperatureState.TooHigh:
+                case TemperatureRI.TemperatureState.TEMPERATURE_STATE_TOO_HIGH:
                     pictureBoxThermometerMediumHigh.Visible = false;
                     pictureBoxThermometerHigh.Visible = false;
                     pictureBoxThermometerTooHigh.Visible = true;
@@ -2434,25 +2435,25 @@ namespace MILEDEX.UserGUI
             {
                 switch (tempRI.CellState)
                 {
-                    case CellTemperatureRI.CellTemperatureState.Disabled:
+                    case CellTemperatureRI.CellTemperatureState.tsNotConnected:
                         DoNotShowCellTemperature();
                         break;
-                    case CellTemperatureRI.CellTemperatureState.TooLow:
+                    case CellTemperatureRI.CellTemperatureState.tsTooLow:
                         pictureBoxCellTemperatureOK.Visible = false;
                         pictureBoxCellTemperatureTooHigh.Visible = false;
                         pictureBoxCellTemperatureTooLow.Visible = true;
                         labelCellTemperature.Visible = true;
                         SetThermometerPicsAndLabelTop(22);
                         break;
-                    case CellTemperatureRI.CellTemperatureState.TooHigh:
+                    case CellTemperatureRI.CellTemperatureState.tsTooHigh:
                         pictureBoxCellTemperatureOK.Visible = false;
                         pictureBoxCellTemperatureTooHigh.Visible = true;
                         pictureBoxCellTemperatureTooLow.Visible = false;
                         labelCellTemperature.Visible = true;
                         SetThermometerPicsAndLabelTop(22);
                         break;
-                    case CellTemperatureRI.CellTemperatureState.Warming:
-                    case CellTemperatureRI.CellTemperatureState.Ok:
+                    case CellTemperatureRI.CellTemperatureState.tsNotWarm:
+                    case CellTemperatureRI.CellTemperatureState.tsOk:
                         pictureBoxCellTemperatureOK.Visible = true;
                         pictureBoxCellTemperatureTooHigh.Visible = false;
                         pictureBoxCellTemperatureTooLow.Visible = false;
@@ -2591,28 +2592,28 @@ namespace MILEDEX.UserGUI
             {
                 switch (em)
                 {
-                    case ExternalMedia.UseNoMedia:
+                    case ExternalMedia.None:
                         pictureBoxExternalMedia.Image = imageListExternalMedia.Images[0];
                         break;
-                    case ExternalMedia.SDMemory:
+                    case ExternalMedia.SDCard:
                         pictureBoxExternalMedia.Image = imageListExternalMedia.Images[1];
                         break;
                     case ExternalMedia.USBMemory:
                         pictureBoxExternalMedia.Image = imageListExternalMedia.Images[2];
                         break;
-                    case ExternalMedia.SavingSDMemory:
+                    case ExternalMedia.SDCardSave:
                         pictureBoxExternalMedia.Image = imageListExternalMedia.Images[3];
                         break;
-                    case ExternalMedia.SavingUSBMemory:
+                    case ExternalMedia.USBMemorySave:
                         pictureBoxExternalMedia.Image = imageListExternalMedia.Images[4];
                         break;
-                    case ExternalMedia.NETWORK:
+                    case ExternalMedia.NetworkStore:
                         pictureBoxExternalMedia.Image = imageListExternalMedia.Images[5];
                         break;
-                    case ExternalMedia.SaveToNEWORK:
+                    case ExternalMedia.MediaNetworkStoreSave:
                         pictureBoxExternalMedia.Image = imageListExternalMedia.Images[6];
                         break;
-                    case ExternalMedia.NetworkOff:
+                    case ExternalMedia.NetworkStoreNotOnline:
                         pictureBoxExternalMedia.Image = imageListExternalMedia.Images[7];
                         break;
                 }
@@ -2642,19 +2643,19 @@ namespace MILEDEX.UserGUI
         /// </summary>
         public void SetReagentsInfo(int position, AbstractBottleInfo abi, bool isEmpty)
         {
-            MILEDEX.WinCEControls.EnumReagentType ert = MILEDEX.WinCEControls.EnumReagentType.None;
+            MILEDEX.WinCEControls.EnumReagentType ert = MILEDEX.WinCEControls.EnumReagentType.Unknown;
             if (abi is BottleInfo_AutoControl)
             {
                 switch (abi.SolutionIDCode)
                 {
                     case "AutoControlHigh":
-                        ert = MILEDEX.WinCEControls.EnumReagentType.AutoControlHigh;
+                        ert = MILEDEX.WinCEControls.EnumReagentType.ControlElevated;
                         break;
                     case "AutoControlMedium":
-                        ert = MILEDEX.WinCEControls.EnumReagentType.AutoControlMedium;
+                        ert = MILEDEX.WinCEControls.EnumReagentType.ControlNormal;
                         break;
                     case "AutoControlLow":
-                        ert = MILEDEX.WinCEControls.EnumReagentType.AutoControlLow;
+                        ert = MILEDEX.WinCEControls.EnumReagentType.ControlLow;
                         break;
                 }
             }
@@ -2666,7 +2667,7 @@ namespace MILEDEX.UserGUI
             else
                     if (abi is BottleInfo_No_Bottle)
             {
-                ert = MILEDEX.WinCEControls.EnumReagentType.None;
+                ert = MILEDEX.WinCEControls.EnumReagentType.Unknown;
             }
             else
                         if (abi is BottleInfo_ReagentComposite)
@@ -2674,22 +2675,22 @@ namespace MILEDEX.UserGUI
                 switch (abi.SolutionIDCode)
                 {
                     case "GlucoseReagentComposite":
-                        ert = MILEDEX.WinCEControls.EnumReagentType.GlucoseReagent;
+                        ert = MILEDEX.WinCEControls.EnumReagentType.Glucose;
                         break;
                     case "LactateReagentComposite":
-                        ert = MILEDEX.WinCEControls.EnumReagentType.LactateReagent;
+                        ert = MILEDEX.WinCEControls.EnumReagentType.Lactate;
                         break;
                     case "PyruvateReagentComposite":
-                        ert = MILEDEX.WinCEControls.EnumReagentType.PyruvateReagent;
+                        ert = MILEDEX.WinCEControls.EnumReagentType.Pyruvate;
                         break;
                     case "GlycerolReagentComposite":
-                        ert = MILEDEX.WinCEControls.EnumReagentType.GlycerolReagent;
+                        ert = MILEDEX.WinCEControls.EnumReagentType.Glycerol;
                         break;
                     case "GlutamateReagentComposite":
-                        ert = MILEDEX.WinCEControls.EnumReagentType.GlutamateReagent;
+                        ert = MILEDEX.WinCEControls.EnumReagentType.Glutamate;
                         break;
                     case "UreaReagentComposite":
-                        ert = MILEDEX.WinCEControls.EnumReagentType.UreaReagent;
+                        ert = MILEDEX.WinCEControls.EnumReagentType.Urea;
                         break;
                 }
             }
@@ -2699,33 +2700,33 @@ namespace MILEDEX.UserGUI
                 switch (abi.SolutionIDCode)
                 {
                     case "Amidoblack":
-                        ert = MILEDEX.WinCEControls.EnumReagentType.Amidoblack;
+                        ert = MILEDEX.WinCEControls.EnumReagentType.Production_Amidoblack;
                         break;
                     case "NO2":
-                        ert = MILEDEX.WinCEControls.EnumReagentType.NO2;
+                        ert = MILEDEX.WinCEControls.EnumReagentType.Production_NO2;
                         break;
                     case "H2O":
-                        ert = MILEDEX.WinCEControls.EnumReagentType.H2O;
+                        ert = MILEDEX.WinCEControls.EnumReagentType.Production_H20;
                         break;
                     case "GlucoseReag":
-                        ert = MILEDEX.WinCEControls.EnumReagentType.GlucoseReag;
+                        ert = MILEDEX.WinCEControls.EnumReagentType.Production_Glucose;
                         break;
                     case "H2O_limited":
-                        ert = MILEDEX.WinCEControls.EnumReagentType.H2O_limited;
+                        ert = MILEDEX.WinCEControls.EnumReagentType.Production_H2OLimitedVolume;
                         break;
                     case "Calibrator":
-                        ert = MILEDEX.WinCEControls.EnumReagentType.CalibratorProductionTest;
+                        ert = MILEDEX.WinCEControls.EnumReagentType.Production_Calib;
                         break;
                     case "Hypoclorite":
-                        ert = MILEDEX.WinCEControls.EnumReagentType.Hypoclorite;
+                        ert = MILEDEX.WinCEControls.EnumReagentType.CleaningFluid_Hypoclorite;
                         break;
                     case "NitricAcid":
-                        ert = MILEDEX.WinCEControls.EnumReagentType.NitricAcid;
+                        ert = MILEDEX.WinCEControls.EnumReagentType.CleaningFluid_NitricAcid;
                         break;
                 }
             }
             if (isEmpty)
-                ert = MILEDEX.WinCEControls.EnumReagentType.None;
+                ert = MILEDEX.WinCEControls.EnumReagentType.Unknown;
             SetReagentsInfo(position, ert);
         }
 
@@ -2735,8 +2736,8 @@ namespace MILEDEX.UserGUI
         private void SetReagentsInfo(int position, MILEDEX.WinCEControls.EnumReagentType ert)
         {
             MILEDEX.WinCEControls.ReagentVialStatus rs = GetReagentVial(position);
-            if (ert == MILEDEX.WinCEControls.EnumReagentType.None)
-                rs.ReagentType = MILEDEX.WinCEControls.EnumReagentType.None;
+            if (ert == MILEDEX.WinCEControls.EnumReagentType.Unknown)
+                rs.ReagentType = MILEDEX.WinCEControls.EnumReagentType.Unknown;
             else
                 rs.ReagentType = ert;
         }
@@ -2802,7 +2803,7 @@ namespace MILEDEX.UserGUI
                                 //Go from patientdialog to factorydialog
                                 switch (formInitial.formPatient.DoChangeDialog())
                                 {
-                                    case FormPatient.ChangeDialogStatus.Cancel:
+                                    case FormPatient.ChangeDialogStatus.TwoPatientIDsIdentical:
                                     case FormPatient.ChangeDialogStatus.NoPatientRegistered:
                                         doMoveToNextMenu = false;
                                         break;
@@ -2854,7 +2855,7 @@ namespace MILEDEX.UserGUI
                         switch (aFromDialog)
                         {
                             case DialogForm.DialogFormPatient:
-                                if (formInitial.formPatient.DoChangeDialog() == FormPatient.ChangeDialogStatus.Changed)
+                                if (formInitial.formPatient.DoChangeDialog() == FormPatient.ChangeDialogStatus.AtLeastOnePatientRegistered)
                                     doMoveToNextMenu = true;
                                 else
                                     doMoveToNextMenu = false;
@@ -3008,7 +3009,7 @@ namespace MILEDEX.UserGUI
         /// </summary>
         private void coloredButtonShutDown_Click(object sender, System.EventArgs e)
         {
-            if (FormYesNo.ShowDialog(formInitial.LocRM.GetString("strReallyShutDown"), "AlleLia", MessageBoxButtons.YesNo, LabelType.Question) == DialogResult.Yes)
+            if (FormYesNo.ShowDialog(formInitial.LocRM.GetString("strReallyShutDown"), "AlleLia", MessageBoxButtons.YesNo, LabelType.QuestionMark) == DialogResult.Yes)
             {
                 switch (formInitial.GetLastDialog())
                 {
@@ -3067,13 +3068,13 @@ namespace MILEDEX.UserGUI
             try
             {
                 string box = "";
-                if (currentExternalMedia.Equals(ExternalMedia.NETWORK) || currentExternalMedia.Equals(ExternalMedia.SaveToNEWORK))
+                if (currentExternalMedia.Equals(ExternalMedia.NetworkStore) || currentExternalMedia.Equals(ExternalMedia.MediaNetworkStoreSave))
                 {
                     box = RennodexParameters.NetworkStore.Trim(@"\".ToCharArray());
                     box = String.Format("{0} ({1})", formInitial.LocRM.GetString("strNetwork"), box);
                 }
                 else
-                    if (currentExternalMedia.Equals(ExternalMedia.NetworkOff))
+                    if (currentExternalMedia.Equals(ExternalMedia.NetworkStoreNotOnline))
                     {
                         box = RennodexParameters.NetworkStore.Trim(@"\".ToCharArray());
                         if (box != "")
@@ -3088,9 +3089,9 @@ namespace MILEDEX.UserGUI
                         }
                     }
                     else
-                        if (currentExternalMedia.Equals(ExternalMedia.SDMemory) || currentExternalMedia.Equals(ExternalMedia.SavingSDMemory))
+                        if (currentExternalMedia.Equals(ExternalMedia.SDCard) || currentExternalMedia.Equals(ExternalMedia.SDCardSave))
                         {
-                            box = String.Format("{0} ({1})", formInitial.LocRM.GetString("strSDCard"), @"C:\MDIA\SDMEMORY\");
+                            box = String.Format("{0} ({1})", formInitial.LocRM.GetString("strSDCard"), @"C:\PELNOVIK\SDMEMORY\");
                             if (RennodexParameters.NetworkStore.Trim(@"\".ToCharArray()) != "")
                             {
                                 if (FormYesNo.ShowDialog(String.Format("{0}. {1} ({2})", box, formInitial.LocRM.GetString("strConnectToNetworkShare"), RennodexParameters.NetworkStore.Trim(@"\".ToCharArray())), MessageBoxButtons.YesNo, true, true) == System.Windows.Forms.DialogResult.Yes)
@@ -3102,7 +3103,7 @@ namespace MILEDEX.UserGUI
                             }
                         }
                         else
-                            if (currentExternalMedia.Equals(ExternalMedia.USBMemory) || currentExternalMedia.Equals(ExternalMedia.SavingUSBMemory))
+                            if (currentExternalMedia.Equals(ExternalMedia.USBMemory) || currentExternalMedia.Equals(ExternalMedia.USBMemorySave))
                             {
                                 box = String.Format("{0} ({1})", formInitial.LocRM.GetString("strUSB"), CommonConstants.USB_STORE);
                                 if (RennodexParameters.NetworkStore.Trim(@"\".ToCharArray()) != "")

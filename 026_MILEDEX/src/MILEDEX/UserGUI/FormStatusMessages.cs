@@ -7,8 +7,7 @@ using System.IO;
 
 using MILEDEX.Common;
 using MILEDEX.Common.GUI.Enums;
-using MILEDEX.Common.IO;
-using MILEDEX.Common.Containers.Internal;
+using MILEDEX.Common.GUI;
 
 namespace MILEDEX.UserGUI
 {
@@ -107,7 +106,7 @@ namespace MILEDEX.UserGUI
 			// transparentLabel1
 			// 
 			transparentLabel1.BackColor = Color.FromArgb(((Int32)(221)), ((Int32)(221)), ((Int32)(221)));
-			transparentLabel1.Blink = (MILEDEX.WinCEControls.BlinkEnum)(0);
+			transparentLabel1.Blink = 0;
 			resources.ApplyResources(transparentLabel1, "transparentLabel1");
 			transparentLabel1.ForeColor = Color.FromArgb(((Int32)(57)), ((Int32)(57)), ((Int32)(57)));
 			transparentLabel1.FrameColor = Color.Black;
@@ -120,7 +119,7 @@ namespace MILEDEX.UserGUI
 			// 
 			coloredButtonOK.BackColor = Color.FromArgb(((Int32)(153)), ((Int32)(204)), ((Int32)(153)));
 			coloredButtonOK.BackColorControl = null;
-			coloredButtonOK.Blink = (MILEDEX.WinCEControls.BlinkEnum)(0);
+			coloredButtonOK.Blink = 0;
 			coloredButtonOK.DrawStyle = (MILEDEX.WinCEControls.DrawStyleEnum)(3);
 			resources.ApplyResources(coloredButtonOK, "coloredButtonOK");
 			coloredButtonOK.LastControl = null;
@@ -138,7 +137,7 @@ namespace MILEDEX.UserGUI
 			// 
 			coloredButtonPrint.BackColor = Color.FromArgb(((Int32)(153)), ((Int32)(204)), ((Int32)(153)));
 			coloredButtonPrint.BackColorControl = null;
-			coloredButtonPrint.Blink = (MILEDEX.WinCEControls.BlinkEnum)(0);
+			coloredButtonPrint.Blink = 0;
 			coloredButtonPrint.DrawStyle = (MILEDEX.WinCEControls.DrawStyleEnum)(3);
 			resources.ApplyResources(coloredButtonPrint, "coloredButtonPrint");
 			coloredButtonPrint.LastControl = null;
@@ -156,7 +155,7 @@ namespace MILEDEX.UserGUI
 			// 
 			coloredButtonAlarmOff.BackColor = Color.FromArgb(((Int32)(153)), ((Int32)(204)), ((Int32)(153)));
 			coloredButtonAlarmOff.BackColorControl = null;
-			coloredButtonAlarmOff.Blink = (MILEDEX.WinCEControls.BlinkEnum)(0);
+			coloredButtonAlarmOff.Blink = 0;
 			coloredButtonAlarmOff.DrawStyle = (MILEDEX.WinCEControls.DrawStyleEnum)(3);
 			resources.ApplyResources(coloredButtonAlarmOff, "coloredButtonAlarmOff");
 			coloredButtonAlarmOff.LastControl = null;
@@ -183,7 +182,7 @@ namespace MILEDEX.UserGUI
 			// 
 			btnUpdate.BackColor = Color.FromArgb(((Int32)(153)), ((Int32)(204)), ((Int32)(153)));
 			btnUpdate.BackColorControl = null;
-			btnUpdate.Blink = (MILEDEX.WinCEControls.BlinkEnum)(0);
+			btnUpdate.Blink = 0;
 			btnUpdate.DrawStyle = (MILEDEX.WinCEControls.DrawStyleEnum)(3);
 			resources.ApplyResources(btnUpdate, "btnUpdate");
 			btnUpdate.LastControl = null;
@@ -649,7 +648,7 @@ namespace MILEDEX.UserGUI
 			{
 				if (Directory.Exists("C:\\PELNOVIK\\SDMEMORY\\"))
 				{
-					formInitial.formStatus.SetExternalMedia(ExternalMedia.SD);
+					formInitial.formStatus.SetExternalMedia(ExternalMedia.SDCard);
 					DoTheActualSave(statusMessages, PatientDataDeviceEnum.SDCard);
 				}
 			}
@@ -658,7 +657,7 @@ namespace MILEDEX.UserGUI
 			{
 				if (Directory.Exists(MILEDEX.Common.CommonConstants.USB_STORE))
 				{
-					formInitial.formStatus.SetExternalMedia(ExternalMedia.USB);
+					formInitial.formStatus.SetExternalMedia(ExternalMedia.USBMemory);
 					DoTheActualSave(statusMessages, PatientDataDeviceEnum.USB);
 				}
 			}
@@ -673,7 +672,7 @@ namespace MILEDEX.UserGUI
 				{
 					if (Directory.Exists(RennodexParameters.NetworkStore))
 					{
-						formInitial.formStatus.SetExternalMedia(ExternalMedia.Network);
+						formInitial.formStatus.SetExternalMedia(ExternalMedia.NetworkStore);
 						DoTheActualSave(statusMessages, PatientDataDeviceEnum.Network);
 					}
 

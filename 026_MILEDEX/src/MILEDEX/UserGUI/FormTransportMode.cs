@@ -1,12 +1,11 @@
+using MILEDEX.Common.GUI;
 using System;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 using MILEDEX.Common;
 using MILEDEX.Data;
-using MILEDEX.Core;
 using MILEDEX.CoreLibrary;
-using ForscusCore = MILEDEX.Core;
 using MILEDEX.ViewLibrary;
 using MILEDEX.ViewLibrary.Interfaces;
 using MILEDEX.WinCEControls;
@@ -112,7 +111,7 @@ namespace MILEDEX.UserGUI
 			this.coloredButtonDone.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(153)))), ((int)(((byte)(204)))), ((int)(((byte)(153)))));
 			this.coloredButtonDone.BackColorControl = null;
 			this.coloredButtonDone.Blink = 0;
-			this.coloredButtonDone.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.CornerFrameOnly;
+			this.coloredButtonDone.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			resources.ApplyResources(this.coloredButtonDone, "coloredButtonDone");
 			this.coloredButtonDone.LastControl = null;
 			this.coloredButtonDone.MultipleLines = false;
@@ -122,7 +121,7 @@ namespace MILEDEX.UserGUI
 			this.coloredButtonDone.PressedImage = ((System.Drawing.Image)(resources.GetObject("coloredButtonDone.PressedImage")));
 			this.coloredButtonDone.RepeatKey = false;
 			this.coloredButtonDone.Transparent = true;
-			this.coloredButtonDone.Type = MILEDEX.WinCEControls.KeyType.Action;
+			this.coloredButtonDone.Type = MILEDEX.WinCEControls.KeyType.Normal;
 			this.coloredButtonDone.Click += new System.EventHandler(this.coloredButtonDone_Click);
 			// 
 			// coloredButtonCancel
@@ -130,7 +129,7 @@ namespace MILEDEX.UserGUI
 			this.coloredButtonCancel.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(153)))), ((int)(((byte)(204)))), ((int)(((byte)(153)))));
 			this.coloredButtonCancel.BackColorControl = null;
 			this.coloredButtonCancel.Blink = 0;
-			this.coloredButtonCancel.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.CornerFrameOnly;
+			this.coloredButtonCancel.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			resources.ApplyResources(this.coloredButtonCancel, "coloredButtonCancel");
 			this.coloredButtonCancel.LastControl = null;
 			this.coloredButtonCancel.MultipleLines = false;
@@ -140,7 +139,7 @@ namespace MILEDEX.UserGUI
 			this.coloredButtonCancel.PressedImage = ((System.Drawing.Image)(resources.GetObject("coloredButtonCancel.PressedImage")));
 			this.coloredButtonCancel.RepeatKey = false;
 			this.coloredButtonCancel.Transparent = true;
-			this.coloredButtonCancel.Type = MILEDEX.WinCEControls.KeyType.Back;
+			this.coloredButtonCancel.Type = MILEDEX.WinCEControls.KeyType.Cancel;
 			this.coloredButtonCancel.Click += new System.EventHandler(this.coloredButtonCancel_Click);
 			// 
 			// transparentLabelPleaseWait
@@ -309,7 +308,7 @@ namespace MILEDEX.UserGUI
 			SetPhase(TransportModePhases.phaseAfterDone);
 			try
 			{
-				formInitial.theIViewController.TransportMode(TransportModeEnum.Ending, currentRackCode);
+				formInitial.theIViewController.TransportMode(TransportModeEnum.TM_SHIPPING, currentRackCode);
 			}
 			catch (Exception ee)
 			{
@@ -323,7 +322,7 @@ namespace MILEDEX.UserGUI
 			// Re-enables the other main forms after asking the controller to cancel. The dialog
 			// itself is not closed here.
 			formInitial.CancellingTransportMode = true;
-			formInitial.theIViewController.TransportMode(TransportModeEnum.Cancelling, currentRackCode);
+			formInitial.theIViewController.TransportMode(TransportModeEnum.TM_UNSHIELDING, currentRackCode);
 			this.formInitial.formActions.Enabled = true;
 			this.formInitial.formGraphs.Enabled = true;
 			this.formInitial.formPatient.Enabled = true;
@@ -374,7 +373,7 @@ namespace MILEDEX.UserGUI
 		public void ReOpen()
 		{
 			SetPhase(TransportModePhases.phaseBefore);
-			formInitial.theIViewController.TransportMode(TransportModeEnum.Starting);
+			formInitial.theIViewController.TransportMode(TransportModeEnum.TM_SUSPEND);
         }
 
 		private void FormTransportMode_Load(object sender, System.EventArgs e)

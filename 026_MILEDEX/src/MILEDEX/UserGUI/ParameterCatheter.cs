@@ -1,3 +1,4 @@
+using MILEDEX.Common.GUI;
 using System;
 
 namespace MILEDEX.UserGUI
