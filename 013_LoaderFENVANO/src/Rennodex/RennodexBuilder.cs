@@ -136,7 +136,7 @@ namespace Rennodex
 
 					//LastSettingsBackup
 					BackupFile(Path.Combine(@"C:\PELNOVIK", LAST_SETTINGS_FILE), 
-					           Path.Combine(@"C:\PELNOVIK\SDMEMORY\", BACKUP_FOLDER, LAST_SETTINGS_FILE));
+					           Path.Combine(@"C:\PELNOVIK\SDMEMORY\" + BACKUP_FOLDER, LAST_SETTINGS_FILE));
 					
 				}
 			}
@@ -284,7 +284,7 @@ namespace Rennodex
 			if ( Directory.Exists(Path.Combine(device, "Migrate")) )
 			{
 				migrateAvailable = true;
-				if ( MILEDEX.Common.FormYesNo.ShowDialog("Migrate from USB Memory. Ensure that you have a database backup before migrating!!!", "Migration", MessageBoxButtons.YesNo, MILEDEX.Common.LabelType.Information).Equals(DialogResult.Yes))
+				if ( MILEDEX.Common.FormYesNo.ShowDialog("Migrate from USB Memory. Ensure that you have a database backup before migrating!!!", "Migration", MessageBoxButtons.YesNo, MILEDEX.Common.LabelType.None).Equals(DialogResult.Yes))
 				{
 					DoMigrate(device);
 				}
@@ -322,7 +322,7 @@ namespace Rennodex
 						{
 							memoryType = "SD Card";
 						}
-						MILEDEX.Common.FormYesNo.ShowDialog(string.Format("Please verify system and remove the Migrate folder from the {0}. \nUse Service code DELETE MIGRATE", memoryType), "Migration finished" , MessageBoxButtons.OK,MILEDEX.Common.LabelType.Warning);
+						MILEDEX.Common.FormYesNo.ShowDialog(string.Format("Please verify system and remove the Migrate folder from the {0}. \nUse Service code DELETE MIGRATE", memoryType), "Migration finished" , MessageBoxButtons.OK,MILEDEX.Common.LabelType.ExclamationMark);
 						
 					}
 					
@@ -336,10 +336,10 @@ namespace Rennodex
 			// Sources are tried in order: the SD card Data folder, then the USB store under
 			// AlleLia\<Name>, then the network store when UseNetworkStore is set. Only the first
 			// one holding CLIA\Users.Dat is offered.
-			if (File.Exists(Path.Combine(device, @"CLIA\Users.Dat")))
+			if (File.Exists(Path.Combine(device, "CLIA", "Users.Dat")))
 			{
 				USBfound = true;
-				if ( MILEDEX.Common.FormYesNo.ShowDialog("Get CLIA users and administrator settings from SD card.", "CLIA Users and administrator settings", MessageBoxButtons.YesNo, MILEDEX.Common.LabelType.Information).Equals(DialogResult.Yes))
+				if ( MILEDEX.Common.FormYesNo.ShowDialog("Get CLIA users and administrator settings from SD card.", "CLIA Users and administrator settings", MessageBoxButtons.YesNo, MILEDEX.Common.LabelType.None).Equals(DialogResult.Yes))
 				{
 					resultfromMigrateCLIADirectoryFrom = OSAccess.OS_Access.MigrateCLIADirectoryFrom(device, true);
 				}
@@ -358,10 +358,10 @@ namespace Rennodex
 				if ((netwName == "") || (netwName == null))
 					netwName = "UNKNOWN";
 				device = Path.Combine(MILEDEX.Common.CommonConstants.USB_STORE, @"AlleLia", netwName);
-				if (File.Exists(Path.Combine(device, @"CLIA\Users.Dat")))
+				if (File.Exists(Path.Combine(device, "CLIA", "Users.Dat")))
 				{
 					USBfound = true;
-					if (MILEDEX.Common.FormYesNo.ShowDialog("Get CLIA users and administrator settings from USB Memory.", "CLIA Users and administrator settings", MessageBoxButtons.YesNo, MILEDEX.Common.LabelType.Information).Equals(DialogResult.Yes))
+					if (MILEDEX.Common.FormYesNo.ShowDialog("Get CLIA users and administrator settings from USB Memory.", "CLIA Users and administrator settings", MessageBoxButtons.YesNo, MILEDEX.Common.LabelType.None).Equals(DialogResult.Yes))
 					{
 						resultfromMigrateCLIADirectoryFrom = OSAccess.OS_Access.MigrateCLIADirectoryFrom(device, true);
 					}
@@ -381,10 +381,10 @@ namespace Rennodex
 							device = (string)Microsoft.Win32.Registry.GetValue(@"HKEY_CURRENT_USER\System\Ident", "NetworkStore", "");
 							device = Path.Combine(device, @"AlleLia");
 							device = Path.Combine(device, netwName);
-							if (File.Exists(Path.Combine(device, @"CLIA\Users.Dat")))
+							if (File.Exists(Path.Combine(device, "CLIA", "Users.Dat")))
 							{
 								USBfound = true;
-								if (MILEDEX.Common.FormYesNo.ShowDialog(string.Format("Get CLIA users and administrator settings from {0}.", device), "CLIA Users and administrator settings", MessageBoxButtons.YesNo, MILEDEX.Common.LabelType.Information).Equals(DialogResult.Yes))
+								if (MILEDEX.Common.FormYesNo.ShowDialog(string.Format("Get CLIA users and administrator settings from {0}.", device), "CLIA Users and administrator settings", MessageBoxButtons.YesNo, MILEDEX.Common.LabelType.None).Equals(DialogResult.Yes))
 								{
 									resultfromMigrateCLIADirectoryFrom = OSAccess.OS_Access.MigrateCLIADirectoryFrom(device, true);
 								}
@@ -467,10 +467,11 @@ namespace Rennodex
 			
 			    Trace.WriteLine("Init ThreadRS232");
 			    
-			    if (ThreadRS232.Init(defaultBaudRate)==ReturnCode.CommInitFailed)
+			    if (ThreadRS232.Init(defaultBaudRate)==ReturnCode.RS232_COMPORT_ERROR)
 			    {
-				   MILEDEX.Common.FormYesNo.ShowDialog("RS232 communication failed: "+ReturnCode.CommInitFailed.ToString());
+				   MILEDEX.Common.FormYesNo.ShowDialog("RS232 communication failed: "+ReturnCode.RS232_COMPORT_ERROR.ToString());
 				   Application.Exit();
+				   return;
 			    }
 			    Trace.WriteLine("Waiting for Thread232");
 			    // Polls every 100 ms, first until the input object exists, then until the ready

@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 
-using MILEDEX.GUICommon;
 using MILEDEX.RemoteViewClient;
 using MILEDEX.ViewLibrary;
 using MILEDEX.ViewLibrary.Enumerations;
@@ -140,7 +139,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
             // 
             this.btnSetRemoteDataClient.BackColorControl = null;
             this.btnSetRemoteDataClient.Blink = 0;
-            this.btnSetRemoteDataClient.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Enums.enumFlat;
+            this.btnSetRemoteDataClient.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.btnSetRemoteDataClient.Font = new System.Drawing.Font("Arial", 12F, System.Drawing.FontStyle.Bold);
             this.btnSetRemoteDataClient.LastControl = null;
             this.btnSetRemoteDataClient.Location = new System.Drawing.Point(208, 272);
@@ -154,7 +153,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
             this.btnSetRemoteDataClient.TabIndex = 2;
             this.btnSetRemoteDataClient.Text = "Set";
             this.btnSetRemoteDataClient.Transparent = false;
-            this.btnSetRemoteDataClient.Type = MILEDEX.WinCEControls.KeyType.Enums.Normal;
+            this.btnSetRemoteDataClient.Type = MILEDEX.WinCEControls.KeyType.Normal;
             this.btnSetRemoteDataClient.Visible = false;
             this.btnSetRemoteDataClient.Click += new System.EventHandler(this.btnSetRemoteDataClient_Click);
             // 
@@ -179,7 +178,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
             // 
             this.btnFillDataInDB.BackColorControl = null;
             this.btnFillDataInDB.Blink = 0;
-            this.btnFillDataInDB.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Enums.enumFlat;
+            this.btnFillDataInDB.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.btnFillDataInDB.Font = new System.Drawing.Font("Arial", 12F, System.Drawing.FontStyle.Bold);
             this.btnFillDataInDB.LastControl = null;
             this.btnFillDataInDB.Location = new System.Drawing.Point(16, 32);
@@ -193,14 +192,14 @@ namespace MILEDEX.ServiceGUI_Rennodex
             this.btnFillDataInDB.TabIndex = 4;
             this.btnFillDataInDB.Text = "Start";
             this.btnFillDataInDB.Transparent = false;
-            this.btnFillDataInDB.Type = MILEDEX.WinCEControls.KeyType.Enums.Normal;
+            this.btnFillDataInDB.Type = MILEDEX.WinCEControls.KeyType.Normal;
             this.btnFillDataInDB.Click += new System.EventHandler(this.btnFillDataInDB_Click);
             // 
             // btnParameters
             // 
             this.btnParameters.BackColorControl = null;
             this.btnParameters.Blink = 0;
-            this.btnParameters.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Enums.enumFlat;
+            this.btnParameters.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.btnParameters.Font = new System.Drawing.Font("Arial", 15.75F, System.Drawing.FontStyle.Bold);
             this.btnParameters.LastControl = null;
             this.btnParameters.Location = new System.Drawing.Point(296, 192);
@@ -214,7 +213,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
             this.btnParameters.TabIndex = 3;
             this.btnParameters.Text = "Parameters";
             this.btnParameters.Transparent = false;
-            this.btnParameters.Type = MILEDEX.WinCEControls.KeyType.Enums.Normal;
+            this.btnParameters.Type = MILEDEX.WinCEControls.KeyType.Normal;
             this.btnParameters.Visible = false;
             this.btnParameters.Click += new System.EventHandler(this.btnParameters_Click);
             // 
@@ -290,7 +289,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
             // 
             this.btnStartDevelopmentMacros.BackColorControl = null;
             this.btnStartDevelopmentMacros.Blink = 0;
-            this.btnStartDevelopmentMacros.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Enums.enumFlat;
+            this.btnStartDevelopmentMacros.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.btnStartDevelopmentMacros.Font = new System.Drawing.Font("Arial", 12F, System.Drawing.FontStyle.Bold);
             this.btnStartDevelopmentMacros.LastControl = null;
             this.btnStartDevelopmentMacros.Location = new System.Drawing.Point(5, 399);
@@ -304,7 +303,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
             this.btnStartDevelopmentMacros.TabIndex = 9;
             this.btnStartDevelopmentMacros.Text = "Start Development Macros";
             this.btnStartDevelopmentMacros.Transparent = false;
-            this.btnStartDevelopmentMacros.Type = MILEDEX.WinCEControls.KeyType.Enums.Normal;
+            this.btnStartDevelopmentMacros.Type = MILEDEX.WinCEControls.KeyType.Normal;
             this.btnStartDevelopmentMacros.Visible = false;
             this.btnStartDevelopmentMacros.Click += new System.EventHandler(this.btnStartDevelopmentMacros_Click);
             // 
@@ -334,7 +333,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
             // 
             this.btnStopDevelopmentMacros.BackColorControl = null;
             this.btnStopDevelopmentMacros.Blink = 0;
-            this.btnStopDevelopmentMacros.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Enums.enumFlat;
+            this.btnStopDevelopmentMacros.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.btnStopDevelopmentMacros.Enabled = false;
             this.btnStopDevelopmentMacros.Font = new System.Drawing.Font("Arial", 12F, System.Drawing.FontStyle.Bold);
             this.btnStopDevelopmentMacros.LastControl = null;
@@ -349,7 +348,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
             this.btnStopDevelopmentMacros.TabIndex = 11;
             this.btnStopDevelopmentMacros.Text = "Stop Development Macros";
             this.btnStopDevelopmentMacros.Transparent = false;
-            this.btnStopDevelopmentMacros.Type = MILEDEX.WinCEControls.KeyType.Enums.Normal;
+            this.btnStopDevelopmentMacros.Type = MILEDEX.WinCEControls.KeyType.Normal;
             this.btnStopDevelopmentMacros.Visible = false;
             this.btnStopDevelopmentMacros.Click += new System.EventHandler(this.btnStopDevelopmentMacros_Click);
             // 
@@ -412,7 +411,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
             // 
             this.btnScanAD.BackColorControl = null;
             this.btnScanAD.Blink = 0;
-            this.btnScanAD.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Enums.enumFlat;
+            this.btnScanAD.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.btnScanAD.Font = new System.Drawing.Font("Arial", 15.75F, System.Drawing.FontStyle.Bold);
             this.btnScanAD.LastControl = null;
             this.btnScanAD.Location = new System.Drawing.Point(24, 32);
@@ -426,7 +425,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
             this.btnScanAD.TabIndex = 2;
             this.btnScanAD.Text = "Start";
             this.btnScanAD.Transparent = false;
-            this.btnScanAD.Type = MILEDEX.WinCEControls.KeyType.Enums.Normal;
+            this.btnScanAD.Type = MILEDEX.WinCEControls.KeyType.Normal;
             this.btnScanAD.Click += new System.EventHandler(this.btnScanAD_Click);
             // 
             // label1

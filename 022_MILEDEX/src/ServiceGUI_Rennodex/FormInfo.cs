@@ -49,7 +49,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 					// 36,000,000,000 ticks is 1 h. If the value fails to convert, the display
 					// shows 0h instead of losing the whole statistics text.
 					uptime = new TimeSpan(
-						Convert.ToInt64 (theIViewController.GetMachineParameter(MILEDEX.ViewLibrary.Enumerations.MachineParameter.Uptime)));
+						Convert.ToInt64 (theIViewController.GetMachineParameter(MILEDEX.ViewLibrary.Enumerations.MachineParameter.UPTIME_TOTAL)));
 				}
 				catch  
 				{
@@ -60,10 +60,10 @@ namespace MILEDEX.ServiceGUI_Rennodex
 				// out of UpdateStatistics and so out of FormInfo_Load.
 				lblStatistics.Text = 
 					string.Format (STATISTICS_TEXT, 
-					theIViewController.GetMachineParameter(MILEDEX.ViewLibrary.Enumerations.MachineParameter.NbOfStartups),
-					theIViewController.GetMachineParameter(MILEDEX.ViewLibrary.Enumerations.MachineParameter.NbOfAnalysisCycles),
-					theIViewController.GetMachineParameter(MILEDEX.ViewLibrary.Enumerations.MachineParameter.NbOfRinseCycles),
-					theIViewController.GetMachineParameter(MILEDEX.ViewLibrary.Enumerations.MachineParameter.NbOfFlushCycles),
+					theIViewController.GetMachineParameter(MILEDEX.ViewLibrary.Enumerations.MachineParameter.STARTUP_TOTAL),
+					theIViewController.GetMachineParameter(MILEDEX.ViewLibrary.Enumerations.MachineParameter.UPTIME_ANALYSIS_CYCLES),
+					theIViewController.GetMachineParameter(MILEDEX.ViewLibrary.Enumerations.MachineParameter.UPTIME_RINSE_CYCLES),
+					theIViewController.GetMachineParameter(MILEDEX.ViewLibrary.Enumerations.MachineParameter.UPTIME_CLEANING),
 					uptime.TotalHours);
 			}
 			finally

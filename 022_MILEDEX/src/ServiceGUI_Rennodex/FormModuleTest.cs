@@ -114,7 +114,7 @@ namespace MILEDEX.ServiceGUI_Rennodex {
 			this.btnCellTest.BackColor = System.Drawing.Color.CadetBlue;
 			this.btnCellTest.BackColorControl = null;
 			this.btnCellTest.Blink = 0;
-			this.btnCellTest.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Standard;
+			this.btnCellTest.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			this.btnCellTest.Font = new System.Drawing.Font("Arial", 12F, System.Drawing.FontStyle.Bold);
 			this.btnCellTest.LastControl = null;
 			this.btnCellTest.Location = new System.Drawing.Point(160, 136);
@@ -128,7 +128,7 @@ namespace MILEDEX.ServiceGUI_Rennodex {
 			this.btnCellTest.TabIndex = 2;
 			this.btnCellTest.Text = "Start";
 			this.btnCellTest.Transparent = false;
-			this.btnCellTest.Type = MILEDEX.WinCEControls.KeyType.Function;
+			this.btnCellTest.Type = MILEDEX.WinCEControls.KeyType.Normal;
 			this.btnCellTest.Click += new System.EventHandler(this.btnCellTest_Click);
 			// 
 			// panel10
@@ -154,7 +154,7 @@ namespace MILEDEX.ServiceGUI_Rennodex {
 			this.btnChassisCoverModuleTest.BackColor = System.Drawing.Color.CadetBlue;
 			this.btnChassisCoverModuleTest.BackColorControl = null;
 			this.btnChassisCoverModuleTest.Blink = 0;
-			this.btnChassisCoverModuleTest.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Standard;
+			this.btnChassisCoverModuleTest.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			this.btnChassisCoverModuleTest.Font = new System.Drawing.Font("Arial", 12F, System.Drawing.FontStyle.Bold);
 			this.btnChassisCoverModuleTest.LastControl = null;
 			this.btnChassisCoverModuleTest.Location = new System.Drawing.Point(40, 136);
@@ -168,7 +168,7 @@ namespace MILEDEX.ServiceGUI_Rennodex {
 			this.btnChassisCoverModuleTest.TabIndex = 1;
 			this.btnChassisCoverModuleTest.Text = "Start";
 			this.btnChassisCoverModuleTest.Transparent = false;
-			this.btnChassisCoverModuleTest.Type = MILEDEX.WinCEControls.KeyType.Function;
+			this.btnChassisCoverModuleTest.Type = MILEDEX.WinCEControls.KeyType.Normal;
 			this.btnChassisCoverModuleTest.Click += new System.EventHandler(this.btnChassisCoverModuleTest_Click);
 			// 
 			// panel4
@@ -221,7 +221,7 @@ namespace MILEDEX.ServiceGUI_Rennodex {
 			this.btnPumpModuleTest.BackColor = System.Drawing.Color.CadetBlue;
 			this.btnPumpModuleTest.BackColorControl = null;
 			this.btnPumpModuleTest.Blink = 0;
-			this.btnPumpModuleTest.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Standard;
+			this.btnPumpModuleTest.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			this.btnPumpModuleTest.Font = new System.Drawing.Font("Arial", 12F, System.Drawing.FontStyle.Bold);
 			this.btnPumpModuleTest.LastControl = null;
 			this.btnPumpModuleTest.Location = new System.Drawing.Point(40, 136);
@@ -235,7 +235,7 @@ namespace MILEDEX.ServiceGUI_Rennodex {
 			this.btnPumpModuleTest.TabIndex = 3;
 			this.btnPumpModuleTest.Text = "Start";
 			this.btnPumpModuleTest.Transparent = false;
-			this.btnPumpModuleTest.Type = MILEDEX.WinCEControls.KeyType.Function;
+			this.btnPumpModuleTest.Type = MILEDEX.WinCEControls.KeyType.Normal;
 			this.btnPumpModuleTest.Click += new System.EventHandler(this.btnPumpModuleTest_Click);
 			// 
 			// panel3
@@ -312,7 +312,7 @@ namespace MILEDEX.ServiceGUI_Rennodex {
 			this.btnXZRModuleTest.BackColor = System.Drawing.Color.CadetBlue;
 			this.btnXZRModuleTest.BackColorControl = null;
 			this.btnXZRModuleTest.Blink = 0;
-			this.btnXZRModuleTest.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Standard;
+			this.btnXZRModuleTest.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			this.btnXZRModuleTest.Font = new System.Drawing.Font("Arial", 12F, System.Drawing.FontStyle.Bold);
 			this.btnXZRModuleTest.LastControl = null;
 			this.btnXZRModuleTest.Location = new System.Drawing.Point(152, 136);
@@ -326,7 +326,7 @@ namespace MILEDEX.ServiceGUI_Rennodex {
 			this.btnXZRModuleTest.TabIndex = 4;
 			this.btnXZRModuleTest.Text = "Start";
 			this.btnXZRModuleTest.Transparent = false;
-			this.btnXZRModuleTest.Type = MILEDEX.WinCEControls.KeyType.Function;
+			this.btnXZRModuleTest.Type = MILEDEX.WinCEControls.KeyType.Normal;
 			this.btnXZRModuleTest.Click += new System.EventHandler(this.btnXZRModuleTest_Click);
 			// 
 			// FormModuleTest

@@ -468,6 +468,8 @@ namespace MILEDEX.ServiceGUI_Rennodex
             this.MinimizeBox = false;
             this.Name = "FormSensorTest";
             this.Text = "Sensor Test";
+            // The full-screen test sits at (0, 0), as the device shows it; a desktop would cascade it.
+            this.StartPosition = System.Windows.Forms.FormStartPosition.Manual;
             this.Closed += new System.EventHandler(this.FormSensorTest_Closed);
             this.panel1.ResumeLayout(false);
             this.ResumeLayout(false);
@@ -551,7 +553,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 
 			// The waste bottle and fill-level steps are added on every machine version. Only the
 			// rinse bottle present and not-present pair depends on this check.
-			if (theModel.theHardware.MachineVersion == MachineHardwareEnum.StingrayWithWashBottle)
+			if (theModel.theHardware.MachineVersion == MachineHardwareEnum.FORSCUS_w_extended_x)
 			{
 				_sensorTests.Add(new SensorTest(
 					SENSOR_RINSE_BOTTLE_PRESENT,
@@ -644,7 +646,6 @@ namespace MILEDEX.ServiceGUI_Rennodex
 
             try
             {
-                OSAccess theUI = Model_ServiceGUI.thePrinter;
                 string barCode = theViewController.GetSerialNo();
 
                 foreach (string line in Model_ServiceGUI.PrintHeader("Sensor Test Report",barCode))

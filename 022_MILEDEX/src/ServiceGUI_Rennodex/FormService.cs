@@ -285,7 +285,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this.btnDisplayValues.BackColor = System.Drawing.Color.CadetBlue;
 			this.btnDisplayValues.BackColorControl = null;
 			this.btnDisplayValues.Blink = 0;
-			this.btnDisplayValues.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Standard;
+			this.btnDisplayValues.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			this.btnDisplayValues.Font = new System.Drawing.Font("Arial", 12F, System.Drawing.FontStyle.Bold);
 			this.btnDisplayValues.LastControl = null;
 			this.btnDisplayValues.Location = new System.Drawing.Point(280, 136);
@@ -327,7 +327,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this.btnStartStopSensorCheck.BackColor = System.Drawing.Color.CadetBlue;
 			this.btnStartStopSensorCheck.BackColorControl = null;
 			this.btnStartStopSensorCheck.Blink = 0;
-			this.btnStartStopSensorCheck.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Standard;
+			this.btnStartStopSensorCheck.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			this.btnStartStopSensorCheck.Font = new System.Drawing.Font("Arial", 12F, System.Drawing.FontStyle.Bold);
 			this.btnStartStopSensorCheck.LastControl = null;
 			this.btnStartStopSensorCheck.Location = new System.Drawing.Point(280, 88);
@@ -368,7 +368,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this.cbtnViewCurves.BackColor = System.Drawing.Color.CadetBlue;
 			this.cbtnViewCurves.BackColorControl = null;
 			this.cbtnViewCurves.Blink = 0;
-			this.cbtnViewCurves.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Standard;
+			this.cbtnViewCurves.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			this.cbtnViewCurves.Font = new System.Drawing.Font("Arial", 12F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
 			this.cbtnViewCurves.LastControl = null;
 			this.cbtnViewCurves.Location = new System.Drawing.Point(16, 24);
@@ -390,7 +390,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this.btnGetCalibrationFactors.BackColor = System.Drawing.Color.CadetBlue;
 			this.btnGetCalibrationFactors.BackColorControl = null;
 			this.btnGetCalibrationFactors.Blink = 0;
-			this.btnGetCalibrationFactors.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Standard;
+			this.btnGetCalibrationFactors.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			this.btnGetCalibrationFactors.Font = new System.Drawing.Font("Arial", 12F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
 			this.btnGetCalibrationFactors.LastControl = null;
 			this.btnGetCalibrationFactors.Location = new System.Drawing.Point(16, 184);
@@ -421,7 +421,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this.btnExportDBToSD.BackColor = System.Drawing.Color.CadetBlue;
 			this.btnExportDBToSD.BackColorControl = null;
 			this.btnExportDBToSD.Blink = 0;
-			this.btnExportDBToSD.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Standard;
+			this.btnExportDBToSD.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			this.btnExportDBToSD.Font = new System.Drawing.Font("Arial", 12F, System.Drawing.FontStyle.Bold);
 			this.btnExportDBToSD.LastControl = null;
 			this.btnExportDBToSD.Location = new System.Drawing.Point(16, 144);
@@ -443,7 +443,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this.btnRemoveAllPatientData.BackColor = System.Drawing.Color.CadetBlue;
 			this.btnRemoveAllPatientData.BackColorControl = null;
 			this.btnRemoveAllPatientData.Blink = 0;
-			this.btnRemoveAllPatientData.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Standard;
+			this.btnRemoveAllPatientData.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			this.btnRemoveAllPatientData.Font = new System.Drawing.Font("Arial", 12F, System.Drawing.FontStyle.Bold);
 			this.btnRemoveAllPatientData.LastControl = null;
 			this.btnRemoveAllPatientData.Location = new System.Drawing.Point(16, 232);
@@ -486,7 +486,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this.btnManualControlStartStop.BackColor = System.Drawing.Color.CadetBlue;
 			this.btnManualControlStartStop.BackColorControl = null;
 			this.btnManualControlStartStop.Blink = 0;
-			this.btnManualControlStartStop.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Standard;
+			this.btnManualControlStartStop.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			this.btnManualControlStartStop.Font = new System.Drawing.Font("Arial", 12F, System.Drawing.FontStyle.Bold);
 			this.btnManualControlStartStop.LastControl = null;
 			this.btnManualControlStartStop.Location = new System.Drawing.Point(16, 128);
@@ -508,7 +508,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this.btnReplaceSyringes.BackColor = System.Drawing.Color.CadetBlue;
 			this.btnReplaceSyringes.BackColorControl = null;
 			this.btnReplaceSyringes.Blink = 0;
-			this.btnReplaceSyringes.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Standard;
+			this.btnReplaceSyringes.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			this.btnReplaceSyringes.Font = new System.Drawing.Font("Arial", 12F, System.Drawing.FontStyle.Bold);
 			this.btnReplaceSyringes.LastControl = null;
 			this.btnReplaceSyringes.Location = new System.Drawing.Point(16, 80);
@@ -530,7 +530,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this.btnChangeCannula.BackColor = System.Drawing.Color.CadetBlue;
 			this.btnChangeCannula.BackColorControl = null;
 			this.btnChangeCannula.Blink = 0;
-			this.btnChangeCannula.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Standard;
+			this.btnChangeCannula.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			this.btnChangeCannula.Font = new System.Drawing.Font("Arial", 12F, System.Drawing.FontStyle.Bold);
 			this.btnChangeCannula.LastControl = null;
 			this.btnChangeCannula.Location = new System.Drawing.Point(16, 32);
@@ -576,7 +576,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this.btnEmptyWashBin.BackColor = System.Drawing.Color.CadetBlue;
 			this.btnEmptyWashBin.BackColorControl = null;
 			this.btnEmptyWashBin.Blink = 0;
-			this.btnEmptyWashBin.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Standard;
+			this.btnEmptyWashBin.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			this.btnEmptyWashBin.Font = new System.Drawing.Font("Arial", 12F, System.Drawing.FontStyle.Bold);
 			this.btnEmptyWashBin.LastControl = null;
 			this.btnEmptyWashBin.Location = new System.Drawing.Point(32, 116);
@@ -636,7 +636,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this.btnWash10.BackColor = System.Drawing.Color.CadetBlue;
 			this.btnWash10.BackColorControl = null;
 			this.btnWash10.Blink = 0;
-			this.btnWash10.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Standard;
+			this.btnWash10.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			this.btnWash10.Font = new System.Drawing.Font("Arial", 12F, System.Drawing.FontStyle.Bold);
 			this.btnWash10.LastControl = null;
 			this.btnWash10.Location = new System.Drawing.Point(32, 70);
@@ -658,7 +658,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this.btnWash.BackColor = System.Drawing.Color.CadetBlue;
 			this.btnWash.BackColorControl = null;
 			this.btnWash.Blink = 0;
-			this.btnWash.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Standard;
+			this.btnWash.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			this.btnWash.Font = new System.Drawing.Font("Arial", 12F, System.Drawing.FontStyle.Bold);
 			this.btnWash.LastControl = null;
 			this.btnWash.Location = new System.Drawing.Point(32, 24);
@@ -729,7 +729,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this.btnMeasureZTriggerEmptyPos.BackColor = System.Drawing.Color.CadetBlue;
 			this.btnMeasureZTriggerEmptyPos.BackColorControl = null;
 			this.btnMeasureZTriggerEmptyPos.Blink = 0;
-			this.btnMeasureZTriggerEmptyPos.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Standard;
+			this.btnMeasureZTriggerEmptyPos.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			this.btnMeasureZTriggerEmptyPos.Font = new System.Drawing.Font("Arial", 12F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
 			this.btnMeasureZTriggerEmptyPos.LastControl = null;
 			this.btnMeasureZTriggerEmptyPos.Location = new System.Drawing.Point(8, 240);
@@ -751,7 +751,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this.btnGotoAllPositions.BackColor = System.Drawing.Color.CadetBlue;
 			this.btnGotoAllPositions.BackColorControl = null;
 			this.btnGotoAllPositions.Blink = 0;
-			this.btnGotoAllPositions.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Standard;
+			this.btnGotoAllPositions.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			this.btnGotoAllPositions.Font = new System.Drawing.Font("Arial", 12F, System.Drawing.FontStyle.Bold);
 			this.btnGotoAllPositions.LastControl = null;
 			this.btnGotoAllPositions.Location = new System.Drawing.Point(8, 184);
@@ -860,21 +860,21 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			{
 				ReplaceSyringeRI theRI = (ReplaceSyringeRI)theRunInfo;
 
-				// During the confirm states the button stays disabled. While waiting for a cycle
-				// or for the old syringe to be emptied, it is enabled only outside adjust-only
-				// mode. After Completed it is always enabled. Other states leave it as it is.
+				// While the work package moves, the button stays disabled. While it waits for the
+				// user to replace or adjust the syringes, it is enabled only outside adjust-only
+				// mode. After completion it is always enabled.
 				switch (theRI.State)
 				{
-					case ReplaceSyringeRI.ReplacementState.ConfirmOldRemoved:
-					case ReplaceSyringeRI.ReplacementState.ConfirmNewSyringeAttached:
-					case ReplaceSyringeRI.ReplacementState.ConfirmNewReagentAtAspiratePos:
+					case ReplaceSyringeRI.ReplacementState.wpsPreparingReplace:
+					case ReplaceSyringeRI.ReplacementState.wpsPreparingAdjust:
+					case ReplaceSyringeRI.ReplacementState.wpsEnding:
 						btnReplaceSyringes.Enabled = false;
 						break;
-					case ReplaceSyringeRI.ReplacementState.WaitingForCycle:
-					case ReplaceSyringeRI.ReplacementState.ConfirmOldEmptied:
+					case ReplaceSyringeRI.ReplacementState.wpsReplace:
+					case ReplaceSyringeRI.ReplacementState.wpsAdjust:
 						btnReplaceSyringes.Enabled = true && !theModel.adjustSyringesOnly;
 						break;
-					case ReplaceSyringeRI.ReplacementState.Completed:
+					case ReplaceSyringeRI.ReplacementState.wpsReplacementCompleted:
 						btnReplaceSyringes.Enabled = true;
 						break;
 				}
@@ -1079,7 +1079,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 				bool lIsProductionCalibration = false;
 				bool haveCalibrationData = false;
 
-                ArrayList calibStatus = theIViewController.GetCalibrationStatus(ref lIsProductionCalibration);
+                ArrayList calibStatus = theIViewController.GetCalibrationStatus(out lIsProductionCalibration);
 				// Any status entry with a non-null AnalyteCode counts as calibration data.
 				for (int i = 0; i < calibStatus.Count; i++)
 				{
@@ -1131,7 +1131,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 						int lBlankInterval;
 
 						lBlank = 0; lBlankInterval = 0;
-						theIViewController.GetCalibrationFactors(testAnalyteCode, ref lMMolValue, ref lCounts, ref lCountsSigma, ref lTimes, ref lOnlineCalib, ref lCalibSuccess, ref lBlank, ref lBlankInterval);
+						theIViewController.GetCalibrationFactors(testAnalyteCode, out lMMolValue, out lCounts, out lCountsSigma, out lTimes, out lOnlineCalib, out lCalibSuccess, out lBlank, out lBlankInterval);
 
 						// An analyte is listed if it has calibration values, blanks or a blank
 						// interval. A null lMMolValue throws here and ends the whole report via
@@ -1191,7 +1191,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 											);
 
 										//Outcome codes
-										if (lCalibSuccess[i] == CalibrationOutcome.StdOK)
+										if (lCalibSuccess[i] == CalibrationOutcome.Approved)
 										{
 											lMean += lMMolValue[i];
 											lSumSquared += lMMolValue[i] * lMMolValue[i];
@@ -1380,7 +1380,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 		
 		private void cbWasteBottlePresentSensor_CheckStateChanged(object sender, EventArgs e)
 		{
-			theIViewController.OverrideSensor(SensorEnum.WasteBottlePresent, cbWasteBottlePresentSensor.Checked);
+			theIViewController.OverrideSensor(SensorEnum.WasteBottle, cbWasteBottlePresentSensor.Checked);
 		}
 
 		private void cbWasteFullSensor_CheckStateChanged(object sender, EventArgs e)
@@ -1390,17 +1390,17 @@ namespace MILEDEX.ServiceGUI_Rennodex
 
 		private void cbWashEmpty_CheckStateChanged(object sender, EventArgs e)
 		{
-			theIViewController.OverrideSensor(SensorEnum.WashBinEmpty, cbWashEmpty.Checked);
+			theIViewController.OverrideSensor(SensorEnum.WashEmpty, cbWashEmpty.Checked);
 		}
 
 		private void cbHandle_CheckStateChanged(object sender, EventArgs e)
 		{
-			theIViewController.OverrideSensor(SensorEnum.WasteWashDoor, cbHandle.Checked);
+			theIViewController.OverrideSensor(SensorEnum.WashWasteDoor, cbHandle.Checked);
 		}
 
 		private void cbWashBottlePresentSensor_CheckStateChanged(object sender, EventArgs e)
 		{
-			theIViewController.OverrideSensor(SensorEnum.WashBottlePresent, cbWashBottlePresentSensor.Checked);
+			theIViewController.OverrideSensor(SensorEnum.WashBottle, cbWashBottlePresentSensor.Checked);
 		}
 
 		private void btnDisplayValues_Click(object sender, EventArgs e)

@@ -6,6 +6,7 @@ using System.Globalization;
 using System.IO;
 using System.Windows.Forms;
 
+using MILEDEX.RunInformation;
 using MILEDEX.ViewLibrary;
 using MILEDEX.ViewLibrary.Enumerations;
 using MILEDEX.ViewLibrary.Interfaces;
@@ -195,7 +196,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this.btnServiceCode.BackColor = System.Drawing.Color.CadetBlue;
 			this.btnServiceCode.BackColorControl = null;
 			this.btnServiceCode.Blink = ((int)(0));
-			this.btnServiceCode.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.A;
+			this.btnServiceCode.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			this.btnServiceCode.Font = new System.Drawing.Font("Arial", 12F, System.Drawing.FontStyle.Bold);
 			this.btnServiceCode.LastControl = null;
 			this.btnServiceCode.Location = new System.Drawing.Point(144, 31);
@@ -209,7 +210,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this.btnServiceCode.TabIndex = 3;
 			this.btnServiceCode.Text = "OK";
 			this.btnServiceCode.Transparent = false;
-			this.btnServiceCode.Type = MILEDEX.WinCEControls.KeyType.ReturnText;
+			this.btnServiceCode.Type = MILEDEX.WinCEControls.KeyType.OK;
 			this.btnServiceCode.Click += new EventHandler(this.btnServiceCode_Click);
 			// 
 			// lblServiceLevel
@@ -277,7 +278,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this.btnAdjustReagentMixPositionDecrease.BackColor = System.Drawing.Color.CadetBlue;
 			this.btnAdjustReagentMixPositionDecrease.BackColorControl = null;
 			this.btnAdjustReagentMixPositionDecrease.Blink = ((int)(0));
-			this.btnAdjustReagentMixPositionDecrease.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.A;
+			this.btnAdjustReagentMixPositionDecrease.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			this.btnAdjustReagentMixPositionDecrease.Font = new System.Drawing.Font("Arial", 10F, System.Drawing.FontStyle.Bold);
 			this.btnAdjustReagentMixPositionDecrease.LastControl = null;
 			this.btnAdjustReagentMixPositionDecrease.Location = new System.Drawing.Point(320, 8);
@@ -291,7 +292,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this.btnAdjustReagentMixPositionDecrease.TabIndex = 0;
 			this.btnAdjustReagentMixPositionDecrease.Text = "-";
 			this.btnAdjustReagentMixPositionDecrease.Transparent = false;
-			this.btnAdjustReagentMixPositionDecrease.Type = MILEDEX.WinCEControls.KeyType.Text;
+			this.btnAdjustReagentMixPositionDecrease.Type = MILEDEX.WinCEControls.KeyType.Normal;
             this.btnAdjustReagentMixPositionDecrease.Click += new System.EventHandler(this.btnAdjustReagentMixPositionDecrease_Click);
 			// 
 			// btnAdjustReagentMixPositionIncrease
@@ -299,7 +300,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this.btnAdjustReagentMixPositionIncrease.BackColor = System.Drawing.Color.CadetBlue;
 			this.btnAdjustReagentMixPositionIncrease.BackColorControl = null;
 			this.btnAdjustReagentMixPositionIncrease.Blink = ((int)(0));
-			this.btnAdjustReagentMixPositionIncrease.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.A;
+			this.btnAdjustReagentMixPositionIncrease.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			this.btnAdjustReagentMixPositionIncrease.Font = new System.Drawing.Font("Arial", 10F, System.Drawing.FontStyle.Bold);
 			this.btnAdjustReagentMixPositionIncrease.LastControl = null;
 			this.btnAdjustReagentMixPositionIncrease.Location = new System.Drawing.Point(320, 40);
@@ -313,7 +314,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this.btnAdjustReagentMixPositionIncrease.TabIndex = 1;
 			this.btnAdjustReagentMixPositionIncrease.Text = "+";
 			this.btnAdjustReagentMixPositionIncrease.Transparent = false;
-			this.btnAdjustReagentMixPositionIncrease.Type = MILEDEX.WinCEControls.KeyType.Text;
+			this.btnAdjustReagentMixPositionIncrease.Type = MILEDEX.WinCEControls.KeyType.Normal;
             this.btnAdjustReagentMixPositionIncrease.Click += new System.EventHandler(this.btnAdjustReagentMixPositionIncrease_Click);
 			// 
 			// btnAdjustReagentMixPositionTest
@@ -321,7 +322,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this.btnAdjustReagentMixPositionTest.BackColor = System.Drawing.Color.CadetBlue;
 			this.btnAdjustReagentMixPositionTest.BackColorControl = null;
 			this.btnAdjustReagentMixPositionTest.Blink = ((int)(0));
-			this.btnAdjustReagentMixPositionTest.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.A;
+			this.btnAdjustReagentMixPositionTest.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			this.btnAdjustReagentMixPositionTest.Font = new System.Drawing.Font("Arial", 12F, System.Drawing.FontStyle.Bold);
 			this.btnAdjustReagentMixPositionTest.LastControl = null;
 			this.btnAdjustReagentMixPositionTest.Location = new System.Drawing.Point(320, 104);
@@ -335,7 +336,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this.btnAdjustReagentMixPositionTest.TabIndex = 2;
 			this.btnAdjustReagentMixPositionTest.Text = "Test";
 			this.btnAdjustReagentMixPositionTest.Transparent = false;
-			this.btnAdjustReagentMixPositionTest.Type = MILEDEX.WinCEControls.KeyType.Text;
+			this.btnAdjustReagentMixPositionTest.Type = MILEDEX.WinCEControls.KeyType.Normal;
 			this.btnAdjustReagentMixPositionTest.Click += new System.EventHandler(this.btnAdjustReagentMixPositionTest_Click);
 			// 
 			// btnResetReagentMixPosition
@@ -343,7 +344,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this.btnResetReagentMixPosition.BackColor = System.Drawing.Color.CadetBlue;
 			this.btnResetReagentMixPosition.BackColorControl = null;
 			this.btnResetReagentMixPosition.Blink = ((int)(0));
-			this.btnResetReagentMixPosition.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.A;
+			this.btnResetReagentMixPosition.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			this.btnResetReagentMixPosition.Font = new System.Drawing.Font("Arial", 10F, FontStyle.Bold);
 			this.btnResetReagentMixPosition.LastControl = null;
 			this.btnResetReagentMixPosition.Location = new System.Drawing.Point(320, 72);
@@ -357,7 +358,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this.btnResetReagentMixPosition.TabIndex = 3;
 			this.btnResetReagentMixPosition.Text = "0.0°";
 			this.btnResetReagentMixPosition.Transparent = false;
-			this.btnResetReagentMixPosition.Type = MILEDEX.WinCEControls.KeyType.Text;
+			this.btnResetReagentMixPosition.Type = MILEDEX.WinCEControls.KeyType.Normal;
 			this.btnResetReagentMixPosition.Click += new System.EventHandler(this.btnResetReagentMixPosition_Click);
 			// 
 			// lblAdjustReagentMixPosition
@@ -394,7 +395,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this.btnAdjustReagentMixPositionMeasure.BackColor = System.Drawing.Color.CadetBlue;
 			this.btnAdjustReagentMixPositionMeasure.BackColorControl = null;
 			this.btnAdjustReagentMixPositionMeasure.Blink = ((int)(0));
-			this.btnAdjustReagentMixPositionMeasure.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.A;
+			this.btnAdjustReagentMixPositionMeasure.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			this.btnAdjustReagentMixPositionMeasure.Enabled = false;
 			this.btnAdjustReagentMixPositionMeasure.Font = new System.Drawing.Font("Arial", 10F, System.Drawing.FontStyle.Bold);
 			this.btnAdjustReagentMixPositionMeasure.LastControl = null;
@@ -409,7 +410,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this.btnAdjustReagentMixPositionMeasure.TabIndex = 7;
 			this.btnAdjustReagentMixPositionMeasure.Text = "Stop";
 			this.btnAdjustReagentMixPositionMeasure.Transparent = false;
-			this.btnAdjustReagentMixPositionMeasure.Type = MILEDEX.WinCEControls.KeyType.Text;
+			this.btnAdjustReagentMixPositionMeasure.Type = MILEDEX.WinCEControls.KeyType.Normal;
 			this.btnAdjustReagentMixPositionMeasure.Click += new System.EventHandler(this.btnAdjustReagentMixPositionMeasure_Click);
 			// 
 			// btnAdjustReagentMixPositionApply
@@ -417,7 +418,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this.btnAdjustReagentMixPositionApply.BackColor = System.Drawing.Color.CadetBlue;
 			this.btnAdjustReagentMixPositionApply.BackColorControl = null;
 			this.btnAdjustReagentMixPositionApply.Blink = ((int)(0));
-			this.btnAdjustReagentMixPositionApply.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.A;
+			this.btnAdjustReagentMixPositionApply.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			this.btnAdjustReagentMixPositionApply.Enabled = false;
 			this.btnAdjustReagentMixPositionApply.Font = new System.Drawing.Font("Arial", 10F, System.Drawing.FontStyle.Bold);
 			this.btnAdjustReagentMixPositionApply.LastControl = null;
@@ -432,7 +433,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this.btnAdjustReagentMixPositionApply.TabIndex = 8;
 			this.btnAdjustReagentMixPositionApply.Text = "Apply";
 			this.btnAdjustReagentMixPositionApply.Transparent = false;
-			this.btnAdjustReagentMixPositionApply.Type = MILEDEX.WinCEControls.KeyType.Text;
+			this.btnAdjustReagentMixPositionApply.Type = MILEDEX.WinCEControls.KeyType.Normal;
 			this.btnAdjustReagentMixPositionApply.Click += new System.EventHandler(this.btnAdjustReagentMixPositionApply_Click);
 			// 
 			// btnAdjustReagentMixPositionStart
@@ -440,7 +441,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this.btnAdjustReagentMixPositionStart.BackColor = System.Drawing.Color.CadetBlue;
 			this.btnAdjustReagentMixPositionStart.BackColorControl = null;
 			this.btnAdjustReagentMixPositionStart.Blink = ((int)(0));
-			this.btnAdjustReagentMixPositionStart.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.A;
+			this.btnAdjustReagentMixPositionStart.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			this.btnAdjustReagentMixPositionStart.Font = new System.Drawing.Font("Arial", 10F, System.Drawing.FontStyle.Bold);
 			this.btnAdjustReagentMixPositionStart.LastControl = null;
 			this.btnAdjustReagentMixPositionStart.Location = new System.Drawing.Point(8, 88);
@@ -454,7 +455,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this.btnAdjustReagentMixPositionStart.TabIndex = 9;
 			this.btnAdjustReagentMixPositionStart.Text = "Start";
 			this.btnAdjustReagentMixPositionStart.Transparent = false;
-			this.btnAdjustReagentMixPositionStart.Type = MILEDEX.WinCEControls.KeyType.Text;
+			this.btnAdjustReagentMixPositionStart.Type = MILEDEX.WinCEControls.KeyType.Normal;
 			this.btnAdjustReagentMixPositionStart.Click += new System.EventHandler(this.btnAdjustReagentMixPositionStart_Click);
 			// 
 			// label54
@@ -489,7 +490,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this.btnAdjustReagentAnalysisPositionDecrease.BackColor = System.Drawing.Color.CadetBlue;
 			this.btnAdjustReagentAnalysisPositionDecrease.BackColorControl = null;
 			this.btnAdjustReagentAnalysisPositionDecrease.Blink = ((int)(0));
-			this.btnAdjustReagentAnalysisPositionDecrease.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.A;
+			this.btnAdjustReagentAnalysisPositionDecrease.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			this.btnAdjustReagentAnalysisPositionDecrease.Font = new System.Drawing.Font("Arial", 10F, System.Drawing.FontStyle.Bold);
 			this.btnAdjustReagentAnalysisPositionDecrease.LastControl = null;
 			this.btnAdjustReagentAnalysisPositionDecrease.Location = new System.Drawing.Point(320, 8);
@@ -503,7 +504,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this.btnAdjustReagentAnalysisPositionDecrease.TabIndex = 0;
 			this.btnAdjustReagentAnalysisPositionDecrease.Text = "-";
 			this.btnAdjustReagentAnalysisPositionDecrease.Transparent = false;
-			this.btnAdjustReagentAnalysisPositionDecrease.Type = MILEDEX.WinCEControls.KeyType.Text;
+			this.btnAdjustReagentAnalysisPositionDecrease.Type = MILEDEX.WinCEControls.KeyType.Normal;
 			this.btnAdjustReagentAnalysisPositionDecrease.Click += new System.EventHandler(this.btnAdjustReagentAnalysisPositionDecrease_Click);
 			// 
 			// btnAdjustReagentAnalysisPositionIncrease
@@ -511,7 +512,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this.btnAdjustReagentAnalysisPositionIncrease.BackColor = System.Drawing.Color.CadetBlue;
 			this.btnAdjustReagentAnalysisPositionIncrease.BackColorControl = null;
 			this.btnAdjustReagentAnalysisPositionIncrease.Blink = ((int)(0));
-			this.btnAdjustReagentAnalysisPositionIncrease.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.A;
+			this.btnAdjustReagentAnalysisPositionIncrease.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			this.btnAdjustReagentAnalysisPositionIncrease.Font = new System.Drawing.Font("Arial", 10F, System.Drawing.FontStyle.Bold);
 			this.btnAdjustReagentAnalysisPositionIncrease.LastControl = null;
 			this.btnAdjustReagentAnalysisPositionIncrease.Location = new System.Drawing.Point(320, 40);
@@ -525,7 +526,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this.btnAdjustReagentAnalysisPositionIncrease.TabIndex = 1;
 			this.btnAdjustReagentAnalysisPositionIncrease.Text = "+";
 			this.btnAdjustReagentAnalysisPositionIncrease.Transparent = false;
-			this.btnAdjustReagentAnalysisPositionIncrease.Type = MILEDEX.WinCEControls.KeyType.Text;
+			this.btnAdjustReagentAnalysisPositionIncrease.Type = MILEDEX.WinCEControls.KeyType.Normal;
 			this.btnAdjustReagentAnalysisPositionIncrease.Click += new System.EventHandler(this.btnAdjustReagentAnalysisPositionIncrease_Click);
 			// 
 			// btnResetReagentAnalysisPosition
@@ -533,7 +534,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this.btnResetReagentAnalysisPosition.BackColor = System.Drawing.Color.CadetBlue;
 			this.btnResetReagentAnalysisPosition.BackColorControl = null;
 			this.btnResetReagentAnalysisPosition.Blink = ((int)(0));
-			this.btnResetReagentAnalysisPosition.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.A;
+			this.btnResetReagentAnalysisPosition.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			this.btnResetReagentAnalysisPosition.Font = new System.Drawing.Font("Arial", 10F, FontStyle.Bold);
 			this.btnResetReagentAnalysisPosition.LastControl = null;
 			this.btnResetReagentAnalysisPosition.Location = new System.Drawing.Point(320, 72);
@@ -547,7 +548,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this.btnResetReagentAnalysisPosition.TabIndex = 2;
 			this.btnResetReagentAnalysisPosition.Text = "0.0°";
 			this.btnResetReagentAnalysisPosition.Transparent = false;
-			this.btnResetReagentAnalysisPosition.Type = MILEDEX.WinCEControls.KeyType.Text;
+			this.btnResetReagentAnalysisPosition.Type = MILEDEX.WinCEControls.KeyType.Normal;
 			this.btnResetReagentAnalysisPosition.Click += new System.EventHandler(this.btnResetReagentAnalysisPosition_Click);
 			// 
 			// lblAdjustReagentAnalysisPosition
@@ -575,7 +576,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this.btnAdjustReagentAnalysisPositionMeasure.BackColor = System.Drawing.Color.CadetBlue;
 			this.btnAdjustReagentAnalysisPositionMeasure.BackColorControl = null;
 			this.btnAdjustReagentAnalysisPositionMeasure.Blink = ((int)(0));
-			this.btnAdjustReagentAnalysisPositionMeasure.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.A;
+			this.btnAdjustReagentAnalysisPositionMeasure.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			this.btnAdjustReagentAnalysisPositionMeasure.Enabled = false;
 			this.btnAdjustReagentAnalysisPositionMeasure.Font = new System.Drawing.Font("Arial", 10F, System.Drawing.FontStyle.Bold);
 			this.btnAdjustReagentAnalysisPositionMeasure.LastControl = null;
@@ -590,7 +591,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this.btnAdjustReagentAnalysisPositionMeasure.TabIndex = 5;
 			this.btnAdjustReagentAnalysisPositionMeasure.Text = "Stop";
 			this.btnAdjustReagentAnalysisPositionMeasure.Transparent = false;
-			this.btnAdjustReagentAnalysisPositionMeasure.Type = MILEDEX.WinCEControls.KeyType.Text;
+			this.btnAdjustReagentAnalysisPositionMeasure.Type = MILEDEX.WinCEControls.KeyType.Normal;
 			this.btnAdjustReagentAnalysisPositionMeasure.Click += new System.EventHandler(this.btnAdjustReagentAnalysisPositionMeasure_Click);
 			// 
 			// btnAdjustReagentAnalysisPositionApply
@@ -598,7 +599,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this.btnAdjustReagentAnalysisPositionApply.BackColor = System.Drawing.Color.CadetBlue;
 			this.btnAdjustReagentAnalysisPositionApply.BackColorControl = null;
 			this.btnAdjustReagentAnalysisPositionApply.Blink = ((int)(0));
-			this.btnAdjustReagentAnalysisPositionApply.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.A;
+			this.btnAdjustReagentAnalysisPositionApply.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			this.btnAdjustReagentAnalysisPositionApply.Enabled = false;
 			this.btnAdjustReagentAnalysisPositionApply.Font = new System.Drawing.Font("Arial", 10F, System.Drawing.FontStyle.Bold);
 			this.btnAdjustReagentAnalysisPositionApply.LastControl = null;
@@ -613,7 +614,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this.btnAdjustReagentAnalysisPositionApply.TabIndex = 6;
 			this.btnAdjustReagentAnalysisPositionApply.Text = "Apply";
 			this.btnAdjustReagentAnalysisPositionApply.Transparent = false;
-			this.btnAdjustReagentAnalysisPositionApply.Type = MILEDEX.WinCEControls.KeyType.Text;
+			this.btnAdjustReagentAnalysisPositionApply.Type = MILEDEX.WinCEControls.KeyType.Normal;
 			this.btnAdjustReagentAnalysisPositionApply.Click += new System.EventHandler(this.btnAdjustReagentAnalysisPositionApply_Click);
 			// 
 			// btnAdjustReagentAnalysisPositionStart
@@ -621,7 +622,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this.btnAdjustReagentAnalysisPositionStart.BackColor = System.Drawing.Color.CadetBlue;
 			this.btnAdjustReagentAnalysisPositionStart.BackColorControl = null;
 			this.btnAdjustReagentAnalysisPositionStart.Blink = ((int)(0));
-			this.btnAdjustReagentAnalysisPositionStart.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.A;
+			this.btnAdjustReagentAnalysisPositionStart.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			this.btnAdjustReagentAnalysisPositionStart.Font = new System.Drawing.Font("Arial", 10F, System.Drawing.FontStyle.Bold);
 			this.btnAdjustReagentAnalysisPositionStart.LastControl = null;
 			this.btnAdjustReagentAnalysisPositionStart.Location = new System.Drawing.Point(8, 88);
@@ -635,7 +636,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this.btnAdjustReagentAnalysisPositionStart.TabIndex = 7;
 			this.btnAdjustReagentAnalysisPositionStart.Text = "Start";
 			this.btnAdjustReagentAnalysisPositionStart.Transparent = false;
-			this.btnAdjustReagentAnalysisPositionStart.Type = MILEDEX.WinCEControls.KeyType.Text;
+			this.btnAdjustReagentAnalysisPositionStart.Type = MILEDEX.WinCEControls.KeyType.Normal;
 			this.btnAdjustReagentAnalysisPositionStart.Click += new System.EventHandler(this.btnAdjustReagentAnalysisPositionStart_Click);
 			// 
 			// lblCurrentReagentOffsetDegrees
@@ -692,7 +693,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this._btnSetTime.BackColor = System.Drawing.Color.CadetBlue;
 			this._btnSetTime.BackColorControl = null;
 			this._btnSetTime.Blink = ((int)(0));
-			this._btnSetTime.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.A;
+			this._btnSetTime.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			this._btnSetTime.Font = new System.Drawing.Font("Arial", 12F, System.Drawing.FontStyle.Bold);
 			this._btnSetTime.LastControl = null;
 			this._btnSetTime.Location = new System.Drawing.Point(56, 120);
@@ -706,7 +707,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this._btnSetTime.TabIndex = 2;
 			this._btnSetTime.Text = "Set Time";
 			this._btnSetTime.Transparent = false;
-            this._btnSetTime.Type = MILEDEX.WinCEControls.KeyType.Text;
+            this._btnSetTime.Type = MILEDEX.WinCEControls.KeyType.Normal;
             this._btnSetTime.Click += new System.EventHandler(_btnSetTime_Click);
 			// 
 			// panelSetSerial
@@ -777,7 +778,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this._btnSerialNo.BackColor = System.Drawing.Color.CadetBlue;
 			this._btnSerialNo.BackColorControl = null;
 			this._btnSerialNo.Blink = ((int)(0));
-			this._btnSerialNo.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.A;
+			this._btnSerialNo.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			this._btnSerialNo.Font = new System.Drawing.Font("Arial", 12F, System.Drawing.FontStyle.Bold);
 			this._btnSerialNo.LastControl = null;
 			this._btnSerialNo.Location = new System.Drawing.Point(120, 64);
@@ -791,7 +792,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this._btnSerialNo.TabIndex = 2;
 			this._btnSerialNo.Text = "Set Serial No";
 			this._btnSerialNo.Transparent = false;
-            this._btnSerialNo.Type = MILEDEX.WinCEControls.KeyType.ReturnText;
+            this._btnSerialNo.Type = MILEDEX.WinCEControls.KeyType.OK;
             this._btnSerialNo.Click += new System.EventHandler(this._btnSerialNo_Click);
 			// 
 			// label9
@@ -828,7 +829,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this._btnAdjustTouchScreen.BackColor = System.Drawing.Color.CadetBlue;
 			this._btnAdjustTouchScreen.BackColorControl = null;
 			this._btnAdjustTouchScreen.Blink = ((int)(0));
-			this._btnAdjustTouchScreen.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.A;
+			this._btnAdjustTouchScreen.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			this._btnAdjustTouchScreen.Font = new System.Drawing.Font("Arial", 12F, System.Drawing.FontStyle.Bold);
 			this._btnAdjustTouchScreen.LastControl = null;
 			this._btnAdjustTouchScreen.Location = new System.Drawing.Point(80, 72);
@@ -842,7 +843,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this._btnAdjustTouchScreen.TabIndex = 1;
 			this._btnAdjustTouchScreen.Text = "Adjust touch";
 			this._btnAdjustTouchScreen.Transparent = false;
-            this._btnAdjustTouchScreen.Type = MILEDEX.WinCEControls.KeyType.Text;
+            this._btnAdjustTouchScreen.Type = MILEDEX.WinCEControls.KeyType.Normal;
             this._btnAdjustTouchScreen.Click += new System.EventHandler(this._btnAdjustTouchScreen_Click);
 			// 
 			// btnControlPanel
@@ -850,7 +851,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this.btnControlPanel.BackColor = System.Drawing.Color.CadetBlue;
 			this.btnControlPanel.BackColorControl = null;
 			this.btnControlPanel.Blink = ((int)(0));
-			this.btnControlPanel.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.A;
+			this.btnControlPanel.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			this.btnControlPanel.Font = new System.Drawing.Font("Arial", 12F, System.Drawing.FontStyle.Bold);
 			this.btnControlPanel.LastControl = null;
 			this.btnControlPanel.Location = new System.Drawing.Point(576, 176);
@@ -864,7 +865,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this.btnControlPanel.TabIndex = 7;
 			this.btnControlPanel.Text = "Control Panel";
 			this.btnControlPanel.Transparent = false;
-			this.btnControlPanel.Type = MILEDEX.WinCEControls.KeyType.Text;
+			this.btnControlPanel.Type = MILEDEX.WinCEControls.KeyType.Normal;
 			this.btnControlPanel.Click += new System.EventHandler(this.btnControlPanel_Click);
 			// 
 			// lblRegion
@@ -912,7 +913,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this.btnSetRemoteHost.BackColor = System.Drawing.Color.DarkSeaGreen;
 			this.btnSetRemoteHost.BackColorControl = null;
 			this.btnSetRemoteHost.Blink = ((int)(0));
-			this.btnSetRemoteHost.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.A;
+			this.btnSetRemoteHost.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			this.btnSetRemoteHost.Font = new System.Drawing.Font("Arial", 12F, System.Drawing.FontStyle.Bold);
 			this.btnSetRemoteHost.LastControl = null;
 			this.btnSetRemoteHost.Location = new System.Drawing.Point(672, 8);
@@ -926,7 +927,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this.btnSetRemoteHost.TabIndex = 1;
 			this.btnSetRemoteHost.Text = "Set Host";
 			this.btnSetRemoteHost.Transparent = false;
-			this.btnSetRemoteHost.Type = MILEDEX.WinCEControls.KeyType.ReturnText;
+			this.btnSetRemoteHost.Type = MILEDEX.WinCEControls.KeyType.OK;
 			this.btnSetRemoteHost.Click += new System.EventHandler(this.btnSetRemoteHost_Click);
 			// 
 			// txtRemoteLogger
@@ -999,7 +1000,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this.btnSetDefaults.BackColor = System.Drawing.Color.CadetBlue;
 			this.btnSetDefaults.BackColorControl = null;
 			this.btnSetDefaults.Blink = ((int)(0));
-			this.btnSetDefaults.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.A;
+			this.btnSetDefaults.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			this.btnSetDefaults.Font = new System.Drawing.Font("Arial", 12F, System.Drawing.FontStyle.Bold);
 			this.btnSetDefaults.LastControl = null;
 			this.btnSetDefaults.Location = new System.Drawing.Point(416, 14);
@@ -1013,7 +1014,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this.btnSetDefaults.TabIndex = 13;
 			this.btnSetDefaults.Text = "Set Defaults";
 			this.btnSetDefaults.Transparent = false;
-            this.btnSetDefaults.Type = MILEDEX.WinCEControls.KeyType.Text;
+            this.btnSetDefaults.Type = MILEDEX.WinCEControls.KeyType.Normal;
             this.btnSetDefaults.Click += new System.EventHandler(this.btnSetDefaults_Click);
 			// 
 			// label4
@@ -1120,6 +1121,42 @@ namespace MILEDEX.ServiceGUI_Rennodex
 		}
 
 		//--------------------------------------------------------------------
+		/// <summary>
+		/// The reagent ANALYSIS and MIX adjustments as the core reports them: the instruction once
+		/// the holder is ready to adjust, and the measured position (stored position plus the
+		/// offset found) as the new one, which Apply then stores.
+		/// </summary>
+		internal void DisplayRunInfo(RunInfo theRunInfo)
+		{
+			if (theRunInfo is StepperMotorPositionReadyToAdjustRI)
+			{
+				StepperMotorPosition motorPosition = ((StepperMotorPositionReadyToAdjustRI)theRunInfo).theMotorPosition;
+				if (motorPosition == StepperMotorPosition.ReagentAnalysis)
+					lblAdjustReagentAnalysisPosition.Visible = true;
+				else if (motorPosition == StepperMotorPosition.ReagentMix)
+					lblAdjustReagentMixPosition.Visible = true;
+			}
+			else if (theRunInfo is StepperMotorPositionAdjustedRI)
+			{
+				StepperMotorPositionAdjustedRI ri = (StepperMotorPositionAdjustedRI)theRunInfo;
+				if (ri.theMotorPosition == StepperMotorPosition.ReagentAnalysis)
+				{
+					theModel._proposedReagentAnalysisPosition = theModel.StoredPosition("ReagentAnalysis", false) + ri.Offset;
+					lblReagentOffsetDegrees.Text = String.Format("New: {0:f2}°", (int)(theModel._proposedReagentAnalysisPosition - theModel.DEFAULT_REAGENT_ANALYSIS_POSITION_IN_DB) * theModel.DEGREES_PER_uSTEP);
+					lblReagentOffsetDegrees.Visible = true;
+					btnAdjustReagentAnalysisPositionApply.Enabled = true;
+				}
+				else if (ri.theMotorPosition == StepperMotorPosition.ReagentMix)
+				{
+					theModel._proposedReagentMixPosition = theModel.StoredPosition("ReagentMix", false) + ri.Offset;
+					lblReagentMixOffsetDegrees.Text = String.Format("New: {0:f2}°", (int)(theModel._proposedReagentMixPosition - theModel.DEFAULT_REAGENT_MIX_POSITION_IN_DB) * theModel.DEGREES_PER_uSTEP);
+					lblReagentMixOffsetDegrees.Visible = true;
+					btnAdjustReagentMixPositionApply.Enabled = true;
+				}
+			}
+		}
+
+		//--------------------------------------------------------------------
 		private void UpdateEnabledServiceGroups()
 		{
 			panelSetSerial.Enabled = theModel.enabledServiceGroups[0];
@@ -1206,7 +1243,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 						{
 							theIViewController.SetTipVolume(tipVolume);
 							RennodexParameters.TipVolume = tipVolume;
-							RennodexParameters.WriteXML(XMLSource.Service);
+							RennodexParameters.WriteXML(XMLSource.SMC);
 						}
 					}
 					catch { }
@@ -1224,11 +1261,11 @@ namespace MILEDEX.ServiceGUI_Rennodex
 					if (FormYesNo.ShowDialog("Really want to factory reset all parameters? (AC, RC, CR, TH and TS)",
 						"AlleLia", MessageBoxButtons.YesNoCancel) == DialogResult.Yes)
 					{
-						theIViewController.SetMachineParameter(MachineParameter.AnalysisCycles, "0");
-						theIViewController.SetMachineParameter(MachineParameter.RinseCycles, "0");
-						theIViewController.SetMachineParameter(MachineParameter.CleaningLogisticsCycles, "0");
-						theIViewController.SetMachineParameter(MachineParameter.TotalHours, "0");
-						theIViewController.SetMachineParameter(MachineParameter.TotalStartUps, "0");
+						theIViewController.SetMachineParameter(MachineParameter.UPTIME_ANALYSIS_CYCLES, "0");
+						theIViewController.SetMachineParameter(MachineParameter.UPTIME_RINSE_CYCLES, "0");
+						theIViewController.SetMachineParameter(MachineParameter.UPTIME_CLEANING, "0");
+						theIViewController.SetMachineParameter(MachineParameter.UPTIME_TOTAL, "0");
+						theIViewController.SetMachineParameter(MachineParameter.STARTUP_TOTAL, "0");
 					}
 				}
 				else
@@ -1239,35 +1276,35 @@ namespace MILEDEX.ServiceGUI_Rennodex
 							if (FormYesNo.ShowDialog("Really want to factory reset AnalysisCycles (AC)?",
 								"AlleLia", MessageBoxButtons.YesNoCancel) == DialogResult.Yes)
 							{
-								theIViewController.SetMachineParameter(MachineParameter.AnalysisCycles, "0");
+								theIViewController.SetMachineParameter(MachineParameter.UPTIME_ANALYSIS_CYCLES, "0");
 							}
 							break;
 						case "RC":
 							if (FormYesNo.ShowDialog("Really want to factory reset Rinse Cycles (RC)?",
 								"AlleLia", MessageBoxButtons.YesNoCancel) == DialogResult.Yes)
 							{
-								theIViewController.SetMachineParameter(MachineParameter.RinseCycles, "0");
+								theIViewController.SetMachineParameter(MachineParameter.UPTIME_RINSE_CYCLES, "0");
 							}
 							break;
 						case "CR":
 							if (FormYesNo.ShowDialog("Really want to factory reset Cleaning Racks (CR)?",
 								"AlleLia", MessageBoxButtons.YesNoCancel) == DialogResult.Yes)
 							{
-								theIViewController.SetMachineParameter(MachineParameter.CleaningLogisticsCycles, "0");
+								theIViewController.SetMachineParameter(MachineParameter.UPTIME_CLEANING, "0");
 							}
 							break;
 						case "TH":
 							if (FormYesNo.ShowDialog("Really want to factory reset Total time in Hours (TH)?",
 								"AlleLia", MessageBoxButtons.YesNoCancel) == DialogResult.Yes)
 							{
-								theIViewController.SetMachineParameter(MachineParameter.TotalHours, "0");
+								theIViewController.SetMachineParameter(MachineParameter.UPTIME_TOTAL, "0");
 							}
 							break;
 						case "TS":
 							if (FormYesNo.ShowDialog("Really want to factory reset Total Startups (TS)?",
 								"AlleLia", MessageBoxButtons.YesNoCancel) == DialogResult.Yes)
 							{
-								theIViewController.SetMachineParameter(MachineParameter.TotalStartUps, "0");
+								theIViewController.SetMachineParameter(MachineParameter.STARTUP_TOTAL, "0");
 							}
 							break;
 						default:
@@ -1289,7 +1326,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 						{
 							theIViewController.SetWastePumpSpeedHigh(speed, true);
 							RennodexParameters.ReturnPumpSpeedHigh = speed;
-							RennodexParameters.WriteXML(XMLSource.Service);
+							RennodexParameters.WriteXML(XMLSource.SMC);
 						}
 					}
 					catch { }
@@ -1351,7 +1388,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 					if (!RennodexParameters.AirGapIssueShowInServiceLog)
 					{
 						RennodexParameters.AirGapIssueShowInServiceLog = true;
-						RennodexParameters.WriteXML(XMLSource.Service);
+						RennodexParameters.WriteXML(XMLSource.SMC);
 						theIViewController.SetShowAirGapIssues(true);
 					}
 				}
@@ -1360,7 +1397,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 					if (RennodexParameters.AirGapIssueShowInServiceLog)
 					{
 						RennodexParameters.AirGapIssueShowInServiceLog = false;
-						RennodexParameters.WriteXML(XMLSource.Service);
+						RennodexParameters.WriteXML(XMLSource.SMC);
 						theIViewController.SetShowAirGapIssues(false);
 					}
 				}
@@ -1369,7 +1406,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 					if (theIViewController.GetProcessAirGapIssues())
 					{
 						RennodexParameters.AirGapIssueProcess = false;
-						RennodexParameters.WriteXML(XMLSource.Service);
+						RennodexParameters.WriteXML(XMLSource.SMC);
 						theIViewController.SetProcessAirGapIssues(false);
 					}
 				}
@@ -1378,7 +1415,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 					if (!theIViewController.GetProcessAirGapIssues())
 					{
 						RennodexParameters.AirGapIssueProcess = true;
-						RennodexParameters.WriteXML(XMLSource.Service);
+						RennodexParameters.WriteXML(XMLSource.SMC);
 						theIViewController.SetProcessAirGapIssues(true);
 					}
 				}
@@ -1455,21 +1492,21 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			{
 				Model_ServiceGUI.doPrint = true;
 				RennodexParameters.PrinterAskBeforePrinting = true;
-				RennodexParameters.WriteXML(XMLSource.Service);
+				RennodexParameters.WriteXML(XMLSource.SMC);
 			}
 
 			else if (txtServiceCode.Text.ToUpper().Equals("PRINT OFF"))
 			{
 				Model_ServiceGUI.doPrint = false;
 				RennodexParameters.PrinterAskBeforePrinting = false;
-				RennodexParameters.WriteXML(XMLSource.Service);
+				RennodexParameters.WriteXML(XMLSource.SMC);
 			}
 
 			else if (txtServiceCode.Text.ToUpper().Equals("PRINT ON"))
 			{
 				Model_ServiceGUI.doPrint = true;
 				RennodexParameters.PrinterAskBeforePrinting = false;
-				RennodexParameters.WriteXML(XMLSource.Service);
+				RennodexParameters.WriteXML(XMLSource.SMC);
 			}
 
 			lblServiceLevel.Text = theModel.EnterServiceCode(txtServiceCode.Text);
@@ -1578,7 +1615,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 		//--------------------------------------------------------------------
 		private void btnAdjustReagentAnalysisPositionApply_Click(object sender, EventArgs e)
 		{
-			theIViewController.SetStepperMotorPosition(StepperMotorPosition.Reagent, theModel._proposedReagentAnalysisPosition);
+			theIViewController.SetStepperMotorPosition(StepperMotorPosition.ReagentAnalysis, theModel._proposedReagentAnalysisPosition);
 			btnAdjustReagentAnalysisPositionApply.Enabled = false;
 			lblReagentOffsetDegrees.Visible = false;
 			lblCurrentReagentOffsetDegrees.Visible = false;
@@ -1589,7 +1626,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 		private void btnResetReagentAnalysisPosition_Click(object sender, EventArgs e)
 		{
 			theModel._proposedReagentAnalysisPosition = (int) theModel.DEFAULT_REAGENT_ANALYSIS_POSITION_IN_DB;
-			theIViewController.SetStepperMotorPosition(StepperMotorPosition.Reagent,
+			theIViewController.SetStepperMotorPosition(StepperMotorPosition.ReagentAnalysis,
                 (int) theModel.DEFAULT_REAGENT_ANALYSIS_POSITION_IN_DB);
 			lblReagentOffsetDegrees.Visible = false;
 		}
@@ -1635,7 +1672,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 		//--------------------------------------------------------------------
 		private void btnAdjustReagentMixPositionApply_Click(object sender, EventArgs e)
 		{
-			theIViewController.SetStepperMotorPosition(StepperMotorPosition.ReagentCC, theModel._proposedReagentMixPosition);
+			theIViewController.SetStepperMotorPosition(StepperMotorPosition.ReagentMix, theModel._proposedReagentMixPosition);
 			btnAdjustReagentMixPositionApply.Enabled = false;
 			lblReagentMixOffsetDegrees.Visible = false;
 			lblCurrentReagentMixOffsetDegrees.Visible = false;
@@ -1646,7 +1683,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 		private void btnResetReagentMixPosition_Click(object sender, EventArgs e)
 		{
 			theIViewController.SetStepperMotorPosition(
-				StepperMotorPosition.ReagentCC,
+				StepperMotorPosition.ReagentMix,
                 (int) theModel.DEFAULT_REAGENT_MIX_POSITION_IN_DB);
 			theModel._proposedReagentMixPosition = (int)theModel.DEFAULT_REAGENT_MIX_POSITION_IN_DB;
 			lblReagentMixOffsetDegrees.Visible = false;

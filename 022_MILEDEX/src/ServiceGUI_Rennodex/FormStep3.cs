@@ -295,7 +295,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
             this.btnTestLoadPositions.BackColor = System.Drawing.Color.CadetBlue;
             this.btnTestLoadPositions.BackColorControl = null;
             this.btnTestLoadPositions.Blink = 0;
-            this.btnTestLoadPositions.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.FixedPadding;
+            this.btnTestLoadPositions.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.btnTestLoadPositions.Font = new System.Drawing.Font("Arial", 10F, System.Drawing.FontStyle.Bold);
             this.btnTestLoadPositions.LastControl = null;
             this.btnTestLoadPositions.Location = new System.Drawing.Point(328, 208);
@@ -309,7 +309,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
             this.btnTestLoadPositions.TabIndex = 12;
             this.btnTestLoadPositions.Text = "Test";
             this.btnTestLoadPositions.Transparent = false;
-            this.btnTestLoadPositions.Type = MILEDEX.WinCEControls.KeyType.Button;
+            this.btnTestLoadPositions.Type = MILEDEX.WinCEControls.KeyType.Normal;
             this.btnTestLoadPositions.Click += new System.EventHandler(this.btnTestLoadPositions_Click);
             // 
             // lblAdjustLoadPositions
@@ -328,7 +328,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
             this.btnAdjustVialReagentDoorsMeasure.BackColor = System.Drawing.Color.CadetBlue;
             this.btnAdjustVialReagentDoorsMeasure.BackColorControl = null;
             this.btnAdjustVialReagentDoorsMeasure.Blink = 0;
-            this.btnAdjustVialReagentDoorsMeasure.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.FixedPadding;
+            this.btnAdjustVialReagentDoorsMeasure.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.btnAdjustVialReagentDoorsMeasure.Enabled = false;
             this.btnAdjustVialReagentDoorsMeasure.Font = new System.Drawing.Font("Arial", 10F, System.Drawing.FontStyle.Bold);
             this.btnAdjustVialReagentDoorsMeasure.LastControl = null;
@@ -343,7 +343,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
             this.btnAdjustVialReagentDoorsMeasure.TabIndex = 14;
             this.btnAdjustVialReagentDoorsMeasure.Text = "Stop";
             this.btnAdjustVialReagentDoorsMeasure.Transparent = false;
-            this.btnAdjustVialReagentDoorsMeasure.Type = MILEDEX.WinCEControls.KeyType.Button;
+            this.btnAdjustVialReagentDoorsMeasure.Type = MILEDEX.WinCEControls.KeyType.Normal;
             this.btnAdjustVialReagentDoorsMeasure.Click += new System.EventHandler(this.btnAdjustVialReagentDoorsMeasure_Click);
             // 
             // btnAdjustVialReagentDoorsApply
@@ -351,7 +351,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
             this.btnAdjustVialReagentDoorsApply.BackColor = System.Drawing.Color.CadetBlue;
             this.btnAdjustVialReagentDoorsApply.BackColorControl = null;
             this.btnAdjustVialReagentDoorsApply.Blink = 0;
-            this.btnAdjustVialReagentDoorsApply.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.FixedPadding;
+            this.btnAdjustVialReagentDoorsApply.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.btnAdjustVialReagentDoorsApply.Enabled = false;
             this.btnAdjustVialReagentDoorsApply.Font = new System.Drawing.Font("Arial", 10F, System.Drawing.FontStyle.Bold);
             this.btnAdjustVialReagentDoorsApply.LastControl = null;
@@ -366,7 +366,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
             this.btnAdjustVialReagentDoorsApply.TabIndex = 15;
             this.btnAdjustVialReagentDoorsApply.Text = "Apply";
             this.btnAdjustVialReagentDoorsApply.Transparent = false;
-            this.btnAdjustVialReagentDoorsApply.Type = MILEDEX.WinCEControls.KeyType.Button;
+            this.btnAdjustVialReagentDoorsApply.Type = MILEDEX.WinCEControls.KeyType.Normal;
             this.btnAdjustVialReagentDoorsApply.Click += new System.EventHandler(this.btnAdjustVialReagentDoorsApply_Click);
             // 
             // btnAdjustVialReagentDoorsStart
@@ -374,7 +374,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
             this.btnAdjustVialReagentDoorsStart.BackColor = System.Drawing.Color.CadetBlue;
             this.btnAdjustVialReagentDoorsStart.BackColorControl = null;
             this.btnAdjustVialReagentDoorsStart.Blink = 0;
-            this.btnAdjustVialReagentDoorsStart.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.FixedPadding;
+            this.btnAdjustVialReagentDoorsStart.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.btnAdjustVialReagentDoorsStart.Font = new System.Drawing.Font("Arial", 10F, System.Drawing.FontStyle.Bold);
             this.btnAdjustVialReagentDoorsStart.LastControl = null;
             this.btnAdjustVialReagentDoorsStart.Location = new System.Drawing.Point(680, 16);
@@ -388,7 +388,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
             this.btnAdjustVialReagentDoorsStart.TabIndex = 16;
             this.btnAdjustVialReagentDoorsStart.Text = "Start";
             this.btnAdjustVialReagentDoorsStart.Transparent = false;
-            this.btnAdjustVialReagentDoorsStart.Type = MILEDEX.WinCEControls.KeyType.Button;
+            this.btnAdjustVialReagentDoorsStart.Type = MILEDEX.WinCEControls.KeyType.Normal;
             this.btnAdjustVialReagentDoorsStart.Click += new System.EventHandler(this.btnAdjustVialReagentDoorsStart_Click);
             // 
             // panel18
@@ -408,7 +408,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
             this.btnAdjustReagentVialLoadPositionDecrease.BackColor = System.Drawing.Color.CadetBlue;
             this.btnAdjustReagentVialLoadPositionDecrease.BackColorControl = null;
             this.btnAdjustReagentVialLoadPositionDecrease.Blink = 0;
-            this.btnAdjustReagentVialLoadPositionDecrease.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.FixedPadding;
+            this.btnAdjustReagentVialLoadPositionDecrease.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.btnAdjustReagentVialLoadPositionDecrease.Font = new System.Drawing.Font("Arial", 10F, System.Drawing.FontStyle.Bold);
             this.btnAdjustReagentVialLoadPositionDecrease.LastControl = null;
             this.btnAdjustReagentVialLoadPositionDecrease.Location = new System.Drawing.Point(32, 32);
@@ -422,7 +422,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
             this.btnAdjustReagentVialLoadPositionDecrease.TabIndex = 0;
             this.btnAdjustReagentVialLoadPositionDecrease.Text = "-";
             this.btnAdjustReagentVialLoadPositionDecrease.Transparent = false;
-            this.btnAdjustReagentVialLoadPositionDecrease.Type = MILEDEX.WinCEControls.KeyType.Button;
+            this.btnAdjustReagentVialLoadPositionDecrease.Type = MILEDEX.WinCEControls.KeyType.Normal;
             this.btnAdjustReagentVialLoadPositionDecrease.Click += new System.EventHandler(this.btnAdjustReagentVialLoadPositionDecrease_Click);
             // 
             // btnAdjustReagentVialLoadPositionIncrease
@@ -430,7 +430,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
             this.btnAdjustReagentVialLoadPositionIncrease.BackColor = System.Drawing.Color.CadetBlue;
             this.btnAdjustReagentVialLoadPositionIncrease.BackColorControl = null;
             this.btnAdjustReagentVialLoadPositionIncrease.Blink = 0;
-            this.btnAdjustReagentVialLoadPositionIncrease.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.FixedPadding;
+            this.btnAdjustReagentVialLoadPositionIncrease.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.btnAdjustReagentVialLoadPositionIncrease.Font = new System.Drawing.Font("Arial", 10F, System.Drawing.FontStyle.Bold);
             this.btnAdjustReagentVialLoadPositionIncrease.LastControl = null;
             this.btnAdjustReagentVialLoadPositionIncrease.Location = new System.Drawing.Point(32, 64);
@@ -444,7 +444,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
             this.btnAdjustReagentVialLoadPositionIncrease.TabIndex = 1;
             this.btnAdjustReagentVialLoadPositionIncrease.Text = "+";
             this.btnAdjustReagentVialLoadPositionIncrease.Transparent = false;
-            this.btnAdjustReagentVialLoadPositionIncrease.Type = MILEDEX.WinCEControls.KeyType.Button;
+            this.btnAdjustReagentVialLoadPositionIncrease.Type = MILEDEX.WinCEControls.KeyType.Normal;
             this.btnAdjustReagentVialLoadPositionIncrease.Click += new System.EventHandler(this.btnAdjustReagentVialLoadPositionIncrease_Click);
             // 
             // btnResetReagentVialLoadPosition
@@ -452,7 +452,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
             this.btnResetReagentVialLoadPosition.BackColor = System.Drawing.Color.CadetBlue;
             this.btnResetReagentVialLoadPosition.BackColorControl = null;
             this.btnResetReagentVialLoadPosition.Blink = 0;
-            this.btnResetReagentVialLoadPosition.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.FixedPadding;
+            this.btnResetReagentVialLoadPosition.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.btnResetReagentVialLoadPosition.Font = new System.Drawing.Font("Arial", 10F);
             this.btnResetReagentVialLoadPosition.LastControl = null;
             this.btnResetReagentVialLoadPosition.Location = new System.Drawing.Point(104, 48);
@@ -466,7 +466,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
             this.btnResetReagentVialLoadPosition.TabIndex = 2;
             this.btnResetReagentVialLoadPosition.Text = "0.0°";
             this.btnResetReagentVialLoadPosition.Transparent = false;
-            this.btnResetReagentVialLoadPosition.Type = MILEDEX.WinCEControls.KeyType.Button;
+            this.btnResetReagentVialLoadPosition.Type = MILEDEX.WinCEControls.KeyType.Normal;
             this.btnResetReagentVialLoadPosition.Click += new System.EventHandler(this.btnResetReagentVialLoadPosition_Click);
             // 
             // label52
@@ -496,7 +496,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
             this.btnAdjustHatchLoadPositionDecrease.BackColor = System.Drawing.Color.CadetBlue;
             this.btnAdjustHatchLoadPositionDecrease.BackColorControl = null;
             this.btnAdjustHatchLoadPositionDecrease.Blink = 0;
-            this.btnAdjustHatchLoadPositionDecrease.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.FixedPadding;
+            this.btnAdjustHatchLoadPositionDecrease.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.btnAdjustHatchLoadPositionDecrease.Font = new System.Drawing.Font("Arial", 10F, System.Drawing.FontStyle.Bold);
             this.btnAdjustHatchLoadPositionDecrease.LastControl = null;
             this.btnAdjustHatchLoadPositionDecrease.Location = new System.Drawing.Point(32, 32);
@@ -510,7 +510,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
             this.btnAdjustHatchLoadPositionDecrease.TabIndex = 0;
             this.btnAdjustHatchLoadPositionDecrease.Text = "-";
             this.btnAdjustHatchLoadPositionDecrease.Transparent = false;
-            this.btnAdjustHatchLoadPositionDecrease.Type = MILEDEX.WinCEControls.KeyType.Button;
+            this.btnAdjustHatchLoadPositionDecrease.Type = MILEDEX.WinCEControls.KeyType.Normal;
             this.btnAdjustHatchLoadPositionDecrease.Click += new System.EventHandler(this.btnAdjustHatchLoadPositionDecrease_Click);
             // 
             // btnAdjustHatchLoadPositionIncrease
@@ -518,7 +518,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
             this.btnAdjustHatchLoadPositionIncrease.BackColor = System.Drawing.Color.CadetBlue;
             this.btnAdjustHatchLoadPositionIncrease.BackColorControl = null;
             this.btnAdjustHatchLoadPositionIncrease.Blink = 0;
-            this.btnAdjustHatchLoadPositionIncrease.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.FixedPadding;
+            this.btnAdjustHatchLoadPositionIncrease.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.btnAdjustHatchLoadPositionIncrease.Font = new System.Drawing.Font("Arial", 10F, System.Drawing.FontStyle.Bold);
             this.btnAdjustHatchLoadPositionIncrease.LastControl = null;
             this.btnAdjustHatchLoadPositionIncrease.Location = new System.Drawing.Point(32, 64);
@@ -532,7 +532,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
             this.btnAdjustHatchLoadPositionIncrease.TabIndex = 1;
             this.btnAdjustHatchLoadPositionIncrease.Text = "+";
             this.btnAdjustHatchLoadPositionIncrease.Transparent = false;
-            this.btnAdjustHatchLoadPositionIncrease.Type = MILEDEX.WinCEControls.KeyType.Button;
+            this.btnAdjustHatchLoadPositionIncrease.Type = MILEDEX.WinCEControls.KeyType.Normal;
             this.btnAdjustHatchLoadPositionIncrease.Click += new System.EventHandler(this.btnAdjustHatchLoadPositionIncrease_Click);
             // 
             // btnResetHatchLoadPosition
@@ -540,7 +540,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
             this.btnResetHatchLoadPosition.BackColor = System.Drawing.Color.CadetBlue;
             this.btnResetHatchLoadPosition.BackColorControl = null;
             this.btnResetHatchLoadPosition.Blink = 0;
-            this.btnResetHatchLoadPosition.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.FixedPadding;
+            this.btnResetHatchLoadPosition.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.btnResetHatchLoadPosition.Font = new System.Drawing.Font("Arial", 10F);
             this.btnResetHatchLoadPosition.LastControl = null;
             this.btnResetHatchLoadPosition.Location = new System.Drawing.Point(104, 48);
@@ -554,7 +554,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
             this.btnResetHatchLoadPosition.TabIndex = 2;
             this.btnResetHatchLoadPosition.Text = "0.0 mm";
             this.btnResetHatchLoadPosition.Transparent = false;
-            this.btnResetHatchLoadPosition.Type = MILEDEX.WinCEControls.KeyType.Button;
+            this.btnResetHatchLoadPosition.Type = MILEDEX.WinCEControls.KeyType.Normal;
             this.btnResetHatchLoadPosition.Click += new System.EventHandler(this.btnResetHatchLoadPosition_Click);
             // 
             // label49
@@ -591,7 +591,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
             this.btnAdjustSyringes.BackColor = System.Drawing.Color.CadetBlue;
             this.btnAdjustSyringes.BackColorControl = null;
             this.btnAdjustSyringes.Blink = 0;
-            this.btnAdjustSyringes.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.FixedPadding;
+            this.btnAdjustSyringes.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.btnAdjustSyringes.Font = new System.Drawing.Font("Arial", 12F, System.Drawing.FontStyle.Bold);
             this.btnAdjustSyringes.LastControl = null;
             this.btnAdjustSyringes.Location = new System.Drawing.Point(24, 80);
@@ -605,7 +605,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
             this.btnAdjustSyringes.TabIndex = 0;
             this.btnAdjustSyringes.Text = "Start";
             this.btnAdjustSyringes.Transparent = false;
-            this.btnAdjustSyringes.Type = MILEDEX.WinCEControls.KeyType.Button;
+            this.btnAdjustSyringes.Type = MILEDEX.WinCEControls.KeyType.Normal;
             this.btnAdjustSyringes.Click += new System.EventHandler(this.btnAdjustSyringes_Click);
             // 
             // lblAdjustSyringes
@@ -648,7 +648,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
             // 
             // transparentPanel1
             // 
-            this.transparentPanel1.Frame = MILEDEX.WinCEControls.FrameType.Exterior;
+            this.transparentPanel1.Frame = MILEDEX.WinCEControls.FrameType.Box;
             this.transparentPanel1.Framed = true;
             this.transparentPanel1.Location = new System.Drawing.Point(119, 90);
             this.transparentPanel1.Name = "transparentPanel1";
@@ -744,7 +744,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
             this.btnDetectorModuleTest.BackColor = System.Drawing.Color.CadetBlue;
             this.btnDetectorModuleTest.BackColorControl = null;
             this.btnDetectorModuleTest.Blink = 0;
-            this.btnDetectorModuleTest.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.FixedPadding;
+            this.btnDetectorModuleTest.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this.btnDetectorModuleTest.Font = new System.Drawing.Font("Arial", 12F, System.Drawing.FontStyle.Bold);
             this.btnDetectorModuleTest.LastControl = null;
             this.btnDetectorModuleTest.Location = new System.Drawing.Point(104, 8);
@@ -758,7 +758,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
             this.btnDetectorModuleTest.TabIndex = 10;
             this.btnDetectorModuleTest.Text = "Start";
             this.btnDetectorModuleTest.Transparent = false;
-            this.btnDetectorModuleTest.Type = MILEDEX.WinCEControls.KeyType.Button;
+            this.btnDetectorModuleTest.Type = MILEDEX.WinCEControls.KeyType.Normal;
             this.btnDetectorModuleTest.Click += new System.EventHandler(this.btnDetectorModuleTest_Click);
             // 
             // label43
@@ -814,7 +814,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
             this._btnSetupTests.BackColor = System.Drawing.Color.CadetBlue;
             this._btnSetupTests.BackColorControl = null;
             this._btnSetupTests.Blink = 0;
-            this._btnSetupTests.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.FixedPadding;
+            this._btnSetupTests.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
             this._btnSetupTests.Font = new System.Drawing.Font("Arial", 12F, System.Drawing.FontStyle.Bold);
             this._btnSetupTests.LastControl = null;
             this._btnSetupTests.Location = new System.Drawing.Point(8, 88);
@@ -828,7 +828,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
             this._btnSetupTests.TabIndex = 3;
             this._btnSetupTests.Text = "Find Center Volume";
             this._btnSetupTests.Transparent = false;
-            this._btnSetupTests.Type = MILEDEX.WinCEControls.KeyType.Button;
+            this._btnSetupTests.Type = MILEDEX.WinCEControls.KeyType.Normal;
             this._btnSetupTests.Click += new System.EventHandler(this._btnSetupTests_Click);
             // 
             // FormStep3
@@ -873,9 +873,6 @@ namespace MILEDEX.ServiceGUI_Rennodex
             lblCurrentReagentLoadOffset.Visible = true;
             lblCurrentVialLoadOffset.Visible = true;
 
-            // hardwareType is parsed here but not used below. A value that is not an integer makes
-            // int.Parse throw.
-            int hardwareType = int.Parse(theIViewController.GetMachineParameter(MachineParameter.HiWord_Hardware));
             XYZPositionInfo[] positions = theIViewController.GetXYZPositions();
             string name;
             foreach (XYZPositionInfo position in positions)
@@ -898,17 +895,17 @@ namespace MILEDEX.ServiceGUI_Rennodex
                     case "VialLoad":
                         switch (theModel.theHardware.MachineVersion)
                         {
-                            // On Insight the vial load offset comes from HatchPosition, not
+                            // On RENNODEX the vial load offset comes from HatchPosition, not
                             // ReaPosition. The vial hatch label keeps its previous text.
-                            case MachineHardwareEnum.Insight:
+                            case MachineHardwareEnum.RENNODEX:
                                 lblCurrentVialLoadOffset.Text = string.Format("Current: {0:f1}°",
                                     ((int)(position.HatchPosition - theModel.DEFAULT_VIAL_LOAD_POSITION_IN_DB) * theModel.DEGREES_PER_uSTEP));
                                 break;
 
-                            // Precision and Tissue set both vial labels. Other machine versions
+                            // FORSCUS and FORSCUS_w_extended_x set both vial labels. Other machine versions
                             // leave the vial labels unchanged.
-                            case MachineHardwareEnum.Precision:
-                            case MachineHardwareEnum.Tissue:
+                            case MachineHardwareEnum.FORSCUS:
+                            case MachineHardwareEnum.FORSCUS_w_extended_x:
                                 lblCurrentVialLoadOffset.Text = string.Format("Current: {0:f1}°",
                                     ((int)(position.ReaPosition - theModel.DEFAULT_VIAL_LOAD_POSITION_IN_DB) * theModel.DEGREES_PER_uSTEP));
                                 lblCurrentHatchLoadOffset_Vial.Text = string.Format("Current: {0:f1} mm",
@@ -948,7 +945,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			{
 				// The parameter holds tenths of a microlitre, so 1234 displays as 123.4 µl.
 				strCenterVolumeInDB = string.Format("Center Volume (in DB) = {0:F1} µl", 
-					Int32.Parse(theIViewController.GetMachineParameter(MachineParameter.Integer_Center_Volume)) / 10.0);
+					Int32.Parse(theIViewController.GetMachineParameter(MachineParameter.TIP_VOLUME)) / 10.0);
 			}
 			catch (Exception)
 			{				
@@ -1147,13 +1144,13 @@ namespace MILEDEX.ServiceGUI_Rennodex
                 // This does the same for the hatch, using the reagent or vial hatch slot chosen by
                 // the radio button.
                 theModel._proposedHatchOpenPosition_Reagent = (int)theModel.DEFAULT_HATCH_OPEN_POSITION_IN_DB;
-                theIViewController.SetStepperMotorPosition(StepperMotorPosition.HatchOpen_Reagent, theModel._proposedHatchOpenPosition_Reagent);
+                theIViewController.SetStepperMotorPosition(StepperMotorPosition.ReagentLoadHatch, theModel._proposedHatchOpenPosition_Reagent);
                 lblProposedHatchLoadOffset_Reagent.Visible = false;
             }
             else
             {
                 theModel._proposedHatchOpenPosition_Vial = (int)theModel.DEFAULT_HATCH_OPEN_POSITION_IN_DB;
-                theIViewController.SetStepperMotorPosition(StepperMotorPosition.HatchOpen_Vial, theModel._proposedHatchOpenPosition_Vial);
+                theIViewController.SetStepperMotorPosition(StepperMotorPosition.VialLoadHatch, theModel._proposedHatchOpenPosition_Vial);
                 lblProposedHatchLoadOffset_Vial.Visible = false;
             }
             btnAdjustVialReagentDoorsApply.Enabled = false;

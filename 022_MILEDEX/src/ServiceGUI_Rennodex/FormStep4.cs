@@ -1,12 +1,10 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
+using MILEDEX.RunInformation;
 using MILEDEX.ViewLibrary;
 using MILEDEX.ViewLibrary.Interfaces;
-using MILEDEX.Common.BusinessEntities;
-using MILEDEX.Common.Exceptions;
 using MILEDEX.Common;
-using MILEDEX.Common.LangResource;
 using MILEDEX.Common.GUI;
 
 namespace MILEDEX.ServiceGUI_Rennodex
@@ -116,7 +114,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this._btnEjectReagentRack.BackColor = System.Drawing.Color.LightSteelBlue;
 			this._btnEjectReagentRack.BackColorControl = null;
 			this._btnEjectReagentRack.Blink = 0;
-			this._btnEjectReagentRack.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.DS_BGRADIENT;
+			this._btnEjectReagentRack.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			this._btnEjectReagentRack.Font = new System.Drawing.Font("Arial", 12F, System.Drawing.FontStyle.Bold);
 			this._btnEjectReagentRack.LastControl = null;
 			this._btnEjectReagentRack.Location = new System.Drawing.Point(576, 80);
@@ -130,7 +128,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this._btnEjectReagentRack.TabIndex = 1;
 			this._btnEjectReagentRack.Text = "Reagents";
 			this._btnEjectReagentRack.Transparent = false;
-			this._btnEjectReagentRack.Type = MILEDEX.WinCEControls.KeyType.ktNone;
+			this._btnEjectReagentRack.Type = MILEDEX.WinCEControls.KeyType.Normal;
 			this._btnEjectReagentRack.Click += new System.EventHandler(this._btnEjectReagentRack_Click);
 			// 
 			// _btnApplyProductionTest
@@ -138,7 +136,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this._btnApplyProductionTest.BackColor = System.Drawing.Color.LightSteelBlue;
 			this._btnApplyProductionTest.BackColorControl = null;
 			this._btnApplyProductionTest.Blink = 0;
-			this._btnApplyProductionTest.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.DS_BGRADIENT;
+			this._btnApplyProductionTest.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			this._btnApplyProductionTest.Font = new System.Drawing.Font("Arial", 12F, System.Drawing.FontStyle.Bold);
 			this._btnApplyProductionTest.LastControl = null;
 			this._btnApplyProductionTest.Location = new System.Drawing.Point(464, 120);
@@ -152,7 +150,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this._btnApplyProductionTest.TabIndex = 2;
 			this._btnApplyProductionTest.Text = "Run Tests";
 			this._btnApplyProductionTest.Transparent = false;
-			this._btnApplyProductionTest.Type = MILEDEX.WinCEControls.KeyType.ktNone;
+			this._btnApplyProductionTest.Type = MILEDEX.WinCEControls.KeyType.Normal;
 			this._btnApplyProductionTest.Click += new System.EventHandler(this._btnApplyProductionTest_Click);
 			// 
 			// _btnEjectVials
@@ -160,7 +158,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this._btnEjectVials.BackColor = System.Drawing.Color.LightSteelBlue;
 			this._btnEjectVials.BackColorControl = null;
 			this._btnEjectVials.Blink = 0;
-			this._btnEjectVials.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.DS_BGRADIENT;
+			this._btnEjectVials.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			this._btnEjectVials.Font = new System.Drawing.Font("Arial", 12F, System.Drawing.FontStyle.Bold);
 			this._btnEjectVials.LastControl = null;
 			this._btnEjectVials.Location = new System.Drawing.Point(576, 120);
@@ -174,7 +172,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this._btnEjectVials.TabIndex = 3;
 			this._btnEjectVials.Text = "Open Vials";
 			this._btnEjectVials.Transparent = false;
-			this._btnEjectVials.Type = MILEDEX.WinCEControls.KeyType.ktNone;
+			this._btnEjectVials.Type = MILEDEX.WinCEControls.KeyType.Normal;
 			this._btnEjectVials.Click += new System.EventHandler(this._btnEjectVials_Click);
 			// 
 			// chkAutofillVials
@@ -346,7 +344,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this.btnPierceAll.BackColor = System.Drawing.Color.LightSteelBlue;
 			this.btnPierceAll.BackColorControl = null;
 			this.btnPierceAll.Blink = 0;
-			this.btnPierceAll.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.DS_BGRADIENT;
+			this.btnPierceAll.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			this.btnPierceAll.Font = new System.Drawing.Font("Arial", 12F, System.Drawing.FontStyle.Bold);
 			this.btnPierceAll.LastControl = null;
 			this.btnPierceAll.Location = new System.Drawing.Point(464, 80);
@@ -360,7 +358,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this.btnPierceAll.TabIndex = 0;
 			this.btnPierceAll.Text = "Pierce All";
 			this.btnPierceAll.Transparent = false;
-			this.btnPierceAll.Type = MILEDEX.WinCEControls.KeyType.ktNone;
+			this.btnPierceAll.Type = MILEDEX.WinCEControls.KeyType.Normal;
 			this.btnPierceAll.Click += new System.EventHandler(this.btnPierceAll_Click);
 			// 
 			// FormStep4
@@ -573,6 +571,42 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			// Initialize.
 			Initialize();
 			UpdateEnabledServiceGroups();
+		}
+
+		/// <summary>
+		/// Keeps the production test status list in step with the core: the schedule replaces the
+		/// list, each status report replaces its row, and the end of the run is announced.
+		/// </summary>
+		internal void DisplayRunInfo(RunInfo theRunInfo)
+		{
+			if (theRunInfo is ProductionTestScheduledRI)
+			{
+				theProductionTestTracker.Clear();
+				foreach (ProductionTestScheduledRI.Test test in ((ProductionTestScheduledRI)theRunInfo).theParts)
+				{
+					theProductionTestTracker.AddTest(test.QueueNumber, test.Name, test.BatchSize);
+				}
+				theProductionTestTracker.UpdateListView();
+			}
+			else if (theRunInfo is ProductionStatusRI)
+			{
+				ProductionStatusRI ri = (ProductionStatusRI)theRunInfo;
+				TestStatus testStatus = new TestStatus();
+				testStatus.QueueNumber = ri.QueueNumber;
+				testStatus.Name = ri.Name;
+				testStatus.BatchSize = ri.BatchSize;
+				testStatus.Iteration = ri.Iteration;
+				testStatus.Time = ri.TimeStamp;
+				testStatus.Value = ri.Value;
+				testStatus.Result = ri.Success == ProductionStatusRI.SuccessState.ssOK ? "OK"
+					: ri.Success == ProductionStatusRI.SuccessState.ssFailed ? "FAILED" : "";
+				theProductionTestTracker.UpdateTestStatus(testStatus);
+			}
+			else if (theRunInfo is ProductionTestEndedRI)
+			{
+				bool passed = ((ProductionTestEndedRI)theRunInfo).Passed;
+				FormTimedMessage.DisplayInfo(passed ? "Production test passed" : "Production test FAILED", 0, passed ? SystemColors.Info : Color.Red);
+			}
 		}
 
 		private void btnPierceAll_Click(object sender, System.EventArgs e)

@@ -5,9 +5,7 @@ using System.Windows.Forms;
 using System.Threading;
 using MILEDEX.Common;
 using MILEDEX.RunInformation;
-using MILEDEX.ViewLibrary.DataContracts;
 using MILEDEX.ViewLibrary.Enumerations;
-using MILEDEX.ViewLibrary.Factories;
 using MILEDEX.ViewLibrary.Interfaces;
 using System.IO;
 
@@ -134,7 +132,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this.btnCancelShutdown.BackColor = System.Drawing.Color.CadetBlue;
 			this.btnCancelShutdown.BackColorControl = null;
 			this.btnCancelShutdown.Blink = 0;
-			this.btnCancelShutdown.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.NO_BLINK;
+			this.btnCancelShutdown.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			this.btnCancelShutdown.Enabled = false;
 			this.btnCancelShutdown.Font = new System.Drawing.Font("Arial", 12F, System.Drawing.FontStyle.Bold);
 			this.btnCancelShutdown.LastControl = null;
@@ -149,7 +147,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this.btnCancelShutdown.TabIndex = 0;
 			this.btnCancelShutdown.Text = "Cancel";
 			this.btnCancelShutdown.Transparent = false;
-			this.btnCancelShutdown.Type = MILEDEX.WinCEControls.KeyType.NORMAL;
+			this.btnCancelShutdown.Type = MILEDEX.WinCEControls.KeyType.Normal;
 			this.btnCancelShutdown.Click += new System.EventHandler(this.btnCancelShutdown_Click);
 			// 
 			// btnShutDown2
@@ -157,7 +155,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this.btnShutDown2.BackColor = System.Drawing.Color.CadetBlue;
 			this.btnShutDown2.BackColorControl = null;
 			this.btnShutDown2.Blink = 0;
-			this.btnShutDown2.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.NO_BLINK;
+			this.btnShutDown2.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			this.btnShutDown2.Font = new System.Drawing.Font("Arial", 12F, System.Drawing.FontStyle.Bold);
 			this.btnShutDown2.LastControl = null;
 			this.btnShutDown2.Location = new System.Drawing.Point(16, 96);
@@ -171,7 +169,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this.btnShutDown2.TabIndex = 1;
 			this.btnShutDown2.Text = "Lock";
 			this.btnShutDown2.Transparent = false;
-			this.btnShutDown2.Type = MILEDEX.WinCEControls.KeyType.NORMAL;
+			this.btnShutDown2.Type = MILEDEX.WinCEControls.KeyType.Normal;
 			this.btnShutDown2.Click += new System.EventHandler(this.btnShutDown2_Click);
 			// 
 			// btnShutDown1
@@ -179,7 +177,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this.btnShutDown1.BackColor = System.Drawing.Color.CadetBlue;
 			this.btnShutDown1.BackColorControl = null;
 			this.btnShutDown1.Blink = 0;
-			this.btnShutDown1.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.NO_BLINK;
+			this.btnShutDown1.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			this.btnShutDown1.Font = new System.Drawing.Font("Arial", 12F, System.Drawing.FontStyle.Bold);
 			this.btnShutDown1.LastControl = null;
 			this.btnShutDown1.Location = new System.Drawing.Point(16, 8);
@@ -193,7 +191,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this.btnShutDown1.TabIndex = 2;
 			this.btnShutDown1.Text = "Shut Down";
 			this.btnShutDown1.Transparent = false;
-			this.btnShutDown1.Type = MILEDEX.WinCEControls.KeyType.NORMAL;
+			this.btnShutDown1.Type = MILEDEX.WinCEControls.KeyType.Normal;
 			this.btnShutDown1.Click += new System.EventHandler(this.btnShutDown1_Click);
 			// 
 			// lblPleaseWait
@@ -249,7 +247,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this.btnBackupDB.BackColor = System.Drawing.Color.CadetBlue;
 			this.btnBackupDB.BackColorControl = null;
 			this.btnBackupDB.Blink = 0;
-			this.btnBackupDB.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.NO_BLINK;
+			this.btnBackupDB.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			this.btnBackupDB.Font = new System.Drawing.Font("Arial", 12F, System.Drawing.FontStyle.Bold);
 			this.btnBackupDB.LastControl = null;
 			this.btnBackupDB.Location = new System.Drawing.Point(16, 96);
@@ -263,7 +261,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this.btnBackupDB.TabIndex = 2;
 			this.btnBackupDB.Text = "Backup DB";
 			this.btnBackupDB.Transparent = false;
-			this.btnBackupDB.Type = MILEDEX.WinCEControls.KeyType.NORMAL;
+			this.btnBackupDB.Type = MILEDEX.WinCEControls.KeyType.Normal;
 			this.btnBackupDB.Click += new System.EventHandler(this.btnBackupDB_Click);
 			// 
 			// panelResetService
@@ -299,7 +297,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this._btnResetService.BackColor = System.Drawing.Color.CadetBlue;
 			this._btnResetService.BackColorControl = null;
 			this._btnResetService.Blink = 0;
-			this._btnResetService.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.NO_BLINK;
+			this._btnResetService.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			this._btnResetService.Font = new System.Drawing.Font("Arial", 12F, System.Drawing.FontStyle.Bold);
 			this._btnResetService.LastControl = null;
 			this._btnResetService.Location = new System.Drawing.Point(32, 96);
@@ -313,7 +311,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this._btnResetService.TabIndex = 2;
 			this._btnResetService.Text = "Service Performed";
 			this._btnResetService.Transparent = false;
-			this._btnResetService.Type = MILEDEX.WinCEControls.KeyType.NORMAL;
+			this._btnResetService.Type = MILEDEX.WinCEControls.KeyType.Normal;
 			this._btnResetService.Click += new System.EventHandler(this._btnResetService_Click);
 			// 
 			// panelPrintResult
@@ -340,7 +338,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this.btnPrintReport.BackColor = System.Drawing.Color.CadetBlue;
 			this.btnPrintReport.BackColorControl = null;
 			this.btnPrintReport.Blink = 0;
-			this.btnPrintReport.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.NO_BLINK;
+			this.btnPrintReport.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			this.btnPrintReport.Font = new System.Drawing.Font("Arial", 12F, System.Drawing.FontStyle.Bold);
 			this.btnPrintReport.LastControl = null;
 			this.btnPrintReport.Location = new System.Drawing.Point(48, 96);
@@ -354,7 +352,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this.btnPrintReport.TabIndex = 1;
 			this.btnPrintReport.Text = "Print Report";
 			this.btnPrintReport.Transparent = false;
-			this.btnPrintReport.Type = MILEDEX.WinCEControls.KeyType.NORMAL;
+			this.btnPrintReport.Type = MILEDEX.WinCEControls.KeyType.Normal;
 			this.btnPrintReport.Click += new System.EventHandler(this.btnPrintReport_Click);
 			// 
 			// panelSubmitResult
@@ -372,7 +370,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this._btnSubmitResult.BackColor = System.Drawing.Color.CadetBlue;
 			this._btnSubmitResult.BackColorControl = null;
 			this._btnSubmitResult.Blink = 0;
-			this._btnSubmitResult.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.NO_BLINK;
+			this._btnSubmitResult.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			this._btnSubmitResult.Font = new System.Drawing.Font("Arial", 12F, System.Drawing.FontStyle.Bold);
 			this._btnSubmitResult.LastControl = null;
 			this._btnSubmitResult.Location = new System.Drawing.Point(16, 96);
@@ -386,7 +384,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this._btnSubmitResult.TabIndex = 0;
 			this._btnSubmitResult.Text = "Submit Result";
 			this._btnSubmitResult.Transparent = false;
-			this._btnSubmitResult.Type = MILEDEX.WinCEControls.KeyType.NORMAL;
+			this._btnSubmitResult.Type = MILEDEX.WinCEControls.KeyType.Normal;
 			this._btnSubmitResult.Click += new System.EventHandler(this._btnSubmitResult_Click);
 			// 
 			// label6
@@ -403,7 +401,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this.btnPrintAll.BackColor = System.Drawing.Color.CadetBlue;
 			this.btnPrintAll.BackColorControl = null;
 			this.btnPrintAll.Blink = 0;
-			this.btnPrintAll.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.NO_BLINK;
+			this.btnPrintAll.DrawStyle = MILEDEX.WinCEControls.DrawStyleEnum.Image;
 			this.btnPrintAll.Font = new System.Drawing.Font("Arial", 12F, System.Drawing.FontStyle.Bold);
 			this.btnPrintAll.LastControl = null;
 			this.btnPrintAll.Location = new System.Drawing.Point(584, 176);
@@ -417,7 +415,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this.btnPrintAll.TabIndex = 1;
 			this.btnPrintAll.Text = "Print All Reports";
 			this.btnPrintAll.Transparent = false;
-			this.btnPrintAll.Type = MILEDEX.WinCEControls.KeyType.NORMAL;
+			this.btnPrintAll.Type = MILEDEX.WinCEControls.KeyType.Normal;
 			this.btnPrintAll.Visible = false;
 			this.btnPrintAll.Click += new System.EventHandler(this.btnPrintAll_Click);
 			// 
@@ -465,7 +463,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
         {
             // Update the displayed information
             string latestServiceString =
-                    theIViewController.GetMachineParameter(MachineParameter.TIME_LAST_SERVICE);
+                    theIViewController.GetMachineParameter(MachineParameter.SERVICE_LAST_SERVICE);
 
             // DateTime.Parse throws on a null, empty or malformed parameter. Any such value shows
             // as dashes instead of failing the form load.
@@ -523,7 +521,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
                         (theRunInfo as TransportModeErrorRI).transportMode;
                 switch (ourTransportMode)
                 {
-                    case TransportModeEnum.TRANSPORT_MODE_REQUEST:
+                    case TransportModeEnum.TM_SUSPEND:
                         {
                             // A transport-mode error during the request phase is handled like
                             // Cancel: OPERATING_MODE is sent back to the controller and the
@@ -532,8 +530,8 @@ namespace MILEDEX.ServiceGUI_Rennodex
                             btnCancelShutdown_Click(null, null);
                         }
                         break;
-                    case TransportModeEnum.TRANSPORT_MODE_INITIATE:
-                    case TransportModeEnum.OPERATING_MODE:
+                    case TransportModeEnum.TM_SHIPPING:
+                    case TransportModeEnum.TM_UNSHIELDING:
                         btnShutDown1.Enabled = false;
                         btnShutDown1.Visible = false;
                         btnShutDown2.Enabled = true;
@@ -557,7 +555,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
                         (theRunInfo as TransportModeRI).transportMode;
                 switch (tempTransportMode)
                 {
-                    case TransportModeEnum.OPERATING_MODE:
+                    case TransportModeEnum.TM_UNSHIELDING:
                         btnShutDown1.Enabled = true;
                         btnShutDown2.Enabled = false;
                         btnCancelShutdown.Enabled = false;
@@ -566,7 +564,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
                         lblPleaseWait.Visible = false;
                         break;
                     // The instrument is being shut down, so every button stays disabled.
-                    case TransportModeEnum.TRANSPORT_MODE_INITIATE: // waiting for the display reset
+                    case TransportModeEnum.TM_SHIPPING: // waiting for the display reset
                         btnShutDown1.Enabled = false;
                         btnShutDown2.Enabled = false;
                         btnCancelShutdown.Enabled = false;
@@ -576,7 +574,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
                         break;
                     // Lock and Cancel are enabled only once the instrument confirms the request,
                     // not when Shut Down is pressed.
-                    case TransportModeEnum.TRANSPORT_MODE_REQUEST:  // waiting for rack removal
+                    case TransportModeEnum.TM_SUSPEND:  // waiting for rack removal
                         btnShutDown1.Enabled = false;
                         btnShutDown2.Enabled = true;
                         btnCancelShutdown.Enabled = true;
@@ -704,7 +702,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
         {
             // This is step one of two. Shut Down is hidden and Lock and Cancel stay disabled until
             // a TransportModeRI or TransportModeErrorRI enables them.
-            theIViewController.TransportMode(TransportModeEnum.TRANSPORT_MODE_REQUEST,
+            theIViewController.TransportMode(TransportModeEnum.TM_SUSPEND,
                     theModel.CurrentlyEnteredRackCode);
             btnShutDown2.Visible = true;
             btnShutDown2.Enabled = false;
@@ -725,7 +723,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
         {
             // This is step two. Both buttons stay disabled until run info reports the next
             // transport state.
-            theIViewController.TransportMode(TransportModeEnum.TRANSPORT_MODE_INITIATE,
+            theIViewController.TransportMode(TransportModeEnum.TM_SHIPPING,
                     theModel.CurrentlyEnteredRackCode);
             btnShutDown2.Enabled = false;
             btnCancelShutdown.Enabled = false;
@@ -741,7 +739,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
         {
             // Cancel restores the Shut Down button immediately. Its enabled state and the wait
             // label are only corrected when OPERATING_MODE run info arrives.
-            theIViewController.TransportMode(TransportModeEnum.OPERATING_MODE,
+            theIViewController.TransportMode(TransportModeEnum.TM_UNSHIELDING,
                     theModel.CurrentlyEnteredRackCode);
             btnShutDown1.Visible = true;
             btnShutDown2.Visible = false;

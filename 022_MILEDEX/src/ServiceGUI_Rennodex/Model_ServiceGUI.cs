@@ -6,12 +6,10 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Collections;
 using System.Threading;
-using MILEDEX.ServiceGUI_Rennodex.cmamonitor;
 using MILEDEX.ServiceGUI_Rennodex.cmawebservices2;
 using MILEDEX.OSAccess;
 using MILEDEX.ViewLibrary;
 using MILEDEX.ViewLibrary.DataClasses;
-using MILEDEX.ViewLibrary.DataSets;
 using MILEDEX.ViewLibrary.Delegates;
 using MILEDEX.ViewLibrary.Interfaces;
 using MILEDEX.RunInformation;
@@ -22,8 +20,6 @@ using MILEDEX.SeriesBase;
 using MILEDEX.RennodexErrors;
 using MILEDEX.ViewLibrary.Enumerations;
 using MILEDEX.Printer.XE_50;
-using MILEDEX.XMLClasses;
-using MILEDEX.ServiceGUI_Rennodex.iscuscarrier;
 
 namespace MILEDEX.ServiceGUI_Rennodex
 {
@@ -98,7 +94,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
         {
             get
             {
-                if (theHardware.MachineVersion == MachineHardwareEnum.Rennodex)
+                if (theHardware.MachineVersion == MachineHardwareEnum.RENNODEX)
                 {
                     return 1140000;
                 }
@@ -119,7 +115,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
         {
             get
             {
-                if (theHardware.MachineVersion == MachineHardwareEnum.Rennodex)
+                if (theHardware.MachineVersion == MachineHardwareEnum.RENNODEX)
                 {
                     return 1125000;
                 }
@@ -140,7 +136,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
         {
             get
             {
-                if (theHardware.MachineVersion == MachineHardwareEnum.Rennodex)
+                if (theHardware.MachineVersion == MachineHardwareEnum.RENNODEX)
                 {
                     return DEFAULT_REAGENT_MIX_POSITION_IN_DB_RENNODEX;
                 }
@@ -162,7 +158,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
         {
             get
             {
-                if (theHardware.MachineVersion == MachineHardwareEnum.Rennodex)
+                if (theHardware.MachineVersion == MachineHardwareEnum.RENNODEX)
                 {
                     return DEFAULT_VIAL_LOAD_POSITION_IN_DB_RENNODEX;
                 }
@@ -183,7 +179,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
         {
             get
             {
-                if (theHardware.MachineVersion == MachineHardwareEnum.Rennodex)
+                if (theHardware.MachineVersion == MachineHardwareEnum.RENNODEX)
                 {
                     return DEFAULT_VIAL_ANALYSIS_POSITION_IN_DB_RENNODEX;
                 }
@@ -207,7 +203,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
         {
             get
             {
-                if (theHardware.MachineVersion == MachineHardwareEnum.Rennodex)
+                if (theHardware.MachineVersion == MachineHardwareEnum.RENNODEX)
                 {
                     return DEFAULT_VIAL_LOCK_POSITION_IN_DB_RENNODEX;
                 }
@@ -254,7 +250,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
         {
             get
             {
-                if (theHardware.MachineVersion == MachineHardwareEnum.Rennodex)
+                if (theHardware.MachineVersion == MachineHardwareEnum.RENNODEX)
                 {
                     return DEFAULT_POSITION_IN_DB_X_WashBin_RENNODEX;
                 }
@@ -305,7 +301,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
         {
             get
             {
-                if (theHardware.MachineVersion == MachineHardwareEnum.Rennodex)
+                if (theHardware.MachineVersion == MachineHardwareEnum.RENNODEX)
                 {
                     return DEGREES_PER_uSTEP_RENNODEX;
                 }
@@ -661,14 +657,14 @@ namespace MILEDEX.ServiceGUI_Rennodex
             string s = "Not Set";
             switch (e.Message)
             {
-                case MessageType.PrinterConditionAlert:
-                case MessageType.PrinterFault:
+                case MessageType.Info:
+                case MessageType.Error:
                     switch (e.Condition)
                     {
-                        case ConditionType.CommunicationError:
+                        case ConditionType.CommandError:
                             s = "Printer Command Error"+e.ConditionValue.ToString();
                             break;
-                        case ConditionType.DoorClosed:
+                        case ConditionType.DoorState:
                             if (e.ConditionValue == "Door closed")
                             {
                                 s = "";
@@ -678,7 +674,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
                                 s = "Please close printer door";
                             }
                             break;
-                        case ConditionType.PaperOK:
+                        case ConditionType.HeadState:
                             if (e.ConditionValue == "Paper OK")
                             {
                                 s = "";
@@ -688,16 +684,16 @@ namespace MILEDEX.ServiceGUI_Rennodex
                                 s = "Please load printer Paper";
                             }
                             break;
-                        case ConditionType.ConnectionError:
+                        case ConditionType.CommunicationError:
                             s = "Printer Communication Error";
                             // After a connection error, fault, exception or sleep, the next
                             // PrintHeader sends ResetDTR before it prints.
                             Model_ServiceGUI.resetBeforePrintout = true;
                             break;
-                        case ConditionType.ConnectionOK:
+                        case ConditionType.OffLineTest:
                             s = "";
                             break;
-                        case ConditionType.FaultDetected:
+                        case ConditionType.PrinterFault:
                             switch (e.ConditionValue)
                             {
                                 case "Printhead fault": s = "PrinterFaultDetected0"; break;
@@ -706,10 +702,10 @@ namespace MILEDEX.ServiceGUI_Rennodex
                             }
                             Model_ServiceGUI.resetBeforePrintout = true;
                             break;
-                        case ConditionType.ConnectionWarning:
+                        case ConditionType.Timeout:
                             s = "";
                             break;
-                        case ConditionType.AcknowledgeWarning:
+                        case ConditionType.StatusMessage:
                             switch (e.ConditionValue)
                             {
                                 case "On-line": s = ""; break;
@@ -724,8 +720,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
                                     break;
                             }
                             break;
-                        case ConditionType.PaperJammed:
-                        case ConditionType.PaperLowWarning:
+                        case ConditionType.PeriodicStatus:
                             s = "";
                             break;
                     }
@@ -922,7 +917,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
                 }
                 else if (anObject.Equals("Points8"))
                 {
-                    thePrinter.SelectFont(PrintCommands.FontSize.Compressed);
+                    thePrinter.SelectFont(PrintCommands.FontSize.Small);
                 }
                 else
                 {
@@ -1052,7 +1047,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
                         // A failure in either the run or the post-analysis makes the row fail, and
                         // FailReason takes priority. A run result that is neither Ok nor Fail
                         // counts as a failure too.
-                        if (p.Success == ProductionTestCaseInfo.Result.Fail || p.PostAnalysisOK == ProductionTestCaseInfo.Result.Fail)
+                        if (p.Success == ProductionTestCaseInfo.Result.resultFailure || p.PostAnalysisOK == ProductionTestCaseInfo.Result.resultFailure)
                         {
                             success = p.FailReason;
                             if (success.Length == 0)
@@ -1060,9 +1055,9 @@ namespace MILEDEX.ServiceGUI_Rennodex
                                 success = "unknown";
                             }
                         }
-                        else if (p.Success == ProductionTestCaseInfo.Result.Ok)
+                        else if (p.Success == ProductionTestCaseInfo.Result.resultSuccess)
                         {
-                            if (p.PostAnalysisOK == ProductionTestCaseInfo.Result.Ok)
+                            if (p.PostAnalysisOK == ProductionTestCaseInfo.Result.resultSuccess)
                             {
                                 success = "OK";
                             }
@@ -1358,7 +1353,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
                 }
                 for (int vialNo = 1; vialNo <= theHardware.NoOfVials; vialNo++)
                 {
-                    theIViewController.SetVialPositionType(vialNo, VialPositionTypeEnum.Analysis);
+                    theIViewController.SetVialPositionType(vialNo, VialPositionTypeEnum.VialPositionPatientSample);
                     formForscusVials.SetVialPatientPosition(vialNo, 999);
                     FormStatusBar.GetUniqueInstance().SetVialPatientPosition(vialNo, 999);
                 }
@@ -1431,8 +1426,8 @@ namespace MILEDEX.ServiceGUI_Rennodex
                     case "VialLoad":
                         switch (theHardware.MachineVersion)
                         {
-                            case MachineHardwareEnum.ForscusNG:
-                            case MachineHardwareEnum.Forscus:
+                            case MachineHardwareEnum.FORSCUS_w_extended_x:
+                            case MachineHardwareEnum.FORSCUS:
                                 _proposedHatchOpenPosition_Vial = (int)xyzPositionInfo.HatchPosition;
                                 _proposedVialLoadPosition = (int)xyzPositionInfo.ReaPosition;
                                 break;

@@ -196,5 +196,21 @@ namespace MILEDEX.ViewLibrary.Interfaces
         ViewLibrary.DataClasses.ProductionTestInfo[] GetProductionTests(string serialNo);
         string[] GetServiceLog();
         void ClearServiceLog();
+            void ManualControl_Valve(bool openRinseToCannula);
+        void ManualControl_Syringe(bool pipetting, int aspirateVolume);
+        void ManualControl_SyringeHome(bool pipetting);
+        void ManualControl_LoopX(int count);
+        void ManualControl_LoopZ(int count);
+        void ManualControl_Reset();
+        ViewLibrary.DataClasses.WaterValueData[] GetWaterValues(bool includeCalibrations, bool includeMdMeasurements, bool includeControl);
+        ViewLibrary.DataClasses.CalibrationFactor[] GetCalibrationDrift(string analyteCode);
+        ViewLibrary.DataClasses.AbsorptionData[] GetAbsorptionCurve(AbsorptionCurveEnum curve, string analyteCode, uint previous, out ViewLibrary.DataClasses.ResidualData[] residuals);
+        int GetXOffset();
+        int GetZOffset();
+        void XZOffsetAdjust(bool start, XZOffsetAdjustMode mode);
+        void SetXOffset(int newOffset);
+        void SetReagent1Pos(XYZPositionInfo reagent1, XYZPositionInfo reagent1Pierce);
+        void SetWashbinPos(XYZPositionInfo washBin, XYZPositionInfo aboveWashBin);
+        void SetZOffset(int newOffset);
     }
 }

@@ -14,9 +14,9 @@ namespace MILEDEX.ServiceGUI_Rennodex.cmawebservices2 {
         
         /// <remarks/>
         public ProductionService_RennodexNG() {
-            // Every instance starts with this fixed endpoint; set Url after construction to reach
-            // another server.
-            this.Url = "http://webservices.example/Production_WS/ProductionWS_RENNODEX_II/Production.asmx";
+            // The appSettings key ProductionWebService names the endpoint; without it every
+            // instance starts with this fixed one.
+            this.Url = System.Configuration.ConfigurationManager.AppSettings["ProductionWebService"] ?? "http://webservices.example/Production_WS/ProductionWS_RENNODEX_II/Production.asmx";
         }
         
         /// <remarks/>

@@ -6,7 +6,7 @@ namespace MILEDEX.UserGUI
 {
     /// <summary>
     /// The full screen behind the dialogs (FormInitial.formBackground, 800 x 559): the dialogs sit below
-    /// its header band (SetFormAttributes: Top 42), which shows the current dialog's name (SetHeader).
+    /// its header band (the dialogs start at DialogLocation, 20 down), which shows the current dialog's name (SetHeader).
     /// </summary>
     public class FormBackground : FormWithTryAction
     {
@@ -24,10 +24,10 @@ namespace MILEDEX.UserGUI
             InitialLocation = MILEDEX.Common.CommonConstants.BackGroundLocation;
             Location = InitialLocation;
             labelHeader = new Label();
-            labelHeader.Font = new Font("Arial", 18F, FontStyle.Bold);
+            labelHeader.Font = new Font("Arial", 12F, FontStyle.Bold);
             labelHeader.ForeColor = Color.FromArgb(57, 57, 57);
             labelHeader.TextAlign = ContentAlignment.MiddleLeft;
-            labelHeader.SetBounds(10, 4, 780, 34);
+            labelHeader.SetBounds(10, 0, 780, 20);
             Controls.Add(labelHeader);
         }
 

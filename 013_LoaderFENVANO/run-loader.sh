@@ -1,0 +1,24 @@
+#!/bin/bash
+# Starts the instrument program, Loader_Rennodex.exe, with the stand-ins it needs:
+#   013_LoaderFENVANO/run-loader.sh WORKDIR [ARG]
+# ARG: 0 = service GUI, 1 = user GUI, none = the database's Machine.GuiCode (0 in a new database); a number
+# >= 9600 is the baud rate instead. WORKDIR (made if missing) is the program's working folder: the C:\PELNOVIK\...
+# paths are file names there (database C:\PELNOVIK\MCU\RennodexDB.sdf, service log C:\PELNOVIK\MCU\LogFile.txt).
+# Starts the board stand-in on the pty pair WORKDIR/ttyProgram <-> WORKDIR/ttyBoard (ttyProgram is the port that
+# RENNODEXConfiguration.ini beside TalnoVex.dll names), and the tunnel host stand-in when the database has
+# Machine.SimulatorAdapter set; runs the program on $DISPLAY when set, else under xvfb-run (800x600);
+# stops the stand-ins when the program ends.
+set -e
+repo=$(cd "$(dirname "$0")/.." && pwd)
+dir=$(realpath -m "${1:?usage: run-loader.sh WORKDIR [0|1|baud]}"); shift
+exe="$repo/013_LoaderFENVANO/bin/Debug/Loader_Rennodex.exe"
+[ -f "$exe" ] || dotnet build "$repo/013_LoaderFENVANO/013_LoaderFENVANO.csproj" >/dev/null
+"$repo/stubs/InstrumentBoard/start-board.sh" "$dir"
+trap 'kill $(cat "$dir/board.pids") $(cat "$dir/host.pid" 2>/dev/null) 2>/dev/null; rm -f "$dir/host.pid"' EXIT
+if [ "$(sqlite3 -readonly "$dir/C:\\PELNOVIK\\MCU\\RennodexDB.sdf" 'SELECT SimulatorAdapter FROM Machine' 2>/dev/null)" = 1 ]; then
+    "$repo/stubs/RemoteTunnelHost/start-host.sh" "$dir"
+fi
+mkdir -p "$dir/C:\\PELNOVIK"   # the device's folder that Path.Combine(@"C:\PELNOVIK", file) names (RennodexParameters.xml, ...)
+cd "$dir"
+run="env LD_PRELOAD=$repo/stubs/InstrumentBoard/bin/libptyioctl.so mono $exe"
+if [ -n "$DISPLAY" ]; then $run "$@"; else xvfb-run -a -s "-screen 0 800x600x24" $run "$@"; fi
