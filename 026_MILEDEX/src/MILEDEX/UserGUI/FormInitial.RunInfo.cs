@@ -34,7 +34,6 @@ namespace MILEDEX.UserGUI
 
         internal void DisplayRunInfo(RunInfo ri)
         {
-            Console.WriteLine("DEBUGRI " + ri.GetDebugString() + (ri is RackHolderRI ? " code " + (ri as RackHolderRI).Code + " ej " + (ri as RackHolderRI).Ejected : ""));
             if (ri is SimpleStatusRI)
                 formStatus.SetCurrentOperation((ri as SimpleStatusRI).Status);
             else if (ri is TemperatureRI)

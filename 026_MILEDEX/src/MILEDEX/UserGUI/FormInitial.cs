@@ -1719,7 +1719,7 @@ namespace MILEDEX.UserGUI
                             // The user's setting is restored afterwards.
                             bool oldRennodexParameterAskBeforePrinting = RennodexParameters.PrinterAskBeforePrinting;
                             RennodexParameters.PrinterAskBeforePrinting = false;
-                            Invoke(new System.EventHandler(formGraphs.InvokedPrint), new object[] { RennodexParameters.PrintAsCSV });
+                            Invoke(new System.EventHandler(formGraphs.InvokedPrint), new object[] { RennodexParameters.PrintAsCSV, EventArgs.Empty });
                             RennodexParameters.PrinterAskBeforePrinting = oldRennodexParameterAskBeforePrinting;
 
                             // Write the stop time for the last printout.
@@ -2716,9 +2716,9 @@ namespace MILEDEX.UserGUI
                     if (isOK)
                     {
                         if (formGraphs.formPrint != null)
-                            Invoke(new System.EventHandler(formGraphs.InvokedPrint), new Object[] { formGraphs.formPrint.cbAsCSVFile.Checked });
+                            Invoke(new System.EventHandler(formGraphs.InvokedPrint), new Object[] { formGraphs.formPrint.cbAsCSVFile.Checked, EventArgs.Empty });
                         else
-                            Invoke(new System.EventHandler(formGraphs.InvokedPrint), new Object[] { RennodexParameters.PrintAsCSV });
+                            Invoke(new System.EventHandler(formGraphs.InvokedPrint), new Object[] { RennodexParameters.PrintAsCSV, EventArgs.Empty });
 
                         OSAccess.CLIA.SendAlleLiaEvent((int)OSAccess.CLIA.ALLELIACLIAEventType.PrintAuthorized);
                     }

@@ -276,19 +276,19 @@ namespace MILEDEX.UserGUI
                 case enumPrintSource.psPatientData:
                 case enumPrintSource.psAllPatientData:
                     string patientId = formInitial.formPatient.textBoxIDNumber.Text;
-                    Invoke(new EventHandler(formInitial.formGraphs.InvokedPrint), new object[] { cbAsCSVFile.Checked });
+                    Invoke(new EventHandler(formInitial.formGraphs.InvokedPrint), new object[] { cbAsCSVFile.Checked, EventArgs.Empty });
                     break;
                 case enumPrintSource.psRennodexParameters:
-                    Invoke(new EventHandler(formInitial.formGraphs.InvokedPrintRennodexParameters), new object[] { false });
+                    Invoke(new EventHandler(formInitial.formGraphs.InvokedPrintRennodexParameters), new object[] { false, EventArgs.Empty });
                     break;
                 case enumPrintSource.psControlSamples:
-                    Invoke(new EventHandler(formInitial.formGraphs.InvokedPrintControlSamples), new object[] { false });
+                    Invoke(new EventHandler(formInitial.formGraphs.InvokedPrintControlSamples), new object[] { false, EventArgs.Empty });
                     break;
                 case enumPrintSource.psStatusMessages:
-                    if (!cbAsCSVFile.Checked) Invoke(new EventHandler(formInitial.formGraphs.InvokedPrintStatusMessages), new object[] { false });
+                    if (!cbAsCSVFile.Checked) Invoke(new EventHandler(formInitial.formGraphs.InvokedPrintStatusMessages), new object[] { false, EventArgs.Empty });
                     break;
                 case enumPrintSource.psServiceLog:
-                    if (!cbAsCSVFile.Checked) Invoke(new EventHandler(formInitial.formGraphs.InvokedPrintServiceLog), new object[] { false });
+                    if (!cbAsCSVFile.Checked) Invoke(new EventHandler(formInitial.formGraphs.InvokedPrintServiceLog), new object[] { false, EventArgs.Empty });
                     break;
             }
             // After printing, the preview closes the same way as with OK.

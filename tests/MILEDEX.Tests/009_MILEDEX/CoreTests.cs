@@ -1,0 +1,200 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Runtime.CompilerServices;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using MILEDEX.CoreLibrary;
+using MILEDEX.DatabaseAdminCe;
+using MILEDEX.RennodexErrors;
+using MILEDEX.RunInformation;
+using MILEDEX.SeriesBase;
+using MILEDEX.ViewLibrary;
+using MILEDEX.ViewLibrary.Enumerations;
+using MILEDEX.ViewLibrary.Interfaces;
+using Xunit;
+
+namespace MILEDEX.Tests.CoreTests
+{
+    /// <summary>A view as the GUIs are one: it takes the controller and collects the run information.</summary>
+    public sealed class CollectingView : IView
+    {
+        public IViewController Controller;
+        public readonly List<RunInfo> Infos = new List<RunInfo>();
+        public void AttachViewController(IViewController aViewController) { Controller = aViewController; }
+        public void DispatchInfo(RunInfo aRunInfo) { lock (Infos) Infos.Add(aRunInfo); }
+        public void Error(RennodexError anError) { }
+        public Form GetMainForm() { return null; }
+
+        public T WaitFor<T>(Func<T, bool> condition, int seconds) where T : RunInfo
+        {
+            T found = null;
+            SpinWait.SpinUntil(() => { lock (Infos) return (found = Infos.OfType<T>().FirstOrDefault(condition)) != null; }, seconds * 1000);
+            return found;
+        }
+    }
+
+    /// <summary>
+    /// The core joined as the loader joins it: the database of 010 in a scratch folder, the adapter over the
+    /// tunnel to the tunnel host stand-in, the real calibration factory, a view; StartCore runs initialization.
+    /// </summary>
+    public sealed class CoreFixture : IDisposable
+    {
+        public readonly string Dir = Path.Combine(Path.GetTempPath(), "core009_" + Guid.NewGuid().ToString("N"));
+        public readonly CollectingView View = new CollectingView();
+        private readonly string previousDir = Directory.GetCurrentDirectory();
+
+        public CoreFixture()
+        {
+            Bash(Path.Combine(RepoRoot(), "stubs", "RemoteTunnelHost", "start-host.sh") + " " + Dir);
+            Directory.SetCurrentDirectory(Dir);
+            RennodexDBAdmin db = RennodexDBAdmin.GetUniqueInstance();
+            Assert.True(db.InitiateDatabase());
+            CoreLoader loader = CoreLoader.GetUniqueInstance();
+            loader.AttachAdapter(new MILEDEX.Adapter.RemoteHWAdapter(File.ReadAllLines(@"C:\PELNOVIK\MCU\RemoteTunnelHost.txt")[0]));
+            loader.AttachDBHandler(db);
+            loader.AttachCalibrationFactory(new MILEDEX.Calculations.CalibrationFactory());
+            loader.Build();
+            CoreLoader.CoreThread = new Thread(loader.Run);
+            loader.AttachView(View);
+            CoreLoader.CoreThread.Start();
+            View.Controller.StartCore();
+            View.WaitFor<InitializingRI>(ri => ri.Ready, 120);
+        }
+
+        public void Dispose()
+        {
+            CoreLoader.GetUniqueInstance().DetachView(View);
+            CoreLoader.GetUniqueInstance().AbortCoreThread();
+            MILEDEX.Common.TcpDataDispatchCentral.CloseAll();
+            Bash("kill $(cat " + Path.Combine(Dir, "host.pid") + ")");
+            Directory.SetCurrentDirectory(previousDir);
+        }
+
+        private static string RepoRoot([CallerFilePath] string here = "") => Path.GetFullPath(Path.Combine(Path.GetDirectoryName(here), "..", "..", ".."));
+
+        private static void Bash(string command)
+        {
+            using (Process p = Process.Start(new ProcessStartInfo("bash", "-c \"" + command + "\"") { UseShellExecute = false }))
+            {
+                p.WaitForExit();
+                Assert.Equal(0, p.ExitCode);
+            }
+        }
+    }
+
+    public class CoreTests : IClassFixture<CoreFixture>
+    {
+        private readonly CoreFixture core;
+        private IViewController Controller => core.View.Controller;
+
+        public CoreTests(CoreFixture fixture)
+        {
+            core = fixture;
+        }
+
+        private MILEDEX.Data.PatientAdmission Admit(string patientID)
+        {
+            MILEDEX.Data.PatientAdmission admission = Controller.BeginNewAdmission(new int[0]);
+            Controller.UpdateAdmission(admission, new MILEDEX.Data.Patient { PatientID = patientID, FirstName = "Ann", LastName = "Lee" }, "note");
+            return admission;
+        }
+
+        [Fact]
+        public void StartCoreRunsTheInitializationToTheEnd()
+        {
+            InitializingRI done = core.View.WaitFor<InitializingRI>(ri => ri.Ready, 1);
+            Assert.NotNull(core.View.WaitFor<InitializingRI>(ri => !ri.Ready, 1));
+            Assert.True(done.Success);
+        }
+
+        [Fact]
+        public void AnEventIsStoredChangedAndDeletedForTheActiveAdmission()
+        {
+            Admit("P1");
+            PatientIdentifier patient = new PatientIdentifier("P1");
+            DateTime time = new DateTime(2026, 1, 2, 3, 4, 5);
+            Controller.AddEvent(patient, time, "Event A");
+            Controller.ModifyEvent(patient, time, "Event A", time.AddMinutes(1), "Event B");
+            Controller.ReloadEventSeriesFromDB();
+            EventPoint stored = (EventPoint)Assert.Single(Controller.GetEventSeries(patient).theEventPoints.ToArray());
+            Assert.Equal(new object[] { time.AddMinutes(1), "Event B" }, new object[] { stored.Time, stored.EventText });
+            Assert.False(Controller.DeleteEvent(patient, time, "Event B"));
+            Assert.True(Controller.DeleteEvent(patient, time.AddMinutes(1), "Event B"));
+            Controller.ReloadEventSeriesFromDB();
+            Assert.Empty(Controller.GetEventSeries(patient).theEventPoints);
+        }
+
+        [Fact]
+        public void TheXmlDataServerSendsTheEventToItsClient()
+        {
+            TcpListener client = new TcpListener(IPAddress.Loopback, 47011);
+            client.Start();
+            try
+            {
+                Controller.SetRemoteClient("127.0.0.1", 47011, ExportProtocolEnum.XML);
+                Admit("P2");
+                Controller.AddEvent(new PatientIdentifier("P2"), DateTime.Now, "Sample taken");
+                StringBuilder received = new StringBuilder();
+                using (TcpClient connection = client.AcceptTcpClient())
+                {
+                    NetworkStream stream = connection.GetStream();
+                    stream.ReadTimeout = 20000;
+                    byte[] buffer = new byte[4096];
+                    while (!received.ToString().Contains("Sample taken"))
+                        received.Append(Encoding.Unicode.GetString(buffer, 0, stream.Read(buffer, 0, buffer.Length)));
+                }
+                Assert.Contains("<Connection>Open</Connection>", received.ToString());
+                Assert.Contains("<PatientID>P2</PatientID>", received.ToString());
+            }
+            finally
+            {
+                Controller.SetRemoteClient("", 0, ExportProtocolEnum.XML);
+                client.Stop();
+            }
+        }
+
+        /// <summary>
+        /// An admission file with lactate and pyruvate results is imported, loaded and exported again; the
+        /// L/P ratio comes from the loaded series.
+        /// </summary>
+        [Fact]
+        public void AnImportedAdmissionIsLoadedWithItsRatioAndExportedAgain()
+        {
+            Guid id = Guid.NewGuid();
+            string file = Path.Combine(core.Dir, "import.xml");
+            File.WriteAllText(file, "<?xml version=\"1.0\" encoding=\"utf-8\"?><Rennodex version=\"1.0\" xmlns=\"" +
+                "http://www.schemas-current.example/XMLSchema/2012/PatientData.xsd\"><Admission final=\"Yes\"><UniqueID>" + id +
+                "</UniqueID><Machine>M1</Machine><AdmissionDate>2026-03-01T08:00:00</AdmissionDate><AdmissionEndDate>2026-03-01T12:00:00</AdmissionEndDate>" +
+                "<AdmissionNote /><Patient><PatientID>P3</PatientID><FirstName>Bo</FirstName><LastName>Berg</LastName></Patient>" +
+                Recording("mM", "Lactate", "2") + Recording("µM", "Pyruvate", "100") + "</Admission></Rennodex>");
+            Controller.ReadPatientAdmissionsFromFile(file, false);
+
+            MILEDEX.Data.PatientAdmission admission = Assert.Single(Controller.GetAllAdmissions("P3"));
+            Controller.LoadAdmission(admission.IdentityDB);
+            PatientIdentifier patient = new PatientIdentifier("P3");
+            Assert.Equal(2.0, ((XYPoint)Assert.Single(Controller.GetSeries(patient, "I", "Lactate").theXYPoints.ToArray())).Concentration, 6);
+            // GetRatio is ViewFacade's; IViewController gets it with 027 (026 FormGraphs calls it there).
+            Series ratio = (Series)Controller.GetType().GetMethod("GetRatio").Invoke(Controller, new object[] { patient, "I", "LPRatio", "Lactate", "Pyruvate", 60 });
+            Assert.Equal(20.0, ((XYPoint)Assert.Single(ratio.theXYPoints.ToArray())).Concentration, 6);
+
+            Directory.CreateDirectory(@"C:\PELNOVIK\SDMEMORY");
+            Controller.SavePatientAdmissionsToFiles(new[] { admission }, @"C:\PELNOVIK\SDMEMORY\", false);
+            string written = File.ReadAllText(Directory.GetFiles(core.Dir, "*" + id + ".xml", SearchOption.AllDirectories).Single(f => f != file));
+            Assert.Contains("<PatientID>P3</PatientID>", written);
+            Assert.Contains("<AnalyteCode>Pyruvate</AnalyteCode>", written);
+        }
+
+        private static string Recording(string unit, string analyte, string concentration)
+        {
+            return "<Recording Unit=\"" + unit + "\"><CatheterLocation>I</CatheterLocation><AnalyteCode>" + analyte +
+                "</AnalyteCode><Start>2026-03-01T08:00:00</Start><Measurement><TimeStamp>2026-03-01T09:00:00</TimeStamp><Concentration>" +
+                concentration + "</Concentration><AttemptNo>1</AttemptNo><Status>OK</Status></Measurement></Recording>";
+        }
+    }
+}

@@ -1,0 +1,242 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using MILEDEX.Common;
+using MILEDEX.RunInformation;
+using MILEDEX.ServiceGUI_Rennodex;
+using MILEDEX.Tests.CommonGUI;
+using MILEDEX.ViewLibrary;
+using MILEDEX.ViewLibrary.DataClasses;
+using MILEDEX.ViewLibrary.Delegates;
+using MILEDEX.ViewLibrary.Enumerations;
+using MILEDEX.WinCEControls;
+using Xunit;
+
+namespace MILEDEX.Tests.ServiceGUI
+{
+    /// <summary>
+    /// The service GUI as the loader starts it for GuiCode 0 (Model_ServiceGUI: AttachViewController,
+    /// GetMainForm), on a core double, in a scratch working folder holding C:\PELNOVIK\MCU\.
+    /// </summary>
+    public class ServiceGuiFixture : IDisposable
+    {
+        public readonly string Dir = Path.Combine(Path.GetTempPath(), "t022_" + Guid.NewGuid().ToString("N"));
+        public readonly string OldDir = Environment.CurrentDirectory;
+        public readonly ControllerDouble Core = new ControllerDouble();
+        public readonly Model_ServiceGUI Model = new Model_ServiceGUI();
+        public readonly Form Main;
+
+        public ServiceGuiFixture()
+        {
+            Directory.CreateDirectory(Path.Combine(Dir, "C:\\PELNOVIK\\MCU\\"));
+            Environment.CurrentDirectory = Dir;
+            Core.Answers["GetHardware"] = a => new Hardware { MachineVersion = MachineHardwareEnum.FORSCUS, NoOfVials = 16, NoOfBottlePositions = 8 };
+            Core.Answers["GetSerialNo"] = a => Environment.MachineName;
+            Core.Answers["GetXYZPositions"] = a => new[] {
+                new XYZPositionInfo(1, "ReagentAnalysis", 0, false, 0, true, 1125000, false, 0, false, 0),
+                new XYZPositionInfo(2, "Reagent 1", 1480060, false, 0, false, 0, false, 0, false, 0),
+                new XYZPositionInfo(3, "Reagent 1Pierce", 1477500, false, 0, false, 0, false, 0, false, 0) };
+            Core.Answers["GetCalibrationStatus"] = a => new System.Collections.ArrayList();
+            Core.Answers["GetBottleInfo"] = a => new BottleInfo_No_Bottle();
+            Model.AttachViewController(Core.Controller);
+            Main = Model.GetMainForm();
+            Main.Show();
+            Application.DoEvents();
+        }
+
+        /// <summary>A page as its tab shows it (Model.GetFormFromIndex).</summary>
+        public Form Page(int index)
+        {
+            Form page = (Form)Get(Model, "GetFormFromIndex", index);
+            page.Show();
+            Application.DoEvents();
+            return page;
+        }
+
+        public static object Get(object o, string member, params object[] args)
+        {
+            const BindingFlags all = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
+            FieldInfo f = o.GetType().GetField(member, all);
+            return f != null ? f.GetValue(o) : o.GetType().GetMethod(member, all).Invoke(o, args);
+        }
+
+        public static T Find<T>(Control parent, string name) where T : Control
+        {
+            return (T)parent.Controls.Find(name, true)[0];
+        }
+
+        public void Dispatch(RunInfo runInfo)
+        {
+            Model.DispatchInfo(runInfo);
+            Application.DoEvents();
+        }
+
+        public void Dispose()
+        {
+            Main.Close();
+            Environment.CurrentDirectory = OldDir;
+            Directory.Delete(Dir, true);
+        }
+    }
+
+    public class ServiceGuiTests : IClassFixture<ServiceGuiFixture>
+    {
+        private readonly ServiceGuiFixture gui;
+        public ServiceGuiTests(ServiceGuiFixture fixture) { gui = fixture; }
+
+        [Fact]
+        public void ServiceCodeUnlocksTheGroupsAndAWrongCodeIsRefused()
+        {
+            Form step1 = gui.Page(0);
+            SIPTextBox code = ServiceGuiFixture.Find<SIPTextBox>(step1, "txtServiceCode");
+            ColoredButton ok = ServiceGuiFixture.Find<ColoredButton>(step1, "btnServiceCode");
+            code.Text = "xzgear"; // locks A, B and C, unlocks D
+            ok.DoClick();
+            code.Text = "wrong";
+            ok.DoClick();
+            Assert.Equal("Unlocked:", ServiceGuiFixture.Find<Label>(step1, "lblServiceLevel").Text);
+            Assert.False(ServiceGuiFixture.Find<Panel>(step1, "panelSetSerial").Enabled);
+            code.Text = "dart";
+            ok.DoClick();
+            Assert.Equal("Unlocked: A B C", ServiceGuiFixture.Find<Label>(step1, "lblServiceLevel").Text);
+            Assert.True(ServiceGuiFixture.Find<Panel>(step1, "panelSetSerial").Enabled);
+        }
+
+        [Fact]
+        public void MeasuredReagentAnalysisPositionIsProposedAndApplied()
+        {
+            Form step1 = gui.Page(0);
+            ServiceGuiFixture.Find<SIPTextBox>(step1, "txtServiceCode").Text = "main";
+            ServiceGuiFixture.Find<ColoredButton>(step1, "btnServiceCode").DoClick();
+            gui.Dispatch(new StepperMotorPositionReadyToAdjustRI { theMotorPosition = StepperMotorPosition.ReagentAnalysis });
+            Assert.True(ServiceGuiFixture.Find<Label>(step1, "lblAdjustReagentAnalysisPosition").Visible);
+            gui.Dispatch(new StepperMotorPositionAdjustedRI { theMotorPosition = StepperMotorPosition.ReagentAnalysis, Offset = 768 });
+            ColoredButton apply = ServiceGuiFixture.Find<ColoredButton>(step1, "btnAdjustReagentAnalysisPositionApply");
+            Assert.True(apply.Enabled);
+            Assert.Equal("New: 0.12°", ServiceGuiFixture.Find<Label>(step1, "lblReagentOffsetDegrees").Text);
+            apply.DoClick();
+            Assert.Contains("SetStepperMotorPosition(ReagentAnalysis,1125768)", gui.Core.Calls);
+        }
+
+        [Fact]
+        public void ReagentOneXMovesWithItsPiercePosition()
+        {
+            Form step2 = gui.Page(1);
+            ((RadioButton)ServiceGuiFixture.Get(step2, "rbtnReagent1")).Checked = true;
+            ((ColoredButton)ServiceGuiFixture.Get(step2, "btnStart")).DoClick();
+            ((ColoredButton)ServiceGuiFixture.Get(step2, "btnXIncrease")).DoClick();
+            Assert.Contains("XZOffsetAdjust(True,GlucoseAnalysis)", gui.Core.Calls);
+            Assert.Equal(1480316u, ((XYZPositionInfo)ServiceGuiFixture.Get(gui.Model, "thePositionInfo_Reagent1")).XPosition);
+            Assert.Equal(1477756u, ((XYZPositionInfo)ServiceGuiFixture.Get(gui.Model, "thePositionInfo_Reagent1_Pierce")).XPosition);
+            Assert.Contains(gui.Core.Calls, c => c.StartsWith("SetReagent1Pos("));
+            ((ColoredButton)ServiceGuiFixture.Get(step2, "btnStop")).DoClick();
+        }
+
+        [Fact]
+        public void ProductionTestStatusListFollowsTheCore()
+        {
+            Form step4 = gui.Page(3);
+            ProductionTestScheduledRI scheduled = new ProductionTestScheduledRI();
+            scheduled.AddTest(1, "Optical", 1);
+            scheduled.AddTest(2, "Carry over", 3);
+            gui.Dispatch(scheduled);
+            gui.Dispatch(new ProductionStatusRI { QueueNumber = 2, Name = "Carry over", Iteration = 2, BatchSize = 3, Value = "0.4", Success = ProductionStatusRI.SuccessState.ssFailed });
+            ListView list = ServiceGuiFixture.Find<ListView>(step4, "lviewProductionTestStatus");
+            Assert.Equal(2, list.Items.Count);
+            Assert.Equal("-", list.Items[0].SubItems[1].Text);
+            Assert.Equal(new[] { "Carry over", "2(3)", "0.4", "FAILED" },
+                list.Items[1].SubItems.Cast<ListViewItem.ListViewSubItem>().Where((s, i) => i != 1).Select(s => s.Text).ToArray());
+        }
+
+        [Fact]
+        public void ModuleTestEndResetsItsButton()
+        {
+            Form moduleTest = gui.Page(6);
+            ColoredButton pump = ServiceGuiFixture.Find<ColoredButton>(moduleTest, "btnPumpModuleTest");
+            pump.DoClick();
+            Assert.Equal("Stop", pump.Text);
+            Assert.Contains("RunSyringeModuleTest(20)", gui.Core.Calls);
+            gui.Dispatch(new ModuleTestEndedRI { ModuleTest = "MILEDEX.WorkPackages.SyringeModuleTestWP", Message = " Detected 0 minor mechanical errors", Passed = true });
+            Assert.Equal("Start", pump.Text);
+        }
+
+        [Fact]
+        public void SensorTestChecksEachStepAgainstTheSensorsAndSavesItsReport()
+        {
+            gui.Core.Answers["GetSensors"] = a => 0x40000u; // rinse/waste handle up
+            ServiceGuiFixture.Get(gui.Model, "RunSensorTest");
+            Form sensorTest = Application.OpenForms.OfType<FormSensorTest>().Single();
+            Button ok = ServiceGuiFixture.Find<Button>(sensorTest, "btnOK");
+            ok.PerformClick();
+            ok.PerformClick();
+            ListView result = ServiceGuiFixture.Find<ListView>(sensorTest, "lviewResult");
+            Assert.Equal("OK", result.Items[0].SubItems[2].Text);
+            Assert.Equal("FAILED", result.Items[1].SubItems[2].Text);
+            sensorTest.Hide();
+        }
+
+        [Fact]
+        public void UploadStoresEachTableWithTheProductionServiceAndARefusedPartFails()
+        {
+            string store = Path.Combine(gui.Dir, "uploads");
+            Process service = ProductionService("http://127.0.0.1:8732/", store);
+            try
+            {
+                object proxy = ServiceGuiFixture.Get(gui.Model, "webService");
+                proxy.GetType().GetProperty("Url").SetValue(proxy, "http://127.0.0.1:8732/Production.asmx");
+                Assert.Equal(System.Drawing.SystemColors.Info, Submit("MachineDB").BackColor);
+                string machine = Directory.GetDirectories(store).Single();
+                Assert.StartsWith(Environment.MachineName + "(", Path.GetFileName(machine));
+                Assert.True(File.Exists(Path.Combine(machine, "Machine.xml")));
+                Assert.Equal(System.Drawing.Color.Red, Submit("Other").BackColor);
+            }
+            finally
+            {
+                service.Kill();
+            }
+        }
+
+        /// <summary>Step 5 "Submit Result" (answered Yes) with a core whose database is one table; returns the closing message.</summary>
+        private Form Submit(string rootElement)
+        {
+            gui.Core.Answers["TransmitDatabase"] = a =>
+            {
+                byte[] part = Encoding.Unicode.GetBytes("\uFEFF<" + rootElement + " Serial=\"" + a[0] + "\"><Table TableName=\"Machine\" /></" + rootElement + ">");
+                ((OnTableXmlDataDelegate)a[1])(part, "Machine", "");
+                Thread.Sleep(500); // the core goes on to its next table; the status form has shown this one
+                return null;
+            };
+            Form step5 = gui.Page(4);
+            FormTimedMessage[] before = Application.OpenForms.OfType<FormTimedMessage>().ToArray();
+            System.Windows.Forms.Timer yes = new System.Windows.Forms.Timer { Interval = 300 };
+            yes.Tick += (s, e) =>
+            {
+                Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x is FormYesNo && x.Visible);
+                if (f != null) { yes.Stop(); ((ColoredButton)f.Controls.Find("coloredButtonYes", true)[0]).DoClick(); }
+            };
+            yes.Start();
+            ServiceGuiFixture.Find<ColoredButton>(step5, "_btnSubmitResult").DoClick();
+            yes.Dispose();
+            Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return ServiceGuiFixture.Get(gui.Model, "theFormStatus") == null; }, 30000));
+            return Application.OpenForms.OfType<FormTimedMessage>().Except(before).Last();
+        }
+
+        /// <summary>The production web service stand-in (stubs/ProductionWebService), built if needed.</summary>
+        private static Process ProductionService(string prefix, string store, [CallerFilePath] string here = "")
+        {
+            string project = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(here), "..", "..", "..", "stubs", "ProductionWebService"));
+            string exe = Path.Combine(project, "bin", "Debug", "ProductionWebService.exe");
+            if (!File.Exists(exe))
+                Process.Start("dotnet", "build \"" + project + "\"").WaitForExit();
+            Process p = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" " + prefix + " \"" + store + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
+            p.StandardOutput.ReadLine(); // "Production web service on ..." once it listens
+            return p;
+        }
+    }
+}
