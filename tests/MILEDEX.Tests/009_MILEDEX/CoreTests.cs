@@ -71,6 +71,8 @@ namespace MILEDEX.Tests.CoreTests
         {
             CoreLoader.GetUniqueInstance().DetachView(View);
             CoreLoader.GetUniqueInstance().AbortCoreThread();
+            // The aborted packages still move to their safe havens through the tunnel host.
+            CoreLoader.CoreThread.Join(60000);
             MILEDEX.Common.TcpDataDispatchCentral.CloseAll();
             Bash("kill $(cat " + Path.Combine(Dir, "host.pid") + ")");
             Directory.SetCurrentDirectory(previousDir);

@@ -8,6 +8,7 @@ using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using MILEDEX.Common;
+using MILEDEX.Common.GUI;
 using MILEDEX.RunInformation;
 using MILEDEX.ServiceGUI_Rennodex;
 using MILEDEX.Tests.CommonGUI;
@@ -22,31 +23,35 @@ namespace MILEDEX.Tests.ServiceGUI
 {
     /// <summary>
     /// The service GUI as the loader starts it for GuiCode 0 (Model_ServiceGUI: AttachViewController,
-    /// GetMainForm), on a core double, in a scratch working folder holding C:\PELNOVIK\MCU\.
+    /// GetMainForm), on the core double and in the scratch folder of the common GUI's fixture, whose
+    /// singletons (CommonGui, parameters) it shares; C:\PELNOVIK\MCU\ is added there.
     /// </summary>
-    public class ServiceGuiFixture : IDisposable
+    public class ServiceGui
     {
-        public readonly string Dir = Path.Combine(Path.GetTempPath(), "t022_" + Guid.NewGuid().ToString("N"));
-        public readonly string OldDir = Environment.CurrentDirectory;
-        public readonly ControllerDouble Core = new ControllerDouble();
+        public readonly string Dir;
+        public readonly ControllerDouble Core;
         public readonly Model_ServiceGUI Model = new Model_ServiceGUI();
-        public readonly Form Main;
+        private static ServiceGui instance;
 
-        public ServiceGuiFixture()
+        public static ServiceGui Start(CommonGuiFixture common)
         {
+            return instance ?? (instance = new ServiceGui(common));
+        }
+
+        private ServiceGui(CommonGuiFixture common)
+        {
+            Dir = common.Dir;
+            Core = common.Core;
             Directory.CreateDirectory(Path.Combine(Dir, "C:\\PELNOVIK\\MCU\\"));
-            Environment.CurrentDirectory = Dir;
-            Core.Answers["GetHardware"] = a => new Hardware { MachineVersion = MachineHardwareEnum.FORSCUS, NoOfVials = 16, NoOfBottlePositions = 8 };
             Core.Answers["GetSerialNo"] = a => Environment.MachineName;
             Core.Answers["GetXYZPositions"] = a => new[] {
                 new XYZPositionInfo(1, "ReagentAnalysis", 0, false, 0, true, 1125000, false, 0, false, 0),
                 new XYZPositionInfo(2, "Reagent 1", 1480060, false, 0, false, 0, false, 0, false, 0),
                 new XYZPositionInfo(3, "Reagent 1Pierce", 1477500, false, 0, false, 0, false, 0, false, 0) };
-            Core.Answers["GetCalibrationStatus"] = a => new System.Collections.ArrayList();
-            Core.Answers["GetBottleInfo"] = a => new BottleInfo_No_Bottle();
+            // The common GUI's fixture made the one status bar; the service GUI's start makes its own.
+            typeof(FormStatusBar).GetField("uniqueInstance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             Model.AttachViewController(Core.Controller);
-            Main = Model.GetMainForm();
-            Main.Show();
+            Model.GetMainForm().Show();
             Application.DoEvents();
         }
 
@@ -76,50 +81,44 @@ namespace MILEDEX.Tests.ServiceGUI
             Model.DispatchInfo(runInfo);
             Application.DoEvents();
         }
-
-        public void Dispose()
-        {
-            Main.Close();
-            Environment.CurrentDirectory = OldDir;
-            Directory.Delete(Dir, true);
-        }
     }
 
-    public class ServiceGuiTests : IClassFixture<ServiceGuiFixture>
+    [Collection("CommonGUI")]
+    public class ServiceGuiTests
     {
-        private readonly ServiceGuiFixture gui;
-        public ServiceGuiTests(ServiceGuiFixture fixture) { gui = fixture; }
+        private readonly ServiceGui gui;
+        public ServiceGuiTests(CommonGuiFixture common) { gui = ServiceGui.Start(common); }
 
         [Fact]
         public void ServiceCodeUnlocksTheGroupsAndAWrongCodeIsRefused()
         {
             Form step1 = gui.Page(0);
-            SIPTextBox code = ServiceGuiFixture.Find<SIPTextBox>(step1, "txtServiceCode");
-            ColoredButton ok = ServiceGuiFixture.Find<ColoredButton>(step1, "btnServiceCode");
+            SIPTextBox code = ServiceGui.Find<SIPTextBox>(step1, "txtServiceCode");
+            ColoredButton ok = ServiceGui.Find<ColoredButton>(step1, "btnServiceCode");
             code.Text = "xzgear"; // locks A, B and C, unlocks D
             ok.DoClick();
             code.Text = "wrong";
             ok.DoClick();
-            Assert.Equal("Unlocked:", ServiceGuiFixture.Find<Label>(step1, "lblServiceLevel").Text);
-            Assert.False(ServiceGuiFixture.Find<Panel>(step1, "panelSetSerial").Enabled);
+            Assert.Equal("Unlocked:", ServiceGui.Find<Label>(step1, "lblServiceLevel").Text);
+            Assert.False(ServiceGui.Find<Panel>(step1, "panelSetSerial").Enabled);
             code.Text = "dart";
             ok.DoClick();
-            Assert.Equal("Unlocked: A B C", ServiceGuiFixture.Find<Label>(step1, "lblServiceLevel").Text);
-            Assert.True(ServiceGuiFixture.Find<Panel>(step1, "panelSetSerial").Enabled);
+            Assert.Equal("Unlocked: A B C", ServiceGui.Find<Label>(step1, "lblServiceLevel").Text);
+            Assert.True(ServiceGui.Find<Panel>(step1, "panelSetSerial").Enabled);
         }
 
         [Fact]
         public void MeasuredReagentAnalysisPositionIsProposedAndApplied()
         {
             Form step1 = gui.Page(0);
-            ServiceGuiFixture.Find<SIPTextBox>(step1, "txtServiceCode").Text = "main";
-            ServiceGuiFixture.Find<ColoredButton>(step1, "btnServiceCode").DoClick();
+            ServiceGui.Find<SIPTextBox>(step1, "txtServiceCode").Text = "main";
+            ServiceGui.Find<ColoredButton>(step1, "btnServiceCode").DoClick();
             gui.Dispatch(new StepperMotorPositionReadyToAdjustRI { theMotorPosition = StepperMotorPosition.ReagentAnalysis });
-            Assert.True(ServiceGuiFixture.Find<Label>(step1, "lblAdjustReagentAnalysisPosition").Visible);
+            Assert.True(ServiceGui.Find<Label>(step1, "lblAdjustReagentAnalysisPosition").Visible);
             gui.Dispatch(new StepperMotorPositionAdjustedRI { theMotorPosition = StepperMotorPosition.ReagentAnalysis, Offset = 768 });
-            ColoredButton apply = ServiceGuiFixture.Find<ColoredButton>(step1, "btnAdjustReagentAnalysisPositionApply");
+            ColoredButton apply = ServiceGui.Find<ColoredButton>(step1, "btnAdjustReagentAnalysisPositionApply");
             Assert.True(apply.Enabled);
-            Assert.Equal("New: 0.12°", ServiceGuiFixture.Find<Label>(step1, "lblReagentOffsetDegrees").Text);
+            Assert.Equal("New: 0.12°", ServiceGui.Find<Label>(step1, "lblReagentOffsetDegrees").Text);
             apply.DoClick();
             Assert.Contains("SetStepperMotorPosition(ReagentAnalysis,1125768)", gui.Core.Calls);
         }
@@ -128,14 +127,14 @@ namespace MILEDEX.Tests.ServiceGUI
         public void ReagentOneXMovesWithItsPiercePosition()
         {
             Form step2 = gui.Page(1);
-            ((RadioButton)ServiceGuiFixture.Get(step2, "rbtnReagent1")).Checked = true;
-            ((ColoredButton)ServiceGuiFixture.Get(step2, "btnStart")).DoClick();
-            ((ColoredButton)ServiceGuiFixture.Get(step2, "btnXIncrease")).DoClick();
+            ((RadioButton)ServiceGui.Get(step2, "rbtnReagent1")).Checked = true;
+            ((ColoredButton)ServiceGui.Get(step2, "btnStart")).DoClick();
+            ((ColoredButton)ServiceGui.Get(step2, "btnXIncrease")).DoClick();
             Assert.Contains("XZOffsetAdjust(True,GlucoseAnalysis)", gui.Core.Calls);
-            Assert.Equal(1480316u, ((XYZPositionInfo)ServiceGuiFixture.Get(gui.Model, "thePositionInfo_Reagent1")).XPosition);
-            Assert.Equal(1477756u, ((XYZPositionInfo)ServiceGuiFixture.Get(gui.Model, "thePositionInfo_Reagent1_Pierce")).XPosition);
+            Assert.Equal(1480316u, ((XYZPositionInfo)ServiceGui.Get(gui.Model, "thePositionInfo_Reagent1")).XPosition);
+            Assert.Equal(1477756u, ((XYZPositionInfo)ServiceGui.Get(gui.Model, "thePositionInfo_Reagent1_Pierce")).XPosition);
             Assert.Contains(gui.Core.Calls, c => c.StartsWith("SetReagent1Pos("));
-            ((ColoredButton)ServiceGuiFixture.Get(step2, "btnStop")).DoClick();
+            ((ColoredButton)ServiceGui.Get(step2, "btnStop")).DoClick();
         }
 
         [Fact]
@@ -147,7 +146,7 @@ namespace MILEDEX.Tests.ServiceGUI
             scheduled.AddTest(2, "Carry over", 3);
             gui.Dispatch(scheduled);
             gui.Dispatch(new ProductionStatusRI { QueueNumber = 2, Name = "Carry over", Iteration = 2, BatchSize = 3, Value = "0.4", Success = ProductionStatusRI.SuccessState.ssFailed });
-            ListView list = ServiceGuiFixture.Find<ListView>(step4, "lviewProductionTestStatus");
+            ListView list = ServiceGui.Find<ListView>(step4, "lviewProductionTestStatus");
             Assert.Equal(2, list.Items.Count);
             Assert.Equal("-", list.Items[0].SubItems[1].Text);
             Assert.Equal(new[] { "Carry over", "2(3)", "0.4", "FAILED" },
@@ -158,7 +157,7 @@ namespace MILEDEX.Tests.ServiceGUI
         public void ModuleTestEndResetsItsButton()
         {
             Form moduleTest = gui.Page(6);
-            ColoredButton pump = ServiceGuiFixture.Find<ColoredButton>(moduleTest, "btnPumpModuleTest");
+            ColoredButton pump = ServiceGui.Find<ColoredButton>(moduleTest, "btnPumpModuleTest");
             pump.DoClick();
             Assert.Equal("Stop", pump.Text);
             Assert.Contains("RunSyringeModuleTest(20)", gui.Core.Calls);
@@ -170,12 +169,12 @@ namespace MILEDEX.Tests.ServiceGUI
         public void SensorTestChecksEachStepAgainstTheSensorsAndSavesItsReport()
         {
             gui.Core.Answers["GetSensors"] = a => 0x40000u; // rinse/waste handle up
-            ServiceGuiFixture.Get(gui.Model, "RunSensorTest");
+            ServiceGui.Get(gui.Model, "RunSensorTest");
             Form sensorTest = Application.OpenForms.OfType<FormSensorTest>().Single();
-            Button ok = ServiceGuiFixture.Find<Button>(sensorTest, "btnOK");
+            Button ok = ServiceGui.Find<Button>(sensorTest, "btnOK");
             ok.PerformClick();
             ok.PerformClick();
-            ListView result = ServiceGuiFixture.Find<ListView>(sensorTest, "lviewResult");
+            ListView result = ServiceGui.Find<ListView>(sensorTest, "lviewResult");
             Assert.Equal("OK", result.Items[0].SubItems[2].Text);
             Assert.Equal("FAILED", result.Items[1].SubItems[2].Text);
             sensorTest.Hide();
@@ -188,7 +187,7 @@ namespace MILEDEX.Tests.ServiceGUI
             Process service = ProductionService("http://127.0.0.1:8732/", store);
             try
             {
-                object proxy = ServiceGuiFixture.Get(gui.Model, "webService");
+                object proxy = ServiceGui.Get(gui.Model, "webService");
                 proxy.GetType().GetProperty("Url").SetValue(proxy, "http://127.0.0.1:8732/Production.asmx");
                 Assert.Equal(System.Drawing.SystemColors.Info, Submit("MachineDB").BackColor);
                 string machine = Directory.GetDirectories(store).Single();
@@ -209,7 +208,7 @@ namespace MILEDEX.Tests.ServiceGUI
             {
                 byte[] part = Encoding.Unicode.GetBytes("\uFEFF<" + rootElement + " Serial=\"" + a[0] + "\"><Table TableName=\"Machine\" /></" + rootElement + ">");
                 ((OnTableXmlDataDelegate)a[1])(part, "Machine", "");
-                Thread.Sleep(500); // the core goes on to its next table; the status form has shown this one
+                Thread.Sleep(500); // the core pauses between tables, so the status form shows each one before the end
                 return null;
             };
             Form step5 = gui.Page(4);
@@ -221,9 +220,9 @@ namespace MILEDEX.Tests.ServiceGUI
                 if (f != null) { yes.Stop(); ((ColoredButton)f.Controls.Find("coloredButtonYes", true)[0]).DoClick(); }
             };
             yes.Start();
-            ServiceGuiFixture.Find<ColoredButton>(step5, "_btnSubmitResult").DoClick();
+            ServiceGui.Find<ColoredButton>(step5, "_btnSubmitResult").DoClick();
             yes.Dispose();
-            Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return ServiceGuiFixture.Get(gui.Model, "theFormStatus") == null; }, 30000));
+            Assert.True(SpinWait.SpinUntil(() => { Application.DoEvents(); return ServiceGui.Get(gui.Model, "theFormStatus") == null; }, 30000));
             return Application.OpenForms.OfType<FormTimedMessage>().Except(before).Last();
         }
 
