@@ -311,6 +311,8 @@ namespace MILEDEX.Scheduling
     public void Abort()
 		{
 			_Aborted = true;
+			// Wakes the idle main loop, so it sees the abort and returns.
+			CheckQueue();
 		}
 
 		/// <summary>

@@ -43,7 +43,7 @@ namespace MILEDEX.WorkPackages
                 }
             }
 
-            oldPosition = 0;
+            rackHolder.GetMotorPosition(out oldPosition);
 
             rackHolder.Release();
 
@@ -70,8 +70,9 @@ namespace MILEDEX.WorkPackages
             }
 
             
-            // oldPosition and newPosition are both 0 here, so MeasuredOffset always comes out 0.
-            uint newPosition = 0;
+            // The encoder positions before and after the operator's adjustment give the offset.
+            uint newPosition;
+            rackHolder.GetMotorPosition(out newPosition);
             // This is a rackholder with fine resolution so 1 encoder 
             // tick differs from the theoritical value which is 
             // ENCODER_TO_uSteps.

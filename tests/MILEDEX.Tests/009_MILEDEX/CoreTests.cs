@@ -69,6 +69,7 @@ namespace MILEDEX.Tests.CoreTests
 
         public void Dispose()
         {
+            View.Controller.AbortRunningWorkPackages();
             CoreLoader.GetUniqueInstance().DetachView(View);
             CoreLoader.GetUniqueInstance().AbortCoreThread();
             // The aborted packages still move to their safe havens through the tunnel host.
@@ -76,6 +77,7 @@ namespace MILEDEX.Tests.CoreTests
             MILEDEX.Common.TcpDataDispatchCentral.CloseAll();
             Bash("kill $(cat " + Path.Combine(Dir, "host.pid") + ")");
             Directory.SetCurrentDirectory(previousDir);
+            Directory.Delete(Dir, true);
         }
 
         private static string RepoRoot([CallerFilePath] string here = "") => Path.GetFullPath(Path.Combine(Path.GetDirectoryName(here), "..", "..", ".."));

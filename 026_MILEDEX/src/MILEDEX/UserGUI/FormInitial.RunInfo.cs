@@ -103,8 +103,6 @@ namespace MILEDEX.UserGUI
                     if (formActions.theNewBatchForm != null)
                         formActions.theNewBatchForm.VialRackHolder(rhi.Ejected);
                 }
-                if (formChangeNeedle != null && rhi.Ejected)
-                    formChangeNeedle.RacksAreOut();
             }
             else if (ri is RackRI)
             {
@@ -145,12 +143,13 @@ namespace MILEDEX.UserGUI
                 formStatus.SetServiceStatus((ri as ServiceStatusRI).NextServiceDate);
             else if (ri is ChangeNeedleRI)
             {
-                if (formChangeNeedle != null)
+                FormChangeNeedle needle = formActions.theChangeNeedleForm;
+                if (needle != null)
                 {
                     if ((ri as ChangeNeedleRI).Closing)
-                        formChangeNeedle.RacksAreIn();
+                        needle.RacksAreIn();
                     else
-                        formChangeNeedle.RacksAreOut();
+                        needle.RacksAreOut();
                 }
             }
             else if (ri is TransportModeRI)

@@ -1,0 +1,172 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using MILEDEX.Common.GUI;
+using MILEDEX.RunInformation;
+using MILEDEX.UserGUI;
+using MILEDEX.WinCEControls;
+using Xunit;
+
+namespace MILEDEX.Tests.UserGUI
+{
+    /// <summary>The user GUI's jobs, done as the user does them, on the real core.</summary>
+    [Collection("UserGUI")]
+    public class UserGuiTests
+    {
+        private readonly UserGuiFixture f;
+        public UserGuiTests(UserGuiFixture fixture) { f = fixture; }
+
+        private FormPatient.ChangeDialogStatus Register(string id, string first, string last)
+        {
+            return f.Ui(() =>
+            {
+                f.Gui.DoShow(DialogForm.DialogFormPatient);
+                f.Gui.formPatient.coloredButtonNewPatient.DoClick();
+                f.Gui.formPatient.textBoxIDNumber.Text = id;
+                f.Gui.formPatient.textBoxFirstName.Text = first;
+                f.Gui.formPatient.textBoxLastName.Text = last;
+                return f.Gui.formPatient.DoChangeDialog();
+            });
+        }
+
+        private static object Call(object o, string method, params object[] args) =>
+            o.GetType().GetMethod(method, System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(o, args);
+        private static T Field<T>(object o, string name) =>
+            (T)o.GetType().GetField(name, System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(o);
+
+        private bool Admitted(string id) => f.Ui(() => f.Gui.GetAdmissionFromPatientID(id) != null);
+
+        [Fact]
+        public void ARegisteredPatientIsAdmitted()
+        {
+            Assert.Equal(FormPatient.ChangeDialogStatus.AtLeastOnePatientRegistered, Register("P-1001", "Anna", "Berg"));
+            Assert.True(Admitted("P-1001"));
+        }
+
+        [Fact]
+        public void AnEmptyPatientIdIsRefused()
+        {
+            Assert.NotEqual(FormPatient.ChangeDialogStatus.AtLeastOnePatientRegistered, Register("", "No", "Id"));
+            Assert.False(Admitted(""));
+        }
+
+        [Fact]
+        public void AnEventIsStoredForThePatient()
+        {
+            Register("P-1002", "Bo", "Ek");
+            f.Ui(() =>
+            {
+                Call(f.Gui.formGraphs, "OpenEventDlg", new object[] { null });
+                FormEvents events = f.Gui.formGraphs.frmEvents;
+                Call(events, "btnNew_Click", null, EventArgs.Empty);
+                Field<TextBox>(events, "tboxText").Text = "Catheter flushed";
+                events.DoOkClick();
+            });
+            var series = f.Ui(() => f.Gui.theIViewController.GetEventSeries(new MILEDEX.SeriesBase.PatientIdentifier("P-1002")));
+            Assert.Contains(series.theEventPoints.Cast<MILEDEX.SeriesBase.EventPoint>(), p => p.EventText == "Catheter flushed");
+        }
+
+        [Fact]
+        public void ChangedParametersAreSavedOnReturn()
+        {
+            string file = Path.Combine(f.Dir, "C:\\PELNOVIK", "RennodexParameters.xml");
+            bool sound = f.Ui(() =>
+            {
+                f.Gui.DoShow(DialogForm.DialogFormRennodexParameters);
+                Field<CheckBox>(f.Gui.formRennodexParameters, "checkBoxSound").Checked = !RennodexParameters.Sound;
+                Field<ColoredButton>(f.Gui.formRennodexParameters, "coloredButtonReturn").DoClick();
+                return RennodexParameters.Sound;
+            });
+            Assert.Contains("<Sound>" + sound + "</Sound>", File.ReadAllText(file));
+        }
+
+        [Fact]
+        public void APatientIsStoredToTheUsbMemory()
+        {
+            Register("P-1003", "Cy", "Lund");
+            RennodexParameters.AutomaticallyReconnectToNetwork = false; // no network store: the USB memory takes the data
+            Thread.Sleep(1000);
+            f.Ui(() =>
+            {
+                f.Gui.formActions.DoOpenDatabase();
+                var list = Field<ListBox>(f.Gui.formDatabase, "listBoxPatients");
+                list.SelectedIndex = list.Items.Cast<object>().ToList().FindIndex(p => p.ToString().Contains("P-1003"));
+                f.Gui.CLIAIsActive = CLIAIsActive.No;
+                f.Gui.formDatabase.DoStorePatientDataToExternalMedia();
+            });
+            Assert.NotEmpty(Directory.GetFiles(Path.Combine(f.Dir, "D:\\", "Data", "P-1003\\"), "*.xml"));
+        }
+
+        [Fact]
+        public void PrintingAsCsvWritesTheFileToTheUsbMemory()
+        {
+            Register("P-1004", "Di", "Holm");
+            RennodexParameters.AutomaticallyReconnectToNetwork = false;
+            Thread.Sleep(1000);
+            f.Answers.Enqueue(DialogResult.Yes); // "Do you really want to print?"
+            f.Ui(() =>
+            {
+                Field<ColoredButton>(f.Gui.formGraphs, "coloredButtonPrintAll").DoClick();
+                Field<CheckBox>(f.Gui.formGraphs.formPrint, "cbAsCSVFile").Checked = true;
+                Field<ColoredButton>(f.Gui.formGraphs.formPrint, "coloredButtonPrint").DoClick();
+            });
+            string csv = Directory.GetFiles(Path.Combine(f.Dir, "D:\\", "AlleLia"), "*P-1004.csv", SearchOption.AllDirectories).Single();
+            Assert.Contains("Patient ID: P-1004,Patient: Di Holm", File.ReadAllText(csv));
+        }
+
+        [Fact]
+        public void AnErrorOfTheCoreReachesTheServiceLog()
+        {
+            f.Gui.Error(new MILEDEX.RennodexErrors.WasteContainerFullError());
+            Assert.Contains(f.Gui.theIViewController.GetServiceLog(), l => l.Contains("Waste container is full"));
+        }
+
+        [Fact]
+        public void TheNeedleScreenFollowsTheRacks()
+        {
+            f.Ui(() => Field<ColoredButton>(f.Gui.formActions, "coloredButtonNeedleOpen").DoClick());
+            var done = f.Ui(() => Field<ColoredButton>(f.Gui.formActions.theChangeNeedleForm, "coloredButtonDone"));
+            f.Gui.DispatchInfo(new ChangeNeedleRI(false));
+            Assert.True(f.Ui(() => done.Enabled));
+            f.Gui.DispatchInfo(new ChangeNeedleRI(true));
+            Assert.Null(f.Ui(() => f.Gui.formActions.theChangeNeedleForm));
+        }
+
+        [Fact]
+        public void TheVialScreenShowsAnInsertedVial()
+        {
+            Register("P-1005", "Ed", "Sand");
+            f.Ui(() =>
+            {
+                f.Gui.CLIAIsActive = CLIAIsActive.No;
+                f.Gui.DoShow(DialogForm.DialogFormGraphs);
+                Field<ColoredButton>(f.Gui.formGraphs, "coloredButtonAnalyze").DoClick();
+            });
+            f.Gui.DispatchInfo(new RackHolderRI { Code = 2, Ejected = true });
+            f.Gui.DispatchInfo(new MDVialPositionRI { Position = 3, IsEmpty = false });
+            Assert.True(f.Ui(() => f.Gui.formGraphs.formForscusVials.VialRackIsOut));
+            Assert.NotEqual(VialStatusEnum.Empty, f.Ui(() => f.Gui.formStatus.GetVialStatus(3)));
+            f.Gui.DispatchInfo(new RackHolderRI { Code = 2, Ejected = false });
+        }
+
+        [Fact]
+        public void NoServiceCodePassesWhileAnAccessCodeIsNeeded()
+        {
+            var question = f.Ui(() => Field<FormQuestion>(f.Gui.formActions, "formQuestion"));
+            question.AccessCodeNeeded = true;
+            Assert.Equal(DialogResult.Retry, question.ServiceCodeHandler("SERVICE"));
+        }
+
+        [Fact]
+        public void ADateAndTimeTheSystemCannotTakeChangesNothing()
+        {
+            // Mono has no kernel32 SetLocalTime: the clock stays and the core is not told.
+            DateTime before = DateTime.Now;
+            f.Answers.Enqueue(DialogResult.OK);
+            f.Ui(() => Call(f.Gui.formDateTime, "SetDateTime", before.AddHours(3)));
+            Assert.True(Math.Abs((DateTime.Now - before).TotalMinutes) < 5);
+        }
+    }
+}
