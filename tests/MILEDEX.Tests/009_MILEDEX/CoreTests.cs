@@ -56,7 +56,17 @@ namespace MILEDEX.Tests.CoreTests
             RennodexDBAdmin db = RennodexDBAdmin.GetUniqueInstance();
             Assert.True(db.InitiateDatabase());
             CoreLoader loader = CoreLoader.GetUniqueInstance();
-            loader.AttachAdapter(new MILEDEX.Adapter.RemoteHWAdapter(File.ReadAllLines(@"C:\PELNOVIK\MCU\RemoteTunnelHost.txt")[0]));
+            try
+            {
+                loader.AttachAdapter(new MILEDEX.Adapter.RemoteHWAdapter(File.ReadAllLines(@"C:\PELNOVIK\MCU\RemoteTunnelHost.txt")[0]));
+            }
+            catch
+            {
+                // The adapter's tunnel listens on port 12345 of this machine; another holder of it fails the class.
+                Bash("kill $(cat " + Path.Combine(Dir, "host.pid") + ")");
+                Directory.SetCurrentDirectory(previousDir);
+                throw;
+            }
             loader.AttachDBHandler(db);
             loader.AttachCalibrationFactory(new MILEDEX.Calculations.CalibrationFactory());
             loader.Build();

@@ -88,6 +88,7 @@ namespace MILEDEX.Tests.UserGUI
             RennodexSerialClass.SerialPort.Close();
             Environment.CurrentDirectory = oldDir;
             Run("kill $(cat " + Path.Combine(Dir, "board.pids") + ")");
+            try { Directory.Delete(Dir, true); } catch (IOException) { }
         }
 
         private static string RepoRoot([CallerFilePath] string here = "") => Path.GetFullPath(Path.Combine(Path.GetDirectoryName(here), "..", "..", ".."));

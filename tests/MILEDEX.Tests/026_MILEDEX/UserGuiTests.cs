@@ -143,6 +143,7 @@ namespace MILEDEX.Tests.UserGUI
                 f.Gui.CLIAIsActive = CLIAIsActive.No;
                 f.Gui.DoShow(DialogForm.DialogFormGraphs);
                 Field<ColoredButton>(f.Gui.formGraphs, "coloredButtonAnalyze").DoClick();
+                f.Gui.formGraphs.formForscusVials.DoShow(f.Gui.formPatient.GetCurrentPatientPosition());
             });
             f.Gui.DispatchInfo(new RackHolderRI { Code = 2, Ejected = true });
             f.Gui.DispatchInfo(new MDVialPositionRI { Position = 3, IsEmpty = false });
