@@ -78,7 +78,7 @@ namespace MILEDEX.ViewLibrary.Enumerations
 
     public enum VialPositionTypeEnum { VialPositionPatientSample, VialPositionControlSample }
 
-    public enum RackModule { Vial, Reagent }
+    public enum RackModule { Reagent = 1, Vial = 2 }
 
     /// <summary>The stepper motor positions that can be adjusted (ApplyStepperMotorPositionWP).</summary>
     public enum StepperMotorPosition

@@ -116,6 +116,7 @@ namespace MILEDEX.ViewLibrary.Interfaces
         void UpdateAnalyteAnalysisInjections(string analyteName, int noOfInjections);
         int GetAnalyteAnalysisInjections(string analyteName);
         MILEDEX.SeriesBase.Series GetSeries(MILEDEX.SeriesBase.PatientIdentifier patIdent, string catheterLocation, string analyteCode);
+        MILEDEX.SeriesBase.Series GetRatio(MILEDEX.SeriesBase.PatientIdentifier patIdent, string catheterLocation, string ratioCode, string numeratorAnalyte, string denominatorAnalyte, int timeWindow);
         MILEDEX.SeriesBase.EventSeries GetEventSeries(MILEDEX.SeriesBase.PatientIdentifier patIdent);
         void AddEvent(MILEDEX.SeriesBase.PatientIdentifier patIdent, DateTime timestamp, string text);
         void ModifyEvent(MILEDEX.SeriesBase.PatientIdentifier patIdent, DateTime timestamp, string text, DateTime newTimeStamp, String newText);

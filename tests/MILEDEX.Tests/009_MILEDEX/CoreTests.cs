@@ -193,8 +193,7 @@ namespace MILEDEX.Tests.CoreTests
             Controller.LoadAdmission(admission.IdentityDB);
             PatientIdentifier patient = new PatientIdentifier("P3");
             Assert.Equal(2.0, ((XYPoint)Assert.Single(Controller.GetSeries(patient, "I", "Lactate").theXYPoints.ToArray())).Concentration, 6);
-            // GetRatio is ViewFacade's; IViewController gets it with 027 (026 FormGraphs calls it there).
-            Series ratio = (Series)Controller.GetType().GetMethod("GetRatio").Invoke(Controller, new object[] { patient, "I", "LPRatio", "Lactate", "Pyruvate", 60 });
+            Series ratio = Controller.GetRatio(patient, "I", "LPRatio", "Lactate", "Pyruvate", 60);
             Assert.Equal(20.0, ((XYPoint)Assert.Single(ratio.theXYPoints.ToArray())).Concentration, 6);
 
             Directory.CreateDirectory(@"C:\PELNOVIK\SDMEMORY");

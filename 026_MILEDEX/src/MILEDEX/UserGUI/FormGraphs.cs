@@ -1271,16 +1271,14 @@ namespace MILEDEX.UserGUI
 		{
 			PatientIdentifier pi = new PatientIdentifier(formInitial.formPatient.textBoxIDNumber.Text);
 			// Lactate is passed first, then glucose.
-			// IViewController (027) does not declare ViewFacade.GetRatio yet: called by name until it does.
-			return (Series)formInitial.theIViewController.GetType().GetMethod("GetRatio").Invoke(formInitial.theIViewController, new object[] { pi, catheter, "LGRatio", Analytes.Name[1], Analytes.Name[0], 60 });
+			return formInitial.theIViewController.GetRatio(pi, catheter, "LGRatio", Analytes.Name[1], Analytes.Name[0], 60);
 		}
 
 		private Series GetLPRatio(string catheter)
 		{
 			PatientIdentifier pi = new PatientIdentifier(formInitial.formPatient.textBoxIDNumber.Text);
 			// Lactate is passed first, then pyruvate.
-			// IViewController (027) does not declare ViewFacade.GetRatio yet: called by name until it does.
-			return (Series)formInitial.theIViewController.GetType().GetMethod("GetRatio").Invoke(formInitial.theIViewController, new object[] { pi, catheter, "LPRatio", Analytes.Name[1], Analytes.Name[2], 60 });
+			return formInitial.theIViewController.GetRatio(pi, catheter, "LPRatio", Analytes.Name[1], Analytes.Name[2], 60);
 		}
 
 		private void comboBoxCatheterGraph1_SelectedIndexChanged(object sender, System.EventArgs e)
