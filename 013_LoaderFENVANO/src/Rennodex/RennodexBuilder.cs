@@ -174,6 +174,99 @@ namespace Rennodex
 			OSAccess.OS_Access.CopyDBFrom(device);
 		}
 
+		/// <summary>
+		/// Offers the CLIA users and administrator settings from the first source holding
+		/// CLIA\Users.Dat: the SD card, the USB store or the network store.
+		/// </summary>
+		private static void ImportCLIAUsers()
+		{
+			//Try migrate to and from SDCard CLIA and Administrator usage
+			string device = Path.Combine(@"C:\PELNOVIK\SDMEMORY\", "Data");
+			bool USBfound = false;
+			string resultfromMigrateCLIADirectoryFrom = "";
+			// Sources are tried in order: the SD card Data folder, then the USB store under
+			// AlleLia\<Name>, then the network store when UseNetworkStore is set. Only the first
+			// one holding CLIA\Users.Dat is offered.
+			if (File.Exists(Path.Combine(device, "CLIA", "Users.Dat")))
+			{
+				USBfound = true;
+				if ( MILEDEX.Common.FormYesNo.ShowDialog("Get CLIA users and administrator settings from SD card.", "CLIA Users and administrator settings", MessageBoxButtons.YesNo, MILEDEX.Common.LabelType.None).Equals(DialogResult.Yes))
+				{
+					resultfromMigrateCLIADirectoryFrom = OSAccess.OS_Access.MigrateCLIADirectoryFrom(device, true);
+				}
+				else
+				{
+					device = "";
+				}
+			}
+			else
+			{
+				
+				// try USB store, then network store
+				string netwName = (string)Microsoft.Win32.Registry.GetValue(@"HKEY_CURRENT_USER\System\Ident", "Name", "T12345-01");
+				// A null or empty Name becomes UNKNOWN. For example, Name T12345-01 gives
+				// USB_STORE\AlleLia\T12345-01\CLIA\Users.Dat.
+				if ((netwName == "") || (netwName == null))
+					netwName = "UNKNOWN";
+				device = Path.Combine(MILEDEX.Common.CommonConstants.USB_STORE, @"AlleLia", netwName);
+				if (File.Exists(Path.Combine(device, "CLIA", "Users.Dat")))
+				{
+					USBfound = true;
+					if (MILEDEX.Common.FormYesNo.ShowDialog("Get CLIA users and administrator settings from USB Memory.", "CLIA Users and administrator settings", MessageBoxButtons.YesNo, MILEDEX.Common.LabelType.None).Equals(DialogResult.Yes))
+					{
+						resultfromMigrateCLIADirectoryFrom = OSAccess.OS_Access.MigrateCLIADirectoryFrom(device, true);
+					}
+					else
+					{
+						device = "";
+					}
+				}
+				else
+				{
+					if (Convert.ToBoolean(Microsoft.Win32.Registry.GetValue(@"HKEY_CURRENT_USER\System\Ident", "UseNetworkStore", 0)) == true)
+					{
+						try
+						{
+							// A missing or malformed NetworkStore value makes Path.Combine throw,
+							// which leads to the dialog below.
+							device = (string)Microsoft.Win32.Registry.GetValue(@"HKEY_CURRENT_USER\System\Ident", "NetworkStore", "");
+							device = Path.Combine(device, @"AlleLia");
+							device = Path.Combine(device, netwName);
+							if (File.Exists(Path.Combine(device, "CLIA", "Users.Dat")))
+							{
+								USBfound = true;
+								if (MILEDEX.Common.FormYesNo.ShowDialog(string.Format("Get CLIA users and administrator settings from {0}.", device), "CLIA Users and administrator settings", MessageBoxButtons.YesNo, MILEDEX.Common.LabelType.None).Equals(DialogResult.Yes))
+								{
+									resultfromMigrateCLIADirectoryFrom = OSAccess.OS_Access.MigrateCLIADirectoryFrom(device, true);
+								}
+								else
+								{
+									device = "";
+								}
+							}
+						}
+						catch (Exception)
+						{
+							MILEDEX.Common.FormYesNo.ShowDialog(string.Format("Network Store seems to contain illegal characters, please correct in Settings\\Data: {0}", device), MessageBoxButtons.OK, true, false);
+						}
+					}
+					else
+						device = "";
+				}
+			}
+			// A non-empty result is the problem text reported by the CLIA transfer.
+			if (resultfromMigrateCLIADirectoryFrom != "")
+			{
+				MILEDEX.Common.FormYesNo.ShowDialog(resultfromMigrateCLIADirectoryFrom, "Problems when moving CLIA users and Administrator settings");
+			}
+			if (device.Equals(""))
+			{
+				// Shown only when a source was found and the user declined it.
+				if (USBfound) MILEDEX.Common.FormYesNo.ShowDialog("CLIA users and administrator settings have not been transferred.");
+			}
+			//End test migrate
+		}
+
 		[STAThread]
 		static void Main(string[] args)
 		{
@@ -329,91 +422,7 @@ namespace Rennodex
 				}
 			}
 			
-			//Try migrate to and from SDCard CLIA and Administrator usage
-			device = Path.Combine(@"C:\PELNOVIK\SDMEMORY\", "Data");
-			bool USBfound = false;
-			string resultfromMigrateCLIADirectoryFrom = "";
-			// Sources are tried in order: the SD card Data folder, then the USB store under
-			// AlleLia\<Name>, then the network store when UseNetworkStore is set. Only the first
-			// one holding CLIA\Users.Dat is offered.
-			if (File.Exists(Path.Combine(device, "CLIA", "Users.Dat")))
-			{
-				USBfound = true;
-				if ( MILEDEX.Common.FormYesNo.ShowDialog("Get CLIA users and administrator settings from SD card.", "CLIA Users and administrator settings", MessageBoxButtons.YesNo, MILEDEX.Common.LabelType.None).Equals(DialogResult.Yes))
-				{
-					resultfromMigrateCLIADirectoryFrom = OSAccess.OS_Access.MigrateCLIADirectoryFrom(device, true);
-				}
-				else
-				{
-					device = "";
-				}
-			}
-			else
-			{
-				
-				// try USB store, then network store
-				string netwName = (string)Microsoft.Win32.Registry.GetValue(@"HKEY_CURRENT_USER\System\Ident", "Name", "T12345-01");
-				// A null or empty Name becomes UNKNOWN. For example, Name T12345-01 gives
-				// USB_STORE\AlleLia\T12345-01\CLIA\Users.Dat.
-				if ((netwName == "") || (netwName == null))
-					netwName = "UNKNOWN";
-				device = Path.Combine(MILEDEX.Common.CommonConstants.USB_STORE, @"AlleLia", netwName);
-				if (File.Exists(Path.Combine(device, "CLIA", "Users.Dat")))
-				{
-					USBfound = true;
-					if (MILEDEX.Common.FormYesNo.ShowDialog("Get CLIA users and administrator settings from USB Memory.", "CLIA Users and administrator settings", MessageBoxButtons.YesNo, MILEDEX.Common.LabelType.None).Equals(DialogResult.Yes))
-					{
-						resultfromMigrateCLIADirectoryFrom = OSAccess.OS_Access.MigrateCLIADirectoryFrom(device, true);
-					}
-					else
-					{
-						device = "";
-					}
-				}
-				else
-				{
-					if (Convert.ToBoolean(Microsoft.Win32.Registry.GetValue(@"HKEY_CURRENT_USER\System\Ident", "UseNetworkStore", 0)) == true)
-					{
-						try
-						{
-							// A missing or malformed NetworkStore value makes Path.Combine throw,
-							// which leads to the dialog below.
-							device = (string)Microsoft.Win32.Registry.GetValue(@"HKEY_CURRENT_USER\System\Ident", "NetworkStore", "");
-							device = Path.Combine(device, @"AlleLia");
-							device = Path.Combine(device, netwName);
-							if (File.Exists(Path.Combine(device, "CLIA", "Users.Dat")))
-							{
-								USBfound = true;
-								if (MILEDEX.Common.FormYesNo.ShowDialog(string.Format("Get CLIA users and administrator settings from {0}.", device), "CLIA Users and administrator settings", MessageBoxButtons.YesNo, MILEDEX.Common.LabelType.None).Equals(DialogResult.Yes))
-								{
-									resultfromMigrateCLIADirectoryFrom = OSAccess.OS_Access.MigrateCLIADirectoryFrom(device, true);
-								}
-								else
-								{
-									device = "";
-								}
-							}
-						}
-						catch (Exception)
-						{
-							MILEDEX.Common.FormYesNo.ShowDialog(string.Format("Network Store seems to contain illegal characters, please correct in Settings\\Data: {0}", device), MessageBoxButtons.OK, true, false);
-						}
-					}
-					else
-						device = "";
-				}
-			}
-			// A non-empty result is the problem text reported by the CLIA transfer.
-			if (resultfromMigrateCLIADirectoryFrom != "")
-			{
-				MILEDEX.Common.FormYesNo.ShowDialog(resultfromMigrateCLIADirectoryFrom, "Problems when moving CLIA users and Administrator settings");
-			}
-			if (device.Equals(""))
-			{
-				// Shown only when a source was found and the user declined it.
-				if (USBfound) MILEDEX.Common.FormYesNo.ShowDialog("CLIA users and administrator settings have not been transferred.");
-			}
-			//End test migrate
+			ImportCLIAUsers();
 				
 				
 			OSAccess.OS_Access.KillCompactView();
@@ -517,6 +526,9 @@ namespace Rennodex
 			//Stop CoreThread
 			aCoreLoader.DetachView(theGUIInterface);
  			aCoreLoader.AbortCoreThread();
+			// The scheduler ends once its running work packages are done; they still need the
+			// adapter's connection (the tunnel in simulator mode), so that closes only after.
+			MILEDEX.CoreLibrary.CoreLoader.CoreThread.Join();
  			MILEDEX.Common.TcpDataDispatchCentral.CloseAll();
 
 			Application.Exit();

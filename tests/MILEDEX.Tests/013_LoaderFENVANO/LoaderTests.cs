@@ -1,6 +1,9 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using System.Windows.Forms;
+using MILEDEX.Common;
 using Rennodex;
 using Xunit;
 
@@ -57,6 +60,43 @@ namespace MILEDEX.Tests.LoaderPart
 
             foreach (string f in new[] { "Aliases.xml", "LastSettings.xml", Common.LogMaster.AIRGAPLOG_FILENAME, "RennodexDB.sdf", @"CLIA\Users.Dat" })
                 Assert.Equal(f.Replace('\\', '/'), File.ReadAllText(@"C:\PELNOVIK\MCU\" + f));
+        }
+
+        [Fact]
+        public void ImportCLIAUsers_CopiesTheSDCardsCLIAFolderOnYes()
+        {
+            string sdClia = Path.Combine(Path.Combine(@"C:\PELNOVIK\SDMEMORY\", "Data"), "CLIA");
+            Directory.CreateDirectory(sdClia);
+            File.WriteAllText(Path.Combine(sdClia, "Users.Dat"), "users");
+
+            using (var user = new Timer { Interval = 200 })
+            {   // answers the offer the way the user does: Yes on the shown dialog
+                user.Tick += (s, e) => Application.OpenForms.OfType<FormYesNo>().ToList().ForEach(f => f.DialogResult = DialogResult.Yes);
+                user.Start();
+                Run("ImportCLIAUsers");
+            }
+
+            Assert.Equal("users", File.ReadAllText(@"C:\PELNOVIK\MCU\CLIA\Users.Dat"));
+        }
+
+        [Fact]
+        public void UnhandledException_IsWrittenToTheServiceLog()
+        {
+            string oldLog = LogMaster.ServiceLogFileName;
+            LogMaster.ServiceLogFileName = @"C:\PELNOVIK\MCU\LogFile.txt";   // as Main sets it
+            FormYesNo.showDialogTime = 300;   // the dialog's own countdown closes it (for this one dialog)
+            try
+            {
+                Run("OnUnhandledException", null, new UnhandledExceptionEventArgs(new InvalidOperationException("boom"), true));
+            }
+            finally
+            {
+                LogMaster.ServiceLogFileName = oldLog;
+            }
+
+            string log = File.ReadAllText(@"C:\PELNOVIK\MCU\LogFile.txt");
+            Assert.Contains("System.InvalidOperationException: boom", log);
+            Assert.Contains("IsTerminating:True", log);
         }
     }
 }
