@@ -2773,7 +2773,7 @@ namespace MILEDEX.Common.GUI
                     // 1 to 5 use their own number as the enum value, 6 is calibrator, 7 normal
                     // control and 8 high control. That relies on glucose to glutamate being enum
                     // values 1 to 5.
-                    if (theIViewController.GetUsageFilter() == UsageFilter.NonEuropeanChinese)
+                    if (theIViewController.GetUsageFilter() == UsageFilter.StatusMenu)
                     {
                         switch (ri.Position)
                         {

@@ -783,7 +783,7 @@ namespace MILEDEX.Common.GUI
         {
             int analyteIndex = comboBoxAnalytes.SelectedIndex;
             UsageFilter filter = theIViewController.GetUsageFilter();
-            if (filter != UsageFilter.NonEuropean && filter == UsageFilter.NonEuropeanChinese)
+            if (filter != UsageFilter.Unused && filter == UsageFilter.Glucose)
             {
                 if (analyteIndex > 4)
                 {

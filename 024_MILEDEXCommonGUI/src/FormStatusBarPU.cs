@@ -628,7 +628,7 @@ namespace MILEDEX.Common.GUI
             {
                 if (theRennodexError is HWCommunicationError)
                 {
-                    this.SetCurrentOperation(StatusString.empty);
+                    this.SetCurrentOperation(StatusString.Failure);
                 }
             }
         }
@@ -845,6 +845,9 @@ namespace MILEDEX.Common.GUI
 
             switch (calibState)
             {
+                case CalibrationState.Calibrating:
+                    ri.Status = ReagentStatus.PartlyCalibrated;
+                    break;
                 case CalibrationState.notValid:
                     ri.Status = ReagentStatus.NotCalibrated;
                     break;

@@ -9,7 +9,7 @@ namespace MILEDEX.RunInformation
         public enum StatusString
         {
             empty, MOVING_ARM, AspiratingPipetting, DispensingPipetting, samplerAtJ1_rinseenabled,
-            StartingWashingCannula, StartingWashingWaste, adMeasuring, adReady
+            StartingWashingCannula, StartingWashingWaste, adMeasuring, adReady, Failure
         }
         public StatusString Status;
     }

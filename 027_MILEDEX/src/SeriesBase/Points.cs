@@ -42,6 +42,28 @@ namespace MILEDEX.SeriesBase
         }
 
         /// <summary>
+        /// With markStatus the value carries the status mark that the graphs read (CEGraphics): '*'
+        /// under the detection limit, '>' above the linearity limit, '^', 'v', 'w' above, below,
+        /// outside the reportable range. Where the Show option of that status is off, the mark's
+        /// code stands in place of the value ("*DL", ">LL", "^RR", "vRR", "wRR").
+        /// </summary>
+        public string FormattedValue(int decimals, bool markStatus)
+        {
+            string mark, code;
+            bool show;
+            switch (markStatus ? SampleStatus : SampleStatusCode.measurement_OK)
+            {
+                case SampleStatusCode.under_detection_limit: mark = "*"; code = "DL"; show = ShowUnderDetectionLimit; break;
+                case SampleStatusCode.above_linearity_limit: mark = ">"; code = "LL"; show = ShowAboveLinearityInterval; break;
+                case SampleStatusCode.above_reportable_range: mark = "^"; code = "RR"; show = ShowOutsideReportableRange; break;
+                case SampleStatusCode.below_reportable_range: mark = "v"; code = "RR"; show = ShowOutsideReportableRange; break;
+                case SampleStatusCode.outside_reportable_range: mark = "w"; code = "RR"; show = ShowOutsideReportableRange; break;
+                default: return FormattedValue(decimals);
+            }
+            return mark + (show ? FormattedValue(decimals) : code);
+        }
+
+        /// <summary>
         /// Points are equal when they carry the same measurement; used to find a copied point again.
         /// </summary>
         public override bool Equals(object obj)

@@ -8,7 +8,7 @@ namespace MILEDEX.ViewLibrary
 	public class CalibrationStatus
 	{
 		// dessa skall vara identiska med dem i ConcentrationCalculatorDLL.Ds.CalibrationDs
-		public enum CalibrationState{notValid, valid, failed, failedThusBlocked}
+		public enum CalibrationState{notValid, valid, failed, failedThusBlocked, Calibrating}
 		/// <summary>
 		/// Ordered from least to most remaining content.
 		/// </summary>

@@ -67,8 +67,14 @@ namespace MILEDEX.ViewLibrary.Enumerations
     /// <summary>
     /// The usage filter stored in the Machine table. 0 (a blank database) is no filter, so the
     /// values start at 1 (ViewFacade.GetUsageFilter).
+    /// The names after those two are the other filters the GUIs ask about (GetUsageFilter itself only
+    /// returns the first two).
     /// </summary>
-    public enum UsageFilter { NonEuropean = 1, NonEuropeanChinese = 2 }
+    public enum UsageFilter
+    {
+        NonEuropean = 1, NonEuropeanChinese = 2, Glucose, StatusMenu, Unused, ProfClia, ProfCliaAsNF,
+        Show_All, BGA_and_35_Electrolytes, Domiciliary, University, reSimulator, Res030, algorithm
+    }
 
     /// <summary>The vial type in the vial rack; it sets the sensor offset (ViewFacade.SetVialType).</summary>
     public enum VialTypeEnum { Microvial, Chromacol, ETH }

@@ -31,6 +31,10 @@ namespace MILEDEX.Tests.CommonGUI
             Directory.CreateDirectory(Path.Combine(Dir, "C:\\PELNOVIK"));
             File.WriteAllText(Path.Combine(Dir, "C:\\PELNOVIK\\XE50.ini"), "[Ports]\nCOM2=" + Path.Combine(Dir, "printer.out") + "\n");
             Environment.CurrentDirectory = Dir;
+            // The printer is a static that reads its port setting when made. One made earlier in the process (by
+            // the user GUI, whose status handler Invokes on a window of a UI thread that may have ended) would
+            // print elsewhere and, on a port it can't open, block in that Invoke: this group gets its own.
+            GuiPrinter.thePrinter = new MILEDEX.Printer.XE_50.PrintCommands(2);
             Core.Answers["GetCatheterLocations"] = a => new string[] { "Liver", "Brain" };
             Core.Answers["GetAllAnalyteCodes"] = a => new string[] { "Glucose", "Lactate", "Urea" };
             Core.Answers["GetUnits"] = a => new string[] { "mM", "µM" };

@@ -535,7 +535,7 @@ namespace MILEDEX.UserGUI
             // Default reagent positions are written to the SD card, to internal memory and to the
             // current medium unless that is the SD card. Each write is independent and its failure
             // is ignored.
-            if (this.formInitial.theIViewController.GetUsageFilter() != (MILEDEX.ViewLibrary.Enumerations.UsageFilter)0 /* Domiciliary: not a UsageFilter of 027 */) //Not allowed for domiciliary (reset to default)!
+            if (this.formInitial.theIViewController.GetUsageFilter() != ViewLibrary.Enumerations.UsageFilter.Domiciliary) //Not allowed for domiciliary (reset to default)!
             {
                 try
                 {

@@ -541,7 +541,7 @@ namespace MILEDEX.UserGUI
 			XMLSource theXMLSource = formInitial.GetDataSource(PATIENT_DATA_DEVICE);
 
 			string theStoragePathRoot = FormInitial.GetStoragePathRoot(theXMLSource);
-            if(formInitial.theIViewController.GetUsageFilter() != (MILEDEX.ViewLibrary.Enumerations.UsageFilter)0 /* reSimulator: not a UsageFilter of 027 */)
+            if(formInitial.theIViewController.GetUsageFilter() != UsageFilter.reSimulator)
             {
 				try
                 {

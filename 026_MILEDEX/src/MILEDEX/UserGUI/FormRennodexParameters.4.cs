@@ -277,10 +277,10 @@ namespace MILEDEX.UserGUI
 
 			// get useUsageFilter
 			UsageFilter useUsageFilter = formInitial.theIViewController.GetUsageFilter();
-			if (useUsageFilter != (MILEDEX.ViewLibrary.Enumerations.UsageFilter)0 /* Show_All: not a UsageFilter of 027 */)
+			if (useUsageFilter != UsageFilter.Show_All)
 			{
 				// compensate for missing pCO2
-				if (useUsageFilter == (MILEDEX.ViewLibrary.Enumerations.UsageFilter)0 /* BGA_and_35_Electrolytes: not a UsageFilter of 027 */ && analyte > 4)
+				if (useUsageFilter == UsageFilter.BGA_and_35_Electrolytes && analyte > 4)
 					analyte ++;
 			}
 			return analyte;
@@ -757,7 +757,7 @@ namespace MILEDEX.UserGUI
 
 				case ((int)SettingsTabs.QA):
 					// With Show_All the QA tab always opens without authorisation.
-					if (formInitial.theIViewController.GetUsageFilter() == (MILEDEX.ViewLibrary.Enumerations.UsageFilter)0 /* Show_All: not a UsageFilter of 027 */)
+					if (formInitial.theIViewController.GetUsageFilter() == UsageFilter.Show_All)
 					{
 						QATabEnable(true);
 					}
@@ -828,7 +828,7 @@ namespace MILEDEX.UserGUI
 			// the QA or Printing tab is moved to Scaling.
 			if (tabControl1.SelectedIndex == (int)SettingsTabs.QA || tabControl1.SelectedIndex == (int)SettingsTabs.Printing)
 			{
-				if (formInitial.theIViewController.GetUsageFilter() != (MILEDEX.ViewLibrary.Enumerations.UsageFilter)0 /* Show_All: not a UsageFilter of 027 */)
+				if (formInitial.theIViewController.GetUsageFilter() != UsageFilter.Show_All)
 				{
 					switch (formInitial.CLIAIsActive)
 					{
