@@ -2,7 +2,8 @@
 // serial line to the MSP430 stepper and ADC boards), as 015_TalnoVex (ThreadRS232, SpiApi) talks to it.
 // It opens one end of a pseudo-terminal pair (socat) and answers from its own state: the "t" probe with
 // "Ready", each "CMD cc ch ..." line with "MSP cc ch [bytes]@time", GPIO writes ("CMD 7B out fan"), and
-// sends an "RE:" input line every 100 ms (binary inputs, vials, bottles, temperature).
+// sends an "RE:" input line every 100 ms (binary inputs, vials, bottles, temperature). The detector reads the
+// measuring cell of the liquid path (LiquidPath.cs) that the pipetting syringe (channel 0C) fills.
 // Standard input takes operator actions: "vials 0100000000000000", "bottles 11000000", "temp 251".
 using System;
 using System.Collections.Generic;
@@ -16,30 +17,33 @@ namespace InstrumentBoard
     {
         internal const long TRAVEL = 2000000, OVERTRAVEL = 25600; // microsteps from the home sensor
         internal long? Pos;
+        internal long Other = TRAVEL; // where the other sensor answers, microsteps from home (Z: the cannula sensor)
         internal int Ref, Config;
         internal bool HomeDirection;
         internal byte[] Fetch = new byte[0];
         internal byte Recent;
 
         int Sign(bool direction) => (direction ^ ((Config & 0x20) != 0)) ? 1 : -1; // bit 5: PositionInverted
-        long Away => ((Pos ?? Ref) - Ref) * -Sign(HomeDirection); // distance from the home sensor, away from home
+        internal long Away => ((Pos ?? Ref) - Ref) * -Sign(HomeDirection); // distance from the home sensor, away from home
         internal bool AtHome => Away <= 0;
-        internal bool AtOther => Away >= TRAVEL;
+        internal bool AtOther => Away >= Other;
         internal int Encoder => (int)Math.Round((Pos ?? Ref) / 38.4);
 
-        /// <summary>Moves, stopping at the mechanical ends; returns the microsteps moved towards home.</summary>
-        internal long Move(long microsteps, bool direction)
+        /// <summary>Moves, stopping at the mechanical ends.</summary>
+        internal void Move(long microsteps, bool direction)
         {
             long before = Away;
-            long away = Math.Max(-OVERTRAVEL, Math.Min(TRAVEL, before - microsteps * Sign(direction) * Sign(HomeDirection)));
+            // Bit 7 (HomeSensorIgnoredWhenMoveRelative, the reagent holder): the home flag sits within the travel and is passed both ways.
+            long away = Math.Max((Config & 0x80) != 0 ? -TRAVEL : -OVERTRAVEL, Math.Min(TRAVEL, before - microsteps * Sign(direction) * Sign(HomeDirection)));
             Pos = Ref - away * Sign(HomeDirection);
-            return before - away;
         }
 
         internal void GoHome(long maxMicrosteps, bool direction)
         {
             if (Sign(direction) == Sign(HomeDirection) && Away <= maxMicrosteps)
                 Pos = Ref; // the home sensor is reached and sets the position counter
+            else if (Sign(direction) != Sign(HomeDirection) && Away < Other && Other - Away <= maxMicrosteps)
+                Move(Other - Away, direction); // away from home it stops where the other sensor answers
             else
                 Move(maxMicrosteps, direction);
         }
@@ -60,6 +64,7 @@ namespace InstrumentBoard
         long washBin; // liquid in the wash bin, in microsteps of the wash pump
         internal string Vials = "0000000000000000", Bottles = "11111111";
         internal int Temp = 250; // tenths of a degree
+        readonly LiquidPath path = new LiquidPath();
 
         internal Board(TextWriter port)
         {
@@ -67,6 +72,7 @@ namespace InstrumentBoard
             // Direction in which each motor reaches its home sensor (X, Z, Door, Reagent, Syr, Wash).
             foreach (var m in new[] { (8, false), (9, false), (10, true), (11, false), (12, true), (13, true) })
                 motors[m.Item1] = new Motor { HomeDirection = m.Item2 };
+            motors[9].Other = 100000; // the cannula sensor, below the Z top; Z goes on past it into a vial or bottle
         }
 
         uint Ms => (uint)(DateTime.Now - start).TotalMilliseconds;
@@ -95,7 +101,7 @@ namespace InstrumentBoard
         // ADC code of an input voltage: offset binary around 2^23, full scale 1.024 * 2.5 V.
         static int AdcCode(double volts) => (int)(8388608 + volts / (1.024 * 2.5) * 8388608);
 
-        double AdcVolts(int source)
+        double AdcVolts(int source, long time)
         {
             switch (source)
             {
@@ -104,7 +110,7 @@ namespace InstrumentBoard
                 case 0x8A: return 5.0 / 2;                  // 5 V rail through a 1:2 divider
                 case 0x8B: return 24.0 / 10;                // 24 V rail through a 1:10 divider
                 case 0x8C: return 0.0;                      // 0 V
-                default: return 1.9 + 0.2 * (gpioOut & 0x03); // detector: the selected wavelength's light level, above the 1.851 V dark level
+                default: return 1.9 + 0.2 * (gpioOut & 0x03) * Math.Pow(10, -path.Absorbance(time) / 1000); // detector: above the 1.9 V dark level, the light the cell lets through
             }
         }
 
@@ -127,7 +133,7 @@ namespace InstrumentBoard
             string reply = "MSP " + t[1] + " " + t[2];
             lock (this)
             {
-                if (cc == GPIO_WRITE) { gpioOut = (byte)ch; return; } // "CMD 7B out fan": out is pump 0x40, valve 0x80, wavelength
+                if (cc == GPIO_WRITE) { gpioOut = (byte)ch; path.Wavelength = ch & 0x03; return; } // "CMD 7B out fan": out is pump 0x40, valve 0x80, wavelength
                 motors.TryGetValue(ch, out Motor m);
                 byte[] data = f.Length > 3 ? f.Skip(3).Take(f[2]).ToArray() : new byte[0];
                 if ((cc & 0xE0) == 0xA0 && data.Length > 0) // CRC framed: length | 0xC0, data as nibbles (low first), CRC as nibbles
@@ -143,6 +149,7 @@ namespace InstrumentBoard
                 }
                 if (m != null && cc != 0x92)
                     m.Recent = (byte)cc;
+                long away = m?.Away ?? 0;
                 switch (cc)
                 {
                     case FETCH_DATA:
@@ -155,21 +162,27 @@ namespace InstrumentBoard
                     case 0x92: reply += " " + (m?.Recent ?? (byte)0).ToString("X2"); break;          // recent command
                     case 0xA1: if (m != null) m.Config = LittleEndian(data, 0, 2); break;             // CONFIG
                     case 0xA2: m.Ref = LittleEndian(data, 0, 4); if (m.Pos == null) m.Pos = m.Ref; break; // INIT: home reference; parked at home
-                    case 0xA3: m.GoHome((long)(uint)LittleEndian(data, 0, 4) * 256, data[12] == 1); break;
-                    case 0xA4:
-                        long toHome = m.Move((long)(uint)LittleEndian(data, 0, 4) * 256, data[12] == 1);
-                        if (ch == 0x0D && toHome > 0) washBin += toHome; // the wash pump dispenses into the wash bin
+                    case 0xA3: case 0xA4:
+                        if (cc == 0xA3) m.GoHome((long)(uint)LittleEndian(data, 0, 4) * 256, data[12] == 1);
+                        else m.Move((long)(uint)LittleEndian(data, 0, 4) * 256, data[12] == 1);
+                        if (ch == 0x0D && m.Away < away)
+                        {
+                            if (cc == 0xA4) washBin += away - m.Away; // the wash pump dispenses into the wash bin
+                            if ((gpioOut & 0x80) == 0) path.Flush(); // a rinse through the cannula (the valve not to the rinse container)
+                        }
+                        if (ch == 0x0C && m.Away != away) // the pipetting syringe draws in (away from home) or pushes out
+                            path.Pump(Ms, m.Away - away, LittleEndian(data, 4, 4), Liquid.At(motors[8].Pos ?? 0, motors[11].Pos ?? 0, motors[9].AtOther, v => Vials[v - 1] == '1'));
                         break;
                     case 0x9A: m.Fetch = WithCrc(BigEndian(m.Encoder)); break;   // READ_ABS_ENCODER
                     case 0x9B: if (m != null) m.Fetch = WithCrc(3, 4); else adcFetch = WithCrc(3, 4); break; // GET_VERSION 3.4
                     case 0x9D: reply += " " + string.Join(" ", WithCrc(BigEndian(m.Encoder).Concat(BigEndian((int)(m.Pos ?? m.Ref))).ToArray()).Select(b => b.ToString("X2"))); break;
                     case 0x8E: acqStart = 0; break;                              // ADC_ABORT
                     case 0x88: case 0x89: case 0x8A: case 0x8B: case 0x8C: case 0x8D: adcSource = cc; break;
-                    case 0x98: adcFetch = WithCrc(new byte[] { 0x80 }.Concat(BigEndian(AdcCode(AdcVolts(adcSource)))).Concat(BigEndian((int)Ms)).ToArray()); break;
+                    case 0x98: adcFetch = WithCrc(new byte[] { 0x80 }.Concat(BigEndian(AdcCode(AdcVolts(adcSource, Ms)))).Concat(BigEndian((int)Ms)).ToArray()); break;
                     case 0xA5: acqStart = Ms; break;                             // ADC_GET_DETECT_SIG: samples every 125 ms
                     case 0xB0:                                                   // ADC_FETCH_SEQUENCE first, count
                         int first = LittleEndian(data, 0, 2), count = LittleEndian(data, 2, 2);
-                        adcFetch = WithCrc(Enumerable.Range(first, count).SelectMany(i => BigEndian(AdcCode(AdcVolts(0))).Concat(BigEndian((int)acqStart + (i + 1) * 125))).ToArray());
+                        adcFetch = WithCrc(Enumerable.Range(first, count).SelectMany(i => BigEndian(AdcCode(AdcVolts(0, acqStart + (i + 1) * 125))).Concat(BigEndian((int)acqStart + (i + 1) * 125))).ToArray());
                         break;
                 }
             }
@@ -193,6 +206,7 @@ namespace InstrumentBoard
                 Set(motors[8].AtHome, 0x2); Set(motors[9].AtOther, 0x4); Set(motors[9].AtHome, 0x8);
                 Set(motors[10].AtHome, 0x20); Set(motors[11].AtHome, 0x40);
                 Set(motors[12].AtHome, 0x8000); Set(motors[13].AtHome, 0x80000); Set(washBin == 0, 0x400000);
+                Set(true, 0x30000); // the wash and waste bottles are in place
                 for (int i = 0; i < 4; i++)
                     Set(Vials[i] == '1', 0x800u << i);
                 line = string.Format("RE: {0:X8} {1} {2} {3:D3}", bits, Vials, Bottles, Temp);

@@ -71,10 +71,24 @@ namespace RemoteTunnelHost
         static void Answer(string document, IPAddress sender)
         {
             Command aCommand = CommandFactory.DeSerialize(document, out int itemId);
+            // A detector series takes its time, 125 ms a reading; the other commands go on meanwhile.
+            if (aCommand is GetMeasurementCommand m && m.theMeasurementSource == MeasurementSource.detector_signal_sensor)
+                new Thread(() => { Thread.Sleep(m.Values.Length * 125); Reply(aCommand, itemId, sender); }) { IsBackground = true }.Start();
+            else
+                Reply(aCommand, itemId, sender);
+        }
+
+        static void Reply(Command aCommand, int itemId, IPAddress sender)
+        {
             lock (workstation)
                 workstation.Run(aCommand);
             Console.WriteLine("{0} #{1} -> errorcode {2}", aCommand.GetType().Name, itemId, aCommand.errorcode);
-            IPAddress instrument = IPAddress.IsLoopback(sender) ? MILEDEXListener.LocalIPAddress() : sender;
+            lock (replyLinks)
+                Send(aCommand, itemId, IPAddress.IsLoopback(sender) ? MILEDEXListener.LocalIPAddress() : sender);
+        }
+
+        static void Send(Command aCommand, int itemId, IPAddress instrument)
+        {
             // A link the instrument has closed (it was started anew) is replaced by a new one.
             if (replyLinks.TryGetValue(instrument.ToString(), out TcpClient link) && link.Client.Poll(0, SelectMode.SelectRead) && link.Available == 0)
             {

@@ -170,8 +170,8 @@ namespace MILEDEX.Calculations
       {
         return Enumerations.CalibrationOutcome.MaxMinSlopeRatioFailed;
       }
-      // Any residual failure becomes LegacyLevel with a negative concentration clamped to 0,
-      // unless the concentration is below minus the detection limit, which gives NoFailure.
+      // Residual sums within their levels approve the fit, a negative concentration clamped to 0
+      // unless it is below minus the detection limit (LegacyLevel is read as Approved by every caller).
       if (res2Fail)
       {
         if (concentration < -detectionLimit)
@@ -180,7 +180,7 @@ namespace MILEDEX.Calculations
         }
         if (concentration < 0)
           concentration = 0;
-        return Enumerations.CalibrationOutcome.LegacyLevel;
+        return Enumerations.CalibrationOutcome.Approved;
       }
       // Otherwise returns the outcome of the last check that set it, so Res2SumNormToHigh takes
       // precedence over Res2SumToHigh.

@@ -790,7 +790,7 @@ namespace MILEDEX.CoreLibrary
             }
             else if (folders[0].ToUpper().Equals(CommonConstants.USB_STORE.ToUpper().Trim('\\')))
             {
-                return Directory.Exists(folders[0]);
+                return Directory.Exists(CommonConstants.USB_STORE);
             }
             else if ((folders.Length > 2) && (folders[0].Length == 0) && (folders[1].Length == 0)) // it is UNC address
             {

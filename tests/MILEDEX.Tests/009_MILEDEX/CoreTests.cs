@@ -49,8 +49,21 @@ namespace MILEDEX.Tests.CoreTests
         public readonly CollectingView View = new CollectingView();
         private readonly string previousDir = Directory.GetCurrentDirectory();
 
+        /// <summary>
+        /// Glucose reagent and calibrator put in as custom bottles (positions 1 and 6, as the cassette form does;
+        /// no cassette code): the core calibrates them itself, a blank and two calibrator injections.
+        /// </summary>
+        public readonly Lazy<CalibrationCompletedRI> GlucoseCalibrated;
+
         public CoreFixture()
         {
+            GlucoseCalibrated = new Lazy<CalibrationCompletedRI>(() =>
+            {
+                View.Controller.UpdateBottlePosition(1, new MILEDEX.ViewLibrary.DataClasses.BottleInfo_ReagentComposite { SolutionIDCode = "GlucoseReagentComposite", analyteCode = "Glucose" });
+                View.Controller.UpdateBottlePosition(6, new MILEDEX.ViewLibrary.DataClasses.BottleInfo_Calibrator { SolutionIDCode = "Calibrator1" });
+                View.Controller.Recalibrate("Glucose");
+                return View.WaitFor<CalibrationCompletedRI>(ri => ri.AnalyteCode == "Glucose", 540);
+            });
             Bash(Path.Combine(RepoRoot(), "stubs", "RemoteTunnelHost", "start-host.sh") + " " + Dir);
             Directory.SetCurrentDirectory(Dir);
             RennodexDBAdmin db = RennodexDBAdmin.GetUniqueInstance();
@@ -201,6 +214,69 @@ namespace MILEDEX.Tests.CoreTests
             string written = File.ReadAllText(Directory.GetFiles(core.Dir, "*" + id + ".xml", SearchOption.AllDirectories).Single(f => f != file));
             Assert.Contains("<PatientID>P3</PatientID>", written);
             Assert.Contains("<AnalyteCode>Pyruvate</AnalyteCode>", written);
+        }
+
+        /// <summary>The USB stick's folder is USB_STORE itself ("D:\", a folder of that name here).</summary>
+        [Fact]
+        public void AnAdmissionIsExportedToTheUsbStick()
+        {
+            MILEDEX.Data.PatientAdmission admission = Admit("P5");
+            Directory.CreateDirectory(MILEDEX.Common.CommonConstants.USB_STORE);
+            Controller.SavePatientAdmissionsToFiles(new[] { admission }, MILEDEX.Common.CommonConstants.USB_STORE, false);
+            Assert.Contains(Directory.GetFiles(MILEDEX.Common.CommonConstants.USB_STORE, "*.xml", SearchOption.AllDirectories), f => File.ReadAllText(f).Contains("<PatientID>P5</PatientID>"));
+        }
+
+        [Fact]
+        public void ABlankAndACalibrationComputeCoefficients()
+        {
+            Assert.NotNull(core.GlucoseCalibrated.Value);
+            Controller.GetCalibrationFactors("Glucose", out double[] factors, out _, out _, out _, out bool[] success, out _, out _, out _);
+            Assert.True(success.Last());
+            Assert.True(factors.Last() > 0);
+            List<object[]> injections = Rows("CalibrationInjection");
+            // ID, Calibration, Blank, InjectionTime, WaterValue, Offset, Approved, A, B, C, D, Res2Sum
+            Assert.Contains(injections, row => Convert.ToBoolean(row[2]) && Convert.ToDouble(row[7]) != 0);
+            Assert.Equal(2, injections.Count(row => !Convert.ToBoolean(row[2]) && Convert.ToBoolean(row[6]) && Convert.ToDouble(row[8]) > 0));
+        }
+
+        [Fact]
+        public void ASampleInAVialGivesAStoredResult()
+        {
+            Assert.NotNull(core.GlucoseCalibrated.Value);
+            Controller.SetVialDetection(false);
+            MILEDEX.Data.PatientAdmission admission = Controller.BeginNewAdmission(new[] { 1 });
+            Controller.UpdateAdmission(admission, new MILEDEX.Data.Patient { PatientID = "P4", FirstName = "Cy", LastName = "Dahl" }, "");
+            Controller.SetCatheterLocation(1, "I");
+            Controller.OpenVialRack();
+            Assert.NotNull(core.View.WaitFor<RackHolderRI>(ri => ri.Ejected && ri.Code == 2, 60));
+            Controller.SetVialPresence(1, true);
+            Controller.CloseVialRack();
+            MeasurementPointAddedRI result = core.View.WaitFor<MeasurementPointAddedRI>(ri => ri.AnalyteCode == "Glucose", 180);
+            Assert.NotNull(result);
+            Assert.InRange(result.MeasuredConcentration, 2.0, 3.5); // the vials hold half the calibrator's 5.55 mM
+            Assert.Contains(Rows("MDMeasurement"), row => Math.Abs(Convert.ToDouble(row[5]) - result.MeasuredConcentration) < 1e-6); // ..., Concentration
+        }
+
+        private static List<object[]> Rows(string table)
+        {
+            RennodexDBAdmin db = RennodexDBAdmin.GetUniqueInstance();
+            List<object[]> rows = new List<object[]>();
+            db.OpenConnection();
+            try
+            {
+                using (System.Data.IDataReader reader = db.GetTable(table))
+                    while (reader.Read())
+                    {
+                        object[] row = new object[reader.FieldCount];
+                        reader.GetValues(row);
+                        rows.Add(row);
+                    }
+            }
+            finally
+            {
+                db.CloseConnection();
+            }
+            return rows;
         }
 
         private static string Recording(string unit, string analyte, string concentration)
