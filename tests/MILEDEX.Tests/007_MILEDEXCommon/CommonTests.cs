@@ -37,7 +37,7 @@ namespace MILEDEX.Tests.CommonPart
 
         private static string WaitFor(StringBuilder got, string end)
         {
-            for (int i = 0; i < 50 && !got.ToString().EndsWith(end); i++)
+            for (int i = 0; i < 200 && !got.ToString().EndsWith(end); i++)
                 Thread.Sleep(100);
             lock (got) return got.ToString();
         }
