@@ -18,7 +18,9 @@ trap 'kill $(cat "$dir/board.pids") $(cat "$dir/host.pid" 2>/dev/null) 2>/dev/nu
 if [ "$(sqlite3 -readonly "$dir/C:\\PELNOVIK\\MCU\\RennodexDB.sdf" 'SELECT SimulatorAdapter FROM Machine' 2>/dev/null)" = 1 ]; then
     "$repo/stubs/RemoteTunnelHost/start-host.sh" "$dir"
 fi
-mkdir -p "$dir/C:\\PELNOVIK"   # the device's folder that Path.Combine(@"C:\PELNOVIK", file) names (RennodexParameters.xml, ...)
+# the device's folders that Path.Combine(@"C:\PELNOVIK", file) and Path.Combine(@"C:\PELNOVIK\MCU\", file) name
+# (RennodexParameters.xml, ...; the activity and temperature logs)
+mkdir -p "$dir/C:\\PELNOVIK" "$dir/C:\\PELNOVIK\\MCU\\"
 cd "$dir"
 run="env LD_PRELOAD=$repo/stubs/InstrumentBoard/bin/libptyioctl.so mono $exe"
 if [ -n "$DISPLAY" ]; then $run "$@"; else xvfb-run -a -s "-screen 0 800x600x24" $run "$@"; fi

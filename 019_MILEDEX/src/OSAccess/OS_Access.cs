@@ -25,6 +25,7 @@ namespace MILEDEX.OSAccess
         [DllImport("user32.dll")] private static extern bool ShowWindow(IntPtr hWnd, int nCmdShow);
         [DllImport("user32.dll", EntryPoint = "SendMessage")] private static extern int SendMessageW32(IntPtr hWnd, int msg, int wParam, int lParam);
         [DllImport("kernel32.dll")] private static extern bool SetLocalTime(ref SYSTEMTIME time);
+        [DllImport("libc", SetLastError = true)] private static extern int clock_settime(int clockId, long[] timespec);
         [DllImport("coredll.dll")] private static extern bool NTLMSetUserInfo(string user, string password);
 
         [StructLayout(LayoutKind.Sequential)]
@@ -188,9 +189,16 @@ namespace MILEDEX.OSAccess
 
         public static void SetAsTopmost(Form form) { form.TopMost = true; }
 
-        /// <summary>Sets the system clock; throws where the system has no such call.</summary>
+        /// <summary>Sets the system clock (on Unix through the C library); throws where the system refuses it.</summary>
         public static void MySetLocalTime(DateTime t)
         {
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
+            {   // CLOCK_REALTIME (0) takes seconds and nanoseconds since 1970-01-01 UTC
+                long ticks = t.ToUniversalTime().Ticks - new DateTime(1970, 1, 1).Ticks;
+                if (clock_settime(0, new[] { ticks / TimeSpan.TicksPerSecond, ticks % TimeSpan.TicksPerSecond * 100 }) != 0)
+                    throw new UnauthorizedAccessException("clock_settime failed, errno " + Marshal.GetLastWin32Error());
+                return;
+            }
             SYSTEMTIME st = new SYSTEMTIME
             {
                 Year = (ushort)t.Year, Month = (ushort)t.Month, DayOfWeek = (ushort)t.DayOfWeek, Day = (ushort)t.Day,

@@ -144,5 +144,11 @@ namespace MILEDEX.SeriesBase
         {
             return Time.GetHashCode();
         }
+
+        /// <summary>As the events list shows it (FormEvents).</summary>
+        public override string ToString()
+        {
+            return string.Format("{0} - {1}", Time, EventText);
+        }
     }
 }

@@ -84,6 +84,9 @@ namespace MILEDEX.Tests.UserGUI
         public void Dispose()
         {
             MILEDEX.CoreLibrary.CoreLoader.GetUniqueInstance().AbortCoreThread();
+            // As the loader ends: the running work packages finish while the board still answers
+            // (one left running on a closed line keeps the test process from ending).
+            MILEDEX.CoreLibrary.CoreLoader.CoreThread.Join(120000);
             ThreadRS232.Close();
             RennodexSerialClass.SerialPort.Close();
             Environment.CurrentDirectory = oldDir;

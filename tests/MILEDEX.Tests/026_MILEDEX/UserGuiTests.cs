@@ -161,13 +161,17 @@ namespace MILEDEX.Tests.UserGUI
         }
 
         [Fact]
-        public void ADateAndTimeTheSystemCannotTakeChangesNothing()
+        public void TheDateAndTimeAreSet()
         {
-            // Mono has no kernel32 SetLocalTime: the clock stays and the core is not told.
-            DateTime before = DateTime.Now;
-            f.Answers.Enqueue(DialogResult.OK);
-            f.Ui(() => Call(f.Gui.formDateTime, "SetDateTime", before.AddHours(3)));
-            Assert.True(Math.Abs((DateTime.Now - before).TotalMinutes) < 5);
+            // The clock is set to the time it already shows (this machine's clock is everyone's);
+            // the screen closes only when the system took the time, else it shows the error.
+            bool open = f.Ui(() =>
+            {
+                f.Gui.DoShow(DialogForm.DialogFormDateTime);
+                Call(f.Gui.formDateTime, "SetDateTime", DateTime.Now);
+                return f.Gui.formDateTime.Visible;
+            });
+            Assert.False(open);
         }
     }
 }

@@ -50,11 +50,8 @@ namespace MILEDEX.WinCEControls
 			}
 		}
 
-		public int OriginalWidth
-		{
-			get { return Width; }
-			set { Width = value; }
-		}
+		/// <summary>The width the screen was laid out for; the list keeps its own.</summary>
+		public int OriginalWidth { get; set; }
 
 		protected override void OnClick(EventArgs e)
 		{

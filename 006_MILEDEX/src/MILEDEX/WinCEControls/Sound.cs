@@ -65,7 +65,9 @@ namespace MILEDEX.WinCEControls
 				SoundPlayer soundPlayer = new SoundPlayer(Path.Combine(@"C:\MDIA\MCU",
 					strFileName));
 				// SoundPlayer.Play plays asynchronously, so the key handler does not wait for the
-				// sound.
+				// sound. The file is loaded first, so a missing file throws here (Mono loads it on its own
+				// thread in Play, where nothing catches it).
+				soundPlayer.Load();
 				soundPlayer.Play();
 			}
 			catch (Exception e)

@@ -39,6 +39,11 @@ namespace MILEDEX.UserGUI
               AllGraphs,
     }
 
+    internal enum enumUsageFilter
+    {
+              ufDemo,
+    }
+
     internal enum enumPrintSource
     {
               /// <summary>

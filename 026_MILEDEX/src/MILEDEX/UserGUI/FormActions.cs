@@ -1546,7 +1546,7 @@ namespace MILEDEX.UserGUI
 
         public string DBSize()
         {
-            FileInfo dbfi = new FileInfo(Path.Combine("C:\\PELNOVIK\\MCU\\", "RennodexDB.sdf"));
+            FileInfo dbfi = new FileInfo("C:\\PELNOVIK\\MCU\\" + "RennodexDB.sdf"); // the database's file name as the core writes it (Path.Combine adds a '/' under Mono)
 
             // 1048576 bytes is one MB. Example: 5242880 bytes prints "DB: 5.00 MB".
             // FileInfo.Length throws if the file does not exist.

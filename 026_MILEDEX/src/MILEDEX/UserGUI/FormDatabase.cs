@@ -985,7 +985,7 @@ namespace MILEDEX.UserGUI
     private void coloredButtonStore_Click(object sender, System.EventArgs e)
     {
       // The Res030 usage filter stores directly without any CLIA decision.
-      if (formInitial.theIViewController.GetUsageFilter() == ((MILEDEX.ViewLibrary.Enumerations.UsageFilter)0 /* Res030: not a UsageFilter of 027 */))
+      if (formInitial.theIViewController.GetUsageFilter() == (MILEDEX.ViewLibrary.Enumerations.UsageFilter.Res030))
       {
         this.DoStorePatientDataToExternalMedia();
         return;

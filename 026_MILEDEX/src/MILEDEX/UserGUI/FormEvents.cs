@@ -703,7 +703,7 @@ namespace MILEDEX.UserGUI
 		public void btnOK_Click(object sender, System.EventArgs e)
 		{
 			// In algorithm usage the change is saved at once, with no authorization.
-			if (formInitial.theIViewController.GetUsageFilter() == (MILEDEX.ViewLibrary.Enumerations.UsageFilter)0 /* algorithm: not a UsageFilter of 027 */) {
+			if (formInitial.theIViewController.GetUsageFilter() == MILEDEX.ViewLibrary.Enumerations.UsageFilter.algorithm) {
 				DoOkClick();
 				return;
 			}
@@ -732,7 +732,7 @@ namespace MILEDEX.UserGUI
 		{
 			if (lbEvents.SelectedIndex < 0) return;
 			if (FormYesNo.ShowDialog(formInitial.LocRM.GetString("strReallyWantToDeleteEvent"), lblHeader.Text, MessageBoxButtons.YesNo) == DialogResult.Yes) {  
-				if (formInitial.theIViewController.GetUsageFilter() == (MILEDEX.ViewLibrary.Enumerations.UsageFilter)0 /* algorithm: not a UsageFilter of 027 */) {
+				if (formInitial.theIViewController.GetUsageFilter() == MILEDEX.ViewLibrary.Enumerations.UsageFilter.algorithm) {
 					DoDelete();
 					return;
 				}

@@ -2031,7 +2031,7 @@ namespace MILEDEX.UserGUI
 									}
 									break;
 								case 6:
-									if (formInitial.theIViewController.GetUsageFilter() != (MILEDEX.ViewLibrary.Enumerations.UsageFilter)0 /* ProfCliaAsNF: not a UsageFilter of 027 */)
+									if (formInitial.theIViewController.GetUsageFilter() != UsageFilter.ProfCliaAsNF)
 										continue;
 									series[sr] = formInitial.theIViewController.GetSeries(pi, catheters[cat], Analytes.Name[5]);
 									analyteLine += formInitial.LocRM.GetString("strURE");
@@ -2112,11 +2112,11 @@ namespace MILEDEX.UserGUI
 												analyteLine = (((XYPoint)series[sr].theXYPoints[counter[sr]]).Time.ToString()) + delimiter;
 												pointsLeft = true;
 												for (int fillerCounter = 0; fillerCounter < sr; fillerCounter++)
-													if (fillerCounter == 6 || formInitial.theIViewController.GetUsageFilter() != (MILEDEX.ViewLibrary.Enumerations.UsageFilter)0 /* ProfClia: not a UsageFilter of 027 */ || fillerCounter != 5)
+													if (fillerCounter == 6 || formInitial.theIViewController.GetUsageFilter() != UsageFilter.ProfClia || fillerCounter != 5)
 														analyteLine += delimiter;
 											}
 											printThisCatheter = true;
-											valueAsString = ((XYPointMD)series[sr].theXYPoints[counter[sr]]).FormattedValue(decimals[sr]).ToString();
+											valueAsString = ((XYPointMD)series[sr].theXYPoints[counter[sr]]).FormattedValue(decimals[sr], true).ToString();
 											analyteLine += valueAsString + delimiter;
 										}
 										// Marked points are consumed even when out of range, so
@@ -2127,7 +2127,7 @@ namespace MILEDEX.UserGUI
 									{
 										// A series without a point in this row adds an empty cell,
 										// except column 6 when urea is not shown.
-										if (!(sr == 6) || formInitial.theIViewController.GetUsageFilter() == (MILEDEX.ViewLibrary.Enumerations.UsageFilter)0 /* ProfCliaAsNF: not a UsageFilter of 027 */)
+										if (!(sr == 6) || formInitial.theIViewController.GetUsageFilter() == UsageFilter.ProfCliaAsNF)
 											analyteLine += delimiter;
 									}
 								}
@@ -2261,7 +2261,7 @@ namespace MILEDEX.UserGUI
 									}
 									break;
 								case 6:
-									if (formInitial.theIViewController.GetUsageFilter() != (MILEDEX.ViewLibrary.Enumerations.UsageFilter)0 /* ProfCliaAsNF: not a UsageFilter of 027 */)
+									if (formInitial.theIViewController.GetUsageFilter() != UsageFilter.ProfCliaAsNF)
 										continue;
 									series[sr] = formInitial.theIViewController.GetSeries(pi, catheters[cat], Analytes.Name[5]);
 									analyteLine += formInitial.LocRM.GetString("strURE");
@@ -2339,14 +2339,14 @@ namespace MILEDEX.UserGUI
 												pointsLeft = true;
 											}
 											printThisCatheter = true;
-											valueAsString = ((XYPointMD)series[sr].theXYPoints[counter[sr]]).FormattedValue(decimals[sr]).ToString();
+											valueAsString = ((XYPointMD)series[sr].theXYPoints[counter[sr]]).FormattedValue(decimals[sr], true).ToString();
 											analyteLine = analyteLine + valueAsString + "\t";
 										}
 										counter[sr]++;
 									}
 									else
 									{
-										if (!(sr == 6) || formInitial.theIViewController.GetUsageFilter() == (MILEDEX.ViewLibrary.Enumerations.UsageFilter)0 /* ProfCliaAsNF: not a UsageFilter of 027 */)
+										if (!(sr == 6) || formInitial.theIViewController.GetUsageFilter() == UsageFilter.ProfCliaAsNF)
 											analyteLine += this.emptysub;
 									}
 								}
@@ -2393,7 +2393,7 @@ namespace MILEDEX.UserGUI
 		/// </summary>
 		public void ForscusAnalyzeClick(object sender, EventArgs e)
 		{
-			if (formInitial.theIViewController.GetUsageFilter() == (MILEDEX.ViewLibrary.Enumerations.UsageFilter)0 /* ProfCliaAsNF: not a UsageFilter of 027 */)
+			if (formInitial.theIViewController.GetUsageFilter() == UsageFilter.ProfCliaAsNF)
 			{
 				this.DoAnalyse();
 			}

@@ -2098,7 +2098,7 @@ namespace MILEDEX.UserGUI
             USBStoreSearch();
             PATIENT_DATA_DEVICE_USB = CommonConstants.USB_STORE;
             PATIENT_DATA_DEVICE_SDMEM = @"C:\PELNOVIK\SDMEMORY\";
-            DefaultReagentPositions.GetUniqueInstance(!(theIViewController.GetUsageFilter().Equals((MILEDEX.ViewLibrary.Enumerations.UsageFilter)0 /* University: not a UsageFilter of 027 */)));
+            DefaultReagentPositions.GetUniqueInstance(!(theIViewController.GetUsageFilter().Equals(UsageFilter.University)));
 
             formStatus.SetUsage(RennodexParameters.CLIAEnabled);
             

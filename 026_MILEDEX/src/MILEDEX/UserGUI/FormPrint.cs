@@ -305,7 +305,7 @@ namespace MILEDEX.UserGUI
             if ( !FormInitial.doPrint)
                 return;
 			bool needsClia = false;
-			if((int)formInitial.theIViewController.GetUsageFilter() == 0 /* ufDemo: not a UsageFilter of 027 */ || thePrintSource == enumPrintSource.psRennodexParameters || thePrintSource == enumPrintSource.psControlSamples || thePrintSource == enumPrintSource.psStatusMessages || thePrintSource == enumPrintSource.psServiceLog)
+			if((int)formInitial.theIViewController.GetUsageFilter() == (int)enumUsageFilter.ufDemo || thePrintSource == enumPrintSource.psRennodexParameters || thePrintSource == enumPrintSource.psControlSamples || thePrintSource == enumPrintSource.psStatusMessages || thePrintSource == enumPrintSource.psServiceLog)
 				needsClia = true;
 			else
 			{
