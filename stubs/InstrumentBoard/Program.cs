@@ -2,9 +2,12 @@
 // serial line to the MSP430 stepper and ADC boards), as 015_TalnoVex (ThreadRS232, SpiApi) talks to it.
 // It opens one end of a pseudo-terminal pair (socat) and answers from its own state: the "t" probe with
 // "Ready", each "CMD cc ch ..." line with "MSP cc ch [bytes]@time", GPIO writes ("CMD 7B out fan"), and
-// sends an "RE:" input line every 100 ms (binary inputs, vials, bottles, temperature). The detector reads the
-// measuring cell of the liquid path (LiquidPath.cs) that the pipetting syringe (channel 0C) fills.
-// Standard input takes operator actions: "vials 0100000000000000", "bottles 11000000", "temp 251".
+// sends an "RE:" input line every 100 ms and after each GPIO write (binary inputs, vials, bottles, temperature).
+// The detector reads the measuring cell of the liquid path (LiquidPath.cs) that the pipetting syringe (channel 0C) fills.
+// Standard input takes operator actions: "vials 0100000000000000", "bottles 11000000", "temp 251", and
+// "sensors 00030000": the operator-set input bits (8 hex digits, masked to 0x370000): 0x10000 waste bottle present,
+// 0x20000 rinse bottle present, 0x40000 rinse/waste handle up, 0x100000 rinse bottle empty, 0x200000 waste bottle
+// full (default 00030000: both bottles in place, handle down).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -64,6 +67,7 @@ namespace InstrumentBoard
         long washBin; // liquid in the wash bin, in microsteps of the wash pump
         internal string Vials = "0000000000000000", Bottles = "11111111";
         internal int Temp = 250; // tenths of a degree
+        internal uint Sensors = 0x30000;
         readonly LiquidPath path = new LiquidPath();
 
         internal Board(TextWriter port)
@@ -133,7 +137,8 @@ namespace InstrumentBoard
             string reply = "MSP " + t[1] + " " + t[2];
             lock (this)
             {
-                if (cc == GPIO_WRITE) { gpioOut = (byte)ch; path.Wavelength = ch & 0x03; return; } // "CMD 7B out fan": out is pump 0x40, valve 0x80, wavelength
+                // "CMD 7B out fan": out is pump 0x40, valve 0x80, wavelength; the board answers with its inputs (a pump switched on runs at once)
+                if (cc == GPIO_WRITE) { gpioOut = (byte)ch; path.Wavelength = ch & 0x03; SendInputs(); return; }
                 motors.TryGetValue(ch, out Motor m);
                 byte[] data = f.Length > 3 ? f.Skip(3).Take(f[2]).ToArray() : new byte[0];
                 if ((cc & 0xE0) == 0xA0 && data.Length > 0) // CRC framed: length | 0xC0, data as nibbles (low first), CRC as nibbles
@@ -206,7 +211,7 @@ namespace InstrumentBoard
                 Set(motors[8].AtHome, 0x2); Set(motors[9].AtOther, 0x4); Set(motors[9].AtHome, 0x8);
                 Set(motors[10].AtHome, 0x20); Set(motors[11].AtHome, 0x40);
                 Set(motors[12].AtHome, 0x8000); Set(motors[13].AtHome, 0x80000); Set(washBin == 0, 0x400000);
-                Set(true, 0x30000); // the wash and waste bottles are in place
+                Set(true, Sensors & 0x370000); // the operator's bottles and handle
                 for (int i = 0; i < 4; i++)
                     Set(Vials[i] == '1', 0x800u << i);
                 line = string.Format("RE: {0:X8} {1} {2} {3:D3}", bits, Vials, Bottles, Temp);
@@ -239,6 +244,7 @@ namespace InstrumentBoard
                         if (a[0] == "vials" && a.Length == 2 && a[1].Length == 16) board.Vials = a[1];
                         else if (a[0] == "bottles" && a.Length == 2 && a[1].Length == 8) board.Bottles = a[1];
                         else if (a[0] == "temp" && a.Length == 2) board.Temp = int.Parse(a[1]);
+                        else if (a[0] == "sensors" && a.Length == 2 && a[1].Length == 8) board.Sensors = Convert.ToUInt32(a[1], 16);
                     }
                 }
             }) { IsBackground = true }.Start();

@@ -67,7 +67,9 @@ namespace MILEDEX.Tests.RennodexTestTests
             Assert.Equal(ReturnCode.NO_ERROR, Form1.Semko.DispenseWash(25600));
             Thread.Sleep(300); // the board reports its inputs every 100 ms
             Assert.False(WashBinEmpty());
-            Assert.Equal(ReturnCode.NO_ERROR, Form1.Semko.RunWastePump());
+            ReturnCode result = ReturnCode.NO_ERROR; // an error (83: not empty within 500 ms) shows a message box
+            Assert.Equal(0, ClosingMessageBoxes(() => result = Form1.Semko.RunWastePump()));
+            Assert.Equal(ReturnCode.NO_ERROR, result);
             Thread.Sleep(300);
             Assert.True(WashBinEmpty());
         }
