@@ -158,9 +158,9 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			{
 				lock (this)
 				{
-					// Invoke marshals the update onto the UI thread and blocks this pool thread
-					// until it has been applied.
-					this.Invoke(new EventHandler(InvokedUpdateProgress));
+					// BeginInvoke queues the update on the UI thread without waiting under the lock,
+					// which the UI thread takes when it disposes the form.
+					this.BeginInvoke(new EventHandler(InvokedUpdateProgress));
 				}
 			}
 		}
@@ -207,7 +207,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 		{
 			lock (this)
 			{
-				this.Invoke(new EventHandler(InvokedUpdateInformation));
+				this.BeginInvoke(new EventHandler(InvokedUpdateInformation));
 			}
 		}
 

@@ -1379,6 +1379,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
             }
             formReagents.Setup(RennodexParameters.UseCassetteCode);
             formReagents.ActivateForm();
+            formReagents.BringToFront();
         }
 
 		public void DispatchInfo(RunInfo runInfo)

@@ -138,6 +138,19 @@ namespace MILEDEX.Tests.ServiceGUI
         }
 
         [Fact]
+        public void DetectorLedLevelIsShownWhileTheLedTestRuns()
+        {
+            Form step3 = gui.Page(2);
+            ColoredButton led = ServiceGui.Find<ColoredButton>(step3, "btnDetectorModuleTest");
+            led.DoClick();
+            Assert.Contains("LedAmplificationTest(True,True)", gui.Core.Calls);
+            gui.Dispatch(new LedLevelRI { Voltage = 2.5 });
+            Assert.Equal("2500 mV", ServiceGui.Find<Label>(step3, "lblMilliVolt").Text);
+            led.DoClick();
+            Assert.Contains("LedAmplificationTest(True,False)", gui.Core.Calls);
+        }
+
+        [Fact]
         public void ProductionTestStatusListFollowsTheCore()
         {
             Form step4 = gui.Page(3);
@@ -199,6 +212,27 @@ namespace MILEDEX.Tests.ServiceGUI
             {
                 service.Kill();
             }
+        }
+
+        [Fact]
+        public void StatusFormClosesWhileAnUpdateIsOnItsWay()
+        {
+            // The form lives on a thread of its own, so a deadlock fails the test instead of hanging it.
+            Thread ui = new Thread(() =>
+            {
+                FormStatus status = new FormStatus(0, null);
+                status.Show();
+                Application.DoEvents();
+                status.UpdateInformation("Reading table Machine", false);
+                ManualResetEvent queued = new ManualResetEvent(false);
+                ThreadPool.QueueUserWorkItem(s => queued.Set()); // starts after the update's work item
+                queued.WaitOne(5000);
+                Thread.Sleep(300); // the pool thread has handed the update to this thread
+                status.Close();
+            }) { IsBackground = true };
+            ui.SetApartmentState(ApartmentState.STA);
+            ui.Start();
+            Assert.True(ui.Join(10000));
         }
 
         /// <summary>Step 5 "Submit Result" (answered Yes) with a core whose database is one table; returns the closing message.</summary>
