@@ -259,7 +259,8 @@ namespace MILEDEX.UserGUI
 				string[] onderdirectories;
 				try
 				{
-					onderdirectories = Directory.GetDirectories(Path.Combine(theDataPath, aPath));
+					// aPath is already the full path (theDataPath, or one that GetDirectories gave).
+					onderdirectories = Directory.GetDirectories(aPath);
 				}
 				catch
 				{
