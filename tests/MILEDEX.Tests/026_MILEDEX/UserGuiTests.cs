@@ -48,7 +48,7 @@ namespace MILEDEX.Tests.UserGUI
         [Fact]
         public void AnEmptyPatientIdIsRefused()
         {
-            Assert.NotEqual(FormPatient.ChangeDialogStatus.AtLeastOnePatientRegistered, Register("", "No", "Id"));
+            Register("", "No", "Id"); // the status also counts the other tests' patients
             Assert.False(Admitted(""));
         }
 
@@ -114,6 +114,49 @@ namespace MILEDEX.Tests.UserGUI
             });
             string csv = Directory.GetFiles(Path.Combine(f.Dir, "D:\\", "AlleLia"), "*P-1004.csv", SearchOption.AllDirectories).Single();
             Assert.Contains("Patient ID: P-1004,Patient: Di Holm", File.ReadAllText(csv));
+        }
+
+        [Fact]
+        public void AnImportedResultIsAPointOnTheTrendGraph()
+        {
+            // An admission on the USB memory, named by its UniqueID as the GUI's store writes it.
+            string folder = Path.Combine(f.Dir, "D:\\", "Data", "P-1006\\"), id = Guid.NewGuid().ToString();
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, id + ".xml"), "<?xml version=\"1.0\" encoding=\"utf-8\"?><Rennodex version=\"1.0\" xmlns=\"" +
+                "http://www.schemas-current.example/XMLSchema/2012/PatientData.xsd\"><Admission final=\"Yes\"><UniqueID>" + id + "</UniqueID><Machine>M1</Machine>" +
+                "<AdmissionDate>2026-03-01T08:00:00</AdmissionDate><AdmissionEndDate>2026-03-01T12:00:00</AdmissionEndDate><AdmissionNote /><Patient><PatientID>P-1006</PatientID>" +
+                "<FirstName>Fa</FirstName><LastName>Lind</LastName></Patient><Recording Unit=\"mM\"><CatheterLocation>I</CatheterLocation><AnalyteCode>Lactate</AnalyteCode>" +
+                "<Start>2026-03-01T08:00:00</Start><Measurement><TimeStamp>2026-03-01T09:00:00</TimeStamp><Concentration>2.5</Concentration><AttemptNo>1</AttemptNo>" +
+                "<Status>OK</Status></Measurement></Recording></Admission></Rennodex>");
+            RennodexParameters.AutomaticallyReconnectToNetwork = false;
+            f.Gui.CLIAIsActive = CLIAIsActive.No;
+            Register("P-1007", "Ge", "Nord"); // the actions screen, and from it the database, opens with a patient registered
+            f.Ui(() =>
+            {
+                f.Gui.formStatus.GotoDialog(DialogForm.DialogFormPatient, DialogForm.DialogFormActions);
+                f.Gui.formActions.DoOpenDatabase();
+            });
+            ListBox usb = f.Ui(() => Field<ListBox>(f.Gui.formDatabase, "listBoxSoundSDPatients")), local = f.Ui(() => Field<ListBox>(f.Gui.formDatabase, "listBoxPatients"));
+            Func<ListBox, int> find = l => f.Ui(() => l.Items.Cast<object>().ToList().FindIndex(p => p.ToString().Contains("P-1006")));
+            Assert.True(SpinWait.SpinUntil(() => find(usb) >= 0, 60000));
+            f.Ui(() =>
+            {
+                usb.SelectedIndex = find(usb);
+                Field<ColoredButton>(f.Gui.formDatabase, "coloredButtonLoadPatient").DoClick();
+            });
+            Assert.True(SpinWait.SpinUntil(() => find(local) >= 0, 20000));
+            f.Answers.Enqueue(DialogResult.Yes); // "Show the patient ... on position ...?"
+            var graph = f.Ui(() =>
+            {
+                local.SelectedIndex = find(local);
+                Field<ColoredButton>(f.Gui.formDatabase, "coloredButtonShow").DoClick();
+                Assert.Contains("P-1006", f.Gui.formGraphs.cboxGraphPatients.SelectedItem.ToString());
+                // The user picks Lactate at catheter I on the first graph.
+                Field<ComboBox>(f.Gui.formGraphs, "comboBoxAnalyteGraph1").SelectedItem = "Lactate";
+                Field<ComboBox>(f.Gui.formGraphs, "comboBoxCatheterGraph1").SelectedItem = "I";
+                return Field<CEGraphics>(f.Gui.formGraphs, "ceGraphics1").theXYSeries.theSeries;
+            });
+            Assert.Contains(graph.theXYPoints.Cast<MILEDEX.SeriesBase.XYPoint>(), p => p.Concentration == 2.5);
         }
 
         [Fact]

@@ -962,6 +962,8 @@ namespace MILEDEX.UserGUI
                 detailedPatient.Note);
 
               formInitial.formPatient.SetCatheterLocations();
+              // The graph's patient list is refilled first: in the old list this position is still empty.
+              formInitial.formGraphs.SetPatientCombo(formInitial.formPatient.theRegisteredPatients, false);
               formInitial.formGraphs.LastSelectedIndex = -1;
               // prevent rescaling during activation + determination of cboxGraphPatients indices
               formInitial.formGraphs.cboxGraphPatients.SelectedIndex = this.comboBoxPatientContainersLocal.SelectedIndex;  // immediate patient load!!
