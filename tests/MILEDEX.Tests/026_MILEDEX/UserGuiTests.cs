@@ -117,6 +117,47 @@ namespace MILEDEX.Tests.UserGUI
         }
 
         [Fact]
+        public void AVialSampleIsAnalysedAndShownOnTheGraph()
+        {
+            // Behind the cassette code check: the glucose reagent and the calibrator placed through the controller,
+            // as the cassette screen's accepted code places them (no code is made); the core calibrates in real time.
+            var c = f.Gui.theIViewController;
+            c.UpdateBottlePosition(1, new MILEDEX.ViewLibrary.DataClasses.BottleInfo_ReagentComposite { SolutionIDCode = "GlucoseReagentComposite", analyteCode = "Glucose" });
+            c.UpdateBottlePosition(6, new MILEDEX.ViewLibrary.DataClasses.BottleInfo_Calibrator { SolutionIDCode = "Calibrator1" });
+            c.Recalibrate("Glucose");
+            Assert.True(SpinWait.SpinUntil(() => c.GetCalibrationStatus(out _).Cast<MILEDEX.ViewLibrary.CalibrationStatus>()
+                .Any(s => s.AnalyteCode == "Glucose" && s.Status == MILEDEX.ViewLibrary.CalibrationStatus.CalibrationState.valid), 720000));
+            f.Gui.CLIAIsActive = CLIAIsActive.No;
+            f.Ui(() =>
+            {
+                // A patient with catheter I on vial 1, then Analyze on the graphs screen, which opens the vial rack.
+                f.Gui.DoShow(DialogForm.DialogFormPatient);
+                f.Gui.formPatient.coloredButtonNewPatient.DoClick();
+                f.Gui.formPatient.textBoxIDNumber.Text = "P-1009";
+                f.Gui.formPatient.textBoxFirstName.Text = "Ha";
+                f.Gui.formPatient.textBoxLastName.Text = "Berg";
+                var catheter = Field<ComboBox>(f.Gui.formPatient, "comboBoxCatheter1Position");
+                catheter.SelectedItem = "-"; // the row may still show the previous patient's catheter
+                catheter.SelectedItem = "I";
+                f.Gui.formStatus.GotoDialog(DialogForm.DialogFormPatient, DialogForm.DialogFormGraphs);
+                Field<ColoredButton>(f.Gui.formGraphs, "coloredButtonAnalyze").DoClick();
+            });
+            Assert.True(SpinWait.SpinUntil(() => f.Ui(() => f.Gui.formGraphs.formForscusVials.VialRackIsOut), 60000));
+            File.WriteAllText(Path.Combine(f.Dir, "board.in"), "vials 1000000000000000\n"); // the operator puts the sample in place 1
+            Assert.True(SpinWait.SpinUntil(() => f.Ui(() => f.Gui.formStatus.GetVialStatus(1)) == VialStatusEnum.Vial, 30000));
+            f.Ui(() => f.Gui.formGraphs.formForscusVials.coloredButtonClose.DoClick());
+            MILEDEX.SeriesBase.Series graph = null;
+            Assert.True(SpinWait.SpinUntil(() => f.Ui(() =>
+            {
+                Field<ComboBox>(f.Gui.formGraphs, "comboBoxAnalyteGraph1").SelectedItem = "Glucose";
+                Field<ComboBox>(f.Gui.formGraphs, "comboBoxCatheterGraph1").SelectedItem = "I";
+                graph = Field<CEGraphics>(f.Gui.formGraphs, "ceGraphics1").theXYSeries.theSeries;
+                return graph != null && graph.theXYPoints.Count > 0;
+            }), 300000));
+            Assert.InRange(((MILEDEX.SeriesBase.XYPoint)graph.theXYPoints[0]).Concentration, 2.0, 3.5); // the vials hold half the calibrator's 5.55 mM
+        }
+
+        [Fact]
         public void AnImportedResultIsAPointOnTheTrendGraph()
         {
             // An admission on the USB memory, named by its UniqueID as the GUI's store writes it.

@@ -236,7 +236,7 @@ namespace MILEDEX.UserGUI
                 for (int v = 0; v < FormPatient.NR_OF_VIALS; v++)
                 {
                     catheterName = LastSettings.Position[p].Catheter[v];
-                    if (catheterName != "-")
+                    if (catheterName != "-" && catheterName != "")
                     {
                         formInitial.formStatus.SetVialCatheterLocation(v + 1, catheterName);
                         if (catheterName == FormInitial.ControlSampleString)
