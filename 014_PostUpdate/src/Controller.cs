@@ -14,7 +14,7 @@ namespace PostUpdate {
     #endregion
 
     #region File Constants
-    public const string LOGFILE_NAME = @"C:\PELNOVIK\MCU\Logfile.txt";
+    public const string LOGFILE_NAME = @"C:\PELNOVIK\MCU\LogFile.txt";
     public const string INSTALL_LOGFILE_NAME = @"C:\PELNOVIK\InstallationLogfile.txt";
     #endregion
 
@@ -183,13 +183,16 @@ namespace PostUpdate {
       // this block is reported to the operator and does not stop the rest of the run.
       if (Directory.Exists(CLIA_BACKUP_DIRECTORY)) {
         try {
-          CopyDirectory(
-            CLIA_BACKUP_DIRECTORY, CLIA_DIRECTORY, true);
+          string[] cliaFiles = FolderFiles.NamesIn(CLIA_BACKUP_DIRECTORY);
+          Directory.CreateDirectory(CLIA_DIRECTORY);
+          foreach (string name in cliaFiles) {
+            File.Copy(CLIA_BACKUP_DIRECTORY + @"\" + name, CLIA_DIRECTORY + @"\" + name, true);
+          }
 
-          // Files are deleted only after the recursive copy has finished, so a copy failure leaves
-          // the backup in place. Only top-level files are deleted here.
-          foreach (string s in Directory.GetFiles(CLIA_BACKUP_DIRECTORY)) {
-            File.Delete(s);
+          // Files are deleted only after the copy has finished, so a copy failure leaves
+          // the backup in place.
+          foreach (string name in cliaFiles) {
+            File.Delete(CLIA_BACKUP_DIRECTORY + @"\" + name);
           }
 
           // Directory.Delete is not recursive, so it throws if any subdirectory or file remains.
@@ -198,16 +201,16 @@ namespace PostUpdate {
 
           // Defaults are copied only when the restored settings lack the file, so restored values
           // are never overwritten.
-          if (!File.Exists(Path.Combine(CLIA_DIRECTORY, "ControlLevels.ini"))) {
+          if (!File.Exists(CLIA_DIRECTORY + @"\ControlLevels.ini")) {
             File.Copy(
                   Path.Combine(UPDATE_CLIA_SOURCE_DIR, "ControlLevels.ini"),
-                  Path.Combine(CLIA_DIRECTORY, "ControlLevels.ini"));
+                  CLIA_DIRECTORY + @"\ControlLevels.ini");
           }
 
-          if (!File.Exists(Path.Combine(CLIA_DIRECTORY, "NominalControlLevels.ini"))) {
+          if (!File.Exists(CLIA_DIRECTORY + @"\NominalControlLevels.ini")) {
             File.Copy(
                   Path.Combine(UPDATE_CLIA_SOURCE_DIR, "NominalControlLevels.ini"),
-                  Path.Combine(CLIA_DIRECTORY, "NominalControlLevels.ini"));
+                  CLIA_DIRECTORY + @"\NominalControlLevels.ini");
           }
         } catch {
           FormYesNo.ShowDialog(

@@ -22,7 +22,7 @@ namespace Update
         public static string PRE_UPDATE_DIRECTORY = @"GalleVel\Rennodex";
 
         public const string INSTALL_LOGFILE_NAME = @"C:\PELNOVIK\InstallationLogfile.txt";
-        public const string LOGFILE_NAME = @"C:\PELNOVIK\MCU\Logfile.txt";
+        public const string LOGFILE_NAME = @"C:\PELNOVIK\MCU\LogFile.txt";
         public const string RENNODEX_DIRECTORY = @"C:\PELNOVIK\Rennodex";
 
         public const string RESCUE_BACKUP_DATABASE_DIRECTORY = @"C:\PELNOVIK\SDMEMORY";
@@ -57,7 +57,7 @@ namespace Update
         public const string ORIGINAL_ACTIVITYLOG_PATH = @"C:\PELNOVIK\MCU\ActivityLog.txt";
 
         public const string BACKUP_LOGFILE_PATH = @"C:\PELNOVIK\Logfile.txt";
-	    public const string ORIGINAL_LOGFILE_PATH = @"C:\PELNOVIK\MCU\Logfile.txt";
+	    public const string ORIGINAL_LOGFILE_PATH = @"C:\PELNOVIK\MCU\LogFile.txt";
 
         public const string BACKUP_AIRGAPLOG_PATH = @"C:\PELNOVIK\AirGapLog.txt";
 	    public const string ORIGINAL_AIRGAPLOG_PATH = @"C:\PELNOVIK\MCU\AirGapLog.txt";
@@ -227,14 +227,17 @@ namespace Update
 			}
 
             // The CLIA backup runs before the update folder is checked. It happens even when no
-            // update media is present. The old backup is deleted first so CopyDirectory, which
-            // never overwrites, does not throw on existing files.
-            if (Directory.Exists(CLIA_DIRECTORY))
+            // update media is present. The old backup is deleted first so File.Copy, which
+            // does not overwrite here, does not throw on existing files.
+            string[] cliaFiles = FolderFiles.NamesIn(CLIA_DIRECTORY);
+            if (cliaFiles.Length != 0)
             {
-                if (Directory.Exists(CLIA_BACKUP_DIRECTORY))
-                    Directory.Delete(CLIA_BACKUP_DIRECTORY, true);
+                foreach (string name in FolderFiles.NamesIn(CLIA_BACKUP_DIRECTORY))
+                    File.Delete(CLIA_BACKUP_DIRECTORY + @"\" + name);
 
-                CopyDirectory(CLIA_DIRECTORY, CLIA_BACKUP_DIRECTORY, true);
+                Directory.CreateDirectory(CLIA_BACKUP_DIRECTORY);
+                foreach (string name in cliaFiles)
+                    File.Copy(CLIA_DIRECTORY + @"\" + name, CLIA_BACKUP_DIRECTORY + @"\" + name);
             }
             
             //

@@ -162,7 +162,7 @@ namespace Rennodex
 			OSAccess.OS_Access.MigrateFileFrom(device, @"DefaultReagentPositions.xml");	
 			OSAccess.OS_Access.MigrateFileFrom(device, @"RennodexParameters.xml");	
 			OSAccess.OS_Access.MigrateFileFrom(device, @"LastSettings.xml");	
-			OSAccess.OS_Access.MigrateFileFrom(device, @"Logfile.txt");
+			OSAccess.OS_Access.MigrateFileFrom(device, @"LogFile.txt");
 			OSAccess.OS_Access.MigrateLogFilesFrom(device, new string[] {
 			                                       	LogMaster.ACTIVITYLOG_FILENAME,
 			                                       	LogMaster.AIRGAPLOG_FILENAME,

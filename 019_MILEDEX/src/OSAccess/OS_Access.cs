@@ -246,12 +246,14 @@ namespace MILEDEX.OSAccess
         public static void DeleteDirectory(string path) { Directory.Delete(path, true); }
 
         /// <summary>
-        /// Copies device\Migrate\file into the program folder. Returns the problem text, "" when
-        /// copied.
+        /// Copies device\Migrate\file where the program reads it: a log (.txt) or the database
+        /// (.sdf) into the program folder, a settings file into C:\PELNOVIK. Returns the problem
+        /// text, "" when copied.
         /// </summary>
         public static string MigrateFileFrom(string device, string file)
         {
-            return CopyFile(Path.Combine(Path.Combine(device, "Migrate"), file), PROGRAM_DIRECTORY + file);
+            return CopyFile(Path.Combine(Path.Combine(device, "Migrate"), file),
+                            file.EndsWith(".txt") || file.EndsWith(".sdf") ? PROGRAM_DIRECTORY + file : Path.Combine(@"C:\PELNOVIK", file));
         }
 
         public static string MigrateLogFilesFrom(string device, string[] files)

@@ -56,9 +56,12 @@ namespace MILEDEX.Tests.LoaderPart
             foreach (string f in new[] { "Aliases.xml", "LastSettings.xml", Common.LogMaster.AIRGAPLOG_FILENAME, "RennodexDB.sdf", @"CLIA/Users.Dat" })
                 File.WriteAllText(Path.Combine(migrate, f), f);
 
+            Directory.CreateDirectory(@"C:\PELNOVIK");
             Run("DoMigrate", MILEDEX.Common.CommonConstants.USB_STORE);
 
-            foreach (string f in new[] { "Aliases.xml", "LastSettings.xml", Common.LogMaster.AIRGAPLOG_FILENAME, "RennodexDB.sdf", @"CLIA\Users.Dat" })
+            foreach (string f in new[] { "Aliases.xml", "LastSettings.xml" })   // the settings, where the program reads them
+                Assert.Equal(f, File.ReadAllText(Path.Combine(@"C:\PELNOVIK", f)));
+            foreach (string f in new[] { Common.LogMaster.AIRGAPLOG_FILENAME, "RennodexDB.sdf", @"CLIA\Users.Dat" })
                 Assert.Equal(f.Replace('\\', '/'), File.ReadAllText(@"C:\PELNOVIK\MCU\" + f));
         }
 

@@ -22,6 +22,7 @@ namespace MILEDEX.Tests.OSAccess019
         public OSAccessTests()
         {
             Directory.CreateDirectory(Path.Combine(Migrate, "CLIA"));
+            Directory.CreateDirectory(Path.Combine(work, @"C:\PELNOVIK"));
             Environment.CurrentDirectory = work;
             CLIA.controlLevels = new ControlLevels();
             CLIA.nominalControlLevels = new NominalControlLevels();
@@ -41,7 +42,7 @@ namespace MILEDEX.Tests.OSAccess019
 
             Assert.Equal("", OS_Access.MigrateFileFrom(Device, "AM.dat"));
             Assert.Equal("", OS_Access.MigrateCLIADirectoryFrom(Device));
-            Assert.Equal("am", File.ReadAllText(@"C:\PELNOVIK\MCU\AM.dat"));
+            Assert.Equal("am", File.ReadAllText(Path.Combine(@"C:\PELNOVIK", "AM.dat")));   // where FormInitial reads it
             Assert.Equal("users", File.ReadAllText(@"C:\PELNOVIK\MCU\CLIA\Users.Dat"));
             Assert.Contains("PM.dat", OS_Access.MigrateFileFrom(Device, "PM.dat"));
             Assert.NotEqual("", OS_Access.MigrateCLIADirectoryFrom(Device, true)); // no USB\CLIA
