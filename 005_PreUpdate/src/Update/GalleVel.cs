@@ -54,28 +54,28 @@ namespace Update
         private static string CurrentVersion = "No version";
 
         public const string BACKUP_ACTIVITYLOG_PATH = @"C:\PELNOVIK\ActivityLog.txt";
-        public const string ORIGINAL_ACTIVITYLOG_PATH = @"C:\PELNOVIK\MCU\ActivityLog.txt";
+        public static readonly string ORIGINAL_ACTIVITYLOG_PATH = Path.Combine(@"C:\PELNOVIK\MCU\", "ActivityLog.txt");
 
         public const string BACKUP_LOGFILE_PATH = @"C:\PELNOVIK\Logfile.txt";
 	    public const string ORIGINAL_LOGFILE_PATH = @"C:\PELNOVIK\MCU\LogFile.txt";
 
         public const string BACKUP_AIRGAPLOG_PATH = @"C:\PELNOVIK\AirGapLog.txt";
-	    public const string ORIGINAL_AIRGAPLOG_PATH = @"C:\PELNOVIK\MCU\AirGapLog.txt";
+	    public static readonly string ORIGINAL_AIRGAPLOG_PATH = Path.Combine(@"C:\PELNOVIK\MCU\", "AirGapLog.txt");
 
         public const string BACKUP_TEMPERATURELOG_PATH = @"C:\PELNOVIK\TemperatureLog.txt";
-        public const string ORIGINAL_TEMPERATURELOG_PATH = @"C:\PELNOVIK\MCU\TemperatureLog.txt";
+        public static readonly string ORIGINAL_TEMPERATURELOG_PATH = Path.Combine(@"C:\PELNOVIK\MCU\", "TemperatureLog.txt");
 
         public const string BACKUP_CELLTEMPERATURELOG_PATH = @"C:\PELNOVIK\CellTemperatureLog.txt";
-        public const string ORIGINAL_CELLTEMPERATURELOG_PATH = @"C:\PELNOVIK\MCU\CellTemperatureLog.txt";
+        public static readonly string ORIGINAL_CELLTEMPERATURELOG_PATH = Path.Combine(@"C:\PELNOVIK\MCU\", "CellTemperatureLog.txt");
 
         public const string BACKUP_PRODLOG_PATH = @"C:\PELNOVIK\ProdLog.txt";
-        public const string ORIGINAL_PRODLOG_PATH = @"C:\PELNOVIK\MCU\ProdLog.txt";
+        public static readonly string ORIGINAL_PRODLOG_PATH = Path.Combine(@"C:\PELNOVIK\MCU\", "ProdLog.txt");
 
         public const string BACKUP_ALLPRODLOG_PATH = @"C:\PELNOVIK\AllProdLog.txt";
-        public const string ORIGINAL_ALLPRODLOG_PATH = @"C:\PELNOVIK\MCU\AllProdLog.txt";
+        public static readonly string ORIGINAL_ALLPRODLOG_PATH = Path.Combine(@"C:\PELNOVIK\MCU\", "AllProdLog.txt");
 
         public const string BACKUP_QCDATALOG_PATH = @"C:\PELNOVIK\QCData.txt";
-        public const string ORIGINAL_QCDATALOG_PATH = @"C:\PELNOVIK\MCU\QCData.txt";
+        public static readonly string ORIGINAL_QCDATALOG_PATH = Path.Combine(@"C:\PELNOVIK\MCU\", "QCData.txt");
 
         const string CzechFolder = @"C:\PELNOVIK\MCU\cs";
         const string DanishFolder = @"C:\PELNOVIK\MCU\da";

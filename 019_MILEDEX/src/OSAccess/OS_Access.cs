@@ -252,13 +252,18 @@ namespace MILEDEX.OSAccess
         /// </summary>
         public static string MigrateFileFrom(string device, string file)
         {
-            return CopyFile(Path.Combine(Path.Combine(device, "Migrate"), file),
-                            file.EndsWith(".txt") || file.EndsWith(".sdf") ? PROGRAM_DIRECTORY + file : Path.Combine(@"C:\PELNOVIK", file));
+            return MigrateFileFrom(device, file, file.EndsWith(".txt") || file.EndsWith(".sdf") ? PROGRAM_DIRECTORY + file : Path.Combine(@"C:\PELNOVIK", file));
         }
 
+        private static string MigrateFileFrom(string device, string file, string destination)
+        {
+            return CopyFile(Path.Combine(Path.Combine(device, "Migrate"), file), destination);
+        }
+
+        /// <summary>The loader's logs (LogMaster's names), joined to the program folder as the loader joins them.</summary>
         public static string MigrateLogFilesFrom(string device, string[] files)
         {
-            return string.Concat(files.Select(f => MigrateFileFrom(device, f)));
+            return string.Concat(files.Select(f => MigrateFileFrom(device, f, Path.Combine(PROGRAM_DIRECTORY, f))));
         }
 
         /// <summary>

@@ -16,6 +16,7 @@ namespace MILEDEX.Tests.PreUpdatePart
         {
             Directory.CreateDirectory(Path.Combine(dir, @"D:\", @"GalleVel\Rennodex"));
             Directory.CreateDirectory(Path.Combine(dir, @"C:\PELNOVIK"));
+            Directory.CreateDirectory(Path.Combine(dir, @"C:\PELNOVIK\MCU\"));   // the loader's logs: Path.Combine(@"C:\PELNOVIK\MCU\", name)
             File.WriteAllText(Path.Combine(dir, GalleVel.ORIGINAL_DATABASE_PATH), "db");
             File.WriteAllText(Path.Combine(dir, GalleVel.ORIGINAL_AIRGAPLOG_PATH), "airgap");
             Environment.CurrentDirectory = dir;

@@ -51,17 +51,19 @@ namespace MILEDEX.Tests.LoaderPart
         [Fact]
         public void Migrate_CopiesFilesLogsCLIAAndDatabaseFromTheUSBMigrateFolder()
         {
+            Directory.CreateDirectory(@"C:\PELNOVIK");
             string migrate = Path.Combine(MILEDEX.Common.CommonConstants.USB_STORE, "Migrate");
             Directory.CreateDirectory(Path.Combine(migrate, "CLIA"));
             foreach (string f in new[] { "Aliases.xml", "LastSettings.xml", Common.LogMaster.AIRGAPLOG_FILENAME, "RennodexDB.sdf", @"CLIA/Users.Dat" })
                 File.WriteAllText(Path.Combine(migrate, f), f);
 
-            Directory.CreateDirectory(@"C:\PELNOVIK");
+            Directory.CreateDirectory(@"C:\PELNOVIK\MCU\");
             Run("DoMigrate", MILEDEX.Common.CommonConstants.USB_STORE);
 
             foreach (string f in new[] { "Aliases.xml", "LastSettings.xml" })   // the settings, where the program reads them
                 Assert.Equal(f, File.ReadAllText(Path.Combine(@"C:\PELNOVIK", f)));
-            foreach (string f in new[] { Common.LogMaster.AIRGAPLOG_FILENAME, "RennodexDB.sdf", @"CLIA\Users.Dat" })
+            Assert.Equal(Common.LogMaster.AIRGAPLOG_FILENAME, File.ReadAllText(Path.Combine(@"C:\PELNOVIK\MCU\", Common.LogMaster.AIRGAPLOG_FILENAME)));
+            foreach (string f in new[] { "RennodexDB.sdf", @"CLIA\Users.Dat" })
                 Assert.Equal(f.Replace('\\', '/'), File.ReadAllText(@"C:\PELNOVIK\MCU\" + f));
         }
 

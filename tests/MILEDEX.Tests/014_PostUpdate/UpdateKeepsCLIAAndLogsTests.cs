@@ -13,7 +13,7 @@ namespace MILEDEX.Tests.PostUpdatePart
     /// PreUpdate, the update, then PostUpdate, in a scratch working folder: what the CLIA module and the loader
     /// wrote under their own names is there again afterwards.
     /// </summary>
-    public class UpdateKeepsCLIAAndServiceLogTests : IDisposable
+    public class UpdateKeepsCLIAAndLogsTests : IDisposable
     {
         private readonly string dir = Path.Combine(Path.GetTempPath(), "update_" + Guid.NewGuid().ToString("N"));
         private readonly string oldDir = Environment.CurrentDirectory;
@@ -23,12 +23,14 @@ namespace MILEDEX.Tests.PostUpdatePart
             Controller.LANGUAGE_SOURCE_DIRECTORY, Controller.BOOTUP_SOURCE_DIRECTORY };
         // as the CLIA module (FormCLIA's users file, 019's level and range files) and the loader (its Main) name them
         private static readonly string[] Kept = { @"C:\PELNOVIK\MCU\CLIA\Users.Dat", ControlLevels.InifileName,
-            NominalControlLevels.InifileName, ReportableRanges.InifileName, @"C:\PELNOVIK\MCU\LogFile.txt" };
+            NominalControlLevels.InifileName, ReportableRanges.InifileName, @"C:\PELNOVIK\MCU\LogFile.txt",
+            Path.Combine(@"C:\PELNOVIK\MCU\", LogMaster.AIRGAPLOG_FILENAME) };
 
-        public UpdateKeepsCLIAAndServiceLogTests()
+        public UpdateKeepsCLIAAndLogsTests()
         {
             Directory.CreateDirectory(Path.Combine(dir, @"D:\", @"GalleVel\Rennodex"));
             Directory.CreateDirectory(Path.Combine(dir, @"C:\PELNOVIK"));
+            Directory.CreateDirectory(Path.Combine(dir, @"C:\PELNOVIK\MCU\"));
             Environment.CurrentDirectory = dir;
             GalleVel.PRE_UPDATE_DIRECTORY = @"GalleVel\Rennodex";
             Controller.POST_UPDATE_DIRECTORY = "TalleVio";
@@ -51,7 +53,7 @@ namespace MILEDEX.Tests.PostUpdatePart
         }
 
         [Fact]
-        public void CLIAUsersLevelsRangesAndTheServiceLog_SurviveAnUpdate()
+        public void CLIAUsersLevelsRangesAndTheLogs_SurviveAnUpdate()
         {
             typeof(GalleVel).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { new[] { @"D:\" } });
             foreach (string f in Kept)
