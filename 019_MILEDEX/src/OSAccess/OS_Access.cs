@@ -246,9 +246,9 @@ namespace MILEDEX.OSAccess
         public static void DeleteDirectory(string path) { Directory.Delete(path, true); }
 
         /// <summary>
-        /// Copies device\Migrate\file where the program reads it: a log (.txt) or the database
-        /// (.sdf) into the program folder, a settings file into C:\PELNOVIK. Returns the problem
-        /// text, "" when copied.
+        /// Copies device\Migrate\file where the program reads it: the service log (.txt) or the
+        /// database (.sdf) as C:\PELNOVIK\MCU\file, a settings file into C:\PELNOVIK. Returns the
+        /// problem text, "" when copied.
         /// </summary>
         public static string MigrateFileFrom(string device, string file)
         {
