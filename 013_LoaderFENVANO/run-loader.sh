@@ -7,7 +7,9 @@
 # Starts the board stand-in on the pty pair WORKDIR/ttyProgram <-> WORKDIR/ttyBoard (ttyProgram is the port that
 # RENNODEXConfiguration.ini beside TalnoVex.dll names), and the tunnel host stand-in when the database has
 # Machine.SimulatorAdapter set; runs the program on $DISPLAY when set, else under xvfb-run (800x600);
-# stops the stand-ins when the program ends.
+# stops the stand-ins when the program ends. The CLIA module is installed where the user GUI starts it
+# (C:\PELNOVIK\MCU\CLIAModule.exe, its references on MONO_PATH), with the user32 stand-in (stubs/user32) on
+# LD_LIBRARY_PATH for the window messages between the two.
 set -e
 repo=$(cd "$(dirname "$0")/.." && pwd)
 dir=$(realpath -m "${1:?usage: run-loader.sh WORKDIR [0|1|baud]}"); shift
@@ -21,6 +23,11 @@ fi
 # the device's folders that Path.Combine(@"C:\PELNOVIK", file) and Path.Combine(@"C:\PELNOVIK\MCU\", file) name
 # (RennodexParameters.xml, ...; the activity and temperature logs)
 mkdir -p "$dir/C:\\PELNOVIK" "$dir/C:\\PELNOVIK\\MCU\\"
+user32="$repo/stubs/user32"
+mkdir -p "$user32/bin"
+[ "$user32/bin/libuser32.so" -nt "$user32/user32.c" ] || gcc -shared -fPIC -o "$user32/bin/libuser32.so" "$user32/user32.c" -lX11
+ln -sf "$repo/013_LoaderFENVANO/bin/Debug/CLIAModule.exe" "$dir/C:\\PELNOVIK\\MCU\\CLIAModule.exe"
+ln -sf "$repo/013_LoaderFENVANO/bin/Debug/CLIAModule.exe.config" "$dir/C:\\PELNOVIK\\MCU\\CLIAModule.exe.config"
 cd "$dir"
-run="env LD_PRELOAD=$repo/stubs/InstrumentBoard/bin/libptyioctl.so mono $exe"
+run="env LD_PRELOAD=$repo/stubs/InstrumentBoard/bin/libptyioctl.so LD_LIBRARY_PATH=$user32/bin${LD_LIBRARY_PATH:+:$LD_LIBRARY_PATH} MONO_PATH=$(dirname "$exe")${MONO_PATH:+:$MONO_PATH} mono $exe"
 if [ -n "$DISPLAY" ]; then $run "$@"; else xvfb-run -a -s "-screen 0 800x600x24" $run "$@"; fi
