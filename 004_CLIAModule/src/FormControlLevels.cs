@@ -1660,7 +1660,7 @@ namespace CLIAModule
             CLIA.SetActivateNormalControlsCheck(cbActivateNormalControlsCheck.Checked);
             CLIA.SetActivateElevatedControlsCheck(cbActivateElevatedControlsCheck.Checked);
             // A failed save is only reported. The levels are still reloaded and the form closes.
-            if (!CLIA.SaveControlLevels(true))
+            if (!CLIA.SaveControlLevels(true, formCLIA.AdministratorName))
             {
                 MessageBox.Show("Control levels not saved in btnOK_Click");
             }

@@ -165,8 +165,8 @@ namespace MILEDEX.OSAccess
             }
         }
 
-        /// <summary>Writes ControlLevels.ini; with logChange the change goes to the CLIA log.</summary>
-        public static bool SaveControlLevels(bool logChange)
+        /// <summary>Writes ControlLevels.ini; with logChange the change goes to the CLIA log, under user when given.</summary>
+        public static bool SaveControlLevels(bool logChange, string user = null)
         {
             try
             {
@@ -180,7 +180,7 @@ namespace MILEDEX.OSAccess
                 }
                 File.WriteAllLines(ControlLevels.InifileName, lines);
                 if (logChange)
-                    AppendToCLIALog("Control levels changed", GetLastUser(AuthorizeCathegory.Administrator));
+                    AppendToCLIALog("Control levels changed", user ?? GetLastUser(AuthorizeCathegory.Administrator));
                 return true;
             }
             catch (IOException)

@@ -17,7 +17,7 @@ namespace MILEDEX.Tests.CLIAModule004
     /// FormCLIA's Load starts it, on a Users.Dat that FormCLIA itself wrote.
     /// </summary>
     [Collection("CurrentDirectory")]
-    public class CLIAModuleTests : IDisposable
+    public partial class CLIAModuleTests : IDisposable
     {
         private const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
         private const string Dir = @"C:\PELNOVIK\MCU\CLIA\";
