@@ -23,18 +23,18 @@ namespace MILEDEX.OSAccess
     /// <summary>
     /// What is to be authorised. The value travels in the low byte of the authorisation message
     /// and comes back with the answer: the CLIA module's categories first, then the user GUI's
-    /// actions.
+    /// actions; the user GUI's names for a module category have its value.
     /// </summary>
     public enum AuthorizeCathegory
     {
         Administrator, UserAndPassword, RunNormalSamples, RunBatchSamples, RunControls, QA, SwitchReagent,
         SwitchCalibrator, EventLog, EventTransfer, EventBackup, Print, PrintCopy, PrintPatientData, ViewLog,
         ManageDatabase, ServiceCode, EndOfRun, NurseCode, SwitchToNormalOpeMode,
-        ActionsCLIA, ActionsCLIALOG, ActionsCassetteCode, ActionsControlsPatientList, ActionsDatabase,
+        ActionsCLIA, ActionsCassetteCode, ActionsControlsPatientList, ActionsDatabase,
         ActionsExpertMode, ActionsNewBatch, ActionsPatientDBCopy, ActionsPrintSetting, AuthorizeReagentCassette,
         AuthorizeServicePassword, BatchAnalyse, Calibrate, ControlWarningACK, DeleteEvent, ForscusVialsAcceptControl,
         ForscusVialsAcceptVial, GraphsAnalyze, GraphsEventDelete, GraphsEventOK, GraphsEventOKNext, GraphsPrint,
-        ModifyEvent, NewEvent, Start, Vial, VialRackOperation, View_CLIALog
+        ModifyEvent, NewEvent, Start, Vial, VialRackOperation, ActionsCLIALOG = ViewLog, View_CLIALog = ViewLog
     }
 
     /// <summary>

@@ -51,6 +51,15 @@ namespace MILEDEX.Tests.CLIAModule004
         }
 
         [Fact]
+        public void CLIALog_AskedByTheUserGUI_IsAuthorisedForUsersWithTheRight()
+        {
+            FormCLIA module = Module(Admin(), User("NURSE1", "Abc123"));
+
+            Assert.Equal(AuthorizeResult.OK, module.Authorize(AuthorizeCathegory.View_CLIALog, "<ADM>", "Adm123"));
+            Assert.Equal(AuthorizeResult.Fault, module.Authorize(AuthorizeCathegory.View_CLIALog, "NURSE1", "Abc123"));
+        }
+
+        [Fact]
         public void CLIALogViewer_ListsTheLog_NewestFirst()
         {
             CLIA.AppendToCLIALog("first", "NURSE1");
