@@ -23,7 +23,7 @@ namespace MILEDEX.OSAccess
     /// <summary>
     /// What is to be authorised. The value travels in the low byte of the authorisation message
     /// and comes back with the answer: the CLIA module's categories first, then the user GUI's
-    /// actions; the user GUI's names for a module category have its value.
+    /// actions.
     /// </summary>
     public enum AuthorizeCathegory
     {
@@ -34,7 +34,7 @@ namespace MILEDEX.OSAccess
         ActionsExpertMode, ActionsNewBatch, ActionsPatientDBCopy, ActionsPrintSetting, AuthorizeReagentCassette,
         AuthorizeServicePassword, BatchAnalyse, Calibrate, ControlWarningACK, DeleteEvent, ForscusVialsAcceptControl,
         ForscusVialsAcceptVial, GraphsAnalyze, GraphsEventDelete, GraphsEventOK, GraphsEventOKNext, GraphsPrint,
-        ModifyEvent, NewEvent, Start, Vial, VialRackOperation, ActionsCLIALOG = ViewLog, View_CLIALog = ViewLog
+        ModifyEvent, NewEvent, Start, Vial, VialRackOperation
     }
 
     /// <summary>

@@ -55,8 +55,8 @@ namespace MILEDEX.Tests.CLIAModule004
         {
             FormCLIA module = Module(Admin(), User("NURSE1", "Abc123"));
 
-            Assert.Equal(AuthorizeResult.OK, module.Authorize(AuthorizeCathegory.View_CLIALog, "<ADM>", "Adm123"));
-            Assert.Equal(AuthorizeResult.Fault, module.Authorize(AuthorizeCathegory.View_CLIALog, "NURSE1", "Abc123"));
+            Assert.Equal(AuthorizeResult.OK, module.Authorize(AuthorizeCathegory.ViewLog, "<ADM>", "Adm123"));
+            Assert.Equal(AuthorizeResult.Fault, module.Authorize(AuthorizeCathegory.ViewLog, "NURSE1", "Abc123"));
         }
 
         [Fact]

@@ -1899,7 +1899,7 @@ namespace MILEDEX.UserGUI
             {
                 case CLIAIsActive.Yes:
                     formInitial.formStatus.EnableDialogSelector(false);
-                    CLIA.SendAuthorizationRequest(AuthorizeCathegory.View_CLIALog, formInitial.formStatus.GetAnalyteCombination());
+                    CLIA.SendAuthorizationRequest(AuthorizeCathegory.ViewLog, formInitial.formStatus.GetAnalyteCombination());
                     // Hidden while the authorization is pending.
                     Hide();
                     break;

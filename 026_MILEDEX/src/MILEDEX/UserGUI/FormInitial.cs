@@ -2658,7 +2658,7 @@ namespace MILEDEX.UserGUI
                     }
                     break;
 
-                case OSAccess.AuthorizeCathegory.ActionsCLIALOG:
+                case OSAccess.AuthorizeCathegory.ViewLog:
                     if (isOK)
                     {
                         OSAccess.CLIA.SendAlleLiaEvent((int)OSAccess.CLIA.ALLELIACLIAEventType.AccessCLIALogAuthorized);
