@@ -42,7 +42,7 @@ namespace MILEDEX.Common.GUI
         public static string RemoteDataPort = "";
         public static string RemoteLogHost = "";
         public static string RemoteLogPort = "";
-        public static bool AutomaticallyReconnectToNetwork = true;
+        public static bool AutomaticallyReconnectToNetwork = false;
         public static string NetworkStore = "";
 
         /// <summary>

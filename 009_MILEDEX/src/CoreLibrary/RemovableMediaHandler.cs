@@ -785,8 +785,8 @@ namespace MILEDEX.CoreLibrary
             string[]? folders = fullFileName.Split(new char[] { '\\' });
             if (fullFileName.ToUpper().StartsWith("C:\\PELNOVIK\\SDMEMORY"))
             {
-                // The SD memory folder itself: "C:\PELNOVIK\SDMEMORY\x\" checks "C:\PELNOVIK\SDMEMORY".
-                return Directory.Exists(string.Join("\\", folders, 0, 3));
+                // The SD memory folder itself: "C:\PELNOVIK\SDMEMORY\x\" checks "C:\PELNOVIK\SDMEMORY\".
+                return Directory.Exists(string.Join("\\", folders, 0, 3) + "\\");
             }
             else if (folders[0].ToUpper().Equals(CommonConstants.USB_STORE.ToUpper().Trim('\\')))
             {

@@ -1930,7 +1930,7 @@ namespace MILEDEX.UserGUI
           {
             sourcePath = sourcePath.Substring(0, pos);
           }
-          sa = sourcePath.Split(new char[] { '\\' });
+          sa = sourcePath.TrimEnd('\\').Split(new char[] { '\\', '/' });
           if (sa.Length >= 3)
           {
             // A leading "\\" splits into two empty parts, which marks a UNC source.
