@@ -895,7 +895,7 @@ namespace MILEDEX.CoreLibrary
         /// </summary>
         internal void SavePatientEventsToRM(EventSeries eventSeries, string? folderPath, Patient aPatient, bool inHiddenFolder)
         {
-            string fullFilename = Path.Combine(folderPath, aPatient.PatientID); // PatientID
+            string fullFilename = Path.Combine(folderPath, aPatient.PatientID + "\\"); // PatientID, the folder the admissions are saved in
 
             if (!RootFolderExists(fullFilename))
             {

@@ -86,7 +86,6 @@ namespace MILEDEX.Tests.UserGUI
         public void APatientIsStoredToTheUsbMemory()
         {
             Register("P-1003", "Cy", "Lund");
-            RennodexParameters.AutomaticallyReconnectToNetwork = false; // no network store: the USB memory takes the data
             Thread.Sleep(1000);
             f.Ui(() =>
             {
@@ -103,7 +102,6 @@ namespace MILEDEX.Tests.UserGUI
         public void PrintingAsCsvWritesTheFileToTheUsbMemory()
         {
             Register("P-1004", "Di", "Holm");
-            RennodexParameters.AutomaticallyReconnectToNetwork = false;
             Thread.Sleep(1000);
             f.Answers.Enqueue(DialogResult.Yes); // "Do you really want to print?"
             f.Ui(() =>
@@ -169,7 +167,6 @@ namespace MILEDEX.Tests.UserGUI
                 "<FirstName>Fa</FirstName><LastName>Lind</LastName></Patient><Recording Unit=\"mM\"><CatheterLocation>I</CatheterLocation><AnalyteCode>Lactate</AnalyteCode>" +
                 "<Start>2026-03-01T08:00:00</Start><Measurement><TimeStamp>2026-03-01T09:00:00</TimeStamp><Concentration>2.5</Concentration><AttemptNo>1</AttemptNo>" +
                 "<Status>OK</Status></Measurement></Recording></Admission></Rennodex>");
-            RennodexParameters.AutomaticallyReconnectToNetwork = false;
             f.Gui.CLIAIsActive = CLIAIsActive.No;
             Register("P-1007", "Ge", "Nord"); // the actions screen, and from it the database, opens with a patient registered
             f.Ui(() =>

@@ -1103,7 +1103,7 @@ namespace MILEDEX.UserGUI
               MILEDEX.SeriesBase.EventSeries theEventSeries = formInitial.theIViewController.GetEventSeries(
                 new MILEDEX.SeriesBase.PatientIdentifier(thePatient.PatientID));
               formInitial.theIViewController.SavePatientEventsToFile(theEventSeries, 
-                formInitial.PATIENT_DATA_DIR, thePatient, structureHidden);
+                PATIENT_DATA_DIR, thePatient, structureHidden);
 
 
               RefreshSDListBox();
