@@ -785,8 +785,8 @@ namespace MILEDEX.CoreLibrary
             string[]? folders = fullFileName.Split(new char[] { '\\' });
             if (fullFileName.ToUpper().StartsWith("C:\\PELNOVIK\\SDMEMORY"))
             {
-                // The SD memory folder itself: "C:\PELNOVIK\SDMEMORY\x\" checks "C:\PELNOVIK\SDMEMORY".
-                return Directory.Exists(string.Join("\\", folders, 0, 3));
+                // The SD memory folder itself: "C:\PELNOVIK\SDMEMORY\x\" checks "C:\PELNOVIK\SDMEMORY\".
+                return Directory.Exists(string.Join("\\", folders, 0, 3) + "\\");
             }
             else if (folders[0].ToUpper().Equals(CommonConstants.USB_STORE.ToUpper().Trim('\\')))
             {
@@ -895,7 +895,7 @@ namespace MILEDEX.CoreLibrary
         /// </summary>
         internal void SavePatientEventsToRM(EventSeries eventSeries, string? folderPath, Patient aPatient, bool inHiddenFolder)
         {
-            string fullFilename = Path.Combine(folderPath, aPatient.PatientID); // PatientID
+            string fullFilename = Path.Combine(folderPath, aPatient.PatientID + "\\"); // PatientID, the folder the admissions are saved in
 
             if (!RootFolderExists(fullFilename))
             {
