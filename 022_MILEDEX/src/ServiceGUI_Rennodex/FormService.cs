@@ -307,7 +307,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this.label34.Font = new System.Drawing.Font("Arial", 10F, System.Drawing.FontStyle.Bold);
 			this.label34.Location = new System.Drawing.Point(136, 8);
 			this.label34.Name = "label34";
-			this.label34.Size = new System.Drawing.Size(360, 16);
+			this.label34.Size = new System.Drawing.Size(360, 20);
 			this.label34.TabIndex = 8;
 			this.label34.Text = "1234 5678 9012 3456 7890 1234 5678 9012";
 			this.label34.TextAlign = System.Drawing.ContentAlignment.TopRight;
@@ -317,7 +317,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			this.lblSensorStatus.Font = new System.Drawing.Font("Arial", 10F, System.Drawing.FontStyle.Bold);
 			this.lblSensorStatus.Location = new System.Drawing.Point(136, 32);
 			this.lblSensorStatus.Name = "lblSensorStatus";
-			this.lblSensorStatus.Size = new System.Drawing.Size(360, 16);
+			this.lblSensorStatus.Size = new System.Drawing.Size(360, 20);
 			this.lblSensorStatus.TabIndex = 9;
 			this.lblSensorStatus.Text = "0000 0000 0000 0000 0000 0000 0000 0000";
 			this.lblSensorStatus.TextAlign = System.Drawing.ContentAlignment.TopRight;

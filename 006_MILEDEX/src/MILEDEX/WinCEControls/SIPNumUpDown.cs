@@ -37,7 +37,13 @@ namespace MILEDEX.WinCEControls
 		public double Value
 		{
 			get { return ValueBox.Value; }
-			set { ValueBox.Value = value; }
+			set
+			{
+				ValueBox.Value = value;
+				// The box rewrites its text only when the value changes; this shows the value also
+				// over a Text set before it (the designer writes the control's name there).
+				ValueBox.Text = ValueBox.Value.ToString();
+			}
 		}
 
 		public double Minimum

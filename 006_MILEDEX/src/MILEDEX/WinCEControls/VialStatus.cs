@@ -75,7 +75,7 @@ namespace MILEDEX.WinCEControls
 		{
 			switch (status)
 			{
-				case VialStatusEnum.Vial: return Color.White;
+				case VialStatusEnum.Vial: return Color.Blue;
 				case VialStatusEnum.Ready: return Color.Yellow;
 				case VialStatusEnum.Analysing: return Color.LimeGreen;
 				case VialStatusEnum.Analysed: return Color.DarkGreen;
