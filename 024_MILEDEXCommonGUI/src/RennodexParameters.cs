@@ -408,11 +408,11 @@ namespace MILEDEX.Common.GUI
         }
 
         /// <summary>
-        /// The fixed file name is appended after a backslash, so subDir is a folder path.
+        /// The fixed file name is appended after a separator, so subDir is a folder path.
         /// </summary>
         public static bool XMLFileExistsOnMedia(string subDir)
         {
-            return File.Exists(subDir + "\\RennodexParameters.xml");
+            return File.Exists(subDir + "/RennodexParameters.xml");
         }
 
         /// <summary>
@@ -807,7 +807,7 @@ namespace MILEDEX.Common.GUI
             bool addedLocation = false;
 
             // This default is used for SMC, and it is also kept for NetworkStore while
-            // UseNetworkStore is off. On reading, USB ignores subSDDir, unlike in WriteXML.
+            // UseNetworkStore is off.
             string fullFileName = Path.Combine("C:\\PELNOVIK", XML_FILE);
             lock (GetUniqueInstance())
             {
@@ -825,7 +825,7 @@ namespace MILEDEX.Common.GUI
                         break;
                     case XMLSource.USB:
 
-                        fullFileName = Path.Combine(CommonConstants.USB_STORE, XML_FILE);
+                        fullFileName = Path.Combine(subSDDir != "" ? subSDDir : CommonConstants.USB_STORE, XML_FILE);
                         break;
                     case XMLSource.NetworkStore:
                         if (UseNetworkStore)

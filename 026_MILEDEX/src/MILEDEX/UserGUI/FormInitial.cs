@@ -1639,8 +1639,8 @@ namespace MILEDEX.UserGUI
                         formGraphs.SetAllGraphs(false, true);
                     }
                 }
-                // Update Date And Time field
-                string theFormatDateTimeString = theTime.ToShortDateString() + " " + theTime.ToString(MyCultureInfo.ShortTimeFormat);
+                // Update Date And Time field: the date above the time
+                string theFormatDateTimeString = theTime.ToShortDateString() + "\n" + theTime.ToString(MyCultureInfo.ShortTimeFormat);
 
                 if (_formDateTime != null)
                 {

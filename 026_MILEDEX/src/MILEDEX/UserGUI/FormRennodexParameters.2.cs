@@ -409,15 +409,15 @@ namespace MILEDEX.UserGUI
             }
             // A language is selectable only if a settings file exists in its subfolder. The panel
             // is shown if at least one exists.
-            this.radioButtonDEAT.Enabled = RennodexParameters.XMLFileExistsOnMedia(this.selectedSubDir + "\\DE-AT");
-            this.radioButtonDELU.Enabled = RennodexParameters.XMLFileExistsOnMedia(this.selectedSubDir + "\\DE-LU");
-            this.radioButtonDK.Enabled = RennodexParameters.XMLFileExistsOnMedia(this.selectedSubDir + "\\DK");
-            this.radioButtonEN.Enabled = RennodexParameters.XMLFileExistsOnMedia(this.selectedSubDir + "\\EN");
-            this.radioButtonES.Enabled = RennodexParameters.XMLFileExistsOnMedia(this.selectedSubDir + "\\ES");
-            this.radioButtonFR.Enabled = RennodexParameters.XMLFileExistsOnMedia(this.selectedSubDir + "\\FR");
-            this.radioButtonIT.Enabled = RennodexParameters.XMLFileExistsOnMedia(this.selectedSubDir + "\\IT");
-            this.radioButtonNL.Enabled = RennodexParameters.XMLFileExistsOnMedia(this.selectedSubDir + "\\NL");
-            this.radioButtonSV.Enabled = RennodexParameters.XMLFileExistsOnMedia(this.selectedSubDir + "\\SV");
+            this.radioButtonDEAT.Enabled = RennodexParameters.XMLFileExistsOnMedia(this.selectedSubDir + "/DE-AT");
+            this.radioButtonDELU.Enabled = RennodexParameters.XMLFileExistsOnMedia(this.selectedSubDir + "/DE-LU");
+            this.radioButtonDK.Enabled = RennodexParameters.XMLFileExistsOnMedia(this.selectedSubDir + "/DK");
+            this.radioButtonEN.Enabled = RennodexParameters.XMLFileExistsOnMedia(this.selectedSubDir + "/EN");
+            this.radioButtonES.Enabled = RennodexParameters.XMLFileExistsOnMedia(this.selectedSubDir + "/ES");
+            this.radioButtonFR.Enabled = RennodexParameters.XMLFileExistsOnMedia(this.selectedSubDir + "/FR");
+            this.radioButtonIT.Enabled = RennodexParameters.XMLFileExistsOnMedia(this.selectedSubDir + "/IT");
+            this.radioButtonNL.Enabled = RennodexParameters.XMLFileExistsOnMedia(this.selectedSubDir + "/NL");
+            this.radioButtonSV.Enabled = RennodexParameters.XMLFileExistsOnMedia(this.selectedSubDir + "/SV");
             this.panelLanguages.Visible = (this.radioButtonDEAT.Enabled | this.radioButtonDELU.Enabled | this.radioButtonDK.Enabled |
                 this.radioButtonEN.Enabled | this.radioButtonES.Enabled | this.radioButtonFR.Enabled | this.radioButtonIT.Enabled |
                 this.radioButtonNL.Enabled | this.radioButtonSV.Enabled);
@@ -568,43 +568,43 @@ namespace MILEDEX.UserGUI
                 {
                     if (this.radioButtonDEAT.Checked)
                     {
-                        SaveXML(this.selectedSubDir + "\\DE-AT", dataSource);
+                        SaveXML(this.selectedSubDir + "/DE-AT", dataSource);
                     }
                     else if (this.radioButtonDELU.Checked)
                     {
-                        SaveXML(this.selectedSubDir + "\\DE-LU", dataSource);
+                        SaveXML(this.selectedSubDir + "/DE-LU", dataSource);
                     }
                     else if (this.radioButtonSV.Checked)
                     {
-                        SaveXML(this.selectedSubDir + "\\SV", dataSource);
+                        SaveXML(this.selectedSubDir + "/SV", dataSource);
                     }
                     else if (this.radioButtonDE.Checked)
                     {
-                        SaveXML(this.selectedSubDir + "\\DE", dataSource);
+                        SaveXML(this.selectedSubDir + "/DE", dataSource);
                     }
                     else if (this.radioButtonDK.Checked)
                     {
-                        SaveXML(this.selectedSubDir + "\\DK", dataSource);
+                        SaveXML(this.selectedSubDir + "/DK", dataSource);
                     }
                     else if (this.radioButtonIT.Checked)
                     {
-                        SaveXML(this.selectedSubDir + "\\IT", dataSource);
+                        SaveXML(this.selectedSubDir + "/IT", dataSource);
                     }
                     else if (this.radioButtonFR.Checked)
                     {
-                        SaveXML(this.selectedSubDir + "\\FR", dataSource);
+                        SaveXML(this.selectedSubDir + "/FR", dataSource);
                     }
                     else if (this.radioButtonNL.Checked)
                     {
-                        SaveXML(this.selectedSubDir + "\\NL", dataSource);
+                        SaveXML(this.selectedSubDir + "/NL", dataSource);
                     }
                     else if (this.radioButtonES.Checked)
                     {
-                        SaveXML(this.selectedSubDir + "\\ES", dataSource);
+                        SaveXML(this.selectedSubDir + "/ES", dataSource);
                     }
                     if (this.radioButtonEN.Checked)
                     {
-                        SaveXML(this.selectedSubDir + "\\EN", dataSource);
+                        SaveXML(this.selectedSubDir + "/EN", dataSource);
                     }
                 }
                 else

@@ -219,7 +219,7 @@ namespace MILEDEX.UserGUI
 			checkBoxShowBrightnessIcon.Checked = RennodexParameters.ShowBrightnessIcon;
 			cbRunAtReagentChange.Checked = RennodexParameters.AutoControlRunAtReagentChange;
 			cbRunAfterCalibration.Checked = RennodexParameters.AutoControlRunAfterCalibration;
-			udHours.Value = RennodexParameters.AutoControlRunRegularlyInterval.Days * 24 + RennodexParameters.AutoControlRunRegularlyInterval.Hours;
+			udHours.Value = RennodexParameters._autoControlRunRegularlyInterval.Days * 24 + RennodexParameters._autoControlRunRegularlyInterval.Hours;
 			udCalibrationinterval.Value = RennodexParameters.CalibrationInterval.Hours;
 			cbUseVialID.Checked = RennodexParameters.UseVialID;
 			labelIP.Text = "RENNODEX IP = " + MILEDEX.Common.MILEDEXListener.LocalIPAddress().ToString();
@@ -438,9 +438,9 @@ namespace MILEDEX.UserGUI
 
 			RennodexParameters.UseNetworkStore = cbNetworkStorage.Checked;
 			tbNetworkStorage.Text           = tbNetworkStorage.Text.Trim("\\".ToCharArray());
-			// The wrapped path is stored even when network storage is off. Only the branch below
-			// decides whether it is passed on.
-			RennodexParameters.NetworkStore    = @"\\" + tbNetworkStorage.Text + @"\";
+			// The wrapped path is stored even when network storage is off (an empty one stays empty).
+			// Only the branch below decides whether it is passed on.
+			RennodexParameters.NetworkStore    = tbNetworkStorage.Text == "" ? "" : @"\\" + tbNetworkStorage.Text + @"\";
 
 			if (RennodexParameters.UseNetworkStore)
 			{
@@ -569,29 +569,29 @@ namespace MILEDEX.UserGUI
 				if (panelLanguages.Visible)
 				{
 					if (radioButtonDEAT.Checked)
-						catheterAdded = RennodexParameters.ReadXML(selectedSubDir + @"\DE-AT", theXMLSource);
+						catheterAdded = RennodexParameters.ReadXML(selectedSubDir + @"/DE-AT", theXMLSource);
 					else if (radioButtonDELU.Checked)
-						catheterAdded = RennodexParameters.ReadXML(selectedSubDir + @"\DE-LU", theXMLSource);
+						catheterAdded = RennodexParameters.ReadXML(selectedSubDir + @"/DE-LU", theXMLSource);
 					else if (radioButtonSV.Checked)
-						catheterAdded = RennodexParameters.ReadXML(selectedSubDir + @"\SV", theXMLSource);
+						catheterAdded = RennodexParameters.ReadXML(selectedSubDir + @"/SV", theXMLSource);
 					else if (radioButtonDE.Checked)
-						catheterAdded = RennodexParameters.ReadXML(selectedSubDir + @"\DE", theXMLSource);
+						catheterAdded = RennodexParameters.ReadXML(selectedSubDir + @"/DE", theXMLSource);
 					else if (radioButtonDK.Checked)
-						catheterAdded = RennodexParameters.ReadXML(selectedSubDir + @"\DK", theXMLSource);
+						catheterAdded = RennodexParameters.ReadXML(selectedSubDir + @"/DK", theXMLSource);
 					else if (radioButtonIT.Checked)
-						catheterAdded = RennodexParameters.ReadXML(selectedSubDir + @"\IT", theXMLSource);
+						catheterAdded = RennodexParameters.ReadXML(selectedSubDir + @"/IT", theXMLSource);
 					else if (radioButtonFR.Checked)
-						catheterAdded = RennodexParameters.ReadXML(selectedSubDir + @"\FR", theXMLSource);
+						catheterAdded = RennodexParameters.ReadXML(selectedSubDir + @"/FR", theXMLSource);
 					else if (radioButtonNL.Checked)
-						catheterAdded = RennodexParameters.ReadXML(selectedSubDir + @"\NL", theXMLSource);
+						catheterAdded = RennodexParameters.ReadXML(selectedSubDir + @"/NL", theXMLSource);
 					else if (radioButtonES.Checked)
-						catheterAdded = RennodexParameters.ReadXML(selectedSubDir + @"\ES", theXMLSource);
+						catheterAdded = RennodexParameters.ReadXML(selectedSubDir + @"/ES", theXMLSource);
 					else
 						catheterAdded = false;
 					// English is tested outside the chain above. With no language radio checked,
 					// no file is read and catheterAdded stays false.
 					if (radioButtonEN.Checked)
-						catheterAdded = RennodexParameters.ReadXML(selectedSubDir + @"\EN", theXMLSource);
+						catheterAdded = RennodexParameters.ReadXML(selectedSubDir + @"/EN", theXMLSource);
 				}
 				else	//if languages panel is not visible
 					catheterAdded = RennodexParameters.ReadXML(theXMLSource);

@@ -187,7 +187,7 @@ namespace MILEDEX.UserGUI
 			{
 				XMLSource PatientDataDevice = formInitial.GetDataSource(PATIENT_DATA_DEVICE);
 				// The settings folder is built from the selected application name.
-				ShowHidePanelLanguages(PatientDataDevice, "RennodexApplicationsSettings\\" + comboBoxApplications.SelectedItem.ToString());
+				ShowHidePanelLanguages(PatientDataDevice, "RennodexApplicationsSettings/" + comboBoxApplications.SelectedItem.ToString());
 			}
 			else
 			{

@@ -352,6 +352,18 @@ namespace MILEDEX.UserGUI
             sip.BlockInvalidInputChars = true;
             this.Hide();
         }
+
+        /// <summary>
+        /// Show on the hidden form leaves it where it stood among the windows (under X without a
+        /// window manager), so each showing puts it in front of the form that asked for it, once
+        /// the window is up.
+        /// </summary>
+        protected override void OnVisibleChanged(EventArgs e)
+        {
+            base.OnVisibleChanged(e);
+            if (Visible)
+                BeginInvoke(new MethodInvoker(BringToFront));
+        }
         /// <summary>
         /// A control question waiting for approval gets a red background and the access-code
         /// prompt, with help hidden. Every other case gets the standard grey (221, 221, 221, as set
