@@ -275,14 +275,14 @@ namespace MILEDEX.OSAccess
             string key;
             switch (ac)
             {
-                case AuthorizeCathegory.RunBatchSamples: case AuthorizeCathegory.Vial:
+                case AuthorizeCathegory.RunBatchSamples:
                     key = "LastBatchUser"; break;
                 case AuthorizeCathegory.RunControls: case AuthorizeCathegory.Print: case AuthorizeCathegory.PrintCopy:
                 case AuthorizeCathegory.ManageDatabase: case AuthorizeCathegory.ViewLog:
                     key = "LastControlUser"; break;
                 case AuthorizeCathegory.EventLog: case AuthorizeCathegory.EventTransfer: case AuthorizeCathegory.EventBackup:
                     key = "LastEventUser"; break;
-                case AuthorizeCathegory.RunNormalSamples: case AuthorizeCathegory.VialRackOperation:
+                case AuthorizeCathegory.RunNormalSamples:
                     key = "LastNormalUser"; break;
                 case AuthorizeCathegory.SwitchReagent: case AuthorizeCathegory.SwitchCalibrator:
                     key = "LastSwitchUser"; break;

@@ -30,11 +30,8 @@ namespace MILEDEX.OSAccess
         Administrator, UserAndPassword, RunNormalSamples, RunBatchSamples, RunControls, QA, SwitchReagent,
         SwitchCalibrator, EventLog, EventTransfer, EventBackup, Print, PrintCopy, PrintPatientData, ViewLog,
         ManageDatabase, ServiceCode, EndOfRun, NurseCode, SwitchToNormalOpeMode,
-        ActionsCLIA, ActionsCassetteCode, ActionsControlsPatientList, ActionsDatabase,
-        ActionsExpertMode, ActionsNewBatch, ActionsPatientDBCopy, ActionsPrintSetting, AuthorizeReagentCassette,
-        AuthorizeServicePassword, BatchAnalyse, Calibrate, ControlWarningACK, DeleteEvent, ForscusVialsAcceptControl,
-        ForscusVialsAcceptVial, GraphsAnalyze, GraphsEventDelete, GraphsEventOK, GraphsEventOKNext, GraphsPrint,
-        ModifyEvent, NewEvent, Start, Vial, VialRackOperation
+        ActionsCLIA, ActionsPatientDBCopy, ActionsPrintSetting, ControlWarningACK, DeleteEvent, ForscusVialsAcceptControl,
+        ForscusVialsAcceptVial, GraphsEventDelete, GraphsEventOKNext
     }
 
     /// <summary>

@@ -421,9 +421,9 @@ namespace MILEDEX.UserGUI
                 // With CLIA active only an authorization request is sent, and the database is not
                 // opened here. A failed request is sent once more.
                 case CLIAIsActive.Yes:
-                    if (!CLIA.SendAuthorizationRequest(AuthorizeCathegory.AuthorizeReagentCassette, formInitial.formStatus.GetAnalyteCombination()))
+                    if (!CLIA.SendAuthorizationRequest(AuthorizeCathegory.ManageDatabase, formInitial.formStatus.GetAnalyteCombination()))
                     {
-                        bool theReply = CLIA.SendAuthorizationRequest(AuthorizeCathegory.AuthorizeReagentCassette, formInitial.formStatus.GetAnalyteCombination());
+                        bool theReply = CLIA.SendAuthorizationRequest(AuthorizeCathegory.ManageDatabase, formInitial.formStatus.GetAnalyteCombination());
                     }
                     break;
                 case CLIAIsActive.No:
@@ -553,9 +553,9 @@ namespace MILEDEX.UserGUI
                             // active.
                             if (formQuestion.AccessCodeNeeded)
                             {
-                                if (!CLIA.SendAuthorizationRequest(AuthorizeCathegory.AuthorizeServicePassword, formInitial.formStatus.GetAnalyteCombination()))
+                                if (!CLIA.SendAuthorizationRequest(AuthorizeCathegory.ServiceCode, formInitial.formStatus.GetAnalyteCombination()))
                                 {
-                                    bool theReply158 = CLIA.SendAuthorizationRequest(AuthorizeCathegory.AuthorizeServicePassword, formInitial.formStatus.GetAnalyteCombination());
+                                    bool theReply158 = CLIA.SendAuthorizationRequest(AuthorizeCathegory.ServiceCode, formInitial.formStatus.GetAnalyteCombination());
                                 }
                             }
                             else
@@ -574,9 +574,9 @@ namespace MILEDEX.UserGUI
                         }
                         if (formQuestion.AccessCodeNeeded)
                         {
-                            if (!CLIA.SendAuthorizationRequest(AuthorizeCathegory.AuthorizeServicePassword, formInitial.formStatus.GetAnalyteCombination()))
+                            if (!CLIA.SendAuthorizationRequest(AuthorizeCathegory.ServiceCode, formInitial.formStatus.GetAnalyteCombination()))
                             {
-                                bool theReply159 = CLIA.SendAuthorizationRequest(AuthorizeCathegory.AuthorizeServicePassword, formInitial.formStatus.GetAnalyteCombination());
+                                bool theReply159 = CLIA.SendAuthorizationRequest(AuthorizeCathegory.ServiceCode, formInitial.formStatus.GetAnalyteCombination());
                             }
                         }
                         else
@@ -1790,7 +1790,7 @@ namespace MILEDEX.UserGUI
                 // With CLIA active only the authorization request is sent. The batch dialog is not
                 // opened here.
                 case CLIAIsActive.Yes:
-                    CLIA.SendAuthorizationRequest(AuthorizeCathegory.BatchAnalyse, formInitial.formStatus.GetAnalyteCombination());
+                    CLIA.SendAuthorizationRequest(AuthorizeCathegory.RunBatchSamples, formInitial.formStatus.GetAnalyteCombination());
                     break;
                 case CLIAIsActive.No:
                     DoBatchAnalysis();

@@ -2680,7 +2680,7 @@ namespace MILEDEX.UserGUI
 					frmInitial.theIViewController.SetCatheterLocation((uint)theVial.VialNr, theVial.Catheter);
 					frmInitial.theIViewController.SetSampleDateTime(theVial.VialNr, theVial.VialDateTime);
 					frmInitial.theIViewController.SetVialID(theVial.VialNr, theVial.VialID);
-					frmInitial.theIViewController.SetOperatorIdentity(i + 1, MILEDEX.OSAccess.CLIA.GetLastUser(MILEDEX.OSAccess.AuthorizeCathegory.Vial ));
+					frmInitial.theIViewController.SetOperatorIdentity(i + 1, MILEDEX.OSAccess.CLIA.GetLastUser(MILEDEX.OSAccess.AuthorizeCathegory.RunBatchSamples ));
 					frmInitial.formStatus.SetVialPatientPosition(theVial.VialNr, theVial.Position);
 					frmInitial.formStatus.SetVialCatheterLocation(theVial.VialNr, theVial.Catheter);
 				}
@@ -3003,7 +3003,7 @@ namespace MILEDEX.UserGUI
 					frmInitial.theIViewController.SetCatheterLocation((uint)i, aVial.Catheter);
 					frmInitial.theIViewController.SetSampleDateTime(i, aVial.VialDateTime);
 					frmInitial.theIViewController.SetVialID(i, aVial.VialID);
-					frmInitial.theIViewController.SetOperatorIdentity(i + 1, MILEDEX.OSAccess.CLIA.GetLastUser(MILEDEX.OSAccess.AuthorizeCathegory.Vial ));
+					frmInitial.theIViewController.SetOperatorIdentity(i + 1, MILEDEX.OSAccess.CLIA.GetLastUser(MILEDEX.OSAccess.AuthorizeCathegory.RunBatchSamples ));
 					frmInitial.formStatus.SetVialPatientPosition(i, aVial.Position);
 					frmInitial.formStatus.SetVialCatheterLocation(i, aVial.Catheter);
 				}

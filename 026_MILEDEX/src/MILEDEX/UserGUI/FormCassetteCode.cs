@@ -227,12 +227,12 @@ namespace MILEDEX.UserGUI
         }
 
         /// <summary>
-        /// Change: under CLIA the module authorises it first (FormInitial.AuthorizeRequest, ActionsCassetteCode).
+        /// Change: under CLIA the module authorises it first (FormInitial.AuthorizeRequest, SwitchReagent).
         /// </summary>
         private void ChangeReagentCassette()
         {
             if (formInitial.CLIAIsActive == CLIAIsActive.Yes)
-                CLIA.SendAuthorizationRequest(AuthorizeCathegory.ActionsCassetteCode, formInitial.formStatus.GetAnalyteCombination());
+                CLIA.SendAuthorizationRequest(AuthorizeCathegory.SwitchReagent, formInitial.formStatus.GetAnalyteCombination());
             else
                 DoChangeReagentCassette(true);
         }

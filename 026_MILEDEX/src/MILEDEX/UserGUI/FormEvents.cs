@@ -711,9 +711,9 @@ namespace MILEDEX.UserGUI
 				case CLIAIsActive.Yes:
 					// Only the authorization request is sent here. Nothing is saved on this path.
 					if (LastChangePoint == null) {
-						CLIA.SendAuthorizationRequest (AuthorizeCathegory.NewEvent,formInitial.formStatus.GetAnalyteCombination());
+						CLIA.SendAuthorizationRequest (AuthorizeCathegory.EventLog,formInitial.formStatus.GetAnalyteCombination());
 					} else {
-						CLIA.SendAuthorizationRequest (AuthorizeCathegory.ModifyEvent,formInitial.formStatus.GetAnalyteCombination());
+						CLIA.SendAuthorizationRequest (AuthorizeCathegory.EventLog,formInitial.formStatus.GetAnalyteCombination());
 					}
 					break;
 				case CLIAIsActive.No:

@@ -1687,7 +1687,7 @@ namespace MILEDEX.UserGUI
                 {
                     formInitial.theIViewController.SetSampleDateTime(vial + 1, tmpVialStatus.VialDateTime);
                     formInitial.theIViewController.SetVialID(vial + 1, tmpVialStatus.VialID);
-                    formInitial.theIViewController.SetOperatorIdentity(vial + 1, CLIA.GetLastUser(AuthorizeCathegory.VialRackOperation));
+                    formInitial.theIViewController.SetOperatorIdentity(vial + 1, CLIA.GetLastUser(AuthorizeCathegory.RunNormalSamples));
                 }
             }
 
@@ -2295,7 +2295,7 @@ namespace MILEDEX.UserGUI
                 if ((theLastVial != null) && tbVialID.Visible)
                 {
                     formInitial.theIViewController.SetVialID(theLastVial.VialNr, theLastVial.VialID);
-                    formInitial.theIViewController.SetOperatorIdentity(theLastVial.VialNr, CLIA.GetLastUser(AuthorizeCathegory.VialRackOperation));
+                    formInitial.theIViewController.SetOperatorIdentity(theLastVial.VialNr, CLIA.GetLastUser(AuthorizeCathegory.RunNormalSamples));
                 }
             }
             theLastVial = vialIndicator;
@@ -2501,7 +2501,7 @@ namespace MILEDEX.UserGUI
                 theLastVial.VialID = tbVialID.Text;
                 SetFormStatusVialID(theLastVial.VialNr, theLastVial.VialID);
                 formInitial.theIViewController.SetVialID(theLastVial.VialNr, theLastVial.VialID);
-                formInitial.theIViewController.SetOperatorIdentity(theLastVial.VialNr, CLIA.GetLastUser(AuthorizeCathegory.VialRackOperation));
+                formInitial.theIViewController.SetOperatorIdentity(theLastVial.VialNr, CLIA.GetLastUser(AuthorizeCathegory.RunNormalSamples));
             }
         }
 

@@ -2403,7 +2403,7 @@ namespace MILEDEX.UserGUI
 				{
 					case CLIAIsActive.Yes:
 						int analyteCombi = formInitial.formStatus.GetAnalyteCombination();
-						OSAccess.CLIA.SendAuthorizationRequest(OSAccess.AuthorizeCathegory.Start, analyteCombi);//Even if user can't change mind once reagent is inserted, request authorazation before setting properties
+						OSAccess.CLIA.SendAuthorizationRequest(OSAccess.AuthorizeCathegory.RunNormalSamples, analyteCombi);//Even if user can't change mind once reagent is inserted, request authorazation before setting properties
 						Hide();
 						break;
 					case CLIAIsActive.No:

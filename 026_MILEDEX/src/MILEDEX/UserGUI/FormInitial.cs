@@ -2642,7 +2642,7 @@ namespace MILEDEX.UserGUI
                     if (formGraphs.formForscusVials != null)
                         formGraphs.formForscusVials.AllowControls = isOK;
                     break;
-                case AuthorizeCathegory.GraphsAnalyze:
+                case AuthorizeCathegory.RunNormalSamples:
                     this.formGraphs.Show();
                     if (isOK)
                     {
@@ -2650,7 +2650,7 @@ namespace MILEDEX.UserGUI
                         this.formGraphs.DoAnalyse();
                     }
                     break;
-                case AuthorizeCathegory.ActionsNewBatch:
+                case AuthorizeCathegory.RunBatchSamples:
                     this.formActions.Show();
                     if (isOK)
                     {
@@ -2678,7 +2678,7 @@ namespace MILEDEX.UserGUI
                     this.formActions.Show();
                     this.DoShow(this.formCassetteCode);
                     break;
-                case AuthorizeCathegory.ActionsCassetteCode:
+                case AuthorizeCathegory.SwitchReagent:
                     this.formStatus.Show();
                     this.formActions.Show();
                     this.DoShow(this.formCassetteCode);
@@ -2687,7 +2687,7 @@ namespace MILEDEX.UserGUI
                         this.formCassetteCode.DoChangeReagentCassette(true);
                     }
                     break;
-                case AuthorizeCathegory.ActionsControlsPatientList:
+                case AuthorizeCathegory.QA:
                     if (isOK)
                     {
                         formRennodexParameters.QATabEnable(true);
@@ -2712,7 +2712,7 @@ namespace MILEDEX.UserGUI
                     break;
                 // The print form's CSV choice is used when that form exists, otherwise the stored
                 // PrintAsCSV setting is used.
-                case AuthorizeCathegory.GraphsPrint:
+                case AuthorizeCathegory.PrintPatientData:
                     if (isOK)
                     {
                         if (formGraphs.formPrint != null)
@@ -2723,14 +2723,14 @@ namespace MILEDEX.UserGUI
                         OSAccess.CLIA.SendAlleLiaEvent((int)OSAccess.CLIA.ALLELIACLIAEventType.PrintAuthorized);
                     }
                     break;
-                case AuthorizeCathegory.ActionsDatabase:
+                case AuthorizeCathegory.ManageDatabase:
                     if (isOK)
                     {
                         OSAccess.CLIA.SendAlleLiaEvent((int)OSAccess.CLIA.ALLELIACLIAEventType.AccessDatabaseAuthorized);
                         this.formActions.DoOpenDatabase();
                     }
                     break;
-                case AuthorizeCathegory.ActionsExpertMode:
+                case AuthorizeCathegory.ServiceCode:
                     if (isOK)
                     {
                         OSAccess.CLIA.SendAlleLiaEvent((int)OSAccess.CLIA.ALLELIACLIAEventType.AccessExpertModeAuthorized);
@@ -2744,7 +2744,7 @@ namespace MILEDEX.UserGUI
                         this.formDatabase.DoStorePatientDataToExternalMedia();
                     }
                     break;
-                case AuthorizeCathegory.GraphsEventOK:
+                case AuthorizeCathegory.EventLog:
                     if (isOK)
                     {
                         this.formGraphs.frmEvents.DoOkClick();

@@ -771,9 +771,9 @@ namespace MILEDEX.UserGUI
 							// returns false.
 							case CLIAIsActive.Yes:
 								QATabEnable(temporaryCLIAOpened);
-								if (!temporaryCLIAOpened && !CLIA.SendAuthorizationRequest(AuthorizeCathegory.Calibrate, formInitial.formStatus.GetAnalyteCombination()))
+								if (!temporaryCLIAOpened && !CLIA.SendAuthorizationRequest(AuthorizeCathegory.QA, formInitial.formStatus.GetAnalyteCombination()))
 								{
-									CLIA.SendAuthorizationRequest(AuthorizeCathegory.Calibrate, formInitial.formStatus.GetAnalyteCombination());
+									CLIA.SendAuthorizationRequest(AuthorizeCathegory.QA, formInitial.formStatus.GetAnalyteCombination());
 								}
 							break;
 							case CLIAIsActive.No:
