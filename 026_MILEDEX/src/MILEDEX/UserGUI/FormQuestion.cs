@@ -14,7 +14,7 @@ namespace MILEDEX.UserGUI
     /// The service code entry (Actions, service button). FormSIP shows the same entry when the
     /// on-screen keyboard is used, and hands the code to ServiceCodeHandler here.
     /// While AccessCodeNeeded is set (ServiceCodeProtection) the entry waits for approval: the CLIA
-    /// module's administrator login (AuthorizeCathegory.ServiceCode) opens it without one.
+    /// module's service code authorisation (AuthorizeCathegory.ServiceCode) opens it without one.
     /// No access code is accepted here. An approved entry takes a service command (HelpStrings), or
     /// any other code to switch to the service GUI.
     /// </summary>
