@@ -209,7 +209,7 @@ namespace MILEDEX.Tests.CoreTests
             Series ratio = Controller.GetRatio(patient, "I", "LPRatio", "Lactate", "Pyruvate", 60);
             Assert.Equal(20.0, ((XYPoint)Assert.Single(ratio.theXYPoints.ToArray())).Concentration, 6);
 
-            Directory.CreateDirectory(@"C:\PELNOVIK\SDMEMORY");
+            Directory.CreateDirectory(@"C:\PELNOVIK\SDMEMORY\");
             Controller.SavePatientAdmissionsToFiles(new[] { admission }, @"C:\PELNOVIK\SDMEMORY\", false);
             string written = File.ReadAllText(Directory.GetFiles(core.Dir, "*" + id + ".xml", SearchOption.AllDirectories).Single(f => f != file));
             Assert.Contains("<PatientID>P3</PatientID>", written);
