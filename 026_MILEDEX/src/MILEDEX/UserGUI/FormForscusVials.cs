@@ -363,6 +363,7 @@ namespace MILEDEX.UserGUI
             formInitial.FormStatusEnable(false);
             FixLabel(null, false);
             Show();
+            BringToFront(); // as FormInitial.DoShow does: Show alone leaves it behind the background
             // update panel with new states for repaint.
             foreach (Control c in this.panelVials.Controls)
             {

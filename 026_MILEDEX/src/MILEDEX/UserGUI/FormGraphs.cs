@@ -3041,6 +3041,8 @@ namespace MILEDEX.UserGUI
 						}
 					}
 				}
+				else // this analyte's point alone
+					formInitial.theIViewController.SetMDMeasurementHidden(thePoint.RecordingIdentityDB, thePoint.Time, thePoint.AttemptNo, thePoint.Hidden);
 			}
 		}
 

@@ -66,6 +66,7 @@ namespace MILEDEX.UserGUI
         {
             //This call is required by the Windows Form Designer.
             InitializeComponent();
+            originalCodeIsNotCorrect = transparentLabelCodeError.Text;
 
             pnPatient.Top = 6;
             pnPatient.Left = PANELS_LEFT;
