@@ -292,6 +292,7 @@ namespace MILEDEX.UserGUI
             formInitial.formSIP.textBoxReagentCassetteCode3.Text = textBoxReagentCassetteCode3.Text;
             formInitial.formSIP.pnReagCassCode.BringToFront();
             formInitial.formSIP.Show();
+            formInitial.formSIP.BringToFront();
         }
 
         /// <summary>
