@@ -102,6 +102,7 @@ namespace MILEDEX.Tests.UserGUI
                     cassette.textBoxReagentCassetteCode1.Text = cassette.textBoxReagentCassetteCode2.Text = cassette.textBoxReagentCassetteCode3.Text = "";
                     cassette.UseCassetteCode = false;
                     Field<ColoredButton>(cassette, "coloredButtonReturn").DoClick();
+                    RennodexParameters.WriteXML(XMLSource.SMC);
                 });
             }
         }
