@@ -66,6 +66,7 @@ namespace MILEDEX.UserGUI
         {
             //This call is required by the Windows Form Designer.
             InitializeComponent();
+            originalCodeIsNotCorrect = transparentLabelCodeError.Text;
 
             pnPatient.Top = 6;
             pnPatient.Left = PANELS_LEFT;
@@ -119,6 +120,7 @@ namespace MILEDEX.UserGUI
             this.formInitial = f;
             this.btCancel.Text = formInitial.LocRM.GetString("strCancel");
             this.tbVialID.LostFocus += new EventHandler(this.TbVialID_LostFocus);
+            this.VisibleChanged += delegate { if (Visible) BringToFront(); }; // Show alone leaves it behind the screen it was opened from
         }
 
         private void TbVialID_LostFocus(object sender, EventArgs e)
