@@ -120,7 +120,6 @@ namespace MILEDEX.UserGUI
             this.formInitial = f;
             this.btCancel.Text = formInitial.LocRM.GetString("strCancel");
             this.tbVialID.LostFocus += new EventHandler(this.TbVialID_LostFocus);
-            this.VisibleChanged += delegate { if (Visible) BringToFront(); }; // Show alone leaves it behind the screen it was opened from
         }
 
         private void TbVialID_LostFocus(object sender, EventArgs e)
