@@ -266,6 +266,9 @@ namespace MILEDEX.Scheduling
 			}
 			
 			theScheduler.RequestWork(wp, this);
+			// The suspend step froze the scheduler; the step that follows it must run on it.
+			if (transportMode != TransportModeEnum.TM_SUSPEND)
+				theScheduler.Resume();
 			
 			lock(this)
 			{
