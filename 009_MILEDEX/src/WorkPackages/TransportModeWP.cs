@@ -58,9 +58,9 @@ namespace MILEDEX.WorkPackages
             set 
             { 
                 _transportMode = value;
-                // Only unshielding starts unsignalled, so it blocks until Continue; the other
-                // modes pass WaitOne at once and the event then resets.
-                waitGuard = new AutoResetEvent(_transportMode == TransportModeEnum.TM_UNSHIELDING ? false : true);
+                // Only suspend starts unsignalled, so it blocks until the next step's Continue; the
+                // other modes pass WaitOne at once (nothing continues them) and the event then resets.
+                waitGuard = new AutoResetEvent(_transportMode == TransportModeEnum.TM_SUSPEND ? false : true);
             }
         }
 
