@@ -115,6 +115,12 @@ namespace MILEDEX.SeriesBase
         {
             return base.GetHashCode();
         }
+
+        /// <summary>As the points list shows it (FormMDPoints): time, value with its status mark, unit.</summary>
+        public override string ToString()
+        {
+            return string.Format("{0:g}  {1} {2}", Time, FormattedValue(2, true), Unit);
+        }
     }
 
     /// <summary>

@@ -7,6 +7,7 @@ using MILEDEX.Common.GUI;
 using MILEDEX.UserGUI;
 using MILEDEX.WinCEControls;
 using Xunit;
+using static MILEDEX.Tests.UserGUI.UserGuiFixture;
 
 namespace MILEDEX.Tests.UserGUI
 {
@@ -16,11 +17,6 @@ namespace MILEDEX.Tests.UserGUI
     {
         private readonly UserGuiFixture f;
         public ParameterSettingsTests(UserGuiFixture fixture) { f = fixture; }
-
-        private static object Call(object o, string method, params object[] args) =>
-            o.GetType().GetMethod(method, System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(o, args);
-        private static T Field<T>(object o, string name) =>
-            (T)o.GetType().GetField(name, System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(o);
 
         [Fact]
         public void ChangingTheYScaleLeavesTheOtherSettingsAsTheyWere()

@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using MILEDEX.OSAccess;
 using MILEDEX.UserGUI;
 using Xunit;
+using static MILEDEX.Tests.UserGUI.UserGuiFixture;
 
 namespace MILEDEX.Tests.UserGUI
 {
@@ -17,9 +18,6 @@ namespace MILEDEX.Tests.UserGUI
     {
         private readonly UserGuiFixture f;
         public UserGuiCLIATests(UserGuiFixture fixture) { f = fixture; }
-
-        private static T Field<T>(object o, string name) =>
-            (T)o.GetType().GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
 
         private void Granted(AuthorizeCathegory asked)
         {

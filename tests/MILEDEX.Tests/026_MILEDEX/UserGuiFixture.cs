@@ -25,6 +25,12 @@ namespace MILEDEX.Tests.UserGUI
         public FormInitial Gui;
         public readonly System.Collections.Concurrent.ConcurrentQueue<DialogResult> Answers = new System.Collections.Concurrent.ConcurrentQueue<DialogResult>();
 
+        /// <summary>The GUI's own members, called and read as the tests' steps need them.</summary>
+        internal static object Call(object o, string method, params object[] args) =>
+            o.GetType().GetMethod(method, System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(o, args);
+        internal static T Field<T>(object o, string name) =>
+            (T)o.GetType().GetField(name, System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(o);
+
         public UserGuiFixture()
         {
             foreach (string d in new[] { "C:\\PELNOVIK", "D:\\", "D:" })

@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using MILEDEX.UserGUI;
 using MILEDEX.WinCEControls;
 using Xunit;
+using static MILEDEX.Tests.UserGUI.UserGuiFixture;
 
 namespace MILEDEX.Tests.UserGUI
 {
@@ -18,9 +19,6 @@ namespace MILEDEX.Tests.UserGUI
     {
         private readonly UserGuiFixture f;
         public UserGuiMediaTests(UserGuiFixture fixture) { f = fixture; }
-
-        private static T Field<T>(object o, string name) =>
-            (T)o.GetType().GetField(name, System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(o);
 
         private void Register(string id, string first, string last) => f.Ui(() =>
         {

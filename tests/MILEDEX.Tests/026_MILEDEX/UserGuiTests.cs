@@ -8,6 +8,7 @@ using MILEDEX.RunInformation;
 using MILEDEX.UserGUI;
 using MILEDEX.WinCEControls;
 using Xunit;
+using static MILEDEX.Tests.UserGUI.UserGuiFixture;
 
 namespace MILEDEX.Tests.UserGUI
 {
@@ -30,11 +31,6 @@ namespace MILEDEX.Tests.UserGUI
                 return f.Gui.formPatient.DoChangeDialog();
             });
         }
-
-        private static object Call(object o, string method, params object[] args) =>
-            o.GetType().GetMethod(method, System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(o, args);
-        private static T Field<T>(object o, string name) =>
-            (T)o.GetType().GetField(name, System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(o);
 
         private bool Admitted(string id) => f.Ui(() => f.Gui.GetAdmissionFromPatientID(id) != null);
 

@@ -8,6 +8,7 @@ using MILEDEX.RunInformation;
 using MILEDEX.UserGUI;
 using MILEDEX.WinCEControls;
 using Xunit;
+using static MILEDEX.Tests.UserGUI.UserGuiFixture;
 
 namespace MILEDEX.Tests.UserGUI
 {
@@ -17,9 +18,6 @@ namespace MILEDEX.Tests.UserGUI
     {
         private readonly UserGuiFixture f;
         public VialAndCassetteScreenTests(UserGuiFixture fixture) { f = fixture; }
-
-        private static T Field<T>(object o, string name) =>
-            (T)o.GetType().GetField(name, System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(o);
 
         /// <summary>The colour on the screen at a control's point: what the user sees there.</summary>
         private static int Seen(Control c, Point at)
