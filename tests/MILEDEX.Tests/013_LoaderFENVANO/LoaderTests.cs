@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using MILEDEX.Common;
+using MILEDEX.Common.GUI;
 using Rennodex;
 using Xunit;
 
@@ -54,16 +55,22 @@ namespace MILEDEX.Tests.LoaderPart
             Directory.CreateDirectory(@"C:\PELNOVIK");
             string migrate = Path.Combine(MILEDEX.Common.CommonConstants.USB_STORE, "Migrate");
             Directory.CreateDirectory(Path.Combine(migrate, "CLIA"));
-            foreach (string f in new[] { "Aliases.xml", "LastSettings.xml", Common.LogMaster.AIRGAPLOG_FILENAME, "RennodexDB.sdf", @"CLIA/Users.Dat" })
+            foreach (string f in new[] { "LastSettings.xml", Common.LogMaster.AIRGAPLOG_FILENAME, "RennodexDB.sdf", @"CLIA/Users.Dat", "LogFile.txt" })
                 File.WriteAllText(Path.Combine(migrate, f), f);
+            File.WriteAllText(Path.Combine(migrate, "Aliases.xml"), "<Aliases><Use>True</Use><Patient>Subject</Patient></Aliases>");
 
             Directory.CreateDirectory(@"C:\PELNOVIK\MCU\");
             Run("DoMigrate", MILEDEX.Common.CommonConstants.USB_STORE);
 
-            foreach (string f in new[] { "Aliases.xml", "LastSettings.xml" })   // the settings, where the program reads them
-                Assert.Equal(f, File.ReadAllText(Path.Combine(@"C:\PELNOVIK", f)));
+            Assert.Equal("LastSettings.xml", File.ReadAllText(Path.Combine(@"C:\PELNOVIK", "LastSettings.xml")));   // the settings, where the program reads them
+            try
+            {
+                Assert.True(AliasStrings.ReadXML(XMLSource.SMC));   // as the user GUI reads them at its start
+                Assert.Equal("Subject", AliasStrings.PatientAliasString);
+            }
+            finally { AliasStrings.SetToDefaults(); }
             Assert.Equal(Common.LogMaster.AIRGAPLOG_FILENAME, File.ReadAllText(Path.Combine(@"C:\PELNOVIK\MCU\", Common.LogMaster.AIRGAPLOG_FILENAME)));
-            foreach (string f in new[] { "RennodexDB.sdf", @"CLIA\Users.Dat" })
+            foreach (string f in new[] { "RennodexDB.sdf", @"CLIA\Users.Dat", "LogFile.txt" })   // LogFile.txt: the loader's service log
                 Assert.Equal(f.Replace('\\', '/'), File.ReadAllText(@"C:\PELNOVIK\MCU\" + f));
         }
 
