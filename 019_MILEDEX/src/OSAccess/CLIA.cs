@@ -427,6 +427,13 @@ namespace MILEDEX.OSAccess
             Send(CLIAMessage.MSG_SHOW_CLIA_LOG, 0, handle.ToInt32());
         }
 
+        /// <summary>Shows the module's administrator login (the service code CLIA); the module is started if not running.</summary>
+        public static void OpenFromServiceMode(IntPtr handle)
+        {
+            FindCLIAModule(handle, true);
+            Send(CLIAMessage.MSG_OPEN_FROM_SERVICE_MODE, 0, handle.ToInt32());
+        }
+
         public static void SetCheckLotNumber(bool check) { Send(CLIAMessage.MSG_CHECK_LOT_NUMBER, check ? 1 : 0, 0); }
         public static void UseBarcodeScanner(bool use) { Send(CLIAMessage.MSG_BARCODE, use ? 1 : 0, 0); }
 

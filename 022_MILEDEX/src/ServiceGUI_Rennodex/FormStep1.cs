@@ -1197,6 +1197,11 @@ namespace MILEDEX.ServiceGUI_Rennodex
 				return;
 			}
 
+			else if (txtServiceCode.Text.ToUpper().Equals("CLIA"))
+			{
+				CLIA.OpenFromServiceMode(Handle);
+			}
+
 			else if (txtServiceCode.Text.ToUpper().Equals("CONTROL PANEL"))
 			{
 				OS_Access.StartControlPanel();
