@@ -7,7 +7,7 @@
 # Starts the board stand-in on the pty pair WORKDIR/ttyProgram <-> WORKDIR/ttyBoard (ttyProgram is the port that
 # RENNODEXConfiguration.ini beside TalnoVex.dll names), and the tunnel host stand-in when the database has
 # Machine.SimulatorAdapter set; runs the program on $DISPLAY when set, else under xvfb-run (800x600);
-# stops the stand-ins when the program ends. The CLIA module is installed where the user GUI starts it
+# stops the stand-ins when the program ends (and the one it restarted). The CLIA module is installed where the user GUI starts it
 # (C:\PELNOVIK\MCU\CLIAModule.exe, its references on MONO_PATH), with the user32 stand-in (stubs/user32) on
 # LD_LIBRARY_PATH for the window messages between the two.
 set -e
@@ -30,4 +30,6 @@ ln -sf "$repo/013_LoaderFENVANO/bin/Debug/CLIAModule.exe" "$dir/C:\\PELNOVIK\\MC
 ln -sf "$repo/013_LoaderFENVANO/bin/Debug/CLIAModule.exe.config" "$dir/C:\\PELNOVIK\\MCU\\CLIAModule.exe.config"
 cd "$dir"
 run="env LD_PRELOAD=$repo/stubs/InstrumentBoard/bin/libptyioctl.so LD_LIBRARY_PATH=$user32/bin${LD_LIBRARY_PATH:+:$LD_LIBRARY_PATH} MONO_PATH=$(dirname "$exe")${MONO_PATH:+:$MONO_PATH} mono $exe"
-if [ -n "$DISPLAY" ]; then $run "$@"; else xvfb-run -a -s "-screen 0 800x600x24" $run "$@"; fi
+# the service code RESTART starts the program again and ends this one: the stand-ins stay until that one ends too
+run="$run \"\$@\"; while pgrep -f '^[^ ]*mono[^ ]* $exe' >/dev/null; do sleep 1; done"
+if [ -n "$DISPLAY" ]; then bash -c "$run" run "$@"; else xvfb-run -a -s "-screen 0 800x600x24" bash -c "$run" run "$@"; fi
