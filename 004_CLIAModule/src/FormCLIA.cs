@@ -2057,16 +2057,16 @@ namespace CLIAModule
 							CLIA.WriteSwitchRCToCLIALog(theAuthorizeForm.LastSwitchUserName);
 							break;
 						case UserMessage.PatientDataPrintMsg:
-							CLIA.WritePatientDataPrintToCLIALog(theAuthorizeForm.LastNormalUserName);
+							CLIA.WritePatientDataPrintToCLIALog(theAuthorizeForm.LastPatientDataPrintUserName);
 							break;
                         case UserMessage.PatientDataCopyMsg:
                             CLIA.WritePatientDataCopyToCLIALog(theAuthorizeForm.LastNormalUserName);
                             break;
 						case UserMessage.ViewCLIALogMsg:
-							CLIA.WriteViewCLIALogToCLIALog(theAuthorizeForm.LastEventUserName);
+							CLIA.WriteViewCLIALogToCLIALog(theAuthorizeForm.LastControlUserName);
 							break;
 						case UserMessage.OpenDatabaseMsg:
-							CLIA.WriteOpenDatabaseToCLIALog(theAuthorizeForm.LastNormalUserName);
+							CLIA.WriteOpenDatabaseToCLIALog(theAuthorizeForm.LastControlUserName);
 							break;
 						case UserMessage.OpenServiceCodeMsg:
 							CLIA.WriteOpenServiceCodeToCLIALog(theAuthorizeForm.LastAdministratorUserName);

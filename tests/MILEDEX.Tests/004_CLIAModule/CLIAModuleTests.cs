@@ -107,16 +107,16 @@ namespace MILEDEX.Tests.CLIAModule004
         public void AuthorisedUser_IsRemembered_AndNamedInTheCLIALog()
         {
             FormCLIA module = Module(Admin(), User("NURSE1", "Abc123"));
-            module.AuthorizeBegin(AuthorizeCathegory.RunNormalSamples, 1);
+            module.AuthorizeBegin(AuthorizeCathegory.ViewLog, 1);
             FormAuthorize authorize = Field<FormAuthorize>(module, "theAuthorizeForm");
-            Field<TextBox>(authorize, "tbUserName").Text = "NURSE1";
-            Field<TextBox>(authorize, "tbPassword").Text = "Abc123";
+            Field<TextBox>(authorize, "tbUserName").Text = "<ADM>";
+            Field<TextBox>(authorize, "tbPassword").Text = "Adm123";
             Call(authorize, "btnOK_Click", null, EventArgs.Empty);
 
-            Call(module, "WndProc", Message.Create(module.Handle, CLIAMessage.MSG_USR_GENERAL_MSG, new IntPtr(UserMessage.PatientDataPrintMsg), IntPtr.Zero));
+            Call(module, "WndProc", Message.Create(module.Handle, CLIAMessage.MSG_USR_GENERAL_MSG, new IntPtr(UserMessage.ViewCLIALogMsg), IntPtr.Zero));
 
-            Assert.Equal("NURSE1", CLIA.GetLastUser(AuthorizeCathegory.RunNormalSamples));
-            Assert.EndsWith("\"NURSE1\",\"Patient data printed\"", CLIA.GetCLIALog().Last());
+            Assert.Equal("<ADM>", CLIA.GetLastUser(AuthorizeCathegory.ViewLog));
+            Assert.EndsWith("\"<ADM>\",\"CLIA log viewed\"", CLIA.GetCLIALog().Last());
         }
 
         [Fact]
