@@ -2663,8 +2663,10 @@ namespace MILEDEX.UserGUI
                     {
                         OSAccess.CLIA.SendAlleLiaEvent((int)OSAccess.CLIA.ALLELIACLIAEventType.AccessCLIALogAuthorized);
                         this.formActions.DoShowCLIALog();
-                        
+                        break;
                     }
+                    this.formActions.Show();
+                    this.formStatus.EnableDialogSelector(true);
                     break;
                 // When granted, only the event is sent. When refused, the cassette code dialog is
                 // shown over status and actions.
