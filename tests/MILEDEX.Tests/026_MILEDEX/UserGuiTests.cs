@@ -49,6 +49,20 @@ namespace MILEDEX.Tests.UserGUI
         }
 
         [Fact]
+        public void TheSavedPatientsAreReadBackAtTheNextStart()
+        {
+            Register("P-1010", "Ib", "Falk"); // saves C:\PELNOVIK\LastSettings.xml
+            var saved = FormPatient.LastSettings.Position.Select(p => p.PatientID).ToArray();
+            DateTime printout = FormPatient.LastSettings.LastPrintoutTime;
+            foreach (var p in FormPatient.LastSettings.Position) p.PatientID = "";
+            FormPatient.LastSettings.LastPrintoutTime = DateTime.MinValue;
+            f.Ui(() => f.Gui.formPatient.ReadSettings(false)); // as the form's start reads them
+            Assert.Contains("P-1010", saved);
+            Assert.Equal(saved, FormPatient.LastSettings.Position.Select(p => p.PatientID));
+            Assert.Equal(printout, FormPatient.LastSettings.LastPrintoutTime);
+        }
+
+        [Fact]
         public void AnEventIsStoredForThePatient()
         {
             Register("P-1002", "Bo", "Ek");

@@ -281,7 +281,7 @@ namespace MILEDEX.UserGUI
 
 			try
 			{
-				XmlTextReader tr = new XmlTextReader(Path);
+				XmlTextReader tr = new XmlTextReader(File.OpenRead(Path));
 				// With no resolver, the reader does not fetch external DTDs or entities named in
 				// the file.
 				tr.XmlResolver = null;

@@ -1983,7 +1983,7 @@ namespace MILEDEX.UserGUI
                     {
                         filePath = Path.Combine(STORAGE_DEVICE, LAST_SETTINGS_FILE);
                     }
-                    r = new XmlTextReader(filePath);
+                    r = new XmlTextReader(File.OpenRead(filePath));
                     // No resolver is set, so DTDs or external entities referenced by the file are
                     // not fetched while loading.
                     r.XmlResolver = null;
