@@ -352,7 +352,9 @@ namespace PowerMonitor
             // Any error looking up processes is swallowed, so that name counts as not running.
             try
             {
-                Process[] p = Process.GetProcessesByName(moduleName);
+                // Under Mono a managed program is a process "mono-sgen" running "mono [options] path\name.exe ...": found by that name too.
+                Process[] p = Process.GetProcessesByName(moduleName).Concat(Process.GetProcesses().Where(m => m.ProcessName.StartsWith("mono") &&
+                    Path.GetFileNameWithoutExtension(File.ReadAllText("/proc/" + m.Id + "/cmdline").Split('\0').Skip(1).FirstOrDefault(a => !a.StartsWith("-"))?.Replace('\\', '/')) == moduleName)).ToArray();
                 // Mono's Process.Responding is always false, so there a found process counts as running.
                 foreach (Process proc in p.Where(proc => proc.Responding || Type.GetType("Mono.Runtime") != null))
                 {

@@ -63,10 +63,17 @@ namespace MILEDEX.OSAccess
 
         public static void KillProcessByName(string name)
         {
-            foreach (Process p in Process.GetProcessesByName(name))
+            foreach (Process p in Process.GetProcessesByName(name).Concat(Process.GetProcesses().Where(m => MonoProgramName(m) == name)))
             {
                 try { p.Kill(); } catch (InvalidOperationException) { } // already gone
             }
+        }
+
+        /// <summary>Under Mono a managed program is a process "mono-sgen" running "mono [options] path\name.exe ...": that name (null for others).</summary>
+        private static string MonoProgramName(Process p)
+        {
+            try { return p.ProcessName.StartsWith("mono") ? Path.GetFileNameWithoutExtension(File.ReadAllText("/proc/" + p.Id + "/cmdline").Split('\0').Skip(1).FirstOrDefault(a => !a.StartsWith("-"))?.Replace('\\', '/')) : null; }
+            catch (Exception) { return null; } // already gone
         }
 
         public static void KillCLIA() { KillProcessByName("CLIAModule"); }

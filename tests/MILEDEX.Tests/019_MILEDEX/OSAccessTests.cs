@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using Microsoft.Win32;
@@ -32,6 +33,23 @@ namespace MILEDEX.Tests.OSAccess019
         {
             Environment.CurrentDirectory = oldDir;
             Directory.Delete(work, true);
+        }
+
+        [Fact]
+        public void KillProcessByName_EndsAProgramRunAsMonoExe()
+        {   // the CLIA module, run as the user GUI starts it (mono 'C:\PELNOVIK\MCU\CLIAModule.exe'), under a name of this test's own
+            string name = "CLIA" + Guid.NewGuid().ToString("N"), bin = AppDomain.CurrentDomain.BaseDirectory;
+            File.Copy(Path.Combine(bin, "CLIAModule.exe"), @"C:\PELNOVIK\" + name + ".exe");
+            ProcessStartInfo start = new ProcessStartInfo("mono", @"'C:\PELNOVIK\" + name + ".exe'") { UseShellExecute = false };
+            start.EnvironmentVariables["MONO_PATH"] = bin;
+            using (Process module = Process.Start(start))
+                try
+                {
+                    Assert.False(module.WaitForExit(2000));
+                    OS_Access.KillProcessByName(name);
+                    Assert.True(module.WaitForExit(5000));
+                }
+                finally { if (!module.HasExited) module.Kill(); }
         }
 
         [Fact]

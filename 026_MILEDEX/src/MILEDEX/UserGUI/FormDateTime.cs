@@ -32,7 +32,7 @@ namespace MILEDEX.UserGUI
             BackColor = Color.FromArgb(221, 221, 221);
             Font = new Font("Arial", 14F);
             labelNow = new Label();
-            labelNow.SetBounds(40, 30, 500, 30);
+            labelNow.SetBounds(40, 30, 500, 60);   // two lines: the clock shows the date above the time
             dtPick = new DateTimePicker();
             dtPick.Format = DateTimePickerFormat.Short;
             dtPick.SetBounds(40, 90, 200, 30);
