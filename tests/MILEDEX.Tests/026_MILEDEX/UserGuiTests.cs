@@ -152,6 +152,34 @@ namespace MILEDEX.Tests.UserGUI
         }
 
         [Fact]
+        public void TheBatchScreenOffersTheFreeVialPlaces()
+        {
+            f.Gui.CLIAIsActive = CLIAIsActive.No;
+            var batch = f.Ui(() =>
+            {
+                // A patient with catheter I on vial 1, then New batch on the actions screen.
+                f.Gui.DoShow(DialogForm.DialogFormPatient);
+                f.Gui.formPatient.coloredButtonNewPatient.DoClick();
+                f.Gui.formPatient.textBoxIDNumber.Text = "P-1013";
+                var catheter = Field<ComboBox>(f.Gui.formPatient, "comboBoxCatheter1Position");
+                catheter.SelectedItem = "-"; // the row may still show the previous patient's catheter
+                catheter.SelectedItem = "I";
+                f.Gui.formStatus.GotoDialog(DialogForm.DialogFormPatient, DialogForm.DialogFormActions);
+                f.Gui.formActions.DoBatchAnalysis();
+                return f.Gui.formActions.theNewBatchForm;
+            });
+            try
+            {
+                Assert.False(f.Ui(() => Field<VialStatus>(batch, "vialStatus1").Visible));
+                Assert.True(f.Ui(() => Field<VialStatus>(batch, "vialStatus2").Visible));
+            }
+            finally
+            {
+                f.Ui(() => Call(batch, "btnCancel_Click", null, EventArgs.Empty));
+            }
+        }
+
+        [Fact]
         public void AnImportedResultIsAPointOnTheTrendGraph()
         {
             // An admission on the USB memory, named by its UniqueID as the GUI's store writes it.

@@ -56,13 +56,15 @@ namespace MILEDEX.WinCEControls
 		}
 
 		/// <summary>
-		/// Copies what belongs to the vial (not the position it is shown at) to another indicator.
+		/// Copies what belongs to the vial, with the patient position that holds it (Position, 0 =
+		/// free), to another indicator; not VialNr, the place it is shown at.
 		/// </summary>
 		public void CopyTo(VialStatus target)
 		{
 			target.Status = Status;
 			target.VialID = VialID;
 			target.VialDateTime = VialDateTime;
+			target.Position = Position;
 			target.BatchVial = BatchVial;
 			target.PatientColor = PatientColor;
 			target.Catheter = Catheter;
