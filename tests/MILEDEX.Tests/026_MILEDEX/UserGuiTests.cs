@@ -157,11 +157,11 @@ namespace MILEDEX.Tests.UserGUI
             f.Gui.CLIAIsActive = CLIAIsActive.No;
             var batch = f.Ui(() =>
             {
-                // A patient with catheter I on vial 1, then New batch on the actions screen.
+                // A patient with catheter I on vial 2 (vial 1 is the vial test's), then New batch on the actions screen.
                 f.Gui.DoShow(DialogForm.DialogFormPatient);
                 f.Gui.formPatient.coloredButtonNewPatient.DoClick();
                 f.Gui.formPatient.textBoxIDNumber.Text = "P-1013";
-                var catheter = Field<ComboBox>(f.Gui.formPatient, "comboBoxCatheter1Position");
+                var catheter = Field<ComboBox>(f.Gui.formPatient, "comboBoxCatheter2Position");
                 catheter.SelectedItem = "-"; // the row may still show the previous patient's catheter
                 catheter.SelectedItem = "I";
                 f.Gui.formStatus.GotoDialog(DialogForm.DialogFormPatient, DialogForm.DialogFormActions);
@@ -170,11 +170,16 @@ namespace MILEDEX.Tests.UserGUI
             });
             try
             {
-                Assert.False(f.Ui(() => Field<VialStatus>(batch, "vialStatus1").Visible));
-                Assert.True(f.Ui(() => Field<VialStatus>(batch, "vialStatus2").Visible));
+                Assert.False(f.Ui(() => Field<VialStatus>(batch, "vialStatus2").Visible));
+                Assert.True(f.Ui(() => Field<VialStatus>(batch, "vialStatus4").Visible));
+                // Its Vials out: a vial put in the free place 4 shows on the batch screen.
+                f.Gui.DispatchInfo(new RackHolderRI { Code = 2, Ejected = true });
+                f.Gui.DispatchInfo(new MDVialPositionRI { Position = 4, IsEmpty = false });
+                Assert.NotEqual(VialStatusEnum.Empty, f.Ui(() => Field<VialStatus>(batch, "vialStatus4").Status));
             }
             finally
             {
+                f.Gui.DispatchInfo(new RackHolderRI { Code = 2, Ejected = false });
                 f.Ui(() => Call(batch, "btnCancel_Click", null, EventArgs.Empty));
             }
         }

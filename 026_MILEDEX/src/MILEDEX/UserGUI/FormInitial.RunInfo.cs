@@ -99,7 +99,10 @@ namespace MILEDEX.UserGUI
                     formCassetteCode.DisplayRunInfo(ri);
                 else if (rhi.Code == (uint)RackHolders_enum.rackholder_Vial)
                 {
-                    formGraphs.VialRackHolder(rhi.Ejected);
+                    // The rack that the shown batch screen opened is not the vial screen's: that
+                    // screen would take the vials' presence and close the rack after 120 s.
+                    if (formActions.theNewBatchForm == null || !formActions.theNewBatchForm.Visible)
+                        formGraphs.VialRackHolder(rhi.Ejected);
                     if (formActions.theNewBatchForm != null)
                         formActions.theNewBatchForm.VialRackHolder(rhi.Ejected);
                 }
