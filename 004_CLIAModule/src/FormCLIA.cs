@@ -1762,6 +1762,7 @@ namespace CLIAModule
 								break;
 							case AuthorizeCathegory.ViewLog:
 							case AuthorizeCathegory.ManageDatabase:
+							case AuthorizeCathegory.PrintPatientData:
 							case AuthorizeCathegory.EndOfRun:
 							case AuthorizeCathegory.NurseCode:
 							case AuthorizeCathegory.SwitchToNormalOpeMode:
@@ -1772,6 +1773,7 @@ namespace CLIAModule
 								break;
 							case AuthorizeCathegory.Administrator:
 							case AuthorizeCathegory.UserAndPassword:
+							case AuthorizeCathegory.ServiceCode:
 								if (t.AdministratorPrivileges)
 								{
 									AdministratorName = userName;

@@ -60,6 +60,19 @@ namespace MILEDEX.Tests.CLIAModule004
         }
 
         [Fact]
+        public void PatientDataPrinting_AndTheServiceCode_AskedByTheUserGUI_AreAuthorisedByTheirRights()
+        {
+            TUser handler = User("NURSE2", "Def456");
+            handler.PatientDataPrivileges = true;
+            FormCLIA module = Module(Admin(), User("NURSE1", "Abc123"), handler);
+
+            Assert.Equal(AuthorizeResult.OK, module.Authorize(AuthorizeCathegory.PrintPatientData, "NURSE2", "Def456"));
+            Assert.Equal(AuthorizeResult.Fault, module.Authorize(AuthorizeCathegory.PrintPatientData, "NURSE1", "Abc123"));
+            Assert.Equal(AuthorizeResult.OK, module.Authorize(AuthorizeCathegory.ServiceCode, "<ADM>", "Adm123"));
+            Assert.Equal(AuthorizeResult.Fault, module.Authorize(AuthorizeCathegory.ServiceCode, "NURSE2", "Def456"));
+        }
+
+        [Fact]
         public void CLIALogViewer_ListsTheLog_NewestFirst()
         {
             CLIA.AppendToCLIALog("first", "NURSE1");

@@ -52,7 +52,7 @@ namespace MILEDEX.WinCEControls
 
 		public bool CatheterIsEmpty()
 		{
-			return string.IsNullOrEmpty(Catheter);
+			return string.IsNullOrEmpty(Catheter) || Catheter == "-";
 		}
 
 		/// <summary>
