@@ -41,6 +41,8 @@ namespace MILEDEX.Tests.UserGUI
                 Field<RadioButton>(f.Gui.formDatabase, media).Checked = true;
             });
             Assert.True(SpinWait.SpinUntil(() => f.Ui(() => Field<Label>(f.Gui.formDatabase, "labelExternalMedia").Text.Contains(shows)), 20000));
+            // The medium's scan has ended (it enables Archive and sorts both lists, which clears a choice made before).
+            Assert.True(SpinWait.SpinUntil(() => f.Ui(() => f.Gui.formDatabase.btnArchive.Enabled), 20000));
             return f.Gui.formDatabase;
         }
 
