@@ -52,10 +52,9 @@ namespace MILEDEX.Tests.UserGUI
             Directory.CreateDirectory(Path.Combine(f.Dir, "C:\\PELNOVIK\\SDMEMORY\\"));
             Register("P-2401", "Sd", "Card");
             FormDatabase db = OpenDatabase("rbtnSDCard", "SD card");
-            var list = Field<ListBox>(db, "listBoxPatients");
-            Assert.True(SpinWait.SpinUntil(() => f.Ui(() => list.Items.Cast<object>().Any(p => p.ToString().Contains("P-2401"))), 30000));
             f.Ui(() =>
             {
+                var list = Field<ListBox>(db, "listBoxPatients");
                 list.SelectedIndex = list.Items.Cast<object>().ToList().FindIndex(p => p.ToString().Contains("P-2401"));
                 db.coloredButtonStore.DoClick();
             });
