@@ -106,8 +106,8 @@ namespace MILEDEX.Commands
 							fi.SetValue(newCommand, Boolean.Parse(xReader.Value ));
 							break;
 						case "String":
-							xReader.Read();
-							fi.SetValue(newCommand,xReader.Value );
+							fi.SetValue(newCommand, xReader.ReadElementContentAsString());
+							notRead = true;
 							break;
 						default:
 							newCommand.DecodeSpecial(fieldName, xReader.ReadInnerXml());
@@ -188,7 +188,7 @@ namespace MILEDEX.Commands
 					default:
 						object theObj = f.GetValue(aCommand);
 						if(theObj == null)
-							valueAsString = f.ToString();
+							valueAsString = string.Empty;
 						else
 							valueAsString = theObj.ToString();
 						xWtr.WriteElementString(XmlConvert.EncodeName(f.Name), valueAsString );
