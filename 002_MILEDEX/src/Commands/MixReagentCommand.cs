@@ -20,6 +20,7 @@ namespace MILEDEX.Commands
 			((MixReagentCommand)dest).Timeout = this.Timeout;
 			((MixReagentCommand)dest).Speed = this.Speed;
 			((MixReagentCommand)dest).Tilts = this.Tilts;
+			((MixReagentCommand)dest).Ramp = this.Ramp;
 
 			base.AssignTo (dest);
         }
