@@ -57,7 +57,9 @@ namespace MILEDEX.TcpTunnel
         {
             int itemId;
             Command aCommand = CommandFactory.DeSerialize(xmlDoc, out itemId);
-            OnCommand(aCommand,itemId);
+            OnCommandDelegate handler = OnCommand;
+            if (handler != null)
+                handler(aCommand,itemId);
         }
 
         void theReciver_OnData(string s, System.Net.IPEndPoint remoteEP, int referencePort)
@@ -107,6 +109,7 @@ namespace MILEDEX.TcpTunnel
                     XmlDocument xDoc = new XmlDocument();
                     xDoc.LoadXml(s);
 
+                    waitingLogParts = "";
                     OnXmlDocument(s);
                     return (true);
                 }
