@@ -195,6 +195,7 @@ namespace CLIAModule
 				if (AdministratorData.AuthorizeAlways)
 				{
 					CLIA.SendAlleLiaAuthorizedAction (authorizeCathegory, true);
+					theAuthorizeForm.Hide();
 					StopTimer();
 					return;
 				}
