@@ -95,6 +95,7 @@ namespace MILEDEX.WinCEControls
                                 if (System.Math.Abs(firstPixels) > 100)
                                 {
                                     //but it is too far away
+                                    aSecondPoint = null;
                                     break; //leave with anything
                                 }
                                 xPixel = this.xAxis.GetPixelFromValue(aSecondPoint.Time);
@@ -106,6 +107,7 @@ namespace MILEDEX.WinCEControls
                                 if (System.Math.Abs(secondPixels) > 100)
                                 {
                                     //but it is too far away
+                                    aSecondPoint = null;
                                     break; //leave with anything
                                 }
                                 xPixel = this.xAxis.GetPixelFromValue(aFirstPoint.Time);
@@ -116,12 +118,16 @@ namespace MILEDEX.WinCEControls
                         aFirstPoint = aSecondPoint;
                         secondPixels = firstPixels;
                     }
-                    // The scan ran past every point, so the tap lies right of the last one. Its
-                    // pixels are set only within 100 pixels, but that point is still returned.
+                    // The scan ran past every point, so the tap lies right of the last one. That
+                    // point is returned only within 100 pixels.
                     if ((System.Math.Abs(firstPixels) <= 100) && (aSecondPoint != null))
                     {
                         xPixel = this.xAxis.GetPixelFromValue(aSecondPoint.Time);
                         yPixel = this.yAxis.GetPixelFromValue(((MILEDEX.SeriesBase.XYPoint)aSecondPoint).Concentration);
+                    }
+                    else
+                    {
+                        aSecondPoint = null;
                     }
                 }
             }
@@ -312,20 +318,23 @@ namespace MILEDEX.WinCEControls
             System.Drawing.SizeF stringSize;
 
             bool Scale;
+            bool shrunk = false;
 
             // Steps the font in 4-point steps until the text height lies between a sixth and a
-            // third of the panel height. The loop ends only when a step lands in that band.
+            // third of the panel height. Once the font has shrunk it does not grow again, and it
+            // never shrinks to zero or below.
             do
             {
                 stringSize = g.MeasureString(text, LastValueFont);
-                Scale = stringSize.Height > (this.Height / 3);
+                Scale = (stringSize.Height > (this.Height / 3)) && (LastValueFont.Size > 4);
                 if (Scale)
                 {
+                    shrunk = true;
                     LastValueFont = new Font(LastValueFont.Name, LastValueFont.Size - 4, LastValueFont.Style);
                 }
                 else
                 {
-                    Scale = stringSize.Height < (this.Height / 6);
+                    Scale = !shrunk && (stringSize.Height < (this.Height / 6));
                     if (Scale)
                     {
                         LastValueFont = new Font(LastValueFont.Name, LastValueFont.Size + 4, LastValueFont.Style);
@@ -369,6 +378,7 @@ namespace MILEDEX.WinCEControls
             theSeries.BeginLock();
             try
             {
+                if ((theSeries.theXYPoints != null) && (theSeries.theXYPoints.Count > 0))
                 textLastValue =
                     ((MILEDEX.SeriesBase.XYPoint)theSeries.theXYPoints[theSeries.theXYPoints.Count - 1]).
                         FormattedValue(this._nrOfDecimals);
@@ -607,9 +617,9 @@ namespace MILEDEX.WinCEControls
             {
                 return "";
             }
-            if (this.LastSelectedPoint is MILEDEX.SeriesBase.XYPoint)
+            if (aPoint is MILEDEX.SeriesBase.XYPoint)
             {
-                MILEDEX.SeriesBase.XYPoint aXYPoint = (MILEDEX.SeriesBase.XYPoint)this.LastSelectedPoint;
+                MILEDEX.SeriesBase.XYPoint aXYPoint = (MILEDEX.SeriesBase.XYPoint)aPoint;
                 if (includeUnit)
                 {
                     if (timeFirst)
@@ -619,7 +629,7 @@ namespace MILEDEX.WinCEControls
                             return string.Format("{0}, {1} {2} ({3})", aXYPoint.Time.ToString("t"),
                                                  aXYPoint.FormattedValue(),
                                                  ((CEGraphics)this.Parent).yAxis.Unit,
-                                                 ((MILEDEX.SeriesBase.XYPointMD)LastSelectedPoint).VialID);
+                                                 ((MILEDEX.SeriesBase.XYPointMD)aPoint).VialID);
                         }
                         return string.Format("{0}, {1} {2}", aXYPoint.Time.ToString("t"),
                                                  aXYPoint.FormattedValue(),
@@ -630,7 +640,7 @@ namespace MILEDEX.WinCEControls
                         return string.Format("{1} {2} ({3}), {0}", aXYPoint.Time.ToString("t"),
                                                  aXYPoint.FormattedValue(),
                                                  ((CEGraphics)this.Parent).yAxis.Unit,
-                                                 ((MILEDEX.SeriesBase.XYPointMD)LastSelectedPoint).VialID);
+                                                 ((MILEDEX.SeriesBase.XYPointMD)aPoint).VialID);
                     }
 
                     return string.Format("{1} {2}, {0}", aXYPoint.Time.ToString("t"),
@@ -644,7 +654,7 @@ namespace MILEDEX.WinCEControls
                     {
                         return string.Format("{0}, {1} ({2})", aPoint.Time.ToString("t"),
                                                  aXYPoint.FormattedValue(),
-                                                 ((MILEDEX.SeriesBase.XYPointMD)LastSelectedPoint).VialID);
+                                                 ((MILEDEX.SeriesBase.XYPointMD)aPoint).VialID);
                     }
                     return string.Format("{0}, {1}", aPoint.Time.ToString("t"),
                                                  aXYPoint.FormattedValue());
@@ -653,7 +663,7 @@ namespace MILEDEX.WinCEControls
                 {
                     return string.Format("{0}, {1} ({2})", aPoint.Time.ToString("t"),
                                                 aXYPoint.FormattedValue(),
-                                                ((MILEDEX.SeriesBase.XYPointMD)LastSelectedPoint).VialID);
+                                                ((MILEDEX.SeriesBase.XYPointMD)aPoint).VialID);
                 }
                 return string.Format("{0}, {1}", aPoint.Time.ToString("t"),
                                                 aXYPoint.FormattedValue());
@@ -663,10 +673,10 @@ namespace MILEDEX.WinCEControls
                 if (timeFirst)
                 {
                     return string.Format("{0}, {1}", aPoint.Time.ToString("t"),
-                                                 ((MILEDEX.SeriesBase.EventPoint)LastSelectedPoint).EventText);
+                                                 ((MILEDEX.SeriesBase.EventPoint)aPoint).EventText);
                 }
                 return string.Format("{1}, {0}", aPoint.Time.ToString("t"),
-                                                 ((MILEDEX.SeriesBase.EventPoint)LastSelectedPoint).EventText);
+                                                 ((MILEDEX.SeriesBase.EventPoint)aPoint).EventText);
             }
         }
 
