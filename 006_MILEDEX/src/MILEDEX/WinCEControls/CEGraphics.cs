@@ -787,7 +787,7 @@ namespace MILEDEX.WinCEControls
             Point[] p = new Point[xValues.GetLength(0)];
             for (int i = 0; i < xValues.GetLength(0); i++)
             {
-                p[i] = new Point((int)(xValues[i] * (_xEnd - _xStart) / (XMax - XMin) + _xStart), (int)((YMax - yValues[i]) * (_yStart - _yEnd) / (YMax - YMin) + _yEnd));
+                p[i] = new Point((int)(xValues[i] * (_xEnd - _xStart) / (XMax - XMin) + _xStart), (int)((YMax - yValues[i]) * (_yEnd - _yStart) / (YMax - YMin) + _yStart));
             }
 
             Pen pen = new Pen(color);
