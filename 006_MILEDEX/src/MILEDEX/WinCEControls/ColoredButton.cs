@@ -811,6 +811,8 @@ namespace MILEDEX.WinCEControls
 
             
 
+            g.Dispose();
+
             // The colour key is applied again when the offscreen image is copied to the screen.
             pe.Graphics.DrawImage(m_bmpOffscreen, new System.Drawing.Rectangle(0, 0, m_bmpOffscreen.Width, m_bmpOffscreen.Height),
                             0, 0, m_bmpOffscreen.Width, m_bmpOffscreen.Height, System.Drawing.GraphicsUnit.Pixel,imageAttr);
@@ -856,6 +858,13 @@ namespace MILEDEX.WinCEControls
 		{
             if (disposing)
             {
+                timer.Enabled = false;
+                timer.Dispose();
+                if (m_bmpOffscreen != null)
+                {
+                    m_bmpOffscreen.Dispose();
+                    m_bmpOffscreen = null;
+                }
                 if (components != null) 
                 {
                     components.Dispose();
