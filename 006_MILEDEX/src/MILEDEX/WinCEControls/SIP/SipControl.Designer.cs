@@ -294,15 +294,14 @@ namespace MILEDEX.WinCEControls.SIP
 
             int selPos = TargetTextBox.SelectionStart;
             String text = hitButton.ResultingString(keyLayout.CurrentModifiers);
+            String oldString = TargetTextBox.Text;
             if (TargetTextBox.SelectionLength > 0)
             {
-                TargetTextBox.Text =
-                    TargetTextBox.Text.Remove(TargetTextBox.SelectionStart, TargetTextBox.SelectionLength);
-                TargetTextBox.SelectionStart = selPos;
+                oldString = oldString.Remove(selPos, TargetTextBox.SelectionLength);
             }
-            String newString = TargetTextBox.Text.Insert(TargetTextBox.SelectionStart, text);
+            String newString = oldString.Insert(selPos, text);
             TextBox savedTarget = TargetTextBox;
-            if (!InsertionControl(TargetTextBox, TargetTextBox.Text, newString, text[0])) return;
+            if (!InsertionControl(TargetTextBox, oldString, newString, text[0])) return;
             TargetTextBox.Text = newString;
             if (TargetTextBox == savedTarget)
                 TargetTextBox.SelectionStart = selPos + text.Length;
