@@ -24,12 +24,12 @@ namespace MILEDEX.WinCEControls
 				Value = Minimum;
 				return false;
 			}
-			// Text is parsed with either decimal separator. On success Value is assigned again,
-			// which writes the clamped number back to Text.
+			// Text is parsed with either decimal separator. On success the clamped number is
+			// written back to Text.
 			bool MyOut = SetValue(InvariantParse.DoParse(this.Text));
 			if(MyOut)
 			{	
-				Value = _value;
+				this.Text = _value.ToString();
 			}
 			return MyOut;
 		}
@@ -299,9 +299,12 @@ namespace MILEDEX.WinCEControls
 
 		protected override void OnLostFocus(EventArgs e)
 		{
-			// Reassigning the current value rewrites Text with the clamped number when focus
-			// leaves.
-			Value=_value;
+			// Text is rewritten with the clamped number when focus leaves and it holds a number
+			// outside the range.
+			if (InvariantParse.DoParse(this.Text) != _value)
+			{
+				this.Text = _value.ToString();
+			}
 			base.OnLostFocus (e);
 		}
 
