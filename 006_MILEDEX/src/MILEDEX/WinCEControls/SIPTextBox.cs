@@ -774,6 +774,12 @@ namespace MILEDEX.WinCEControls
 						case 'I':
 							newChar = 'Ш';
 							break;
+						case 'J':
+							newChar = 'О';
+							break;
+						case 'U':
+							newChar = 'Г';
+							break;
 						case 'K':
 							newChar = 'Л';
 							break;
@@ -940,6 +946,12 @@ namespace MILEDEX.WinCEControls
 						case 'i':
 							newChar = 'ш';
 							break;
+						case 'j':
+							newChar = 'о';
+							break;
+						case 'u':
+							newChar = 'г';
+							break;
 						case 'k':
 							newChar = 'л';
 							break;
@@ -990,9 +1002,9 @@ namespace MILEDEX.WinCEControls
 			}
 			// Done with silly accented characters.
 
-			if (!(DiacriticCharacters | GreekCharacters |
+			if ((!(DiacriticCharacters | GreekCharacters |
 				RussianCharacters |	FolderProof | CassetteCodeScanProof) 
-				&& !UpperCase && !Numeric)
+				&& !UpperCase && !Numeric) || (e.KeyChar.Equals('\t') && !ctrlKey))
 			{ 
 				base.OnKeyPress (e);
 
