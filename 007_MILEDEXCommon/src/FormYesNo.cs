@@ -348,7 +348,11 @@ namespace MILEDEX.Common
         {
             try
             {
+                // The Cancel click's StopTimer resets showDialogTime, so the value in force before
+                // it is put back for this dialog.
+                int aTimeout = showDialogTime;
                 theFormYesNo.coloredButtonCancel.DoClick();
+                showDialogTime = aTimeout;
                 int ww = 0, hh = 0;
                 // With rememberSize, the size in force before this call comes back after the
                 // dialog closes. Without it, aSize stays for later dialogs.
