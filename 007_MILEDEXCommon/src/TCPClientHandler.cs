@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Data;
+using System.IO;
 using System.Net;
 using System.Net.NetworkInformation;
 using System.Net.Sockets;
@@ -58,9 +59,10 @@ namespace MILEDEX.Common
 		public void Start(IPAddress anAddress, int aPort)
 		{
 			// Calling Start again with the same address and port is a no-op; any other pair
-			// creates a new listener without stopping the previous one.
+			// stops the previous listener and creates a new one.
 			if (theListener != null && theListener._address.Equals(anAddress) && theListener._port.Equals(aPort))
 				return;
+			Stop();
 			theListener = new Listener(anAddress, aPort, this);
 			ThreadPool.QueueUserWorkItem(theListener.MainListenerLoop);
 		}
@@ -136,6 +138,7 @@ namespace MILEDEX.Common
 			}
 
 			private Queue sendQueue = new Queue();
+			private Decoder theDecoder = Encoding.Unicode.GetDecoder();
 
 			public SingleClientHandler(Socket aClient, int aReferencePort, OnDataRequestDelegate OnDataHandler,
 				OnClientEndedDelegate OnClientEndedHandler)
@@ -191,10 +194,12 @@ namespace MILEDEX.Common
 									if (bytesRead > BUFFER_SIZE)
 										bytesRead = BUFFER_SIZE;
 									
-									client.Receive(bytes, bytesRead, SocketFlags.None);
-									// Decodes as UTF-16, so a read that splits a two-byte
-									// character leaves a broken character at the boundary.
-									sb.Append(Encoding.Unicode.GetString(bytes, 0, bytesRead));
+									bytesRead = client.Receive(bytes, bytesRead, SocketFlags.None);
+									// Decodes as UTF-16; the decoder keeps a dangling byte of a
+									// split two-byte character for the next read.
+									char[] chars = new char[theDecoder.GetCharCount(bytes, 0, bytesRead)];
+									theDecoder.GetChars(bytes, 0, bytesRead, chars, 0);
+									sb.Append(chars);
 									--LoopsLeft;
 								}
 								theXmlExtractHandler.Input(sb.ToString());
@@ -217,6 +222,10 @@ namespace MILEDEX.Common
 					{
 						client.Close();
 					}
+				}
+				catch (SocketException)
+				{
+					// A reset or aborted connection ends this handler.
 				}
 				finally
 				{
@@ -251,7 +260,11 @@ namespace MILEDEX.Common
 					try
 					{
 						XmlDocument xmlDoc = new XmlDocument();
-						xmlDoc.LoadXml(s);
+						XmlReaderSettings settings = new XmlReaderSettings();
+						settings.DtdProcessing = DtdProcessing.Prohibit;
+						settings.XmlResolver = null;
+						using (XmlReader reader = XmlReader.Create(new StringReader(s), settings))
+							xmlDoc.Load(reader);
 						
 						_OnXmlDocument(xmlDoc);
 						
@@ -368,9 +381,9 @@ namespace MILEDEX.Common
 			{
 	            TcpListener myList = new TcpListener(_address, _port);
 				
-	            myList.Start();
 				try
 				{
+					myList.Start();
 					while (!aborted)
 					{
 						if (myList.Pending())
