@@ -55,6 +55,7 @@ namespace CommonTools
         public static bool logThreadInfo = true;
         public static bool indentMethodName = false;
         static private FileStream logFile = null;
+        static private readonly object logLock = new object();
         /// <summary>
         /// While set, OutString drops all output, Trace included, until ReOpen clears it.
         /// </summary>
@@ -124,6 +125,7 @@ namespace CommonTools
             }
 
             if (useLogFile)
+            lock (logLock)
             {
                 try
                 {
