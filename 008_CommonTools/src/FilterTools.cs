@@ -60,9 +60,9 @@ namespace CommonTools
                     case '*':
                         if (p + 1 == Mask.Length)
                             return true;
-                        while (i != WildString.Length)
+                        while (i <= WildString.Length)
                         {
-                            if (CompareWildcard(WildString.Substring(i + 1), Mask.Substring(p + 1), IgnoreCase))
+                            if (CompareWildcard(WildString.Substring(i), Mask.Substring(p + 1), IgnoreCase))
                                 return true;
                             i++;
                         }
@@ -79,9 +79,10 @@ namespace CommonTools
             }
             if (i == WildString.Length)
             {
-                // Once the input is used up, the match holds only if the pattern is also done, or
-                // stands on a ';' or a '*'.
-                if ((p == Mask.Length) || (Mask[p] == ';') || (Mask[p] == '*'))
+                // Once the input is used up, the match holds only if the pattern, after any '*'
+                // there is skipped, is also done or stands on a ';'.
+                while ((p != Mask.Length) && (Mask[p] == '*')) p++;
+                if ((p == Mask.Length) || (Mask[p] == ';'))
                     return true;
             }
             return false;
