@@ -638,12 +638,12 @@ namespace MILEDEX.Calculations
                                     // mmrc2 is only assigned here, after it was already written to
                                     // the log above, so that log line shows the previous value.
                                     mmrc2 = pf.MaxMinSlopeRatio;
-                                    // Slope-ratio test: the pair is rejected when |mmrc1/mmrc2| -
-                                    // 1 is above 0.5. Example: 1.8 over 1.0 gives 0.8 and is
-                                    // rejected. Only the upward side is limited; 0.4 over 1.0
-                                    // gives -0.6 and passes. An mmrc2 of 0 makes the ratio
-                                    // infinite or NaN.
-                                    if ((Math.Abs(mmrc1 / mmrc2) - 1.0) > MMRC_LEVEL)
+                                    // Slope-ratio test: the pair is rejected when the larger of
+                                    // |mmrc1/mmrc2| and |mmrc2/mmrc1|, minus 1, is above 0.5.
+                                    // Example: 1.8 over 1.0 gives 0.8 and is rejected; 0.4 over
+                                    // 1.0 gives 1.5 and is rejected too. An mmrc2 of 0 makes the
+                                    // ratio infinite or NaN.
+                                    if ((Math.Max(Math.Abs(mmrc1 / mmrc2), Math.Abs(mmrc2 / mmrc1)) - 1.0) > MMRC_LEVEL)
                                     {
                                         NeedAnotherCalibInj1 = true;
                                         CalibrationStatus = CalibrationOutcome.CalibratorHasCrookedWell;
@@ -837,7 +837,7 @@ namespace MILEDEX.Calculations
                                     mmrc2 = pf.MaxMinSlopeRatio;
                                     theString.Append(string.Format("mmrc2 = {0,6:f3}\n", mmrc2));
 
-                                    if ((Math.Abs(mmrc1 / mmrc2) - 1.0) > MMRC_LEVEL)
+                                    if ((Math.Max(Math.Abs(mmrc1 / mmrc2), Math.Abs(mmrc2 / mmrc1)) - 1.0) > MMRC_LEVEL)
                                     {
                                         NeedAnotherCalibInj1 = true;
                                         CalibrationStatus = CalibrationOutcome.CalibratorHasCrookedWell;
