@@ -429,6 +429,12 @@ namespace MILEDEX.CannulaStop
 			}
 			return anAbstractBottleInfo;
 		}
+
+		protected override bool IsSameSolutionType(MILEDEX.ViewLibrary.DataClasses.AbstractBottleInfo bottleInfo)
+		{
+			return base.IsSameSolutionType(bottleInfo)
+				&& bottleInfo.SolutionIDCode == DoCreateBottleInfo().SolutionIDCode;
+		}
     }
 
 	internal class ControlSample : AbstractVialSample
