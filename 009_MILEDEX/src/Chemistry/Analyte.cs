@@ -26,9 +26,9 @@ namespace MILEDEX.Chemistry
 
         public override int GetHashCode()
         {
-            // The hash code does not follow Code, so equal analytes can hash differently in
-            // hash-based collections.
-            return base.GetHashCode();
+            // The hash code follows Code with the same comparison Equals uses, so equal analytes
+            // hash alike in hash-based collections.
+            return this.Code == null ? 0 : StringComparer.CurrentCulture.GetHashCode(this.Code);
         }
 
         public bool Enabled(int currentUsageFilter)
