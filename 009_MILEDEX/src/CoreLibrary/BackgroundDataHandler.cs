@@ -319,9 +319,8 @@ namespace MILEDEX.CoreLibrary {
                foreach (Recording recording in _recordings) {
                   // Putting the XML-record on referances instead of GUID removes the need for an upper class for nicely defined references. Using GUID gives formal reference to exactly defined records.
                   if (recording.AdmissionCodeDB.Equals(_patientAdmission.IdentityDB)) {
-                     // _patient is read here without a null check, even though the constructor
-                     // allows null.
-                     ConcreteSeries theSeries = GetSeries(_patient.PatientID, recording);
+                     // When no patient is admitted, the admission's own patient ID is used.
+                     ConcreteSeries theSeries = GetSeries(_patient != null ? _patient.PatientID : _patientAdmission.PatientID, recording);
                      if ((theSeries != null) && (theSeries.theXYPoints.Count > 0)) {
                         theWriter.WriteStartElement("Recording");
                         theWriter.WriteAttributeString("Unit", theSeries.DisplayUnit);
