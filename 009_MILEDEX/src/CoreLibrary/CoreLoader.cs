@@ -66,8 +66,8 @@ namespace MILEDEX.CoreLibrary
 		public void Run()
 		{
 			startSemaphore.WaitOne();
-			// Clearing the event makes any later Start() call a no-op, so the wait is only used
-			// once.
+			// Clearing the event makes any later Start() call a no-op until a rebuild creates a new
+			// event, so each event's wait is only used once.
 			startSemaphore = null;
 
 			Scheduler aScheduler = Scheduler.GetUniqueInstance();
@@ -176,6 +176,7 @@ namespace MILEDEX.CoreLibrary
             }
             Build();
             // The new core thread enters Run and waits there until Start is called.
+            startSemaphore = new AutoResetEvent(false);
             CoreThread = new Thread(new ThreadStart(Run));
             CoreThread.Start();
 		}
