@@ -521,6 +521,7 @@ namespace MILEDEX.CoreLibrary
                             MILEDEX.SeriesBase.XYPointMD theXYPoint = aSeries.theXYPoints[j] as MILEDEX.SeriesBase.XYPointMD;
                             if (theXYPoint.RecordingIdentityDB != theRecordingIdentityDB || !validRecording)
                             {
+                                validRecording = false;
                                 foreach (Data.Recording aRecording in theRecordings)
                                 {
                                     if (aRecording.IdentityDB.Equals(theXYPoint.RecordingIdentityDB))
