@@ -19,8 +19,8 @@ namespace MILEDEX.CoreLibrary
 	internal class DataServerMiledexExt : DataServerTcp
 	{
         /// <summary>
-        /// Numbers the messages starting at 1. It is incremented after every Wrap call, including
-        /// calls where building failed.
+        /// Numbers the messages starting at 1. It is incremented after every message that was
+        /// built and sent.
         /// </summary>
         private int MessageCounter = 1;
 		private const string START_WRAPPER_FILENAME = @"C:\PELNOVIK\MCU\MILEDEXExtStartWrapper.dat";
@@ -113,8 +113,10 @@ namespace MILEDEX.CoreLibrary
 				{
 					method(sWrt,args);
 				}
-				catch
+				catch (Exception exc)
 				{
+					LogMaster.AddToLog(LogMaster.Filter_General, string.Format("Exception in DataServerMiledexExt.Wrap({0})", exc.Message));
+					return;
 				}
 				finally
 				{
@@ -168,8 +170,8 @@ namespace MILEDEX.CoreLibrary
             sb.Append(string.Format("{0}{1}{0},", (char)34, patientID));
 			sb.Append(string.Format("{0}{1}{0},",(char)34,catheterLocation));
             // The catheter type is derived from the first letter of the location: B gives 1B, C
-            // gives 1C, and anything else gives 1A. A null location throws here, and the line is
-            // then sent incomplete.
+            // gives 1C, and anything else gives 1A. A null location throws here, and no line is
+            // then sent.
             string catheterType = "1A";
             if (catheterLocation.StartsWith("B"))
                 catheterType = "1B";
