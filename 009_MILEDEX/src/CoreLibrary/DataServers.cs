@@ -85,6 +85,12 @@ namespace MILEDEX.CoreLibrary
 
         public override void Close()
         {
+            if (_timer != null)
+            {
+                _timer.Dispose();
+                _timer = null;
+            }
+
             if (theSender != null)
             {
                 theSender.Close();
