@@ -57,6 +57,9 @@ namespace MILEDEX.CoreLibrary
         /// </summary>
         Queue runInfoQueue = new Queue();   //Queue of runInforamtions from "core" to "view"
 
+        /// <summary>True while a dispatch worker is queued or running. Guarded by locking runInfoQueue.</summary>
+        private bool dispatching;
+
 
         private ViewFacade()
         {
@@ -71,21 +74,25 @@ namespace MILEDEX.CoreLibrary
             while (true)
             {
                 RunInfo ri = null;
+                IView view = null;
                 // The lock covers only the dequeue. The view callback runs outside it, so a slow
                 // view never blocks producers that are enqueueing.
                 lock (runInfoQueue)
                 {
-                    if (runInfoQueue.Count > 0)
+                    view = theIView;
+                    if (runInfoQueue.Count > 0 && view != null)
                     {
                         ri = runInfoQueue.Dequeue() as RunInfo;
                     }
+                    if (ri == null)
+                        dispatching = false;
                 }
                 if (ri == null)
                     break;
 
-                // The view is read after the lock is released. If DetachObserver has run in the
-                // meantime, this field is null.
-                theIView.DispatchInfo(ri);  
+                // The view is read under the lock, so a later DetachObserver does not affect this
+                // item.
+                view.DispatchInfo(ri);  
             }
         }
 
@@ -93,21 +100,22 @@ namespace MILEDEX.CoreLibrary
         public void DispatchRunInformation(RunInfo runInfo)
         {
             // Enqueue and the count check share one lock with the dequeue in DoDispatchRunInfo.
-            // Because of that, "count is 1" means no worker currently holds an item from an
-            // earlier batch.
+            // Because of that, the dispatching flag tells whether a worker still holds or will
+            // take items.
             lock (runInfoQueue)
             {
                 runInfoQueue.Enqueue(runInfo);
                 // With no view attached, items are still queued but no worker is started.
-                // StartCore queues a worker unconditionally, and that worker drains whatever has
-                // built up.
+                // The next item after a view is attached, or StartCore, starts a worker that
+                // drains whatever has built up.
                 if (theIView != null)
                 {
-                    // The worker is queued only when this item made the queue non-empty. A worker
-                    // that is already running drains the queue until it finds it empty, so a
-                    // second worker would only compete for the same items.
-                    if (runInfoQueue.Count == 1)
+                    // The worker is queued only when no worker is active. A worker that is
+                    // already running drains the queue until it finds it empty, so a second
+                    // worker would only compete for the same items.
+                    if (!dispatching)
                     {
+                        dispatching = true;
                         ThreadPool.QueueUserWorkItem(DoDispatchRunInfo);
                     }
                 }
@@ -165,7 +173,14 @@ namespace MILEDEX.CoreLibrary
             CoreLoader.GetUniqueInstance().Start();
             // Starts a drain pass for run information queued before a view was attached or before
             // the core started.
-            ThreadPool.QueueUserWorkItem(DoDispatchRunInfo);
+            lock (runInfoQueue)
+            {
+                if (!dispatching)
+                {
+                    dispatching = true;
+                    ThreadPool.QueueUserWorkItem(DoDispatchRunInfo);
+                }
+            }
 
         }
 
@@ -3052,9 +3067,13 @@ namespace MILEDEX.CoreLibrary
             SqlDbType aType = GetSqlDbType(param);
             object tempValue = null;
 
-            // FLOAT parameters match no case here, so their value stays null when written.
+            // Each supported type parses the text into the matching value before it is written.
             switch (aType)
             {
+                case SqlDbType.Float:
+                    tempValue = Double.Parse(value);
+                    break;
+
                 case SqlDbType.Int:
                     // Parsing uses the current culture and throws on malformed text before
                     // anything is written.
