@@ -19,9 +19,9 @@ namespace Core_Rennodex.Calculations
             {
                 if (X[i + 1] != X[i])
                 {
-                    // X[i + 1] - X[i] is unsigned; if X falls, e.g. 5 then 3, it wraps to
-                    // 4294967294 instead of -2.
-                    derivedArray[i] = ((Y[i + 1] - Y[i]) / (X[i + 1] - X[i])) * factor;
+                    // X[i + 1] - X[i] is taken as double; if X falls, e.g. 5 then 3, it gives
+                    // -2 rather than wrapping.
+                    derivedArray[i] = ((Y[i + 1] - Y[i]) / ((double)X[i + 1] - X[i])) * factor;
                 }
                 else
                 {
