@@ -362,9 +362,11 @@ namespace MILEDEX.DeviceProxies
 				reag.theReagentComposite.Add(composite);
 			}
 
-			// Unlike the other attach methods, this adds the location even when it is already
-			// listed, so repeated calls create duplicates.
-			fReagentCompositeLocations.Add(location);
+			// Like the other attach methods, this adds the location only when it is not already
+			// listed.
+			if (!fReagentCompositeLocations.Contains(location)) {
+				fReagentCompositeLocations.Add(location);
+			}
 
 			if (composite != null) {
 				location.theReagentComposite = composite;
