@@ -162,18 +162,17 @@ namespace MILEDEX.DeviceProxies
             {
                 foreach (CalibratorLocation aCalibratorLocation in this.fCalibratorLocations)
                 {
-                    // This loop handles at most the first calibrator location; an empty or already
-                    // saved first location ends it without writing.
+                    // Empty locations are skipped, and each calibrator is written once until its
+                    // DBUpdated flag is cleared again.
                     if (aCalibratorLocation.calibrator == null ||
                         aCalibratorLocation.calibrator.DBUpdated)
                     {
-                        break;
+                        continue;
                     }
                     theDB.UpdateCalibratorRemainingVolume((int)TypeCode, (int)IndividualCode, ExpireDate,
                         aCalibratorLocation.calibrator.theCalibratorType.Code,
                         (int)aCalibratorLocation.calibrator.RemainingVolume);
                     aCalibratorLocation.calibrator.DBUpdated = true;
-                    break;
                 }
             }
         }
