@@ -71,7 +71,7 @@ namespace MILEDEX.DeviceProxies
                         theCommand, 1, ref commandResult);
                 }
             }
-            catch (Exception) { }
+            catch (Exception) { throw; }
             return commandResult;
         }
 
