@@ -177,6 +177,8 @@ namespace MILEDEX.Scheduling
 						} 
 						catch (Exception e) 
 						{
+							if (e is WorkPackageAbortedException)
+								throw;
 							if (!(e is WorkPackageAbortedException))
 							{
 								if (e is AirGapIssueException)
@@ -545,7 +547,7 @@ namespace MILEDEX.Scheduling
 					}
 				}
 				// A higher Priority sorts first.
-				return wpy.Priority - wpx.Priority;
+				return wpy.Priority.CompareTo(wpx.Priority);
 			}
 		}
 	}
