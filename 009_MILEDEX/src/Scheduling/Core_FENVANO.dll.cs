@@ -484,7 +484,10 @@ namespace MILEDEX.Scheduling
 			lock(theRemovableRacks)
 				foreach(Rack rack in theRemovableRacks)
 				{
-					((ReagentSet)rack).SaveStatus();
+					if(rack is ReagentSet)
+						((ReagentSet)rack).SaveStatus();
+					else
+						rack.SaveStatus();
 				}
 
 			foreach(BottlePosition bp in theMachine.theBottlePositions)
@@ -627,9 +630,8 @@ namespace MILEDEX.Scheduling
 												// told the insertion failed. The finally block still
 												// clears RackIsChanging, and activeWPs is cleaned up
 												// after the outer try.
-												return;
 											}
-
+											else
 											lock(wp.theRackHolder)
 											{
 												wp.theRackHolder.AttachRack(newRack);
@@ -654,7 +656,8 @@ namespace MILEDEX.Scheduling
 												wp.theRackHolder.SaveStatus();
 											}
 									
-											DispatchRackInjectedInformation(newRack);
+											if(newRack != null)
+												DispatchRackInjectedInformation(newRack);
 										}
 										finally
 										{
