@@ -389,7 +389,7 @@ namespace MILEDEX.Scheduling
 			else if (aWorkPackage is ChangeNeedleWP)
 			{
 				try { aWorkPackage.Execute(); }
-				catch { }
+				catch { throw; }
 			}
 			else if (aWorkPackage is ReplaceSyringeWP)
 			{
