@@ -334,6 +334,7 @@ namespace MILEDEX.Scheduling
 				{
 					lock ( _productionTestParts )
 					{
+						_activeProductionTestPart = null;
 						_productionTestParts = new Queue();
 					}
 				}
