@@ -522,10 +522,10 @@ namespace MILEDEX.Scheduling
                             }
                             aWorkPackage.AttemptNo++;
                             QueueControlSampleInjectionWP(aWorkPackage as ControlSampleInjectionWP);
-                            // After a requeue, result 2 makes StoreResult get finalValue false for
-                            // autocontrols, so the stored value is not marked as the last result
-                            // for this run.
+                            // After a requeue the method returns, so no result is stored and no
+                            // chart point is sent for this attempt.
                             result = 2;
+                            return;
                         }
                         if (aWorkPackage is AutoControlSampleInjectionWP)
                         {
