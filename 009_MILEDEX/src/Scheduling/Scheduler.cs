@@ -167,7 +167,14 @@ namespace MILEDEX.Scheduling
 						// PrepareAction is expected to lock the package's resources and return
 						// false if it cannot; a package that cannot be locked stays queued and the
 						// loop moves on to the next one.
-						if (aWorkPackage.theIssuer.PrepareAction(aWorkPackage) && !_Aborted)
+						bool resourcesLocked = aWorkPackage.theIssuer.PrepareAction(aWorkPackage);
+						bool aborted = _Aborted;
+						if (resourcesLocked && aborted)
+						{
+							// Not started after an abort, so the locks just taken are given back.
+							LockMechanism.UnlockAll(aWorkPackage);
+						}
+						if (resourcesLocked && !aborted)
 						{
 							// The queue changed while the locks were being taken, so this choice
 							// may no longer be the best one; the locks are given back and the pass
