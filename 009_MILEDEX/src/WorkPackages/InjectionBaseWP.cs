@@ -251,10 +251,7 @@ namespace MILEDEX.WorkPackages
 
             // An aborted measurement throws here through CheckForAbortAndThrowIfSo. Other failures
             // besides the air-gap results throw ProcessException below.
-            if (threadContainer.ADMeasuringResult == MeasurementThreadContainer.ADMeasuringResultEnum.amrAborted)
-            {
-                CheckForAbortAndThrowIfSo();
-            }
+            CheckForAbortAndThrowIfSo();
 
             string msgAirgapCheckResult = "";
 
