@@ -174,7 +174,7 @@ namespace MILEDEX.WorkPackages
                 if (airGapErrorString != "" && theMachine.ShowAirGapIssues)
                 {
                     ViewFacade viewFacade = ViewFacade.GetUniqueInstance();
-                    RunInformation.DoubleAirgapIssueRI airGapRI = new RunInformation.DoubleAirgapIssueRI(theCalibration.theReagent.theReagentType.Code,
+                    RunInformation.DoubleAirgapIssueRI airGapRI = new RunInformation.DoubleAirgapIssueRI(theReagent.theReagentType.Code,
                       SAMPLE_INJECTION);
                     viewFacade.DispatchRunInformation(airGapRI);
                 }
