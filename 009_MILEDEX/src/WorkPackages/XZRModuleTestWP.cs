@@ -159,11 +159,12 @@ namespace MILEDEX.WorkPackages
                 Converter<BottlePosition, int> convPosToNo = delegate (BottlePosition bp) { return bp.BottleNumber; };
                 List<int> positionNoList = theMachine.theBottlePositions.ConvertAll(convPosToNo);
                 positionNoList.Sort();
-                // Positions are stepped through in ascending number order. Each one waits with no
-                // timeout until its sensor turns on. At that moment every other bottle sensor and
+                // Positions are stepped through in ascending number order. Each one waits, up to the
+                // timeout or an abort, until its sensor turns on. At that moment every other bottle sensor and
                 // every vial sensor must be off, which shows that only this one sensor reacts.
                 foreach (int positionNo in positionNoList)
                 {
+                    timeOutIn100ms = TIMEOUT_IN_SECONDS * 10;
                     while (true)
                     {
                         if (theMachine.GetBottleSensor(positionNo))
@@ -190,6 +191,14 @@ namespace MILEDEX.WorkPackages
                         else
                         {
                             System.Threading.Thread.Sleep(100);
+                            if (_abort)
+                                throw new ApplicationException("Aborted");
+                            timeOutIn100ms--;
+                            if (timeOutIn100ms <= 0)
+                            {
+                                theViewFacade.DispatchRunInformation(new ModuleTestFeedbackRI(string.Format("Timeout before bottle {0} was detected", positionNo)));
+                                throw new ApplicationException("Timeout");
+                            }
                         }
                     }
                     System.Threading.Thread.Sleep(100);
@@ -199,6 +208,7 @@ namespace MILEDEX.WorkPackages
                 // on.
                 for (int vialNo = 1; vialNo <= 16; vialNo++)
                 {
+                    timeOutIn100ms = TIMEOUT_IN_SECONDS * 10;
                     while (true)
                     {
                         if (theMachine.GetVialSensor(vialNo))
@@ -225,6 +235,14 @@ namespace MILEDEX.WorkPackages
                         else
                         {
                             System.Threading.Thread.Sleep(100);
+                            if (_abort)
+                                throw new ApplicationException("Aborted");
+                            timeOutIn100ms--;
+                            if (timeOutIn100ms <= 0)
+                            {
+                                theViewFacade.DispatchRunInformation(new ModuleTestFeedbackRI(string.Format("Timeout before vial {0} was detected", vialNo)));
+                                throw new ApplicationException("Timeout");
+                            }
                         }
                     }
                     System.Threading.Thread.Sleep(100);
@@ -319,11 +337,13 @@ namespace MILEDEX.WorkPackages
                     {
                         fail |= CheckResult(theCannula.GotoPosition(bp), string.Format("Failed going to reagent {0}(on first attempt)", bp.BottleNumber));
                     }
-                    // Uses vialRackHolder.theRack, yet only the reagent rack was checked for null
-                    // above.
-                    foreach (VialLocation vl in vialRackHolder.theRack.fVialLocations)
+                    // Vial positions are visited only when a vial rack is present.
+                    if (vialRackHolder.theRack != null)
                     {
-                        fail |= CheckResult(theCannula.GotoPosition(vl), string.Format("Failed going to vial {0} (on first attempt)", vl.VialNumber));
+                        foreach (VialLocation vl in vialRackHolder.theRack.fVialLocations)
+                        {
+                            fail |= CheckResult(theCannula.GotoPosition(vl), string.Format("Failed going to vial {0} (on first attempt)", vl.VialNumber));
+                        }
                     }
 
                 }
