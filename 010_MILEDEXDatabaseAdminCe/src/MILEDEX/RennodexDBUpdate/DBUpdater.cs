@@ -1206,13 +1206,14 @@ namespace MILEDEX.RennodexDBUpdate
                 // so both names use the same prepared text.
                 cmdGet.CommandText= string.Format("SELECT {0} FROM {1} WHERE {2} = ?",
                     "ID", "XYZPosition", "Name");
+                cmdGet.Transaction = transaction;
                 SqlCeParameter par = cmdGet.Parameters.Add("pName", SqlDbType.NVarChar, 50);
                 par.Value = xyzPositionName;
                 // The cast requires a matching row. If there is none, ExecuteScalar returns null,
                 // the cast throws, and the caller's transaction rolls back.
                 xyzPositionID = (int)cmdGet.ExecuteScalar();
                 par.Value = piercePositionName;
-                // This lookup runs without the caller's transaction assigned to the command.
+                // This lookup runs with the caller's transaction assigned to the command.
                 piercePositionID = (int)cmdGet.ExecuteScalar();
             }
             finally
@@ -1482,7 +1483,7 @@ namespace MILEDEX.RennodexDBUpdate
                     cmd.Dispose();
                     cmd = mainConnection.CreateCommand();
                     cmd.CommandText = String.Format(
-                        "ALTER TABLE {0} DROP",
+                        "ALTER TABLE {0} DROP {1}",
                         "ReagentType", ReagentType_BlankSlopeMin);
                     cmd.Transaction = dbTransaction;
                     cmd.ExecuteNonQuery();
@@ -1688,6 +1689,7 @@ namespace MILEDEX.RennodexDBUpdate
                     par4.Value = true;
                     par4 = cmd.Parameters.Add("pRackSpeed", SqlDbType.Int);
                     par4.Value = DEFAULT_SPEED_REAGENT_HOLDER;
+                    cmd.Transaction = dbTransaction;
                     cmd.Prepare();
                     cmd.ExecuteNonQuery();
                     cmd.Dispose();
