@@ -481,12 +481,12 @@ namespace MILEDEX.DatabaseAdminCe
                         break;
 
                     case REQUEST_TO_DELETE:
-                        // The delete request is not cleared here, so the request file still holds
-                        // it afterwards.
+                        // The delete request is cleared after the file has been removed.
                         if (File.Exists(DATABASE_FULL_FILE_NAME))
                         {
                             File.Delete(DATABASE_FULL_FILE_NAME);
                         }
+                        SetBackupHandlingRequest(DBBackupRequest.none);
                         break;
                 }
             }
