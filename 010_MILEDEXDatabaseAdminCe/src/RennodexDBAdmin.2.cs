@@ -116,7 +116,7 @@ namespace MILEDEX.DatabaseAdminCe
 		/// </summary>
 		public void OpenConnection()
 		{
-			// Created on the first open and reused by every later call.
+			// Created on the first open, or after a total close, and reused by later calls.
 			if (mainConnection == null)
 			{
 				// Instanciate
@@ -229,6 +229,7 @@ namespace MILEDEX.DatabaseAdminCe
 				// Close the DB connecion
 				mainConnection.Close();
 				mainConnection.Dispose();
+				mainConnection = null;
 
 				// Cleared so the next OpenConnection opens again rather than treating the
 				// connection as open.
