@@ -156,8 +156,9 @@ namespace MILEDEX.DatabaseAdminCe
                 catch
                 {
                     // Any failure undoes the injection row and its points as a unit. The exception
-                    // is not passed on to the caller.
+                    // is then passed on to the caller.
                     transaction.Rollback();
+                    throw;
                 }
             }
             finally
@@ -385,6 +386,7 @@ namespace MILEDEX.DatabaseAdminCe
             }
             catch (Exception)
             {
+                throw;
             }
 
             finally
