@@ -607,8 +607,8 @@ namespace MILEDEX.DatabaseAdminCe
                else
                {
                   // The new ID is not yet in use, so the key column is rewritten in place together
-                  // with both names. Admission rows that refer to the old ID are not touched on
-                  // this path.
+                  // with both names. Admission rows that refer to the old ID are then moved to the
+                  // new ID.
                   using (SqlCeCommand command = mainConnection.CreateCommand())
                   {
                      command.CommandText = string.Format(@"UPDATE {0} SET {1} = ?, {2} = ?, {3} = ? WHERE {4} = ?", "Patient", Patient_PatientID, Patient_FirstName, Patient_LastName, Patient_PatientID);
@@ -619,6 +619,9 @@ namespace MILEDEX.DatabaseAdminCe
                      command.Prepare();
                      command.ExecuteNonQuery();
                   }
+
+                  //change PatientID column in Admission table
+                  UpdateTable("Admission", "Patient", "Patient", SqlDbType.NVarChar, SqlDbType.NVarChar, NVARCHAR_DEFAULT_SIZE, NVARCHAR_DEFAULT_SIZE, newPatientID, currentPatientID);
                }
             }
             finally
