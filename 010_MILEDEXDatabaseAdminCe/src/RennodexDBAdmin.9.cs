@@ -240,7 +240,7 @@ namespace MILEDEX.DatabaseAdminCe
                         pAttempt.Value = attempts[i];
                         pConcentration.Value = theConcentrations[i];
                         pMeasurementStatus.Value = measurementStatus[i];
-                        pVialID.Value = theVialIDs[i];
+                        pVialID.Value = theVialIDs[i] != null ? (object)theVialIDs[i] : DBNull.Value;
                         pInjectionTime.Value = injectionTimes[i];
                         pWaterValue.Value = waterValue[i];
                         pOffset.Value = offset[i];
@@ -266,7 +266,7 @@ namespace MILEDEX.DatabaseAdminCe
         {
             OpenConnection();
             // Each call opens the connection and always closes it in the finally block, even when
-            // the rollback path returns early.
+            // the rollback path rethrows.
             try
             {
                 SqlCeTransaction sqlTran = mainConnection.BeginTransaction();
@@ -437,7 +437,7 @@ namespace MILEDEX.DatabaseAdminCe
                 catch
                 {
                     sqlTran.Rollback();
-                    return;
+                    throw;
                 }
             }
             finally
