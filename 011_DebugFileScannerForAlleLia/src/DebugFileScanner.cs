@@ -880,7 +880,7 @@ namespace DebugFileScannerForAlleLia
             {
                 chart1.Series[i].Enabled = false;
             }
-            if (seriesNumber > 0 && chart1.Series.Count >= seriesNumber)
+            if (seriesNumber > 0 && chart1.Series.Count >= seriesNumber && theGraphs.Count >= seriesNumber && chart1.Titles.Count > 2)
             {
 
                 chart1.Series[(int)seriesNumber - 1].Enabled = true;
@@ -1049,7 +1049,7 @@ namespace DebugFileScannerForAlleLia
             if (saveFileDialog1.ShowDialog() == DialogResult.OK)
             {
                 int first = (int)udSeriesNumber.Value;
-                int last = (int)udSeriesNumber.Value + (int)udMaxGraphsToSave.Value;
+                int last = Math.Min((int)udSeriesNumber.Value + (int)udMaxGraphsToSave.Value, (int)udSeriesNumber.Maximum + 1);
                 for (int i = first; i < last; i++)
                 {
                     udSeriesNumber.Value = i;
@@ -1079,7 +1079,7 @@ namespace DebugFileScannerForAlleLia
             {
                 Tuple<double, double> axisValues = GetAxisValuesFromMouse(e.X, e.Y);
 
-                lblMouseValue.Text = $"{axisValues.Item1 * 24 * 3600:F2} seconds, {axisValues.Item2:F1} mAbs";
+                lblMouseValue.Text = $"{(axisValues.Item1 - DateTime.Today.ToOADate()) * 24 * 3600:F2} seconds, {axisValues.Item2:F1} mAbs";
                 lblMouseValue.Location = new Point(e.X + 50, e.Y + 50);
             }
             catch
@@ -1160,7 +1160,7 @@ namespace DebugFileScannerForAlleLia
             {
                 savePath = System.IO.Path.GetDirectoryName(saveFileDialog1.FileName);
                 int first = 0;
-                int last = (int)udSeriesNumber.Maximum - 1;
+                int last = theGraphs.Count;
                 StringBuilder sb = new StringBuilder();
                 sb.AppendLine(lblFileName.Text);
                 sb.AppendLine("Line#,Time,TimeDiff");
@@ -1203,7 +1203,7 @@ namespace DebugFileScannerForAlleLia
                 sum /= timesBetweenMeasurements.Count;
                 sb.AppendLine($",MinValue,{minValue}");
                 sb.AppendLine($",MaxValue,{maxValue}");
-                sb.AppendLine($",Average,{TimeSpan.FromSeconds(sum)}");
+                sb.AppendLine($",Average,{(timesBetweenMeasurements.Count > 0 ? TimeSpan.FromSeconds(sum).ToString() : "")}");
                 // This is the population standard deviation of the gaps in seconds, from E[x²] −
                 // mean², taken as a percentage of the mean. Example: gaps of 60 s and 80 s give
                 // mean 70, E[x²] 5000, variance 100, SD 10 and StdDev% 14.29.
@@ -1238,7 +1238,7 @@ namespace DebugFileScannerForAlleLia
 
         private void cbSynchronize_CheckStateChanged(object sender, EventArgs e)
         {
-            if (cbSynchronize.Checked && frmAnimation != null)
+            if (cbSynchronize.Checked && frmAnimation != null && chart1.Titles.Count > 0)
             {
                 frmAnimation.ScrollToitem(chart1.Titles[0].Text.Substring(1, 19));
             }
