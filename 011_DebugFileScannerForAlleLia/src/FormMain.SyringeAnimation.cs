@@ -26,10 +26,9 @@ namespace DebugFileScannerForAlleLia
 
         private void TimerAnimation_Tick(object sender, EventArgs e)
         {
-            // Each 10 ms tick lowers the bar by one 250th of its maximum, so with the default size
-            // of 200 each step is 0 and the plunger never moves; sizes below 250 need a larger
-            // step.
-            int distance = theProgressBar.Value - (theProgressBar.Maximum / 250);
+            // Each 10 ms tick lowers the bar by one 250th of its maximum, and by at least one unit,
+            // so sizes below 250, such as the default of 200, still move.
+            int distance = theProgressBar.Value - Math.Max(1, theProgressBar.Maximum / 250);
             // The step is skipped rather than clamped when it would go below zero, so the bar can
             // stop short of empty.
             if (distance >= 0)
