@@ -53,9 +53,10 @@ namespace DebugFileScannerForAlleLia
             double[] firstArray;
             for (int i = 0; i < XYValues.Count; i++)
             {
-                // X is taken as milliseconds within the minute only, so a curve that crosses a
-                // minute boundary restarts at zero.
-                xArray[i] = (uint)(XYValues[i].XValue.Second * 1000 + XYValues[i].XValue.Millisecond);
+                // X is taken as milliseconds from the start of the first point's minute, so a curve
+                // that crosses a minute boundary keeps counting up.
+                xArray[i] = (uint)(XYValues[i].XValue - XYValues[0].XValue).TotalMilliseconds
+                    + (uint)(XYValues[0].XValue.Second * 1000 + XYValues[0].XValue.Millisecond);
                 yArray[i] = XYValues[i].YValue;
             }
             firstArray = MathFunctions.FirstDerivative(xArray, yArray, 1000);
