@@ -195,9 +195,9 @@ namespace PostUpdate {
             File.Delete(CLIA_BACKUP_DIRECTORY + @"\" + name);
           }
 
-          // Directory.Delete is not recursive, so it throws if any subdirectory or file remains.
-          // That failure ends in the dialog below even though the copy succeeded.
-          Directory.Delete(CLIA_BACKUP_DIRECTORY);
+          // Directory.Delete is recursive here, so a subdirectory left in the backup directory no
+          // longer makes it throw after the files were restored.
+          Directory.Delete(CLIA_BACKUP_DIRECTORY, true);
 
           // Defaults are copied only when the restored settings lack the file, so restored values
           // are never overwritten.
@@ -302,79 +302,81 @@ namespace PostUpdate {
           }
 
           if (formSelectlanguageGroup.cbDanish.Checked) {
-            CopyHelper("da");
+            sbLanguages.AppendLine(CopyHelper("da").ToString());
           }
 
           if (formSelectlanguageGroup.cbDutch.Checked) {
-            CopyHelper("nl");
+            sbLanguages.AppendLine(CopyHelper("nl").ToString());
           }
 
           if (formSelectlanguageGroup.cbFrench.Checked) {
-            CopyHelper("fr");
+            sbLanguages.AppendLine(CopyHelper("fr").ToString());
           }
 
           if (formSelectlanguageGroup.cbGerman.Checked) {
-            CopyHelper("de");
+            sbLanguages.AppendLine(CopyHelper("de").ToString());
           }
 
           if (formSelectlanguageGroup.cbItalian.Checked) {
-            CopyHelper("it");
+            sbLanguages.AppendLine(CopyHelper("it").ToString());
           }
 
           if (formSelectlanguageGroup.cbSpanish.Checked) {
-            CopyHelper("es");
+            sbLanguages.AppendLine(CopyHelper("es").ToString());
           }
 
           if (formSelectlanguageGroup.cbSwedish.Checked) {
-            CopyHelper("sv");
+            sbLanguages.AppendLine(CopyHelper("sv").ToString());
           }
 
           if (formSelectlanguageGroup.cbTurkish.Checked) {
-            CopyHelper("tr");
+            sbLanguages.AppendLine(CopyHelper("tr").ToString());
           }
 
           if (formSelectlanguageGroup.cbNorwegian.Checked) {
-            CopyHelper("no");
+            sbLanguages.AppendLine(CopyHelper("no").ToString());
           }
 
           if (formSelectlanguageGroup.cbRussian.Checked) {
-            CopyHelper("ru");
+            sbLanguages.AppendLine(CopyHelper("ru").ToString());
           }
         } else if (formSelectlanguageGroup.cbEasternEurope.Checked) {
           if (formSelectlanguageGroup.cbRomanian.Checked) {
-            CopyHelper("ro");
+            sbLanguages.AppendLine(CopyHelper("ro").ToString());
           }
 
           if (formSelectlanguageGroup.cbPortuguese.Checked) {
-            CopyHelper("pt");
+            sbLanguages.AppendLine(CopyHelper("pt").ToString());
           }
 
           if (formSelectlanguageGroup.cbCroatian.Checked) {
-            CopyHelper("hr");
+            sbLanguages.AppendLine(CopyHelper("hr").ToString());
           }
 
           if (formSelectlanguageGroup.cbHungarian.Checked) {
-            CopyHelper("hu");
+            sbLanguages.AppendLine(CopyHelper("hu").ToString());
           }
 
           if (formSelectlanguageGroup.cbSlovenian.Checked) {
-            CopyHelper("sl");
+            sbLanguages.AppendLine(CopyHelper("sl").ToString());
           }
 
           if (formSelectlanguageGroup.cbSerbian.Checked) {
-            CopyHelper("sr");
+            sbLanguages.AppendLine(CopyHelper("sr").ToString());
           }
         } else if (formSelectlanguageGroup.cbAsia.Checked) {
           if (formSelectlanguageGroup.cbArabic.Checked) {
-            CopyHelper("ar");
+            sbLanguages.AppendLine(CopyHelper("ar").ToString());
           }
 
           if (formSelectlanguageGroup.cbChinese.Checked) {
-            CopyHelper("zh-CN");
+            sbLanguages.AppendLine(CopyHelper("zh-CN").ToString());
           }
         } else {
           TotalMessage += "No language file(s) selected\nOnly English installed";
         }
+
+        AddLineToFile(sbLanguages.ToString());
       } else {
         TotalMessage += "No language files found\nOnly English installed";
       }
