@@ -96,7 +96,6 @@ namespace TalnoVex
             {
                 if ((BoardConfig.LogLevel & (byte)LogLevel.ERROR) == (byte)LogLevel.ERROR)
                     Logger.LogTimeAndString("Warning: GetADCValue thread is busy, ignoring " + command.ToString());
-                adcThreadBusy = false;
                 return ReturnCode.API_ADC_THREAD_IS_BUSY;
             }
             adcThreadBusy = true;
