@@ -192,15 +192,14 @@ namespace TalnoVex
 
         public ReturnCode GetDetecSig(ref double[] average, uint averageLength, ref uint[] time)
         {
-            // A busy flag still set from an earlier call is cleared here, and that call returns
-            // API_ADC_THREAD_IS_BUSY; the next call can then proceed.
+            // A busy flag still set from an earlier call makes this call return
+            // API_ADC_THREAD_IS_BUSY; the flag is left for the running call to clear.
             if(_ic801Adc.adcThreadBusy)
             {
                 if ((BoardConfig.LogLevel & LOGGING.IC801ADC_FETCHDETEC) == LOGGING.IC801ADC_FETCHDETEC)
                 {
                     Logger.LogTimeAndString("Warning: GetDetecSig is busy");
                 }
-                _ic801Adc.adcThreadBusy = false;
                 return ReturnCode.API_ADC_THREAD_IS_BUSY;
             }
             string aWarning="";
@@ -325,10 +324,9 @@ namespace TalnoVex
                     {
                         Logger.LogTimeAndString("ADC: Wait for  last pkt.");
                     }
-                    // The remainder is awaited as (extra + 1) * 125 ms from the start, so
-                    // DETECT_LEAD_TIME is not added here, unlike in the rereads below.
-                    numExtraPackagesSleepTime = (uint)((numExtraPackages + 1) * 125);
-                    while (System.DateTime.Now < startAcquisitionTime.AddMilliseconds(numExtraPackagesSleepTime))
+                    // The remainder is awaited after the whole packets plus DETECT_LEAD_TIME, as in
+                    // the rereads below.
+                    while (System.DateTime.Now < startAcquisitionTime.AddMilliseconds(numPackages * numExtraPackagesSleepTime + (BoardConfig.Obj.DETECT_LEAD_TIME * 125)))
                     {
                         Thread.Sleep(10);
                     }
