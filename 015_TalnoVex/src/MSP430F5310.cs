@@ -221,10 +221,9 @@ namespace TalnoVex
                 Utility.Logger.TraceQWriteLine(";" + System.DateTime.Now.ToString("HH: mm:ss.fff") + ";Reset SPI and resending command " + code.ToString() + " on Ch: " + SpiChannel.ToString() + " on Ch: " + SpiChannel.ToString()+ " resendCount " + retry.ToString());
                 #region "reset_SPI"
                 string rssAw = "";
-                // This is a recursive call. If the reset itself fails, it performs its own single
-                // reset before returning. Its result is overwritten by the resend below, so only
-                // the resend outcome counts.
-                result = SendCommand(CommandCode.RESET_SPI_VIA_MSP_PIN, ref rssAw, new byte[] { });
+                // The reset is sent once directly, with no retry of its own. Its result is
+                // overwritten by the resend below, so only the resend outcome counts.
+                result = SpiApi.SendWithCRCbyte(CommandCode.RESET_SPI_VIA_MSP_PIN, new byte[] { });
                 Thread.Sleep(150); // wait a while 
                 #endregion
 
@@ -595,9 +594,12 @@ namespace TalnoVex
             testReturn = SpiApi.SendAndWaitForArduinoAccept(cmd, ref tempStr);
             if (testReturn == ReturnCode.NO_ERROR)
             {
-                // The response length is not checked here. Fewer than aCount + 2 bytes would throw
-                // IndexOutOfRangeException.
+                // A response with fewer than aCount + 2 bytes is reported as out of range.
                 byte[] remainingBytes = ThreadRS232.getByteArrayFromString(tempStr);
+                if (remainingBytes.Length < (aCount + 2))
+                {
+                    return ReturnCode.PARAMETERS_OUT_OF_RANGE;
+                }
                 for (Int32 count = 0; count < aCount; count++)
                 {
                     retData[count] = remainingBytes[count + 2];// remove CRC in the beginning
