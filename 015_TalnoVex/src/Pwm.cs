@@ -120,9 +120,10 @@ namespace TalnoVex
         /// <returns></returns>
         public int Get(bool invert)
         {
-            // The result is always 100 minus the duty cycle; invert is ignored. For example,
-            // Period 1000 and Sample 330 give 67. A Period of 0 throws DivideByZeroException.
-            return (100 - (int)(_Sample * 100 / _Period));
+            // The result is the duty cycle, or 100 minus it when invert is true. For example,
+            // Period 1000 and Sample 330 give 33, or 67 when inverted. A Period of 0 throws DivideByZeroException.
+            int duty = (int)(_Sample * 100 / _Period);
+            return invert ? (100 - duty) : duty;
         }
         /// <summary>
         /// Start the PWM output
