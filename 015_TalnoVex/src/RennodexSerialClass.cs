@@ -28,7 +28,7 @@ namespace TalnoVex
             foreach (var item in mcManClass.GetInstances())
             {
                 object instName = item.GetPropertyValue("Name");
-                if (instName != null && instName.ToString().Contains(aComPort))
+                if (instName != null && instName.ToString().Contains("(" + aComPort + ")"))
                 {
                     return item.GetPropertyValue("Manufacturer") as string ?? string.Empty;
                 } // if (
