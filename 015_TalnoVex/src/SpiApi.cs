@@ -342,12 +342,13 @@ namespace TalnoVex
                     _received = _received.TrimEnd(new char[] { ' ', '\r', '\n' });
                     temporary_timestamp = temporary_timestamp.TrimEnd(new char[] { ' ', '\r', '\n' });
 
-                    // "MSP EE" anywhere in the reply ends the wait at once with an error, leaving
-                    // the input buffer as it is.
+                    // "MSP EE" anywhere in the reply ends the wait at once with an error, clearing
+                    // the input buffer.
                     if (_received.Contains("MSP EE"))
                     {
                         Logger.TraceQWriteLine("Error: MSP Control error: " + _received);
                         Logger.LogTimeAndString("Warning: SendAndWaitForArduinoAccept received MSP Error: " + _received);
+                        ThreadRS232.fromRS232ArrInput[index] = "";
                         return ReturnCode.MSP_CONTROL_ERROR;
                     } // received string starts with MSP/ACCEPT same as we sent to the arduino
                     else if (_received.Length > 5)
