@@ -191,9 +191,9 @@ namespace TalnoVex
                 RS232GPIORead = _Indata;
                 return;
             }
-            else if (_Indata.Substring(0, 5) != "Debug")
+            else if (!_Indata.StartsWith("Debug"))
             {
-                if (_Indata.Substring(0, 5) == "Ready")
+                if (_Indata.StartsWith("Ready"))
                 {
                     fromRS232Input = _Indata; //Technically never used
                     return;
@@ -214,10 +214,12 @@ namespace TalnoVex
 
                 Logger.TraceQWriteLine("Indata: " + _Indata);
 
-                // Characters 7 and 8 are read as a two-digit hex channel number. This assumes at
-                // least nine characters, and a non-hex pair throws FormatException. For example,
+                // Characters 7 and 8 are read as a two-digit hex channel number. A shorter line or
+                // a non-hex pair is treated as non-channel data. For example,
                 // "0C" gives 12, which is stored in slot 4.
-                int channelNr = int.Parse(_Indata.Substring(7, 2), System.Globalization.NumberStyles.HexNumber);//Retrives the channel number
+                int channelNr = -1;
+                if (_Indata.Length >= 9)
+                    int.TryParse(_Indata.Substring(7, 2), System.Globalization.NumberStyles.HexNumber, null, out channelNr);//Retrives the channel number
 
                 //IF it is a channel msg, we will save it into the correct string in the string[]
                 if (channelNr >= 8 && channelNr <= 15 && _Indata.Substring(0, 4) == "MSP ")
@@ -237,8 +239,8 @@ namespace TalnoVex
             }
             else//Denug data from MSP430
             {
-                // Substring(0, 13) throws on Debug lines shorter than 13 characters.
-                if (_Indata.Substring(0, 13) == "Debug Control")
+                // Debug lines shorter than 13 characters are only traced.
+                if (_Indata.StartsWith("Debug Control"))
                 {
                     Logger.TraceQWriteLine(_Indata);
                     Logger.LogTimeAndString(_Indata);
