@@ -35,6 +35,7 @@ namespace Utility
         public static Queue<String> traceQueue = new Queue<String>();
         private static readonly System.IO.TextWriter tw;
         private static readonly object _syncObject = new object(); 	// Nifty technique to assure thread safety.
+        private static bool logClosed = false;
 
         /// <summary>
         /// Writes a string to Trace.WriteLine(), for use with Visual Studio Output window and DebugView.
@@ -56,6 +57,7 @@ namespace Utility
             // entry is dropped before the new one is added, so a queue that is already larger
             // stays at that size.
             if (BoardConfig.DumpCount > 0)
+            lock (_syncObject)
             {   if (traceQueue.Count >= BoardConfig.DumpCount)
                 {   traceQueue.Dequeue();
                     traceQueue.Enqueue(aWriteLine);
@@ -75,7 +77,10 @@ namespace Utility
             Queue<String> M2S = new Queue<string>();
             int k = 0;
 
-            foreach (string logest in traceQueue)
+            string[] snapshot;
+            lock (_syncObject)
+                snapshot = traceQueue.ToArray();
+            foreach (string logest in snapshot)
             {
                 Logger.LogMessage("Dump"+k.ToString()+":; "+logest);
                 k++;
@@ -175,6 +180,7 @@ namespace Utility
                 catch (IOException ex)
                 {
                     TraceQWriteLine("Function Log threw exception: " + ex.ToString());
+                    logClosed = true;
                     tw.Close();
                 }
             }
@@ -214,6 +220,7 @@ namespace Utility
                 catch (IOException ex)
                 {
                     TraceQWriteLine("Function Log threw exception: " + ex.ToString());
+                    logClosed = true;
                     tw.Close();
                 }
             }
@@ -231,7 +238,11 @@ namespace Utility
                 catch (IOException ex)
                 {
                     TraceQWriteLine("Function Log threw exception: " + ex.ToString());
-                    tw.Close();
+                    lock (_syncObject)
+                    {
+                        logClosed = true;
+                        tw.Close();
+                    }
                 }
             }
         }
@@ -259,6 +270,7 @@ namespace Utility
             catch (IOException ex)
             {
                 TraceQWriteLine("Function Log threw exception: " + ex.ToString());
+                logClosed = true;
                 tw.Close();
             }
             if (throwMe)
@@ -277,6 +289,8 @@ namespace Utility
                 // at once.
                 lock (_syncObject)
                 {
+                    if (logClosed)
+                        return;
                     w.WriteLine("{0}", logMessage);
                     // Update the underlying file.
                     w.Flush();
