@@ -756,7 +756,7 @@ namespace RennodexTest
                     // Once 29 samples are stored, each new sample shifts the window left by one so
                     // the fit always uses the latest 30 points, with times taken relative to the
                     // oldest one.
-                    if (fillLengthCurveFit == 29)	// Array filled, then simulate First-In, First-Out
+                    if (fillLengthCurveFit == 29 && outputRes2Sum.Count > 29)	// Array filled, then simulate First-In, First-Out
                     {
                         differenceMsec[0] = 0;
                         for (int i = 0; i < 29; i++)
@@ -938,21 +938,25 @@ namespace RennodexTest
                 string msgString = "";
                 double mean = 0;
                 double max = double.MinValue;
+                int validCount = 0;
                 // The first 29 entries carry Res2Sum = NaN, and NaN is never greater than max, so
-                // they leave max alone, but adding them makes the mean NaN whenever any are
-                // present.
+                // they leave max alone, and they are left out of the mean.
                 for (int i = 0; i < l.Count; i++)
                 {
                     if (l[i].Res2Sum > max)
                     {
                         max = l[i].Res2Sum;
                     }
-                    mean = mean + l[i].Res2Sum;
+                    if (!double.IsNaN(l[i].Res2Sum))
+                    {
+                        mean = mean + l[i].Res2Sum;
+                        validCount++;
+                    }
                 }
                 // If no measurement succeeded, l.Count is 0 and the mean becomes NaN while max
                 // stays at double.MinValue; the message box below is skipped in that case, but the
                 // text is still sent to dc.
-                mean = mean / l.Count;
+                mean = mean / validCount;
                 msgString += string.Format("Mean = {0}\r\nMax = {1}\r\n", mean.ToString("F4"), max.ToString("F4"));
                 if (dc != null)
                 {
