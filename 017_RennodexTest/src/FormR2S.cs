@@ -26,9 +26,9 @@ namespace RennodexTest
 		/// These are read from the registry when the form is built. An autostarted run replaces
 		/// them with the Form1 values.
 		/// </summary>
-		private string DeviceName = Registry.GetValue(IDENT_KEY, "Name", "").ToString();
-		private string MainBoardName = Registry.GetValue(IDENT_KEY, "MainBoard", "").ToString();
-		private string DetectorName = Registry.GetValue(IDENT_KEY, "Detector", "").ToString();
+		private string DeviceName = Convert.ToString(Registry.GetValue(IDENT_KEY, "Name", ""));
+		private string MainBoardName = Convert.ToString(Registry.GetValue(IDENT_KEY, "MainBoard", ""));
+		private string DetectorName = Convert.ToString(Registry.GetValue(IDENT_KEY, "Detector", ""));
 
 		DateTime dateTimeStart;
 
@@ -296,7 +296,7 @@ namespace RennodexTest
 					dMean += meanList[i];
 				}
 				dMean /= meanList.Count;
-				dMeanMean /= meanList.Count;
+				dMeanMean /= meanList.Count - 1;
 				// The second-to-last row holds the mean and max over all blocks. The last row
 				// holds the figures that leave out block 0.
 				dataTable.Rows[dataTable.Rows.Count-2][columnNameMean] = dMean.ToString("F4");
