@@ -127,6 +127,8 @@ namespace RennodexTest
 				GetMotorPositionCommand theGetMotorPositionCommand = new GetMotorPositionCommand();
 				theGetMotorPositionCommand.motor = Motors.DirectionXMotor;
 				Form1.DoRunCommand(theGetMotorPositionCommand);
+				if ((int) theGetMotorPositionCommand.errorcode != 0)
+					return (ReturnCode) theGetMotorPositionCommand.errorcode;
 				int currentPosition = (int)theGetMotorPositionCommand.Position;
 
 				MoveCannulaRelativeCommand theCommand = new MoveCannulaRelativeCommand();
