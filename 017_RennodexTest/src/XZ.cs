@@ -71,6 +71,8 @@ namespace RennodexTest
 
 			public static void Calibrate()
 			{
+				lock (Form1.OnlyOneStepperMotorAtTheTimeConstraint)
+				{
 				RedAlert(AlertPanel.Both);
 
 				CalibrateCommand theCommand = new CalibrateCommand();
@@ -84,6 +86,7 @@ namespace RennodexTest
 				CurrentX = theGetMotorPositionCommand.Position;
 
 				ResetRedAlert();
+				}
 			}// Calibrate
 			#endregion Basic functions
 
@@ -91,6 +94,8 @@ namespace RennodexTest
 			#region X control
 			public static void GoToHomeX()
 			{
+				lock (Form1.OnlyOneStepperMotorAtTheTimeConstraint)
+				{
 				// The position is cleared before homing, so if the readback below never runs, it
 				// stays zero.
 				CurrentX = 0;
@@ -109,6 +114,7 @@ namespace RennodexTest
 				CurrentX = theGetMotorPositionCommand.Position;
 				Form1.ReportPosition(Motors.DirectionXMotor);
 				ResetRedAlert();
+				}
 			}// GoToHomeX
 
 			/// <summary>
