@@ -517,8 +517,8 @@ namespace RennodexTest
 			SetAdjustButtonsVisible(true);
 			btnAspirate.Focus();
 			// Application.DoEvents keeps the form responding, so the Aspirate, Dispense and
-			// Continue buttons can run while this loop waits. Only btnContinue_Click ends the
-			// loop.
+			// Continue buttons can run while this loop waits. btnContinue_Click or closing the
+			// form ends the loop.
 			while (StayInAdjust)
 			{
 				Application.DoEvents();
@@ -645,6 +645,7 @@ namespace RennodexTest
 
 		private void frmDevelopment_Closing(object sender, System.ComponentModel.CancelEventArgs e)
 		{
+			StayInAdjust = false;
 			Form1.useRedAlert = true;
 		}
 
