@@ -474,6 +474,7 @@ namespace MILEDEX.OnlineLogger
                                 new LogFilterSchemaValidator(this.rtxtLog);
 
                             theValidatingFilter.AddValidatingSchema("", this.openFileDialog1.FileName);
+                            CopySkipFilters(this.theLogFilter, theValidatingFilter);
                             this.theLogFilter = theValidatingFilter;
                         }
                     }
@@ -516,11 +517,12 @@ namespace MILEDEX.OnlineLogger
         }
 
         /// <summary>
-        /// Builds a new filter object each time. Skip items added to the previous instance are not
+        /// Builds a new filter object each time. Skip items added to the previous instance are
         /// carried over.
         /// </summary>
         void SetLogXML(bool useXmlLogging)
         {
+            LogFilter previous = this.theLogFilter;
             if (useXmlLogging == true)
             {
                 this.theLogFilter = new LogFilterXmlHeader(this.rtxtLog);
@@ -529,8 +531,19 @@ namespace MILEDEX.OnlineLogger
             {
                 this.theLogFilter = new LogFilter(this.rtxtLog);
             }
+            CopySkipFilters(previous, this.theLogFilter);
+        }
 
-        
+        private void CopySkipFilters(LogFilter source, LogFilter target)
+        {
+            if (source == null)
+            {
+                return;
+            }
+            foreach (string s in source.GetSkipFilters())
+            {
+                target.AddSkipFilterItem(s);
+            }
         }
 
         /// <summary>
