@@ -237,8 +237,8 @@ namespace MILEDEX.OnlineLogger
 			else
 			{
 				Connection con = new Connection(anAddress, aPort);
-				theConnections.Add(con);
 				theLogListener.Start(anAddress, aPort);
+				theConnections.Add(con);
 			}
 			UpdateStatus();
 		}
@@ -278,10 +278,10 @@ namespace MILEDEX.OnlineLogger
 					MenuItem mnuClicked = sender as MenuItem;
 					string text = mnuClicked.Text;
 					string[] parts = text.Split(':');
-					// The check mark is flipped first, so the new state decides whether this is a
-					// connect or a disconnect.
+					// The current check mark decides whether this is a connect or a disconnect; it
+					// is flipped only once that has succeeded.
+					SetupConnection(IPAddress.Parse(parts[0]), int.Parse(parts[1]), mnuClicked.Checked);
 					mnuClicked.Checked = !mnuClicked.Checked;
-					SetupConnection(IPAddress.Parse(parts[0]), int.Parse(parts[1]), !mnuClicked.Checked);
 				}
 			}
 			catch
