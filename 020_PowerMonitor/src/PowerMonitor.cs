@@ -123,7 +123,7 @@ namespace PowerMonitor
                 if (lastPowerStatus == PowerLineStatus.Offline)
                 {
                     dtPowerRestored = DateTime.Now;
-                    PowerMode = PowerMode.pmPowerOnline;
+                    PowerMode = PowerMode.pmPowerRestored;
                     restoreSeconds = 0;
                     WindowState = FormWindowState.Normal;
                     dtPowerFail = DateTime.MaxValue;
@@ -132,7 +132,8 @@ namespace PowerMonitor
                 if (PowerMode == PowerMode.pmPowerRestored)
                 {
                     restoreSeconds = (DateTime.Now.Subtract(dtPowerRestored)).TotalSeconds;
-                    PowerMode = PowerMode.pmPowerOnline;
+                    if (restoreSeconds > TimeOutShutdown)
+                        PowerMode = PowerMode.pmPowerOnline;
                 }
 
                 // restoreSeconds is reset to 0 on the tick power returns, so this restart only
@@ -142,6 +143,7 @@ namespace PowerMonitor
                     // shutdown.exe: /r restarts, /f closes applications without asking, /t 0 gives
                     // no delay.
                     Process.Start("ShutDown", "/r /f /t 0");
+                    restoreSeconds = 0;
                 }
             }
             else   			// Power is now offline
