@@ -489,7 +489,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 
                 // Runs the click handler once the fill reaches 100 percent, so the button state
                 // and progress bar follow the same path as a manual press.
-                if (percent >= 100 && btnFillDataInDB.Text.Equals("Start"))
+                if (percent >= 100 && btnFillDataInDB.Text.Equals("Stop"))
                 {
                     btnFillDataInDB_Click(this, null);
                 }
