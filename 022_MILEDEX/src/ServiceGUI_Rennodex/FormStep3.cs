@@ -919,7 +919,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 
         private void ReplaceSyringes_Step_AdjustOnly()
         {
-            // The button is disabled here and is not re-enabled in this form.
+            // The button is disabled while the controller call runs and re-enabled afterwards.
             btnAdjustSyringes.Enabled = false;
             // The button text holds the state. "Stop" means an adjustment is in progress. The text
             // only changes when the controller call returns true.
@@ -935,6 +935,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
                 theModel.adjustSyringesOnly = true;
                 btnAdjustSyringes.Text = "Stop";
             }
+            btnAdjustSyringes.Enabled = true;
         }
 
         private void Initialize()
