@@ -80,6 +80,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
             this.Font = new System.Drawing.Font("Arial", 12F, System.Drawing.FontStyle.Regular);
             this.Location = new System.Drawing.Point(200, 200);
             this.Text = "Information";
+            this.Closed += new System.EventHandler(this.FormTimedMessage_Closed);
         }
         #endregion
 
@@ -167,6 +168,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 
         private void FormTimedMessage_Closed(object sender, System.EventArgs e)
         {
+            timer1.Enabled = false;
             RemoveFormRef(this);
         }
 
