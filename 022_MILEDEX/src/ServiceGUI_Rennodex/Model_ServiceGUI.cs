@@ -1245,14 +1245,17 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			public EventHandler OnCompleted;
 			public string machineIdentifier;
 			public bool running = true;
+			public Exception error = null;
 			public void Run()
 			{
 				try
 				{
 					theIViewController.TransmitDatabase( machineIdentifier, OnTableXmlData, OnDbTransmitProgress);
 				}
-				catch
-				{}
+				catch (Exception err)
+				{
+					error = err;
+				}
 				finally
 				{
 					running = false;
@@ -1303,7 +1306,8 @@ namespace MILEDEX.ServiceGUI_Rennodex
         {
             try
             {
-                if (theFormStatus.ThereWereUploadErrors())
+                ThreadContainer tc = sender as ThreadContainer;
+                if (theFormStatus.ThereWereUploadErrors() || (tc != null && tc.error != null))
                 {
                     FormTimedMessage.DisplayInfo("Upload FAILED.", 0, Color.Red);
                 }
@@ -1335,7 +1339,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
                     }
                 }
             }
-            this.mainForm.Invoke(new EventHandler(this.Invoked_EndSendDatabaseToServer));
+            this.mainForm.Invoke(new EventHandler(this.Invoked_EndSendDatabaseToServer), sender, e);
         }
 
 
