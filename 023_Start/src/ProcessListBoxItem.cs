@@ -35,9 +35,9 @@ namespace Start
             // shell when the script ends.
             if (ApplicationName.ToUpper().EndsWith(".BAT"))
             {
-                // ApplicationName is not quoted, so a path with spaces splits into several shell
-                // arguments.
-                if (!MILEDEX.OSAccess.OS_Access.CreateProcessNoWait("cmd.exe", string.Format("/C {0} {1}", ApplicationName, CommandLine)))
+                // ApplicationName is quoted, so a path with spaces stays one shell argument; the
+                // outer quotes are removed by the shell.
+                if (!MILEDEX.OSAccess.OS_Access.CreateProcessNoWait("cmd.exe", string.Format("/C \"\"{0}\" {1}\"", ApplicationName, CommandLine)))
                 {
                     MessageBox.Show(string.Format("Application {0} - {1} not started", ApplicationName, CommandLine));
                 }
