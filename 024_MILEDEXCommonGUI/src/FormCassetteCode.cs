@@ -2306,9 +2306,9 @@ namespace MILEDEX.Common.GUI
         public void Setup(bool UseCassetteCodes)
         {
             if (UseCassetteCodes)
-            { rbUseCode_Click(this, new EventArgs()); }
+            { SetUseCassetteCode(true); }
             else
-            { rbCustom_Click(this, new EventArgs()); }
+            { SetUseCassetteCode(false); }
         }
 
         public bool UseCassetteCode
