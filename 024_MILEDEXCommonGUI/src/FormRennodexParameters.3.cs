@@ -167,9 +167,13 @@ namespace MILEDEX.Common.GUI
                 listBoxCatheterLocations.Items.Add(item);
             }
 
-            // The catheter combo is rebuilt only on request; otherwise the scaling fields below
-            // use the current combo selection.
-            if (setComboBoxItems) FixComboBoxCatheters(true);
+            // The catheter combo is rebuilt only on request and then its first entry is selected;
+            // otherwise the scaling fields below use the current combo selection.
+            if (setComboBoxItems)
+            {
+                FixComboBoxCatheters(true);
+                if (comboBoxCatheters.Items.Count > 0) comboBoxCatheters.SelectedIndex = 0;
+            }
 
             PopulateScalingFields(GetAnalyteIndex(), comboBoxCatheters.SelectedIndex);
 
@@ -404,11 +408,12 @@ namespace MILEDEX.Common.GUI
             RennodexParameters.parameterAnalyte = parameterAnalyte;
             RennodexParameters.ClickFile = Sound.ClickFile;
 
-            // Item i of comboBoxAnalytes is paired with parameterAnalyte[i]. The units are pushed
-            // before the series are reloaded from the database.
+            // Each item of comboBoxAnalytes is paired with parameterAnalyte by its name in
+            // Analytes.Name. The units are pushed before the series are reloaded from the database.
             for (int i = 0; i < comboBoxAnalytes.Items.Count; i++)
             {
-                theIViewController.SetDisplayUnitForAnalyte((comboBoxAnalytes.Items[i] as AnalyteListItem).StorageName, parameterAnalyte[i].Unit, false);
+                string storageName = (comboBoxAnalytes.Items[i] as AnalyteListItem).StorageName;
+                theIViewController.SetDisplayUnitForAnalyte(storageName, parameterAnalyte[Array.IndexOf(Analytes.Name, storageName)].Unit, false);
             }
 
             theIViewController.ReloadSeriesFromDB();
