@@ -654,9 +654,9 @@ namespace MILEDEX.Common.GUI
 
 		private void cbTrendReminder_CheckStateChanged(object sender, EventArgs e)
 		{
-			// Dirty reflects only this setting against the stored value, so unchecking back to the
-			// stored value clears a flag that other edits may have set.
-			isReturnDirty = cbTrendReminder.Checked != RennodexParameters.TrendReminder;
+			// Sets dirty when this setting differs from the stored value; a flag set by other
+			// edits is kept.
+			isReturnDirty |= cbTrendReminder.Checked != RennodexParameters.TrendReminder;
 		}
 
 		private void viETH_MyClick(object sender, EventArgs e)
@@ -677,8 +677,8 @@ namespace MILEDEX.Common.GUI
 
 		private void cbOutsideNormalIntervalIndicator_CheckStateChanged(object sender, EventArgs e)
 		{
-			// Same overwrite behaviour as the trend reminder.
-			isReturnDirty = cbOutsideNormalIntervalIndicator.Checked != RennodexParameters.OutsideNormalIntervalIndicator;
+			// Same behaviour as the trend reminder.
+			isReturnDirty |= cbOutsideNormalIntervalIndicator.Checked != RennodexParameters.OutsideNormalIntervalIndicator;
 		}
 
 		private void cbTimeScale_SelectedIndexChanged(object sender, EventArgs e)
