@@ -495,14 +495,14 @@ namespace MILEDEX.Common.GUI
 
         /// <summary>
         /// The enum value is used directly as an index into imageListCurrentOperation. A value of 0
-        /// clears the picture. A value above the image count is ignored entirely, and then neither
+        /// clears the picture. A value at or above the image count is ignored entirely, and then neither
         /// the timestamp nor LastCurrentOperation is updated, so CheckLastCurrentOperation still
         /// compares against the previous operation.
         /// </summary>
         public void SetCurrentOperation(StatusString status)
         {
             Int32 index = (Int32)status;
-            if (index <= imageListCurrentOperation.Images.Count)
+            if (index < imageListCurrentOperation.Images.Count)
             {
                 if (index == 0)
                 {
