@@ -77,7 +77,7 @@ namespace UpdateDB_AlleLia
 
         private decimal initialUreaInitialBlankMax = 600;
         /// <summary>
-        /// Baseline for the yellow highlight, set once on load.
+        /// Baseline for the yellow highlight, set on load and after each write.
         /// </summary>
         private decimal initialCannulaDepthInMicrosteps;
 
@@ -1793,6 +1793,7 @@ namespace UpdateDB_AlleLia
 			{
 				command.Dispose();
 			}
+			initialCannulaDepthInMicrosteps = decimal.Parse( this.lblCannulaDepthInMicrosteps.Text );
 			nudCannulaDepthInmm_10.BackColor = Color.White;
 		}
 
@@ -1814,7 +1815,7 @@ namespace UpdateDB_AlleLia
 				this.lblCannulaDepthInMicrosteps.Text = ((int)(this.nudCannulaDepthInmm_10.Value * 512)).ToString();
 			}
 
-			// Yellow marks a depth that differs from the value read at load and has not been
+			// Yellow marks a depth that differs from the stored value and has not been
 			// written yet. The OK button checks for it.
 			if( initialCannulaDepthInMicrosteps == decimal.Parse(this.lblCannulaDepthInMicrosteps.Text) )
 				nudCannulaDepthInmm_10.BackColor = Color.White;
@@ -1867,6 +1868,7 @@ namespace UpdateDB_AlleLia
 			{
 				command.Dispose();
 			}
+			initialUreaInitialBlankMax = nudUreaInitialBlankMax.Value;
 			nudUreaInitialBlankMax.BackColor = Color.White;
 		}
 
@@ -1902,7 +1904,7 @@ namespace UpdateDB_AlleLia
 
 		private void nudUreaInitialBlankMax_ValueChanged(object sender, System.EventArgs e)
 		{
-			// Yellow marks a value that differs from the one read at load. Only Set Urea Initial
+			// Yellow marks a value that differs from the stored one. Only Set Urea Initial
 			// Blank writes it.
 			if( initialUreaInitialBlankMax == nudUreaInitialBlankMax.Value )
 				nudUreaInitialBlankMax.BackColor = Color.White;
@@ -2229,7 +2231,7 @@ namespace UpdateDB_AlleLia
 		{
 			NumericUpDown nud = sender as NumericUpDown;
 			// Entering a spinner marks it yellow at once, before its value changes. nud_Leave
-			// resets it to the window colour.
+			// recomputes the colour from the value.
 			nud.BackColor = Color.Yellow;
 			MILEDEX.OSAccess.OS_Access.StartOsk();
 		}
@@ -2237,7 +2239,10 @@ namespace UpdateDB_AlleLia
 		private void nud_Leave( object sender, EventArgs e )
 		{
 			NumericUpDown nud = sender as NumericUpDown;
-			nud.BackColor = System.Drawing.SystemColors.Window;
+			if( nud == nudUreaInitialBlankMax )
+				nudUreaInitialBlankMax_ValueChanged( sender, e );
+			else
+				nudCannulaDepthInMicrosteps_ValueChanged( sender, e );
 			MILEDEX.OSAccess.OS_Access.StopOsk();
 		}
 
