@@ -259,8 +259,8 @@ namespace MILEDEX.UserGUI
 				finally
 				{
 					tw.Close();
-					retVal = true;
 				}
+				retVal = true;
 			}
 			catch
 			{
@@ -310,7 +310,7 @@ namespace MILEDEX.UserGUI
 										}
 										break;
 									case "Content":
-										theContent = posLabel.FirstChild.Value;										
+										theContent = posLabel.InnerText;										
 										// thePosition must come before Content in the same
 										// Position element. Resetting it to 0 means a Content
 										// without a new valid thePosition is skipped. Numbers
