@@ -1742,9 +1742,9 @@ namespace MILEDEX.UserGUI
                 if (includeCalibrations)
                 {
                     UnderlineHelperLong();
-                    foreach (string calLine in PrintCalibrationData(true))
+                    foreach (string calLine in PrintCalibrationData(false))
                     {
-                        printStrings.Add(calLine);
+                        printStrings.Add(calLine + "\n");
                     }
                 }
 
