@@ -2242,6 +2242,7 @@ namespace MILEDEX.UserGUI
 							}
 						}
 						this.propagateNextClick = false;
+						step1Vial = vialStatus;
 					}
 					else
 					{
