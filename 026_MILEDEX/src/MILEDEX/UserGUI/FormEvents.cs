@@ -647,7 +647,15 @@ namespace MILEDEX.UserGUI
 			if (lbEvents.SelectedIndex > -1) {
 				LastChangePoint = (EventPoint) lbEvents.SelectedItem;
 				tboxText.Text = LastChangePoint.EventText;
-				udHours.Value = LastChangePoint.Time.Hour;
+				int changeHour = LastChangePoint.Time.Hour;
+				if (FormInitial.theAMstring == "") {
+					udHours.Value = changeHour;
+				} else {
+					// 0 gives 12 AM, 12 gives 12 PM; the radio button is set after the value.
+					udHours.Value = (changeHour % 12 == 0) ? 12 : changeHour % 12;
+					if (changeHour >= 12) rbPM.Checked = true;
+					else rbAM.Checked = true;
+				}
 				udMinutes.Value = LastChangePoint.Time.Minute;
 				dtPick.Value = LastChangePoint.Time.Date;
 			
@@ -812,7 +820,10 @@ namespace MILEDEX.UserGUI
 						break;
 				}
 			} 
+			// No earlier hour value here, so setting the hour keeps the AM/PM chosen above.
+			LastHourValue = -1;
 			udHours.Value = tbTime.Hour;
+			LastHourValue = udHours.Value;
 			udMinutes.Value = tbTime.Minute;
 			// Refreshes tboxTime after the AM/PM change, which raises no event of its own.
 			udHours_TextChanged (this, EventArgs.Empty);
