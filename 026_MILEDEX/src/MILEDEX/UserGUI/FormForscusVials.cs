@@ -2596,7 +2596,7 @@ namespace MILEDEX.UserGUI
                 // An entry of 6 characters or fewer cannot replace a longer previously selected
                 // entry; the selection is put back. Putting it back fires this handler again with
                 // the longer entry, so the else branch then reloads that same patient.
-                if ((cboxPatients.SelectedItem.ToString().Length <= 6) && (LastSelectedIndex > -1) && (cboxPatients.Items[LastSelectedIndex].ToString().Length > 6))
+                if ((cboxPatients.SelectedItem.ToString().Length <= 6) && (LastSelectedIndex > -1) && (LastSelectedIndex < cboxPatients.Items.Count) && (cboxPatients.Items[LastSelectedIndex].ToString().Length > 6))
                 {
                     if (cboxPatients.SelectedIndex != LastSelectedIndex)
                         cboxPatients.SelectedIndex = LastSelectedIndex;
