@@ -2142,7 +2142,6 @@ namespace MILEDEX.UserGUI
 								returnArray.RemoveAt(returnArray.Count - 1); //Cath Line
 								returnArray.RemoveAt(returnArray.Count - 1); //Analyte Line
 								returnArray.RemoveAt(returnArray.Count - 1); //Catheter Line
-								returnArray.RemoveAt(returnArray.Count - 1); //Blank Line
 							}
 						}
 					}
