@@ -221,7 +221,6 @@ namespace MILEDEX.UserGUI
                 {
                     result = FormYesNo.ShowDialog(this.formInitial.LocRM.GetString("strSaveBeforeContinue"), MessageBoxButtons.YesNoCancel);
                 }
-                result = DialogResult.Yes;
                 switch (result)
                 {
                     case DialogResult.Yes: 
