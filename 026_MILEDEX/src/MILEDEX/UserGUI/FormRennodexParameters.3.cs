@@ -220,7 +220,7 @@ namespace MILEDEX.UserGUI
 			cbRunAtReagentChange.Checked = RennodexParameters.AutoControlRunAtReagentChange;
 			cbRunAfterCalibration.Checked = RennodexParameters.AutoControlRunAfterCalibration;
 			udHours.Value = RennodexParameters._autoControlRunRegularlyInterval.Days * 24 + RennodexParameters._autoControlRunRegularlyInterval.Hours;
-			udCalibrationinterval.Value = RennodexParameters.CalibrationInterval.Hours;
+			udCalibrationinterval.Value = RennodexParameters.CalibrationInterval.Days * 24 + RennodexParameters.CalibrationInterval.Hours;
 			cbUseVialID.Checked = RennodexParameters.UseVialID;
 			labelIP.Text = "RENNODEX IP = " + MILEDEX.Common.MILEDEXListener.LocalIPAddress().ToString();
 		}
