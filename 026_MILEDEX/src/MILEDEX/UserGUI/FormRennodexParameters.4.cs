@@ -196,9 +196,10 @@ namespace MILEDEX.UserGUI
 					for (catheter = 0; catheter < RennodexParameters.parameterCatheter.GetLength(1); catheter++)
 					{
 						// Checked is true for both Checked and Indeterminate. A mixed checkbox
-						// left untouched in all-catheters mode therefore turns the normal interval
-						// on for every catheter.
-						RennodexParameters.parameterCatheter[analyte, catheter].UseNormalInterval = checkBoxUseNormalInterval.Checked;
+						// left untouched in all-catheters mode therefore keeps each catheter's
+						// own setting.
+						if (checkBoxUseNormalInterval.CheckState != CheckState.Indeterminate)
+							RennodexParameters.parameterCatheter[analyte, catheter].UseNormalInterval = checkBoxUseNormalInterval.Checked;
 						// A limit is written only when its box holds a valid value. An empty or
 						// invalid box keeps the stored value for that catheter.
 						if (sipNumericBoxNormalIntervalMax.ValueIsValid == true)
@@ -613,26 +614,26 @@ namespace MILEDEX.UserGUI
 				parameterCatheter[analyte, c].YScaleMin *= conversionFactor;
 	
 			}
-			PopulateScalingFields(comboBoxAnalytes.SelectedIndex, comboBoxCatheters.SelectedIndex);
+			PopulateScalingFields(GetAnalyteIndex(), comboBoxCatheters.SelectedIndex);
 		}
 
 		private void comboBoxSoundUnit_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
 			int listBoxIndex = listBoxAnalytes.SelectedIndex;
-			// The list box position is used directly as the parameterAnalyte index, so the list
-			// box must list analytes in Analytes order.
-			if (listBoxIndex >= 0 && listBoxIndex < parameterAnalyte.GetLength(0) && comboBoxSoundUnit.SelectedIndex >= 0)
+			// The parameterAnalyte index is looked up from the storage name of the selected item.
+			int analyte = listBoxIndex >= 0 ? Array.IndexOf(Analytes.Name, (listBoxAnalytes.SelectedItem as AnalyteListItem).StorageName) : -1;
+			if (analyte >= 0 && analyte < parameterAnalyte.GetLength(0) && comboBoxSoundUnit.SelectedIndex >= 0)
 			{
 				UnitListItem uli = comboBoxSoundUnit.SelectedItem as UnitListItem;
-				if (parameterAnalyte[listBoxIndex].Unit != uli.Unit)
+				if (parameterAnalyte[analyte].Unit != uli.Unit)
 				{
-					string oldUnit = parameterAnalyte[listBoxIndex].Unit;
-					parameterAnalyte[listBoxIndex].Unit = uli.Unit;
-					UnitChangeSettings(listBoxIndex, oldUnit, parameterAnalyte[listBoxIndex].Unit);
+					string oldUnit = parameterAnalyte[analyte].Unit;
+					parameterAnalyte[analyte].Unit = uli.Unit;
+					UnitChangeSettings(analyte, oldUnit, parameterAnalyte[analyte].Unit);
 					AnalyteListItem ali = new AnalyteListItem ((listBoxAnalytes.SelectedItem as AnalyteListItem ).StorageName,
 						(listBoxAnalytes.SelectedItem as AnalyteListItem ).ToStringName, 
-						parameterAnalyte[listBoxIndex].Unit, 
-						formInitial.TranslateUnit(parameterAnalyte[listBoxIndex].Unit));
+						parameterAnalyte[analyte].Unit, 
+						formInitial.TranslateUnit(parameterAnalyte[analyte].Unit));
 					// The item is replaced rather than edited so that the list box redraws the new
 					// unit text. Reselecting keeps the position that this handler depends on.
 					listBoxAnalytes.Items.RemoveAt(listBoxIndex);
@@ -643,8 +644,8 @@ namespace MILEDEX.UserGUI
 					// shown on the Scaling tab.
 					if ((comboBoxAnalytes.SelectedItem as AnalyteListItem ).StorageName == (listBoxAnalytes.SelectedItem as AnalyteListItem).StorageName)
 					{
-						labelYMaxUnit.Text = parameterAnalyte[listBoxIndex].Unit;
-						labelYMinUnit.Text = parameterAnalyte[listBoxIndex].Unit;
+						labelYMaxUnit.Text = parameterAnalyte[analyte].Unit;
+						labelYMinUnit.Text = parameterAnalyte[analyte].Unit;
 					}
 				}
 				isReturnDirty = true;
