@@ -90,6 +90,13 @@ namespace MILEDEX.UserGUI
             int selectedAnalyteIndex = this.comboBoxAnalytes.SelectedIndex;
             int selectedCatheterIndex = this.comboBoxCatheters.SelectedIndex;
 
+            // An empty selection gives -1, which would be out of range as an array index.
+            if (selectedAnalyteIndex < 0 || selectedCatheterIndex < 0)
+            {
+                SetMinMaxFieldChanged();
+                return;
+            }
+
             // if the ALL column is selected
             if (selectedCatheterIndex == comboBoxCatheters.Items.Count - 1)
             {
