@@ -1469,7 +1469,7 @@ namespace MILEDEX.UserGUI
 
         private void lblHelp_Click(object sender, EventArgs e)
         {
-            if ((this.cboxHelp.SelectedItem as ComboBoxHelpItem).ExtraHelpText != "")
+            if ((this.cboxHelp.SelectedItem is ComboBoxHelpItem) && (this.cboxHelp.SelectedItem as ComboBoxHelpItem).ExtraHelpText != "")
             {
                 FormYesNo.ShowDialog((this.cboxHelp.SelectedItem as ComboBoxHelpItem).ExtraHelpText, "AlleLia Help",
                     System.Windows.Forms.MessageBoxButtons.OK, true, true);
