@@ -1654,7 +1654,7 @@ namespace MILEDEX.UserGUI
         public void SetCurrentOperation(MILEDEX.RunInformation.SimpleStatusRI.StatusString status)
         {
             int currentStatusInt = (int)status;
-            if (currentStatusInt > imageListCurrentOperation.Images.Count)
+            if (currentStatusInt >= imageListCurrentOperation.Images.Count)
                 return;
 
             if (currentStatusInt == 0)
