@@ -339,18 +339,20 @@ namespace MILEDEX.UserGUI
 				}
 				RunInfoListBox aLine;
 				bool addedAtLeastOne = false;
+				ArrayList pendingLines = theAddedLines;
+				theAddedLines = new ArrayList();
 
-				for (int lineIndex = 0; lineIndex < theAddedLines.Count; lineIndex++)
+				for (int lineIndex = 0; lineIndex < pendingLines.Count; lineIndex++)
 				{
-					aLine = ((RunInfoListBox)theAddedLines[lineIndex]);
+					aLine = ((RunInfoListBox)pendingLines[lineIndex]);
 					// Only the last queued line may show the form, so one flush shows it at most
 					// once.
-					if (ReallyAddToList(aLine, lineIndex == (theAddedLines.Count - 1)))
+					if (ReallyAddToList(aLine, lineIndex == (pendingLines.Count - 1)))
 					{
 						addedAtLeastOne = true;
 					}
 				}
-				theAddedLines.Clear();
+				pendingLines.Clear();
 				return addedAtLeastOne;
 			}
 		}
