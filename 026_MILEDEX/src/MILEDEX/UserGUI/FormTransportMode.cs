@@ -313,7 +313,7 @@ namespace MILEDEX.UserGUI
 			catch (Exception ee)
 			{
 				FormYesNo.ShowDialog(string.Format("Rennodex prepare for transportation error = {0}", ee.Message));
-				SetPhase(TransportModePhases.phaseAfterDone);
+				SetPhase(TransportModePhases.phaseRacksAreOut);
 			}
 		}
 
