@@ -1990,6 +1990,7 @@ namespace MILEDEX.Common.GUI
                                                 break;
                                             case "CatheterLocation":
                                                 catheterIndex = -1;
+                                                yMax = double.MaxValue;
                                                 foreach (XmlNode xmlNodeChild3 in xmlNodeChild2.ChildNodes)
                                                 {
                                                     string text2 = xmlNodeChild3.Name;
@@ -2149,15 +2150,11 @@ namespace MILEDEX.Common.GUI
                                                                 }
                                                             }
                                                             break;
-                                                        // yMin and yMax are class-level scratch fields that
-                                                        // are never reset, so each comparison uses whatever
-                                                        // the other field last held, possibly from an
-                                                        // earlier catheter or an earlier read. The order of
-                                                        // elements in the file therefore decides which bound
-                                                        // is checked against which. WriteXML writes
-                                                        // YScaleMin before YScaleMax. Example: with yMax at
-                                                        // its starting 10.0, a stored 0 passes 0 < 10 and is
-                                                        // kept.
+                                                        // yMax is reset at the start of each catheter
+                                                        // location, so a minimum read before this catheter's
+                                                        // maximum is kept. If YScaleMax comes first in the
+                                                        // element, the minimum must be below it. WriteXML
+                                                        // writes YScaleMin before YScaleMax.
                                                         case "YScaleMin":
                                                             if (analyte >= 0 && catheterIndex >= 0)
                                                             {
@@ -2417,8 +2414,8 @@ namespace MILEDEX.Common.GUI
 
         #region Parameters
         /// <summary>
-        /// Scratch values used while reading per-catheter scales and decimals. They are static and
-        /// never reset, so each read starts from what the previous one left.
+        /// Scratch values used while reading per-catheter scales and decimals. They are static;
+        /// yMax is reset for each catheter location, and the others keep what the previous read left.
         /// </summary>
         private static double yMax = 10.0;
         private static double yMin = 0.0;
