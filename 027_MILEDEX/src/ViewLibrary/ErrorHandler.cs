@@ -50,8 +50,8 @@ namespace MILEDEX.ViewLibrary
         private const int MAXIMUM_NUMBER_OF_SUBSEQUENT_ERRORS = 10;
 
         /// <summary>
-        /// Plain ArrayList with no locking, although it is read and changed from every thread that
-        /// reports errors.
+        /// Plain ArrayList, read and changed from every thread that reports errors, so access is
+        /// made under a lock on the list itself.
         /// </summary>
         private ArrayList _initialErrors = new ArrayList();
 
@@ -118,6 +118,8 @@ namespace MILEDEX.ViewLibrary
 		/// </remarks>
 		public void AddErrorReport(RennodexError anError, object issuer, int issuerCode = 0)
 		{
+            lock (_initialErrors)
+            {
             // The error is stamped with the issuer before any comparison, because Equals and
             // IssuedBy read these fields.
             anError.Issuer = issuer;
@@ -159,6 +161,7 @@ namespace MILEDEX.ViewLibrary
                 ThreadPool.QueueUserWorkItem(
                     new WaitCallback((new ThreadCallContainer(OnRennodexError, thisError)).Call));
             }
+            }
 		}
 
 		/// <summary>
@@ -173,6 +176,8 @@ namespace MILEDEX.ViewLibrary
 		/// <returns>Returnerar falskt om felet inte relateras till issuer och issuer Code</returns>
 		public bool RecoverFromError(object anErrorIssuer, int anIssuerCode)
 		{
+            lock (_initialErrors)
+            {
             // Clears the entry only when the root error came from this issuer and code. A later
             // error in the history does not count.
             RennodexError thisError = GetErrorForThread();
@@ -182,6 +187,7 @@ namespace MILEDEX.ViewLibrary
 				return true;
 			}
 			return false;
+            }
 		}
 
 		public bool InErrorMode()
