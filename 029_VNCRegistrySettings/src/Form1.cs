@@ -33,14 +33,14 @@ namespace VNCRegistrySettings
 
         private void Form1_Load(object sender, EventArgs e)
         {
-            string n = Registry.GetValue(IDENT_KEY, "Name", "").ToString();
+            string n = Convert.ToString(Registry.GetValue(IDENT_KEY, "Name", ""));
             tboxTNumber.Text = Environment.MachineName;
             if (n != tboxTNumber.Text)
             {
                 MILEDEX.Common.FormYesNo.ShowDialog(string.Format("Machine name changed from {0} to {1}", n, tboxTNumber.Text), "AlleLia");
             }
-            string d = Registry.GetValue(IDENT_KEY, "Desc", "").ToString();
-            string c = Registry.GetValue(IDENT_KEY, "Cannula", "").ToString();
+            string d = Convert.ToString(Registry.GetValue(IDENT_KEY, "Desc", ""));
+            string c = Convert.ToString(Registry.GetValue(IDENT_KEY, "Cannula", ""));
             if (c.Equals("Screw"))
             {
                 rbScrewType.Checked = true;
@@ -57,9 +57,9 @@ namespace VNCRegistrySettings
             {
                 rbAlleLia.Checked = true;
             }
-            tbMainBoard.Text = Registry.GetValue(IDENT_KEY, "MainBoard", "").ToString();
-            tbDetector.Text = Registry.GetValue(IDENT_KEY, "Detector", "").ToString();
-            tbCell.Text = Registry.GetValue(IDENT_KEY, "Cell", "").ToString();
+            tbMainBoard.Text = Convert.ToString(Registry.GetValue(IDENT_KEY, "MainBoard", ""));
+            tbDetector.Text = Convert.ToString(Registry.GetValue(IDENT_KEY, "Detector", ""));
+            tbCell.Text = Convert.ToString(Registry.GetValue(IDENT_KEY, "Cell", ""));
             GetExternalDatabaseKey();
             // The external database state is taken from the hosts file, not from the registry host
             // key.
@@ -335,7 +335,14 @@ namespace VNCRegistrySettings
 
             // Called unconditionally: when the database is off, this writes the commented-out
             // entry.
-            SetIPtoHostsFile(tbIPAddress.Text);
+            try
+            {
+                SetIPtoHostsFile(tbIPAddress.Text);
+            }
+            catch (Exception ex)
+            {
+                MILEDEX.Common.FormYesNo.ShowDialog(string.Format("Failed to update hosts file: {0}", ex.Message));
+            }
             if (cboxAllowRemote.Checked)
             {
                 Registry.SetValue(@"HKEY_CURRENT_USER\System\Ident", "StartWinVNC", 1, RegistryValueKind.DWord);
