@@ -77,6 +77,7 @@ namespace VNCRegistrySettings
             this.btnRestoreOriginalHostsFile.Enabled = File.Exists (this.hostsFileOriginal);
             string[] allLines = File.ReadAllLines(this.hostsFile);
             this.lboxHosts.Text = "";
+            this.lboxHosts.Items.Clear();
 
             int hInFileIndex = 0;
             foreach (string s in allLines)
