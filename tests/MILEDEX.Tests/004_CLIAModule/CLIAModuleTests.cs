@@ -117,6 +117,18 @@ namespace MILEDEX.Tests.CLIAModule004
 
             Assert.Equal("<ADM>", CLIA.GetLastUser(AuthorizeCathegory.ViewLog));
             Assert.EndsWith("\"<ADM>\",\"CLIA log viewed\"", CLIA.GetCLIALog().Last());
+
+            // With "authorize always" set the action is authorised at once, so no login form stays up.
+            AdministratorData.AuthorizeAlways = true;
+            try
+            {
+                module.AuthorizeBegin(AuthorizeCathegory.ViewLog, 1);
+                Assert.False(authorize.Visible);
+            }
+            finally
+            {
+                AdministratorData.AuthorizeAlways = false;
+            }
         }
 
         [Fact]
