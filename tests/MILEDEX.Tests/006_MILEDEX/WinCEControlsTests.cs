@@ -59,6 +59,11 @@ namespace MILEDEX.Tests.WinCEControlsPart
                 sip.Tap(35, 70);
                 sip.Tap(35, 70);
                 Assert.Equal("1qQq", box.Text);
+                // a refused key typed over a selection leaves the selected text in place
+                box.SelectAll();
+                sip.Tap(20, 200);
+                sip.Tap(72, 25);
+                Assert.Equal("1qQq", box.Text);
             }
         }
 
@@ -82,6 +87,23 @@ namespace MILEDEX.Tests.WinCEControlsPart
                 hours.RollOver = false;
                 hours.Press(Keys.Up);
                 Assert.Equal(23, hours.Value);
+                // a typed hour above the limit is shown as the limit it is taken as
+                hours.Text = "30";
+                hours.SetValue();
+                Assert.Equal("23", hours.Text);
+            }
+        }
+
+        // The last-value text of a low graph shrinks to fit, but never to a size of zero.
+        [Fact]
+        public void LastValueFontOfALowGraphStaysUsable()
+        {
+            using (XYSeries series = new XYSeries((MILEDEX.SeriesBase.Series)null, Color.Blue) { Height = 10 })
+            using (Bitmap bmp = new Bitmap(10, 10))
+            using (Graphics g = Graphics.FromImage(bmp))
+            {
+                series.StringWidth(g, ">999.9", 300, false);
+                Assert.True(series.LastValueFont.Size > 0);
             }
         }
 
