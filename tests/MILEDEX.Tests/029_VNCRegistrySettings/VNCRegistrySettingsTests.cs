@@ -72,6 +72,10 @@ namespace MILEDEX.Tests.VNCRegistrySettingsPart
                 {
                     hosts.Show();
                     Assert.True(F<ListBox>(hosts, "lboxHosts").Items.Contains("\t10.0.0.5\tcmawebservices"));
+                    // reloading it (as Restore Original does) lists each line once
+                    typeof(VNCRegistrySettings.FormHosts).GetMethod("FormHosts_Load", BindingFlags.NonPublic | BindingFlags.Instance)
+                        .Invoke(hosts, new object[] { null, EventArgs.Empty });
+                    Assert.Equal(File.ReadAllLines(Hosts).Length, F<ListBox>(hosts, "lboxHosts").Items.Count);
                 }
             }
         }
