@@ -257,6 +257,21 @@ namespace MILEDEX.Tests.CoreTests
             Assert.Contains(Rows("MDMeasurement"), row => Math.Abs(Convert.ToDouble(row[5]) - result.MeasuredConcentration) < 1e-6); // ..., Concentration
         }
 
+        /// <summary>The randomized analysis order draws priorities over the whole int range; the higher one sorts first.</summary>
+        [Fact]
+        public void TheRandomAnalysisOrderSortsTheHigherPriorityFirst()
+        {
+            System.Reflection.Assembly coreAssembly = typeof(CoreLoader).Assembly;
+            Type wpType = coreAssembly.GetType("MILEDEX.WorkPackages.MDSampleInjectionWP");
+            object high = Activator.CreateInstance(wpType, true), low = Activator.CreateInstance(wpType, true);
+            System.Reflection.FieldInfo priority = wpType.GetField("Priority", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            priority.SetValue(high, int.MaxValue - 1);
+            priority.SetValue(low, int.MinValue + 1);
+            object comparer = Activator.CreateInstance(coreAssembly.GetType("MILEDEX.Scheduling.AnalysisOrderPrioritizer+WPComparerPrio"),
+                System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic, null, new object[] { false, false }, null);
+            Assert.True((int)comparer.GetType().GetMethod("Compare").Invoke(comparer, new[] { high, low }) < 0);
+        }
+
         private static List<object[]> Rows(string table)
         {
             RennodexDBAdmin db = RennodexDBAdmin.GetUniqueInstance();
