@@ -109,6 +109,15 @@ namespace MILEDEX.Tests.DatabaseAdminCe010
         }
 
         [Fact]
+        public void APatientGivenANewIdKeepsItsAdmissions()
+        {
+            core.AddPatient("P-OLD", "Ann", "Berg");
+            int admission = core.AddAdmission("no serial assigned", "P-OLD", DateTime.Now, out Guid unique);
+            core.UpdatePatient("P-OLD", "P-NEW", "Ann", "Berg");
+            Assert.Equal("P-NEW", core.GetSingle("Admission", "Patient", "ID", SqlDbType.Int, 0, admission));
+        }
+
+        [Fact]
         public void UpdaterRefusesARevisionBelow8AndPassesRevision8()
         {
             core.UpdateTable("Machine", "DBRevision", SqlDbType.Int, 0, 7);
