@@ -38,6 +38,10 @@ namespace MILEDEX.Tests.DebugFileScannerPart
                 Curve("2024-05-01 10:02:00", true, "AirGap OK", "Calibrator injection for Lactate"));
             using (var scanner = new DebugFileScanner())
             {
+                // AutoScale switched before any file is loaded shows no curve
+                var autoScale = (CheckBox)Get(scanner, "cbYAxisAutoScale");
+                autoScale.Checked = !autoScale.Checked;
+                autoScale.Checked = !autoScale.Checked;
                 scanner.GetType().GetMethod("LoadData", Any).Invoke(scanner, new object[] { file });
                 var graphs = (IList)Get(scanner, "theGraphs");
                 Assert.Equal(2, graphs.Count);
