@@ -70,6 +70,21 @@ namespace MILEDEX.Tests.TalnoVexTests
         }
 
         [Fact]
+        public void ACommandOnALinkInErrorResetsOnceAndReportsTheError()
+        {
+            string warning = "";
+            ThreadRS232.rs232Error = true;
+            try
+            {
+                Assert.Equal(ReturnCode.SPI_TRANSMISSION_ERROR, IC801ADC.Create().SendCommand(CommandCode.ADC_ABORT, ref warning));
+            }
+            finally
+            {
+                ThreadRS232.rs232Error = false;
+            }
+        }
+
+        [Fact]
         public void VialEventsCarryTheBoardInputsAndHoldWhileInhibited()
         {
             string vials = null, temperature = null;
