@@ -53,6 +53,14 @@ namespace MILEDEX.Tests.OnlineLoggerPart
             Assert.Contains("MoveRackCommand", box.Text);
             Assert.Contains("calibrated", box.Text);
             Assert.DoesNotContain("GetBinaryInCommand", box.Text);
+
+            using (var window = new frmLog())
+            {
+                FieldInfo current = typeof(frmLog).GetField("theLogFilter", BindingFlags.NonPublic | BindingFlags.Instance);
+                current.SetValue(window, filter);
+                typeof(frmLog).GetMethod("SetLogXML", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window, new object[] { false });
+                Assert.Contains("GetBinaryInCommand", ((LogFilter)current.GetValue(window)).GetSkipFilters());
+            }
         }
 
         [Fact]
