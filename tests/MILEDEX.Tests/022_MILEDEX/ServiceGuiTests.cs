@@ -207,6 +207,7 @@ namespace MILEDEX.Tests.ServiceGUI
                 Assert.StartsWith(Environment.MachineName + "(", Path.GetFileName(machine));
                 Assert.True(File.Exists(Path.Combine(machine, "Machine.xml")));
                 Assert.Equal(System.Drawing.Color.Red, Submit("Other").BackColor);
+                Assert.Equal(System.Drawing.Color.Red, Submit(null).BackColor);
             }
             finally
             {
@@ -235,11 +236,12 @@ namespace MILEDEX.Tests.ServiceGUI
             Assert.True(ui.Join(10000));
         }
 
-        /// <summary>Step 5 "Submit Result" (answered Yes) with a core whose database is one table; returns the closing message.</summary>
+        /// <summary>Step 5 "Submit Result" (answered Yes) with a core whose database is one table (none: the transfer throws); returns the closing message.</summary>
         private Form Submit(string rootElement)
         {
             gui.Core.Answers["TransmitDatabase"] = a =>
             {
+                if (rootElement == null) throw new InvalidOperationException("The database does not answer");
                 byte[] part = Encoding.Unicode.GetBytes("\uFEFF<" + rootElement + " Serial=\"" + a[0] + "\"><Table TableName=\"Machine\" /></" + rootElement + ">");
                 ((OnTableXmlDataDelegate)a[1])(part, "Machine", "");
                 Thread.Sleep(500); // the core pauses between tables, so the status form shows each one before the end
