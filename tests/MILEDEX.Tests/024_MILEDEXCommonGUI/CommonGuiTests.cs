@@ -138,15 +138,21 @@ namespace MILEDEX.Tests.CommonGUI
             RennodexParameters.RemoteLogHost = "10.1.2.3";
             RennodexParameters.TimeScale = XIntervalEnum.hours6;
             RennodexParameters.Protocol = ExportProtocolEnum.ASTM;
+            RennodexParameters.NewCatheters(new string[] { "Brain", "Liver" });
+            RennodexParameters.parameterCatheter[0, 0].YScaleMax = 5;
+            RennodexParameters.parameterCatheter[0, 1].YScaleMin = 8; // above the Brain's maximum, below its own
+            RennodexParameters.parameterCatheter[0, 1].YScaleMax = 30;
             form.SaveXML(XMLSource.SMC);
             Assert.True(File.Exists("C:\\PELNOVIK/RennodexParameters.xml"));
             RennodexParameters.RemoteLogHost = "";
             RennodexParameters.TimeScale = XIntervalEnum.hours24;
             RennodexParameters.Protocol = ExportProtocolEnum.XML;
+            RennodexParameters.parameterCatheter[0, 1].YScaleMin = 0;
             RennodexParameters.ReadXML(XMLSource.SMC);
             Assert.Equal("10.1.2.3", RennodexParameters.RemoteLogHost);
             Assert.Equal(XIntervalEnum.hours6, RennodexParameters.TimeScale);
             Assert.Equal(ExportProtocolEnum.ASTM, RennodexParameters.Protocol);
+            Assert.Equal(8.0, RennodexParameters.parameterCatheter[0, RennodexParameters.FindCatheter("Liver")].YScaleMin);
         }
 
         // New catheters get each analyte's default scale in the display unit (Urea: 25 mM).
