@@ -151,6 +151,20 @@ namespace MILEDEX.Tests.ServiceGUI
         }
 
         [Fact]
+        public void SyringeAdjustmentCanBeStoppedAfterItStarts()
+        {
+            Form step3 = gui.Page(2);
+            gui.Core.Answers["ReplaceSyringes"] = a => true;
+            ColoredButton adjust = ServiceGui.Find<ColoredButton>(step3, "btnAdjustSyringes");
+            adjust.DoClick();
+            Assert.Equal("Stop", adjust.Text);
+            Assert.True(adjust.Enabled);
+            adjust.DoClick();
+            Assert.Contains("ReplaceSyringes(True,True)", gui.Core.Calls);
+            Assert.Equal("Start", adjust.Text);
+        }
+
+        [Fact]
         public void ProductionTestStatusListFollowsTheCore()
         {
             Form step4 = gui.Page(3);
