@@ -140,6 +140,19 @@ namespace MILEDEX.Tests.CoreTests
             Assert.True(done.Success);
         }
 
+        /// <summary>Run information queued while no view is attached does not stop the updates to a view attached again.</summary>
+        [Fact]
+        public void RunInformationReachesAViewAttachedAgain()
+        {
+            Action<RunInfo> dispatch = ri => Controller.GetType().GetMethod("DispatchRunInformation").Invoke(Controller, new object[] { ri });
+            CoreLoader.GetUniqueInstance().DetachView(core.View);
+            dispatch(new SimpleStatusRI());
+            CoreLoader.GetUniqueInstance().AttachView(core.View);
+            SimpleStatusRI later = new SimpleStatusRI();
+            dispatch(later);
+            Assert.NotNull(core.View.WaitFor<SimpleStatusRI>(ri => ri == later, 20));
+        }
+
         [Fact]
         public void AnEventIsStoredChangedAndDeletedForTheActiveAdmission()
         {
