@@ -293,7 +293,9 @@ namespace MILEDEX.UserGUI
 			{
 				for (int catheterIndex = 0; catheterIndex < parameterCatheter.GetLength(1); catheterIndex++)
 				{
-					parameterCatheter[analyteIndex, catheterIndex].UseNormalInterval = checkBoxUseNormalInterval.Checked;
+					// A mixed box (catheters differ) keeps each catheter's own setting.
+					if (checkBoxUseNormalInterval.CheckState != CheckState.Indeterminate)
+						parameterCatheter[analyteIndex, catheterIndex].UseNormalInterval = checkBoxUseNormalInterval.Checked;
 					if (sipNumericBoxNormalIntervalMax.ValueIsValid)
 						parameterCatheter[analyteIndex, catheterIndex].NormalIntervalMax = (double)sipNumericBoxNormalIntervalMax.Value;
 					if (sipNumericBoxNormalIntervalMin.ValueIsValid)
