@@ -301,7 +301,9 @@ namespace MILEDEX.Common.GUI
             {
                 for (int i = 0; i < parameterCatheter.GetLength(1); i++)
                 {
-                    parameterCatheter[analyteIndex, i].UseNormalInterval = checkBoxUseNormalInterval.Checked;
+                    // A mixed box (catheters differ) keeps each catheter's own setting.
+                    if (checkBoxUseNormalInterval.CheckState != CheckState.Indeterminate)
+                        parameterCatheter[analyteIndex, i].UseNormalInterval = checkBoxUseNormalInterval.Checked;
                     if (sipNumericBoxNormalIntervalMax.ValueIsValid)
                     {
                         parameterCatheter[analyteIndex, i].NormalIntervalMax = sipNumericBoxNormalIntervalMax.Value;
