@@ -335,7 +335,7 @@ namespace MILEDEX.Common.GUI
 				parameterCatheter[analyte, i].YScaleMin *= convertFactor;
 			}
 			// Refreshes the visible fields so they show the converted numbers.
-			PopulateScalingFields(comboBoxAnalytes.SelectedIndex, comboBoxCatheters.SelectedIndex);
+			PopulateScalingFields(GetAnalyteIndex(), comboBoxCatheters.SelectedIndex);
 		}
 
 		private void comboBoxSoundUnit_SelectedIndexChanged(object sender, EventArgs e)
@@ -343,22 +343,22 @@ namespace MILEDEX.Common.GUI
 			int selectedIndex = listBoxAnalytes.SelectedIndex;
 			int unitSelectedIndex = comboBoxSoundUnit.SelectedIndex;
 
-			// The listBoxAnalytes index is also used as the index into parameterAnalyte, so both
-			// must stay in the same order.
-			if (selectedIndex >= 0 && selectedIndex < parameterAnalyte.GetLength(0) && unitSelectedIndex >= 0)
+			// The parameterAnalyte index is looked up from the storage name of the selected item.
+			int analyte = selectedIndex >= 0 ? Array.IndexOf(Analytes.Name, (listBoxAnalytes.SelectedItem as AnalyteListItem).StorageName) : -1;
+			if (analyte >= 0 && analyte < parameterAnalyte.GetLength(0) && unitSelectedIndex >= 0)
 			{
 				listBoxAnalytes.Silent = true;
 				// Reselecting the current unit does no conversion, so the values are never
 				// multiplied twice.
-				if (parameterAnalyte[selectedIndex].Unit != comboBoxSoundUnit.SelectedItem.ToString())
+				if (parameterAnalyte[analyte].Unit != comboBoxSoundUnit.SelectedItem.ToString())
 				{
-					string oldUnit = parameterAnalyte[selectedIndex].Unit;
-					parameterAnalyte[selectedIndex].Unit = comboBoxSoundUnit.SelectedItem.ToString();
+					string oldUnit = parameterAnalyte[analyte].Unit;
+					parameterAnalyte[analyte].Unit = comboBoxSoundUnit.SelectedItem.ToString();
 					// Change the boundaries with referens to the unit conversation
-					UnitChangeSettings(selectedIndex, oldUnit, parameterAnalyte[selectedIndex].Unit);
+					UnitChangeSettings(analyte, oldUnit, parameterAnalyte[analyte].Unit);
 
 					// Update the listBoxAnalyte item
-					AnalyteListItem item = new AnalyteListItem((listBoxAnalytes.SelectedItem as AnalyteListItem).StorageName, (listBoxAnalytes.SelectedItem as AnalyteListItem).ToStringName, parameterAnalyte[selectedIndex].Unit);
+					AnalyteListItem item = new AnalyteListItem((listBoxAnalytes.SelectedItem as AnalyteListItem).StorageName, (listBoxAnalytes.SelectedItem as AnalyteListItem).ToStringName, parameterAnalyte[analyte].Unit);
 					// The item is replaced instead of edited so the list draws the new unit.
 					// Silent stops this from triggering the selection handler.
 					listBoxAnalytes.Items.RemoveAt(selectedIndex);
@@ -369,8 +369,8 @@ namespace MILEDEX.Common.GUI
 					// Check if the changed analyte is the same as the one shown on the Scaling fields.
 					if ((this.comboBoxAnalytes.SelectedItem as AnalyteListItem).StorageName == (listBoxAnalytes.SelectedItem as AnalyteListItem).StorageName)
 					{
-						labelYMaxUnit.Text = parameterAnalyte[selectedIndex].Unit;
-						labelYMinUnit.Text = parameterAnalyte[selectedIndex].Unit;
+						labelYMaxUnit.Text = parameterAnalyte[analyte].Unit;
+						labelYMinUnit.Text = parameterAnalyte[analyte].Unit;
 					}
 				}
 				// The dirty flag is set even when the unit did not change.
