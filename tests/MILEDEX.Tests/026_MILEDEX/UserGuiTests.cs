@@ -82,13 +82,24 @@ namespace MILEDEX.Tests.UserGUI
         public void ChangedParametersAreSavedOnReturn()
         {
             string file = Path.Combine(f.Dir, "C:\\PELNOVIK", "RennodexParameters.xml");
-            bool sound = f.Ui(() =>
+            Func<DialogResult, bool> changeAndReturn = answer =>
             {
-                f.Gui.DoShow(DialogForm.DialogFormRennodexParameters);
-                Field<CheckBox>(f.Gui.formRennodexParameters, "checkBoxSound").Checked = !RennodexParameters.Sound;
-                Field<ColoredButton>(f.Gui.formRennodexParameters, "coloredButtonReturn").DoClick();
-                return RennodexParameters.Sound;
-            });
+                DialogResult stale;
+                while (f.Answers.TryDequeue(out stale)) { } // answers queued by earlier steps for questions that did not come
+                f.Answers.Enqueue(answer); // "Save before continue?"
+                return f.Ui(() =>
+                {
+                    f.Gui.DoShow(DialogForm.DialogFormRennodexParameters);
+                    var box = Field<CheckBox>(f.Gui.formRennodexParameters, "checkBoxSound");
+                    box.CheckState = box.Checked ? CheckState.Unchecked : CheckState.Checked; // a change, so Return asks (setting Checked raised no CheckStateChanged here)
+                    Field<ColoredButton>(f.Gui.formRennodexParameters, "coloredButtonReturn").DoClick();
+                    return RennodexParameters.Sound;
+                });
+            };
+            bool sound = changeAndReturn(DialogResult.Yes);
+            Assert.Contains("<Sound>" + sound + "</Sound>", File.ReadAllText(file));
+            // Answered No, the change is dropped.
+            Assert.Equal(sound, changeAndReturn(DialogResult.No));
             Assert.Contains("<Sound>" + sound + "</Sound>", File.ReadAllText(file));
         }
 
