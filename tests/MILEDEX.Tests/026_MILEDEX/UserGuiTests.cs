@@ -259,6 +259,39 @@ namespace MILEDEX.Tests.UserGUI
         }
 
         [Fact]
+        public void AFullStatusListTakesTheNewestLineAgain()
+        {
+            var messages = f.Gui.formStatusMessages;
+            var list = f.Ui(() => Field<ListBox>(messages, "listBoxStatusMessage"));
+            var modal = typeof(FormStatusMessages).GetField("_ModalDialogCounter", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            object wasModal = modal.GetValue(messages);
+            try
+            {
+                f.Ui(() =>
+                {
+                    modal.SetValue(messages, 0);
+                    list.Items.Clear();
+                    for (int i = 0; i <= 200; i++)
+                        list.Items.Add(new RunInfoListBox(i, "Info" + i, true, "Line " + i));
+                    // The newest line once more: the full list shows, the line is not added twice.
+                    messages.AddToList(new RunInfoListBox(200, "Info200", true, "Line 200"));
+                    messages.DoShow();
+                });
+                Assert.Equal(201, f.Ui(() => list.Items.Count));
+            }
+            finally
+            {
+                f.Ui(() =>
+                {
+                    list.Items.Clear();
+                    modal.SetValue(messages, wasModal);
+                    messages.Hide();
+                    f.Gui.FormStatusEnable(true);
+                });
+            }
+        }
+
+        [Fact]
         public void TheNeedleScreenFollowsTheRacks()
         {
             f.Ui(() => Field<ColoredButton>(f.Gui.formActions, "coloredButtonNeedleOpen").DoClick());
