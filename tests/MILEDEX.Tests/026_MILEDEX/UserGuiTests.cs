@@ -292,6 +292,30 @@ namespace MILEDEX.Tests.UserGUI
         }
 
         [Fact]
+        public void TheDefaultReagentPositionsAreReadBackPastAnEmptySlot()
+        {
+            string[] saved = (string[])DefaultReagentPositions.Content.Clone();
+            string dir = Path.Combine(f.Dir, "reagents");
+            Directory.CreateDirectory(dir);
+            try
+            {
+                f.Ui(() =>
+                {
+                    DefaultReagentPositions.Content[2] = ""; // an emptied place
+                    Assert.True(DefaultReagentPositions.WriteXML(dir));
+                    DefaultReagentPositions.Content[2] = DefaultReagentPositions.Content[7] = "Urea";
+                    Assert.True(DefaultReagentPositions.ReadXML(dir));
+                });
+                Assert.Equal("", DefaultReagentPositions.Content[2]);
+                Assert.Equal(saved[7], DefaultReagentPositions.Content[7]);
+            }
+            finally
+            {
+                saved.CopyTo(DefaultReagentPositions.Content, 0);
+            }
+        }
+
+        [Fact]
         public void TheNeedleScreenFollowsTheRacks()
         {
             f.Ui(() => Field<ColoredButton>(f.Gui.formActions, "coloredButtonNeedleOpen").DoClick());
