@@ -475,7 +475,7 @@ namespace MILEDEX.UserGUI
 			for (int idx=0; idx < this.comboBoxAnalytes.Items.Count; idx++)
 			{
 				String theAnalyteCode = ((AnalyteListItem)this.comboBoxAnalytes.Items[idx]).StorageName;
-				String theUnit = parameterAnalyte[idx].Unit;
+				String theUnit = parameterAnalyte[Array.IndexOf(MILEDEX.Common.GUI.Analytes.Name, theAnalyteCode)].Unit;
 				SetDisplayUnitForAnalyte(theAnalyteCode, theUnit, false);
 				
 				theAnalyteCodes.Add(theAnalyteCode);
