@@ -17,7 +17,7 @@ namespace RennodexTest
 {
 	/// <summary>
 	/// The fields, constructor and Dispose of Form1 (InitializeComponent is in Form1.cs), and the UI
-	/// updates that the worker threads invoke through the delegates of Form1.5.cs.
+	/// updates that the worker threads invoke through the delegates of Form1.Delegates.cs.
 	/// </summary>
 	public partial class Form1 : System.Windows.Forms.Form
 	{
