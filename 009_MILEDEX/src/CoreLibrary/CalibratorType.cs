@@ -35,21 +35,21 @@ namespace MILEDEX.CoreLibrary {
       /// see the first one.
       /// </summary>
       internal void AddCalibratorResponseConstraintForReagentType(ReagentType aReagentType, LinearityInterval aLinearityInterval, CalibratorResponseConstraint aCalibratorResponseConstraint) {
-         AssociatedClassHolder funambulator = new AssociatedClassHolder();
-         funambulator.theCalibratorResponseConstraint = aCalibratorResponseConstraint;
-         funambulator.theReagentType = aReagentType;
-         funambulator.theLinearityInterval = aLinearityInterval;
-         this.theReagentTypes.Add(funambulator);
+         AssociatedClassHolder holder = new AssociatedClassHolder();
+         holder.theCalibratorResponseConstraint = aCalibratorResponseConstraint;
+         holder.theReagentType = aReagentType;
+         holder.theLinearityInterval = aLinearityInterval;
+         this.theReagentTypes.Add(holder);
       }
 
       /// <returns>true if the update was performed, else false</returns>
       internal bool UpdateCalibratorResponseConstraintForReagentType(ReagentType aReagentType, LinearityInterval aLinearityInterval, double aMin, double aMax) {
-         foreach (AssociatedClassHolder funambulator in this.theReagentTypes) {
+         foreach (AssociatedClassHolder holder in this.theReagentTypes) {
             // Reagent types are matched by reference and intervals by Equals. The constraint
             // object is changed in place, so anyone holding it sees the new Min and Max.
-            if (funambulator.theReagentType == aReagentType && funambulator.theLinearityInterval.Equals(aLinearityInterval)) {
-               funambulator.theCalibratorResponseConstraint.Max = aMax;
-               funambulator.theCalibratorResponseConstraint.Min = aMin;
+            if (holder.theReagentType == aReagentType && holder.theLinearityInterval.Equals(aLinearityInterval)) {
+               holder.theCalibratorResponseConstraint.Max = aMax;
+               holder.theCalibratorResponseConstraint.Min = aMin;
                return true;
             }
          }
@@ -60,11 +60,11 @@ namespace MILEDEX.CoreLibrary {
       /// Returns the shared constraint instance, or null when there is no match.
       /// </summary>
       public CalibratorResponseConstraint GetCalibratorResponseConstraintFromReagentType(ReagentType aReagentType, LinearityInterval aLinearityInterval) {
-         foreach (AssociatedClassHolder funambulator in theReagentTypes) {
+         foreach (AssociatedClassHolder holder in theReagentTypes) {
             // theLinearityInterval.Equals is called on the stored value, so a stored null interval
             // throws here.
-            if (funambulator.theReagentType == aReagentType && funambulator.theLinearityInterval.Equals(aLinearityInterval)) {
-               return funambulator.theCalibratorResponseConstraint;
+            if (holder.theReagentType == aReagentType && holder.theLinearityInterval.Equals(aLinearityInterval)) {
+               return holder.theCalibratorResponseConstraint;
             }
          }
          return null;
