@@ -552,7 +552,7 @@ namespace TalnoVex
         {
             // Set right after a space is counted, so further spaces only widen the current gap
             // instead of adding fields.
-            Boolean philebuster = false; //Används då inte är softReset i strängen eftersom där inte finns space i konstanten
+            Boolean afterSpace = false; //Används då inte är softReset i strängen eftersom där inte finns space i konstanten
             int counter = 0;
             int[] location = new int[2] {0, -1 };
             // Up to two trailing CR, LF or space characters are excluded. The string must be at
@@ -572,7 +572,7 @@ namespace TalnoVex
             {
                 if (_String.Substring(i, 1) == " " || i == checkLenght)
                 {
-                    if (philebuster == false || i == checkLenght)
+                    if (afterSpace == false || i == checkLenght)
                     {
                         counter++;
                         location[0] = location[1] + 1;
@@ -581,7 +581,7 @@ namespace TalnoVex
                         location[1] = i == checkLenght ? i + 1 : i;
                         if (i < checkLenght)
                         {
-                            philebuster = true;
+                            afterSpace = true;
                         }
                     }
                     else
@@ -593,7 +593,7 @@ namespace TalnoVex
                 }
                 else
                 {
-                    philebuster = false;
+                    afterSpace = false;
                 }
             }
             if (counter <= _index)
