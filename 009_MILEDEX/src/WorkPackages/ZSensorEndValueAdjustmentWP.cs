@@ -39,8 +39,8 @@ namespace MILEDEX.WorkPackages
 
         protected override void DoExecute()
         {
-            ViewFacade viewfade = ViewFacade.GetUniqueInstance();
-            viewfade.DispatchRunInformation(new SimpleFeedbackRI("Ejecting rack holder to be able to measurement z sensor max trigger position"));
+            ViewFacade viewFacade = ViewFacade.GetUniqueInstance();
+            viewFacade.DispatchRunInformation(new SimpleFeedbackRI("Ejecting rack holder to be able to measurement z sensor max trigger position"));
             // Moves every holder with a load position there so they are clear of the Z
             // measurement.
             foreach (RackHolder rh in theMachine.theRackHolders)
@@ -73,7 +73,7 @@ namespace MILEDEX.WorkPackages
                 }
 
                 // Shows the running maximum, not this pass's reading.
-                viewfade.DispatchRunInformation(new SimpleFeedbackRI(string.Format("Measured {0} uSteps", zEndMax)));
+                viewFacade.DispatchRunInformation(new SimpleFeedbackRI(string.Format("Measured {0} uSteps", zEndMax)));
 
                 theMachine.theCannula.GotoAirPosition();
             }
@@ -82,7 +82,7 @@ namespace MILEDEX.WorkPackages
             // Only the largest of the four readings is kept; e.g. max 5000 stores 5256.
             theMachine.theCannula.ZTriggerEmptyPos = zEndMax + Z_TRIGGER_END_POSITION_MARGIN;
             MILEDEX.CoreLibrary.DBController.GetUniqueInstance().UpdateMachine(theMachine.SerialNo, "ZSensorEmptyPos", System.Data.SqlDbType.Int, (int)zEndMax + 256);
-            viewfade.DispatchRunInformation(new SimpleFeedbackRI(string.Format("New value : {0} uSteps", (int)zEndMax + 256)));
+            viewFacade.DispatchRunInformation(new SimpleFeedbackRI(string.Format("New value : {0} uSteps", (int)zEndMax + 256)));
 
             // Called directly so the cannula ends in its safe position even on success.
             this.DoGotoSafeHaven(false, "ZSensorEndValueAdjustmentWP");
