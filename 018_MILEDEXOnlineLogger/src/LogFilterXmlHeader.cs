@@ -60,11 +60,11 @@ namespace MILEDEX.OnlineLogger
 			if (nodeName == null)
 				return Color.Black;
 
-			object zzz = htColors[nodeName];
-			if (zzz == null)
+			object color = htColors[nodeName];
+			if (color == null)
 				return Color.Black;
 
-			return (Color)zzz;
+			return (Color)color;
 		}
 
 		/// <summary>
