@@ -230,14 +230,14 @@ namespace MILEDEX.WinCEControls
 			Font MyFont = new Font(FontFamily.GenericSansSerif,MyFontSize,FontStyle.Regular);
 			SolidBrush MyBrush = new SolidBrush(this.theTextPen.Color);
 
-			float MmyLeft;
-			float MmmyTop;
+			float MyLeft;
+			float MyTop;
 			// The measured size centres the text, e.g. width 40 and text width 20 gives a left
 			// edge of 10.
 			SizeF MysizeF = e.Graphics.MeasureString(notVerySmartText,MyFont);
-			MmyLeft = (this.Width - MysizeF.Width)/2;
-			MmmyTop = (this.Height - MysizeF.Height)/2;
-			e.Graphics.DrawString(notVerySmartText,MyFont,MyBrush,MmyLeft,MmmyTop);
+			MyLeft = (this.Width - MysizeF.Width)/2;
+			MyTop = (this.Height - MysizeF.Height)/2;
+			e.Graphics.DrawString(notVerySmartText,MyFont,MyBrush,MyLeft,MyTop);
 		}
 
 
