@@ -555,7 +555,7 @@ namespace MILEDEX.UserGUI
                             {
                                 if (!CLIA.SendAuthorizationRequest(AuthorizeCathegory.ServiceCode, formInitial.formStatus.GetAnalyteCombination()))
                                 {
-                                    bool theReply158 = CLIA.SendAuthorizationRequest(AuthorizeCathegory.ServiceCode, formInitial.formStatus.GetAnalyteCombination());
+                                    bool theReply = CLIA.SendAuthorizationRequest(AuthorizeCathegory.ServiceCode, formInitial.formStatus.GetAnalyteCombination());
                                 }
                             }
                             else
@@ -576,7 +576,7 @@ namespace MILEDEX.UserGUI
                         {
                             if (!CLIA.SendAuthorizationRequest(AuthorizeCathegory.ServiceCode, formInitial.formStatus.GetAnalyteCombination()))
                             {
-                                bool theReply159 = CLIA.SendAuthorizationRequest(AuthorizeCathegory.ServiceCode, formInitial.formStatus.GetAnalyteCombination());
+                                bool theReply = CLIA.SendAuthorizationRequest(AuthorizeCathegory.ServiceCode, formInitial.formStatus.GetAnalyteCombination());
                             }
                         }
                         else
