@@ -41,8 +41,7 @@ namespace MILEDEX.UserGUI
 		{
 			get
 			{
-				bool foo = _ModalDialogCounter > 0;
-				return (foo);				
+				return _ModalDialogCounter > 0;
 			}
 			set
 			{
