@@ -29,9 +29,7 @@ namespace MILEDEX.DeviceProxies
 			
 			double offset_percentage = temp / (fUsedFACTCount-fzeroLevelCount);
 			
-			double tempResult = offset_percentage * ADConverter.ReferenceLevel;
-
-			return tempResult;
+			return offset_percentage * ADConverter.ReferenceLevel;
 
 		}
 
