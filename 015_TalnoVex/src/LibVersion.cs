@@ -12,10 +12,9 @@ namespace TalnoVex
         public string GetLibVersion()
         {
             Version version = Assembly.GetExecutingAssembly().GetName().Version;
-            string version2 = version.Major.ToString() + "." +
+            return version.Major.ToString() + "." +
                         version.Minor.ToString() + "." +
                         version.Build.ToString();
-            return version2;
         }
     }
 }
