@@ -2900,7 +2900,7 @@ namespace MILEDEX.UserGUI
             {
                 // Only a WParam of exactly 1 marks the module as active, and any other value marks
                 // it inactive.
-                case 1069:
+                case CLIAMessage.MSG_CLIA_IS_ACTIVE:
                     if (m.WParam.ToInt32() == 1)
                     {
                         CLIAIsActive = CLIAIsActive.Yes;
@@ -2912,7 +2912,7 @@ namespace MILEDEX.UserGUI
                     break;
                 // WParam is the AuthorizeCathegory, and an LParam of exactly 1 means the request
                 // was granted.
-                case 1064:
+                case CLIAMessage.MSG_USR_LOGIN_AUTHORIZE:
                     AuthorizeCathegory ac = (AuthorizeCathegory)m.WParam.ToInt32();
                     bool isOK;
                     if (m.LParam.ToInt32() == 1)
@@ -2931,7 +2931,7 @@ namespace MILEDEX.UserGUI
 
                 // Re-enables actions and the dialog selector, then reshows the dialog that the
                 // status tab indicator points at.
-                case 1072:
+                case CLIAMessage.MSG_SHOW_CLIA_LOG_CLOSING:
                     this.formActions.Enabled = true;
                     this.formStatus.EnableDialogSelector(true);
                     switch (this.formStatus.DialogIndicator)
