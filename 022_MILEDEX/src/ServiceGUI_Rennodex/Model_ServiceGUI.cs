@@ -1396,7 +1396,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
         {
             theHardware = theIViewController.GetHardware();
 
-            theFormStatusBar = new FormStatusBar(theIViewController, 8, theHardware.NoOfVials);
+            theFormStatusBar = new FormStatusBar(theIViewController, MAX_NR_OF_PATIENTS, theHardware.NoOfVials);
             theFormStatusBar.Height = 32;
             theFormStatusBar.Width = 800;
             theFormStatusBar.Show();
