@@ -109,7 +109,7 @@ namespace MILEDEX.Production
 				double cellTestStdDev;
 				// Each injection gets an early pass/fail against the running spread, and the final
 				// verdict replaces it at iteration 20.
-				bool ok = !theCalculate.CellRepeatabilityLookingBad(20, out cellTestStdDev);
+				bool ok = !theCalculate.CellRepeatabilityLookingBad(CELL_TEST_BATCH_SIZE, out cellTestStdDev);
 				theDBController.AddProductionTestCase(_currentProductionTest, PRODUCTION_TEST_MINOR_Cell_Test, _batch, _iteration, Mean (injectionWorkPackage.CompensatedValues), ok, injectionWorkPackage.CompensatedValues, injectionWorkPackage.WaterLevel, injectionWorkPackage.Offset);
 				
 				if (_iteration == CELL_TEST_BATCH_SIZE)
