@@ -48,7 +48,7 @@ namespace MILEDEX.Production
 				return null;
 			uint gracePeriod = ProductionTestPart.theViewController.GetGlucoseDelay();
 
-			WorkPackage[] res = new WorkPackage[CELL_TEST_BATCH_SIZE+5];
+			WorkPackage[] res = new WorkPackage[CELL_TEST_BATCH_SIZE+NR_OF_RETRIES];
 			for (int i=0; i<res.Length; i++)
 			{
 				CellTestInjectionWP currentWorkPackage = new CellTestInjectionWP(gracePeriod);
