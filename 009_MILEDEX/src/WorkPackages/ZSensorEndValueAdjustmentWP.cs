@@ -16,8 +16,7 @@ namespace MILEDEX.WorkPackages
     {
         private const int MEASUREMENT_REPEATS = 4;
         /// <summary>
-        /// Margin added to the highest measured Z end; the stored value adds the same 256 as a
-        /// literal.
+        /// Margin added to the highest measured Z end.
         /// </summary>
         private const uint Z_TRIGGER_END_POSITION_MARGIN = 256;
 
@@ -81,8 +80,8 @@ namespace MILEDEX.WorkPackages
 
             // Only the largest of the four readings is kept; e.g. max 5000 stores 5256.
             theMachine.theCannula.ZTriggerEmptyPos = zEndMax + Z_TRIGGER_END_POSITION_MARGIN;
-            MILEDEX.CoreLibrary.DBController.GetUniqueInstance().UpdateMachine(theMachine.SerialNo, "ZSensorEmptyPos", System.Data.SqlDbType.Int, (int)zEndMax + 256);
-            viewFacade.DispatchRunInformation(new SimpleFeedbackRI(string.Format("New value : {0} uSteps", (int)zEndMax + 256)));
+            MILEDEX.CoreLibrary.DBController.GetUniqueInstance().UpdateMachine(theMachine.SerialNo, "ZSensorEmptyPos", System.Data.SqlDbType.Int, (int)(zEndMax + Z_TRIGGER_END_POSITION_MARGIN));
+            viewFacade.DispatchRunInformation(new SimpleFeedbackRI(string.Format("New value : {0} uSteps", (int)(zEndMax + Z_TRIGGER_END_POSITION_MARGIN))));
 
             // Called directly so the cannula ends in its safe position even on success.
             this.DoGotoSafeHaven(false, "ZSensorEndValueAdjustmentWP");
