@@ -183,9 +183,9 @@ namespace MILEDEX.WinCEControls
 
         internal void SetClinicalTrend(int image)
         {
-            if (TrendImages.Images.Count > (int)image)
+            if (TrendImages.Images.Count > image)
             {
-                TrendIcon.Image = TrendImages.Images[(int)image];
+                TrendIcon.Image = TrendImages.Images[image];
             }
         }
 

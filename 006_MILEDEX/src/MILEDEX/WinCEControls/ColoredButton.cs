@@ -186,7 +186,7 @@ namespace MILEDEX.WinCEControls
                     else
                     {
                         // Only a non-zero value reaches here, so the interval is always positive.
-                        timer.Interval = (int)_blink;
+                        timer.Interval = _blink;
                         timer.Enabled = true;
                     }
                 }
@@ -556,7 +556,7 @@ namespace MILEDEX.WinCEControls
         /// </summary>
         public bool TryAction(char c)
         {
-            if (this.Text.ToUpper().StartsWith(((char)c).ToString().ToUpper()))
+            if (this.Text.ToUpper().StartsWith(c.ToString().ToUpper()))
             {
                 if (this.Visible && this.Enabled)
                 {
