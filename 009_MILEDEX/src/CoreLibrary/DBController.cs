@@ -589,7 +589,7 @@ namespace MILEDEX.CoreLibrary
 			blankD = 0.0;
 
 
-			using (IDataReader rdr = this.theRennodexDBAdmin.GetTable("CalibrationInjection", new string[] { "Calibration", "Blank" }, new SqlDbType[] { SqlDbType.Int, SqlDbType.Bit }, new int[] { 0, 0 }, new object[] { (int)calibrationID, (bool)true }, new string[] { "=", "=" }, "InjectionTime", false))
+			using (IDataReader rdr = this.theRennodexDBAdmin.GetTable("CalibrationInjection", new string[] { "Calibration", "Blank" }, new SqlDbType[] { SqlDbType.Int, SqlDbType.Bit }, new int[] { 0, 0 }, new object[] { calibrationID, true }, new string[] { "=", "=" }, "InjectionTime", false))
 			{
 				try
 				{
@@ -694,7 +694,7 @@ namespace MILEDEX.CoreLibrary
 					}
 				}
 
-				using (IDataReader rdr = this.theRennodexDBAdmin.GetTable("CalibrationInjectionPoint", "CalibrationInjection", SqlDbType.Int, (int)calibrationDbId))
+				using (IDataReader rdr = this.theRennodexDBAdmin.GetTable("CalibrationInjectionPoint", "CalibrationInjection", SqlDbType.Int, calibrationDbId))
 				{
 					int iTime = rdr.GetOrdinal("TimeInMs");
 					int iSample = rdr.GetOrdinal("SampleValue");
@@ -705,7 +705,7 @@ namespace MILEDEX.CoreLibrary
 						double sample = WaterValueCompensator.Compensate((uint)waterValue, (uint)offset, (uint)rdr.GetInt32(iSample));
 						double time = (double)rdr.GetInt32(iTime) / MS_PER_SECOND;
 
-						DateTime pointInTime = injectionTime.AddSeconds((double)time);
+						DateTime pointInTime = injectionTime.AddSeconds(time);
 						result.Add(new AbsorptionData(pointInTime, sample));
 
 						// Cubic in seconds from injection. For example, with A=0.1, B=0.01, C=D=0
@@ -812,7 +812,7 @@ namespace MILEDEX.CoreLibrary
 					}
 				}
 
-				using (IDataReader rdr = this.theRennodexDBAdmin.GetTable("MDMeasurementPoint", "MDMeasurementID", SqlDbType.Int, (int)mdSampleID))
+				using (IDataReader rdr = this.theRennodexDBAdmin.GetTable("MDMeasurementPoint", "MDMeasurementID", SqlDbType.Int, mdSampleID))
 				{
 					int iTime = rdr.GetOrdinal("TimeInMs");
 					int iSample = rdr.GetOrdinal("SampleValue");
@@ -821,7 +821,7 @@ namespace MILEDEX.CoreLibrary
 						double sample = WaterValueCompensator.Compensate((uint)waterValue, (uint)offset, (uint)rdr.GetInt32(iSample));
 						double time = (double)rdr.GetInt32(iTime) / MS_PER_SECOND;
 
-						DateTime pointInTime = injectionTime.AddSeconds((double)time);
+						DateTime pointInTime = injectionTime.AddSeconds(time);
 						result.Add(new AbsorptionData(pointInTime, sample));
 						if (isRecalculated)
 						{
@@ -925,7 +925,7 @@ namespace MILEDEX.CoreLibrary
                     return new AbsorptionData[0];
                 }
             }
-			using (IDataReader rdr = this.theRennodexDBAdmin.GetTable("ControlSamplePoint", "ControlSample", SqlDbType.Int, (int)mdSampleID))
+			using (IDataReader rdr = this.theRennodexDBAdmin.GetTable("ControlSamplePoint", "ControlSample", SqlDbType.Int, mdSampleID))
 			{
                 int iTime = rdr.GetOrdinal("TimeInMs");
                 int iSample = rdr.GetOrdinal("SampleValue");
@@ -934,7 +934,7 @@ namespace MILEDEX.CoreLibrary
 					double sample = WaterValueCompensator.Compensate((uint)waterValue, (uint)offset, (uint)rdr.GetInt32(iSample));
 					double time = (double)rdr.GetInt32(iTime) / MS_PER_SECOND;
 
-                    DateTime pointInTime = injectionTime.AddSeconds((double)time);
+                    DateTime pointInTime = injectionTime.AddSeconds(time);
                     result.Add(new AbsorptionData(pointInTime, sample));
                     if (isRecalculated)
                     {
@@ -1476,12 +1476,12 @@ namespace MILEDEX.CoreLibrary
 						anInterval.SampleVolume = (uint)rdr.GetInt32(rdr.GetOrdinal("SampleVolume"));
                         anInterval.InitialAbsorbanceBlankMax = rdr.GetDouble(rdr.GetOrdinal("InitialAbsorbanceBlankMax"));
                         anInterval.InitialAbsorbanceBlankMin = rdr.GetDouble(rdr.GetOrdinal("InitialAbsorbanceBlankMin"));
-						anInterval.TimeZeroOffset = (double)rdr.GetDouble(rdr.GetOrdinal("TimeZeroOffset"));
-						anInterval.TimeZeroOffsetDeviationLimit = (double)rdr.GetDouble(rdr.GetOrdinal("TimeZeroOffsetDeviationLimit"));
-                        anInterval.BlankSlopeMax = (double)rdr.GetDouble(rdr.GetOrdinal("BlankSlopeMax"));
-                        anInterval.BlankSlopeMin = (double)rdr.GetDouble(rdr.GetOrdinal("BlankSlopeMin"));
-                        anInterval.SampleTimeZeroOffset = (double)rdr.GetDouble(rdr.GetOrdinal("SampleTimeZeroOffset"));
-                        anInterval.SampleTimeZeroDeviationLimit = (double)rdr.GetDouble(rdr.GetOrdinal("SampleTimeZeroDeviationLimit"));
+						anInterval.TimeZeroOffset = rdr.GetDouble(rdr.GetOrdinal("TimeZeroOffset"));
+						anInterval.TimeZeroOffsetDeviationLimit = rdr.GetDouble(rdr.GetOrdinal("TimeZeroOffsetDeviationLimit"));
+                        anInterval.BlankSlopeMax = rdr.GetDouble(rdr.GetOrdinal("BlankSlopeMax"));
+                        anInterval.BlankSlopeMin = rdr.GetDouble(rdr.GetOrdinal("BlankSlopeMin"));
+                        anInterval.SampleTimeZeroOffset = rdr.GetDouble(rdr.GetOrdinal("SampleTimeZeroOffset"));
+                        anInterval.SampleTimeZeroDeviationLimit = rdr.GetDouble(rdr.GetOrdinal("SampleTimeZeroDeviationLimit"));
                         
 					}
 				}
@@ -1605,7 +1605,7 @@ namespace MILEDEX.CoreLibrary
 						CalibratorType aCalType = new CalibratorType();
 						aCalType.Code = rdr.GetString(rdr.GetOrdinal("CalibratorTypeName"));
 						aCalType.NoOfCalibrationInjections = rdr.GetInt32(rdr.GetOrdinal("NoOfCalibratorInjections"));
-						aCalType.Life = new TimeSpan((long)rdr.GetInt64(rdr.GetOrdinal("Life")));
+						aCalType.Life = new TimeSpan(rdr.GetInt64(rdr.GetOrdinal("Life")));
 						aCalType.Capacity = (uint)rdr.GetInt32(rdr.GetOrdinal("Capacity"));
 						aCalType.StepsAfterSensor = rdr.GetInt32(rdr.GetOrdinal("StepsAfterSensor"));
 						aCalType.IsAutoControl = rdr.GetBoolean(rdr.GetOrdinal("IsAutoControl"));
@@ -2855,7 +2855,7 @@ namespace MILEDEX.CoreLibrary
 			this.theRennodexDBAdmin.OpenConnection();
 			try
 			{
-				using (IDataReader rdrXYZPosition = this.theRennodexDBAdmin.GetTable("XYZPosition", "ID", SqlDbType.Int, (int)xyzPositionID))
+				using (IDataReader rdrXYZPosition = this.theRennodexDBAdmin.GetTable("XYZPosition", "ID", SqlDbType.Int, xyzPositionID))
 				{
 					try
 					{
@@ -3569,7 +3569,7 @@ namespace MILEDEX.CoreLibrary
 
 								if (!rdrMeas.IsDBNull(colCalibration))
 								{
-									using (IDataReader rdrCalibration = this.theRennodexDBAdmin.GetTable("Calibration", "ID", SqlDbType.Int, (int)rdrMeas.GetInt32(colCalibration)))
+									using (IDataReader rdrCalibration = this.theRennodexDBAdmin.GetTable("Calibration", "ID", SqlDbType.Int, rdrMeas.GetInt32(colCalibration)))
 									{
 										try
 										{
@@ -3713,7 +3713,7 @@ namespace MILEDEX.CoreLibrary
 			this.theRennodexDBAdmin.OpenConnection();
 			try
 			{
-				using (IDataReader reader = this.theRennodexDBAdmin.GetTable("Recording", "Admission", SqlDbType.Int, (int)admission))
+				using (IDataReader reader = this.theRennodexDBAdmin.GetTable("Recording", "Admission", SqlDbType.Int, admission))
 				{
 					try
 					{
@@ -3762,7 +3762,7 @@ namespace MILEDEX.CoreLibrary
 			this.theRennodexDBAdmin.OpenConnection();
 			try
 			{
-				using (IDataReader reader = this.theRennodexDBAdmin.GetTable("MDMeasurement", "Recording", SqlDbType.Int, (int)recording))
+				using (IDataReader reader = this.theRennodexDBAdmin.GetTable("MDMeasurement", "Recording", SqlDbType.Int, recording))
 				{
 					try
 					{
