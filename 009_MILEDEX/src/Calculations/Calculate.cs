@@ -48,7 +48,7 @@ namespace MILEDEX.Calculations
 
       for (i = number; i <= values.GetUpperBound(0); i++)
       {
-        waterLevel += (double)values[i];
+        waterLevel += values[i];
       }
       // An empty array gives a divisor of zero, so the stored water level becomes NaN rather than
       // throwing.
@@ -437,8 +437,8 @@ namespace MILEDEX.Calculations
       }
       for (n = 0; n < controlValues.Count; n++)
       {
-        sum += (double)controlValues[n];
-        sumOfSquares += (double)controlValues[n] * (double)controlValues[n];
+        sum += controlValues[n];
+        sumOfSquares += controlValues[n] * controlValues[n];
       }
 
       average = sum / controlValues.Count;

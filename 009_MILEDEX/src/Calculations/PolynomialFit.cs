@@ -20,7 +20,7 @@ namespace MILEDEX.Calculations
     {
       MMRC_LEVEL_PF = mmrc_level;
       // One slot per OptimumEnum member, indexed by the enum's integer value.
-      this.optima = new double[(int)Enum.GetNames(typeof(OptimumEnum)).Length];
+      this.optima = new double[Enum.GetNames(typeof(OptimumEnum)).Length];
       this.theCoefficients = new Coefficients(0.0, 0.0, 0.0, 0.0);
       this.ClearBlanks();
     }
@@ -35,7 +35,7 @@ namespace MILEDEX.Calculations
       if (mmrc_level > 0)
         MMRC_LEVEL_PF = mmrc_level;
       RES2SUM_LEVEL = Res2SumLevel;
-      this.optima = new double[(int)Enum.GetNames(typeof(OptimumEnum)).Length];
+      this.optima = new double[Enum.GetNames(typeof(OptimumEnum)).Length];
       this.theCoefficients = new Coefficients(0.0, 0.0, 0.0, 0.0);
       this.ClearBlanks();
     }
@@ -373,7 +373,7 @@ namespace MILEDEX.Calculations
       double SPx1 = 0;
       // The static variant searches the fixed X range 0 to 28.
       double SPx2 = 28;
-      double[] optima = new double[(int)Enum.GetNames(typeof(OptimumEnum)).Length];
+      double[] optima = new double[Enum.GetNames(typeof(OptimumEnum)).Length];
 
       for (int i = optima.GetLowerBound(0); i <= optima.GetUpperBound(0); i++)
       {
@@ -581,7 +581,7 @@ namespace MILEDEX.Calculations
     /// </summary>
     public PolynomialFit()
     {
-      this.optima = new double[(int)Enum.GetNames(typeof(OptimumEnum)).Length];
+      this.optima = new double[Enum.GetNames(typeof(OptimumEnum)).Length];
       this.theCoefficients = new Coefficients(0.0, 0.0, 0.0, 0.0);
       this.ClearBlanks();
     }

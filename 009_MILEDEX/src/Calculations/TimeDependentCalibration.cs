@@ -355,13 +355,13 @@ namespace MILEDEX.Calculations
             theValues.Sort();
             if ((theValues.Count % 2) == 0)
             {
-                double Value1 = (double)theValues[theValues.Count / 2];
-                double Value2 = (double)theValues[(theValues.Count / 2) - 1];
+                double Value1 = theValues[theValues.Count / 2];
+                double Value2 = theValues[(theValues.Count / 2) - 1];
                 return (Value1 + Value2) / 2.0;
             }
             else
             {
-                return (double)theValues[theValues.Count / 2];
+                return theValues[theValues.Count / 2];
             }
         }
 

@@ -19,7 +19,7 @@ namespace MILEDEX.Chemistry
             {
                 // Two analytes are equal when their codes are equal, regardless of any other
                 // field.
-                return (int)(this.Code).CompareTo((obj as Analyte).Code) == 0;
+                return (this.Code).CompareTo((obj as Analyte).Code) == 0;
             }
             return base.Equals(obj);
         }
