@@ -757,7 +757,7 @@ namespace MILEDEX.DeviceProxies
             command.motor = Motors.ReagentHolderMotor;
             theMachineController.RunCommand(command, 0, ref postres, false);
             pos = command.Position;
-            return (UInt32)command.Encoder;
+            return command.Encoder;
         }
 
         /// <summary>

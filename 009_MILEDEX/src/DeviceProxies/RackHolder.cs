@@ -199,19 +199,19 @@ namespace MILEDEX.DeviceProxies
 					if (aLocation.BottleNumber != Int32.MaxValue) {
 						// Bottle numbers are one-based; bottle 3 sets bit 2, giving 0x4. Adding
 						// works because each bottle number appears only once.
-						bottlePattern += (uint)(1U << (aLocation.BottleNumber - 1));
+						bottlePattern += 1U << (aLocation.BottleNumber - 1);
 					}
 				foreach (ServiceCompositeLocation aLocation in aRack.fServiceCompositeLocations)
 					if (aLocation.BottleNumber != Int32.MaxValue) {
-						bottlePattern += (uint)(1U << (aLocation.BottleNumber - 1));
+						bottlePattern += 1U << (aLocation.BottleNumber - 1);
 					}
 				foreach (CalibratorLocation aLocation in aRack.fCalibratorLocations)
 					if (aLocation.BottleNumber != Int32.MaxValue) {
-						bottlePattern += (uint)(1U << (aLocation.BottleNumber - 1));
+						bottlePattern += 1U << (aLocation.BottleNumber - 1);
 					}
 				foreach (AutoControlLocation aLocation in aRack.fAutoControlLocations)
 					if (aLocation.BottleNumber != Int32.MaxValue)
-						bottlePattern += (uint)(1U << (aLocation.BottleNumber - 1));
+						bottlePattern += 1U << (aLocation.BottleNumber - 1);
 			}
 
 			// A holder whose rack cannot be removed always reports the rack as present.

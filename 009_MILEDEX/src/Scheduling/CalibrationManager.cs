@@ -275,7 +275,7 @@ namespace MILEDEX.Scheduling
             {
                 for (int i = activeWPs.Count - 1; i >= 0; i--)
                 {
-                    WorkPackage workPackage = (WorkPackage)activeWPs[i];
+                    WorkPackage workPackage = activeWPs[i];
                     if (workPackage.DependentOnRack(aRack))
                     {
                         theScheduler.WithdrawRequest(workPackage);
@@ -326,7 +326,7 @@ namespace MILEDEX.Scheduling
                     }
                     for (int i = activeWPs.Count - 1; i >= 0; i--)
                     {
-                        WorkPackage workPackage = (WorkPackage)activeWPs[i];
+                        WorkPackage workPackage = activeWPs[i];
                         if (workPackage is InjectionWP)
                         {
                             if (((InjectionWP)workPackage).theReagent == reagent)
@@ -493,7 +493,7 @@ namespace MILEDEX.Scheduling
                 {
                     for (int i = activeWPs.Count - 1; i >= 0; i--)
                     {
-                        WorkPackage workPackage = (WorkPackage)activeWPs[i];
+                        WorkPackage workPackage = activeWPs[i];
                         if (workPackage is InjectionWP && workPackage.DependentOnSample(bottlePos.PresentSolution))
                         {
                             theScheduler.WithdrawRequest(workPackage);
@@ -509,7 +509,7 @@ namespace MILEDEX.Scheduling
                         // list. The loop runs backwards because the rack list is shrunk in place.
                         for (int i = theMachine.theCustomReagentRack.theReagents.Count - 1; i >= 0; i--)
                         {
-                            Reagent reagent = (Reagent)theMachine.theCustomReagentRack.theReagents[i];
+                            Reagent reagent = theMachine.theCustomReagentRack.theReagents[i];
                             foreach (ReagentComposite composite in reagent.theReagentComposite)
                             {
                                 bool inRack = false;
@@ -855,7 +855,7 @@ namespace MILEDEX.Scheduling
                 // using the expiry check only.
                 for (int i = aReagent.theCalibrations.Count - 1; i >= 0; i--)
                 {
-                    aCalibration = (Calibration)aReagent.theCalibrations[i];
+                    aCalibration = aReagent.theCalibrations[i];
                     if (aCalibration.theLinearityInterval.Equals(aReagent.theReagentType.theLinearityInterval))
                     {
                         if (aCalibration.Valid())

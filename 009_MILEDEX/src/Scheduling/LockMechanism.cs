@@ -40,7 +40,7 @@ namespace MILEDEX.Scheduling
 
             // A holder is added even when a matching one was counted up, so the same pair can
             // appear more than once.
-            _requestedLocks.Add(new LockReferenceHolder(requestedBy, (ILockMechanism)singleItem));
+            _requestedLocks.Add(new LockReferenceHolder(requestedBy, singleItem));
         }
 
 		internal static Boolean LockItems(List<LockableResource> itemsToLock, WorkPackage requestedBy)

@@ -67,7 +67,7 @@ namespace MILEDEX.WorkPackages
 						try       
 						{
 							// the rayshaft was not returned if adjustment target was not reachable
-							theMachine.theCannula.AdjustMotorPos((int) deltaStepsToMove, MovementDirection.DirectionReaMotor );
+							theMachine.theCannula.AdjustMotorPos(deltaStepsToMove, MovementDirection.DirectionReaMotor );
 							MeasuredOffset += deltaStepsToMove;
 						}
 						catch       
