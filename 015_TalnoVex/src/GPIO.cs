@@ -70,7 +70,7 @@ namespace TalnoVex
 
         public ReturnCode GetMagneticValve(ref bool active)
         {
-            return ((ReturnCode)ReturnCode.NOT_IMPLEMENTED);
+            return (ReturnCode.NOT_IMPLEMENTED);
         }
 
         /// <summary>

@@ -83,7 +83,7 @@ namespace TalnoVex
                 // command.
                 Thread.Sleep(50);
                 // INIT carries the configured home position as a 4-byte value.
-                Byte[] TransmitBuffer = SetUpTransmitBuffer((int)Config.HOME_POSITION);
+                Byte[] TransmitBuffer = SetUpTransmitBuffer(Config.HOME_POSITION);
                 result = SendCommand(CommandCode.INIT, ref sError, TransmitBuffer);
             }
             else

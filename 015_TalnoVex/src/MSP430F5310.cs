@@ -432,7 +432,7 @@ namespace TalnoVex
             if (aCommand == (byte)CommandCode.GET_VERSION) { aResponse = aCommand; return testReturn; }
             if (aCommand == (byte)CommandCode.DEBUG) { aResponse = aCommand; return testReturn; }
             if (aCommand == (byte)CommandCode.WATCH_VARIABLE) { aResponse = aCommand; return testReturn; }
-            if ((aCommand == ((byte)CommandCode.TRANSMIT | (byte)CommandCode.NOT_IMPLEMENTED)) || (aCommand == ((byte)CommandCode.TRANSMIT | (byte)CommandCode.MOVE_REL))) { Thread.Sleep((int)BoardConfig.Obj.LOOP_SM_WAIT); }
+            if ((aCommand == ((byte)CommandCode.TRANSMIT | (byte)CommandCode.NOT_IMPLEMENTED)) || (aCommand == ((byte)CommandCode.TRANSMIT | (byte)CommandCode.MOVE_REL))) { Thread.Sleep(BoardConfig.Obj.LOOP_SM_WAIT); }
             int wait = 0;
             for (; wait < 4; wait++)
             {
@@ -588,7 +588,7 @@ namespace TalnoVex
             byte ch = (byte)aCh;
             // The request appends the byte count as a third hex field. For example, a count of 3
             // gives "... 03".
-            cmd = "CMD " + ((byte)magnitude).ToString("X2") + " " + ((byte)ch).ToString("X2") + " " + aCount.ToString("X2") + "\r\n";
+            cmd = "CMD " + magnitude.ToString("X2") + " " + ch.ToString("X2") + " " + aCount.ToString("X2") + "\r\n";
             ReturnCode testReturn = ReturnCode.NO_ERROR;
             string tempStr = "";
             testReturn = SpiApi.SendAndWaitForArduinoAccept(cmd, ref tempStr);

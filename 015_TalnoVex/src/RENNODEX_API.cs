@@ -536,7 +536,7 @@ namespace TalnoVex
                             return (uint)result;
                         }
 
-                        System.Threading.Thread.Sleep((int)250);
+                        System.Threading.Thread.Sleep(250);
                     }
 
                     if ((BoardConfig.LogLevel & LogController.BIT1) == LogController.BIT1)
@@ -558,7 +558,7 @@ namespace TalnoVex
                     // at once. In this branch the bin bit and the timeout are not consulted.
                     while (minimalTime >= 0)
                     {
-                        System.Threading.Thread.Sleep((int)250);
+                        System.Threading.Thread.Sleep(250);
 
                         minimalTime--;
                     }

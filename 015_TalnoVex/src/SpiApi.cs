@@ -688,7 +688,7 @@ namespace TalnoVex
             byte vBu = 0;
             ReturnCode error = ReturnCode.NO_ERROR;
 
-            temp_tosend = "CMD " + ((int)0x77).ToString("X2") + " " + ((int)0x08).ToString("X2") + "\r\n";
+            temp_tosend = "CMD " + 0x77.ToString("X2") + " " + 0x08.ToString("X2") + "\r\n";
             string temp_rs232 = "";
             error = SendAndWaitForArduinoAccept(temp_tosend, ref temp_rs232);
             if (error == ReturnCode.NO_ERROR)
