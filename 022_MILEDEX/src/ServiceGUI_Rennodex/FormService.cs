@@ -900,11 +900,11 @@ namespace MILEDEX.ServiceGUI_Rennodex
 			lSB.Append("4. Motor Z Top = ");
 			lSB.Append(((lSensors & Z_TOP_POSITION_PATTERN) != 0).ToString() + "\r\n");
 			lSB.Append("5. Reagent Rack = ");
-			lSB.Append(((lSensors & (uint)RACK_POSITION_SENSOR_PATTERN) != 0).ToString() + "\r\n");
+			lSB.Append(((lSensors & RACK_POSITION_SENSOR_PATTERN) != 0).ToString() + "\r\n");
 			lSB.Append("6. Hatch home position = ");
-			lSB.Append(((lSensors & (uint)VIAL_HOME_POSITION_PATTERN) != 0).ToString() + "\r\n");
+			lSB.Append(((lSensors & VIAL_HOME_POSITION_PATTERN) != 0).ToString() + "\r\n");
 			lSB.Append("7. Reagent home position = ");
-			lSB.Append(((lSensors & (uint)REAGENT_HOME_POSITION_PATTERN) != 0).ToString() + "\r\n");
+			lSB.Append(((lSensors & REAGENT_HOME_POSITION_PATTERN) != 0).ToString() + "\r\n");
 			lSB.Append("8." +  "\r\n");
 			lSB.Append("9." +  "\r\n");
 			lSB.Append("10."+  "\r\n");
@@ -1119,7 +1119,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 				// rather than an empty list.
 				if (haveCalibrationData)
 				{
-					string[] allAnalyteCodes = (string[])theIViewController.GetAllAnalyteCodes();
+					string[] allAnalyteCodes = theIViewController.GetAllAnalyteCodes();
 					foreach (string testAnalyteCode in allAnalyteCodes)
 					{
 						double[] lMMolValue = null;

@@ -488,7 +488,7 @@ namespace MILEDEX.ServiceGUI_Rennodex
 				// the list must hold exactly that many items; a sixth item would throw
 				// IndexOutOfRangeException.
 				selectedTests[i] =
-					!((string)test).StartsWith(EXCLUDED_START_SYMBOL);
+					!test.StartsWith(EXCLUDED_START_SYMBOL);
 				++i;
 			}
 			// before doing the production test, clear the GUI service log
