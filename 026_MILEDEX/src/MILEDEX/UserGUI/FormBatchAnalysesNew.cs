@@ -1843,7 +1843,7 @@ namespace MILEDEX.UserGUI
 			{
 				// Searches formStatus's reagent vials, not this form's indicators. Returns null
 				// when no vial has the code.
-				ReagentVialStatus rvs = (ReagentVialStatus) this.frmInitial .formStatus.GetReagentVial(i);
+				ReagentVialStatus rvs = this.frmInitial .formStatus.GetReagentVial(i);
 
 				if (rvs.AnalyteCode == anAnalyteCode)
 				{

@@ -644,7 +644,7 @@ namespace MILEDEX.UserGUI
         {
           for (int i = 0; i < t.allPatients.Length; i++)
           {
-            Patient patient = (Patient)t.allPatients[i];
+            Patient patient = t.allPatients[i];
             listBoxPatients.Items.Add(new PatientForListbox(patient.PatientID, patient.FirstName, patient.LastName, t.allNotes[i], patient.Final, t.allEndDateTime[i]));
           }
           this.allPatients = t.allPatients;

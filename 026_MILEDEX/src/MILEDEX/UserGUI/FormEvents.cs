@@ -766,7 +766,7 @@ namespace MILEDEX.UserGUI
 			string pointDesc = string.Format("{0} - {1}",thePoint.Time,thePoint.EventText);
 			if (formInitial.theIViewController.DeleteEvent (new PatientIdentifier(patientID), thePoint.Time, thePoint.EventText)) {
 				if (formInitial.CLIAIsActive == CLIAIsActive.Yes) {
-					CLIA.SetLastEvent((string) pointDesc,TypeOfEvent.Delete);
+					CLIA.SetLastEvent(pointDesc,TypeOfEvent.Delete);
 					CLIA.SendAlleLiaEvent( UserMessage.EventMsg, TypeOfEvent.Delete);
 				}
 				// The list item is removed only if the controller deleted the event. The remote
