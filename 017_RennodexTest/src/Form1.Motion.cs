@@ -261,16 +261,16 @@ namespace RennodexTest
       // Steps and the tracked Position must both be set before the thread starts, because the
       // syringe thread reads these static fields. Position counts volume / 10, for example 50
       // gives +5, and is bookkeeping only. It is reset to 0 when the syringe is emptied.
-      Syringe.steps = (uint)((double)(double)numericUpDownAnalysisPump.Value * MotorFactorSyr);
-      Syringe.Position += (double)(double)numericUpDownAnalysisPump.Value / 10;
+      Syringe.steps = (uint)((double)numericUpDownAnalysisPump.Value * MotorFactorSyr);
+      Syringe.Position += (double)numericUpDownAnalysisPump.Value / 10;
       threadSyrMotor = new Thread(Syringe.Aspirate);
       threadSyrMotor.Start();
     }
 
     private void btnDispense_Click(object sender, System.EventArgs e)
     {
-      Syringe.steps = (uint)((double)(double)numericUpDownAnalysisPump.Value * MotorFactorSyr);
-      Syringe.Position -= (double)(double)numericUpDownAnalysisPump.Value / 10;
+      Syringe.steps = (uint)((double)numericUpDownAnalysisPump.Value * MotorFactorSyr);
+      Syringe.Position -= (double)numericUpDownAnalysisPump.Value / 10;
       threadSyrMotor = new Thread(Syringe.Dispense);
       threadSyrMotor.Start();
     }
