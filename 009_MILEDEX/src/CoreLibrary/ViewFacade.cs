@@ -2740,13 +2740,13 @@ namespace MILEDEX.CoreLibrary
         {
             if (BrightnessControlNotWorking == true)
                 return false;
-            int temp1 = MILEDEX.OSAccess.WindowsSettingsBrightnessController.Get();
+            int brightness = MILEDEX.OSAccess.WindowsSettingsBrightnessController.Get();
             // A negative reading from the OS is treated as failure, and the ref value is left
             // unchanged.
-            if(temp1 < 0)
+            if(brightness < 0)
                 return false;
-            if (temp1 != LCDBrightness)
-                LCDBrightness = temp1;
+            if (brightness != LCDBrightness)
+                LCDBrightness = brightness;
             return true;   
         }
 
