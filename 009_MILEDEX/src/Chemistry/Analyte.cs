@@ -19,16 +19,16 @@ namespace MILEDEX.Chemistry
             {
                 // Two analytes are equal when their codes are equal, regardless of any other
                 // field.
-                return (int)(this.Code).CompareTo((obj as Analyte).Code) == 0;
+                return (this.Code).CompareTo((obj as Analyte).Code) == 0;
             }
             return base.Equals(obj);
         }
 
         public override int GetHashCode()
         {
-            // The hash code does not follow Code, so equal analytes can hash differently in
-            // hash-based collections.
-            return base.GetHashCode();
+            // The hash code follows Code with the same comparison Equals uses, so equal analytes
+            // hash alike in hash-based collections.
+            return this.Code == null ? 0 : StringComparer.CurrentCulture.GetHashCode(this.Code);
         }
 
         public bool Enabled(int currentUsageFilter)

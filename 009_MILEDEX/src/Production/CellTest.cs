@@ -48,7 +48,7 @@ namespace MILEDEX.Production
 				return null;
 			uint gracePeriod = ProductionTestPart.theViewController.GetGlucoseDelay();
 
-			WorkPackage[] res = new WorkPackage[CELL_TEST_BATCH_SIZE+5];
+			WorkPackage[] res = new WorkPackage[CELL_TEST_BATCH_SIZE+NR_OF_RETRIES];
 			for (int i=0; i<res.Length; i++)
 			{
 				CellTestInjectionWP currentWorkPackage = new CellTestInjectionWP(gracePeriod);
@@ -109,7 +109,7 @@ namespace MILEDEX.Production
 				double cellTestStdDev;
 				// Each injection gets an early pass/fail against the running spread, and the final
 				// verdict replaces it at iteration 20.
-				bool ok = !theCalculate.CellRepeatabilityLookingBad(20, out cellTestStdDev);
+				bool ok = !theCalculate.CellRepeatabilityLookingBad(CELL_TEST_BATCH_SIZE, out cellTestStdDev);
 				theDBController.AddProductionTestCase(_currentProductionTest, PRODUCTION_TEST_MINOR_Cell_Test, _batch, _iteration, Mean (injectionWorkPackage.CompensatedValues), ok, injectionWorkPackage.CompensatedValues, injectionWorkPackage.WaterLevel, injectionWorkPackage.Offset);
 				
 				if (_iteration == CELL_TEST_BATCH_SIZE)

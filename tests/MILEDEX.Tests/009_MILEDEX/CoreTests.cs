@@ -140,6 +140,19 @@ namespace MILEDEX.Tests.CoreTests
             Assert.True(done.Success);
         }
 
+        /// <summary>Run information queued while no view is attached does not stop the updates to a view attached again.</summary>
+        [Fact]
+        public void RunInformationReachesAViewAttachedAgain()
+        {
+            Action<RunInfo> dispatch = ri => Controller.GetType().GetMethod("DispatchRunInformation").Invoke(Controller, new object[] { ri });
+            CoreLoader.GetUniqueInstance().DetachView(core.View);
+            dispatch(new SimpleStatusRI());
+            CoreLoader.GetUniqueInstance().AttachView(core.View);
+            SimpleStatusRI later = new SimpleStatusRI();
+            dispatch(later);
+            Assert.NotNull(core.View.WaitFor<SimpleStatusRI>(ri => ri == later, 20));
+        }
+
         [Fact]
         public void AnEventIsStoredChangedAndDeletedForTheActiveAdmission()
         {
@@ -255,6 +268,21 @@ namespace MILEDEX.Tests.CoreTests
             Assert.NotNull(result);
             Assert.InRange(result.MeasuredConcentration, 2.0, 3.5); // the vials hold half the calibrator's 5.55 mM
             Assert.Contains(Rows("MDMeasurement"), row => Math.Abs(Convert.ToDouble(row[5]) - result.MeasuredConcentration) < 1e-6); // ..., Concentration
+        }
+
+        /// <summary>The randomized analysis order draws priorities over the whole int range; the higher one sorts first.</summary>
+        [Fact]
+        public void TheRandomAnalysisOrderSortsTheHigherPriorityFirst()
+        {
+            System.Reflection.Assembly coreAssembly = typeof(CoreLoader).Assembly;
+            Type wpType = coreAssembly.GetType("MILEDEX.WorkPackages.MDSampleInjectionWP");
+            object high = Activator.CreateInstance(wpType, true), low = Activator.CreateInstance(wpType, true);
+            System.Reflection.FieldInfo priority = wpType.GetField("Priority", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            priority.SetValue(high, int.MaxValue - 1);
+            priority.SetValue(low, int.MinValue + 1);
+            object comparer = Activator.CreateInstance(coreAssembly.GetType("MILEDEX.Scheduling.AnalysisOrderPrioritizer+WPComparerPrio"),
+                System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic, null, new object[] { false, false }, null);
+            Assert.True((int)comparer.GetType().GetMethod("Compare").Invoke(comparer, new[] { high, low }) < 0);
         }
 
         private static List<object[]> Rows(string table)

@@ -151,6 +151,20 @@ namespace MILEDEX.Tests.ServiceGUI
         }
 
         [Fact]
+        public void SyringeAdjustmentCanBeStoppedAfterItStarts()
+        {
+            Form step3 = gui.Page(2);
+            gui.Core.Answers["ReplaceSyringes"] = a => true;
+            ColoredButton adjust = ServiceGui.Find<ColoredButton>(step3, "btnAdjustSyringes");
+            adjust.DoClick();
+            Assert.Equal("Stop", adjust.Text);
+            Assert.True(adjust.Enabled);
+            adjust.DoClick();
+            Assert.Contains("ReplaceSyringes(True,True)", gui.Core.Calls);
+            Assert.Equal("Start", adjust.Text);
+        }
+
+        [Fact]
         public void ProductionTestStatusListFollowsTheCore()
         {
             Form step4 = gui.Page(3);
@@ -207,6 +221,7 @@ namespace MILEDEX.Tests.ServiceGUI
                 Assert.StartsWith(Environment.MachineName + "(", Path.GetFileName(machine));
                 Assert.True(File.Exists(Path.Combine(machine, "Machine.xml")));
                 Assert.Equal(System.Drawing.Color.Red, Submit("Other").BackColor);
+                Assert.Equal(System.Drawing.Color.Red, Submit(null).BackColor);
             }
             finally
             {
@@ -235,11 +250,12 @@ namespace MILEDEX.Tests.ServiceGUI
             Assert.True(ui.Join(10000));
         }
 
-        /// <summary>Step 5 "Submit Result" (answered Yes) with a core whose database is one table; returns the closing message.</summary>
+        /// <summary>Step 5 "Submit Result" (answered Yes) with a core whose database is one table (none: the transfer throws); returns the closing message.</summary>
         private Form Submit(string rootElement)
         {
             gui.Core.Answers["TransmitDatabase"] = a =>
             {
+                if (rootElement == null) throw new InvalidOperationException("The database does not answer");
                 byte[] part = Encoding.Unicode.GetBytes("\uFEFF<" + rootElement + " Serial=\"" + a[0] + "\"><Table TableName=\"Machine\" /></" + rootElement + ">");
                 ((OnTableXmlDataDelegate)a[1])(part, "Machine", "");
                 Thread.Sleep(500); // the core pauses between tables, so the status form shows each one before the end

@@ -82,13 +82,24 @@ namespace MILEDEX.Tests.UserGUI
         public void ChangedParametersAreSavedOnReturn()
         {
             string file = Path.Combine(f.Dir, "C:\\PELNOVIK", "RennodexParameters.xml");
-            bool sound = f.Ui(() =>
+            Func<DialogResult, bool> changeAndReturn = answer =>
             {
-                f.Gui.DoShow(DialogForm.DialogFormRennodexParameters);
-                Field<CheckBox>(f.Gui.formRennodexParameters, "checkBoxSound").Checked = !RennodexParameters.Sound;
-                Field<ColoredButton>(f.Gui.formRennodexParameters, "coloredButtonReturn").DoClick();
-                return RennodexParameters.Sound;
-            });
+                DialogResult stale;
+                while (f.Answers.TryDequeue(out stale)) { } // answers queued by earlier steps for questions that did not come
+                f.Answers.Enqueue(answer); // "Save before continue?"
+                return f.Ui(() =>
+                {
+                    f.Gui.DoShow(DialogForm.DialogFormRennodexParameters);
+                    var box = Field<CheckBox>(f.Gui.formRennodexParameters, "checkBoxSound");
+                    box.CheckState = box.Checked ? CheckState.Unchecked : CheckState.Checked; // a change, so Return asks (setting Checked raised no CheckStateChanged here)
+                    Field<ColoredButton>(f.Gui.formRennodexParameters, "coloredButtonReturn").DoClick();
+                    return RennodexParameters.Sound;
+                });
+            };
+            bool sound = changeAndReturn(DialogResult.Yes);
+            Assert.Contains("<Sound>" + sound + "</Sound>", File.ReadAllText(file));
+            // Answered No, the change is dropped.
+            Assert.Equal(sound, changeAndReturn(DialogResult.No));
             Assert.Contains("<Sound>" + sound + "</Sound>", File.ReadAllText(file));
         }
 
@@ -245,6 +256,63 @@ namespace MILEDEX.Tests.UserGUI
         {
             f.Gui.Error(new MILEDEX.RennodexErrors.WasteContainerFullError());
             Assert.Contains(f.Gui.theIViewController.GetServiceLog(), l => l.Contains("Waste container is full"));
+        }
+
+        [Fact]
+        public void AFullStatusListTakesTheNewestLineAgain()
+        {
+            var messages = f.Gui.formStatusMessages;
+            var list = f.Ui(() => Field<ListBox>(messages, "listBoxStatusMessage"));
+            var modal = typeof(FormStatusMessages).GetField("_ModalDialogCounter", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            object wasModal = modal.GetValue(messages);
+            try
+            {
+                f.Ui(() =>
+                {
+                    modal.SetValue(messages, 0);
+                    list.Items.Clear();
+                    for (int i = 0; i <= 200; i++)
+                        list.Items.Add(new RunInfoListBox(i, "Info" + i, true, "Line " + i));
+                    // The newest line once more: the full list shows, the line is not added twice.
+                    messages.AddToList(new RunInfoListBox(200, "Info200", true, "Line 200"));
+                    messages.DoShow();
+                });
+                Assert.Equal(201, f.Ui(() => list.Items.Count));
+            }
+            finally
+            {
+                f.Ui(() =>
+                {
+                    list.Items.Clear();
+                    modal.SetValue(messages, wasModal);
+                    messages.Hide();
+                    f.Gui.FormStatusEnable(true);
+                });
+            }
+        }
+
+        [Fact]
+        public void TheDefaultReagentPositionsAreReadBackPastAnEmptySlot()
+        {
+            string[] saved = (string[])DefaultReagentPositions.Content.Clone();
+            string dir = Path.Combine(f.Dir, "reagents");
+            Directory.CreateDirectory(dir);
+            try
+            {
+                f.Ui(() =>
+                {
+                    DefaultReagentPositions.Content[2] = ""; // an emptied place
+                    Assert.True(DefaultReagentPositions.WriteXML(dir));
+                    DefaultReagentPositions.Content[2] = DefaultReagentPositions.Content[7] = "Urea";
+                    Assert.True(DefaultReagentPositions.ReadXML(dir));
+                });
+                Assert.Equal("", DefaultReagentPositions.Content[2]);
+                Assert.Equal(saved[7], DefaultReagentPositions.Content[7]);
+            }
+            finally
+            {
+                saved.CopyTo(DefaultReagentPositions.Content, 0);
+            }
         }
 
         [Fact]

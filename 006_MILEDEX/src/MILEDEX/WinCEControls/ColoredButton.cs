@@ -186,7 +186,7 @@ namespace MILEDEX.WinCEControls
                     else
                     {
                         // Only a non-zero value reaches here, so the interval is always positive.
-                        timer.Interval = (int)_blink;
+                        timer.Interval = _blink;
                         timer.Enabled = true;
                     }
                 }
@@ -556,7 +556,7 @@ namespace MILEDEX.WinCEControls
         /// </summary>
         public bool TryAction(char c)
         {
-            if (this.Text.ToUpper().StartsWith(((char)c).ToString().ToUpper()))
+            if (this.Text.ToUpper().StartsWith(c.ToString().ToUpper()))
             {
                 if (this.Visible && this.Enabled)
                 {
@@ -811,6 +811,8 @@ namespace MILEDEX.WinCEControls
 
             
 
+            g.Dispose();
+
             // The colour key is applied again when the offscreen image is copied to the screen.
             pe.Graphics.DrawImage(m_bmpOffscreen, new System.Drawing.Rectangle(0, 0, m_bmpOffscreen.Width, m_bmpOffscreen.Height),
                             0, 0, m_bmpOffscreen.Width, m_bmpOffscreen.Height, System.Drawing.GraphicsUnit.Pixel,imageAttr);
@@ -856,6 +858,13 @@ namespace MILEDEX.WinCEControls
 		{
             if (disposing)
             {
+                timer.Enabled = false;
+                timer.Dispose();
+                if (m_bmpOffscreen != null)
+                {
+                    m_bmpOffscreen.Dispose();
+                    m_bmpOffscreen = null;
+                }
                 if (components != null) 
                 {
                     components.Dispose();

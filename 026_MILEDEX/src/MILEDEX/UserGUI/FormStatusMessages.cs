@@ -41,8 +41,7 @@ namespace MILEDEX.UserGUI
 		{
 			get
 			{
-				bool foo = _ModalDialogCounter > 0;
-				return (foo);				
+				return _ModalDialogCounter > 0;
 			}
 			set
 			{
@@ -339,18 +338,20 @@ namespace MILEDEX.UserGUI
 				}
 				RunInfoListBox aLine;
 				bool addedAtLeastOne = false;
+				ArrayList pendingLines = theAddedLines;
+				theAddedLines = new ArrayList();
 
-				for (int lineIndex = 0; lineIndex < theAddedLines.Count; lineIndex++)
+				for (int lineIndex = 0; lineIndex < pendingLines.Count; lineIndex++)
 				{
-					aLine = ((RunInfoListBox)theAddedLines[lineIndex]);
+					aLine = ((RunInfoListBox)pendingLines[lineIndex]);
 					// Only the last queued line may show the form, so one flush shows it at most
 					// once.
-					if (ReallyAddToList(aLine, lineIndex == (theAddedLines.Count - 1)))
+					if (ReallyAddToList(aLine, lineIndex == (pendingLines.Count - 1)))
 					{
 						addedAtLeastOne = true;
 					}
 				}
-				theAddedLines.Clear();
+				pendingLines.Clear();
 				return addedAtLeastOne;
 			}
 		}

@@ -220,7 +220,7 @@ namespace MILEDEX.UserGUI
 			cbRunAtReagentChange.Checked = RennodexParameters.AutoControlRunAtReagentChange;
 			cbRunAfterCalibration.Checked = RennodexParameters.AutoControlRunAfterCalibration;
 			udHours.Value = RennodexParameters._autoControlRunRegularlyInterval.Days * 24 + RennodexParameters._autoControlRunRegularlyInterval.Hours;
-			udCalibrationinterval.Value = RennodexParameters.CalibrationInterval.Hours;
+			udCalibrationinterval.Value = RennodexParameters.CalibrationInterval.Days * 24 + RennodexParameters.CalibrationInterval.Hours;
 			cbUseVialID.Checked = RennodexParameters.UseVialID;
 			labelIP.Text = "RENNODEX IP = " + MILEDEX.Common.MILEDEXListener.LocalIPAddress().ToString();
 		}
@@ -293,7 +293,9 @@ namespace MILEDEX.UserGUI
 			{
 				for (int catheterIndex = 0; catheterIndex < parameterCatheter.GetLength(1); catheterIndex++)
 				{
-					parameterCatheter[analyteIndex, catheterIndex].UseNormalInterval = checkBoxUseNormalInterval.Checked;
+					// A mixed box (catheters differ) keeps each catheter's own setting.
+					if (checkBoxUseNormalInterval.CheckState != CheckState.Indeterminate)
+						parameterCatheter[analyteIndex, catheterIndex].UseNormalInterval = checkBoxUseNormalInterval.Checked;
 					if (sipNumericBoxNormalIntervalMax.ValueIsValid)
 						parameterCatheter[analyteIndex, catheterIndex].NormalIntervalMax = (double)sipNumericBoxNormalIntervalMax.Value;
 					if (sipNumericBoxNormalIntervalMin.ValueIsValid)
@@ -473,7 +475,7 @@ namespace MILEDEX.UserGUI
 			for (int idx=0; idx < this.comboBoxAnalytes.Items.Count; idx++)
 			{
 				String theAnalyteCode = ((AnalyteListItem)this.comboBoxAnalytes.Items[idx]).StorageName;
-				String theUnit = parameterAnalyte[idx].Unit;
+				String theUnit = parameterAnalyte[Array.IndexOf(MILEDEX.Common.GUI.Analytes.Name, theAnalyteCode)].Unit;
 				SetDisplayUnitForAnalyte(theAnalyteCode, theUnit, false);
 				
 				theAnalyteCodes.Add(theAnalyteCode);
