@@ -484,10 +484,7 @@ namespace MILEDEX.Scheduling
 			lock(theRemovableRacks)
 				foreach(Rack rack in theRemovableRacks)
 				{
-					if(rack is ReagentSet)
-						((ReagentSet)rack).SaveStatus();
-					else
-						rack.SaveStatus();
+					rack.SaveStatus();
 				}
 
 			foreach(BottlePosition bp in theMachine.theBottlePositions)
