@@ -384,10 +384,6 @@ namespace MILEDEX.DatabaseAdminCe
 
                 }
             }
-            catch (Exception)
-            {
-                throw;
-            }
 
             finally
             {

@@ -388,8 +388,7 @@ namespace MILEDEX.Scheduling
 			}
 			else if (aWorkPackage is ChangeNeedleWP)
 			{
-				try { aWorkPackage.Execute(); }
-				catch { throw; }
+				aWorkPackage.Execute();
 			}
 			else if (aWorkPackage is ReplaceSyringeWP)
 			{
