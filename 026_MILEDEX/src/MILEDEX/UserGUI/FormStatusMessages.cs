@@ -351,7 +351,6 @@ namespace MILEDEX.UserGUI
 						addedAtLeastOne = true;
 					}
 				}
-				pendingLines.Clear();
 				return addedAtLeastOne;
 			}
 		}
