@@ -285,9 +285,10 @@ namespace MILEDEX.Scheduling
 
 		public void Resume()
 		{
-			_Suspended.Set();
-			// Resume also clears a pending Abort, so new requests are accepted again.
+			// Resume also clears a pending Abort, so new requests are accepted again. It is cleared
+			// before the wake-up, so the woken main loop cannot see the old Abort and stop.
 			_Aborted = false;
+			_Suspended.Set();
 		}
 
 		public int NoOfRunningWorkPackages()
