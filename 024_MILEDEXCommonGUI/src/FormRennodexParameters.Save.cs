@@ -709,23 +709,23 @@ namespace MILEDEX.Common.GUI
 			{
 				default:
 					break;
-				case VialTypeEnum.Chromacol:
+				case VialTypeEnum.Microvial:
 					lblMicrovial.ForeColor = SystemColors.ControlText;
 					viMicrovial.Status = VialStatusEnum.Analysing;
 					lblChromacol.ForeColor = SystemColors.GrayText;
 					viChromacol.Status = VialStatusEnum.Ready;
 					lblETH.ForeColor = SystemColors.GrayText;
 					viETH.Status = VialStatusEnum.Ready;
-					theIViewController.SetVialType(VialTypeEnum.Chromacol);
+					theIViewController.SetVialType(VialTypeEnum.Microvial);
 					break;
-				case VialTypeEnum.Microvial:
+				case VialTypeEnum.Chromacol:
 					lblMicrovial.ForeColor = SystemColors.GrayText;
 					viMicrovial.Status = VialStatusEnum.Ready;
 					lblChromacol.ForeColor = SystemColors.ControlText;
 					viChromacol.Status = VialStatusEnum.Analysing;
 					lblETH.ForeColor = SystemColors.GrayText;
 					viETH.Status = VialStatusEnum.Ready;
-					theIViewController.SetVialType(VialTypeEnum.Microvial);
+					theIViewController.SetVialType(VialTypeEnum.Chromacol);
 					break;
 				case VialTypeEnum.ETH:
 					lblMicrovial.ForeColor = SystemColors.GrayText;

@@ -155,6 +155,18 @@ namespace MILEDEX.Tests.CommonGUI
             Assert.Equal(8.0, RennodexParameters.parameterCatheter[0, RennodexParameters.FindCatheter("Liver")].YScaleMin);
         }
 
+        // Tapping a vial type lights that type's indicator, which is the type the form saves.
+        [Fact]
+        public void ParametersFormSavesTheTappedVialType()
+        {
+            FormRennodexParameters form = FormRennodexParameters.GetUniqueInstance(fx.Core.Controller);
+            foreach (string[] tap in new[] { new[] { "viPreclinical_MyClick", "Chromacol" }, new[] { "viMicrovial_MyClick", "MicroVial" } })
+            {
+                typeof(FormRennodexParameters).GetMethod(tap[0], BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, EventArgs.Empty });
+                Assert.Equal(tap[1], typeof(FormRennodexParameters).GetMethod("MicrovialType", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, null));
+            }
+        }
+
         // New catheters get each analyte's default scale in the display unit (Urea: 25 mM).
         [Fact]
         public void NewCathetersScaleUreaInMillimolar()
