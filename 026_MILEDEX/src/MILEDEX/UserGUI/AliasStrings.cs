@@ -114,8 +114,8 @@ namespace MILEDEX.UserGUI
                 {
                     fileOut.Flush();
                     fileOut.Close();
-                    ret = true;
                 }
+                ret = true;
             }
             catch
             {
