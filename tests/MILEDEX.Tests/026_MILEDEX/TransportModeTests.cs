@@ -21,6 +21,19 @@ namespace MILEDEX.Tests.UserGUI
         private const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
 
         [Fact]
+        public void CancelReturnsToTheScreenItWasOpenedFrom()
+        {
+            f.Ui(() => f.Gui.DoShow(DialogForm.DialogFormActions));
+            f.Answers.Enqueue(DialogResult.Yes); // "Do you really want to shut down?"
+            f.Ui(() => typeof(FormStatus).GetMethod("coloredButtonShutDown_Click", Any).Invoke(f.Gui.formStatus, new object[] { null, EventArgs.Empty }));
+            var cancel = f.Ui(() => (ColoredButton)typeof(FormTransportMode).GetField("coloredButtonCancel", Any).GetValue(f.Gui.formTransportMode));
+            f.Ui(() => cancel.DoClick());
+            // The core leaves transport mode, then the screen closes and shows the one it was opened from.
+            Assert.True(SpinWait.SpinUntil(() => f.Ui(() => f.Gui.formTransportMode == null), 180000));
+            Assert.Equal(DialogForm.DialogFormActions, f.Ui(() => f.Gui.GetLastDialog()));
+        }
+
+        [Fact]
         public void YesAndDoneRunTheShutdownCommand()
         {
             // OS_Access.Shutdown runs "shutdown.exe" from the PATH; here that name only writes down its arguments.

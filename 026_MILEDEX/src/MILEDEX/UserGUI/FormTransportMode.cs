@@ -52,6 +52,7 @@ namespace MILEDEX.UserGUI
 			InitialLocation = CommonConstants.DialogLocation;
 			InitializeComponent();
 			formInitial = f;
+			lastDialog = f.GetLastDialog();
 			// The rack code is taken once here and passed again when ending or cancelling.
 			currentRackCode = f.theIViewController.CurrentReagentSetCode();
 			formInitial.SetFormAttributes(this, 20 + 497);
