@@ -260,9 +260,8 @@ namespace MILEDEX.Production
 
                 aWorkPackage.Execute();
 
-                // The UV offset is read from the detector and applied to both the VIS and the UV
-                // runs.
-                uint offset = Machine.GetUniqueInstance().measurementDevice.theDetector.OffsetUV;
+                // The detector offset of the run's wavelength, VIS or UV, is subtracted.
+                uint offset = _vis ? Machine.GetUniqueInstance().measurementDevice.theDetector.OffsetVIS : Machine.GetUniqueInstance().measurementDevice.theDetector.OffsetUV;
 
                 ADConverter theADConverter = Machine.GetUniqueInstance().theADConverter;
 
