@@ -291,15 +291,17 @@ namespace MILEDEX.DeviceProxies
                 if (forceUpdate || (DateTime.Now.Subtract(lastUpdateOfTotalUptime) > minimumTimeToWaitBeforeUpdate))
                 {
                     TimeSpan upperLimitOfTimeToAdd = new TimeSpan(1, 0, 0);
-                    // Only an interval shorter than one hour is added. For a longer gap, neither
-                    // the total nor lastUpdateOfTotalUptime changes, so that gap stays out of the
-                    // stored total.
+                    // Only an interval shorter than one hour is added. For a longer gap only
+                    // lastUpdateOfTotalUptime moves on, so that gap stays out of the stored total
+                    // and later intervals are counted again.
                     if (DateTime.Now.Subtract(lastUpdateOfTotalUptime) < upperLimitOfTimeToAdd)
                     {
                         _totalUptime = _totalUptime.Add(DateTime.Now - lastUpdateOfTotalUptime);
                         lastUpdateOfTotalUptime = DateTime.Now;
                         theDBController.UpdateUptimeData(_totalUptime);
                     }
+                    else
+                        lastUpdateOfTotalUptime = DateTime.Now;
                 }
             }
         }

@@ -285,6 +285,21 @@ namespace MILEDEX.Tests.CoreTests
             Assert.True((int)comparer.GetType().GetMethod("Compare").Invoke(comparer, new[] { high, low }) < 0);
         }
 
+        /// <summary>An uptime update after a gap of over an hour leaves the gap out and counts on from there.</summary>
+        [Fact]
+        public void AnUptimeGapOfOverAnHourIsLeftOutOfTheTotal()
+        {
+            const System.Reflection.BindingFlags any = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic;
+            Type machineType = typeof(CoreLoader).Assembly.GetType("MILEDEX.DeviceProxies.Machine");
+            object machine = machineType.GetMethod("GetUniqueInstance", any).Invoke(null, null);
+            System.Reflection.PropertyInfo total = machineType.GetProperty("TotalUptime", any);
+            TimeSpan before = (TimeSpan)total.GetValue(machine);
+            lock (machine)
+                machineType.GetField("lastUpdateOfTotalUptime", any).SetValue(machine, DateTime.Now.AddHours(-2));
+            machineType.GetMethod("UpdateTotalUptime", any).Invoke(machine, new object[] { false });
+            Assert.True((TimeSpan)total.GetValue(machine) < before + TimeSpan.FromMinutes(1));
+        }
+
         private static List<object[]> Rows(string table)
         {
             RennodexDBAdmin db = RennodexDBAdmin.GetUniqueInstance();
