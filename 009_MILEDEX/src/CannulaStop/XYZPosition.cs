@@ -153,9 +153,9 @@ namespace MILEDEX.CannulaStop
 			// The hatch must be open only when an active reagent position lies beyond the trigger
 			// position in the axis direction. Equality with the trigger never requires the hatch.
 			if (increasingOutwards)
-				return ReaPositionActive && _reaPosition < REAGENT_HATCH_TRIGGER_POSITION;
-			else
 				return ReaPositionActive && _reaPosition > REAGENT_HATCH_TRIGGER_POSITION;
+			else
+				return ReaPositionActive && _reaPosition < REAGENT_HATCH_TRIGGER_POSITION;
 	}
 		/// <summary>
 		/// Sets the reagent position and marks it as active.

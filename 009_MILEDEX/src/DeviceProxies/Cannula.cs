@@ -558,7 +558,7 @@ namespace MILEDEX.DeviceProxies
                     // When the hatch must be open it moves before rea; otherwise rea moves first
                     // and the hatch after, which may leave the hatch idle.
                     if (newXYZPosition.ReaPositionActive && 
-                        newXYZPosition.HatchMustBeOpen(false))
+                        newXYZPosition.HatchMustBeOpen(true))
                     {
                         if (newXYZPosition.HatchPositionActive)
                         {

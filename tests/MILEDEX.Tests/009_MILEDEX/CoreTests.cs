@@ -285,6 +285,19 @@ namespace MILEDEX.Tests.CoreTests
             Assert.True((int)comparer.GetType().GetMethod("Compare").Invoke(comparer, new[] { high, low }) < 0);
         }
 
+        /// <summary>On the reagent axis, whose values grow outwards, a position out beyond the hatch trigger needs the hatch open.</summary>
+        [Fact]
+        public void AReagentPositionOutBeyondTheHatchTriggerNeedsTheHatchOpen()
+        {
+            const System.Reflection.BindingFlags any = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic;
+            Type positionType = typeof(CoreLoader).Assembly.GetType("MILEDEX.CannulaStop.XYZPosition");
+            uint trigger = (uint)positionType.GetField("REAGENT_HATCH_TRIGGER_POSITION", any).GetValue(null);
+            object position = Activator.CreateInstance(positionType, true);
+            positionType.GetMethod("SetReaPosition", any).Invoke(position, new object[] { trigger + 1000 });
+            Assert.True((bool)positionType.GetMethod("HatchMustBeOpen", any).Invoke(position, new object[] { true }));
+            Assert.False((bool)positionType.GetMethod("HatchMustBeOpen", any).Invoke(position, new object[] { false }));
+        }
+
         /// <summary>An uptime update after a gap of over an hour leaves the gap out and counts on from there.</summary>
         [Fact]
         public void AnUptimeGapOfOverAnHourIsLeftOutOfTheTotal()
