@@ -63,6 +63,7 @@ namespace MILEDEX.DeviceProxies
         private const int STEPS_DIFF_LIMIT = 25;
         private bool servoActive = false;
         private bool _servoActivated = false;
+        private object servoLoop;
         /// <summary>
         /// Steps moved past the cannula sensor on Z; -1 means unknown, and every Z move outside
         /// DoGotoSensor resets it to that.
@@ -793,14 +794,14 @@ namespace MILEDEX.DeviceProxies
 
         /// <summary>
         /// Background loop that keeps rea at the encoder value read at its start, polling every 200
-        /// ms until servoActive is cleared.
+        /// ms until servoActive is cleared or a later ReaServo(true) starts a new loop.
         /// </summary>
         private void DoServo(object obj)
         {
             uint inittime;
             UInt32 startpos = GetReaEncoderPos(out inittime);
 
-            while (servoActive)
+            while (servoActive && obj == servoLoop)
             {
                 try
                 {
@@ -812,7 +813,7 @@ namespace MILEDEX.DeviceProxies
                     // startpos.
                     double difference = ENCODER_TO_uSteps * ((int)startpos - (int)encpos);
 
-                    if (Math.Abs(difference) > SERVO_LIMIT_uSteps && servoActive)
+                    if (Math.Abs(difference) > SERVO_LIMIT_uSteps && servoActive && obj == servoLoop)
                     {
                         _servoActivated = true;
                         MoveCannulaRelativeCommand moveCannulaRelativeCommand = new MoveCannulaRelativeCommand();
@@ -823,7 +824,7 @@ namespace MILEDEX.DeviceProxies
                         try
                         {
                             HardwareCommandResult res = HardwareCommandResult.All_OK;
-                            if (servoActive)
+                            if (servoActive && obj == servoLoop)
                             {
                                 theMachineController.RunCommand(moveCannulaRelativeCommand, 0, ref res);
                             }
@@ -852,7 +853,8 @@ namespace MILEDEX.DeviceProxies
             {
                 servoActive = true;
                 _servoActivated = false;
-                ThreadPool.QueueUserWorkItem(new WaitCallback(DoServo));
+                servoLoop = new object();
+                ThreadPool.QueueUserWorkItem(new WaitCallback(DoServo), servoLoop);
             }
             else
             {
