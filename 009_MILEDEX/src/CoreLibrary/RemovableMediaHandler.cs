@@ -151,7 +151,7 @@ namespace MILEDEX.CoreLibrary
                                             break;
 
                                         // measurement_OK writes no Status element. The import
-                                        // leaves the point's default status in that case.
+                                        // reads a point without one as measurement_OK.
                                         case SampleStatusCode.measurement_OK:
                                             break;
 
@@ -471,7 +471,7 @@ namespace MILEDEX.CoreLibrary
                                                 recording!.IdentityDB = dbController.AddRecording(admission!.IdentityDB, recording.AnalyteCode, recording.CatheterLocation, recording.StartTime);
                                                 recordingWritten = true;
                                             }
-                                            point = new XYPointMD();
+                                            point = new XYPointMD { SampleStatus = SampleStatusCode.measurement_OK };
                                             measurementWritten = false;
                                             break;
 

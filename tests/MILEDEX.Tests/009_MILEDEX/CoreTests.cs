@@ -229,6 +229,18 @@ namespace MILEDEX.Tests.CoreTests
             Assert.Contains("<AnalyteCode>Pyruvate</AnalyteCode>", written);
         }
 
+        /// <summary>The export writes no Status for an OK point (nor for one above the measuring max): it is imported as OK.</summary>
+        [Fact]
+        public void AnImportedPointWithoutStatusIsOk()
+        {
+            string file = Path.Combine(core.Dir, "nostatus.xml");
+            File.WriteAllText(file, Admission("P6", Recording("mM", "Lactate", "2").Replace("<Status>OK</Status>", "")));
+            Controller.ReadPatientAdmissionsFromFile(file, false);
+            Controller.LoadAdmission(Assert.Single(Controller.GetAllAdmissions("P6")).IdentityDB);
+            XYPoint point = (XYPoint)Assert.Single(Controller.GetSeries(new PatientIdentifier("P6"), "I", "Lactate").theXYPoints.ToArray());
+            Assert.Equal(SampleStatusCode.measurement_OK, point.SampleStatus);
+        }
+
         /// <summary>The USB stick's folder is USB_STORE itself ("D:\", a folder of that name here).</summary>
         [Fact]
         public void AnAdmissionIsExportedToTheUsbStick()
@@ -305,6 +317,15 @@ namespace MILEDEX.Tests.CoreTests
                 db.CloseConnection();
             }
             return rows;
+        }
+
+        private static string Admission(string patientID, string recordings)
+        {
+            return "<?xml version=\"1.0\" encoding=\"utf-8\"?><Rennodex version=\"1.0\" xmlns=\"" +
+                "http://www.schemas-current.example/XMLSchema/2012/PatientData.xsd\"><Admission final=\"Yes\"><UniqueID>" + Guid.NewGuid() +
+                "</UniqueID><Machine>M1</Machine><AdmissionDate>2026-03-01T08:00:00</AdmissionDate><AdmissionEndDate>2026-03-01T12:00:00</AdmissionEndDate>" +
+                "<AdmissionNote /><Patient><PatientID>" + patientID + "</PatientID><FirstName>Bo</FirstName><LastName>Berg</LastName></Patient>" +
+                recordings + "</Admission></Rennodex>";
         }
 
         private static string Recording(string unit, string analyte, string concentration)
