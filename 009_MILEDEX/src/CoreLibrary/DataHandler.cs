@@ -423,7 +423,7 @@ namespace MILEDEX.CoreLibrary
                     theDBController.OpenDatabase();
                     try
                     {
-                        foreach (MILEDEX.Data.PatientAdmission aPatAdm in listPatAdm)
+                        foreach (MILEDEX.Data.PatientAdmission aPatAdm in listPatAdm.ToArray())
                         {
                             List<MILEDEX.Data.Recording> recordingForAdmission;
                             // A non-empty PatientID with IncludeAllAdmissionsForPatient loads
@@ -479,7 +479,8 @@ namespace MILEDEX.CoreLibrary
                                         theSeries.Sort();
                                         // Window messages handled here run on this thread, which
                                         // already owns updateSemaphore, so handlers that take it
-                                        // do not block.
+                                        // do not block; the admissions are walked on a copy, as
+                                        // such a handler may add one.
                                         Application.DoEvents();
                                     }
                                     finally

@@ -241,6 +241,24 @@ namespace MILEDEX.Tests.CoreTests
             Assert.Equal(SampleStatusCode.measurement_OK, point.SampleStatus);
         }
 
+        /// <summary>A tap handled while an admission's series load (the load lets window messages through) begins a new admission.</summary>
+        [Fact]
+        public void AnAdmissionBegunWhileTheSeriesLoadIsKept()
+        {
+            string file = Path.Combine(core.Dir, "load.xml");
+            File.WriteAllText(file, Admission("P7", Recording("mM", "Lactate", "2")));
+            Controller.ReadPatientAdmissionsFromFile(file, false);
+            MILEDEX.Data.PatientAdmission begun = null;
+            using (Control tap = new Control())
+            {
+                tap.CreateControl();
+                tap.BeginInvoke(new Action(() => begun = Controller.BeginNewAdmission(new int[0])));
+                Controller.LoadAdmission(Assert.Single(Controller.GetAllAdmissions("P7")).IdentityDB);
+            }
+            Assert.Contains(begun, Controller.GetActiveAdmissions());
+            Assert.Single(Controller.GetSeries(new PatientIdentifier("P7"), "I", "Lactate").theXYPoints.ToArray());
+        }
+
         /// <summary>The USB stick's folder is USB_STORE itself ("D:\", a folder of that name here).</summary>
         [Fact]
         public void AnAdmissionIsExportedToTheUsbStick()
