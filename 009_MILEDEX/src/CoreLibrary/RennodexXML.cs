@@ -412,23 +412,22 @@ namespace MILEDEX.CoreLibrary
                             }
                         }
                     }
+                    // replace the file
+                    try
+                    {
+                        // If the move fails after the delete, the data exists only in the .tmp file.
+                        File.Delete(fileName);
+                        File.Move(fileName + ".tmp", fileName);
+                    }
+                    catch
+                    {
+                        return false;
+                    }
                 }
                 finally
                 {
-                    // The lock is released before the file is replaced, so another thread can open
-                    // the file between the delete and the move.
+                    // The lock is released only after the file is replaced.
                     ReleaseLockOnFile(fileName);  // release file lock
-                }
-                // replace the file
-                try
-                {
-                    // If the move fails after the delete, the data exists only in the .tmp file.
-                    File.Delete(fileName);
-                    File.Move(fileName + ".tmp", fileName);
-                }
-                catch
-                {
-                    return false;
                 }
             }
             catch
