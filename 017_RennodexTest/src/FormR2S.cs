@@ -406,12 +406,22 @@ namespace RennodexTest
                     MILEDEX.WinCEControls.Sound.Play(StopNoiseMeasurement, true);
 				}
 
-				// UV and black run only when VIS returned valid samples and single cycle is
-				// unchecked.
-				if (NR_OF_MEASUREMENTS > 0 && !cbBattery.Checked)
+				// UV and black run only when VIS returned valid samples, single cycle is
+				// unchecked and Stop has not been clicked.
+				if (NR_OF_MEASUREMENTS > 0 && !cbBattery.Checked && btnStart.Text == "Stop")
 				{
 					MeasureUV();
-					MeasureBlack();
+					if (btnStart.Text == "Stop")
+					{
+						MeasureBlack();
+					}
+				}
+				// A Stop click has already ended the run in the branch below; it is not saved.
+				if (btnStart.Text != "Stop")
+				{
+					btnStart.Text = "Start";
+					lblProgress.Text = "Ready with measurement";
+					return;
 				}
 
 				btnStart.Text = "Wait";

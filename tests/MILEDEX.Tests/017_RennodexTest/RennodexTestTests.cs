@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using MILEDEX.AdapterLibrary;
@@ -82,6 +83,39 @@ namespace MILEDEX.Tests.RennodexTestTests
             Assert.Equal(1, ClosingMessageBoxes(() => result = Form1.Semko.MoveZ(2100000))); // travel is 2000000
             Assert.NotEqual(ReturnCode.NO_ERROR, result);
             Assert.Equal(ReturnCode.NO_ERROR, Form1.Semko.GoToHomeZ());
+        }
+
+        private static T Field<T>(object owner, string name) =>
+            (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+
+        [Fact]
+        public void StopDuringTheVisNoiseMeasurementEndsTheRun()
+        {
+            IntPtr handle = form.Handle; // the run turns logging off through the form's Invoke
+            typeof(Form1).GetMethod("btnNoise_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, EventArgs.Empty });
+            using (FormR2S noise = Field<FormR2S>(form, "formR2S"))
+            using (var stopper = new System.Windows.Forms.Timer { Interval = 50 })
+            {
+                Field<RadioButton>(noise, "rb630").Checked = true;
+                Field<CheckBox>(noise, "cbBattery").Checked = false;
+                Button start = Field<Button>(noise, "btnStart");
+                bool stopped = false;
+                stopper.Tick += (s, e) =>
+                {
+                    if (stopped)
+                        typeof(Form1).GetField("IsLogging", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, false); // ends at once any sampling after Stop
+                    else if (Field<Label>(noise, "lblProgress").Text.StartsWith("Index"))
+                    {
+                        stopped = true;
+                        start.PerformClick();
+                    }
+                };
+                stopper.Start();
+                start.PerformClick(); // returns when the run has ended; Stop is clicked while VIS is sampled
+                Assert.Equal(WavelengthNames.WavelengthVIS, Form1.currentFilter); // UV and black were not measured
+                Assert.Equal("Start", start.Text);
+                Assert.False(Field<bool>(form, "IsLogging"));
+            }
         }
     }
 }
