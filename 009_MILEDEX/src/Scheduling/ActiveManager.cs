@@ -51,6 +51,7 @@ namespace MILEDEX.Scheduling
                     {
                         if (!_running)
                         {
+                            _running = true;
                             break;
                         }
                     }
@@ -60,11 +61,10 @@ namespace MILEDEX.Scheduling
             }
             finally
             {
-                // Taking over the running flag and dequeuing happen together, so a new caller
-                // cannot slip in between.
+                // The running flag is taken over under the same lock that saw it clear, so two
+                // waiting callers cannot both take it.
                 lock (this.GetType())
                 {
-                    _running = true;
                     queueCount -= 1;
                 }
             }
