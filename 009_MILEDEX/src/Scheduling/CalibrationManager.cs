@@ -1411,6 +1411,12 @@ namespace MILEDEX.Scheduling
                             MILEDEX.Common.LogMaster.AddToLog(512, string.Format("Requested InjectionWP again. Reagent Code = {0}, attempt no = {1}",
                                 ((InjectionWP)aWorkPackage).theReagent.theReagentType.theAnalyte.Code, aWorkPackage.AttemptNo.ToString()));
                         }
+                        else if (this.theMachine.ProcessAirGapIssues || !(e is MILEDEX.Exceptions.AirGapIssueException))
+                        {
+                            // After the last attempt the injection is given up as completed, as for
+                            // an unprocessed air-gap issue above, so the calibration goes on or ends.
+                            this.InjectionCompleted((InjectionWP)aWorkPackage);
+                        }
                     }
                     finally
                     {
