@@ -1329,11 +1329,12 @@ namespace MILEDEX.Scheduling
 
         /// <summary>
         /// Runs a work package for the scheduler. Injection packages that fail are retried up to
-        /// twice. The package is always taken off the active list at the end, and that also happens
-        /// after a retry has re-added it.
+        /// twice. The package is taken off the active list at the end, unless it has been requested
+        /// again as a retry or after an abort.
         /// </summary>
         public override void PerformAction(MILEDEX.WorkPackages.WorkPackage aWorkPackage)
         {
+            bool requestedAgain = false;
             try
             {
                 if (aWorkPackage is InjectionWP)
@@ -1348,6 +1349,7 @@ namespace MILEDEX.Scheduling
                     }
                     catch (WorkPackageAbortedException wpae)
                     {
+                        requestedAgain = true; // by WorkPackageAborted
                         throw wpae;
                     }
                     catch (System.NullReferenceException)
@@ -1402,10 +1404,11 @@ namespace MILEDEX.Scheduling
                             this.InjectionCompleted((InjectionWP)aWorkPackage);
                             aWorkPackage.AttemptNo = 3;
                         }
-                        // A retry is re-added as active and requested again, but the finally block
-                        // below removes it from activeWPs again.
+                        // A retry stays active and is requested again, so releasing its rack
+                        // can still withdraw it.
                         if (aWorkPackage.AttemptNo <= 2)
                         {
+                            requestedAgain = true;
                             this.NewWorkPackageActive(aWorkPackage);
                             theScheduler.RequestWork(aWorkPackage, this);
                             MILEDEX.Common.LogMaster.AddToLog(512, string.Format("Requested InjectionWP again. Reagent Code = {0}, attempt no = {1}",
@@ -1430,7 +1433,8 @@ namespace MILEDEX.Scheduling
             }
             finally
             {
-                this.WorkPackageHasBeenCompleted(aWorkPackage);
+                if (!requestedAgain)
+                    this.WorkPackageHasBeenCompleted(aWorkPackage);
             }
         }
 
