@@ -710,9 +710,8 @@ namespace MILEDEX.Scheduling
                 aWP.theLinearityInterval = aCalibration.theLinearityInterval;
                 aWP.Priority = (int)aCalibration.PriorityDelta + 3060;
                 aWP.ShallRunInProductionState = aCalibration.ShallRunInProduction;
-                // The sample is the first non-auto-control calibrator currently loaded, which may
-                // not be the calibrator this calibration was created with, and may be null.
-                aWP.theSample = GetCalibrator();
+                // The sample is the calibrator this calibration was created with.
+                aWP.theSample = aCalibration.theCalibrator;
                 this.NewWorkPackageActive(aWP);
                 LogMaster.AddToLog(262144, string.Format("CalibratorInjectionWP requested {0}", aCalibration.theReagent.theReagentType.Code));
 

@@ -285,6 +285,36 @@ namespace MILEDEX.Tests.CoreTests
             Assert.True((int)comparer.GetType().GetMethod("Compare").Invoke(comparer, new[] { high, low }) < 0);
         }
 
+        /// <summary>A calibrator injection samples its calibration's calibrator, not the first calibrator loaded.</summary>
+        [Fact]
+        public void ACalibratorInjectionSamplesItsCalibrationsCalibrator()
+        {
+            object manager = WithOwnScheduler("CalibrationManager", out _, out object prioritizer);
+            MILEDEX.CannulaStop.Calibrator first = new MILEDEX.CannulaStop.Calibrator { theCalibratorType = new CalibratorType() };
+            MILEDEX.CannulaStop.Calibrator second = new MILEDEX.CannulaStop.Calibrator { theCalibratorType = new CalibratorType() };
+            Reagent reagent = new Reagent { theReagentType = new ReagentType() };
+            ((List<MILEDEX.CannulaStop.Calibrator>)manager.GetType().GetField("theCalibrators", Any).GetValue(manager)).AddRange(new[] { first, second });
+            ((List<Reagent>)manager.GetType().GetField("theReagents", Any).GetValue(manager)).Add(reagent);
+            object calibration = Activator.CreateInstance(typeof(Calibration), Any, null, new object[] { reagent, second, null }, null);
+            manager.GetType().GetMethod("CreateCalibratorInjectionWP", Any).Invoke(manager, new[] { calibration });
+            object injection = prioritizer.GetType().GetMethod("Next", Any).Invoke(prioritizer, null);
+            Assert.Same(second, injection.GetType().GetField("theSample", Any).GetValue(injection));
+        }
+
+        private const System.Reflection.BindingFlags Any = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
+
+        /// <summary>A new manager of the core that requests its work from a scheduler of its own, with nothing running it.</summary>
+        private static object WithOwnScheduler(string manager, out object scheduler, out object prioritizer)
+        {
+            System.Reflection.Assembly coreAssembly = typeof(CoreLoader).Assembly;
+            scheduler = Activator.CreateInstance(coreAssembly.GetType("MILEDEX.Scheduling.Scheduler"), true);
+            prioritizer = Activator.CreateInstance(coreAssembly.GetType("MILEDEX.Scheduling.PrioritizerGenerationOne"), true);
+            scheduler.GetType().GetMethod("AttachSchedulePrioritizer", Any).Invoke(scheduler, new[] { prioritizer });
+            object theManager = Activator.CreateInstance(coreAssembly.GetType("MILEDEX.Scheduling." + manager), true);
+            theManager.GetType().GetField("theScheduler", Any).SetValue(theManager, scheduler);
+            return theManager;
+        }
+
         private static List<object[]> Rows(string table)
         {
             RennodexDBAdmin db = RennodexDBAdmin.GetUniqueInstance();
