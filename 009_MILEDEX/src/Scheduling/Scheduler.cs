@@ -361,14 +361,15 @@ namespace MILEDEX.Scheduling
 		}
 
 		/// <summary>
-		/// The issuer is stored even when the request is dropped because of Abort.
+		/// The issuer is stored even when the request is dropped because of Abort; false tells
+		/// the caller that it was dropped.
 		/// </summary>
-		internal void RequestWork(WorkPackage aWorkPackage, IWorkPackageHandler issuer)
+		internal bool RequestWork(WorkPackage aWorkPackage, IWorkPackageHandler issuer)
 		{
 			aWorkPackage.theIssuer = issuer;
 
 			if (_Aborted)
-				return;
+				return false;
 
 			lock (theSchedulePrioritizer)
 			{
@@ -377,6 +378,7 @@ namespace MILEDEX.Scheduling
 				theSchedulePrioritizer.AddWorkPackage(aWorkPackage);
 			}
 			CheckQueue();
+			return true;
 		}
 
 		/// <summary>

@@ -67,7 +67,14 @@ namespace MILEDEX.Scheduling
 				_tempMeasurementInQueue = true;
 			}
 			TemperatureAdjustmentWP theWorkPackage = new TemperatureAdjustmentWP(ForceFan);
-			theScheduler.RequestWork(theWorkPackage, this);
+			// A request dropped by an aborted scheduler never runs, so it leaves nothing pending.
+			if (!theScheduler.RequestWork(theWorkPackage, this))
+			{
+				lock (this)
+				{
+					_tempMeasurementInQueue = false;
+				}
+			}
 		}
 	}
 }

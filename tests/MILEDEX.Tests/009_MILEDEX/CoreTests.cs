@@ -285,6 +285,18 @@ namespace MILEDEX.Tests.CoreTests
             Assert.True((int)comparer.GetType().GetMethod("Compare").Invoke(comparer, new[] { high, low }) < 0);
         }
 
+        /// <summary>A temperature check made while the scheduler is aborted leaves nothing pending: after resume the next check queues an adjustment.</summary>
+        [Fact]
+        public void ATemperatureCheckWhileAbortedDoesNotBlockTheNextOne()
+        {
+            object manager = WithOwnScheduler("TemperatureManager", out object scheduler, out object prioritizer);
+            scheduler.GetType().GetMethod("Abort").Invoke(scheduler, null);
+            manager.GetType().GetMethod("DoCheckStatus", Any).Invoke(manager, null);
+            scheduler.GetType().GetMethod("Resume").Invoke(scheduler, null);
+            manager.GetType().GetMethod("DoCheckStatus", Any).Invoke(manager, null);
+            Assert.NotNull(prioritizer.GetType().GetMethod("Next", Any).Invoke(prioritizer, null));
+        }
+
         /// <summary>A calibrator injection samples its calibration's calibrator, not the first calibrator loaded.</summary>
         [Fact]
         public void ACalibratorInjectionSamplesItsCalibrationsCalibrator()
