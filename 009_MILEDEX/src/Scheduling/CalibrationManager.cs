@@ -710,9 +710,8 @@ namespace MILEDEX.Scheduling
                 aWP.theLinearityInterval = aCalibration.theLinearityInterval;
                 aWP.Priority = (int)aCalibration.PriorityDelta + 3060;
                 aWP.ShallRunInProductionState = aCalibration.ShallRunInProduction;
-                // The sample is the first non-auto-control calibrator currently loaded, which may
-                // not be the calibrator this calibration was created with, and may be null.
-                aWP.theSample = GetCalibrator();
+                // The sample is the calibrator this calibration was created with.
+                aWP.theSample = aCalibration.theCalibrator;
                 this.NewWorkPackageActive(aWP);
                 LogMaster.AddToLog(262144, string.Format("CalibratorInjectionWP requested {0}", aCalibration.theReagent.theReagentType.Code));
 
@@ -1329,11 +1328,12 @@ namespace MILEDEX.Scheduling
 
         /// <summary>
         /// Runs a work package for the scheduler. Injection packages that fail are retried up to
-        /// twice. The package is always taken off the active list at the end, and that also happens
-        /// after a retry has re-added it.
+        /// twice. The package is taken off the active list at the end, unless it has been requested
+        /// again as a retry or after an abort.
         /// </summary>
         public override void PerformAction(MILEDEX.WorkPackages.WorkPackage aWorkPackage)
         {
+            bool requestedAgain = false;
             try
             {
                 if (aWorkPackage is InjectionWP)
@@ -1348,6 +1348,7 @@ namespace MILEDEX.Scheduling
                     }
                     catch (WorkPackageAbortedException wpae)
                     {
+                        requestedAgain = true; // by WorkPackageAborted
                         throw wpae;
                     }
                     catch (System.NullReferenceException)
@@ -1402,14 +1403,21 @@ namespace MILEDEX.Scheduling
                             this.InjectionCompleted((InjectionWP)aWorkPackage);
                             aWorkPackage.AttemptNo = 3;
                         }
-                        // A retry is re-added as active and requested again, but the finally block
-                        // below removes it from activeWPs again.
+                        // A retry stays active and is requested again, so releasing its rack
+                        // can still withdraw it.
                         if (aWorkPackage.AttemptNo <= 2)
                         {
+                            requestedAgain = true;
                             this.NewWorkPackageActive(aWorkPackage);
                             theScheduler.RequestWork(aWorkPackage, this);
                             MILEDEX.Common.LogMaster.AddToLog(512, string.Format("Requested InjectionWP again. Reagent Code = {0}, attempt no = {1}",
                                 ((InjectionWP)aWorkPackage).theReagent.theReagentType.theAnalyte.Code, aWorkPackage.AttemptNo.ToString()));
+                        }
+                        else if (this.theMachine.ProcessAirGapIssues || !(e is MILEDEX.Exceptions.AirGapIssueException))
+                        {
+                            // After the last attempt the injection is given up as completed, as for
+                            // an unprocessed air-gap issue above, so the calibration goes on or ends.
+                            this.InjectionCompleted((InjectionWP)aWorkPackage);
                         }
                     }
                     finally
@@ -1424,7 +1432,8 @@ namespace MILEDEX.Scheduling
             }
             finally
             {
-                this.WorkPackageHasBeenCompleted(aWorkPackage);
+                if (!requestedAgain)
+                    this.WorkPackageHasBeenCompleted(aWorkPackage);
             }
         }
 
