@@ -208,11 +208,7 @@ namespace MILEDEX.Tests.CoreTests
         {
             Guid id = Guid.NewGuid();
             string file = Path.Combine(core.Dir, "import.xml");
-            File.WriteAllText(file, "<?xml version=\"1.0\" encoding=\"utf-8\"?><Rennodex version=\"1.0\" xmlns=\"" +
-                "http://www.schemas-current.example/XMLSchema/2012/PatientData.xsd\"><Admission final=\"Yes\"><UniqueID>" + id +
-                "</UniqueID><Machine>M1</Machine><AdmissionDate>2026-03-01T08:00:00</AdmissionDate><AdmissionEndDate>2026-03-01T12:00:00</AdmissionEndDate>" +
-                "<AdmissionNote /><Patient><PatientID>P3</PatientID><FirstName>Bo</FirstName><LastName>Berg</LastName></Patient>" +
-                Recording("mM", "Lactate", "2") + Recording("µM", "Pyruvate", "100") + "</Admission></Rennodex>");
+            File.WriteAllText(file, Admission(id, "P3", Recording("mM", "Lactate", "2") + Recording("µM", "Pyruvate", "100")));
             Controller.ReadPatientAdmissionsFromFile(file, false);
 
             MILEDEX.Data.PatientAdmission admission = Assert.Single(Controller.GetAllAdmissions("P3"));
@@ -234,7 +230,7 @@ namespace MILEDEX.Tests.CoreTests
         public void AnImportedPointWithoutStatusIsOk()
         {
             string file = Path.Combine(core.Dir, "nostatus.xml");
-            File.WriteAllText(file, Admission("P6", Recording("mM", "Lactate", "2").Replace("<Status>OK</Status>", "")));
+            File.WriteAllText(file, Admission(Guid.NewGuid(), "P6", Recording("mM", "Lactate", "2").Replace("<Status>OK</Status>", "")));
             Controller.ReadPatientAdmissionsFromFile(file, false);
             Controller.LoadAdmission(Assert.Single(Controller.GetAllAdmissions("P6")).IdentityDB);
             XYPoint point = (XYPoint)Assert.Single(Controller.GetSeries(new PatientIdentifier("P6"), "I", "Lactate").theXYPoints.ToArray());
@@ -246,7 +242,7 @@ namespace MILEDEX.Tests.CoreTests
         public void AnAdmissionBegunWhileTheSeriesLoadIsKept()
         {
             string file = Path.Combine(core.Dir, "load.xml");
-            File.WriteAllText(file, Admission("P7", Recording("mM", "Lactate", "2")));
+            File.WriteAllText(file, Admission(Guid.NewGuid(), "P7", Recording("mM", "Lactate", "2")));
             Controller.ReadPatientAdmissionsFromFile(file, false);
             MILEDEX.Data.PatientAdmission begun = null;
             using (Control tap = new Control())
@@ -319,27 +315,25 @@ namespace MILEDEX.Tests.CoreTests
         [Fact]
         public void AReagentPositionOutBeyondTheHatchTriggerNeedsTheHatchOpen()
         {
-            const System.Reflection.BindingFlags any = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic;
             Type positionType = typeof(CoreLoader).Assembly.GetType("MILEDEX.CannulaStop.XYZPosition");
-            uint trigger = (uint)positionType.GetField("REAGENT_HATCH_TRIGGER_POSITION", any).GetValue(null);
+            uint trigger = (uint)positionType.GetField("REAGENT_HATCH_TRIGGER_POSITION", Any).GetValue(null);
             object position = Activator.CreateInstance(positionType, true);
-            positionType.GetMethod("SetReaPosition", any).Invoke(position, new object[] { trigger + 1000 });
-            Assert.True((bool)positionType.GetMethod("HatchMustBeOpen", any).Invoke(position, new object[] { true }));
-            Assert.False((bool)positionType.GetMethod("HatchMustBeOpen", any).Invoke(position, new object[] { false }));
+            positionType.GetMethod("SetReaPosition", Any).Invoke(position, new object[] { trigger + 1000 });
+            Assert.True((bool)positionType.GetMethod("HatchMustBeOpen", Any).Invoke(position, new object[] { true }));
+            Assert.False((bool)positionType.GetMethod("HatchMustBeOpen", Any).Invoke(position, new object[] { false }));
         }
 
         /// <summary>An uptime update after a gap of over an hour leaves the gap out and counts on from there.</summary>
         [Fact]
         public void AnUptimeGapOfOverAnHourIsLeftOutOfTheTotal()
         {
-            const System.Reflection.BindingFlags any = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic;
             Type machineType = typeof(CoreLoader).Assembly.GetType("MILEDEX.DeviceProxies.Machine");
-            object machine = machineType.GetMethod("GetUniqueInstance", any).Invoke(null, null);
-            System.Reflection.PropertyInfo total = machineType.GetProperty("TotalUptime", any);
+            object machine = machineType.GetMethod("GetUniqueInstance", Any).Invoke(null, null);
+            System.Reflection.PropertyInfo total = machineType.GetProperty("TotalUptime", Any);
             TimeSpan before = (TimeSpan)total.GetValue(machine);
             lock (machine)
-                machineType.GetField("lastUpdateOfTotalUptime", any).SetValue(machine, DateTime.Now.AddHours(-2));
-            machineType.GetMethod("UpdateTotalUptime", any).Invoke(machine, new object[] { false });
+                machineType.GetField("lastUpdateOfTotalUptime", Any).SetValue(machine, DateTime.Now.AddHours(-2));
+            machineType.GetMethod("UpdateTotalUptime", Any).Invoke(machine, new object[] { false });
             Assert.True((TimeSpan)total.GetValue(machine) < before + TimeSpan.FromMinutes(1));
         }
 
@@ -371,7 +365,7 @@ namespace MILEDEX.Tests.CoreTests
             Assert.Same(second, injection.GetType().GetField("theSample", Any).GetValue(injection));
         }
 
-        private const System.Reflection.BindingFlags Any = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
+        private const System.Reflection.BindingFlags Any = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
 
         /// <summary>A new manager of the core that requests its work from a scheduler of its own, with nothing running it.</summary>
         private static object WithOwnScheduler(string manager, out object scheduler, out object prioritizer)
@@ -407,10 +401,10 @@ namespace MILEDEX.Tests.CoreTests
             return rows;
         }
 
-        private static string Admission(string patientID, string recordings)
+        private static string Admission(Guid id, string patientID, string recordings)
         {
             return "<?xml version=\"1.0\" encoding=\"utf-8\"?><Rennodex version=\"1.0\" xmlns=\"" +
-                "http://www.schemas-current.example/XMLSchema/2012/PatientData.xsd\"><Admission final=\"Yes\"><UniqueID>" + Guid.NewGuid() +
+                "http://www.schemas-current.example/XMLSchema/2012/PatientData.xsd\"><Admission final=\"Yes\"><UniqueID>" + id +
                 "</UniqueID><Machine>M1</Machine><AdmissionDate>2026-03-01T08:00:00</AdmissionDate><AdmissionEndDate>2026-03-01T12:00:00</AdmissionEndDate>" +
                 "<AdmissionNote /><Patient><PatientID>" + patientID + "</PatientID><FirstName>Bo</FirstName><LastName>Berg</LastName></Patient>" +
                 recordings + "</Admission></Rennodex>";
