@@ -135,36 +135,35 @@ namespace MILEDEX.Common.GUI
 					XmlNodeList list = doc.DocumentElement.ChildNodes;
 					foreach (XmlNode el in list)
 					{
-						// An empty element has no FirstChild, so reading it throws; the catch
-						// skips that element and the others are still read.
+						// An empty element, as WriteXML writes an empty alias, reads as "".
 						try
 						{
 						switch (el.Name)
 						{
 							case "Patient":
-								PatientAliasString = el.FirstChild.Value;
+								PatientAliasString = el.InnerText;
 								break;
 							case "PatientID":
-								PatientIDAliasString = el.FirstChild.Value;
+								PatientIDAliasString = el.InnerText;
 								break;
 							case "FirstName":
-								FirstNameAliasString = el.FirstChild.Value;
+								FirstNameAliasString = el.InnerText;
 								break;
 							case "LastName":
-								LastNameAliasString = el.FirstChild.Value;
+								LastNameAliasString = el.InnerText;
 								break;
 							case "Notes":
-								NotesAliasString = el.FirstChild.Value;
+								NotesAliasString = el.InnerText;
 								break;
 							case "Catheter":
-								CatheterAliasString = el.FirstChild.Value;
+								CatheterAliasString = el.InnerText;
 								break;
 							case "PatientList":
-								PatientListString = el.FirstChild.Value;
+								PatientListString = el.InnerText;
 								break;
 							case "Use":
 								Use = false;
-								if (el.FirstChild.Value == "True")
+								if (el.InnerText == "True")
 									Use = true;
 								break;
 						}

@@ -191,6 +191,17 @@ namespace MILEDEX.Tests.CommonGUI
             Assert.True(AliasStrings.Use);
         }
 
+        // An empty alias is saved as an empty element and read back empty, not as the value before.
+        [Fact]
+        public void EmptyAliasIsReadBackEmpty()
+        {
+            AliasStrings.NotesAliasString = "";
+            Assert.True(AliasStrings.WriteXML(XMLSource.SMC));
+            AliasStrings.NotesAliasString = "Remark";
+            Assert.True(AliasStrings.ReadXML(XMLSource.SMC));
+            Assert.Equal("", AliasStrings.NotesAliasString);
+        }
+
         // Printing goes to the line the setting names: font command, then lines broken at the
         // paper width (32 characters).
         [Fact]

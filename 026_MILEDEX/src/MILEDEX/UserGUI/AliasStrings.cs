@@ -170,38 +170,38 @@ namespace MILEDEX.UserGUI
                     // read wins.
                     foreach (XmlNode xmlNode in settingList)
                     {
-                        // An empty element such as <Notes/> has no FirstChild, so reading Value
-                        // throws. The catch skips that element and its field keeps the default.
+                        // An empty element such as <Notes/>, as WriteXML writes an empty alias,
+                        // reads as "".
                         try
                         {
                             switch (xmlNode.Name)
                             {
                                 case "Patient":
-                                    PatientAliasString = xmlNode.FirstChild.Value;
+                                    PatientAliasString = xmlNode.InnerText;
                                     break;
                                 case "PatientID":
-                                    PatientIDAliasString = xmlNode.FirstChild.Value;
+                                    PatientIDAliasString = xmlNode.InnerText;
                                     break;
                                 case "FirstName":
-                                    FirstNameAliasString = xmlNode.FirstChild.Value;
+                                    FirstNameAliasString = xmlNode.InnerText;
                                     break;
                                 case "LastName":
-                                    LastNameAliasString = xmlNode.FirstChild.Value;
+                                    LastNameAliasString = xmlNode.InnerText;
                                     break;
                                 case "Notes":
-                                    NotesAliasString = xmlNode.FirstChild.Value;
+                                    NotesAliasString = xmlNode.InnerText;
                                     break;
                                 case "Catheter":
-                                    CatheterAliasString = xmlNode.FirstChild.Value;
+                                    CatheterAliasString = xmlNode.InnerText;
                                     break;
                                 case "PatientList":
-                                    PatientListString = xmlNode.FirstChild.Value;
+                                    PatientListString = xmlNode.InnerText;
                                     break;
 
                                 case "Use":
                                     // The comparison is case-sensitive, so "true" or "1" leaves
                                     // Use false.
-                                    if (xmlNode.FirstChild.Value == "True") Use = true;
+                                    if (xmlNode.InnerText == "True") Use = true;
                                     break;
                             }
                         }
