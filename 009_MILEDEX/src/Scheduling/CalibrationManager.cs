@@ -376,12 +376,9 @@ namespace MILEDEX.Scheduling
                     if (aRack is ReagentSet)
                     {
                         ReagentSet set = aRack as ReagentSet;
-                        bool special = false;
-                        // The flag is never reset inside this loop, so once one reagent in the set
-                        // is Pyruvate or low-linear, every later reagent in the set also gets
-                        // "PreClinical".
                         foreach (Reagent reg in set.theReagents)
                         {
+                            bool special = false;
                             if(reg.theReagentType.Code.Equals("PyruvateReagent")) special = true;
                             foreach (ReagentType type in LowLinearReagents)
                             {
@@ -587,7 +584,15 @@ namespace MILEDEX.Scheduling
                 reagent.theReagentType = compositeType.theReagentType;
                 reagent.LotNumber = theMachine.GetLotForReagent(reagent.theReagentType.theAnalyte.Code);
 
-                theReagents.Add(reagent);
+                mut.WaitOne();
+                try
+                {
+                    theReagents.Add(reagent);
+                }
+                finally
+                {
+                    mut.ReleaseMutex();
+                }
 
                 theMachine.theCustomReagentRack.AttachCustomBottle(reagent, bottlePos, composite);
                 theMachine.theCustomReagentRack.HasBeenMixed = false;
@@ -606,7 +611,15 @@ namespace MILEDEX.Scheduling
                 calibrator.SampleLocation = bottlePos;
                 calibrator.theRack = theMachine.theCustomReagentRack;
                 bottlePos.PresentSolution = calibrator;
-                theCalibrators.Add(calibrator);
+                mut.WaitOne();
+                try
+                {
+                    theCalibrators.Add(calibrator);
+                }
+                finally
+                {
+                    mut.ReleaseMutex();
+                }
                 theMachine.theCustomReagentRack.AttachCustomBottle(null, bottlePos, calibrator);
             }
 
@@ -877,10 +890,7 @@ namespace MILEDEX.Scheduling
                                     mut.WaitOne();
                                     try
                                     {
-                                        // Only the Hours component of CalibrationInterval is used,
-                                        // so any days in the interval are ignored; for example, 1
-                                        // day 2 hours is counted as 2 hours.
-                                        if (DateTime.Now > aCalibration.timestamp.AddHours(aCalibration.theReagent.theReagentType.CalibrationInterval.Hours))
+                                        if (DateTime.Now > aCalibration.timestamp.Add(aCalibration.theReagent.theReagentType.CalibrationInterval))
                                         {
                                             return false;
                                         }
@@ -1006,14 +1016,21 @@ namespace MILEDEX.Scheduling
         /// </summary>
         internal void ForceCalibrationSynchronous(Calibrator aCalibrator, Reagent aReagent, out Calibration resultingCalibration)
         {
-            // This Contains and the Add below run without mut, unlike other access to
-            // theCalibrators.
-            bool novelCalibrator = !this.theCalibrators.Contains(aCalibrator);
-            if (novelCalibrator)
+            bool novelCalibrator;
+            mut.WaitOne();
+            try
             {
-                theCalibrators.Add(aCalibrator);
+                novelCalibrator = !this.theCalibrators.Contains(aCalibrator);
+                if (novelCalibrator)
+                {
+                    theCalibrators.Add(aCalibrator);
+                }
+                theReagents_ForcedCalib.Add(aReagent);
             }
-            theReagents_ForcedCalib.Add(aReagent);
+            finally
+            {
+                mut.ReleaseMutex();
+            }
 
             resultingCalibration = this.AddCalibrationWorkPackages(aReagent, aCalibrator, 255, true);
             while (true)

@@ -365,6 +365,38 @@ namespace MILEDEX.Tests.CoreTests
             Assert.Same(second, injection.GetType().GetField("theSample", Any).GetValue(injection));
         }
 
+        /// <summary>In a reagent set, a reagent after the pyruvate reagent keeps the Normal linearity interval.</summary>
+        [Fact]
+        public void AReagentAfterPyruvateInASetGetsTheNormalInterval()
+        {
+            object manager = WithOwnScheduler("CalibrationManager", out _, out _);
+            ReagentType pyruvate = ReagentType.GetReagentTypeFromCode("PyruvateReagent"), lactate = ReagentType.GetReagentTypeFromCode("LactateReagent");
+            Reagent[] reagents = { new Reagent { theReagentType = pyruvate }, new Reagent { theReagentType = lactate } };
+            object set = Activator.CreateInstance(typeof(CoreLoader).Assembly.GetType("MILEDEX.DeviceProxies.ReagentSet"), true);
+            ((List<Reagent>)set.GetType().GetField("theReagents", Any).GetValue(set)).AddRange(reagents);
+            ((List<Reagent>)manager.GetType().GetField("theReagents", Any).GetValue(manager)).AddRange(reagents);
+            string before = pyruvate.theLinearityInterval.Name;
+            manager.GetType().GetMethod("AddRack", Any).Invoke(manager, new[] { set });
+            manager.GetType().GetMethod("SetLinearityInterval", Any).Invoke(manager, new object[] { pyruvate, before });
+            Assert.Equal("Normal", lactate.theLinearityInterval.Name);
+        }
+
+        /// <summary>After repeated failures calibrating waits the whole interval, days included, since the last failure.</summary>
+        [Fact]
+        public void RepeatedFailuresStopCalibratingForAnIntervalOfOverADay()
+        {
+            object manager = WithOwnScheduler("CalibrationManager", out _, out _);
+            LinearityInterval normal = new LinearityInterval("Normal");
+            Reagent reagent = new Reagent { theReagentType = new ReagentType { theLinearityInterval = normal, CalibrationInterval = TimeSpan.FromHours(25) } };
+            for (int i = 0; i < 2; i++)
+            {
+                Calibration failed = (Calibration)Activator.CreateInstance(typeof(Calibration), Any, null, new object[] { reagent, null, normal }, null);
+                failed.timestamp = DateTime.Now.AddHours(-3);
+                reagent.theCalibrations.Add(failed);
+            }
+            Assert.True((bool)manager.GetType().GetMethod("ShouldStopCalibrating", Any).Invoke(manager, new object[] { reagent }));
+        }
+
         private const System.Reflection.BindingFlags Any = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
 
         /// <summary>A new manager of the core that requests its work from a scheduler of its own, with nothing running it.</summary>
