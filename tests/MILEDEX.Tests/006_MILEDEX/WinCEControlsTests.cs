@@ -134,6 +134,29 @@ namespace MILEDEX.Tests.WinCEControlsPart
             }
         }
 
+        // Enter and Escape leave a disabled OK or Cancel button unclicked, and so does Space.
+        [Fact]
+        public void DisabledButtonIsNotClickedByKey()
+        {
+            using (FormWithTryAction form = new FormWithTryAction())
+            {
+                KeyedButton ok = new KeyedButton { Text = "OK", Type = KeyType.OK, Enabled = false };
+                KeyedButton cancel = new KeyedButton { Text = "Cancel", Type = KeyType.Cancel };
+                form.Controls.Add(ok);
+                form.Controls.Add(cancel);
+                form.Show();
+                string clicked = "";
+                ok.Click += delegate { clicked += "ok "; };
+                cancel.Click += delegate { clicked += "cancel "; };
+                cancel.Press(Keys.Enter);
+                ok.Enabled = true;
+                cancel.Enabled = false;
+                ok.Press(Keys.Escape);
+                cancel.Press(Keys.Space);
+                Assert.Equal("", clicked);
+            }
+        }
+
         // A missing click sound is traced, never shown or thrown.
         [Fact]
         public void MissingSoundDoesNotStopTheProgram()

@@ -357,15 +357,18 @@ namespace MILEDEX.WinCEControls
 
 
         /// <summary>
-        /// Space clicks the button. Any other key code is forwarded as a character to the owning
-        /// Form, found directly or through a Panel parent.
+        /// Space clicks the button while it is enabled. Any other key code is forwarded as a
+        /// character to the owning Form, found directly or through a Panel parent.
         /// </summary>
         protected override void OnKeyDown(System.Windows.Forms.KeyEventArgs e)
         {
             int keyUpCode = e.KeyValue;
             if (keyUpCode == 32)
             {
-                DoClick();
+                if (Enabled)
+                {
+                    DoClick();
+                }
             }
             else if (Parent is Form)
             {
@@ -552,7 +555,7 @@ namespace MILEDEX.WinCEControls
         /// Used for keyboard shortcuts. A key matching the first letter of the caption, compared
         /// without case, focuses the button. It returns false if the button is unavailable or
         /// already focused. Enter clicks an OKKey and Escape clicks a Cancel or Close key. In both
-        /// cases the key counts as handled even when the button is hidden.
+        /// cases the key counts as handled even when the button is hidden or disabled.
         /// </summary>
         public bool TryAction(char c)
         {
@@ -574,7 +577,7 @@ namespace MILEDEX.WinCEControls
             }
             if (c == (char)13 && this.Type == KeyType.OK)
             {
-                if (this.Visible)
+                if (this.Visible && this.Enabled)
                 {
                     this.DoClick();
                 }
@@ -584,7 +587,7 @@ namespace MILEDEX.WinCEControls
                 (this.Type == KeyType.Cancel ||
                 this.Type == KeyType.CloseKey))
             {
-                if (this.Visible)
+                if (this.Visible && this.Enabled)
                 {
                     this.DoClick();
                 }

@@ -1629,7 +1629,7 @@ namespace MILEDEX.WinCEControls
 			
 			switch(e.KeyValue)
 			{
-				// If Enter leads to an OK key button, that button is also clicked, so Enter in the
+				// If Enter leads to an enabled OK key button, it is also clicked, so Enter in the
 				// last field submits.
 				case 13 :
 					if (NextControl != null)
@@ -1647,7 +1647,7 @@ namespace MILEDEX.WinCEControls
 						if (NextControl is ColoredButton)
 						{
 							((ColoredButton)NextControl).LastControl = this;
-							if ((NextControl as ColoredButton).Type == KeyType.OK)
+							if ((NextControl as ColoredButton).Type == KeyType.OK && NextControl.Enabled)
 							{
 								 (NextControl as ColoredButton).DoClick();
 							}

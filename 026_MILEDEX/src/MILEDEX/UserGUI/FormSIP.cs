@@ -594,8 +594,8 @@ namespace MILEDEX.UserGUI
 
         /// <summary>
         /// The keyboard's Enter key follows the NextControl chain set in the designer. It focuses
-        /// and selects the next SIP text box, or clicks the next ColoredButton, which for
-        /// single-field panels is OK.
+        /// and selects the next SIP text box, or clicks the next ColoredButton while it is enabled,
+        /// which for single-field panels is OK.
         /// </summary>
         private void sip_Enter(object sender, System.EventArgs e)
         {
@@ -608,7 +608,7 @@ namespace MILEDEX.UserGUI
                     sip.TargetTextBox.Focus();
                     sip.TargetTextBox.SelectAll();
                 }
-                else if (txb.NextControl is ColoredButton)
+                else if (txb.NextControl is ColoredButton && txb.NextControl.Enabled)
                 {
                     (txb.NextControl as ColoredButton).DoClick();
                 }
