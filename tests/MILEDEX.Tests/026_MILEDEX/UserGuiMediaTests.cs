@@ -65,6 +65,24 @@ namespace MILEDEX.Tests.UserGUI
         }
 
         [Fact]
+        public void AnOpenGroupOnTheMediaKeepsItsDeleteButton()
+        {
+            // The stored admission is still open, and admission changes are off on a new instrument.
+            Register("P-2405", "Op", "En");
+            FormDatabase db = OpenDatabase("rbtnAutoMedia", "USB");
+            var media = Field<ListBox>(db, "listBoxSoundSDPatients");
+            Func<int> group = () => media.Items.Cast<object>().ToList().FindIndex(p => p.ToString().Contains("P-2405"));
+            f.Ui(() =>
+            {
+                var list = Field<ListBox>(db, "listBoxPatients");
+                list.SelectedIndex = list.Items.Cast<object>().ToList().FindIndex(p => p.ToString().Contains("P-2405"));
+                db.coloredButtonStore.DoClick();
+            });
+            Assert.True(SpinWait.SpinUntil(() => f.Ui(() => group() >= 0), 30000));
+            Assert.True(f.Ui(() => { media.SelectedIndex = group(); return db.coloredButtonDeleteFromSD.Visible && media.SelectedIndex >= 0; }));
+        }
+
+        [Fact]
         public void AnAdmissionThatEndedMonthsAgoIsArchivedOnAutoMedia()
         {
             // An admission on the USB memory that ended eight months ago, in the folder the GUI's store writes.

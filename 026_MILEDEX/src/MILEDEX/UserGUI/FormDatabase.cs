@@ -1714,6 +1714,7 @@ namespace MILEDEX.UserGUI
               else
               {
                 SetExternalMediaButtons(false, true);
+                return;
               }
             }
           }
