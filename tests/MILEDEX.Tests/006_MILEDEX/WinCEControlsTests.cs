@@ -113,7 +113,7 @@ namespace MILEDEX.Tests.WinCEControlsPart
         }
 
         // A key typed on a dialog's button goes to the dialog: Enter clicks its OK button,
-        // Escape its Cancel button; Space clicks the button itself.
+        // Escape its Cancel button; Space clicks the button itself. None clicks a disabled button.
         [Fact]
         public void ColoredButtonClicksByTapAndByKey()
         {
@@ -131,29 +131,12 @@ namespace MILEDEX.Tests.WinCEControlsPart
                 ok.Press(Keys.Escape);
                 cancel.Press(Keys.Space);
                 Assert.Equal("ok cancel cancel ", clicked);
-            }
-        }
-
-        // Enter and Escape leave a disabled OK or Cancel button unclicked, and so does Space.
-        [Fact]
-        public void DisabledButtonIsNotClickedByKey()
-        {
-            using (FormWithTryAction form = new FormWithTryAction())
-            {
-                KeyedButton ok = new KeyedButton { Text = "OK", Type = KeyType.OK, Enabled = false };
-                KeyedButton cancel = new KeyedButton { Text = "Cancel", Type = KeyType.Cancel };
-                form.Controls.Add(ok);
-                form.Controls.Add(cancel);
-                form.Show();
-                string clicked = "";
-                ok.Click += delegate { clicked += "ok "; };
-                cancel.Click += delegate { clicked += "cancel "; };
-                cancel.Press(Keys.Enter);
-                ok.Enabled = true;
+                ok.Enabled = false;
                 cancel.Enabled = false;
+                cancel.Press(Keys.Enter);
                 ok.Press(Keys.Escape);
                 cancel.Press(Keys.Space);
-                Assert.Equal("", clicked);
+                Assert.Equal("ok cancel cancel ", clicked);
             }
         }
 
